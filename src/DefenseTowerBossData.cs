@@ -1,0 +1,6 @@
+public class DefenseTowerBossData
+{
+	public int bossHp;
+
+	public int bossAttack;
+}

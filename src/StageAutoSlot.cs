@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class StageAutoSlot : MonoBehaviour
+{
+	public UIToggle m_AutoToggle;
+
+	public UILabel m_Label;
+
+	/// <summary>
+	/// Forwards the click to the shared save handler; the toggle and label are not read here.
+	/// </summary>
+	public void ClickBtn()
+	{
+		Main.talkManager.ClickSaveBtn();
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds one enemy's unique index.
+/// </summary>
+public class StageListExSlotEnemyIndex
+{
+	public int uniqueIndex;
+};
