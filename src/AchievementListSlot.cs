@@ -17,7 +17,7 @@ public class AchievementListSlot : MonoBehaviour {
 
 	private void ClickRewardBtn()
 	{
-		Main.m_AchivementManager.ClickRewardBtn(this);
+		Main.st_AchievementListWindow.ClickRewardBtn(this);
 	}
 
 	// Use this for initialization
@@ -39,7 +39,7 @@ public class AchievementListSlot : MonoBehaviour {
 
 	public void UpdateWindow()
 	{
-		m_AchievementNameLabel.text = string.Format("{0}. {1}", m_pACV.iQuestDegree, m_pACV.szQuestName[Main.m_ConstantData.m_LanguageIndex]);
+		m_AchievementNameLabel.text = string.Format("{0}. {1}", m_pACV.iQuestDegree, m_pACV.szQuestName[Main.st_UserData.m_LanguageIdx]);
 		// Shows progress within the current step only, e.g. 250 with a maximum of 100 shows 50/100
 		// and a gauge of 0.5. iMaxExp must not be zero.
 		m_CurProgressGauge.value = (float)((int)m_pACV.iCurExp % m_pACV.iMaxExp)/(float)m_pACV.iMaxExp;
@@ -64,7 +64,7 @@ public class AchievementListSlot : MonoBehaviour {
 		{
 			// Adds to the manager's count rather than setting it, so the count grows by iLevel
 			// each time this row is refreshed.
-			Main.m_AchivementManager.idxMissionCanGetReward += iLevel;
+			Main.st_AchievementListWindow.m_NoticeCnt += iLevel;
 
 			m_RewardBtnLabel.text = string.Format(ErrorList.GetErrorText(210), iLevel);
 			m_RewardBtn.isEnabled = true;

@@ -45,7 +45,7 @@ public class AchievementListWindow : MonoBehaviour
     /// </summary>
     public void AddAchievementCnt(int index, int cnt)
     {
-        AchievementTable tab = Main.TableMgr.Find_ACV_Table(index);
+        AchievementTable tab = Main.st_GameTableManager.Find_ACV_Table(index);
         if (tab != null)
         {
             tab.CurCnt += cnt;
@@ -69,12 +69,12 @@ public class AchievementListWindow : MonoBehaviour
         // Entries match table rows by position. Extra entries are ignored, and rows beyond the
         // string keep their values. An empty entry is skipped, and any other entry must parse as
         // an int or int.Parse throws.
-        for (int i = 0; i < Main.TableMgr.m_ACV.Length; i++)
+        for (int i = 0; i < Main.st_GameTableManager.m_ACV.Length; i++)
         {
             if (i >= textsplit.Length)
                 break;
 
-            AchievementTable tab = Main.TableMgr.m_ACV[i];
+            AchievementTable tab = Main.st_GameTableManager.m_ACV[i];
             if (tab != null)
             {
                 if (textsplit[i] == string.Empty)
@@ -91,12 +91,12 @@ public class AchievementListWindow : MonoBehaviour
 
         string[] textsplit = text.Split(',');
 
-        for (int i = 0; i < Main.TableMgr.m_ACV.Length; i++)
+        for (int i = 0; i < Main.st_GameTableManager.m_ACV.Length; i++)
         {
             if (i >= textsplit.Length)
                 break;
 
-            AchievementTable tab = Main.TableMgr.m_ACV[i];
+            AchievementTable tab = Main.st_GameTableManager.m_ACV[i];
             if (tab != null)
             {
                 // Unlike the progress string, entries here are not checked for empty, so each must
@@ -117,7 +117,7 @@ public class AchievementListWindow : MonoBehaviour
 
         SummitAchievement();
 
-        Main.Analytics.LogScreen("Achievement");
+        Main.st_googleAnalytics.LogScreen("Achievement");
 
         m_Win.BringIn();
         m_isVisible = true;
@@ -189,9 +189,9 @@ public class AchievementListWindow : MonoBehaviour
     {
         m_NoticeCnt = 0;
         ClearList();
-        for (int i = 0; i < Main.TableMgr.m_ACV.Length; i++)
+        for (int i = 0; i < Main.st_GameTableManager.m_ACV.Length; i++)
         {
-            AchievementTable pACV = Main.TableMgr.m_ACV[i];
+            AchievementTable pACV = Main.st_GameTableManager.m_ACV[i];
             if (pACV == null)
                 continue;
 
@@ -212,9 +212,9 @@ public class AchievementListWindow : MonoBehaviour
     public void UpdateNoticeOnly()
     {
         m_NoticeCnt = 0;
-        for (int i = 0; i < Main.TableMgr.m_ACV.Length; i++)
+        for (int i = 0; i < Main.st_GameTableManager.m_ACV.Length; i++)
         {
-            AchievementTable pACV = Main.TableMgr.m_ACV[i];
+            AchievementTable pACV = Main.st_GameTableManager.m_ACV[i];
             if (pACV == null)
                 continue;
 
@@ -233,7 +233,7 @@ public class AchievementListWindow : MonoBehaviour
             {
                // Adds to Main.AchievementWin's counter, not to this instance's field by name, and
                // that counter was reset above only if it is this instance.
-               Main.AchievementWin.m_NoticeCnt += rewardstate;
+               Main.st_AchievementListWindow.m_NoticeCnt += rewardstate;
             }
         }
         UpdateLobbyNoticeCnt();
@@ -271,12 +271,12 @@ public class AchievementListWindow : MonoBehaviour
     public string CreateAchievementString()
     {
         string state = string.Empty;
-        for (int i = 0; i < Main.TableMgr.m_ACV.Length; i++)
+        for (int i = 0; i < Main.st_GameTableManager.m_ACV.Length; i++)
         {
             // The order must match LoadDBAchievementState. For example, counts 3, 0 and 12 give
             // "3,0,12".
-            state += (Main.TableMgr.m_ACV[i].CurCnt).ToString();
-            if (i != Main.TableMgr.m_ACV.Length - 1)
+            state += (Main.st_GameTableManager.m_ACV[i].CurCnt).ToString();
+            if (i != Main.st_GameTableManager.m_ACV.Length - 1)
             {
                 state += ",";
             }
@@ -287,7 +287,7 @@ public class AchievementListWindow : MonoBehaviour
     #region SEND_GetAchievementReward
     IEnumerator REQ_GetAchievementReward()
     {
-        while (Main.NetMgr.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -295,24 +295,24 @@ public class AchievementListWindow : MonoBehaviour
         WWWForm form = new WWWForm();
         var data = new Dictionary<string, string>();
         data.Add("select", "getachievementreward");
-        data.Add("UserID", Main.GameData.m_UserInfo.UserID);     //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
+        data.Add("UserID", Main.st_UserData.m_UserInfo.UserID);     //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
         // m_Reward is set by ClickRewardBtn before this coroutine starts.
         data.Add("ACVIndex", m_Reward.m_pACV.Index.ToString());   //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
         form.AddField("data", AES256.GetEncryptString(data));
-        WWW www = Main.NetMgr.www  = new WWW(Main.NetMgr.ServerURL, form);
-        Main.NetMgr.SentPacket();
+        WWW www = Main.st_PHPServerLayer.www  = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
         yield return www;
 
-        Main.NetMgr.ReceivePacket();
+        Main.st_PHPServerLayer.ReceivePacket();
 
-        Main.NetMgr.ParseDownloadData();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
     public string RES_GetAchievementReward(string code, string value)
     {
         switch (code)
         {
             case "0":
-                Main.MessageMgr.Add_Message(GameMessageType.NorMessage, "fail");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "fail");
                 break;
 
             case "2":
@@ -340,7 +340,7 @@ public class AchievementListWindow : MonoBehaviour
                         int remainCnt = int.Parse(result1[i][2]);
                         // Field 1 is passed to SetValue, and field 2 is added to the claimed
                         // count.
-                        Main.GameData.m_GoldController.SetValue(pungetgold);
+                        Main.st_UserData.m_GoldController.SetValue(pungetgold);
                         m_Reward.m_pACV.RewardCnt += remainCnt;
                         m_Reward.UpdateWindow();
                     }
@@ -359,7 +359,7 @@ public class AchievementListWindow : MonoBehaviour
 
     public IEnumerator REQ_summitAchive()
     {
-        while (Main.NetMgr.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -367,17 +367,17 @@ public class AchievementListWindow : MonoBehaviour
         WWWForm form = new WWWForm();
         var data = new Dictionary<string, string>();
         data.Add("select", "summitAchive");
-        data.Add("UserID", Main.GameData.m_UserInfo.UserID);     //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
-        data.Add("NewAchievementState", Main.AchievementWin.CreateAchievementString());   //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
+        data.Add("UserID", Main.st_UserData.m_UserInfo.UserID);     //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
+        data.Add("NewAchievementState", Main.st_AchievementListWindow.CreateAchievementString());   //Key는 website에서 설정한 것과 맞추어 설정하면 된다.
         form.AddField("data", AES256.GetEncryptString(data));
-        WWW www = Main.NetMgr.www = new WWW(Main.NetMgr.ServerURL, form);
-        Main.NetMgr.SentPacket();
+        WWW www = Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
 
         yield return www;
 
-        Main.NetMgr.ReceivePacket();
+        Main.st_PHPServerLayer.ReceivePacket();
 
-        Main.NetMgr.ParseDownloadData();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_summitAchive(string code, string value)
@@ -385,7 +385,7 @@ public class AchievementListWindow : MonoBehaviour
         switch (code)
         {
             case "0":
-                Main.MessageMgr.Add_Message(GameMessageType.NorMessage, "fail");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "fail");
                 break;
             case "1":
                 {

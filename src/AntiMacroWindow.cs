@@ -91,7 +91,7 @@ public class AntiMacroWindow : MonoBehaviour
 
         // This gives indices 26 to 115, so m_CHT needs at least 116 entries.
         int shapeIndex = UnityEngine.Random.Range(26, 116);
-        m_Shape0.spriteName = Main.TableMgr.m_CHT[shapeIndex].SpriteName;
+        m_Shape0.spriteName = Main.st_GameTableManager.m_CHT[shapeIndex].SpriteName;
 
         m_Win.BringIn();
         m_isVisible = true;

@@ -126,25 +126,25 @@ public class Arrow : MonoBehaviour
                     // mirrored by side. For example, with the front line at 100, an ally's
                     // EnemyEnd target is x=760.
                     if (attackData.Attacker.m_isAlly == true)
-                         targetPos = new Vector3(-380f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                         targetPos = new Vector3(-380f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                     else
-                         targetPos = new Vector3(380f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                         targetPos = new Vector3(380f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                 }
                 break;
             case ArrowArrivePosType.EnemyCenter:
                 {
                     if (attackData.Attacker.m_isAlly)
-                        targetPos = new Vector3(380f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                        targetPos = new Vector3(380f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                     else
-                        targetPos = new Vector3(-380f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                        targetPos = new Vector3(-380f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                 }
                 break;
             case ArrowArrivePosType.EnemyEnd:
                 {
                     if (attackData.Attacker.m_isAlly)
-                        targetPos = new Vector3(660f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                        targetPos = new Vector3(660f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                     else
-                        targetPos = new Vector3(-660f + Main.Battle.m_fCurAllyFrontLine, 0, 0);
+                        targetPos = new Vector3(-660f + Main.st_BattleManager.m_fCurAllyFrontLine, 0, 0);
                 }
                 break;
         }
@@ -181,7 +181,7 @@ public class Arrow : MonoBehaviour
         // next physics tick.
         FixedUpdate();
 
-        if (Main.Option.GetOptionOnOffState(OptionTypeIndex.BattleEffect) == true)
+        if (Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect) == true)
         {
             m_ArrowEffectPack.PlayEffect(data.Skill.EffectIndex);
         }
@@ -260,7 +260,7 @@ public class Arrow : MonoBehaviour
                     // hitHerons stops repeat hits on later frames.
                     if (attackData.Skill.ArrivePosType == ArrowArrivePosType.EnemyEnd)
                     {
-                        var nearUnits = Main.Battle.GetArrowNearUnits(attackData, this.transform.localPosition);
+                        var nearUnits = Main.st_BattleManager.GetArrowNearUnits(attackData, this.transform.localPosition);
                         for (int i = 0; i < nearUnits.Count; ++i)
                         {
                             var found = hitHerons.Find((hero) =>
@@ -312,7 +312,7 @@ public class Arrow : MonoBehaviour
                     {
                         for (int i = 0; i < 5; ++i)
                         {
-                            RuneTable rune = Main.Table.Find_RNT_Table(attackData.Attacker.HeroData.Runes[i]);
+                            RuneTable rune = Main.st_GameTableManager.Find_RNT_Table(attackData.Attacker.HeroData.Runes[i]);
                             if (rune != null)
                             {
 
@@ -330,7 +330,7 @@ public class Arrow : MonoBehaviour
 
                     if (attackData.Attacker != null)
                     {
-                        SpecialWeaponTable specialWeapon = Main.Table.Find_SWT_Table(attackData.Attacker.HeroData.SpecialWeapon);
+                        SpecialWeaponTable specialWeapon = Main.st_GameTableManager.Find_SWT_Table(attackData.Attacker.HeroData.SpecialWeapon);
                         if (specialWeapon != null)
                         {
                             if ((RuneBuffArrayType)specialWeapon.BuffType == RuneBuffArrayType.SkillAttackCountUp)
@@ -356,7 +356,7 @@ public class Arrow : MonoBehaviour
                         }
                         else
                         {
-                            targets = Main.Battle.GetArrowNearUnits(attackData, this.transform.localPosition);
+                            targets = Main.st_BattleManager.GetArrowNearUnits(attackData, this.transform.localPosition);
                         }
 
 
@@ -408,9 +408,9 @@ public class Arrow : MonoBehaviour
     /// </summary>
     void ProcessSuckBlood()
     {
-        if (Main.Stage.m_StageType == StageType.LogBridge)
+        if (Main.st_Stage.m_StageType == StageType.LogBridge)
             return;
-        if (Main.Stage.m_StageType == StageType.PVP)
+        if (Main.st_Stage.m_StageType == StageType.PVP)
             return;
 
         if (attackData.Attacker != null)
@@ -425,7 +425,7 @@ public class Arrow : MonoBehaviour
                 cureData.IsCritical = false;
 
                 // The heal is sent as a damage packet that uses skill 54.
-                cureData.Skill = Main.Table.Find_SKT_Table(54);
+                cureData.Skill = Main.st_GameTableManager.Find_SKT_Table(54);
 
                 cureData.Attacker = attackData.Attacker;
                 cureData.Target = attackData.Attacker;
@@ -456,7 +456,7 @@ public class Arrow : MonoBehaviour
             attackData.IsCritical = true;
             float criMultiple = (float)(attackData.Attacker.Status.CriticalDamage);
 
-            PassiveTable passive = Main.Table.Find_PSV_Table((int)attackData.Attacker.HeroData.Passive);
+            PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table((int)attackData.Attacker.HeroData.Passive);
             // Passive percent changes apply only on crits, in slot order, each one to the running
             // total, before the CriticalDamage multiplier.
             for (int i = 0; i < 2; i++)
@@ -480,7 +480,7 @@ public class Arrow : MonoBehaviour
             }
             attackData.FinalDamage *= criMultiple;
         }
-        attackData.FinalDamage *= Main.Battle.GetArtifactAttackDamageMultiple(attackData.Attacker);
+        attackData.FinalDamage *= Main.st_BattleManager.GetArtifactAttackDamageMultiple(attackData.Attacker);
     }
 
 

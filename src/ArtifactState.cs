@@ -19,7 +19,7 @@ public class ArtifactState
 
     public void Reset()
     {
-        for (int i = 0; i < Main.Table.m_BUF.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_BUF.Length; ++i)
         {
             RealBuff[i] = 0f;
         }
@@ -43,9 +43,9 @@ public class ArtifactState
 
         string[] values = mixData.Split(',');
 
-        for (int i = 0; i < Main.Table.m_MIX.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_MIX.Length; ++i)
         {
-            MaterialMixTable mix = Main.Table.m_MIX[i];
+            MaterialMixTable mix = Main.st_GameTableManager.m_MIX[i];
 
             if (i >= values.Length)
                 break;
@@ -60,18 +60,18 @@ public class ArtifactState
 
         // Buffs are summed from zero. The sum is made only from the part's army mixes outside
         // TestTower, plus the princess mix every time.
-        for (int i = 0; i < Main.Table.m_BUF.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_BUF.Length; ++i)
         {
             RealBuff[i] = 0;
         }
 
-        if (Main.Stage.m_StageType != StageType.TestTower)
+        if (Main.st_Stage.m_StageType != StageType.TestTower)
         {
             for (int i = 0; i < 4; i++)
             {
                 for (int j = 0; j < 4; j++)
                 {
-                    MaterialMixTable partMix = Main.Table.Find_PartMaxMIX_Table(isAllyPlayer, partIndex, (ArmyType)i, j);
+                    MaterialMixTable partMix = Main.st_GameTableManager.Find_PartMaxMIX_Table(isAllyPlayer, partIndex, (ArmyType)i, j);
                     if (partMix != null)
                     {
                         for (int k = 0; k < partMix.Buffs.Count; ++k)
@@ -86,7 +86,7 @@ public class ArtifactState
             }
         }
 
-        MaterialMixTable princessMix = Main.Table.Find_PartMaxMIX_Table(isAllyPlayer, partIndex, ArmyType.Princess, 0);
+        MaterialMixTable princessMix = Main.st_GameTableManager.Find_PartMaxMIX_Table(isAllyPlayer, partIndex, ArmyType.Princess, 0);
         if (princessMix != null)
         {
             for (int k = 0; k < princessMix.Buffs.Count; ++k)
@@ -98,23 +98,23 @@ public class ArtifactState
             }
         }
 
-        for (int i = 0; i < Main.Table.m_BUF.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_BUF.Length; ++i)
         {
             this.OriginBuff[i] = this.RealBuff[i];
         }
 
         BuffText = string.Empty;
 
-        for (int i = 0; i < Main.Table.m_BUF.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_BUF.Length; ++i)
         {
-            var buff = Main.Table.m_BUF[i];
+            var buff = Main.st_GameTableManager.m_BUF[i];
 
             if (buff != null)
             {
                 // A buff that sums to exactly 1 is left out of the text.
                 if ((float)this.RealBuff[i] != 1f)
                 {
-                    BuffText += string.Format("-" + buff.Descriptions[Main.User.LanguageIndex], this.RealBuff[i]) + "\n";
+                    BuffText += string.Format("-" + buff.Descriptions[Main.st_UserData.m_LanguageIdx], this.RealBuff[i]) + "\n";
                 }
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 
 /// <summary>
@@ -98,7 +97,7 @@ public class AutoWindow : MonoBehaviour
 	private IEnumerator REQ_ChangeAutoState()
 	{
 		// Waits for any request already in flight, polling every 0.1 s.
-		while (Main.m_ccNetwork.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -106,15 +105,15 @@ public class AutoWindow : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "changeautostate");
-		data.Add("UserID", Main.m_ccUserData.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		data.Add("AutoState", this.GetCurStateString());
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_ccNetwork.www = new WWW(Main.m_ccNetwork.m_ServerURL, form);
-		Main.m_ccNetwork.SentPacket();
-		yield return Main.m_ccNetwork.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_ccNetwork.ReceivePacket();
-		Main.m_ccNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_ChangeAutoState(string ResCode, string ResData)
@@ -122,7 +121,7 @@ public class AutoWindow : MonoBehaviour
 		switch (ResCode)
 		{
 		case "0":
-			Main.m_ccInstance.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;

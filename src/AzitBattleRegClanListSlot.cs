@@ -40,7 +40,7 @@ public class AzitBattleRegClanListSlot : MonoBehaviour
 
         // Both branches set the color, so a recycled row never keeps the yellow highlight from
         // earlier data.
-        if (clan_data.name == Main.USER_DATA.m_UserInfo.ClanName)
+        if (clan_data.name == Main.st_UserData.m_UserInfo.ClanName)
         {
             m_ClanNameLabel.color   = new Color32(255, 255, 0, 255);     //! 유저가 속한 클랜일 경우 폰트 변경하여 표기
         }
@@ -51,7 +51,7 @@ public class AzitBattleRegClanListSlot : MonoBehaviour
 
         m_ClanMasterNickName.text   = string.Format("{0}", clan_data.Nick);     //! 클랜장 닉네임 표기
 
-        if(clan_data.Nick == Main.USER_DATA.m_UserInfo.Nick)
+        if(clan_data.Nick == Main.st_UserData.m_UserInfo.Nick)
         {
             m_ClanMasterNickName.color = new Color32(255, 255, 0, 255);     //! 클랜장 닉네임이 유저의 닉네임일 경우 폰트 변경하여 표기
         }

@@ -36,7 +36,7 @@ public class AzitBattleRegUserListSlot : MonoBehaviour
         // UID rather than by name.
         m_ClanNameLabel.text        = string.Format("{0}", user_data.Nick);         //! 유저 닉네임 표기
 
-        if (user_data.UID == Main.USER_DATA.m_UserInfo.UID)
+        if (user_data.UID == Main.st_UserData.m_UserInfo.UID)
         {
             m_ClanNameLabel.color   = new Color32(255, 255, 0, 255);     //! 본인일 경우 폰트 변경하여 표기
         }

@@ -39,7 +39,7 @@ public class AzitIcon : MonoBehaviour {
         m_NameLabel.text = string.Format("{0}", m_pAZT.Name);
         m_GuildLevelLabel.text = string.Format("Lv.{0}", m_pAZT.Level);
         m_OwnerClanNameLabel.text = string.Format("{0}", m_pAZT.OwnerClanName);
-        if (m_pAZT.OwnerClanName == Main.User.m_UserInfo.ClanName)
+        if (m_pAZT.OwnerClanName == Main.st_UserData.m_UserInfo.ClanName)
         {
             m_OwnerClanNameLabel.color = new Color32(255, 255, 0, 255);
         }
@@ -49,15 +49,15 @@ public class AzitIcon : MonoBehaviour {
         }
 
         m_BallonTipRoot.SetActive(false);
-        if (Main.Azit.m_AzitBattleUniqueIndex == Main.User.m_MyClanData.UniqueIndex
-            && m_pAZT.Index == Main.User.m_MyClanData.AzitIndex)
+        if (Main.st_AzitMapWindow.m_AzitBattleUniqueIndex == Main.st_UserData.m_MyClanData.UniqueIndex
+            && m_pAZT.Index == Main.st_UserData.m_MyClanData.AzitIndex)
         {
             m_BallonTipRoot.SetActive(true);
-            if (Main.Azit.m_AzitBattleState == 0)
+            if (Main.st_AzitMapWindow.m_AzitBattleState == 0)
             {
                 m_ClanStateLabel.text = "등록됨";
             }
-            if(Main.Azit.m_AzitBattleState == 1)
+            if(Main.st_AzitMapWindow.m_AzitBattleState == 1)
             {
                 if (m_pAZT.State == -1)
                 {
@@ -72,6 +72,6 @@ public class AzitIcon : MonoBehaviour {
     }
     void ClickBtn()
     {
-        Main.Azit.SetMapFocus(this);
+        Main.st_AzitMapWindow.SetMapFocus(this);
     }
 }

@@ -111,19 +111,19 @@ public class AzitInfoWindow : MonoBehaviour
 	{
 		// Only the clan owner may register, and this is checked by comparing the owner UID with
 		// this device's UID.
-		if(Main.USER_INFO.m_MyClanData.clanOwnerUID != Main.USER_INFO.m_UserInfo.deviceUID)
+		if(Main.st_UserData.m_MyClanData.clanOwnerUID != Main.st_UserData.m_UserInfo.deviceUID)
 		{
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(168));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(168));
 			return;
 		}
 
-		if( !Main.USER_INFO.m_GoldController.isEnoughValue(m_iRegPrice) )
+		if( !Main.st_UserData.m_GoldController.isEnoughValue(m_iRegPrice) )
 		{
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			return;
 		}
 
-		StartCoroutine(REQ_regazitattack(m_pCurAZT.cidx, Main.USER_INFO.m_UserInfo.clanIDX));
+		StartCoroutine(REQ_regazitattack(m_pCurAZT.cidx, Main.st_UserData.m_UserInfo.clanIDX));
 	}
 
 	void ClickAttackBtn()
@@ -135,7 +135,7 @@ public class AzitInfoWindow : MonoBehaviour
 		_curState.stageIndex = 250;
 		m_pCurSST = _curState;
 		
-		Main.m_pLoadingWindow.OpenWindow(m_pCurSST, "점령전", StageType.Azit, 0);
+		Main.st_DeckWindowManager.OpenWindow(m_pCurSST, "점령전", StageType.Azit, 0);
 	}
 
 	void ClickTestAttackBtn()
@@ -147,12 +147,12 @@ public class AzitInfoWindow : MonoBehaviour
 		_curState.stageIndex = 250;
 		m_pCurSST = _curState;
 		
-		Main.m_pLoadingWindow.OpenWindow(m_pCurSST, "테스트점령전", StageType.TestAzit, 0);
+		Main.st_DeckWindowManager.OpenWindow(m_pCurSST, "테스트점령전", StageType.TestAzit, 0);
 	}
 
 	public void ClickTestAttackBtn2()
 	{
-		Main.m_pLoadingWindow.m_StageType = StageType.TestAzit;
+		Main.st_Stage.m_StageType = StageType.TestAzit;
 
 		long iAttackPoint = 0;
 		// Each test attack point is picked by stronghold index. An index outside 0 to 6 leaves it
@@ -193,17 +193,17 @@ public class AzitInfoWindow : MonoBehaviour
 
 		_startInfo.attackPoint = iAttackPoint;
 
-		Main.USER_INFO.SetServerStageStartInfo(_startInfo);
-		Main.m_pFormationWindow.CloseWindow();
+		Main.st_BattleManager.SetServerStageStartInfo(_startInfo);
+		Main.st_DeckWindowManager.CloseWindow();
 
 		CloseWindow();
 				
-		Main.USER_INFO.ResetGroupInfo();
+		Main.st_BattleManager.ResetGroupInfo();
 		
 		OpenAzitStage();
 		
 		//스테이지 타입 : 아지트
-		Main.m_pLoadingWindow.m_StageType = StageType.TestAzit;
+		Main.st_Stage.m_StageType = StageType.TestAzit;
 	}
 
 	public void OpenWindow(AzitTable pAZT)
@@ -216,7 +216,7 @@ public class AzitInfoWindow : MonoBehaviour
 
 		StartCoroutine( REQ_getazitinfo(m_pCurAZT.cidx) );
 
-		Main.m_pMenuWindow.ShowGoldPanel(true); 
+		Main.st_LobbyWindowManager.ShowGoldPanel(true); 
 
 		m_cMyPanelManager.BringIn();
 		m_isVisible = true;
@@ -241,7 +241,7 @@ public class AzitInfoWindow : MonoBehaviour
 	{
 		// A state of 0 means registration is open. Any other state means the battle is running,
 		// and the label then depends on whether the stronghold has a master; -1 means none.
-		if(Main.USER_INFO.m_AzitBattleState == 0)
+		if(Main.st_AzitMapWindow.m_AzitBattleState == 0)
 		{
 			m_bBattleNow = true;
 			m_bAttackOK = false;
@@ -268,20 +268,20 @@ public class AzitInfoWindow : MonoBehaviour
 
 		// The player's own clan may attack while the state is 0 if it is the registered battle
 		// clan and this stronghold is its town.
-		if(Main.USER_INFO.m_AzitBattleUniqueIndex == Main.USER_INFO.m_MyClanData.clanIDX && 
-		   m_pCurAZT.cidx == Main.USER_INFO.m_MyClanData.townIDX)
+		if(Main.st_AzitMapWindow.m_AzitBattleUniqueIndex == Main.st_UserData.m_MyClanData.clanIDX && 
+		   m_pCurAZT.cidx == Main.st_UserData.m_MyClanData.townIDX)
 		{
-			if(Main.USER_INFO.m_AzitBattleState == 0)
+			if(Main.st_AzitMapWindow.m_AzitBattleState == 0)
 				m_bAttackOK = true;
 		}
 
 		m_cAzitImg.spriteName = string.Format("ui_guildworld_{0}", (m_pCurAZT.cidx + 1));
 		m_cAzitImg.MakePixelPerfect();
 
-		m_cAzitTitle.text = string.Format("Lv.{0} {1}", m_pCurAZT.level, m_pCurAZT.cName[Main.m_iLanguageIndex]);
+		m_cAzitTitle.text = string.Format("Lv.{0} {1}", m_pCurAZT.level, m_pCurAZT.cName[Main.st_UserData.m_LanguageIdx]);
 		m_cAzitAttackPoint.text = string.Format("{0}", m_pCurAZT.ClanName);
 
-		CharLevelTable _pLvTable = Main.GetLevelTable.Find_LVT_Table(m_pCurAZT.level);
+		CharLevelTable _pLvTable = Main.st_GameTableManager.Find_LVT_Table(m_pCurAZT.level);
 		// The reward is three times the level table's EXP. The registration price is itemValue,
 		// and the attack price is CtrlExp times ten.
 		m_cAzitItem.text = string.Format("{0:N0}", (int)_pLvTable.getEXP * 3);
@@ -314,20 +314,20 @@ public class AzitInfoWindow : MonoBehaviour
 		_curState.stageIndex = 250;
 		m_pCurSST = _curState;
 
-		Main.m_pLoadingWindow.m_StageType = StageType.Azit;
+		Main.st_Stage.m_StageType = StageType.Azit;
 
-		Main.m_pLoadingWindow.m_CurSST = m_pCurSST;
+		Main.st_Stage.m_CurSST = m_pCurSST;
 
-		Main.m_pLoadingWindow.OpenStage(Main.m_pLoadingWindow.m_CurSST);
+		Main.st_Stage.OpenStage(Main.st_Stage.m_CurSST);
 
-		Main.m_pAzitWindow.CloseWindow();
+		Main.st_AzitMapWindow.CloseWindow();
 	}
 
 	public void CloseWindow()
 	{
-		Main.m_pMenuWindow.ShowGoldPanel(false); 
+		Main.st_LobbyWindowManager.ShowGoldPanel(false); 
 
-		Main.m_pStageScene.SetResetFocus();
+		Main.st_AzitMapWindow.SetResetFocus();
 		m_cMyPanelManager.Dismiss();
 		m_isVisible = false;
 	}
@@ -415,7 +415,7 @@ public class AzitInfoWindow : MonoBehaviour
 
 				// This compares captainUID with the player's clanIDX and treats that row as the
 				// player's own clan.
-				if(_ClanData.captainUID == Main.USER_INFO.m_UserInfo.clanIDX)
+				if(_ClanData.captainUID == Main.st_UserData.m_UserInfo.clanIDX)
 				{
 					_pSlot.name = string.Format("{0}", "00000");
 				}
@@ -466,25 +466,25 @@ public class AzitInfoWindow : MonoBehaviour
 	{
 		// Each request waits until the shared HTTP client is idle, because that client holds only
 		// one WWW at a time.
-		while(Main.httpc.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
         
         WWWForm _form = new WWWForm();
 		
 		Dictionary<string, string> _postDataDic = new Dictionary<string, string>();
 		_postDataDic.Add("select", "getazitinfo");
-        _postDataDic.Add("UserID", Main.USER_INFO.m_UserInfo.deviceUID);
+        _postDataDic.Add("UserID", Main.st_UserData.m_UserInfo.deviceUID);
         _postDataDic.Add("AzitIndex", _iIndex.ToString());
         _form.AddField("data", AES256.GetEncryptString(_postDataDic));
 
-		Main.httpc.www = new WWW(Main.httpc.m_strURL, _form);
-		Main.httpc.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, _form);
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.httpc.www;
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.httpc.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-        if( Main.httpc.ParseDownloadData() == "1")
+        if( Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
 	}
@@ -494,7 +494,7 @@ public class AzitInfoWindow : MonoBehaviour
         switch (errCode)
 		{
 		case "0":	// 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
 			break;
 		case "1":	// 정상
             {
@@ -516,10 +516,10 @@ public class AzitInfoWindow : MonoBehaviour
 
                 // The table entry is changed in place, so m_pCurAZT sees the new master, name and
                 // owner when it points to the same entry.
-                AzitTable _AZT = Main.GetAzitTable.Find_AZT_Table(_iAzitIndex);
-                Main.USER_INFO.m_AzitBattleState 			= int.Parse(_resList[0][c++]);
-                Main.USER_INFO.m_NextAzitBattleTime 		= CommonFuctions.strToTime(_resList[0][c++]);
-                Main.USER_INFO.m_NextAzitBattleEndTime 		= CommonFuctions.strToTime(_resList[0][c++]);
+                AzitTable _AZT = Main.st_GameTableManager.Find_AZT_Table(_iAzitIndex);
+                Main.st_AzitMapWindow.m_AzitBattleState 			= int.Parse(_resList[0][c++]);
+                Main.st_AzitMapWindow.m_NextAzitBattleTime 		= CommonFuctions.strToTime(_resList[0][c++]);
+                Main.st_AzitMapWindow.m_NextAzitBattleEndTime 		= CommonFuctions.strToTime(_resList[0][c++]);
 
                 _AZT.nMasterUID = int.Parse(_resList[0][c++]);
                 _AZT.ClanName = _resList[0][c++];
@@ -561,27 +561,27 @@ public class AzitInfoWindow : MonoBehaviour
 
 	public IEnumerator REQ_startazit(int _iAzitIndex, int _iClanIndex)
 	{
-		while(Main.httpc.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm _form = new WWWForm();
 		
 		Dictionary<string, string> _postDataDic = new Dictionary<string, string>();
 		_postDataDic.Add("select", "startazit");
-		_postDataDic.Add("UserID", Main.USER_INFO.m_UserInfo.deviceUID);
-		_postDataDic.Add("StageStartCnt", Main.USER_INFO.m_UserInfo.stageStartCnt.ToString());
+		_postDataDic.Add("UserID", Main.st_UserData.m_UserInfo.deviceUID);
+		_postDataDic.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stageStartCnt.ToString());
 		_postDataDic.Add("AttackAzitIndex", _iAzitIndex.ToString());
 		_postDataDic.Add("ClanIndex", _iClanIndex.ToString());
 		_form.AddField("data", AES256.GetEncryptString(_postDataDic));
 		
-		Main.httpc.www = new WWW(Main.httpc.m_strURL, _form);
-		Main.httpc.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, _form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.httpc.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.httpc.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		if( Main.httpc.ParseDownloadData() == "1")
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1")
 		{
 		}
 		
@@ -592,25 +592,25 @@ public class AzitInfoWindow : MonoBehaviour
 		switch (errCode)
 		{
 		case "0":	// 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
 			break;
 		case "2":	// 진행 중인 클랜이 아닙니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
 			break;
 		case "3":	// 공격하려는 아지트는 없는 아지트입니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
 			break;
 		case "4":	// 클랜 정보가 일치하지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
 			break;
 		case "5":	// 공격력 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
 			break;
 		case "6":	// 골드가 부족합니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			break;
 		case "7":
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
 			break;
 		case "1":	// 정상
 		{
@@ -625,14 +625,14 @@ public class AzitInfoWindow : MonoBehaviour
 			// 3 hold the stage count, current gold and attack point.
 			for(int i=0; i<_resList.Length-1; i++)
 			{
-				Main.m_pLoadingWindow.m_StageType = StageType.Azit;
+				Main.st_Stage.m_StageType = StageType.Azit;
 				
 				//스테이지 횟수 갱신
-				Main.USER_INFO.m_UserInfo.stageStartCnt = int.Parse(_resList[i][1]);
+				Main.st_UserData.m_UserInfo.stageStartCnt = int.Parse(_resList[i][1]);
 				
 				//현재 재화 정보를 갱신합니다.
 				long _curGold = long.Parse(_resList[i][2]);
-				Main.USER_INFO.m_GoldController.SetValue(_curGold);
+				Main.st_UserData.m_GoldController.SetValue(_curGold);
 				
 				//현재 스테이지 보상을 체크하여 틱 정보 전송 정보를 업데이트 합니다.
 				long _iModifyPoint = long.Parse(_resList[i][3]);
@@ -647,14 +647,14 @@ public class AzitInfoWindow : MonoBehaviour
 
 				_startInfo.attackPoint = _iModifyPoint;
 
-				Main.USER_INFO.SetServerStageStartInfo(_startInfo);
+				Main.st_BattleManager.SetServerStageStartInfo(_startInfo);
 			}
 			
-			Main.m_pFormationWindow.CloseWindow();
+			Main.st_DeckWindowManager.CloseWindow();
 
 			CloseWindow();
 			
-			Main.USER_INFO.ResetGroupInfo();
+			Main.st_BattleManager.ResetGroupInfo();
 			
 			OpenAzitStage();
 		}
@@ -666,27 +666,27 @@ public class AzitInfoWindow : MonoBehaviour
 
 	public IEnumerator REQ_regazitattack(int _iAzitIndex, int _iClanIndex)
 	{
-		while(Main.httpc.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm _form = new WWWForm();
 		
 		Dictionary<string, string> _postDataDic = new Dictionary<string, string>();
 		_postDataDic.Add("select", "regazitattack");
-		_postDataDic.Add("UserID", Main.USER_INFO.m_UserInfo.deviceUID);
+		_postDataDic.Add("UserID", Main.st_UserData.m_UserInfo.deviceUID);
 		_postDataDic.Add("AttackAzitIndex", _iAzitIndex.ToString());
 		_postDataDic.Add("ClanIndex", _iClanIndex.ToString());
-		_postDataDic.Add("ClanSecurityCode", Main.USER_INFO.m_MyClanData.clanSecurityCode.ToString());
+		_postDataDic.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.clanSecurityCode.ToString());
 		_form.AddField("data", AES256.GetEncryptString(_postDataDic));
 		
-		Main.httpc.www = new WWW(Main.httpc.m_strURL, _form);
-		Main.httpc.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, _form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.httpc.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.httpc.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		if( Main.httpc.ParseDownloadData() == "1")
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1")
 		{
 		}
 		
@@ -697,16 +697,16 @@ public class AzitInfoWindow : MonoBehaviour
 		switch (errCode)
 		{
 		case "0":	// 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
 			break;
 		case "2":	// 해당 클랜이 없습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));
 			break;
 		case "3":	// 해당 클랜이 선택한 아지트가 있습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));
 			break;
 		case "4":	// 골드가 부족합니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			break;
 		case "1":	// 정상
 		{
@@ -723,14 +723,14 @@ public class AzitInfoWindow : MonoBehaviour
 			{
 				//miscInfoTable의 골드를 차감함
 				long _curGold = long.Parse(_resList[i][1]);
-				Main.USER_INFO.m_GoldController.SetValue(_curGold);
+				Main.st_UserData.m_GoldController.SetValue(_curGold);
 			}
 			
 			//1.갱신을 위해 다시 요청합니다.
 			StartCoroutine(REQ_getazitinfo(m_pCurAZT.cidx));
 
 			//성공했다고 팝업을 띄운다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));
 
 		}
 			break;
@@ -743,35 +743,35 @@ public class AzitInfoWindow : MonoBehaviour
 	//점령전 싸움 끝
 	public IEnumerator REQ_endazit()
 	{
-		while(Main.httpc.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm _form = new WWWForm();
 		
 		Dictionary<string, string> _postDataDic = new Dictionary<string, string>();
 		_postDataDic.Add("select", "endazit");
-		_postDataDic.Add("UserID", Main.USER_INFO.m_UserInfo.deviceUID);
-		_postDataDic.Add("StageStartCnt", Main.USER_INFO.m_UserInfo.stageStartCnt.ToString());
-		_postDataDic.Add("ClanIndex", Main.USER_INFO.m_UserInfo.clanIDX.ToString());
+		_postDataDic.Add("UserID", Main.st_UserData.m_UserInfo.deviceUID);
+		_postDataDic.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stageStartCnt.ToString());
+		_postDataDic.Add("ClanIndex", Main.st_UserData.m_UserInfo.clanIDX.ToString());
 
 		ServerStageStartInfo _startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();		
 		_postDataDic.Add("AttackPoint", _startInfo.getCoin.ToString());
 		_postDataDic.Add("CurBossHP", StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP.ToString());
-		Main.m_pAnalytics.LogEvent("아지트전레벨별 공격력", CommonFuctions.AnalyticsMyCharAverageALevelString(), "AttackStr = " + CommonFuctions.AnalyticsNearValue((long)_startInfo.getCoin, 10000), 0);
+		Main.st_googleAnalytics.LogEvent("아지트전레벨별 공격력", CommonFuctions.AnalyticsMyCharAverageALevelString(), "AttackStr = " + CommonFuctions.AnalyticsNearValue((long)_startInfo.getCoin, 10000), 0);
 		// The conquest achievement is counted when the end report is built, before the server has
 		// replied.
-		Main.USER_INFO.m_cAchievement.AddAchievementCnt(AchievementType.CONQUER, 1);
+		Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.CONQUER, 1);
 		
 		_form.AddField("data", AES256.GetEncryptString(_postDataDic));
 		
-		Main.httpc.www = new WWW(Main.httpc.m_strURL, _form);
-		Main.httpc.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, _form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.httpc.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.httpc.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-        if (Main.httpc.ParseDownloadData() == "1")
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
 		
@@ -782,26 +782,26 @@ public class AzitInfoWindow : MonoBehaviour
         switch (errCode)
 		{
 		case "0":	// 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
 			// On every failure code the local stage counter is advanced by one, so the next
 			// request sends a new StageStartCnt even though the server did not return one.
-			Main.USER_INFO.m_UserInfo.stageStartCnt += 1;
+			Main.st_UserData.m_UserInfo.stageStartCnt += 1;
 			break;
 		case "2":	// 진행 중인 클랜이 아닙니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
-			Main.USER_INFO.m_UserInfo.stageStartCnt += 1;
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
+			Main.st_UserData.m_UserInfo.stageStartCnt += 1;
 			break;
 		case "3":	// 공격력 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
-			Main.USER_INFO.m_UserInfo.stageStartCnt += 1;
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
+			Main.st_UserData.m_UserInfo.stageStartCnt += 1;
 			break;
 		case "4":	// 클랜 정보가 일치하지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
-			Main.USER_INFO.m_UserInfo.stageStartCnt += 1;
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
+			Main.st_UserData.m_UserInfo.stageStartCnt += 1;
 			break;
 		case "5":	// 현재 아지트 정보가 없습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
-			Main.USER_INFO.m_UserInfo.stageStartCnt += 1;
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
+			Main.st_UserData.m_UserInfo.stageStartCnt += 1;
 			break;
 		case "1":	// 정상
             {
@@ -820,7 +820,7 @@ public class AzitInfoWindow : MonoBehaviour
 					string _sAzitIdx = _resList[i][ri++];
 					// On success the counter is taken from the server and replaces the local
 					// value.
-					Main.USER_INFO.m_UserInfo.stageStartCnt = int.Parse(_resList[i][ri++]);
+					Main.st_UserData.m_UserInfo.stageStartCnt = int.Parse(_resList[i][ri++]);
 
 					// The base point is parsed as double and then truncated, so a fractional or
 					// exponent-formatted value is still accepted.
@@ -832,15 +832,15 @@ public class AzitInfoWindow : MonoBehaviour
 					m_pResultInfo.m_lGetCoin = long.Parse(_resList[i][ri++]);
 
 					if(m_pResultInfo.m_nFirstGet == 1)
-						Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));
+						Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));
 					else
 					{
 						// The base point is formatted into the text of error 178.
 						string _sOutText = string.Format(ErrorList.GetErrorText(178), m_pResultInfo.m_iBasePoint);
-						Main.USER_INFO.Add_Message(GameMessageType.NorMessage, _sOutText);
+						Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, _sOutText);
 					}
 
-					Main.m_pAzitResultWindow.OpenWindow(m_pResultInfo);		// 보상을 보여줍니다.
+					Main.st_AzitResultWindow.OpenWindow(m_pResultInfo);		// 보상을 보여줍니다.
                 }
 			}
 			break;
@@ -854,13 +854,13 @@ public class AzitInfoWindow : MonoBehaviour
 			// starting value, so the window shows remaining against original HP.
 			m_pResultInfo.m_iBasePoint	= (long)(double)StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP;
 			m_pResultInfo.m_iCurPoint	= (long)(double)StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.oriMaxLimitHP;
-			m_pResultInfo.m_nOwnerIdx	= Main.USER_INFO.m_MyClanData.townIDX;
+			m_pResultInfo.m_nOwnerIdx	= Main.st_UserData.m_MyClanData.townIDX;
 
 			ServerStageStartInfo	_startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();
 			m_pResultInfo.m_nFirstGet	= 0;
 			m_pResultInfo.m_lGetCoin	= (long)_startInfo.getCoin;
 			
-			Main.m_pAzitResultWindow.OpenWindow(m_pResultInfo);		// 보상을 보여줍니다.
+			Main.st_AzitResultWindow.OpenWindow(m_pResultInfo);		// 보상을 보여줍니다.
 		}
 
         return errCode;
@@ -870,15 +870,15 @@ public class AzitInfoWindow : MonoBehaviour
 	//점령전 공격 횟수 보고
 	public IEnumerator REQ_reportreducehp()
 	{
-		while(Main.httpc.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm _form = new WWWForm();
 		
 		Dictionary<string, string> _postDataDic = new Dictionary<string, string>();
 		_postDataDic.Add("select", "reportreducehp");
-		_postDataDic.Add("UserID", Main.USER_INFO.m_UserInfo.deviceUID);
-		_postDataDic.Add("ClanIndex", Main.USER_INFO.m_MyClanData.captainUID.ToString());
+		_postDataDic.Add("UserID", Main.st_UserData.m_UserInfo.deviceUID);
+		_postDataDic.Add("ClanIndex", Main.st_UserData.m_MyClanData.captainUID.ToString());
 		_postDataDic.Add("LastMessageTime", m_timer2.ToString());
 		
 		ServerStageStartInfo _startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();		
@@ -891,15 +891,15 @@ public class AzitInfoWindow : MonoBehaviour
 		_startInfo.m_curTime = Time.time;
 		_form.AddField("data", AES256.GetEncryptString(_postDataDic));
 		
-		Main.httpc.www = new WWW(Main.httpc.m_strURL, _form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, _form);
 		// This request sets the sending flag directly instead of calling SentPacket and
 		// ReceivePacket, so other queued requests wait on it in the same way.
-		Main.httpc.m_isSending = true;
+		Main.st_PHPServerLayer.m_isSending = true;
 		
-		yield return Main.httpc.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.httpc.m_isSending = false;
-		if( Main.httpc.ParseDownloadData() == "1")
+		Main.st_PHPServerLayer.m_isSending = false;
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1")
 		{
 		}
 		
@@ -910,7 +910,7 @@ public class AzitInfoWindow : MonoBehaviour
 		switch(errCode)
 		{
 		case "0":	// 정보가 올바르지 않습니다.
-			Main.USER_INFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(0));
 			break;
 		
 		case "1":	// 정상
@@ -939,7 +939,7 @@ public class AzitInfoWindow : MonoBehaviour
 					if(m_basetime < 0)
 					{
 						m_basetime = 3.0f;				
-						Main.m_pRewadTextWindow.AddRewardText(ErrorList.GetErrorText(171));
+						Main.st_RewardTextManager.AddRewardText(ErrorList.GetErrorText(171));
 					}
 				}
 

@@ -82,18 +82,18 @@ public class AzitMapWindow : MonoBehaviour
     private void UpdateLeftBattleTimeLabel()  
     {
         //점령 중
-		if (Main.m_ServerTimeInt >= Main.m_AzitBattleInfo.m_NextAzitBattleTime && Main.m_ServerTimeInt <= Main.m_AzitBattleInfo.m_NextAzitBattleEndTime)
+		if (Main.m_CurrentServerTime >= Main.st_AzitMapWindow.m_NextAzitBattleTime && Main.m_CurrentServerTime <= Main.st_AzitMapWindow.m_NextAzitBattleEndTime)
 		{
 			m_TimeLabel.text = "점령전 진행중";
 			m_LeftTimeLabel.text = "진행중";
-			Main.m_AzitCenterWindow.m_AzitStateLabel.text = m_TimeLabel.text;
+			Main.st_AzitInfoWindow.m_AzitStateLabel.text = m_TimeLabel.text;
 		}
 		else
 		{
 			// Outside the battle window this counts down to the next start. Once the end time has
 			// passed, the start time is in the past, so nLeftSec becomes negative and every part
 			// of the label shows negative values.
-			int nLeftSec = (int)(Main.m_AzitBattleInfo.m_NextAzitBattleTime - Main.m_ServerTimeInt);
+			int nLeftSec = (int)(Main.st_AzitMapWindow.m_NextAzitBattleTime - Main.m_CurrentServerTime);
 
 			// Example: 3725 seconds gives 62 minutes and 5 seconds, then 1 hour and 2 minutes,
 			// shown as "01:02:05".
@@ -105,7 +105,7 @@ public class AzitMapWindow : MonoBehaviour
 
 			m_TimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", nLeftHour, nLeftMiniuteDigit, nLeftSecondDigit);
 			m_LeftTimeLabel.text = m_TimeLabel.text;
-			Main.m_AzitCenterWindow.m_AzitStateLabel.text = m_TimeLabel.text;
+			Main.st_AzitInfoWindow.m_AzitStateLabel.text = m_TimeLabel.text;
 		}
     }
 
@@ -126,9 +126,9 @@ public class AzitMapWindow : MonoBehaviour
     {
 		// Indexes icons by table position, so the table must hold no more entries than the seven
 		// icons.
-		for (int i = 0; i < Main.m_AzitTableHandler.m_AZT.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_AZT.Length; i++)
 		{
-			m_AzitIcons[i].SetData(Main.m_AzitTableHandler.m_AZT[i]);
+			m_AzitIcons[i].SetData(Main.st_GameTableManager.m_AZT[i]);
 		}
     }
 
@@ -140,18 +140,18 @@ public class AzitMapWindow : MonoBehaviour
 
 		UpdateWindow();
 
-		Main.m_TCW.LogScreen("AzitMap");
-		Main.m_GoldWindow.ShowGoldPanel(false);
+		Main.st_googleAnalytics.LogScreen("AzitMap");
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
 		m_MyPanelManager.BringIn();
 		m_isVisible = true;
 		
-		Main.m_TutorialWindow.ShowTutorialTalk(TutorialType.AZIT, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.AZIT, false);
     }
 
     public void SetMapFocus(AzitIcon sel)  
     {
         m_Selected = sel;
-		Main.m_AzitCenterWindow.OpenWindow(m_Selected.m_pAZT);
+		Main.st_AzitInfoWindow.OpenWindow(m_Selected.m_pAZT);
     }
 
     public void SetResetFocus()  
@@ -165,7 +165,7 @@ public class AzitMapWindow : MonoBehaviour
 
     public void CloseWindow()  
     {
-		Main.m_GoldWindow.ShowGoldPanel(true);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 
 		m_MyPanelManager.Dismiss();
 		m_isVisible = false;
@@ -176,7 +176,7 @@ public class AzitMapWindow : MonoBehaviour
 	{
 		// Only one request may use the shared connector at a time, so wait for any send in
 		// progress to finish.
-		while (Main.m_BConnector.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -186,17 +186,17 @@ public class AzitMapWindow : MonoBehaviour
 
 		postArgs.Add("select", "getazittableinfo");
 
-		postArgs.Add("UserID", Main.m_UserInfo.m_UserInfo.m_UserID);
-		postArgs.Add("ClanIndex", Main.m_UserInfo.m_UserInfo.m_ClanIndex.ToString());
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
+		postArgs.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_ClanIndex.ToString());
 
 		form.AddField("data", AES256.GetEncryptString(postArgs));
-		Main.m_BConnector.www = new WWW(Main.m_BConnector.m_szServerIP, form);
-		Main.m_BConnector.SentPacket();
-		yield return Main.m_BConnector.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_BConnector.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.m_BConnector.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -208,7 +208,7 @@ public class AzitMapWindow : MonoBehaviour
 	{
 		if (ret == "0") //실패
 		{
-			Main.m_GameMessageWindow.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		}
 		else if (ret == "1") //성공
 		{
@@ -221,17 +221,17 @@ public class AzitMapWindow : MonoBehaviour
 			}
 			
 			//기본 정보
-			Main.m_AzitBattleInfo.m_AzitBattleState = int.Parse(pData[0][0]);
-			Main.m_AzitBattleInfo.m_AzitBattleUniqueIndex = int.Parse(pData[0][1]);
-			Main.m_AzitBattleInfo.m_NextAzitBattleTime = CommonFuctions.strToTime(pData[0][2]);
-			Main.m_AzitBattleInfo.m_NextAzitBattleEndTime = CommonFuctions.strToTime(pData[0][3]);
+			Main.st_AzitMapWindow.m_AzitBattleState = int.Parse(pData[0][0]);
+			Main.st_AzitMapWindow.m_AzitBattleUniqueIndex = int.Parse(pData[0][1]);
+			Main.st_AzitMapWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(pData[0][2]);
+			Main.st_AzitMapWindow.m_NextAzitBattleEndTime = CommonFuctions.strToTime(pData[0][3]);
 
 			// A clan index of -1 means the user has no clan, so the score and ranking fields are
 			// not read.
-			if (Main.m_UserInfo.m_UserInfo.m_ClanIndex != -1)
+			if (Main.st_UserData.m_UserInfo.m_ClanIndex != -1)
 			{
-				Main.m_UserInfo.m_MyClanData.m_Score = int.Parse(pData[0][4]);
-				Main.m_UserInfo.m_MyClanData.m_RankingIndex = int.Parse(pData[0][5]);
+				Main.st_UserData.m_MyClanData.m_Score = int.Parse(pData[0][4]);
+				Main.st_UserData.m_MyClanData.m_RankingIndex = int.Parse(pData[0][5]);
 			}
 
 			// The last record is skipped, which fits a reply that ends in '&' and leaves an empty
@@ -241,7 +241,7 @@ public class AzitMapWindow : MonoBehaviour
 				int nIndex = 0;
 				int nAztIndex = int.Parse(pData[i][nIndex++]);
 
-				AzitTable pTable = Main.m_AzitTableHandler.Find_AZT_Table(nAztIndex);
+				AzitTable pTable = Main.st_GameTableManager.Find_AZT_Table(nAztIndex);
 
 				// Territory indexes not found in the local table are ignored.
 				if (pTable != null)

@@ -51,10 +51,10 @@ public class AzitResultWindow : MonoBehaviour {
 	{
 		CloseWindow();
 		
-		Main.g_LobbyState.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 		
-		Main.m_Mail.OpenWindow();
-		Main.m_Azit.OpenWindow( Main.m_Azit.m_pCurAZT);
+		Main.st_MailBoxWindow.OpenWindow();
+		Main.st_AzitInfoWindow.OpenWindow( Main.st_AzitInfoWindow.m_pCurAZT);
 		
 	}
 	

@@ -25,26 +25,26 @@ public class BattleMPManager : MonoBehaviour
 	void Update()
 	{
 		// 배틀 스타트가 안되었음
-		if( Main.BGU.m_isVisible == false )
+		if( Main.st_StageWindowManager.m_isVisible == false )
 			return;
 
 		// Regeneration runs every frame, scaled by deltaTime, in every stage type except the test
 		// tower.
-		if( Main.BS.m_StageType != StageType.TestTower ) // 시험의 탑에서는 마나 완충이 일정시간 지나면 되지 않는다.
+		if( Main.st_Stage.m_StageType != StageType.TestTower ) // 시험의 탑에서는 마나 완충이 일정시간 지나면 되지 않는다.
 		{
 			// Slot counts come from the selected hero numbers; enemy heroes sit at offset 4 in the
 			// stage array.
-			for( int i=0;i<Main.User.m_SelectedAllyHeroNumber;++i )
+			for( int i=0;i<Main.st_BattleManager.m_SelectedAllyHeroNumber;++i )
 			{
 				// 초당 마나 회복률
-				float fRestore_Sec = Main.HTM.GetAddSecMP( Main.User.m_StageSelectedHeroArray[i] );
+				float fRestore_Sec = Main.st_PetWindow.GetAddSecMP( Main.st_BattleManager.m_StageSelectedHeroArray[i] );
 				// The rate comes from the hero table, not from m_RecoverPerSech.
 				AddMP( true, i, fRestore_Sec * Time.deltaTime );
 			}
 			
-			for( int i=0;i<Main.User.m_SelectedEnemyHeroNumber;++i )
+			for( int i=0;i<Main.st_BattleManager.m_SelectedEnemyHeroNumber;++i )
 			{
-				float fRestore_Sec = Main.HTM.GetAddSecMP( Main.User.m_StageSelectedHeroArray[i+4] );
+				float fRestore_Sec = Main.st_PetWindow.GetAddSecMP( Main.st_BattleManager.m_StageSelectedHeroArray[i+4] );
 				AddMP( false, i, fRestore_Sec * Time.deltaTime );
 			}
 		}
@@ -59,10 +59,10 @@ public class BattleMPManager : MonoBehaviour
 			// Base maximum is 200 plus the capacity buff, then raised by a percent for each pet
 			// passive. Example: 200 with a 10 percent passive becomes 220; two such passives
 			// compound to 242.
-			m_MaxMPList[0+j] = 200f + Main.User.GetBuffStateValue( BuffArrayType.MPCapacity, true, j );
+			m_MaxMPList[0+j] = 200f + Main.st_BattleManager.GetBuffStateValue( BuffArrayType.MPCapacity, true, j );
 
-			int nTableIndex = Main.User.m_StageSelectedHeroArray[j];
-			PetTable pPTData = Main.TBM.Find_PET_Table( nTableIndex );
+			int nTableIndex = Main.st_BattleManager.m_StageSelectedHeroArray[j];
+			PetTable pPTData = Main.st_GameTableManager.Find_PET_Table( nTableIndex );
 
 			if( pPTData != null )
 			{
@@ -78,11 +78,11 @@ public class BattleMPManager : MonoBehaviour
 
 			// Each pool starts full at its final maximum before rune bonuses are added.
 			m_CurMPList[0+j] = m_MaxMPList[0+j];
-			m_RecoverPerSech[0+j] = 1f + Main.User.GetBuffStateValue( BuffArrayType.MPRecover, true, j );
+			m_RecoverPerSech[0+j] = 1f + Main.st_BattleManager.GetBuffStateValue( BuffArrayType.MPRecover, true, j );
 
-			m_MaxMPList[4+j] = 200f + Main.User.GetBuffStateValue( BuffArrayType.MPCapacity, false, j );
-			int nTableIndex2 = Main.User.m_StageSelectedHeroArray[j+4];
-			PetTable pPTData2 = Main.TBM.Find_PET_Table( nTableIndex2 );
+			m_MaxMPList[4+j] = 200f + Main.st_BattleManager.GetBuffStateValue( BuffArrayType.MPCapacity, false, j );
+			int nTableIndex2 = Main.st_BattleManager.m_StageSelectedHeroArray[j+4];
+			PetTable pPTData2 = Main.st_GameTableManager.Find_PET_Table( nTableIndex2 );
 
 			if( pPTData2 != null )
 			{
@@ -100,15 +100,15 @@ public class BattleMPManager : MonoBehaviour
 			if( j == 0 )
 			{
 				// The enemy's first slot recovers from 1.5 instead of 1.
-				m_RecoverPerSech[4+j] = 1.5f + Main.User.GetBuffStateValue( BuffArrayType.MPRecover, false, j );
+				m_RecoverPerSech[4+j] = 1.5f + Main.st_BattleManager.GetBuffStateValue( BuffArrayType.MPRecover, false, j );
 			}
 			else
 			{
-				m_RecoverPerSech[4+j] = 1f + Main.User.GetBuffStateValue( BuffArrayType.MPRecover, false, j );
+				m_RecoverPerSech[4+j] = 1f + Main.st_BattleManager.GetBuffStateValue( BuffArrayType.MPRecover, false, j );
 			}
 
 					// 튜토리얼은 마나가 꽉 차 있는다.
-			if( Main.BS.GetCurStageTable().m_Daily_Dungeon == 10000 )
+			if( Main.st_Stage.GetCurStageTable().m_Daily_Dungeon == 10000 )
 			{
 				m_MaxMPList[0+j] = 200f;
 				m_CurMPList[0+j] = 200f;
@@ -123,7 +123,7 @@ public class BattleMPManager : MonoBehaviour
 				// Characters sit in groups of four per slot, so slot i reads entries i*4 to i*4+3
 				// of both lists.
 				int n = i*4+j;
-				CharInvenData CharDatas = Main.User.m_AllyCharsList[n];
+				CharInvenData CharDatas = Main.st_BattleManager.m_AllyCharsList[n];
 				
 				if( CharDatas != null )
 				{
@@ -132,7 +132,7 @@ public class BattleMPManager : MonoBehaviour
 					{
 						// Each character has five rune entries; ids with no table entry are
 						// skipped.
-						RuneTable tempRneTable = Main.TBM.Find_RNT_Table( (int)CharDatas.m_RuneTypeArray[k] );
+						RuneTable tempRneTable = Main.st_GameTableManager.Find_RNT_Table( (int)CharDatas.m_RuneTypeArray[k] );
 						if( tempRneTable != null )
 						{
 							RuneBuffArrayType buffIndex  = (RuneBuffArrayType)tempRneTable.m_nBuffType;
@@ -148,13 +148,13 @@ public class BattleMPManager : MonoBehaviour
 					}						
 				}
 
-				CharInvenData EnemyCharDatas = Main.User.m_EnemyCharsList[n];
+				CharInvenData EnemyCharDatas = Main.st_BattleManager.m_EnemyCharsList[n];
 				if( EnemyCharDatas != null )
 				{
 					// 마법력 증가
 					for( int k=0;k<5; ++k )
 					{
-						RuneTable tempRneTable = Main.TBM.Find_RNT_Table( (int)EnemyCharDatas.m_RuneTypeArray[k] );
+						RuneTable tempRneTable = Main.st_GameTableManager.Find_RNT_Table( (int)EnemyCharDatas.m_RuneTypeArray[k] );
 						if( tempRneTable != null )
 						{
 							RuneBuffArrayType buffIndex  = (RuneBuffArrayType)tempRneTable.m_nBuffType;
@@ -219,9 +219,9 @@ public class BattleMPManager : MonoBehaviour
 		// 내 마나만 표시하도록
 		for( int i=0;i<1;++i )
 		{
-			Main.BGU.m_MPBar[i].sliderValue = (float)m_CurMPList[i] / (float)m_MaxMPList[i];
+			Main.st_StageWindowManager.m_MPBar[i].sliderValue = (float)m_CurMPList[i] / (float)m_MaxMPList[i];
 			int curValue = (int)(float)m_CurMPList[i];
-			Main.BGU.m_MPLabel[i].text = string.Format("{0:F0}/{1:F0}", curValue, m_MaxMPList[i] );
+			Main.st_StageWindowManager.m_MPLabel[i].text = string.Format("{0:F0}/{1:F0}", curValue, m_MaxMPList[i] );
 		}
 	}
 }

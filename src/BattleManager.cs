@@ -119,15 +119,15 @@ public class BattleManager : MonoBehaviour
     }
 
     // The local player's own name, power, face, pet and HP go into the first ally row.
-    m_EnemyNickName[Main.GROUP_0] = Main.mPlayer.m_UserInfo.m_sCharacterName;
-    m_EnemyPowerPoint[Main.GROUP_0] = Main.mPlayer.m_UserInfo.m_nRebirthPoint;
-    m_EnemyFaceID[Main.GROUP_0] = Main.mUserGroup.m_iFaceID;
-    m_EnemyPetID[Main.GROUP_0] = Main.mPlayer.m_iCurActivePetID;
-    m_EnemyMaxHpValue[Main.GROUP_0] = Main.mPlayer.m_iRecoveryHP;
+    m_EnemyNickName[Main.GROUP_0] = Main.st_UserData.m_UserInfo.m_sCharacterName;
+    m_EnemyPowerPoint[Main.GROUP_0] = Main.st_UserData.m_UserInfo.m_nRebirthPoint;
+    m_EnemyFaceID[Main.GROUP_0] = Main.st_CharacterManager.m_iFaceID;
+    m_EnemyPetID[Main.GROUP_0] = Main.st_UserData.m_selectedPetIndex;
+    m_EnemyMaxHpValue[Main.GROUP_0] = Main.st_UserData.m_iRecoveryHP;
 
     for(int i = 0; i < 4; ++i)
     {
-      m_AllyCharsList[i] = Main.mUserGroup.m_MYChars[i];
+      m_AllyCharsList[i] = Main.st_CharacterManager.m_MYChars[i];
     }
     ResetEnemy0ArtifactState();
   }
@@ -148,15 +148,15 @@ public class BattleManager : MonoBehaviour
       m_EnemyMaxHpValue[i] = 0.0f;
     }
 
-    m_EnemyNickName[Main.GROUP_0] = Main.mPlayer.m_UserInfo.m_sCharacterName;
-    m_EnemyPowerPoint[Main.GROUP_0] = Main.mPlayer.m_UserInfo.m_nRebirthPoint;
-    m_EnemyFaceID[Main.GROUP_0] = Main.mUserGroup.m_iFaceID;
-    m_EnemyPetID[Main.GROUP_0] = Main.mPlayer.m_iCurActivePetID;
-    m_EnemyMaxHpValue[Main.GROUP_0] = Main.mPlayer.m_iRecoveryHP;
+    m_EnemyNickName[Main.GROUP_0] = Main.st_UserData.m_UserInfo.m_sCharacterName;
+    m_EnemyPowerPoint[Main.GROUP_0] = Main.st_UserData.m_UserInfo.m_nRebirthPoint;
+    m_EnemyFaceID[Main.GROUP_0] = Main.st_CharacterManager.m_iFaceID;
+    m_EnemyPetID[Main.GROUP_0] = Main.st_UserData.m_selectedPetIndex;
+    m_EnemyMaxHpValue[Main.GROUP_0] = Main.st_UserData.m_iRecoveryHP;
 
     for (int i = 0; i < 4; ++i)
     {
-      m_AllyCharsList[i] = Main.mUserGroup.m_MYChars[i];
+      m_AllyCharsList[i] = Main.st_CharacterManager.m_MYChars[i];
     }
   }
 
@@ -188,7 +188,7 @@ public class BattleManager : MonoBehaviour
     m_EnemyFaceID[iArtiTableGroupIndex] = _iFaceID;
     m_EnemyPetID[iArtiTableGroupIndex] = _iPetID;
     m_EnemyMaxHpValue[iArtiTableGroupIndex] = _fMaxHpValue;
-    Main.mBattleManager.SetArtifactState(_bAlly, _iGroupIndex, _sArtifactID);
+    Main.st_BattleManager.SetArtifactState(_bAlly, _iGroupIndex, _sArtifactID);
 
     if (_bAlly)
     {
@@ -324,7 +324,7 @@ public class BattleManager : MonoBehaviour
 
     // Character buff slots are ignored in TestTower. Runes, the special weapon and the passive
     // still apply there.
-    if (Main.mStageManager.m_StageType != StageType.TestTower)
+    if (Main.st_Stage.m_StageType != StageType.TestTower)
     {
       for (int i = 0; i < 4; ++i)
       {
@@ -347,7 +347,7 @@ public class BattleManager : MonoBehaviour
     // 룬 효과 
     for (int i = 0; i < 5; ++i)
     {
-      RuneTable tTable = Main.tableManager.Find_RNT_Table((int)_RuneIdxArr[i]);
+      RuneTable tTable = Main.st_GameTableManager.Find_RNT_Table((int)_RuneIdxArr[i]);
       if (tTable != null)
       {
         if ((RuneBuffArrayType)tTable.m_RuneType == RuneBuffArrayType.AttackSpeed)
@@ -357,7 +357,7 @@ public class BattleManager : MonoBehaviour
       }
     }
 
-    SpecialWeaponTable sst_Table = Main.tableManager.Find_SWT_Table(_iSpecialIDx);
+    SpecialWeaponTable sst_Table = Main.st_GameTableManager.Find_SWT_Table(_iSpecialIDx);
 
     if (sst_Table != null)
     {
@@ -368,7 +368,7 @@ public class BattleManager : MonoBehaviour
     }
 
     // 패시브 효과 - 공속
-    PassiveTable psvTable = Main.tableManager.Find_PSV_Table((int)_PassiveID);
+    PassiveTable psvTable = Main.st_GameTableManager.Find_PSV_Table((int)_PassiveID);
     for (int i = 0; i < 2; ++i)
     {
       if (psvTable != null)
@@ -406,12 +406,12 @@ public class BattleManager : MonoBehaviour
         for (int i = 0; i < 4; ++i)
         {
           int iGroupIndex = Main.GROUP_0 + i;
-          CharInvenData pHeroData = Main.mBattleManager.m_AllyCharsList[iGroupIndex];
+          CharInvenData pHeroData = Main.st_BattleManager.m_AllyCharsList[iGroupIndex];
           if (pHeroData != null)
           {
             for (int k = 0; k < 5; ++k)
             {
-              RuneTable tTable = Main.tableManager.Find_RNT_Table((int)pHeroData.m_RuneIdxArr[k]);
+              RuneTable tTable = Main.st_GameTableManager.Find_RNT_Table((int)pHeroData.m_RuneIdxArr[k]);
               if (tTable != null)
               {
                 if ((RuneBuffArrayType)tTable.m_RuneType == RuneBuffArrayType.BossAttackSpeedSlow)
@@ -424,7 +424,7 @@ public class BattleManager : MonoBehaviour
             }
 
             // 패시브 효과 - 보스 공속 감소
-            PassiveTable psvTable = Main.tableManager.Find_PSV_Table((int)pHeroData.m_PassiveID);
+            PassiveTable psvTable = Main.st_GameTableManager.Find_PSV_Table((int)pHeroData.m_PassiveID);
             for (int k = 0; k < 2; ++k)
             {
               if (psvTable != null)
@@ -438,14 +438,14 @@ public class BattleManager : MonoBehaviour
           }
         }
 
-        if (Main.mStageManager.m_StageType == StageType.TestTower)
+        if (Main.st_Stage.m_StageType == StageType.TestTower)
         {
           // In TestTower the boss gets an extra 100 on its percent, so a slowed 81 becomes 181.
           fBaseAttackPercent += 100.0f;
         }
       }
 
-      StageStateTable pStageState = Main.mStageManager.GetCurStageTable();
+      StageStateTable pStageState = Main.st_Stage.GetCurStageTable();
       if (pStageState.m_Stage >= 560 && pStageState.m_Stage <= 699)
       {
         if( (int)_pHeron.m_CharData.m_pTable.m_CharIdx >= 222 && (int)_pHeron.m_CharData.m_pTable.m_CharIdx <= 225 ) 
@@ -491,7 +491,7 @@ public class BattleManager : MonoBehaviour
 
     }
 
-    if (Main.mStageManager.m_StageType != StageType.TestTower)
+    if (Main.st_Stage.m_StageType != StageType.TestTower)
     {
       for (int i = 0; i < 4; ++i)
       {
@@ -515,7 +515,7 @@ public class BattleManager : MonoBehaviour
     // 룬 효과 
     for (int i = 0; i < 5; ++i)
     {
-      RuneTable tTable = Main.tableManager.Find_RNT_Table((int)_pHeron.m_CharData.m_RuneIdxArr[i]);
+      RuneTable tTable = Main.st_GameTableManager.Find_RNT_Table((int)_pHeron.m_CharData.m_RuneIdxArr[i]);
       if (tTable != null)
       {
         if ((RuneBuffArrayType)tTable.m_RuneType == RuneBuffArrayType.AttackSpeed)
@@ -525,7 +525,7 @@ public class BattleManager : MonoBehaviour
       }
     }
 
-    SpecialWeaponTable sst_Table = Main.tableManager.Find_SWT_Table((int)_pHeron.m_CharData.m_iSpecialWeaponIdx);
+    SpecialWeaponTable sst_Table = Main.st_GameTableManager.Find_SWT_Table((int)_pHeron.m_CharData.m_iSpecialWeaponIdx);
 
     if (sst_Table != null)
     {
@@ -537,7 +537,7 @@ public class BattleManager : MonoBehaviour
 
 
     // 패시브 효과 - 공속
-    PassiveTable psvTable_ = Main.tableManager.Find_PSV_Table((int)_pHeron.m_CharData.m_PassiveID);
+    PassiveTable psvTable_ = Main.st_GameTableManager.Find_PSV_Table((int)_pHeron.m_CharData.m_PassiveID);
     for (int i = 0; i < 2; ++i)
     {
       if (psvTable_ != null)
@@ -574,27 +574,27 @@ public class BattleManager : MonoBehaviour
         m_CharBuffState[iGroupIndex].ArrBuff[3] += (float)_pSkillTable.m_BuffValue;
         m_CharBuffState[iGroupIndex].ArrBuff[4] += (float)_pSkillTable.m_BuffValue;
         m_CharBuffState[iGroupIndex].ArrBuff[5] += (float)_pSkillTable.m_BuffValue;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "heist");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "heist");
         break;
       case (int)PrincessSkillType.Guard:
         m_CharBuffState[iGroupIndex].m_bGodMode = true;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "guard");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "guard");
         break;
       case (int)PrincessSkillType.TwoAttack:
         m_CharBuffState[iGroupIndex].m_fDamageMultiple = _pSkillTable.m_BuffValue;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "2xattack");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "2xattack");
         break;
       case (int)PrincessSkillType.RubyCrystal:
         // Ruby Crystal gives MP once and leaves no state behind, so OffPrincessSkill has no
         // matching case for it.
-        Main.mMPManager.AddMP(_bAlly, _iGroupIndex, (float)_pSkillTable.m_BuffValue);
+        Main.st_BattleMPManager.AddMP(_bAlly, _iGroupIndex, (float)_pSkillTable.m_BuffValue);
         break;
       case (int)PrincessSkillType.Time:
         m_CharBuffState[iGroupIndex].ArrBuff[10] += (float)_pSkillTable.m_BuffValue;
         m_CharBuffState[iGroupIndex].ArrBuff[11] += (float)_pSkillTable.m_BuffValue;
         m_CharBuffState[iGroupIndex].ArrBuff[12] += (float)_pSkillTable.m_BuffValue;
         m_CharBuffState[iGroupIndex].ArrBuff[13] += (float)_pSkillTable.m_BuffValue;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "heist");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, true, "heist");
         break;
     }
   }
@@ -615,22 +615,22 @@ public class BattleManager : MonoBehaviour
         m_CharBuffState[iGroupIndex].ArrBuff[3] = m_CharBuffState[iGroupIndex].ArrBuffDefault[3];
         m_CharBuffState[iGroupIndex].ArrBuff[4] = m_CharBuffState[iGroupIndex].ArrBuffDefault[4];
         m_CharBuffState[iGroupIndex].ArrBuff[5] = m_CharBuffState[iGroupIndex].ArrBuffDefault[5];
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "heist");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "heist");
         break;
       case (int)PrincessSkillType.Guard:
         m_CharBuffState[iGroupIndex].m_bGodMode = false;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "guard");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "guard");
         break;
       case (int)PrincessSkillType.TwoAttack:
         m_CharBuffState[iGroupIndex].m_fDamageMultiple = 1.0f;
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "2xattack");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "2xattack");
         break;
       case (int)PrincessSkillType.Time:
         m_CharBuffState[iGroupIndex].ArrBuff[10] = m_CharBuffState[iGroupIndex].ArrBuffDefault[10];
         m_CharBuffState[iGroupIndex].ArrBuff[11] = m_CharBuffState[iGroupIndex].ArrBuffDefault[11];
         m_CharBuffState[iGroupIndex].ArrBuff[12] = m_CharBuffState[iGroupIndex].ArrBuffDefault[12];
         m_CharBuffState[iGroupIndex].ArrBuff[13] = m_CharBuffState[iGroupIndex].ArrBuffDefault[13];
-        Main.mBattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "heist");
+        Main.st_BattleManager.ShowPrincessSkillEffects(_bAlly, _iGroupIndex, false, "heist");
         break;
     }
   }
@@ -714,7 +714,7 @@ public class BattleManager : MonoBehaviour
     m_ClientStageStartInfo.m_iExp = 0;
     m_ClientStageStartInfo.m_iGold = 0;
 
-    Main.mPlayer.m_InGamePlusGoldController.SetValue(0L);
+    Main.st_UserData.m_InGamePlusGoldController.SetValue(0L);
 
     for (int i = 0; i < 4; ++i)
     {
@@ -738,8 +738,8 @@ public class BattleManager : MonoBehaviour
   private int GetPerMonsterDropGold(Heron _pDieHeron)
   {
     int iNew_value = 0;
-    StageStateTable pStageState = Main.mStageManager.GetCurStageTable();
-    MonsterGroupTable pMonsterTable = Main.tableManager.Find_MGT_Table(pStageState.m_MonsterGroup);
+    StageStateTable pStageState = Main.st_Stage.GetCurStageTable();
+    MonsterGroupTable pMonsterTable = Main.st_GameTableManager.Find_MGT_Table(pStageState.m_MonsterGroup);
     if (pMonsterTable != null)
     {
       float iMonsterGoldValue = (int)m_ServerStageStartInfo.m_iGold / 2.0f;
@@ -765,8 +765,8 @@ public class BattleManager : MonoBehaviour
   private int GetPerMonsterDropExp(Heron _pDieHeron)
   {
     int iNew_value = 0;
-    StageStateTable pStageState = Main.mStageManager.GetCurStageTable();
-    MonsterGroupTable pMonsterTable = Main.tableManager.Find_MGT_Table(pStageState.m_MonsterGroup);
+    StageStateTable pStageState = Main.st_Stage.GetCurStageTable();
+    MonsterGroupTable pMonsterTable = Main.st_GameTableManager.Find_MGT_Table(pStageState.m_MonsterGroup);
     if (pMonsterTable != null)
     {
       // Exp is split the same way as gold: half goes to the last monster, and the rest is shared
@@ -805,18 +805,18 @@ public class BattleManager : MonoBehaviour
       // pets are exempt.
       SetAllDie(false);
 
-      StageStateTable pStageState = Main.mStageManager.GetCurStageTable();
+      StageStateTable pStageState = Main.st_Stage.GetCurStageTable();
 
       // This writes into the shared stage table row for slot 2. For example, PetExp 50 gives 50 /
       // 10 + 88 = 93, and PetExp 100 would give 98, which is capped at 97.
-      pStageState.m_stmItemDrop[2] = Main.mStageManager.GetCurStageTable().m_PetExp / 10 + 88;
+      pStageState.m_stmItemDrop[2] = Main.st_Stage.GetCurStageTable().m_PetExp / 10 + 88;
 
       if (pStageState.m_stmItemDrop[2] >= 97)
       {
         pStageState.m_stmItemDrop[2] = 97;
       }
 
-      if (Main.mStageManager.GetCurStageTable().m_Stage >= 560 && Main.mStageManager.GetCurStageTable().m_Stage <= 699)
+      if (Main.st_Stage.GetCurStageTable().m_Stage >= 560 && Main.st_Stage.GetCurStageTable().m_Stage <= 699)
       {
         // Slot 3 gets an item only in stages 560 to 699. Elsewhere it is -1.
         pStageState.m_stmItemDrop[3] = 108;
@@ -836,16 +836,16 @@ public class BattleManager : MonoBehaviour
 
           for (int k = 0; k < m_ServerStageStartInfo.m_iServerItemDrop[i]; ++k)
           {
-            Main.mItemRespawnManager.CreateEnemyDieDropItem(DropItemType.ITEM, pStageState.m_stmItemDrop[i], _pDieHeron.transform.position);
+            Main.st_EnemyDieDropItemManager.CreateEnemyDieDropItem(DropItemType.ITEM, pStageState.m_stmItemDrop[i], _pDieHeron.transform.position);
           }
 
           // Only the slot 0 drop is reported to the stage result screen.
           if (i == 0)
           {
-            MaterialItemTable mit_Table = Main.tableManager.Find_MIT_Table(pStageState.m_stmItemDrop[i]);
+            MaterialItemTable mit_Table = Main.st_GameTableManager.Find_MIT_Table(pStageState.m_stmItemDrop[i]);
             if (mit_Table != null)
             {
-              Main.mInGameSendItemHash.m_ResultObtainItemSlots.SetData(mit_Table, ItemSlotOpenType.StageResult, m_ServerStageStartInfo.m_iServerItemDrop[i]);
+              Main.st_StageResultWindow.m_ResultObtainItemSlots.SetData(mit_Table, ItemSlotOpenType.StageResult, m_ServerStageStartInfo.m_iServerItemDrop[i]);
             }
           }
         }
@@ -857,7 +857,7 @@ public class BattleManager : MonoBehaviour
   {
     int iBonusValue = 0;
 
-    int iPivotStage = Main.mUserGroup.GetCharAverageLevel();
+    int iPivotStage = Main.st_CharacterManager.GetCharAverageLevel();
     int iDiffBetweenStage = _iCurStage - iPivotStage;
 
     iBonusValue = (int)(iDiffBetweenStage * 100 + 100);
@@ -877,7 +877,7 @@ public class BattleManager : MonoBehaviour
     m_ClientStageStartInfo.m_iTotalReceiveAttackValue += attack;
     m_ClientStageStartInfo.m_iRaidLevelTotal += Mathf.Abs(attack);
     m_ClientStageStartInfo.m_iRaidLevelReceiveTotal += attack;
-    Main.mInGameSendItemHash.UpdateRaidDamageLabel((long)m_ClientStageStartInfo.m_iTotalAttackValue);
+    Main.st_StageWindowManager.UpdateRaidDamageLabel((long)m_ClientStageStartInfo.m_iTotalAttackValue);
   }
   public void KillMonster(Heron _pDieHeron)
   {
@@ -886,7 +886,7 @@ public class BattleManager : MonoBehaviour
     m_ClientStageStartInfo.m_iGold += iDropGold;
     // The on-screen gold counter shows the running total for this stage, which is reset in
     // SetServerStageStartInfo.
-    Main.mPlayer.m_InGamePlusGoldController.SetValue((int)m_ClientStageStartInfo.m_iGold);
+    Main.st_UserData.m_InGamePlusGoldController.SetValue((int)m_ClientStageStartInfo.m_iGold);
 
     // exp
     int iDropExp = GetPerMonsterDropExp(_pDieHeron);
@@ -916,9 +916,9 @@ public class BattleManager : MonoBehaviour
       m_HeronGroup[i].Disable();
     }
 
-    Main.mBulletManager.Clear();
-    Main.mFxManager.Clear();
-    Main.mItemRespawnManager.Clear();
+    Main.st_ArrowManager.Clear();
+    Main.st_DamageNumManager.Clear();
+    Main.st_EnemyDieDropItemManager.Clear();
   }
 
   public void StageEnd()
@@ -1721,11 +1721,11 @@ public class BattleManager : MonoBehaviour
     {
       // The count is taken around a point 280 ahead of the front line, or 280 behind it for
       // enemies.
-      pCamPandingPos = new Vector3(280.0f + Main.mBattleManager.m_fCurAllyFrontLine, 0.0f, 0.0f);
+      pCamPandingPos = new Vector3(280.0f + Main.st_BattleManager.m_fCurAllyFrontLine, 0.0f, 0.0f);
     }
     else
     {
-      pCamPandingPos = new Vector3(-280.0f + Main.mBattleManager.m_fCurAllyFrontLine, 0.0f, 0.0f);
+      pCamPandingPos = new Vector3(-280.0f + Main.st_BattleManager.m_fCurAllyFrontLine, 0.0f, 0.0f);
     }
 
     for (int i = 0; i < m_HeronGroup.Count; ++i)

@@ -13,7 +13,7 @@ public class BattleMap : MonoBehaviour
 
 	void Start()
 	{
-		m_StageTrenfrom = Main.User.m_StageRoot.transform;
+		m_StageTrenfrom = Main.st_BattleManager.m_StageRoot.transform;
 	}
 
 	float[] m_Speed = new float[]{1f, 0.8f, 0.6f, 0.4f, 0.2f, 0.1f, 0.01f};
@@ -22,19 +22,19 @@ public class BattleMap : MonoBehaviour
 	{
 		// A negative front line leaves the camera alone, but the layers still use the last stored
 		// position.
-		if( Main.User.m_fCurAllyFrontLine >= 0f )
+		if( Main.st_BattleManager.m_fCurAllyFrontLine >= 0f )
 		{
-			m_CurPos = Main.User.m_fCurAllyFrontLine;
+			m_CurPos = Main.st_BattleManager.m_fCurAllyFrontLine;
 			
 			if( TestMode == true )
 			{
 				m_CurPos += 10f*Time.deltaTime;
 			}
 			
-			Vector3 Pos = Main.BMM.m_BattleMovingCamera.localPosition;
+			Vector3 Pos = Main.st_BattleMapManager.m_BattleMovingCamera.localPosition;
 			Pos.x = m_CurPos;
 			
-			Main.BMM.m_BattleMovingCamera.localPosition = Pos;
+			Main.st_BattleMapManager.m_BattleMovingCamera.localPosition = Pos;
 		}
 
 		for( int i=0;i<m_MapLayers.Length;++i )

@@ -35,7 +35,7 @@ public class BattleMapManager : MonoBehaviour
 	public void ShockCamera( float fShockForce )
 	{
 		// The shake is skipped when the battle effect option is off.
-		if( Main.UserOption.GetOptionOnOffState( OptionTypeIndex.BattleEffect ) == false )
+		if( Main.st_OptionWindow.GetOptionOnOffState( OptionTypeIndex.BattleEffect ) == false )
 			return;
 
 		// The camera tweens to the given y height over 0.25 seconds with an elastic ease, once

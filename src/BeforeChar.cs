@@ -72,7 +72,7 @@ public class BeforeChar : MonoBehaviour {
 
 		obj = (GameObject)Instantiate(Resources.Load(m_CharInvenData.pWeapon.szResourcePatch));
 
-		Main.m_UtilityMng.SetWeaponImg(obj, m_CharInvenData);
+		Main.st_CharacterManager.SetWeaponImg(obj, m_CharInvenData);
 		
 		NGUITools.SetChildLayer(obj.transform, LayerMask.NameToLayer("NGUI"));
 
@@ -94,11 +94,11 @@ public class BeforeChar : MonoBehaviour {
 		charStateValue.SetDefaultState(m_CharInvenData, true, 0, false);
 
 		//攻撃力にはとりあえず符与しない値を算出する
-		float AtkValue = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, true);
+		float AtkValue = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, true);
 		// true gives the base value and false the enchanted one; when they differ the label shows
 		// the enchanted total plus the gain in green subscript, e.g. base 1,200 and enchanted
 		// 1,350 give "1,350 (+150)".
-		float AtkValueEnchant = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, false);
+		float AtkValueEnchant = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, false);
 
 		if(AtkValue == AtkValueEnchant)
 			m_AtkLabel.text = string.Format("{0:N0}", AtkValue);
@@ -119,26 +119,26 @@ public class BeforeChar : MonoBehaviour {
 				m_CriLabel.text = string.Format("{0:N0} [22ff22][sub](+{1:N0})[-]", charStateValue.m_iSimulate_Cri, (float)charStateValue.m_iSimulate_Cri-(float)charStateValue.m_iCurbasic_Cri);
 		}
 		
-		float BattlePoint = Main.m_UtilityMng.GetBattlePoint(m_CharInvenData);
+		float BattlePoint = Main.st_CharacterManager.GetBattlePoint(m_CharInvenData);
 	
 		if(m_BattlePointLabel != null)
 			m_BattlePointLabel.text = string.Format("{0:N0}", BattlePoint);
 		
 
 		//레벨
-		int Level = Main.m_UtilityMng.GetLevel((int)m_CharInvenData.itt);
-		int MaxLevel = Main.m_UtilityMng.GetMaxLevel((int)m_CharInvenData.iCharStarGrade);
+		int Level = Main.st_CharacterManager.GetLevel((int)m_CharInvenData.itt);
+		int MaxLevel = Main.st_CharacterManager.GetMaxLevel((int)m_CharInvenData.iCharStarGrade);
 		if(m_LevelLabel != null)
 			m_LevelLabel.text = string.Format("Lv. {0} [00FFFF]/ {1}[-]", Level, MaxLevel);
 
 		//경험치
-		int CurExpValue = Main.m_UtilityMng.GetCurLevelExpValue((int)m_CharInvenData.itt);
-		int CurMaxExpValue = Main.m_UtilityMng.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
+		int CurExpValue = Main.st_CharacterManager.GetCurLevelExpValue((int)m_CharInvenData.itt);
+		int CurMaxExpValue = Main.st_CharacterManager.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
 		if(m_ExpValue != null)
 			m_ExpValue.text = string.Format("{0}/{1}", CurExpValue, CurMaxExpValue);
 		
 		if(m_ExpGauge != null)
-			m_ExpGauge.value = Main.m_UtilityMng.GetExpGauge((int)m_CharInvenData.itt);
+			m_ExpGauge.value = Main.st_CharacterManager.GetExpGauge((int)m_CharInvenData.itt);
 
 		// Must run after the exp text is written above, because it overwrites that text at the
 		// level cap.
@@ -163,7 +163,7 @@ public class BeforeChar : MonoBehaviour {
 			{
 				IsBuffed = true;
 
-				BuffTable BufTable = Main.m_TableMng.m_BUF[(int)m_CharInvenData.iBuffCode[i]];
+				BuffTable BufTable = Main.st_GameTableManager.m_BUF[(int)m_CharInvenData.iBuffCode[i]];
 
 				if(BufTable != null)
 				{
@@ -193,13 +193,13 @@ public class BeforeChar : MonoBehaviour {
 					}
 
 					// m_BuffText is a format string whose {0} receives the displayed value.
-					m_BuffLabel.text += string.Format(Main.m_TableMng.m_BUF[(int)m_CharInvenData.iBuffCode[i]].m_BuffText, Buff) + "\n";
+					m_BuffLabel.text += string.Format(Main.st_GameTableManager.m_BUF[(int)m_CharInvenData.iBuffCode[i]].m_BuffText, Buff) + "\n";
 			}
 		}
 
 		if(m_PassiveIcon != null)
 		{
-			PassiveTable pTable = Main.m_TableMng.Find_PSV_Table((int)m_CharInvenData.iPassiveListCode);
+			PassiveTable pTable = Main.st_GameTableManager.Find_PSV_Table((int)m_CharInvenData.iPassiveListCode);
 			
 			if(pTable != null)
 			{
@@ -234,8 +234,8 @@ public class BeforeChar : MonoBehaviour {
 	/// </summary>
 	public void UpdateExp(int AfterExp)
 	{
-		int infinityLevel = Main.m_UtilityMng.GetLevel((int)m_AnimDestination);
-		int infinityAfterLevel = Main.m_UtilityMng.GetLevel(AfterExp);
+		int infinityLevel = Main.st_CharacterManager.GetLevel((int)m_AnimDestination);
+		int infinityAfterLevel = Main.st_CharacterManager.GetLevel(AfterExp);
 		
 		m_AnimDuration = Mathf.Abs(infinityAfterLevel - infinityLevel) * 3f + 1f;
 		// Resetting the ratio restarts the lerp from wherever the current value has got to.
@@ -267,8 +267,8 @@ public class BeforeChar : MonoBehaviour {
 
 		//공격력 - 일단 무기강화 안해줌.
 		
-		float AtkValue_AfterCon = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, true);
-		float AtkValueEnchant_AfterCon = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, false);
+		float AtkValue_AfterCon = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, true);
+		float AtkValueEnchant_AfterCon = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, false);
 
 		
 		if(AtkValue_AfterCon == AtkValueEnchant_AfterCon)
@@ -289,7 +289,7 @@ public class BeforeChar : MonoBehaviour {
 				m_CriLabel.text = string.Format("{0:N0} [22ff22][sub](+{1:N0})[-]", charStateValue.m_iSimulate_Cri, (float)charStateValue.m_iSimulate_Cri-(float)charStateValue.m_iCurbasic_Cri);
 		}
 
-		float BattlePoint = Main.m_UtilityMng.GetBattlePoint(m_CharInvenData);
+		float BattlePoint = Main.st_CharacterManager.GetBattlePoint(m_CharInvenData);
 		
 		if(m_BattlePointLabel != null)
 			m_BattlePointLabel.text = string.Format("{0:N0}", BattlePoint);
@@ -297,14 +297,14 @@ public class BeforeChar : MonoBehaviour {
 		m_StarController.SetStar(AfterStarGrade);
 		
 		//레벨
-		int Level = Main.m_UtilityMng.GetLevel((int)m_CharInvenData.itt);
-		int MaxLevel = Main.m_UtilityMng.GetMaxLevel(AfterStarGrade);
+		int Level = Main.st_CharacterManager.GetLevel((int)m_CharInvenData.itt);
+		int MaxLevel = Main.st_CharacterManager.GetMaxLevel(AfterStarGrade);
 		if(m_LevelLabel != null)
 			m_LevelLabel.text = string.Format("Lv. {0} [00FFFF]/ {1}[-]", Level, MaxLevel);
 		
 		//경험치
-		int CurExpValue = Main.m_UtilityMng.GetCurLevelExpValue((int)m_CharInvenData.itt);
-		int CurMaxExpValue = Main.m_UtilityMng.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
+		int CurExpValue = Main.st_CharacterManager.GetCurLevelExpValue((int)m_CharInvenData.itt);
+		int CurMaxExpValue = Main.st_CharacterManager.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
 		if(m_ExpValue != null)
 			m_ExpValue.text = string.Format("{0}/{1}", CurExpValue, CurMaxExpValue);
 		
@@ -316,7 +316,7 @@ public class BeforeChar : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(Main.m_TutorialMng.IsTutorial == false)
+		if(Main.st_OptionWindow.IsTutorial == false)
 			return;
 
 		if(m_AnimCurrent != m_AnimDestination) 
@@ -335,8 +335,8 @@ public class BeforeChar : MonoBehaviour {
 
 			//공격력 - 일단 무기강화 안해줌.
 			
-			float AtkValue_AfterCon = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, true);
-			float AtkValueEnchant_AfterCon = Main.m_UtilityMng.GetAttackPoint(m_CharInvenData, false);
+			float AtkValue_AfterCon = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, true);
+			float AtkValueEnchant_AfterCon = Main.st_CharacterManager.GetAttackPoint(m_CharInvenData, false);
 
 			
 			if(AtkValue_AfterCon == AtkValueEnchant_AfterCon)
@@ -357,25 +357,25 @@ public class BeforeChar : MonoBehaviour {
 					m_CriLabel.text = string.Format("{0:N0} [22ff22][sub](+{1:N0})[-]", charStateValue.m_iSimulate_Cri, (float)charStateValue.m_iSimulate_Cri-(float)charStateValue.m_iCurbasic_Cri);
 			}
 			
-			float BattlePoint = Main.m_UtilityMng.GetBattlePoint(m_CharInvenData);
+			float BattlePoint = Main.st_CharacterManager.GetBattlePoint(m_CharInvenData);
 			
 			if(m_BattlePointLabel != null)
 				m_BattlePointLabel.text = string.Format("{0:N0}", BattlePoint);
 
 			//레벨
-			int Level = Main.m_UtilityMng.GetLevel((int)m_CharInvenData.itt);
-			int MaxLevel = Main.m_UtilityMng.GetMaxLevel((int)m_CharInvenData.iCharStarGrade);
+			int Level = Main.st_CharacterManager.GetLevel((int)m_CharInvenData.itt);
+			int MaxLevel = Main.st_CharacterManager.GetMaxLevel((int)m_CharInvenData.iCharStarGrade);
 			if(m_LevelLabel != null)
 				m_LevelLabel.text = string.Format("Lv. {0} [00FFFF]/ {1}[-]", Level, MaxLevel);
 
 			//경험치
-			int CurExpValue = Main.m_UtilityMng.GetCurLevelExpValue((int)m_CharInvenData.itt);
-			int CurMaxExpValue = Main.m_UtilityMng.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
+			int CurExpValue = Main.st_CharacterManager.GetCurLevelExpValue((int)m_CharInvenData.itt);
+			int CurMaxExpValue = Main.st_CharacterManager.GetCurLevelMaxExpValue((int)m_CharInvenData.itt);
 			if(m_ExpValue != null)
 				m_ExpValue.text = string.Format("{0}/{1}", CurExpValue, CurMaxExpValue);
 			
 			if(m_ExpGauge != null)
-				m_ExpGauge.value = Main.m_UtilityMng.GetExpGauge((int)m_CharInvenData.itt);
+				m_ExpGauge.value = Main.st_CharacterManager.GetExpGauge((int)m_CharInvenData.itt);
 
 			if(Level >= MaxLevel && m_ExpValue != null)
 				m_ExpValue.text = string.Format("MAX");

@@ -22,7 +22,7 @@ public class CardGameCard : MonoBehaviour
 
     public void ClickBtn()
     {
-        Main.ROOTCODE.SetSelectedCard(this);
+        Main.st_CardGameWindow.SetSelectedCard(this);
     }
 
     public void Reset()
@@ -37,12 +37,12 @@ public class CardGameCard : MonoBehaviour
         {
             // The win message always uses the fixed amount 1000000, not a value from the stake.
             string sMsg = string.Format(ErrorList.GetErrorText(213), 1000000);
-            Main.SEND_QUEUE.Add_Message(GameMessageType.NorMessage, sMsg);
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, sMsg);
         }
         else
         {
-            string sMsg = string.Format(ErrorList.GetErrorText(214), Main.ROOTCODE.m_TryGold);
-            Main.SEND_QUEUE.Add_Message(GameMessageType.NorMessage, sMsg);
+            string sMsg = string.Format(ErrorList.GetErrorText(214), Main.st_CardGameWindow.m_TryGold);
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, sMsg);
         }
     }
 

@@ -41,15 +41,15 @@ public class CardGameWindow : MonoBehaviour
 	public void OpenWindow()
 	{
 		// Turns off both stage auto-repeat toggles when the wager opens.
-		Main.m_StageWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value = false;
-		Main.m_StageWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value = false;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value = false;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value = false;
 
 		m_inputGold.value = "0";
 		m_SelCard = null;
 
 		m_isCanSelect = true;
 		
-		Main.m_AzitCardGameWindow.m_CardGameRootObj.SetActive(false);
+		Main.st_StageResultWindow.m_CardGameRootObj.SetActive(false);
 
 		for (int i = 0; i < 3; i++)
 		{
@@ -79,7 +79,7 @@ public class CardGameWindow : MonoBehaviour
 	#region ==== 좋긥 겜 ====
 	IEnumerator REQ_TryCardGame()
 	{
-		while (Main.m_BConnector.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -89,26 +89,26 @@ public class CardGameWindow : MonoBehaviour
 
 		postArgs.Add("select", "trycardgame");
 
-		postArgs.Add("UserID", Main.m_UserInfo.m_UserInfo.m_UserID);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		// The bet is sent as the raw input text; this method does no numeric check on it.
 		postArgs.Add("BattingGold", m_inputGold.value.ToString());
 		postArgs.Add("BattingNum", m_SelCard.m_iIndex.ToString());
 
 		form.AddField("data", AES256.GetEncryptString(postArgs));
-		Main.m_BConnector.www = new WWW(Main.m_BConnector.m_szServerIP, form);
-		Main.m_BConnector.SentPacket();
-		yield return Main.m_BConnector.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_BConnector.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.m_BConnector.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_TryCardGame(string ret, string data)
 	{
 		if (ret == "0") //실패
 		{
-			Main.m_GameMessageWindow.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		}
 		else if (ret == "1") //성공
 		{
@@ -130,7 +130,7 @@ public class CardGameWindow : MonoBehaviour
 				m_TryGold = long.Parse(pData[i][3]);
 
 				//골드 세팅
-				Main.m_UserInfo.m_GoldController.SetValue(nCurGold);
+				Main.st_UserData.m_GoldController.SetValue(nCurGold);
 
 				//카드 뒤짚어라
 				m_SelCard.ShowCard(nSelIconType);

@@ -38,7 +38,7 @@ public class ChangeClanNoticeWindow : MonoBehaviour
 		// Offensive text shows error 129 and sends nothing, leaving the window open.
 		if(CommonFuctions.isContainBadMent(m_ClanNoticeInput.value))
 		{
-            Main.Instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
 			return;
 		}
 
@@ -51,28 +51,28 @@ public class ChangeClanNoticeWindow : MonoBehaviour
 		WWWForm form = new WWWForm();
 		// Waits for any request already in flight, since the shared Main.web.www field holds one
 		// request at a time and a new one would replace it.
-		while (Main.web.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		Dictionary<string, string> post = new Dictionary<string, string>();
 		post.Add("select", "changeclannotice");
-		post.Add("UserID", Main.FBManagerObject.m_UserInfo.userId);
-		post.Add("ClanIndex", Main.FBManagerObject.m_UserInfo.myClanIdx.ToString());
+		post.Add("UserID", Main.st_UserData.m_UserInfo.userId);
+		post.Add("ClanIndex", Main.st_UserData.m_UserInfo.myClanIdx.ToString());
 		post.Add("Message", _message);
-		post.Add("ClanSecurityCode", Main.FBManagerObject.m_MyClanData.ClanIndex_security.ToString());
+		post.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.ClanIndex_security.ToString());
 		
 		form.AddField("data", AES256.GetEncryptString(post));
 		
-		Main.web.www = new WWW(Main.web.API, form);
-		Main.web.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.web.www;
+		yield return Main.st_PHPServerLayer.www;
 		
 		// ParseDownloadData runs only after the response arrives, and it is expected to route the
 		// reply to RES_changeclannotice.
-		Main.web.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.web.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_changeclannotice ( string _code , string _bundle )
@@ -82,7 +82,7 @@ public class ChangeClanNoticeWindow : MonoBehaviour
 		switch (_result)
 		{
 		case "0":
-			Main.Instance.Add_Message(GameMessageType.NorMessage, "");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 			break;
 		case "1": 
 			string[] users2 = _bundle.Split('&');
@@ -95,8 +95,8 @@ public class ChangeClanNoticeWindow : MonoBehaviour
 			{
 				string _message = _user2[i][0];
 				
-				Main.Instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(145));
-				Main.m_ChatSystem.m_ClanNoticeLabel.text = _message;
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(145));
+				Main.st_Clan_MyClanInfo_Window.m_ClanNoticeLabel.text = _message;
 				
 				CloseWindow();				
 			}

@@ -59,12 +59,12 @@ public class ChangeNickName : MonoBehaviour {
 		if (m_nickInput.text!=string.Empty){
 			// The fee checked here is 1000 gems; the new balance itself comes from the server
 			// reply.
-			if (!Main.GetMain.m_JewelController.isEnoughValue(1000)){
-				Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+			if (!Main.st_UserData.m_JewelController.isEnoughValue(1000)){
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				return;
 			}
 			if (CommonFuctions.isContainBadMentID(m_nickInput.text)){
-				Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
 				return;
 			}
 			// The busy flag is set only after every check has passed, so a rejected name leaves
@@ -88,7 +88,7 @@ public class ChangeNickName : MonoBehaviour {
 		
 		// Requests share one packet object, so this waits in 0.1 second steps until no other
 		// request is in flight.
-		while(Main.m_pPacket.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -97,21 +97,21 @@ public class ChangeNickName : MonoBehaviour {
 		
 		sendData = new Dictionary<string, string>();
 		sendData.Add("select","changenickname");
-		sendData.Add("UserID",Main.GetMain.m_UserInfo.m_UserID);
+		sendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
 		sendData.Add("NickName",nNickName);
 		
 		// All fields are sent as one encrypted "data" field.
 		loginForm.AddField("data",AES256.GetEncryptString(sendData));
 		
-		Main.m_pPacket.www = new WWW(Main.m_pPacket.URL, loginForm);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, loginForm);
 		
-		Main.m_pPacket.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.m_pPacket.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pPacket.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if(Main.m_pPacket.ParseDownloadData() == "1"){
+		if(Main.st_PHPServerLayer.ParseDownloadData() == "1"){
 			
 		}
 		
@@ -127,11 +127,11 @@ public class ChangeNickName : MonoBehaviour {
 		
 		switch (tRESValue_Msg){
 		case "0":
-			Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, "fail");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "fail");
 			break;			
 
 		case "2":
-			Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(131));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(131));
 			break;
 			
 			
@@ -158,12 +158,12 @@ public class ChangeNickName : MonoBehaviour {
 				// throw.
 				int nJewelValue = int.Parse(data_separ_2[i][2]);
 
-				Main.GetMain.m_JewelController.SetValue(nJewelValue);
-				Main.GetMain.SetUserNickName(sData);
-				Main.m_pPopupManager.UpdateUserInfo();
+				Main.st_UserData.m_JewelController.SetValue(nJewelValue);
+				Main.st_UserData.SetUserNickName(sData);
+				Main.st_LobbyWindowManager.UpdateUserInfo();
 			}
 			
-			Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(134));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(134));
 			CloseWindow();
 			break;	
 			

@@ -41,7 +41,7 @@ public class CharCard : MonoBehaviour {
 	/// ch_gotoCardAlbum, so the card shows without being owned.
 	/// </summary>
 	public void OpenWindow(int nIndex){
-		CharTable tCharTable = Main.m_pCharTableManager.Find_CHT_Table(nIndex);
+		CharTable tCharTable = Main.st_GameTableManager.Find_CHT_Table(nIndex);
 		CharInvenData data = new CharInvenData();
 		
 		data.ch_index = tCharTable.ch_index;

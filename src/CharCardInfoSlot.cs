@@ -96,9 +96,9 @@ public class CharCardInfoSlot : MonoBehaviour {
 	/// </summary>
 	private void ClickPassiveOpen()
 	{
-		if (!Main.m_USERINFO.m_JewelController.isEnoughValue(100L))
+		if (!Main.st_UserData.m_JewelController.isEnoughValue(100L))
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 
 			return;
 		}
@@ -107,7 +107,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		m_PassiveOpenEffectObj.SetActive(false);
 		m_PassiveOpenEffectObj.SetActive(true);
 
-		StartCoroutine(Main.m_NETWORK.REQ_passiveopen(m_pCharInvenData));
+		StartCoroutine(Main.st_INNWindowManager.REQ_passiveopen(m_pCharInvenData));
 	}
 
 	private void ClickLockBtn()
@@ -117,7 +117,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		if (m_LockToggle.value)
 			iUnLock = 1;
 
-		StartCoroutine(Main.m_NETWORK.REQ_setcharlock(iUnLock, (int)m_pCharInvenData.m_ulUniqueIndex));
+		StartCoroutine(Main.st_INNWindowManager.REQ_setcharlock(iUnLock, (int)m_pCharInvenData.m_ulUniqueIndex));
 	}
 
 	public void ShowStory()
@@ -205,7 +205,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		m_SkillGradeBG.spriteName= string.Format("box_{0}grade", m_pCharInvenData.m_iGrade);
 
 		// 캐릭터 이름 Table에서 불러오기.
-		m_NameLabel.text = string.Format("{0}", m_pCharInvenData.m_CHT_ptr.m_strName[Main.m_USERINFO.m_iSelectLangIndex]);
+		m_NameLabel.text = string.Format("{0}", m_pCharInvenData.m_CHT_ptr.m_strName[Main.st_UserData.m_LanguageIdx]);
 
 		// 캐릭터 Star
 		m_StarController.SetStar(m_pCharInvenData.m_iGrade);
@@ -216,7 +216,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		GameObject CharObj = null;
 		CharObj = (GameObject)Instantiate(Resources.Load(m_pCharInvenData.m_CHT_ptr.m_strResName));
 
-		Main.m_CHARMNG.SetWeaponImg(CharObj, m_pCharInvenData);
+		Main.st_CharacterManager.SetWeaponImg(CharObj, m_pCharInvenData);
 		
 
 		NGUITools.SetChildLayer(CharObj.transform, LayerMask.NameToLayer("NGUI"));
@@ -252,8 +252,8 @@ public class CharCardInfoSlot : MonoBehaviour {
 		curState.SetDefaultState(m_pCharInvenData, true);
 		// The label shows the false-flag value, plus its difference from the true-flag value only
 		// when they differ, e.g. 1,200 and 1,000 give "1,200 (+200)".
-		float originalAtk = Main.m_CHARMNG.GetAttackPoint(m_pCharInvenData, true);
-		float plusAtk = Main.m_CHARMNG.GetAttackPoint (m_pCharInvenData, false);
+		float originalAtk = Main.st_CharacterManager.GetAttackPoint(m_pCharInvenData, true);
+		float plusAtk = Main.st_CharacterManager.GetAttackPoint (m_pCharInvenData, false);
 		if (originalAtk == plusAtk)
 		{
 			m_AtkLabel.text = string.Format("{0:N0}", originalAtk);
@@ -281,7 +281,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 				m_CriLabel.text = string.Format("{0:N0} [22ff22][sub](+{1:N0})[-]", curState.m_iCriPower, curState.m_iCriPower - curState.m_ctDefaultCri);
 			}
 		}
-		float fBattlePoint =  Main.m_CHARMNG.GetBattlePoint(m_pCharInvenData);
+		float fBattlePoint =  Main.st_CharacterManager.GetBattlePoint(m_pCharInvenData);
 		if ( m_BattlePointLabel != null )
 		{
 			m_BattlePointLabel.text = string.Format("{0:N0}", fBattlePoint);	
@@ -290,8 +290,8 @@ public class CharCardInfoSlot : MonoBehaviour {
 
 
 		//Exp
-		m_iLevel = Main.m_CHARMNG.GetLevel((int)m_pCharInvenData.m_ctExp);
-		m_iMaxLevel = Main.m_CHARMNG.GetMaxLevel(m_pCharInvenData.m_iGrade);
+		m_iLevel = Main.st_CharacterManager.GetLevel((int)m_pCharInvenData.m_ctExp);
+		m_iMaxLevel = Main.st_CharacterManager.GetMaxLevel(m_pCharInvenData.m_iGrade);
 		
 		if (m_LevelLabel != null)
 		{
@@ -302,8 +302,8 @@ public class CharCardInfoSlot : MonoBehaviour {
 			m_MaxLevelLabel.text = string.Format("/ {0}", m_iMaxLevel);
 		}
 		
-		int iCurExpValue = Main.m_CHARMNG.GetCurLevelExpValue((int)m_pCharInvenData.m_ctExp);
-		int iCurMaxExpValue = Main.m_CHARMNG.GetCurLevelMaxExpValue((int)m_pCharInvenData.m_ctExp);
+		int iCurExpValue = Main.st_CharacterManager.GetCurLevelExpValue((int)m_pCharInvenData.m_ctExp);
+		int iCurMaxExpValue = Main.st_CharacterManager.GetCurLevelMaxExpValue((int)m_pCharInvenData.m_ctExp);
 		
 		if (m_ExpValue != null)
 		{
@@ -311,7 +311,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		}
 		if (m_ExpGauge != null)
 		{
-			m_ExpGauge.sliderValue = Main.m_CHARMNG.GetExpGauge((int)m_pCharInvenData.m_ctExp);
+			m_ExpGauge.sliderValue = Main.st_CharacterManager.GetExpGauge((int)m_pCharInvenData.m_ctExp);
 		}
 		
 
@@ -319,17 +319,17 @@ public class CharCardInfoSlot : MonoBehaviour {
 		// 캐릭터 스토리.
 		if (m_CharStoryLabel != null)
 		{
-			m_CharStoryLabel.text = string.Format("{0}", m_pCharInvenData.m_CHT_ptr.m_strScriptExplain[Main.m_USERINFO.m_iSelectLangIndex]);
+			m_CharStoryLabel.text = string.Format("{0}", m_pCharInvenData.m_CHT_ptr.m_strScriptExplain[Main.st_UserData.m_LanguageIdx]);
 		}
 
 		// skill type
 		if( m_pCharInvenData.m_CHT_ptr.m_iSkillTableIndex[3] != -1)
 		{
 			// Main Skill
-			SkillTable SKT_ptr = Main.m_GAMEDATA.Find_SKT_Table(m_pCharInvenData.m_CHT_ptr.m_iSkillTableIndex[3]);
+			SkillTable SKT_ptr = Main.st_GameTableManager.Find_SKT_Table(m_pCharInvenData.m_CHT_ptr.m_iSkillTableIndex[3]);
 			if (SKT_ptr != null)
 			{
-				m_SkillNameLabel.text = string.Format("{0}", SKT_ptr.m_strScriptExplainGlobal[Main.m_USERINFO.m_iSelectLangIndex]);
+				m_SkillNameLabel.text = string.Format("{0}", SKT_ptr.m_strScriptExplainGlobal[Main.st_UserData.m_LanguageIdx]);
 				m_SkillExplainLabel.text = SkillSpecificString(SKT_ptr);
 
 				if( m_SkillIcon != null )
@@ -435,7 +435,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 			{
 				bBuffExist = true;				
 				// Buff ids index m_BUF directly, so every id other than -1 must be in range.
-				BuffTable SetBuffTable = Main.m_GAMEDATA.m_BUF[m_pCharInvenData.m_iBuff[jj]];
+				BuffTable SetBuffTable = Main.st_GameTableManager.m_BUF[m_pCharInvenData.m_iBuff[jj]];
 				
 				if (SetBuffTable != null)
 				{
@@ -464,7 +464,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 					fBuffAmmount /= 2;
 				}
 				
-				m_BuffLabel.text += string.Format((Main.m_GAMEDATA.m_BUF[m_pCharInvenData.m_iBuff[iar]]).m_strScripExplainGlobal
+				m_BuffLabel.text += string.Format((Main.st_GameTableManager.m_BUF[m_pCharInvenData.m_iBuff[iar]]).m_strScripExplainGlobal
 				                                  , fBuffAmmount) + "\n";
 			}
 		}
@@ -472,7 +472,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 		// 룬
 		for ( int i = 0; i < 5; ++i )
 		{
-			RuneTable RNT_ptr = Main.m_GAMEDATA.Find_RNT_Table( m_pCharInvenData.m_iRune[i] );
+			RuneTable RNT_ptr = Main.st_GameTableManager.Find_RNT_Table( m_pCharInvenData.m_iRune[i] );
 
 			m_RuneSlots[i].SetData(RNT_ptr);
 
@@ -516,7 +516,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 			// 8등급이면 기본 7등급 캐릭터의 조각을 서치한다.
 			if ((int)DEFAULT_GRADE.EIGHT == m_pCharInvenData.m_CHT_ptr.m_iGrade)
 			{
-				CharTable defaultCHT = Main.m_GAMEDATA.Find_Default7Grade_CHT_Table( (int)m_pCharInvenData.m_CHT_ptr.m_iIndex );
+				CharTable defaultCHT = Main.st_GameTableManager.Find_Default7Grade_CHT_Table( (int)m_pCharInvenData.m_CHT_ptr.m_iIndex );
 				
 				// Returning here also skips the passive, element icon and passive reset sections
 				// below.
@@ -539,7 +539,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 			m_PassiveOpenBtnObj.SetActive(false);
 			m_PassiveIcon.gameObject.SetActive(true);
 
-			PassiveTable PST_ptr = Main.m_GAMEDATA.Find_PSV_Table(m_pCharInvenData.m_iPassiveSkillCode);
+			PassiveTable PST_ptr = Main.st_GameTableManager.Find_PSV_Table(m_pCharInvenData.m_iPassiveSkillCode);
 
 			if (PST_ptr != null)
 			{
@@ -554,8 +554,8 @@ public class CharCardInfoSlot : MonoBehaviour {
 					m_PassiveLevelBG.spriteName = string.Format("box_{0}grade", PST_ptr.m_iPassiveSkillGradeIndex + 1);
 				}
 				
-				m_PassiveNameLabel.text = string.Format("{0}", PST_ptr.m_strScriptExplainTitle[Main.m_USERINFO.m_iSelectLangIndex]);
-				m_PassiveExpLabel.text = string.Format(PST_ptr.m_strScriptExplain[Main.m_USERINFO.m_iSelectLangIndex], PST_ptr.m_fPassiveSkillFirstValue[0], PST_ptr.m_fPassiveSkillFirstValue[1]);
+				m_PassiveNameLabel.text = string.Format("{0}", PST_ptr.m_strScriptExplainTitle[Main.st_UserData.m_LanguageIdx]);
+				m_PassiveExpLabel.text = string.Format(PST_ptr.m_strScriptExplain[Main.st_UserData.m_LanguageIdx], PST_ptr.m_fPassiveSkillFirstValue[0], PST_ptr.m_fPassiveSkillFirstValue[1]);
 
 				m_PassiveIcon.spriteName = PST_ptr.m_strIcon;
 			}
@@ -613,18 +613,18 @@ public class CharCardInfoSlot : MonoBehaviour {
 		ObscuredInt iBlackFeatherCountNeed = 0;
 		ObscuredInt iRequirePrice = 0;
 		
-		int iGradeMaxExp = Main.m_CHARMNG.GetThisGardeMaxExp( m_pCharInvenData.m_iGrade );
+		int iGradeMaxExp = Main.st_CharacterManager.GetThisGardeMaxExp( m_pCharInvenData.m_iGrade );
 		// Integer division. E.g. grade max 1,000 and exp 250 give 750/300 + 1 = 3.
 		iLevelUpCount = (iGradeMaxExp - m_pCharInvenData.m_ctExp) / 300 + 1;
 		
 
-		SummonStoneTable SUT_ptr = Main.m_GAMEDATA.Find_SUT_Table( (int)WEB_SUMMONTYPE.BLACK_FEATHER );
+		SummonStoneTable SUT_ptr = Main.st_GameTableManager.Find_SUT_Table( (int)WEB_SUMMONTYPE.BLACK_FEATHER );
 		// Without a table entry there is neither a holdings check nor a clamp.
 		if (SUT_ptr != null)
 		{
 			if (SUT_ptr.m_ConsumeItemHave <= 0)
 			{
-				Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(317));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(317));
 				return;
 			}
 			// 보유 개수보다 강화 횟수가 많으면 보유 개수로 제한한다.
@@ -643,34 +643,34 @@ public class CharCardInfoSlot : MonoBehaviour {
 			iRequirePrice *= 10;
 		}
 
-		if (!Main.m_USERINFO.m_GoldController.isEnoughValue(iRequirePrice))
+		if (!Main.st_UserData.m_GoldController.isEnoughValue(iRequirePrice))
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			return;
 		}
 		
 		string strMsg = string.Format( ErrorList.GetErrorText(316), iBlackFeatherCountNeed, iLevelUpCount, iRequirePrice );
 
-		Main.m_GAMEMESSAGE.Add_Message(GameMessageType.BlackFeatherLevelUp, strMsg);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.BlackFeatherLevelUp, strMsg);
 		// The target and the clamped count travel with the confirmation message through these
 		// fields.
-		Main.m_GAMEMESSAGE.m_iBFTargetUniqueIndex = (int)m_pCharInvenData.m_ulUniqueIndex;
-		Main.m_GAMEMESSAGE.m_iBFNeedBlackFeatherCnt = iLevelUpCount;
+		Main.st_MessageBoxManager.m_iBFTargetUniqueIndex = (int)m_pCharInvenData.m_ulUniqueIndex;
+		Main.st_MessageBoxManager.m_iBFNeedBlackFeatherCnt = iLevelUpCount;
 	}
 
 	public void ClickCharNoticeBtn()
 	{
-		Main.m_CHARNOTICEUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_CharNoticeWindow.OpenWindow(m_pCharInvenData);
 	}
 	
 	public void ClickEnchantBtn()
 	{
 		if (m_iLevel >= m_iMaxLevel)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(102));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(102));
 			return;
 		}
-		Main.m_CHAREXPUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_CharEnchantWindow.OpenWindow(m_pCharInvenData);
 	}
 	
 	public void ClickUpgradeBtn()
@@ -678,17 +678,17 @@ public class CharCardInfoSlot : MonoBehaviour {
 		// Grade 10 is the cap; the level check comes second.
 		if (m_pCharInvenData.m_iGrade >= 10)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(103));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(103));
 			return;
 		}
 		
 		if (m_iLevel < m_iMaxLevel)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(104));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(104));
 			return;
 		}
 		
-		Main.m_CHARRANKUPUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_CharUpGradeWindow.OpenWindow(m_pCharInvenData);
 	}
 	
 	public void ClickEnchantOptionBtn()
@@ -696,57 +696,57 @@ public class CharCardInfoSlot : MonoBehaviour {
 		// Enchant option, rune setting and special weapon all require level 100.
 		if (m_iLevel < 100)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(105));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(105));
 			return;
 		}
 
-		Main.m_CHARENCHANTUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_EnchantOptionWindow.OpenWindow(m_pCharInvenData);
 	}
 
 	public void ClickDefaultGradeUpBtn()
 	{
-		Main.m_CHARDEFAULTGRADEUPUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_CharDefaultGradeUpWindow.OpenWindow(m_pCharInvenData);
 	}
 
 	public void ClickRuneSettingBtn()
 	{
 		if (m_iLevel < 100)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(204));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(204));
 			return;
 		}
 		
-		Main.m_CHARRUNEUPUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_RuneSettingWindow.OpenWindow(m_pCharInvenData);
 	}
 	
 	public void ClickSkillLevelUp10()
 	{
 		// Gold is checked first, so a lack of gold is reported even when level-up is disabled.
-		if (Main.m_USERINFO.m_GoldController.isEnoughValue(m_SkillLevelUpSlot_10.m_LevelUpPrice))
+		if (Main.st_UserData.m_GoldController.isEnoughValue(m_SkillLevelUpSlot_10.m_LevelUpPrice))
 		{
 			if (m_SkillLevelUpSlot_10.m_LevelUpEnable)
-				StartCoroutine(Main.m_NETWORK.REQ_skilllevelup(m_SkillLevelUpSlot_10));
+				StartCoroutine(Main.st_INNWindowManager.REQ_skilllevelup(m_SkillLevelUpSlot_10));
 			else
-				Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
 		}
 		else
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		}
 	}
 	
 	public void ClickSkillLevelUp1()
 	{
-		if (Main.m_USERINFO.m_GoldController.isEnoughValue(m_SkillLevelUpSlot_1.m_LevelUpPrice))
+		if (Main.st_UserData.m_GoldController.isEnoughValue(m_SkillLevelUpSlot_1.m_LevelUpPrice))
 		{
 			if (m_SkillLevelUpSlot_1.m_LevelUpEnable)
-				StartCoroutine(Main.m_NETWORK.REQ_skilllevelup(m_SkillLevelUpSlot_1));
+				StartCoroutine(Main.st_INNWindowManager.REQ_skilllevelup(m_SkillLevelUpSlot_1));
 			else
-				Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
 		}
 		else
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		}
 	}
 	
@@ -755,14 +755,14 @@ public class CharCardInfoSlot : MonoBehaviour {
 	{
 		int iStoreType = (int)STORE_HOUSE_TYPE.WATING; 
 
-		StartCoroutine(Main.m_NETWORK.REQ_setcharstore(iStoreType, (int)m_pCharInvenData.m_ulUniqueIndex));
+		StartCoroutine(Main.st_INNWindowManager.REQ_setcharstore(iStoreType, (int)m_pCharInvenData.m_ulUniqueIndex));
 	}
 
 	public void ClickGoInnBtn()
 	{
 		int iStoreType = (int)STORE_HOUSE_TYPE.INN;
 
-		StartCoroutine(Main.m_NETWORK.REQ_setcharstore(iStoreType, (int)m_pCharInvenData.m_ulUniqueIndex));
+		StartCoroutine(Main.st_INNWindowManager.REQ_setcharstore(iStoreType, (int)m_pCharInvenData.m_ulUniqueIndex));
 	}
 
 	// 장착 무기.
@@ -771,11 +771,11 @@ public class CharCardInfoSlot : MonoBehaviour {
 		// Lv은 100이상이어야 한다.
 		if (m_iLevel < 100)
 		{
-			Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(305));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(305));
 			return;
 		}
 
-		Main.m_SPECIALWEAPONUIUISCRIPT.OpenWindow(m_pCharInvenData);
+		Main.st_SpecialWeaponSettingWindow.OpenWindow(m_pCharInvenData);
 	}
 
 	public void ClickResetPassiveBtn()
@@ -793,15 +793,15 @@ public class CharCardInfoSlot : MonoBehaviour {
 				int iNeedCnt = 10 - m_pCharInvenData.m_CHT_ptr.m_iChrCardCnt;
 				
 				string strError = string.Format("{0} 조각이 {1}개 부족합니다.", 
-				                                m_pCharInvenData.m_CHT_ptr.m_strName[Main.m_USERINFO.m_iSelectLangIndex], iNeedCnt);
-				Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, strError);
+				                                m_pCharInvenData.m_CHT_ptr.m_strName[Main.st_UserData.m_LanguageIdx], iNeedCnt);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, strError);
 				return;
 			}
 		}
 
 		if (m_pCharInvenData.m_CHT_ptr.m_iGrade == (int)DEFAULT_GRADE.EIGHT)
 		{
-			CharTable CHT_ptr = Main.m_GAMEDATA.Find_Default7Grade_CHT_Table( (int)m_pCharInvenData.m_CHT_ptr.m_iIndex );
+			CharTable CHT_ptr = Main.st_GameTableManager.Find_Default7Grade_CHT_Table( (int)m_pCharInvenData.m_CHT_ptr.m_iIndex );
 			
 			// A grade-eight character with no base found returns without any message.
 			if (CHT_ptr == null)
@@ -815,26 +815,26 @@ public class CharCardInfoSlot : MonoBehaviour {
 				int iNeedCnt = 20 - CHT_ptr.m_iChrCardCnt;
 
 				string strError = string.Format("{0} 조각이 {1}개 부족합니다.", 
-				                                CHT_ptr.m_strName[Main.m_USERINFO.m_iSelectLangIndex], iNeedCnt);
-				Main.m_GAMEMESSAGE.Add_Message(GameMessageType.NorMessage, strError);
+				                                CHT_ptr.m_strName[Main.st_UserData.m_LanguageIdx], iNeedCnt);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, strError);
 				return;
 			}
 		}
 
 		// The slot is registered before queueing so the confirmation can reach
 		// ClickPassiveResetOKMessageBtn.
-		Main.m_GAMEMESSAGE.m_PassiveResetCharCardInfoSlot = this;
+		Main.st_MessageBoxManager.m_PassiveResetCharCardInfoSlot = this;
 
 		string strMsg = string.Format("{0} 의 패시브를 초기화 하시겠습니까?", 
-		                              m_pCharInvenData.m_CHT_ptr.m_strName[Main.m_USERINFO.m_iSelectLangIndex]);
+		                              m_pCharInvenData.m_CHT_ptr.m_strName[Main.st_UserData.m_LanguageIdx]);
 		
-		Main.m_GAMEMESSAGE.Add_Message(GameMessageType.ResetPassive, strMsg); // 패시브 초기화 
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.ResetPassive, strMsg); // 패시브 초기화 
 	}
 
 	// Reset Passive
 	public void ClickPassiveResetOKMessageBtn()
 	{
 		// Sends the index and count captured by the last ClickResetPassiveBtn.
-		StartCoroutine(Main.m_NETWORK.REQ_passivereset(m_pCharInvenData, m_iPassiveResetChrIndex, m_iPassiveResetNeedCardValue));
+		StartCoroutine(Main.st_INNWindowManager.REQ_passivereset(m_pCharInvenData, m_iPassiveResetChrIndex, m_iPassiveResetNeedCardValue));
 	}
 }

@@ -73,7 +73,7 @@ public class CharCardWindow : MonoBehaviour {
 		// off.
 		if (m_CharInfo.m_pCharTable.ch_CardPoint < 80)
 		{
-			Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage , "조각이 부족합니다.!" );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "조각이 부족합니다.!" );
 			return;
 		}
 		StartCoroutine("REQ_getcardchar");
@@ -81,7 +81,7 @@ public class CharCardWindow : MonoBehaviour {
 
 	void ClickEnchantBtn(){
 		CloseWindow();
-		Main.m_pCharCardEnchantWindow.OpenWindow(m_CharInfo);//보유 카드에서 연출버전...
+		Main.st_CharEnchantWindow.OpenWindow(m_CharInfo);//보유 카드에서 연출버전...
 		
 	}
 
@@ -104,7 +104,7 @@ public class CharCardWindow : MonoBehaviour {
 				}
 			CircleEffObj.SetActive(true);
 			
-			Main.m_pSoundManager.PlaySound("cardopen", false, 1.0f);
+			Main.st_SFXManager.PlaySound("cardopen", false, 1.0f);
 		}
 		m_CharInfo = nCharInfo;
 
@@ -139,7 +139,7 @@ public class CharCardWindow : MonoBehaviour {
 		{
 			m_ResultOpen = false;
 			
-			Main.m_pCharCardEnchantResultWindow.OpenWindow();//테스트.. 운빨 강화 결과 창.
+			Main.st_CardGameWindow.OpenWindow();//테스트.. 운빨 강화 결과 창.
 		}
 	}
 	
@@ -149,7 +149,7 @@ public class CharCardWindow : MonoBehaviour {
 		WWWForm loginForm;
 		Dictionary<string, string> sendData;
 		
-		while(Main.m_pPacket.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -158,21 +158,21 @@ public class CharCardWindow : MonoBehaviour {
 		
 		sendData = new Dictionary<string, string>();
 		sendData.Add("select","setmasterchar");
-		sendData.Add("UserID",Main.GetMain.m_UserInfo.m_UserID);
+		sendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
 		sendData.Add("CharIndex",m_CharInfo.ch_index.ToString());
 		
 		loginForm.AddField("data",AES256.GetEncryptString(sendData));
 		
-		Main.m_pPacket.www = new WWW(Main.m_pPacket.URL, loginForm);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, loginForm);
 		
-		Main.m_pPacket.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.m_pPacket.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pPacket.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
 		// Reply handling happens in RES_setmasterchar, not here.
-		if(Main.m_pPacket.ParseDownloadData() == "1"){
+		if(Main.st_PHPServerLayer.ParseDownloadData() == "1"){
 			
 		}
 		
@@ -208,8 +208,8 @@ public class CharCardWindow : MonoBehaviour {
 				
 				int nSet = int.Parse(data_separ_2[i][1]);
 				
-				Main.GetMain.m_UserInfo.m_nMasterCardIndex = nSet;
-				Main.m_pPopupManager.UpdateUserInfo();
+				Main.st_UserData.m_UserInfo.m_nMasterCardIndex = nSet;
+				Main.st_LobbyWindowManager.UpdateUserInfo();
 
 
 				
@@ -233,7 +233,7 @@ public class CharCardWindow : MonoBehaviour {
 		WWWForm loginForm;
 		Dictionary<string, string> sendData;
 		
-		while(Main.m_pPacket.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -242,7 +242,7 @@ public class CharCardWindow : MonoBehaviour {
 		
 		sendData = new Dictionary<string, string>();
 		sendData.Add("select","getcardchar");
-		sendData.Add("UserID",Main.GetMain.m_UserInfo.m_UserID);
+		sendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
 
 		sendData.Add("CardIndex",m_CharInfo.m_pCharTable.ch_index.ToString());
 		sendData.Add("CardGrade",m_CharInfo.m_pCharTable.ch_grade.ToString());
@@ -250,15 +250,15 @@ public class CharCardWindow : MonoBehaviour {
 		
 		loginForm.AddField("data",AES256.GetEncryptString(sendData));
 		
-		Main.m_pPacket.www = new WWW(Main.m_pPacket.URL, loginForm);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, loginForm);
 		
-		Main.m_pPacket.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.m_pPacket.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pPacket.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if(Main.m_pPacket.ParseDownloadData() == "1"){
+		if(Main.st_PHPServerLayer.ParseDownloadData() == "1"){
 			
 		}
 		
@@ -275,7 +275,7 @@ public class CharCardWindow : MonoBehaviour {
 		
 		switch (tRESValue_Msg){
 		case "0":
-			Main.m_pGameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;			
 			
 		case "2":
@@ -306,27 +306,27 @@ public class CharCardWindow : MonoBehaviour {
 
 
 				long nJewelValue = long.Parse(data_separ_2[i][4]);
-				Main.GetMain.m_JewelController.SetValue(nJewelValue);
+				Main.st_UserData.m_JewelController.SetValue(nJewelValue);
 				
 				// An index of -1 means no card was given, so only the gem balance is updated.
 				if (tInvenData.ch_index != -1){
-					CharTable tCharTable = Main.m_pCharTableManager.Find_CHT_Table(tInvenData.ch_index);
+					CharTable tCharTable = Main.st_GameTableManager.Find_CHT_Table(tInvenData.ch_index);
 					
 					// This changes the shared table entry, so every view that uses it sees the
 					// points taken off.
 					tCharTable.ch_CardPoint -= 80;
 					
 					//보유 카드까지.. 
-					Main.m_pCharAlbumManager.UpdateCharAlbum(tInvenData.ch_index);
+					Main.st_CharacterManager.UpdateCharAlbum(tInvenData.ch_index);
 					
-					Main.m_pCharAlbumManager.AddInvenChar(tInvenData);
+					Main.st_CharacterManager.AddInvenChar(tInvenData);
 
 					// Shows the new card with the circle effect and without the story.
-					Main.m_pCharCardWindow.OpenWindow(tInvenData,true, false);
+					Main.st_CharCardWindow.OpenWindow(tInvenData,true, false);
 					
-					if (Main.m_pCharAlbumWindow.m_LastClickCard !=null)
+					if (Main.st_CharListWindow.m_LastClickCard !=null)
 					{
-						Main.m_pCharAlbumWindow.m_LastClickCard.UpdateWindow();
+						Main.st_CharListWindow.m_LastClickCard.UpdateWindow();
 						
 					}
 					

@@ -124,7 +124,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 		{
 			m_UpgradeBtn.isEnabled = false;
 		}
-		else if (Main.USER_INFO.m_GoldController.isEnoughValue(num))
+		else if (Main.st_UserData.m_GoldController.isEnoughValue(num))
 		{
 			m_UpgradeBtn.isEnabled = true;
 		}
@@ -150,7 +150,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 
 	public void OpenWindow(CharInvenData data)
 	{
-		Main.CHAR_GRADE_UP.isChangeCharExistChange();
+		Main.st_INNWindowManager.isChangeCharExistChange();
 		m_TargetData = data;
 		m_TargetCharSlot.SetData(m_TargetData);
 		// The preview is a copy of the target with a fresh table lookup, so UpdateGrade on the
@@ -166,7 +166,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 			GradeUpCount = m_TargetData.GradeUpCount,
 			Restrain = m_TargetData.Restrain,
 			isStorage = m_TargetData.isStorage,
-			InvenTable = Main.TABLE.Find_CHT_Table(m_TargetData.InvenTable.CharIndex),
+			InvenTable = Main.st_GameTableManager.Find_CHT_Table(m_TargetData.InvenTable.CharIndex),
 			createDate = m_TargetData.createDate,
 			limitOver = m_TargetData.limitOver
 		};
@@ -209,22 +209,22 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 	{
 		// A second tap while a packet is in flight does nothing, so only one upgrade request is
 		// sent at a time.
-		if (Main.m_ServerCon.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
 			yield break;
 		}
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> postVars = new Dictionary<string, string>();
 		postVars.Add("select", "chardefaultgradeup");
-		postVars.Add("UserID", Main.USER_INFO.m_UserInfo.UserID);
+		postVars.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		postVars.Add("TargetCharUniqueIndex", m_TargetData.UniqueIndex.ToString());
 		postVars.Add("ResourceCharUniqueIndex", GetResourceCharUniqueIndexString());
 		form.AddField("data", AES256.GetEncryptString(postVars));
-		Main.m_ServerCon.www = new WWW(Main.m_ServerCon.ServerURL, form);
-		Main.m_ServerCon.SentPacket();
-		yield return Main.m_ServerCon.www;
-		Main.m_ServerCon.ReceivePacket();
-		Main.m_ServerCon.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_chardefaultgradeup(string result, string data)
@@ -243,7 +243,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 		case "0":
 			// Result "0" shows a message with empty text; "2" is ignored; the result string is
 			// always returned to the caller.
-			Main.MessageBox.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -261,27 +261,27 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 			{
 				// This reads the resource list before CloseWindow; the list is cleared only on the
 				// next OpenWindow, so the string is still valid here.
-				Main.CHAR_INVEN.RemoveResourceChar(GetResourceCharUniqueIndexString());
+				Main.st_CharacterManager.RemoveResourceChar(GetResourceCharUniqueIndexString());
 				num3 = int.Parse(array2[num2][1]);
 				num4 = int.Parse(array2[num2][2]);
 				num5 = long.Parse(array2[num2][3]);
 				num6 = int.Parse(array2[num2][4]);
-				Main.CHAR_INVEN.UpdateCharAlbum(num4);
+				Main.st_CharacterManager.UpdateCharAlbum(num4);
 				// The server sends the new gold total, which is set as the value, not subtracted.
-				Main.USER_INFO.m_GoldController.SetValue(num5);
-				Main.CHAR_INVEN.UpdateCharIndexInvenChar(num3, num4, num6);
-				charInvenData = Main.CHAR_INVEN.FindInvenChar(num3);
+				Main.st_UserData.m_GoldController.SetValue(num5);
+				Main.st_CharacterManager.UpdateCharIndexInvenChar(num3, num4, num6);
+				charInvenData = Main.st_CharacterManager.FindInvenChar(num3);
 				if (charInvenData != null)
 				{
-					Main.CHAR_ENCHANT.OpenWindow(charInvenData, true, false);
+					Main.st_CharCardWindow.OpenWindow(charInvenData, true, false);
 				}
-				if (Main.CHAR_GRADE_UP.m_isVisible)
+				if (Main.st_INNWindowManager.m_isVisible)
 				{
-					Main.CHAR_GRADE_UP.UpdateCharList();
-					Main.CHAR_GRADE_UP.UpdateCharSlot();
-					Main.CHAR_GRADE_UP.m_CharCardInfoSlot.UpdateWindow();
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
-				Main.MAIN_CHAR_STATE.UpdateCharStateWindow();
+				Main.st_LobbyWindowManager.UpdateCharStateWindow();
 				// CloseWindow runs inside the loop; with one row per reply it closes once after
 				// every screen is refreshed.
 				CloseWindow();
@@ -338,9 +338,9 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 	public void UpdateCharList()
 	{
 		ClearList();
-		for (int i = 0; i < Main.CHAR_INVEN.m_CharInven.Count; i++)
+		for (int i = 0; i < Main.st_CharacterManager.m_CharInven.Count; i++)
 		{
-			CharInvenData charInvenData = Main.CHAR_INVEN.m_CharInven[i];
+			CharInvenData charInvenData = Main.st_CharacterManager.m_CharInven[i];
 			// A duplicate is listed only if it is not already chosen, not in storage, has
 			// PhotoLockType 7, shares the target's BaseCharIndex, is not the target itself and is
 			// not selected elsewhere.
@@ -364,7 +364,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 			{
 				continue;
 			}
-			if (Main.CHAR_INVEN.isExistSelectedChar(charInvenData.UniqueIndex))
+			if (Main.st_CharacterManager.isExistSelectedChar(charInvenData.UniqueIndex))
 			{
 				continue;
 			}

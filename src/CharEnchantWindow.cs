@@ -106,14 +106,14 @@ public class CharEnchantWindow : MonoBehaviour {
 	public void AddResourceChar(CharInvenData data){
 		// Max경험치 여부 확인
 		if(m_AfterExp >= m_MaxLevelExp){
-			Main._GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(135));
 			return;
 		}
 		// 등급 비교
 		if(data.grade > m_BeforeCharData.grade){
-			Main._GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
 		}else if(data.exp > m_BeforeCharData.exp){
-			Main._GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
 		}
 		
 		// 강화 캐릭터 리스트가 꽉 차면 새로이 캐릭터 추가 불가
@@ -156,7 +156,7 @@ public class CharEnchantWindow : MonoBehaviour {
 			// and grade 1 would give 1, so it is replaced with row 5.
 			int maxClass = (invenData.grade - 1)*10 + 1;
 			if(maxClass == 1) maxClass = 5;
-			CharLevelTable levelTable = Main._CharLevelTable.Find_LVT_Table(maxClass);
+			CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table(maxClass);
 			m_Slot[i].SetData(invenData);
 			float ExpRate = 0.5f;
 			// Each material adds its row's dcExp plus half of its own exp. A material with 400 exp
@@ -188,14 +188,14 @@ public class CharEnchantWindow : MonoBehaviour {
 			m_EnchantBtn.isEnabled = false;
 		}else{
 			// 재화 비교 비활성화
-			if(Main._PlayerData.m_GoldController.isEnoughValue(needPrice)){
+			if(Main.st_UserData.m_GoldController.isEnoughValue(needPrice)){
 				m_EnchantBtn.isEnabled = true;
 			}else{
 				m_EnchantBtn.isEnabled = false;
 			}
 
 			// 최대 레벨이면 더 강화못함
-			if(Main._PlaySkin.isMaxLevel(m_BeforeCharData)){
+			if(Main.st_CharacterManager.isMaxLevel(m_BeforeCharData)){
 				m_EnchantBtn.isEnabled = false;
 			}
 		}
@@ -220,14 +220,14 @@ public class CharEnchantWindow : MonoBehaviour {
 	}
 	
 	public void OpenWindow(CharInvenData data){
-		Main._CharInvenWindow.isChangeCharExistChange();
+		Main.st_INNWindowManager.isChangeCharExistChange();
 		m_BeforeCharData = data;
 		m_BeforeChar.SetData(m_BeforeCharData);
 		m_AfterChar.SetData(m_BeforeCharData);
 		m_PrevCase = 0;
 		m_AfterExp = 0;
 		// Must be set before UpdateResourceCharList, which caps m_AfterExp against it.
-		m_MaxLevelExp = Main._PlaySkin.GetThisGardeMaxExp(m_BeforeCharData.grade);
+		m_MaxLevelExp = Main.st_CharacterManager.GetThisGardeMaxExp(m_BeforeCharData.grade);
 		// The list is cleared before the refresh so the preview and cost start from no materials.
 		m_EnchantResourceList.Clear();
 		UpdateResourceCharList();
@@ -236,7 +236,7 @@ public class CharEnchantWindow : MonoBehaviour {
 		m_isVisible = true;
 
 		// 튜토리얼 첫 강화창 출력
-		Main._TutorialDescriptor.ShowTutorialTalk(TutorialType.LEVELUP, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.LEVELUP, false);
 	}
 	
 	public void CloseWindow(){
@@ -261,32 +261,32 @@ public class CharEnchantWindow : MonoBehaviour {
 	IEnumerator REQ_EnchantChar(){
 		
 		// 연속터치 방지
-	    if(Main._Network.isSending()) yield break;
+	    if(Main.st_PHPServerLayer.isSending()) yield break;
 		
 		WWWForm form = new WWWForm();
 
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "enchantchar");
-		dic.Add("UserID", Main._PlayerData.m_UserInfo.m_UserID);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		dic.Add("TargetCharUniqueIndex", m_BeforeCharData.uid.ToString());
 		dic.Add("ResourceCharUniqueIndex", GetResourceCharUniqueIndexString());
 		// The achievement count is added before the request is sent, whatever the reply is.
-		Main._Achievement.AddAchievementCnt(GetCharAchievementType.EnchantCnt, m_EnchantResourceList.Count);
+		Main.st_AchievementListWindow.AddAchievementCnt(GetCharAchievementType.EnchantCnt, m_EnchantResourceList.Count);
 		form.AddField("data", AES256.GetEncryptString(dic));
 		
-		Main._Network.www = new WWW(Main._Network.m_ServerAddress, form);
-		Main._Network.SentPacket();
-		yield return Main._Network.www;
-		Main._Network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main._Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	// 서버에서 받은 응답 해석
 	public string RES_EnchantChar(string urlFirstToken, string restInfo){
 		switch(urlFirstToken){
 		case "0":	// 서버 연산 불능
-			Main._GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":	// 강화 실패
 			// CharInvenData리스트가 갱신되지 않음.
@@ -303,7 +303,7 @@ public class CharEnchantWindow : MonoBehaviour {
 			for(int i = 0; i < (splitData.Length-1); i++){
 				// This reads the current material list, so it has to run before OpenWindow below
 				// clears that list.
-				Main._PlaySkin.RemoveResourceChar(GetResourceCharUniqueIndexString());
+				Main.st_CharacterManager.RemoveResourceChar(GetResourceCharUniqueIndexString());
 				int selectedH_Uid = int.Parse(splitData[i][1]);
 				int selectedLevel = int.Parse(splitData[i][2]);
 				long selectedGold = long.Parse(splitData[i][3]);
@@ -313,20 +313,20 @@ public class CharEnchantWindow : MonoBehaviour {
 				int selectedFreeSlot = int.Parse(splitData[i][5]);
 				int selectedUserSlot = int.Parse(splitData[i][6]);
 				int selectedLimitGold = int.Parse(splitData[i][7]);
-				Main._PlayerData.m_UserInfo.m_LimitWeight = selectedLimitWeight;
-				Main._PlayerData.m_UserInfo.m_UserSlot = selectedUserSlot;
-				Main._CharSlotPanel.UpdateUserInfo();
-				Main._PlayerData.m_GoldController.SetValue(selectedGold);
-				Main._PlaySkin.UpdateExpInvenChar(selectedH_Uid, selectedLevel);
-				CharInvenData selectedData = Main._PlaySkin.FindInvenChar(selectedH_Uid);
-				if(selectedData != null) Main._GameGuideManager.OpenWindow(selectedData, true, false);
+				Main.st_UserData.m_UserInfo.m_LimitWeight = selectedLimitWeight;
+				Main.st_UserData.m_UserInfo.m_UserSlot = selectedUserSlot;
+				Main.st_LobbyWindowManager.UpdateUserInfo();
+				Main.st_UserData.m_GoldController.SetValue(selectedGold);
+				Main.st_CharacterManager.UpdateExpInvenChar(selectedH_Uid, selectedLevel);
+				CharInvenData selectedData = Main.st_CharacterManager.FindInvenChar(selectedH_Uid);
+				if(selectedData != null) Main.st_CharCardWindow.OpenWindow(selectedData, true, false);
 
-				if(Main._CharInvenWindow.m_isVisible){
-					Main._CharInvenWindow.UpdateCharList();
-					Main._CharInvenWindow.UpdateCharSlot();
-					Main._CharInvenWindow.m_CharCardInfoSlot.UpdateWindow();
+				if(Main.st_INNWindowManager.m_isVisible){
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
-				Main._CharSlotPanel.UpdateCharStateWindow();
+				Main.st_LobbyWindowManager.UpdateCharStateWindow();
 				// Reopening with the refreshed character resets the materials and rebuilds the
 				// list and preview.
 				OpenWindow(selectedData);
@@ -419,13 +419,13 @@ public class CharEnchantWindow : MonoBehaviour {
 	public void UpdateCharList(){
 		ClearList();
 		m_CharDataList.Clear();
-		for(int i = 0; i < Main._PlaySkin.m_CharInven.Count; i++) {
-			CharInvenData invenData = Main._PlaySkin.m_CharInven[i];
+		for(int i = 0; i < Main.st_CharacterManager.m_CharInven.Count; i++) {
+			CharInvenData invenData = Main.st_CharacterManager.m_CharInven[i];
 			if(isExistResourceList(invenData)) continue;	// 강화 재료에 포함되어 있으면 제외됨
 			// Characters with a slot number of 1 or more are left out of the material list.
 			if(invenData.slot_number >= 1) continue;
 			if(m_BeforeCharData.uid == invenData.uid) continue;	 // 강화될 캐릭터는 재료가 될 수 없음
-			if(Main._PlaySkin.isExistSelectedChar(invenData.uid)) continue;	// 출전중인지
+			if(Main.st_CharacterManager.isExistSelectedChar(invenData.uid)) continue;	// 출전중인지
 			m_CharDataList.Add(invenData);
 		}
 		
@@ -475,31 +475,31 @@ public class CharEnchantWindow : MonoBehaviour {
 
 	public IEnumerator REQ_EnchantCharBlackFeather(int h_uid, int needBlackFeatherCnt){
 		// 연속터치 방지
-		if(Main._Network.isSending()) yield break;
+		if(Main.st_PHPServerLayer.isSending()) yield break;
 
 		WWWForm form = new WWWForm();
 
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "enchantcharblackfeather");
-		dic.Add("UserID", Main._PlayerData.m_UserInfo.m_UserID);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		dic.Add("TargetCharUniqueIndex", h_uid.ToString());
 		dic.Add("NeedBlackFeatherCnt", needBlackFeatherCnt.ToString());
-		Main._Achievement.AddAchievementCnt(GetCharAchievementType.EnchantCnt, m_EnchantResourceList.Count);
+		Main.st_AchievementListWindow.AddAchievementCnt(GetCharAchievementType.EnchantCnt, m_EnchantResourceList.Count);
 		form.AddField("data", AES256.GetEncryptString(dic));
 
-		Main._Network.www = new WWW(Main._Network.m_ServerAddress, form);
-		Main._Network.SentPacket();
-		yield return Main._Network.www;
-		Main._Network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main._Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	// 서버에서 받은 응답 해석
 	public string RES_EnchantCharBlackFeather(string urlFirstToken, string restInfo){
 		switch(urlFirstToken){
 		case "0":	// 서버 연산 불능
-			Main._GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":	// 강화 실패
 			// CharInvenData리스트가 갱신되지 않음.
@@ -519,17 +519,17 @@ public class CharEnchantWindow : MonoBehaviour {
 				long selectedGold = long.Parse(splitData[i][3]);
 				int selectedFreeSlot = int.Parse(splitData[i][4]);
 				string stoneStatInfo = splitData[i][5];	// 소환석 스탯정보 센드 문자열
-				Main._PlayerData.m_SummonStoneManager.LoadStatString(stoneStatInfo);
-				Main._CharSlotPanel.UpdateUserInfo();
-				Main._PlayerData.m_GoldController.SetValue(selectedGold);
-				Main._PlaySkin.UpdateExpInvenChar(selectedH_Uid, selectedLevel);
-				CharInvenData selectedData = Main._PlaySkin.FindInvenChar(selectedH_Uid);
-				if(selectedData != null) Main._GameGuideManager.OpenWindow(selectedData, true, false);
+				Main.st_UserData.m_SummonStoneManager.LoadStatString(stoneStatInfo);
+				Main.st_LobbyWindowManager.UpdateUserInfo();
+				Main.st_UserData.m_GoldController.SetValue(selectedGold);
+				Main.st_CharacterManager.UpdateExpInvenChar(selectedH_Uid, selectedLevel);
+				CharInvenData selectedData = Main.st_CharacterManager.FindInvenChar(selectedH_Uid);
+				if(selectedData != null) Main.st_CharCardWindow.OpenWindow(selectedData, true, false);
 
-				if(Main._CharInvenWindow.m_isVisible){
-					Main._CharInvenWindow.UpdateCharList();
-					Main._CharInvenWindow.UpdateCharSlot();
-					Main._CharInvenWindow.m_CharCardInfoSlot.UpdateWindow();
+				if(Main.st_INNWindowManager.m_isVisible){
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
 			}
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PathologicalGames;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.SocialPlatforms;
 
@@ -53,19 +52,19 @@ public class CharListWindow : MonoBehaviour
 
 	public void ClickOpenEqipListWindow()
 	{
-		Main.m_CharInfoWindow.OpenWindow();
+		Main.st_EquipListWindow.OpenWindow();
 	}
 
 	public void OpenWindow()
 	{
 		UpdateWindow();
 
-		Main.m_TCW.LogScreen("Collection");
+		Main.st_googleAnalytics.LogScreen("Collection");
 
 		m_MyPanelManager.BringIn();
 		m_isVisible = true;
 
-		Main.m_TutorialWindow.ShowTutorialTalk(TutorialType.COLLECTION, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.COLLECTION, false);
     }
 
 	public void CloseWindow()
@@ -127,9 +126,9 @@ public class CharListWindow : MonoBehaviour
 		int nGetNumber = 0;
 		int nHaveNumber = 0;
 
-		for (int i = 0; i < Main.m_CharTableHandler.m_CHT.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_CHT.Length; i++)
 		{
-			CharTable cd = Main.m_CharTableHandler.m_CHT[i];
+			CharTable cd = Main.st_GameTableManager.m_CHT[i];
 
 			if (cd == null) continue;
 			if (cd.m_VIP == (int)VipStateType.VIP_ONLY) continue;

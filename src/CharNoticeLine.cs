@@ -60,7 +60,7 @@ public class CharNoticeLine : UIReuseScrollViewCell
 	
 	private void ClickLikeBtn()
 	{
-		Main.m_CHARNOTICEUISCRIPT.ClickRecom(this);
+		Main.st_DeckNoticeWindow.ClickRecom(this);
 	}
 	
 }

@@ -77,14 +77,14 @@ public class CharStateValue
 		// The skill entry at index 3 drives skill power and MP cost. When it is missing, both keep
 		// whatever values they held from the previous Reset or setup, and the enhance bonus below
 		// is still added on top of them.
-		SkillTable skillTable = Main.TableMgr.Find_SKT_Table(CharData.CharTable.SkillIds[3]);
+		SkillTable skillTable = Main.st_GameTableManager.Find_SKT_Table(CharData.CharTable.SkillIds[3]);
 		if (skillTable != null)
 		{
 			BaseSkillAttackMultiple = skillTable.AttackMultiple;
 			// Each grade above 1 adds 20% of the table multiple. For example, AttackMultiple 100
 			// at Grade 3 gives 100 + 1 × 2 × 20 = 140.
 			SkillAttackMultiple = (ObscuredFloat)((float)skillTable.AttackMultiple + (float)skillTable.AttackMultiple / 100f * (((int)CharData.CharTable.Grade - 1) * 20));
-			BaseSkillMP = (ObscuredFloat)Main.GameMgr.GetSkillNeedMP((ArmyType)CharData.CharTable.Army, skillTable);
+			BaseSkillMP = (ObscuredFloat)Main.st_BattleManager.GetSkillNeedMP((ArmyType)CharData.CharTable.Army, skillTable);
 			SkillMP = BaseSkillMP;
 		}
 		// This runs outside the table check, so the enhance bonus always applies. Enhance 5 adds
@@ -98,34 +98,34 @@ public class CharStateValue
 		case ArmyType.Knight:
 			// The global per-class buffs are looked up by side and party index. Each class reads
 			// only its own four or five buff slots; Princess and Pet units get none here.
-			Attack = (ObscuredFloat)((float)Attack + Main.GameMgr.GetBuffStateValue(BuffArrayType.KnightAddATK, m_IsAlly, m_PartyIndex));
-			MaxHP = (ObscuredDouble)((double)MaxHP + Main.GameMgr.GetBuffStateValue(BuffArrayType.KnightAddHP, m_IsAlly, m_PartyIndex));
-			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.GameMgr.GetBuffStateValue(BuffArrayType.KnightCriticalPercentUp, m_IsAlly, m_PartyIndex));
-			SkillMP = (ObscuredFloat)((float)SkillMP - Main.GameMgr.GetBuffStateValue(BuffArrayType.KnightSkillMpReduceValue, m_IsAlly, m_PartyIndex));
-			SuckbloodPercent = (ObscuredFloat)((float)SuckbloodPercent + Main.GameMgr.GetBuffStateValue(BuffArrayType.KnightSuckbloodPercent, m_IsAlly, m_PartyIndex));
+			Attack = (ObscuredFloat)((float)Attack + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.KnightAddATK, m_IsAlly, m_PartyIndex));
+			MaxHP = (ObscuredDouble)((double)MaxHP + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.KnightAddHP, m_IsAlly, m_PartyIndex));
+			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.KnightCriticalPercentUp, m_IsAlly, m_PartyIndex));
+			SkillMP = (ObscuredFloat)((float)SkillMP - Main.st_BattleManager.GetBuffStateValue(BuffArrayType.KnightSkillMpReduceValue, m_IsAlly, m_PartyIndex));
+			SuckbloodPercent = (ObscuredFloat)((float)SuckbloodPercent + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.KnightSuckbloodPercent, m_IsAlly, m_PartyIndex));
 			break;
 		case ArmyType.Archer:
-			Attack = (ObscuredFloat)((float)Attack + Main.GameMgr.GetBuffStateValue(BuffArrayType.ArcherAddATK, m_IsAlly, m_PartyIndex));
-			MaxHP = (ObscuredDouble)((double)MaxHP + Main.GameMgr.GetBuffStateValue(BuffArrayType.ArcherAddHP, m_IsAlly, m_PartyIndex));
-			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.GameMgr.GetBuffStateValue(BuffArrayType.ArcherCriticalPercentUp, m_IsAlly, m_PartyIndex));
-			SkillMP = (ObscuredFloat)((float)SkillMP - Main.GameMgr.GetBuffStateValue(BuffArrayType.ArcherSkillMpReduceValue, m_IsAlly, m_PartyIndex));
+			Attack = (ObscuredFloat)((float)Attack + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.ArcherAddATK, m_IsAlly, m_PartyIndex));
+			MaxHP = (ObscuredDouble)((double)MaxHP + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.ArcherAddHP, m_IsAlly, m_PartyIndex));
+			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.ArcherCriticalPercentUp, m_IsAlly, m_PartyIndex));
+			SkillMP = (ObscuredFloat)((float)SkillMP - Main.st_BattleManager.GetBuffStateValue(BuffArrayType.ArcherSkillMpReduceValue, m_IsAlly, m_PartyIndex));
 			break;
 		case ArmyType.Magician:
-			Attack = (ObscuredFloat)((float)Attack + Main.GameMgr.GetBuffStateValue(BuffArrayType.MagicianAddATK, m_IsAlly, m_PartyIndex));
-			MaxHP = (ObscuredDouble)((double)MaxHP + Main.GameMgr.GetBuffStateValue(BuffArrayType.MagicianAddHP, m_IsAlly, m_PartyIndex));
-			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.GameMgr.GetBuffStateValue(BuffArrayType.MagicianCriticalPercentUp, m_IsAlly, m_PartyIndex));
-			SkillMP = (ObscuredFloat)((float)SkillMP - Main.GameMgr.GetBuffStateValue(BuffArrayType.MagicianSkillMpReduceValue, m_IsAlly, m_PartyIndex));
+			Attack = (ObscuredFloat)((float)Attack + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.MagicianAddATK, m_IsAlly, m_PartyIndex));
+			MaxHP = (ObscuredDouble)((double)MaxHP + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.MagicianAddHP, m_IsAlly, m_PartyIndex));
+			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.MagicianCriticalPercentUp, m_IsAlly, m_PartyIndex));
+			SkillMP = (ObscuredFloat)((float)SkillMP - Main.st_BattleManager.GetBuffStateValue(BuffArrayType.MagicianSkillMpReduceValue, m_IsAlly, m_PartyIndex));
 			break;
 		case ArmyType.Healer:
-			Attack = (ObscuredFloat)((float)Attack + Main.GameMgr.GetBuffStateValue(BuffArrayType.HealerAddATK, m_IsAlly, m_PartyIndex));
-			MaxHP = (ObscuredDouble)((double)MaxHP + Main.GameMgr.GetBuffStateValue(BuffArrayType.HealerAddHP, m_IsAlly, m_PartyIndex));
-			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.GameMgr.GetBuffStateValue(BuffArrayType.HealerCriticalPercentUp, m_IsAlly, m_PartyIndex));
-			SkillMP = (ObscuredFloat)((float)SkillMP - Main.GameMgr.GetBuffStateValue(BuffArrayType.HealerSkillMpReduceValue, m_IsAlly, m_PartyIndex));
+			Attack = (ObscuredFloat)((float)Attack + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.HealerAddATK, m_IsAlly, m_PartyIndex));
+			MaxHP = (ObscuredDouble)((double)MaxHP + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.HealerAddHP, m_IsAlly, m_PartyIndex));
+			CriticalPercent = (ObscuredFloat)((float)CriticalPercent + Main.st_BattleManager.GetBuffStateValue(BuffArrayType.HealerCriticalPercentUp, m_IsAlly, m_PartyIndex));
+			SkillMP = (ObscuredFloat)((float)SkillMP - Main.st_BattleManager.GetBuffStateValue(BuffArrayType.HealerSkillMpReduceValue, m_IsAlly, m_PartyIndex));
 			break;
 		}
 		// Per-character buffs are skipped entirely in TestTower, while the global class buffs
 		// above still apply.
-		if (Main.StageMgr.m_StageType != StageType.TestTower)
+		if (Main.st_Stage.m_StageType != StageType.TestTower)
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -173,7 +173,7 @@ public class CharStateValue
 		// ReduceDamage, IgnoreDamage and SkillHitBackForce rune types change no stat here.
 		for (int j = 0; j < 5; j++)
 		{
-			RuneTable runeTable = Main.TableMgr.Find_RNT_Table((int)CharData.RuneIds[j]);
+			RuneTable runeTable = Main.st_GameTableManager.Find_RNT_Table((int)CharData.RuneIds[j]);
 			if (runeTable == null)
 			{
 				continue;
@@ -216,7 +216,7 @@ public class CharStateValue
 				break;
 			}
 		}
-		SpecialWeaponTable specialWeaponTable = Main.TableMgr.Find_SWT_Table((int)CharData.SpecialWeaponId);
+		SpecialWeaponTable specialWeaponTable = Main.st_GameTableManager.Find_SWT_Table((int)CharData.SpecialWeaponId);
 		if (specialWeaponTable != null)
 		{
 			switch ((RuneBuffArrayType)specialWeaponTable.BuffType)
@@ -254,7 +254,7 @@ public class CharStateValue
 				break;
 			}
 		}
-		PassiveTable passiveTable = Main.TableMgr.Find_PSV_Table((int)CharData.PassiveId);
+		PassiveTable passiveTable = Main.st_GameTableManager.Find_PSV_Table((int)CharData.PassiveId);
 		// Both passive slots are read. A missing passive table skips both iterations.
 		for (int k = 0; k < 2; k++)
 		{
@@ -299,8 +299,8 @@ public class CharStateValue
 		{
 			index = 4 + m_PartyIndex;
 		}
-		int num2 = Main.GameMgr.PetIds[index];
-		PetTable petTable = Main.TableMgr.Find_PET_Table(num2);
+		int num2 = Main.st_BattleManager.m_EnemyPetID[index];
+		PetTable petTable = Main.st_GameTableManager.Find_PET_Table(num2);
 		if (petTable != null)
 		{
 			for (int l = 0; l < 3; l++)
@@ -331,12 +331,12 @@ public class CharStateValue
 		{
 			int index2 = m_PartyIndex * 4 + m;
 			CharInvenData charInvenData = null;
-			charInvenData = (m_IsAlly ? Main.GameMgr.m_AllyCharsList[index2] : Main.GameMgr.m_EnemyCharsList[index2]);
+			charInvenData = (m_IsAlly ? Main.st_BattleManager.m_AllyCharsList[index2] : Main.st_BattleManager.m_EnemyCharsList[index2]);
 			if (charInvenData == null)
 			{
 				continue;
 			}
-			PassiveTable passiveTable2 = Main.TableMgr.Find_PSV_Table((int)charInvenData.PassiveId);
+			PassiveTable passiveTable2 = Main.st_GameTableManager.Find_PSV_Table((int)charInvenData.PassiveId);
 			for (int n = 0; n < 2; n++)
 			{
 				if (passiveTable2 != null)
@@ -372,29 +372,29 @@ public class CharStateValue
 		// The stage overrides below run in sequence. Raid, the fixed-250 modes and InfinityDungeon
 		// replace the level outright, while the Normal elite bonuses add to it and can both apply,
 		// for +305 in total.
-		int stageLevel = Main.StageMgr.GetCurStageTable().MonsterLevel;
-		if (Main.StageMgr.m_StageType == StageType.Normal)
+		int stageLevel = Main.st_Stage.GetCurStageTable().MonsterLevel;
+		if (Main.st_Stage.m_StageType == StageType.Normal)
 		{
-			if (Main.StageMgr.m_isEliteNormalDungeon)
+			if (Main.st_Stage.m_isEliteNormalDungeon)
 			{
 				stageLevel += 300;
 			}
-			if (Main.StageMgr.m_isEliteDungeon)
+			if (Main.st_Stage.m_isEliteDungeon)
 			{
 				stageLevel += 5;
 			}
 		}
-		if (Main.StageMgr.m_StageType == StageType.Raid)
+		if (Main.st_Stage.m_StageType == StageType.Raid)
 		{
-			stageLevel = Main.RaidMgr.m_CurRaidBossTable.Level;
+			stageLevel = Main.st_DefenseTownWindow.m_CurRaidBossTable.Level;
 		}
-		if (Main.StageMgr.m_StageType == StageType.Azit || Main.StageMgr.m_StageType == StageType.TestAzit || Main.StageMgr.m_StageType == StageType.ServerBattle || Main.StageMgr.m_StageType == StageType.PrivateAzit || Main.StageMgr.m_StageType == StageType.Server5WinBattle)
+		if (Main.st_Stage.m_StageType == StageType.Azit || Main.st_Stage.m_StageType == StageType.TestAzit || Main.st_Stage.m_StageType == StageType.ServerBattle || Main.st_Stage.m_StageType == StageType.PrivateAzit || Main.st_Stage.m_StageType == StageType.Server5WinBattle)
 		{
 			stageLevel = 250;
 		}
-		if (Main.StageMgr.m_StageType == StageType.InfinityDungeon)
+		if (Main.st_Stage.m_StageType == StageType.InfinityDungeon)
 		{
-			stageLevel = (int)Main.InfinityDungeonMgr.m_InfinityDungeonBossData.Level;
+			stageLevel = (int)Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.Level;
 		}
 		if (CharData.CharTable.Kind == 1)
 		{
@@ -409,7 +409,7 @@ public class CharStateValue
 				{
 					Level = (ObscuredInt)(stageLevel + 2);
 					// On stage 10000 a boss is pinned to level 50 whatever the stage level is.
-					if (Main.StageMgr.GetCurStageTable().StageId == 10000)
+					if (Main.st_Stage.GetCurStageTable().StageId == 10000)
 					{
 						Level = (ObscuredInt)50;
 					}
@@ -425,22 +425,22 @@ public class CharStateValue
 			}
 			// The experience total is rebuilt from the level table so that it matches the forced
 			// level. With TotalExp 5000 and NeedExp 300, Exp becomes 5300.
-			CharLevelTable levelTable = Main.TableMgr.Find_LVT_Table((int)Level);
+			CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table((int)Level);
 			CharData.Exp = (ObscuredInt)((int)levelTable.TotalExp + (int)levelTable.NeedExp);
 		}
 		else
 		{
 			// Units not of Kind 1 derive their level from stored experience instead of from the
 			// stage.
-			Level = (ObscuredInt)Main.CharMgr.GetLevel((int)CharData.Exp);
+			Level = (ObscuredInt)Main.st_CharacterManager.GetLevel((int)CharData.Exp);
 		}
 		switch ((ArmyType)CharData.CharTable.Army)
 		{
 		case ArmyType.Knight:
 			BaseAttackRange = (ObscuredFloat)260f;
 			BaseAttackSpeed = (ObscuredFloat)0.25f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 0.5f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 3f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 0.5f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 3f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -455,8 +455,8 @@ public class CharStateValue
 		case ArmyType.Archer:
 			BaseAttackRange = (ObscuredFloat)1200f;
 			BaseAttackSpeed = (ObscuredFloat)1.4f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 8f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 2f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 8f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 2f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -470,8 +470,8 @@ public class CharStateValue
 		case ArmyType.Magician:
 			BaseAttackRange = (ObscuredFloat)600f;
 			BaseAttackSpeed = (ObscuredFloat)2.5f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 7f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 1f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 7f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 1f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -485,8 +485,8 @@ public class CharStateValue
 		case ArmyType.Healer:
 			BaseAttackRange = (ObscuredFloat)600f;
 			BaseAttackSpeed = (ObscuredFloat)2f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 2f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 1f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 2f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 1f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -500,8 +500,8 @@ public class CharStateValue
 		case ArmyType.Princess:
 			BaseAttackRange = (ObscuredFloat)500f;
 			BaseAttackSpeed = (ObscuredFloat)2f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 2.25f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 1f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 2.25f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 1f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -515,8 +515,8 @@ public class CharStateValue
 		case ArmyType.Pet:
 			BaseAttackRange = (ObscuredFloat)500f;
 			BaseAttackSpeed = (ObscuredFloat)1f;
-			BaseAttack = (ObscuredFloat)(Main.CharMgr.GetLevelAttackStr(CharData) * 2.25f);
-			BaseHP = (ObscuredDouble)(double)(Main.CharMgr.GetLevelHP(CharData) * 1f);
+			BaseAttack = (ObscuredFloat)(Main.st_CharacterManager.GetLevelAttackStr(CharData) * 2.25f);
+			BaseHP = (ObscuredDouble)(double)(Main.st_CharacterManager.GetLevelHP(CharData) * 1f);
 			BaseMoveSpeed = (ObscuredFloat)300f;
 			BaseCriticalPercent = (ObscuredFloat)10f;
 			if (CharData.CharTable.Kind == 1)
@@ -528,8 +528,8 @@ public class CharStateValue
 			}
 			break;
 		}
-		ServerStageStartInfo clientStageStartInfo = Main.GameMgr.GetClientStageStartInfo();
-		if (Main.StageMgr.GetCurStageTable().StageId == 10000)
+		ServerStageStartInfo clientStageStartInfo = Main.st_BattleManager.GetClientStageStartInfo();
+		if (Main.st_Stage.GetCurStageTable().StageId == 10000)
 		{
 			if (CharData.CharTable.Kind == 1 && IsBoss)
 			{
@@ -547,7 +547,7 @@ public class CharStateValue
 			float baseAttack = (float)BaseAttack;
 			if (CharData.CharTable.Kind == 1)
 			{
-				if (Main.StageMgr.m_StageType == StageType.Raid)
+				if (Main.st_Stage.m_StageType == StageType.Raid)
 				{
 					if (IsBoss)
 					{
@@ -570,50 +570,50 @@ public class CharStateValue
 					BaseHP = (ObscuredDouble)((double)BaseHP * 5.0);
 				}
 			}
-			if (Main.StageMgr.m_isEliteNormalDungeon)
+			if (Main.st_Stage.m_isEliteNormalDungeon)
 			{
 				BaseAttack = (ObscuredFloat)(baseAttack * 20f);
 				BaseHP = (ObscuredDouble)((double)BaseHP * 10.0);
 			}
 			if (IsBoss)
 			{
-				if (Main.StageMgr.m_StageType == StageType.Azit || Main.StageMgr.m_StageType == StageType.TestAzit || Main.StageMgr.m_StageType == StageType.ServerBattle || Main.StageMgr.m_StageType == StageType.PrivateAzit || Main.StageMgr.m_StageType == StageType.Server5WinBattle)
+				if (Main.st_Stage.m_StageType == StageType.Azit || Main.st_Stage.m_StageType == StageType.TestAzit || Main.st_Stage.m_StageType == StageType.ServerBattle || Main.st_Stage.m_StageType == StageType.PrivateAzit || Main.st_Stage.m_StageType == StageType.Server5WinBattle)
 				{
-					BaseAttack = (ObscuredFloat)(baseAttack * Main.BalanceData.AzitBossAttackMultiple);
+					BaseAttack = (ObscuredFloat)(baseAttack * Main.st_GameTableManager.AzitBossAttackMultiple);
 					// Boss HP in these modes comes directly from the server start info, discarding
 					// every HP multiplier applied before it.
 					BaseHP = (ObscuredDouble)(double)clientStageStartInfo.BossHP;
 				}
 			}
-			if (Main.StageMgr.m_StageType == StageType.InfinityDungeon && CharData.CharTable.Kind == 1)
+			if (Main.st_Stage.m_StageType == StageType.InfinityDungeon && CharData.CharTable.Kind == 1)
 			{
 				BaseAttack = (ObscuredFloat)(baseAttack * 50f);
 				BaseHP = (ObscuredDouble)((double)BaseHP * 5.0);
 			}
-			if (Main.StageMgr.m_StageType == StageType.TestTower && CharData.CharTable.Kind == 1)
+			if (Main.st_Stage.m_StageType == StageType.TestTower && CharData.CharTable.Kind == 1)
 			{
 				BaseAttack = (ObscuredFloat)(baseAttack * 25f);
 				BaseHP = (ObscuredDouble)((double)BaseHP * 10.0);
 			}
-			if (Main.StageMgr.m_StageType == StageType.DayDungeon && CharData.CharTable.Kind == 1)
+			if (Main.st_Stage.m_StageType == StageType.DayDungeon && CharData.CharTable.Kind == 1)
 			{
 				if (IsBoss)
 				{
-					BaseAttack = (ObscuredFloat)(baseAttack * Main.BalanceData.DayDungeonAttackMultiple);
-					BaseHP = (ObscuredDouble)((double)BaseHP * Main.BalanceData.DayDungeonHPMultiple);
+					BaseAttack = (ObscuredFloat)(baseAttack * Main.st_GameTableManager.DayDungeonAttackMultiple);
+					BaseHP = (ObscuredDouble)((double)BaseHP * Main.st_GameTableManager.DayDungeonHPMultiple);
 				}
 				else
 				{
-					BaseAttack = (ObscuredFloat)(baseAttack * Main.BalanceData.DayDungeonAttackMultiple / 4f);
+					BaseAttack = (ObscuredFloat)(baseAttack * Main.st_GameTableManager.DayDungeonAttackMultiple / 4f);
 					// Day dungeon minions get a quarter of the boss attack multiple and a tenth of
 					// the boss HP multiple.
-					BaseHP = (ObscuredDouble)((double)BaseHP * (Main.BalanceData.DayDungeonHPMultiple * 0.1f));
+					BaseHP = (ObscuredDouble)((double)BaseHP * (Main.st_GameTableManager.DayDungeonHPMultiple * 0.1f));
 				}
 			}
 		}
 		// This runs after the stage 10000 branch as well, so Kind 0 units in LogBridge and PVP
 		// always get 70 times HP. For example, a BaseHP of 2000 becomes 140000.
-		if ((Main.StageMgr.m_StageType == StageType.LogBridge || Main.StageMgr.m_StageType == StageType.PVP) && CharData.CharTable.Kind == 0)
+		if ((Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) && CharData.CharTable.Kind == 0)
 		{
 			BaseHP = (ObscuredDouble)((double)BaseHP * 70.0);
 		}

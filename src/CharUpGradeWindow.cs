@@ -152,7 +152,7 @@ public class CharUpGradeWindow : MonoBehaviour
 			// The level table is keyed by grade times ten, e.g. a grade 3 material reads row 30
 			// for its grade_gold.
 			int a_Level			=  grade * 10;
-			CharLevelTable p_Table = Main.instance.Find_LVT_Table(a_Level);
+			CharLevelTable p_Table = Main.st_GameTableManager.Find_LVT_Table(a_Level);
 			if( p_Table != null )
 			{
 				// Assigned, not added, which is correct only because one material slot exists.
@@ -176,7 +176,7 @@ public class CharUpGradeWindow : MonoBehaviour
 		{
 			m_EnchantBtn.isEnabled = false;
 		}
-		else if( Main.instance.m_GoldController.isEnoughValue( SumEnchantValue ) )
+		else if( Main.st_UserData.m_GoldController.isEnoughValue( SumEnchantValue ) )
 		{
 			m_EnchantBtn.isEnabled = true;
 		}
@@ -211,7 +211,7 @@ public class CharUpGradeWindow : MonoBehaviour
 
 		m_RubyValueText.text = myRubyValue.ToString();
 
-		if (Main.instance.m_JewelController.isEnoughValue(myRubyValue))
+		if (Main.st_UserData.m_JewelController.isEnoughValue(myRubyValue))
 		{
 			m_RubyEnchantBtn.isEnabled = true;
 		}
@@ -232,7 +232,7 @@ public class CharUpGradeWindow : MonoBehaviour
 	{
 		// Gem upgrade only asks for confirmation here; the message handler is expected to call
 		// ClickRubyEnchantBtn2.
-		Main.instance.m_copyGameMessage.Add_Message( GameMessageType.RubyUpGradeChar , "승급하시겠습니까?");
+		Main.st_MessageBoxManager.Add_Message( GameMessageType.RubyUpGradeChar , "승급하시겠습니까?");
 	}
 
 	public void ClickRubyEnchantBtn2()
@@ -253,7 +253,7 @@ public class CharUpGradeWindow : MonoBehaviour
 	public void OpenWindow( CharInvenData a  )
 	{
 		// Called first so the slot info window is synced before this window reads the roster.
-		Main.instance.m_copyCharSlotInfoWindow.isChangeCharExistChange();
+		Main.st_INNWindowManager.isChangeCharExistChange();
 
 		m_SelectedInvenData = a;
 
@@ -311,29 +311,29 @@ public class CharUpGradeWindow : MonoBehaviour
 	IEnumerator REQ_UpGradeChar()
 	{
 		// Only one request may be in flight; a second click while sending does nothing.
-		if( Main.instance.m_copyDBManager.isSending() ) yield break;
+		if( Main.st_PHPServerLayer.isSending() ) yield break;
 		
 		WWWForm	form	= new WWWForm();
 		
 		Dictionary<string,string> aData = new Dictionary<string, string>();
 		aData.Add( "select" , "upgradechar" );
-		aData.Add( "UserID" , Main.instance.m_UserInfo.userID );
+		aData.Add( "UserID" , Main.st_UserData.m_UserInfo.userID );
 		aData.Add( "TargetCharUniqueIndex" , m_SelectedInvenData.uniqueIndex.ToString() );
 		aData.Add( "ResourceCharUniqueIndex" , GetResourceCharUniqueIndexString() );
 		
 		// Counted on send, so it is credited even if the server then rejects the upgrade.
-		Main.instance.m_AchieveController.AddAchievementCnt( 25 , 1 );
+		Main.st_AchievementListWindow.AddAchievementCnt( 25 , 1 );
 		
 		form.AddField( "data" , AES256.GetEncryptString( aData ) );
 		
-		Main.instance.m_copyDBManager.www = new WWW( Main.instance.m_copyDBManager.SERVER_IP , form );
-		Main.instance.m_copyDBManager.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL , form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.instance.m_copyDBManager.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.m_copyDBManager.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.instance.m_copyDBManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -345,7 +345,7 @@ public class CharUpGradeWindow : MonoBehaviour
 		switch( resultCode )
 		{
 		case "0":
-			Main.instance.m_copyGameMessage.Add_Message( GameMessageType.NorMessage , string.Empty );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage , string.Empty );
 			break;
 		case "2":
 			break;
@@ -363,7 +363,7 @@ public class CharUpGradeWindow : MonoBehaviour
 			{
 				// Material is removed before CloseWindow, which still leaves m_ResourceChar for
 				// the next OpenWindow to clear.
-				Main.instance.m_copyInven.RemoveResourceChar( GetResourceCharUniqueIndexString() );
+				Main.st_CharacterManager.RemoveResourceChar( GetResourceCharUniqueIndexString() );
 
 				int uniqueIndex				= int.Parse( sendStrData[i][1] );
 				int replaceGrade			= int.Parse( sendStrData[i][2] );
@@ -372,24 +372,24 @@ public class CharUpGradeWindow : MonoBehaviour
 				long left_gold				= long.Parse( sendStrData[i][3] );
 
 
-				Main.instance.m_GoldController.SetValue( left_gold );
+				Main.st_UserData.m_GoldController.SetValue( left_gold );
 				
-				Main.instance.m_copyInven.UpdateGradeInvenChar( uniqueIndex , replaceGrade );
+				Main.st_CharacterManager.UpdateGradeInvenChar( uniqueIndex , replaceGrade );
 				
-				CharInvenData aData		= Main.instance.m_copyInven.FindInvenChar( uniqueIndex );
+				CharInvenData aData		= Main.st_CharacterManager.FindInvenChar( uniqueIndex );
 				if( aData != null )
 				{
-					Main.instance.m_CharDetailWindow.OpenWindow( aData , true );
+					Main.st_CharCardWindow.OpenWindow( aData , true );
 				}
 				
-				if( Main.instance.m_copyCharSlotInfoWindow.m_isVisible )
+				if( Main.st_INNWindowManager.m_isVisible )
 				{
-					Main.instance.m_copyCharSlotInfoWindow.UpdateCharList();
-					Main.instance.m_copyCharSlotInfoWindow.UpdateCharSlot();
-					Main.instance.m_copyCharSlotInfoWindow.m_CharCardInfoSlot.UpdateWindow();
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
 				
-				Main.instance.m_copyCharState.UpdateCharStateWindow();
+				Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
 				CloseWindow();
 			}
@@ -401,27 +401,27 @@ public class CharUpGradeWindow : MonoBehaviour
 
 	IEnumerator REQ_RubyUpGradeChar()
 	{
-		if (Main.instance.m_copyDBManager.isSending()) yield break;
+		if (Main.st_PHPServerLayer.isSending()) yield break;
 
 		WWWForm	form = new WWWForm();
 		
 		Dictionary<string, string> aData = new Dictionary<string, string>();
 		aData.Add("select", "rubyupgradechar");
-		aData.Add("UserID", Main.instance.m_UserInfo.userID);
+		aData.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 		aData.Add("TargetCharUniqueIndex", m_SelectedInvenData.uniqueIndex.ToString());
 		
-		Main.instance.m_AchieveController.AddAchievementCnt(25, 1);
+		Main.st_AchievementListWindow.AddAchievementCnt(25, 1);
 		
 		form.AddField("data", AES256.GetEncryptString(aData));
 		
-		Main.instance.m_copyDBManager.www = new WWW(Main.instance.m_copyDBManager.SERVER_IP, form);
-		Main.instance.m_copyDBManager.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.instance.m_copyDBManager.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.m_copyDBManager.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.instance.m_copyDBManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_RubyUpGradeChar(string resultCode, string strResponse)
@@ -429,7 +429,7 @@ public class CharUpGradeWindow : MonoBehaviour
 		switch (resultCode)
 		{
 			case "0":
-				Main.instance.m_copyGameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "2":
 				break;
@@ -449,24 +449,24 @@ public class CharUpGradeWindow : MonoBehaviour
 					int replaceGrade = int.Parse(sendStrData[i][2]);
 					long left_jewel = long.Parse(sendStrData[i][3]);
 
-					Main.instance.m_JewelController.SetValue(left_jewel);
+					Main.st_UserData.m_JewelController.SetValue(left_jewel);
 
-					Main.instance.m_copyInven.UpdateGradeInvenChar(uniqueIndex, replaceGrade);
+					Main.st_CharacterManager.UpdateGradeInvenChar(uniqueIndex, replaceGrade);
 
-					CharInvenData aData = Main.instance.m_copyInven.FindInvenChar(uniqueIndex);
+					CharInvenData aData = Main.st_CharacterManager.FindInvenChar(uniqueIndex);
 					if (aData != null)
 					{
-						Main.instance.m_CharDetailWindow.OpenWindow(aData, true);
+						Main.st_CharCardWindow.OpenWindow(aData, true);
 					}
 
-					if (Main.instance.m_copyCharSlotInfoWindow.m_isVisible)
+					if (Main.st_INNWindowManager.m_isVisible)
 					{
-						Main.instance.m_copyCharSlotInfoWindow.UpdateCharList();
-						Main.instance.m_copyCharSlotInfoWindow.UpdateCharSlot();
-						Main.instance.m_copyCharSlotInfoWindow.m_CharCardInfoSlot.UpdateWindow();
+						Main.st_INNWindowManager.UpdateCharList();
+						Main.st_INNWindowManager.UpdateCharSlot();
+						Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 					}
 
-					Main.instance.m_copyCharState.UpdateCharStateWindow();
+					Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
 					CloseWindow();
 				}
@@ -530,7 +530,7 @@ public class CharUpGradeWindow : MonoBehaviour
 	bool isMatchingChar(CharInvenData a)
 	{
 		// Material must share the target's grade and be at max level.
-		if( m_SelectedInvenData.grade == a.grade && Main.instance.m_copyInven.isMaxLevel( a ) )
+		if( m_SelectedInvenData.grade == a.grade && Main.st_CharacterManager.isMaxLevel( a ) )
 		{
 			return true;
 		}
@@ -542,9 +542,9 @@ public class CharUpGradeWindow : MonoBehaviour
 	{
 		ClearList();
 		
-		for( int i = 0;i < Main.instance.m_copyInven.m_CharInven.Count;i++ )
+		for( int i = 0;i < Main.st_CharacterManager.m_CharInven.Count;i++ )
 		{
-			CharInvenData aData = Main.instance.m_copyInven.m_CharInven[ i ];
+			CharInvenData aData = Main.st_CharacterManager.m_CharInven[ i ];
 
 			// Filter order is skip-only; a character appears only if it passes every check.
 			if( isExistResourceList( aData ) ) continue;
@@ -557,7 +557,7 @@ public class CharUpGradeWindow : MonoBehaviour
 			if( m_SelectedInvenData.uniqueIndex == aData.uniqueIndex ) continue;
 			
 			//합성시 사용할 수 있는 캐릭터로 선정되 있는지
-			if( Main.instance.m_copyInven.isExistSelectedChar( aData.uniqueIndex ) )
+			if( Main.st_CharacterManager.isExistSelectedChar( aData.uniqueIndex ) )
 				continue;
 
 			//젓으면 나오는 캐릭터

@@ -44,30 +44,30 @@ public class ChatWindow : MonoBehaviour
 
 	void ClickNormalChat()
 	{
-		Main.m_NormalChat.OpenWindow();
-		Main.m_ClanChat.CloseWindow();
-		Main.m_ServerChat.CloseWindow();
+		Main.st_NormalChatting_Window.OpenWindow();
+		Main.st_Clan_ClanChatting_Window.CloseWindow();
+		Main.st_ServerChatting_Window.CloseWindow();
 	}
 	
 	void ClickClanChat()
 	{
-		Main.m_NormalChat.CloseWindow();
-		Main.m_ClanChat.OpenWindow();
-		Main.m_ServerChat.CloseWindow();
+		Main.st_NormalChatting_Window.CloseWindow();
+		Main.st_Clan_ClanChatting_Window.OpenWindow();
+		Main.st_ServerChatting_Window.CloseWindow();
 	}
 
 	void ClickServerChat()
 	{
-		Main.m_NormalChat.CloseWindow();
-		Main.m_ClanChat.CloseWindow();
-		Main.m_ServerChat.OpenWindow();
+		Main.st_NormalChatting_Window.CloseWindow();
+		Main.st_Clan_ClanChatting_Window.CloseWindow();
+		Main.st_ServerChatting_Window.OpenWindow();
 	}
 	
 	public void OpenWindow()
 	{
-		Main.m_NormalChat.OpenWindow();
-		Main.m_ClanChat.CloseWindow();
-		Main.m_ServerChat.CloseWindow();
+		Main.st_NormalChatting_Window.OpenWindow();
+		Main.st_Clan_ClanChatting_Window.CloseWindow();
+		Main.st_ServerChatting_Window.CloseWindow();
 		
 		// Tab 0 is forced on to match the normal channel opened above, so the selected tab and the
 		// visible panel agree on every open.
@@ -84,9 +84,9 @@ public class ChatWindow : MonoBehaviour
 
 	public void CloseWindow()
 	{
-		Main.m_NormalChat.CloseWindow();
-		Main.m_ClanChat.CloseWindow();
-		Main.m_ServerChat.CloseWindow();
+		Main.st_NormalChatting_Window.CloseWindow();
+		Main.st_Clan_ClanChatting_Window.CloseWindow();
+		Main.st_ServerChatting_Window.CloseWindow();
 		m_ChatWindow.Dismiss();
 		m_isVisible = false;
 	}
@@ -97,22 +97,22 @@ public class ChatWindow : MonoBehaviour
 		// every 0.1 seconds until it is free before building the form.
 		while(true)
 		{
-			if(Main.m_DownloadManager.isSending() == false)
+			if(Main.st_PHPServerLayer.isSending() == false)
 			{
 				WWWForm form = new WWWForm();
 				Dictionary<string, string> dicParam = new Dictionary<string, string>();
 				
 				dicParam.Add("select", 				"banchat");
-				dicParam.Add("UserID", 				Main.m_NetworkData.m_UserInfo.GUID);
+				dicParam.Add("UserID", 				Main.st_UserData.m_UserInfo.GUID);
 				dicParam.Add("BanUserID",			_BanAccount);
 				
 				// The whole parameter set goes out as one encrypted "data" field rather than as
 				// separate form fields.
 				form.AddField("data", AES256.GetEncryptString(dicParam));
 				
-				Main.m_DownloadManager.www = new WWW(Main.m_DownloadManager.DownloadURL, form);
-				Main.m_DownloadManager.SentPacket();
-				yield return Main.m_DownloadManager.www;
+				Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+				Main.st_PHPServerLayer.SentPacket();
+				yield return Main.st_PHPServerLayer.www;
 				break;
 			}
 			yield return new WaitForSeconds(0.1f);
@@ -120,8 +120,8 @@ public class ChatWindow : MonoBehaviour
 
 		// Runs only after the loop breaks, i.e. after the response has arrived; the sending flag
 		// set by SentPacket is cleared here before parsing.
-		Main.m_DownloadManager.ReceivePacket();
-		Main.m_DownloadManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_banchat(string ErrorCode, string data)
@@ -129,10 +129,10 @@ public class ChatWindow : MonoBehaviour
 		switch (ErrorCode)
 		{
 			case "0":
-				Main.m_GameMessageWindow.Add_Message(GameMessageType.NorMessage, "");
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 				break;
 			case "2":
-				Main.m_GameMessageWindow.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(115));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(115));
 				break;
 			case "1":
 				string[] Split = data.Split('&');
@@ -149,7 +149,7 @@ public class ChatWindow : MonoBehaviour
 				{
 					string account = resultData[i][0];
 					string str = string.Format(ErrorList.GetErrorText(267), account);
-					Main.m_GameMessageWindow.Add_Message(GameMessageType.NorMessage, str);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, str);
 					
 					CloseWindow();
 				}

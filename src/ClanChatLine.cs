@@ -20,7 +20,7 @@ public class ClanChatLine : UIReuseScrollViewCell
 		string strMsg = m_Data.m_strContent;
 
 		//chatcolor
-		if(Main.m_OPTION.GetOptionOnOffState(OptionTypeIndex.ChatColor))
+		if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ChatColor))
 		{
 			
 		}
@@ -40,7 +40,7 @@ public class ClanChatLine : UIReuseScrollViewCell
 		string strMsg = m_Data.m_strContent;
 
 		//chatcolor
-		if(Main.m_OPTION.GetOptionOnOffState(OptionTypeIndex.ChatColor))
+		if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ChatColor))
 		{
 			
 		}
@@ -65,9 +65,9 @@ public class ClanChatLine : UIReuseScrollViewCell
 
 		string strMsg = string.Format(ErrorList.GetErrorText(106), m_Data.m_strContent);
 		// The user ID is stored on the message manager before the confirmation is queued.
-		Main.m_GAMEMESSAGE.m_BanChatUserID = m_Data.m_strUserID;
+		Main.st_MessageBoxManager.m_BanChatUserID = m_Data.m_strUserID;
 
-		Main.m_GAMEMESSAGE.Add_Message(GameMessageType.BanChat, strMsg);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.BanChat, strMsg);
 	}
 
     // 聊天屏蔽
@@ -80,9 +80,9 @@ public class ClanChatLine : UIReuseScrollViewCell
         }
 
         string strMsg = string.Format(ErrorList.GetErrorText(106), m_Data.m_strContent);
-        Main.m_GAMEMESSAGE.m_BanChatUserID = m_Data.m_strUserID;
+        Main.st_MessageBoxManager.m_BanChatUserID = m_Data.m_strUserID;
 		
-        Main.m_GAMEMESSAGE.Add_Message(GameMessageType.ServerBanChat, strMsg);
+        Main.st_MessageBoxManager.Add_Message(GameMessageType.ServerBanChat, strMsg);
 	}
 
     #endregion

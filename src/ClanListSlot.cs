@@ -26,7 +26,7 @@ public class ClanListSlot : MonoBehaviour
 
 	private void ClickRegClan ()
 	{
-		StartCoroutine( Main.mClanListWindow.REQ_addwantclanmember (m_ClanData.ClanID) );
+		StartCoroutine( Main.st_Clan_ClanList_Window.REQ_addwantclanmember (m_ClanData.ClanID) );
 	}
 
 	public void SetData(ClanData data, int index)
@@ -36,7 +36,7 @@ public class ClanListSlot : MonoBehaviour
 		m_RankingLabel.text		= string.Format( "{0}", index+1 );
 		m_ClanNameLabel.text		= string.Format( "{0}", data.ClanName );
 		// Highlights the player's own clan in yellow; the match is by name, not by ID.
-		if( data.ClanName == Main.mUser.m_UserInfo.ClanName ) {
+		if( data.ClanName == Main.st_UserData.m_UserInfo.ClanName ) {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 255, 255 );
@@ -47,19 +47,19 @@ public class ClanListSlot : MonoBehaviour
 		if (data.AzitID == -1) {
 			m_HaveCastleNameLabel.text = string.Empty;
 		} else {
-			AzitTable aztTable = Main.mTable.Find_AZT_Table (data.AzitID);
+			AzitTable aztTable = Main.st_GameTableManager.Find_AZT_Table (data.AzitID);
 			if (aztTable != null) {
-				m_HaveCastleNameLabel.text = string.Format ("Lv.{0} {1}", aztTable.Level, aztTable.Name[ Main.mUser.LanguageIndex ]);
+				m_HaveCastleNameLabel.text = string.Format ("Lv.{0} {1}", aztTable.Level, aztTable.Name[ Main.st_UserData.m_LanguageIdx ]);
 			}
 		}
 
 		// Member capacity is five per clan level, e.g. level 4 shows "n / 20".
 		m_MemberCntLabel.text		= string.Format( "{0} / {1}", data.MemberCount, data.ClanLevel * 5);
 
-		string masterlast = Main.mFriendListWindow.GetLastConnectTimeString (data.MasterLastConnectTime);
+		string masterlast = Main.st_FriendManager.GetLastConnectTimeString (data.MasterLastConnectTime);
 
 		m_ClanMasterNameLabel.text	= string.Format( "{0} ({1})", data.MasterName, masterlast );
-		if( data.MasterName == Main.mUser.m_UserInfo.NickName ) {
+		if( data.MasterName == Main.st_UserData.m_UserInfo.NickName ) {
 			m_ClanMasterNameLabel.color	= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_ClanMasterNameLabel.color	= new Color32( 255, 255, 255, 255 );
@@ -67,7 +67,7 @@ public class ClanListSlot : MonoBehaviour
 		m_ClanCreateDayLevel.text	= string.Format("{0}", data.CreateDate);
 
 		// The join button is shown only while the player has no clan, which ClanID -1 marks.
-		if( Main.mUser.m_UserInfo.ClanID == -1 ){
+		if( Main.st_UserData.m_UserInfo.ClanID == -1 ){
 			m_JoinBtnRoot.SetActive( true );
 		} else {
 			m_JoinBtnRoot.SetActive( false );

@@ -34,14 +34,14 @@ public class ClanMemberListSlot : MonoBehaviour
 	public void ClickOutMemberBtn()
 	{
 		string msg = String.Format( ErrorList.GetErrorText(107), m_MemberData.NickName );
-		Main.mMessageBox.Add_Message( GameMessageType.DeleteMember, msg );
-		Main.mMessageBox.m_OutMemberUserID = m_MemberData.UserID;
+		Main.st_MessageBoxManager.Add_Message( GameMessageType.DeleteMember, msg );
+		Main.st_MessageBoxManager.m_OutMemberUserID = m_MemberData.UserID;
 	}
 
 	
 	public void ClickMessageBtn()
 	{
-		Main.mMessageWindow.OpenWindow( m_MemberData );
+		Main.st_ClanMessageWindow.OpenWindow( m_MemberData );
 	}
 
 	/// <summary>
@@ -51,8 +51,8 @@ public class ClanMemberListSlot : MonoBehaviour
 	public void ClickChangeMasterBtn()
 	{
 		string msg = String.Format( ErrorList.GetErrorText(301), m_MemberData.NickName );
-		Main.mMessageBox.Add_Message( GameMessageType.ChangeClanMaster, msg );
-		Main.mMessageBox.m_ChangeNewMasterInfo = m_MemberData;
+		Main.st_MessageBoxManager.Add_Message( GameMessageType.ChangeClanMaster, msg );
+		Main.st_MessageBoxManager.m_ChangeNewMasterInfo = m_MemberData;
 	}
 
 	public void SetData (FriendData membldata, int rank)
@@ -60,7 +60,7 @@ public class ClanMemberListSlot : MonoBehaviour
 		m_MemberData			= membldata;
 		m_RankingLabel.text		= string.Format( "{0}", rank+1 );
 		m_MemberNameLabel.text		= string.Format( "{0}", m_MemberData.NickName );
-		if( m_MemberData.UserID == Main.mUser.m_UserInfo.UserID ) {
+		if( m_MemberData.UserID == Main.st_UserData.m_UserInfo.UserID ) {
 			m_MemberNameLabel.color		= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_MemberNameLabel.color		= new Color32( 255, 255, 255, 255 );
@@ -69,8 +69,8 @@ public class ClanMemberListSlot : MonoBehaviour
 
 		// Kick and master-change buttons appear only for the clan master, and never on the
 		// master's own row.
-		if (Main.mUser.m_MyClanData.MasterUserID == Main.mUser.m_UserInfo.UserID) {
-			if (membldata.UserID == Main.mUser.m_UserInfo.UserID) {
+		if (Main.st_UserData.m_MyClanData.MasterUserID == Main.st_UserData.m_UserInfo.UserID) {
+			if (membldata.UserID == Main.st_UserData.m_UserInfo.UserID) {
 				OutMemberBtn.gameObject.SetActive( false );
 				ChangeMasterBtn.gameObject.SetActive( false );
 			} else {
@@ -84,12 +84,12 @@ public class ClanMemberListSlot : MonoBehaviour
 
 		// Points from an earlier battle season show as zero rather than stale values.
 		m_MemberAzitBattlePointLabel.text		= "0";
-		if( Main.mUser.m_MyClanData.AzitBattleSeason == m_MemberData.AzitBattleSeason ) {
+		if( Main.st_UserData.m_MyClanData.AzitBattleSeason == m_MemberData.AzitBattleSeason ) {
 			m_MemberAzitBattlePointLabel.text		= string.Format( "{0:N0}", m_MemberData.AzitBattlePoint );
 		}
 
 		m_ClanJoinDayLabel.text = m_MemberData.ClanJoinDate;
-		m_LastConnectDayLabel.text			= Main.mFriendListWindow.GetLastConnectTimeString(m_MemberData.LastConnectTime);
+		m_LastConnectDayLabel.text			= Main.st_FriendManager.GetLastConnectTimeString(m_MemberData.LastConnectTime);
 		m_BattleRatingLabel.text	= string.Format( ErrorList.GetErrorText(221), m_MemberData.BattleRating );
 
 		// All four slots are cleared first so a reused row shows no heroes from its previous
@@ -143,11 +143,11 @@ public class ClanMemberListSlot : MonoBehaviour
 				charInvenData.Skin = int.Parse (cinfo [19]);
 			}
 
-			charInvenData.CharTable = Main.mTable.Find_CHT_Table (charInvenData.CharID);
+			charInvenData.CharTable = Main.st_GameTableManager.Find_CHT_Table (charInvenData.CharID);
 
 			// The slot position comes from the member's sort order; heroes that map outside 0..3
 			// are not shown.
-			int resultIndex = Main.mCharSort.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_MemberData.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_MemberData.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_FriendMasterCharSlot[resultIndex].SetData(charInvenData);
 			}

@@ -44,7 +44,7 @@ public class ClanMessageWindow : MonoBehaviour
         //비속어 금칙어 처리
         if (CommonFuctions.isContainBadMent(US_Message.value) == true)
         {
-            Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
             return;
 
         }//>> 2015.07.06
@@ -59,7 +59,7 @@ public class ClanMessageWindow : MonoBehaviour
         // sends a plain note.
         if (jcnt < 0)
         {
-            Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, "ruby error");
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "ruby error");
             return;
         }
 
@@ -76,22 +76,22 @@ public class ClanMessageWindow : MonoBehaviour
 
         while (true)
         {
-            if (Main.mNetInfo.isSending() == false)
+            if (Main.st_PHPServerLayer.isSending() == false)
             {
                 WWWForm form = new WWWForm();
                 Dictionary<string, string> p = new Dictionary<string, string>();
                 p.Add("select", "sendmail");
-                p.Add("UserID", Main.ins.m_UserInfo.m_nUserID);
+                p.Add("UserID", Main.st_UserData.m_UserInfo.m_nUserID);
                 p.Add("FriendUserID", nUserID.ToString());
                 p.Add("Message", message.ToString());
                 p.Add("PresentJewelCnt", jcnt.ToString());
                 form.AddField("data", AES256.GetEncryptString(p));
 
-                Main.mNetInfo.www = new WWW(Main.mNetInfo.url, form);
-                Main.mNetInfo.SentPacket();
-                yield return Main.mNetInfo.www;
-                Main.mNetInfo.ReceivePacket();
-                Main.mNetInfo.ParseDownloadData();
+                Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+                Main.st_PHPServerLayer.SentPacket();
+                yield return Main.st_PHPServerLayer.www;
+                Main.st_PHPServerLayer.ReceivePacket();
+                Main.st_PHPServerLayer.ParseDownloadData();
                 yield break;
             }
             yield return WaitDotTime;
@@ -109,7 +109,7 @@ public class ClanMessageWindow : MonoBehaviour
         {
             case "0":               // 실패
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             case "1":								// 1	처리완료
@@ -127,9 +127,9 @@ public class ClanMessageWindow : MonoBehaviour
                         // not an amount to subtract.
                         int jcnt = int.Parse(data[i][1]);
 
-                        Main.ins.m_JewelController.SetValue(jcnt);
+                        Main.st_UserData.m_JewelController.SetValue(jcnt);
 
-                        Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(148));
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(148));
 
                         // The window closes inside the loop, once per record; a reply with no
                         // records leaves it open.

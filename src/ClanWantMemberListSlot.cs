@@ -26,12 +26,12 @@ public class ClanWantMemberListSlot : MonoBehaviour
 
 	private void ClickJoinOK ()
 	{
-		StartCoroutine( Main.mClanInnWindow.REQ_addclanmember( m_WantMemberData.UserID ) );
+		StartCoroutine( Main.st_Clan_ClanMaster_Window.REQ_addclanmember( m_WantMemberData.UserID ) );
 	}
 
 	private void ClickJoinNo ()
 	{
-		StartCoroutine( Main.mClanInnWindow.REQ_removewantclanmember (m_WantMemberData.UserID) );		
+		StartCoroutine( Main.st_Clan_ClanMaster_Window.REQ_removewantclanmember (m_WantMemberData.UserID) );		
 	}
 
 	/// <summary>
@@ -41,13 +41,13 @@ public class ClanWantMemberListSlot : MonoBehaviour
 	{
 		m_WantMemberData					= member;
 		m_ClanNameLabel.text		= string.Format( "{0}", m_WantMemberData.ClanName );
-		if( m_WantMemberData.ClanName == Main.mUser.m_UserInfo.ClanName ) {
+		if( m_WantMemberData.ClanName == Main.st_UserData.m_UserInfo.ClanName ) {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 255, 255 );
 		}
 		m_WantMemberNameLabel.text	= string.Format( "{0}", m_WantMemberData.NickName );
-		m_LastConnectDayLabel.text			= Main.mFriendListWindow.GetLastConnectTimeString(m_WantMemberData.LastConnectTime);
+		m_LastConnectDayLabel.text			= Main.st_FriendManager.GetLastConnectTimeString(m_WantMemberData.LastConnectTime);
 		m_BattleRatingLabel.text	= string.Format( ErrorList.GetErrorText(221), m_WantMemberData.BattleRating );
 
 		// Clears all four hero slots so a reused row drops the previous applicant's heroes.
@@ -100,10 +100,10 @@ public class ClanWantMemberListSlot : MonoBehaviour
 				charInvenData.Skin = int.Parse (cinfo [19]);
 			}
 
-			charInvenData.CharTable = Main.mTable.Find_CHT_Table (charInvenData.CharID);
+			charInvenData.CharTable = Main.st_GameTableManager.Find_CHT_Table (charInvenData.CharID);
 
 			// Placement follows the applicant's sort order; indexes outside 0..3 are dropped.
-			int resultIndex = Main.mCharSort.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_WantMemberData.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_WantMemberData.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_FriendMasterCharSlot[resultIndex].SetData(charInvenData);
 			}

@@ -51,42 +51,42 @@ public class ClanWindow : MonoBehaviour
     {
         // Every tab handler first closes all four sub-pages, so only the chosen page is left open
         // even if it was already open.
-        Main.m_pClanListWindow.CloseWindow();
-        Main.m_pClanMasterWindow.CloseWindow();
-        Main.m_pClanMemberWindow.CloseWindow();
-        Main.m_pWantClanMemberWindow.CloseWindow();
+        Main.st_Clan_ClanList_Window.CloseWindow();
+        Main.st_Clan_ClanMaster_Window.CloseWindow();
+        Main.st_Clan_Member_Window.CloseWindow();
+        Main.st_Clan_MyClanInfo_Window.CloseWindow();
 
-        Main.m_pWantClanMemberWindow.OpenWindow();
+        Main.st_Clan_MyClanInfo_Window.OpenWindow();
     }
 
     void ClickClanMember()
     {
-        Main.m_pClanListWindow.CloseWindow();
-        Main.m_pClanMasterWindow.CloseWindow();
-        Main.m_pClanMemberWindow.CloseWindow();
-        Main.m_pWantClanMemberWindow.CloseWindow();
+        Main.st_Clan_ClanList_Window.CloseWindow();
+        Main.st_Clan_ClanMaster_Window.CloseWindow();
+        Main.st_Clan_Member_Window.CloseWindow();
+        Main.st_Clan_MyClanInfo_Window.CloseWindow();
 
-        Main.m_pClanMemberWindow.OpenWindow();
+        Main.st_Clan_Member_Window.OpenWindow();
     }
 
     void ClickClanMaster()
     {
-        Main.m_pClanListWindow.CloseWindow();
-        Main.m_pClanMasterWindow.CloseWindow();
-        Main.m_pClanMemberWindow.CloseWindow();
-        Main.m_pWantClanMemberWindow.CloseWindow();
+        Main.st_Clan_ClanList_Window.CloseWindow();
+        Main.st_Clan_ClanMaster_Window.CloseWindow();
+        Main.st_Clan_Member_Window.CloseWindow();
+        Main.st_Clan_MyClanInfo_Window.CloseWindow();
 
-        Main.m_pClanMasterWindow.OpenWindow();
+        Main.st_Clan_ClanMaster_Window.OpenWindow();
     }
 
     void ClickClanList()
     {
-        Main.m_pClanListWindow.CloseWindow();
-        Main.m_pClanMasterWindow.CloseWindow();
-        Main.m_pClanMemberWindow.CloseWindow();
-        Main.m_pWantClanMemberWindow.CloseWindow();
+        Main.st_Clan_ClanList_Window.CloseWindow();
+        Main.st_Clan_ClanMaster_Window.CloseWindow();
+        Main.st_Clan_Member_Window.CloseWindow();
+        Main.st_Clan_MyClanInfo_Window.CloseWindow();
 
-        Main.m_pClanListWindow.OpenWindow();
+        Main.st_Clan_ClanList_Window.OpenWindow();
     }
 
 
@@ -95,12 +95,12 @@ public class ClanWindow : MonoBehaviour
     public void OpenWindow()
     {
         // Opening always resets to the first tab (my-clan info) and selects its toggle to match.
-        Main.m_pClanListWindow.CloseWindow();
-        Main.m_pClanMasterWindow.CloseWindow();
-        Main.m_pClanMemberWindow.CloseWindow();
-        Main.m_pWantClanMemberWindow.CloseWindow();
+        Main.st_Clan_ClanList_Window.CloseWindow();
+        Main.st_Clan_ClanMaster_Window.CloseWindow();
+        Main.st_Clan_Member_Window.CloseWindow();
+        Main.st_Clan_MyClanInfo_Window.CloseWindow();
 
-        Main.m_pWantClanMemberWindow.OpenWindow();
+        Main.st_Clan_MyClanInfo_Window.OpenWindow();
 
         for (int i = 0; i < m_ClanMemberBtn.Length; ++i)
         {
@@ -112,7 +112,7 @@ public class ClanWindow : MonoBehaviour
 
         // m_nClanNo == -1 means the player is in no clan. Only the info and list tabs can then be
         // used; the member and master tabs are disabled.
-        if (Main.ins.m_UserInfo.m_nClanNo == -1)
+        if (Main.st_UserData.m_UserInfo.m_nClanNo == -1)
         {
             m_ClanMemberBtn[0].isEnabled = true;
             m_ClanMemberBtn[1].isEnabled = false;
@@ -127,7 +127,7 @@ public class ClanWindow : MonoBehaviour
             m_ClanMemberBtn[1].isEnabled = true;
             m_ClanMemberBtn[3].isEnabled = true;
 
-            if (Main.ins.m_MyClanData.m_strCreateUserID == Main.ins.m_UserInfo.m_nUserID)
+            if (Main.st_UserData.m_MyClanData.m_strCreateUserID == Main.st_UserData.m_UserInfo.m_nUserID)
             {
                 m_ClanMemberBtn[3].isEnabled = true;    // set master button active
                 m_ClanMemberBtn[3].gameObject.SetActive(true);
@@ -150,7 +150,7 @@ public class ClanWindow : MonoBehaviour
         m_isVisible = true;
 
        // The false argument is passed through as it stands; its meaning is not shown here.
-       Main.m_TutorialController.ShowTutorialTalk(TutorialType.GUILD, false);
+       Main.st_OptionWindow.ShowTutorialTalk(TutorialType.GUILD, false);
 
 	}
 

@@ -86,11 +86,11 @@ public class Clan_ClanChatting_Window : MonoBehaviour
     /// </summary>
     void ClickSendMessageBtn()
     {
-		if( Main.m_Account.m_UserInfo.ClanIndex == -1 )return;
+		if( Main.st_UserData.m_UserInfo.ClanIndex == -1 )return;
 
         if(m_chatinput.text != string.Empty)
         {
-            if ( CommonFuctions.isContainBadMent( m_chatinput.text ) ) { Main.goMessage.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 129 ) ); return; }
+            if ( CommonFuctions.isContainBadMent( m_chatinput.text ) ) { Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 129 ) ); return; }
 
             StartCoroutine(REQ_addclanchat(m_chatinput.text));
             // The text is cleared right away because the coroutine already holds its own copy of
@@ -104,30 +104,30 @@ public class Clan_ClanChatting_Window : MonoBehaviour
     /// </summary>
     IEnumerator REQ_addclanchat(string ChatText)
     {
-        while (Main.HttpPacket.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(.1f);
         
         WWWForm postData = new WWWForm();
         Dictionary<string, string> DataDic = new Dictionary<string, string>();
         
         DataDic.Add("select", "addclanchat");
-        DataDic.Add("UserID", Main.m_Account.m_UserInfo.UserID);
+        DataDic.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 
         // The message is formatted with the player's nick through a localized template before
         // sending, so the server stores the full display line.
-        string clanchatText = string.Format(ErrorList.GetErrorText( 268 ), Main.m_Account.m_UserInfo.Nick, ChatText);
+        string clanchatText = string.Format(ErrorList.GetErrorText( 268 ), Main.st_UserData.m_UserInfo.Nick, ChatText);
 
         DataDic.Add("Message", clanchatText);
-        DataDic.Add("ClanIndex", Main.m_Account.m_UserInfo.ClanIndex.ToString());
+        DataDic.Add("ClanIndex", Main.st_UserData.m_UserInfo.ClanIndex.ToString());
         
         postData.AddField("data", AES256.GetEncryptString(DataDic));
         
-        Main.HttpPacket.www = new WWW( Main.HttpPacket.REAL_URL, postData);
-        Main.HttpPacket.SentPacket();
-        yield return Main.HttpPacket.www;
+        Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
         
-        Main.HttpPacket.ReceivePacket();
-        Main.HttpPacket.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_addclanchat(string resultCode, string pResult)
@@ -135,7 +135,7 @@ public class Clan_ClanChatting_Window : MonoBehaviour
         switch (resultCode)
         {
             case "0": // !!실패
-                Main.goMessage.Add_Message(GameMessageType.NorMessage, "");                
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");                
                 break;
             case "1": // 성공
 
@@ -157,26 +157,26 @@ public class Clan_ClanChatting_Window : MonoBehaviour
 
     IEnumerator REQ_getclanchat()
     {
-        while (Main.HttpPacket.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(.1f);
         
         WWWForm postData = new WWWForm();
         Dictionary<string, string> DataDic = new Dictionary<string, string>();
         
         DataDic.Add("select", "getclanchat");
-        DataDic.Add("UserID", Main.m_Account.m_UserInfo.UserID);
-        DataDic.Add("ClanIndex", Main.m_Account.m_UserInfo.ClanIndex.ToString());
+        DataDic.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
+        DataDic.Add("ClanIndex", Main.st_UserData.m_UserInfo.ClanIndex.ToString());
         // Asks only for lines newer than mLastMessageTime so that each poll returns just the new
         // messages.
         DataDic.Add("LastMessageTime", mLastMessageTime.ToString());
         postData.AddField("data", AES256.GetEncryptString(DataDic));
         
-        Main.HttpPacket.www = new WWW( Main.HttpPacket.REAL_URL, postData);
-        Main.HttpPacket.SentPacket();
-        yield return Main.HttpPacket.www;
+        Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
         
-        Main.HttpPacket.ReceivePacket();
-        Main.HttpPacket.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
 
@@ -185,7 +185,7 @@ public class Clan_ClanChatting_Window : MonoBehaviour
         switch (resultCode)
         {
             case "0": // !!실패
-                Main.goMessage.Add_Message(GameMessageType.NorMessage, "");                
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");                
                 break;
             case "1": // 성공
 
@@ -215,7 +215,7 @@ public class Clan_ClanChatting_Window : MonoBehaviour
                     if ( Data.mUnixTime > mLastMessageTime )
                     {
                         mLastMessageTime = Data.mUnixTime;
-                        Main.goLive2D.m_LastClanMessageTime = mLastMessageTime;
+                        Main.st_RealtimeChatting_Window.m_LastClanMessageTime = mLastMessageTime;
                     }
                 }
                 
@@ -235,7 +235,7 @@ public class Clan_ClanChatting_Window : MonoBehaviour
             m_First = false;
             // On first open, history starts one day before today, so only the last day's messages
             // are loaded.
-            mLastMessageTime = (int)(Main.dUnixToday_GMT - TimeUnit.ONE_DAY);
+            mLastMessageTime = (int)(Main.m_CurrentServerTime - TimeUnit.ONE_DAY);
             StartCoroutine("REQ_getclanchat");
         }
 
@@ -270,7 +270,7 @@ public class Clan_ClanChatting_Window : MonoBehaviour
         {
             // Schedules a scroll to the newest line only when the live-chat auto-scroll toggle is
             // on.
-            if( Main.m_LiveChat.m_AutoScrollToggle.m_isEnable ) mAutoScrollDelay = 1f;
+            if( Main.st_ChatWindow.m_AutoScrollToggle.m_isEnable ) mAutoScrollDelay = 1f;
         }
     }
 

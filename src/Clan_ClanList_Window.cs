@@ -77,19 +77,19 @@ public class Clan_ClanList_Window : MonoBehaviour
 
         while (true)
         {
-            if (Main.mNetInfo.isSending() == false)
+            if (Main.st_PHPServerLayer.isSending() == false)
             {
                 WWWForm form = new WWWForm();
                 Dictionary<string, string> p = new Dictionary<string, string>();
                 p.Add("select", "getclanlist");
-                p.Add("UserID", Main.ins.m_UserInfo.m_nUserID);
+                p.Add("UserID", Main.st_UserData.m_UserInfo.m_nUserID);
                 form.AddField("data", AES256.GetEncryptString(p));
 
-                Main.mNetInfo.www = new WWW(Main.mNetInfo.url, form);
-                Main.mNetInfo.SentPacket();
-                yield return Main.mNetInfo.www;
-                Main.mNetInfo.ReceivePacket();
-                Main.mNetInfo.ParseDownloadData();
+                Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+                Main.st_PHPServerLayer.SentPacket();
+                yield return Main.st_PHPServerLayer.www;
+                Main.st_PHPServerLayer.ReceivePacket();
+                Main.st_PHPServerLayer.ParseDownloadData();
                 yield break;
             }
             yield return WaitDotTime;
@@ -103,7 +103,7 @@ public class Clan_ClanList_Window : MonoBehaviour
         {
             case "0":               // 실패
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             // -2 means no clan is open for joining; the list is cleared and redrawn empty.
@@ -142,7 +142,7 @@ public class Clan_ClanList_Window : MonoBehaviour
                         // set temp for applied time, about  a day
                         // 클랜 가입 시간이 하루가 지난 건 보여주지 않는다 
                         // 클랜 생성시 하루 동안 리스트에 표시되며 하루 후 알아서 사라진다
-                        int tempTime = (int)(Main._tmpTime - clan.m_nCreateDate);
+                        int tempTime = (int)(Main.m_CurrentServerTime - clan.m_nCreateDate);
                         if (tempTime > 86400)
                         {
                             continue;
@@ -165,20 +165,20 @@ public class Clan_ClanList_Window : MonoBehaviour
 
         while (true)
         {
-            if (Main.mNetInfo.isSending() == false)
+            if (Main.st_PHPServerLayer.isSending() == false)
             {
                 WWWForm form = new WWWForm();
                 Dictionary<string, string> p = new Dictionary<string, string>();
                 p.Add("select", "searchclanlist");
-                p.Add("UserID", Main.ins.m_UserInfo.m_nUserID);
+                p.Add("UserID", Main.st_UserData.m_UserInfo.m_nUserID);
                 p.Add("ClanName", clanName);
                 form.AddField("data", AES256.GetEncryptString(p));
 
-                Main.mNetInfo.www = new WWW(Main.mNetInfo.url, form);
-                Main.mNetInfo.SentPacket();
-                yield return Main.mNetInfo.www;
-                Main.mNetInfo.ReceivePacket();
-                Main.mNetInfo.ParseDownloadData();
+                Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+                Main.st_PHPServerLayer.SentPacket();
+                yield return Main.st_PHPServerLayer.www;
+                Main.st_PHPServerLayer.ReceivePacket();
+                Main.st_PHPServerLayer.ParseDownloadData();
                 yield break;
             }
             yield return WaitDotTime;
@@ -192,7 +192,7 @@ public class Clan_ClanList_Window : MonoBehaviour
         {
             case "0":               // 실패
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             // Same handling as in RES_getclanlist: an empty result clears the list.
@@ -230,7 +230,7 @@ public class Clan_ClanList_Window : MonoBehaviour
                         // set temp for applied time, about  a day
                         // 클랜 가입 시간이 하루가 지난 건 보여주지 않는다 
                         // 클랜 생성시 하루 동안 리스트에 표시되며 하루 후 알아서 사라진다
-                        int tempTime = (int)(Main._tmpTime - clan.m_nCreateDate);
+                        int tempTime = (int)(Main.m_CurrentServerTime - clan.m_nCreateDate);
                         if (tempTime > 86400)
                         {
                             continue;
@@ -369,20 +369,20 @@ public class Clan_ClanList_Window : MonoBehaviour
 
         while (true)
         {
-            if (Main.mNetInfo.isSending() == false)
+            if (Main.st_PHPServerLayer.isSending() == false)
             {
                 WWWForm form = new WWWForm();
                 Dictionary<string, string> p = new Dictionary<string, string>();
                 p.Add("select", "addwantclanmember");
-                p.Add("UserID", Main.ins.m_UserInfo.m_nUserID);
+                p.Add("UserID", Main.st_UserData.m_UserInfo.m_nUserID);
                 p.Add("WantClanIndex", clanIndex.ToString());
                 form.AddField("data", AES256.GetEncryptString(p));
 
-                Main.mNetInfo.www = new WWW(Main.mNetInfo.url, form);
-                Main.mNetInfo.SentPacket();
-                yield return Main.mNetInfo.www;
-                Main.mNetInfo.ReceivePacket();
-                Main.mNetInfo.ParseDownloadData();
+                Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+                Main.st_PHPServerLayer.SentPacket();
+                yield return Main.st_PHPServerLayer.www;
+                Main.st_PHPServerLayer.ReceivePacket();
+                Main.st_PHPServerLayer.ParseDownloadData();
                 yield break;
             }
             yield return WaitDotTime;
@@ -396,18 +396,18 @@ public class Clan_ClanList_Window : MonoBehaviour
         {
             case "0":               // 실패
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             // 12 and 13 are server rejection codes, each shown with its own message.
             case "12":
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(149));
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(149));
                 }
                 break;
             case "13":
                 {
-                    Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(150));
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(150));
                 }
                 break;
             case "1":
@@ -422,7 +422,7 @@ public class Clan_ClanList_Window : MonoBehaviour
                     for (int i = 0; i < data.Length - 1; ++i)
                     {
                         string str = string.Format(ErrorList.GetErrorText(274), data[i][0]);
-                        Main.m_ErrorAdd.Add_Message(GameMessageType.NorMessage, str);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, str);
                     }
 
                     UpdateWindow();

@@ -76,7 +76,7 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 		m_WantJoinUserList.Clear();
 		
 		// 전체 요청 목록을 가져온다.
-		StartCoroutine( Main.instance.REQ_OtherUserInfo( string.Empty, FriendType.ClanWantJoinUser ) );	// 클랜원 요청 목록 정보
+		StartCoroutine( Main.st_FriendManager.REQ_OtherUserInfo( string.Empty, FriendType.ClanWantJoinUser ) );	// 클랜원 요청 목록 정보
 	
 		m_MainWindowObject.SetActive(true);
 		
@@ -220,28 +220,28 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 	{
 		WWWForm form = new WWWForm();
 
-		while (Main.instance.isSending()) {
+		while (Main.st_PHPServerLayer.isSending()) {
 						yield return new WaitForSeconds (0.1f);
 				}
 		
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		
 		data.Add("select", "addclanmember");
-		data.Add("UserID", Main.gameData.m_UserInfo.m_UserNumber );
-		data.Add("ClanIndex", Main.gameData.m_UserInfo.m_ClanIndex.ToString() );
-		data.Add("ClanSecurityCode", Main.gameData.m_MyClanData.m_ClanSecurityCode.ToString() );
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserNumber );
+		data.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_ClanIndex.ToString() );
+		data.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.m_ClanSecurityCode.ToString() );
 		data.Add("AddMemberID", userID);
 		
 		// All fields travel as one encrypted "data" form field.
 		form.AddField("data", AES256.GetEncryptString(data));		
 		
-		Main.instance.www = new WWW(Main.instance.URL, form);
-		Main.instance.SentPacket();
-		yield return Main.instance.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.ReceivePacket();  
+		Main.st_PHPServerLayer.ReceivePacket();  
 		
-		if (Main.instance.ParseDownloadData() == "1") 
+		if (Main.st_PHPServerLayer.ParseDownloadData() == "1") 
 		{	
 		}
 	}
@@ -256,12 +256,12 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 		{
 		case "0":
 			{					
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty );
 				break;
 			}	
 		case "12":
 			{
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(149) );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(149) );
 				break;
 			}
 		case "1":
@@ -281,8 +281,8 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 					RemoveWantJoinUserList( strUserID );
 					// Each added player is dropped from the request list, and their clan-member
 					// info is fetched.
-					StartCoroutine( Main.instance.REQ_OtherUserInfo( strUserID, FriendType.ClanMember ) );	// 클랜원 정보
-					Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(151) );
+					StartCoroutine( Main.st_FriendManager.REQ_OtherUserInfo( strUserID, FriendType.ClanMember ) );	// 클랜원 정보
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(151) );
 				}
 					
 				UpdateWindow();
@@ -297,27 +297,27 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 	{
 		WWWForm form = new WWWForm();
 
-		while (Main.instance.isSending()) {
+		while (Main.st_PHPServerLayer.isSending()) {
 						yield return new WaitForSeconds (0.1f);
 				}
 		
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		
 		data.Add("select", "removewantclanmember");
-		data.Add("UserID", Main.gameData.m_UserInfo.m_UserNumber );
-		data.Add("ClanIndex", Main.gameData.m_UserInfo.m_ClanIndex.ToString() );
-		data.Add("ClanSecurityCode", Main.gameData.m_MyClanData.m_ClanSecurityCode.ToString() );
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserNumber );
+		data.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_ClanIndex.ToString() );
+		data.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.m_ClanSecurityCode.ToString() );
 		data.Add("RemoveWantMemberID", userID);
 		
 		form.AddField("data", AES256.GetEncryptString(data));		
 		
-		Main.instance.www = new WWW(Main.instance.URL, form);
-		Main.instance.SentPacket();
-		yield return Main.instance.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 			
-		if (Main.instance.ParseDownloadData() == "1") 
+		if (Main.st_PHPServerLayer.ParseDownloadData() == "1") 
 		{	
 		}
 	}
@@ -328,7 +328,7 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 		{
 		case "0":
 			{					
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty );
 				break;
 			}			
 		case "1":
@@ -359,26 +359,26 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 	{
 		WWWForm form = new WWWForm();
 
-		while (Main.instance.isSending()) {
+		while (Main.st_PHPServerLayer.isSending()) {
 						yield return new WaitForSeconds (0.1f);
 				}
 		
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		
 		data.Add("select", "removewantclanmemberall");
-		data.Add("UserID", Main.gameData.m_UserInfo.m_UserNumber );
-		data.Add("ClanIndex", Main.gameData.m_UserInfo.m_ClanIndex.ToString() );
-		data.Add("ClanSecurityCode", Main.gameData.m_MyClanData.m_ClanSecurityCode.ToString() );
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserNumber );
+		data.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_ClanIndex.ToString() );
+		data.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.m_ClanSecurityCode.ToString() );
 		
 		form.AddField("data", AES256.GetEncryptString(data));		
 		
-		Main.instance.www = new WWW(Main.instance.URL, form);
-		Main.instance.SentPacket();
-		yield return Main.instance.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.ReceivePacket();  
+		Main.st_PHPServerLayer.ReceivePacket();  
 		
-		if (Main.instance.ParseDownloadData() == "1") 
+		if (Main.st_PHPServerLayer.ParseDownloadData() == "1") 
 		{	
 		}
 	}
@@ -389,7 +389,7 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 		{
 		case "0":
 			{					
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty );
 				break;
 			}			
 		case "1":
@@ -407,7 +407,7 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 				{	
 					m_WantJoinUserList.Clear();
 					int userID = int.Parse( inventoryInfo[i][0] );
-					Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(152) );
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(152) );
 				}
 					
 				UpdateWindow();

@@ -44,7 +44,7 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 		// Names with bad words are rejected with a message before any request is sent.
 		if(CommonFuctions.isContainBadMent( m_NameInput.ID_Txt ))
 		{
-			Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129) );				
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129) );				
 			return;
 		}
 		
@@ -55,15 +55,15 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 	{
 		WWWForm form = new WWWForm();
 
-		while (Main.instance.isSending()) {
+		while (Main.st_PHPServerLayer.isSending()) {
 						yield return new WaitForSeconds (0.1f);
 				}
 		
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		
 		data.Add("select", "createclan");
-		data.Add("UserID", Main.gameData.m_UserInfo.m_UserNumber );
-		data.Add("UserNickName", Main.gameData.m_UserInfo.m_UserNickName);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserNumber );
+		data.Add("UserNickName", Main.st_UserData.m_UserInfo.m_UserNickName);
 		data.Add("ClanName", clanName);
 
 		// Sent with every create request alongside the name fields.
@@ -71,13 +71,13 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 		
 		form.AddField("data", AES256.GetEncryptString(data));		
 		
-		Main.instance.www = new WWW(Main.instance.URL, form);
-		Main.instance.SentPacket();
-		yield return Main.instance.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.ReceivePacket();  
+		Main.st_PHPServerLayer.ReceivePacket();  
 		
-		if (Main.instance.ParseDownloadData() == "1") 
+		if (Main.st_PHPServerLayer.ParseDownloadData() == "1") 
 		{	
 		}
 	}
@@ -91,12 +91,12 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 		{
 		case "0":
 			{					
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty );
 				break;
 			}
 		case "4":		// 이미 클랜을 생성한 닉네임입니다.
 			{
-				Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(153) );
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(153) );
 				break;
 			}			
 		case "1":
@@ -114,23 +114,23 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 				for ( int i = 0; i < UserInfo.Length - 1; ++i )
 				{
 					int userClanID = int.Parse(UserInfo[i][0]);
-					Main.gameData.m_UserInfo.m_ClanIndex = userClanID;
+					Main.st_UserData.m_UserInfo.m_ClanIndex = userClanID;
 					
 					long userMoney = long.Parse(UserInfo[i][1]);
 					
-					Main.uiManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(154) );		
-					Main.gameData.m_GoldController.SetValue(userMoney);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(154) );		
+					Main.st_UserData.m_GoldController.SetValue(userMoney);
 				
 
 					CloseWindow();
 					
-					Main.clanMainWindow.OpenWindow( );
+					Main.st_Clan_MyClanInfo_Window.OpenWindow( );
 				}
 				
 				// Clan info is requested only when the clan index is set; -1 means no clan.
-				if ( Main.gameData.m_UserInfo.m_ClanIndex != -1 )
+				if ( Main.st_UserData.m_UserInfo.m_ClanIndex != -1 )
 				{
-					StartCoroutine(Main.clanMainWindow.REQ_myclaninfo());
+					StartCoroutine(Main.st_Clan_MyClanInfo_Window.REQ_myclaninfo());
 				}
 			
 				break;

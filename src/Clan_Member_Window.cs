@@ -45,7 +45,7 @@ public class Clan_Member_Window : MonoBehaviour
     public void OpenWindow()
     {
         m_MemberList.Clear();
-        StartCoroutine(Main.instance.REQ_OtherUserInfo("", FriendType.ClanMember));
+        StartCoroutine(Main.st_FriendManager.REQ_OtherUserInfo("", FriendType.ClanMember));
         m_Base.SetActive(true);
         m_isVisible = true;
     }
@@ -165,7 +165,7 @@ public class Clan_Member_Window : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_removeclanmember(string RemoveUserID)
     {
-        while (Main.instance.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -173,18 +173,18 @@ public class Clan_Member_Window : MonoBehaviour
         WWWForm paramData = new WWWForm();
         Dictionary<string, string> param = new Dictionary<string, string>();
         param.Add("select", "removeclanmember");
-        param.Add("UserID", Main.instance.m_UserInfo.UserID);
-        param.Add("ClanIndex", Main.instance.m_UserInfo.ClanIndex.ToString());
-        param.Add("ClanSecurityCode", Main.instance.m_MyClanData.SecurityCode.ToString());
+        param.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
+        param.Add("ClanIndex", Main.st_UserData.m_UserInfo.ClanIndex.ToString());
+        param.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.SecurityCode.ToString());
         param.Add("RemoveMemberID", RemoveUserID);
         paramData.AddField("data", AES256.GetEncryptString(param));
 
-        Main.instance.www = new WWW(Main.instance.CLANURL, paramData);
-        Main.instance.SentPacket();
-        yield return Main.instance.www;
-        Main.instance.ReceivePacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, paramData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
 
-        Main.instance.ParseDownloadData();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_removeclanmember(string errorCode, string data)
@@ -193,7 +193,7 @@ public class Clan_Member_Window : MonoBehaviour
         switch (errorcheck)
         {
             case "0":
-                Main.instance.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             case "1":
                 {
@@ -212,7 +212,7 @@ public class Clan_Member_Window : MonoBehaviour
 
                         RemoveMemberList(UserID);
 
-                        Main.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(155));
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(155));
                     }
 
                     UpdateWindow();
@@ -228,7 +228,7 @@ public class Clan_Member_Window : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_ChangeClanMaster(FriendData data)
     {
-        while (Main.instance.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -236,19 +236,19 @@ public class Clan_Member_Window : MonoBehaviour
         WWWForm paramData = new WWWForm();
         Dictionary<string, string> param = new Dictionary<string, string>();
         param.Add("select", "changeclanmaster");
-        param.Add("UserID", Main.instance.m_UserInfo.UserID);
-        param.Add("ClanIndex", Main.instance.m_UserInfo.ClanIndex.ToString());
-        param.Add("ClanSecurityCode", Main.instance.m_MyClanData.SecurityCode.ToString());
+        param.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
+        param.Add("ClanIndex", Main.st_UserData.m_UserInfo.ClanIndex.ToString());
+        param.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.SecurityCode.ToString());
         param.Add("NewMasterID", data.UserID);
         param.Add("NewMasterNickName", data.NickName);
         paramData.AddField("data", AES256.GetEncryptString(param));
 
-        Main.instance.www = new WWW(Main.instance.CLANURL, paramData);
-        Main.instance.SentPacket();
-        yield return Main.instance.www;
-        Main.instance.ReceivePacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, paramData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
 
-        Main.instance.ParseDownloadData();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_ChangeClanMaster(string errorCode, string data)
@@ -258,7 +258,7 @@ public class Clan_Member_Window : MonoBehaviour
         switch (errorcheck)
         {
             case "0":
-                Main.instance.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             case "1":
             {
@@ -276,12 +276,12 @@ public class Clan_Member_Window : MonoBehaviour
                     string NickName = memberList[i][1];
 
                     //현재 유저정보 임시로 변경
-                    Main.instance.m_MyClanData.MasterID = UserID;
-                    Main.instance.m_MyClanData.MasterNickName = NickName;
-                    Main.instance.m_MyClanData.SecurityCode = 999;
+                    Main.st_UserData.m_MyClanData.MasterID = UserID;
+                    Main.st_UserData.m_MyClanData.MasterNickName = NickName;
+                    Main.st_UserData.m_MyClanData.SecurityCode = 999;
 
                     string message = string.Format(ErrorList.GetErrorText(300), NickName);
-                    Main.instance.Add_Message(GameMessageType.NorMessage, message);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, message);
                 }
                 UpdateWindow();
             }

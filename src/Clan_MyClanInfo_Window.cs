@@ -67,20 +67,20 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 	{
 		// Only the clan leader, matched by user ID, may edit the notice. Everyone else gets a
 		// message instead.
-		if( Main.instance.m_MyClanData.m_LeaderUserID != Main.instance.m_UserInfo.m_UserID )
+		if( Main.st_UserData.m_MyClanData.m_LeaderUserID != Main.st_UserData.m_UserInfo.m_UserID )
 		{
-			Main.messageManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(156) );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(156) );
 			return;
 		}
-		Main.clanNoticeWindow.OpenWindow();
+		Main.st_ChangeClanNoticeWindow.OpenWindow();
 	}
 
 	void ClickGetClanGibuBtn()
 	{
 		// The client checks for 10000 gold before asking the server to process the donation.
-		if(Main.instance.m_GoldController.isEnoughValue((long)10000) == false)
+		if(Main.st_UserData.m_GoldController.isEnoughValue((long)10000) == false)
 		{
-			Main.messageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125) );
 			return;
 		}
 		StartCoroutine("REQ_clangibu");
@@ -95,12 +95,12 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 	{
 		// This only queues a LeaveClan-type message. The leave request is not sent from this
 		// method.
-		Main.messageManager.Add_Message(GameMessageType.LeaveClan, ErrorList.GetErrorText(157) );
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.LeaveClan, ErrorList.GetErrorText(157) );
 	}
 
 	public void ClickOpenCreateClanWindowBtn()
 	{
-		Main.clanCreateWindow.OpenWindow();
+		Main.st_Clan_CreateClan_Window.OpenWindow();
 	}
 
 	/// <summary>
@@ -161,7 +161,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 	{
 		// The coroutine waits in 0.1 s steps until the shared network object is idle, because all
 		// requests share Main.network.www and would overwrite each other.
-		while(Main.network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -169,17 +169,17 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> m_SendData = new Dictionary<string, string>();
 		m_SendData.Add("select","myclaninfo");
-		m_SendData.Add("UserID",Main.instance.m_UserInfo.m_UserID);
-		m_SendData.Add("ClanIndex",Main.instance.m_UserInfo.m_ClanIndex.ToString());
+		m_SendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
+		m_SendData.Add("ClanIndex",Main.st_UserData.m_UserInfo.m_ClanIndex.ToString());
 		form.AddField("data",AES256.GetEncryptString(m_SendData));
-		Main.network.www = new WWW(Main.network.m_LogFileRul, form);
-		Main.network.SentPacket();
-		yield return Main.network.www;
-		Main.network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
 		// The reply is handled by ParseDownloadData, which calls the matching RES_ method with the
 		// error code and payload.
-		Main.network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -191,17 +191,17 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		switch( errorcode )
 		{
 		case( "0" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
 			break;
 		case( "2" ):
 			break;
 		case( "4" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(158) );
-			Main.instance.m_UserInfo.ResetClanInfo();
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(158) );
+			Main.st_UserData.m_UserInfo.ResetClanInfo();
 			UpdateWindow();
 			break;
 		case( "-2" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(159) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(159) );
 			break;
 		case( "1" ):
 		{
@@ -239,19 +239,19 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 				// Each parsed row overwrites the stored clan data, so when several rows arrive
 				// only the last one is kept.
-				Main.instance.m_MyClanData = data;
+				Main.st_UserData.m_MyClanData = data;
 
 				// The joined-clan message appears only when the user had no clan (-1) before this
 				// reply and now has one. That is why this check has to come before m_ClanIndex is
 				// overwritten below.
-				if( (Main.instance.m_UserInfo.m_ClanIndex == -1) && (data.m_ClanIndex != -1) )
+				if( (Main.st_UserData.m_UserInfo.m_ClanIndex == -1) && (data.m_ClanIndex != -1) )
 				{
 					string msg = string.Format( ErrorList.GetErrorText(202), data.m_ClanName );
-					Main.messageManager.Add_Message(GameMessageType.NorMessage, msg);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, msg);
 				}
 
-				Main.instance.m_UserInfo.m_ClanIndex = data.m_ClanIndex;
-				Main.instance.m_UserInfo.m_ClanName = data.m_ClanName;
+				Main.st_UserData.m_UserInfo.m_ClanIndex = data.m_ClanIndex;
+				Main.st_UserData.m_UserInfo.m_ClanName = data.m_ClanName;
 			}
 
 			UpdateWindow();
@@ -263,7 +263,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 	public IEnumerator REQ_leaveclan()
 	{
-		while(Main.network.isSending() == true )
+		while(Main.st_PHPServerLayer.isSending() == true )
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -271,15 +271,15 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> m_SendData = new Dictionary<string, string>();
 		m_SendData.Add("select","leaveclan");
-		m_SendData.Add("UserID",Main.instance.m_UserInfo.m_UserID);
-		m_SendData.Add("ClanIndex",Main.instance.m_UserInfo.m_ClanIndex.ToString());
+		m_SendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
+		m_SendData.Add("ClanIndex",Main.st_UserData.m_UserInfo.m_ClanIndex.ToString());
 		form.AddField("data",AES256.GetEncryptString(m_SendData));
-		Main.network.www = new WWW(Main.network.m_LogFileRul, form);
-		Main.network.SentPacket();
-		yield return Main.network.www;
-		Main.network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -291,20 +291,20 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		switch( errorcode )
 		{
 		case( "0" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
 			break;
 		case( "4" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(160) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(160) );
 			break;
 		case( "1" ):
 		{
-			Main.instance.m_UserInfo.ResetClanInfo();
+			Main.st_UserData.m_UserInfo.ResetClanInfo();
 			
-			Main.messageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(161) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(161) );
 			
-			Main.userInfoPanel.UpdateUserInfo();
+			Main.st_LobbyWindowManager.UpdateUserInfo();
 			
-			Main.clanInformationAddWindow.OpenWindow();
+			Main.st_ClanWindow.OpenWindow();
 			break;
 		}
 		}
@@ -313,7 +313,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 	public IEnumerator REQ_getclanreward()
 	{
-		while(Main.network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -321,15 +321,15 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> m_SendData = new Dictionary<string, string>();
 		m_SendData.Add("select","getclanreward");
-		m_SendData.Add("UserID",Main.instance.m_UserInfo.m_UserID);
-		m_SendData.Add("ClanIndex",Main.instance.m_UserInfo.m_ClanIndex.ToString());
+		m_SendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
+		m_SendData.Add("ClanIndex",Main.st_UserData.m_UserInfo.m_ClanIndex.ToString());
 		form.AddField("data",AES256.GetEncryptString(m_SendData));
-		Main.network.www = new WWW(Main.network.m_LogFileRul, form);
-		Main.network.SentPacket();
-		yield return Main.network.www;
-		Main.network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_getclanreward(string errorcode, string str)
@@ -337,10 +337,10 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		switch( errorcode )
 		{
 		case( "0" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
 			break;
 		case( "4" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(115) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(115) );
 			break;
 		case( "1" ):
 			{
@@ -357,7 +357,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 				for(int i=0;i<(sCol.Length-1);i++)
 				{
 					long outGoldValue = long.Parse( sCol[i][1] );
-					Main.instance.m_GoldController.SetValue( outGoldValue );
+					Main.st_UserData.m_GoldController.SetValue( outGoldValue );
 				}
 
 				// The daily reward is marked as taken, so UpdateWindow hides its indicator. The
@@ -392,9 +392,9 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 	public void UpdateWindow()
 	{
-		Main.userInfoPanel.UpdateUserInfo();
+		Main.st_LobbyWindowManager.UpdateUserInfo();
 
-		ClanData data = Main.instance.m_MyClanData;
+		ClanData data = Main.st_UserData.m_MyClanData;
 
 		// A clan index of -1 means the user has no clan, so the create-clan panel is shown with
 		// its cost.
@@ -420,7 +420,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 			// The leader is matched by display name here, while the notice check compares user
 			// IDs.
-			if( data.m_LeaderName == Main.instance.m_UserInfo.m_UserName )
+			if( data.m_LeaderName == Main.st_UserData.m_UserInfo.m_UserName )
 			{
 				m_MyClanLeaderNameLabel.color = new Color32( 255, 255, 0, 255 );
 			}
@@ -436,12 +436,12 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 			}
 			else
 			{
-				AzitTable azittable = Main.tableManager.Find_AZT_Table( data.m_AzitTableIndex );
+				AzitTable azittable = Main.st_GameTableManager.Find_AZT_Table( data.m_AzitTableIndex );
 				if( azittable != null )
 				{
 					// The azit name is picked by the nation code. When the table lookup fails, the
 					// label keeps its previous text.
-					m_MyClanAzitNameLabel.text = string.Format( "{0}", azittable.m_AzitName[ Main.instance.m_NationCode ] );
+					m_MyClanAzitNameLabel.text = string.Format( "{0}", azittable.m_AzitName[ Main.st_UserData.m_LanguageIdx ] );
 				}
 			}
 
@@ -465,11 +465,11 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		else
 		{
 			// Unlike the name lookup above, this result is used without a null check.
-			AzitTable azittable = Main.tableManager.Find_AZT_Table( data.m_AzitTableIndex );
-			m_MyClanUpgradeGaugeLabel.text = string.Format( "{0}", azittable.m_AzitName[ Main.instance.m_NationCode ] );
+			AzitTable azittable = Main.st_GameTableManager.Find_AZT_Table( data.m_AzitTableIndex );
+			m_MyClanUpgradeGaugeLabel.text = string.Format( "{0}", azittable.m_AzitName[ Main.st_UserData.m_LanguageIdx ] );
 			m_MyClanUpgradeLabel.text = string.Format( "Lv. {0}", azittable.m_Level );
 
-			CharLevelTable leveltable = Main.tableManager.Find_LVT_Table( azittable.m_Level );
+			CharLevelTable leveltable = Main.st_GameTableManager.Find_LVT_Table( azittable.m_Level );
 			// The displayed maximum is three times m_MaxHP from the level table row matching the
 			// azit's level, truncated to an int.
 			m_MyClanUpgradeMaxLabel.text = string.Format( "{0}", (int)(leveltable.m_MaxHP * 3f) );
@@ -495,7 +495,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 
 	public IEnumerator REQ_clangibu()
 	{
-		while(Main.network.isSending() == true )
+		while(Main.st_PHPServerLayer.isSending() == true )
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -503,15 +503,15 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> m_SendData = new Dictionary<string, string>();
 		m_SendData.Add("select","clangibu");
-		m_SendData.Add("UserID",Main.instance.m_UserInfo.m_UserID);
-		m_SendData.Add("ClanIndex",Main.instance.m_UserInfo.m_ClanIndex.ToString());
+		m_SendData.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
+		m_SendData.Add("ClanIndex",Main.st_UserData.m_UserInfo.m_ClanIndex.ToString());
 		form.AddField("data",AES256.GetEncryptString(m_SendData));
-		Main.network.www = new WWW(Main.network.m_LogFileRul, form);
-		Main.network.SentPacket();
-		yield return Main.network.www;
-		Main.network.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_clangibu(string errorcode, string str)
@@ -519,10 +519,10 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 		switch( errorcode )
 		{
 		case( "0" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty  );
 			break;
 		case( "5" ):
-			Main.messageManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(162) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(162) );
 			break;
 		case( "1" ):
 			{
@@ -544,10 +544,10 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 					int clancontributionvalue = int.Parse( sCol[i][2] );
 					int clanlevel = int.Parse( sCol[i][3] );
 
-					Main.instance.m_MyClanData.m_ClanLegacyValue = clancontributionvalue;
-					Main.instance.m_MyClanData.m_ClanLegacyLevel = clanlevel;
+					Main.st_UserData.m_MyClanData.m_ClanLegacyValue = clancontributionvalue;
+					Main.st_UserData.m_MyClanData.m_ClanLegacyLevel = clanlevel;
 
-					Main.instance.m_GoldController.SetValue( outGoldValue );
+					Main.st_UserData.m_GoldController.SetValue( outGoldValue );
 				}
 				
 				UpdateWindow();

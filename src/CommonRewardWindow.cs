@@ -75,7 +75,7 @@ public class CommonRewardWindow : MonoBehaviour
 		m_ArmorSlot.gameObject.SetActive(false);
 		m_RuneSlot.gameObject.SetActive(false);
 
-		SpecialWeaponTable swtTable = Main.m_SpecialWeaponTableHandler.Find_SWT_Table(weaponIndex);
+		SpecialWeaponTable swtTable = Main.st_GameTableManager.Find_SWT_Table(weaponIndex);
 		if (swtTable != null)
 		{
 			m_SwtSlot.SetData(swtTable);
@@ -94,7 +94,7 @@ public class CommonRewardWindow : MonoBehaviour
 		m_ArmorSlot.gameObject.SetActive(false);
 		m_RuneSlot.gameObject.SetActive(true);
 
-		RuneTable pRunTable = Main.m_RuneTableHandler.Find_RNT_Table(weaponIndex);
+		RuneTable pRunTable = Main.st_GameTableManager.Find_RNT_Table(weaponIndex);
 		if (pRunTable != null)
 		{
 			m_RuneSlot.SetData(pRunTable);
@@ -114,7 +114,7 @@ public class CommonRewardWindow : MonoBehaviour
 		m_GoldInfoObject.SetActive(false);
 		m_RuneSlot.gameObject.SetActive(false);
 
-		MaterialMixTable mixTable = Main.m_MaterialMixTableHandler.Find_MIX_Table(nIndex);
+		MaterialMixTable mixTable = Main.st_GameTableManager.Find_MIX_Table(nIndex);
 
 		if (mixTable != null)
 		{
@@ -136,7 +136,7 @@ public class CommonRewardWindow : MonoBehaviour
 
 			// Error text 276 must contain a {0} placeholder for the item name in the selected
 			// nation's language.
-			m_DescLabel.text = string.Format(ErrorList.GetErrorText(276), mixTable.m_Name[Main.m_UserInfo.m_SelectNationType]);
+			m_DescLabel.text = string.Format(ErrorList.GetErrorText(276), mixTable.m_Name[Main.st_UserData.m_LanguageIdx]);
 		}
 
 		m_isVisible = true;

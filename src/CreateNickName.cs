@@ -65,7 +65,7 @@ public class CreateNickName : MonoBehaviour
 			// Names that fail the word filter are rejected locally before any request.
 			if (CommonFuctions.isContainBadMentID(m_NickName.text))
 			{
-				Main.instance.m_copyGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
 				return;
 			}
 
@@ -76,7 +76,7 @@ public class CreateNickName : MonoBehaviour
 
 	public IEnumerator	SendCreateNickName( string nickname , string simjeong )
 	{
-		yield return StartCoroutine( Main.instance.m_copyDBManager.REQ_CreateNickName( nickname , simjeong ) );
+		yield return StartCoroutine( Main.st_PHPServerLayer.REQ_CreateNickName( nickname , simjeong ) );
 
 		// Cleared after the request finishes regardless of result, so the player can retry.
 		m_isNickname	= false;
@@ -107,13 +107,13 @@ public class CreateNickName : MonoBehaviour
 		switch( resultCode )
 		{
 		case "0":
-			Main.instance.m_copyGameMessage.Add_Message( GameMessageType.NorMessage , "fail" );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage , "fail" );
 			break;
 		case "2":
-			Main.instance.m_copyGameMessage.Add_Message( GameMessageType.NorMessage , ErrorList.GetErrorText( 131 ) );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage , ErrorList.GetErrorText( 131 ) );
 			break;
 		case "6":
-			Main.instance.m_copyGameMessage.Add_Message( GameMessageType.NorMessage , ErrorList.GetErrorText( 132 ) );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage , ErrorList.GetErrorText( 132 ) );
 			break;
 		case "1":
 			string[] split = strResponse.Split('&');
@@ -129,7 +129,7 @@ public class CreateNickName : MonoBehaviour
 			{
 				string aa	= sendStrData[i][0];
 				string nickname= sendStrData[i][1];
-				Main.instance.m_copyUser.SetUserNickName( nickname );
+				Main.st_UserData.SetUserNickName( nickname );
 			}
 
 			CloseWindow();

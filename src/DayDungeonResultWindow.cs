@@ -71,37 +71,37 @@ public class DayDungeonResultWindow : MonoBehaviour
 	{
 		CloseWindow();
 
-		Main.LobbyManager.SetState(LOBBYSTATE.LOBBY);
-		Main.StageMapWindow.OpenWindow();
-		Main.StageListWindow.OpenWindow(null);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
+		Main.st_WorldMapWindow.OpenWindow();
+		Main.st_StageListWindow.OpenWindow(null);
 	}
 	
 	void ClickLobbyBtn()
 	{
 		CloseWindow();
 		
-		Main.LobbyManager.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 	}
 
 	void ClickRetryBtn()
 	{
-		if( !Main.GameRoom.CheckEnterStageEnable(Main.GameRoom.GetCurStageTable()) )
+		if( !Main.st_Stage.CheckEnterStageEnable(Main.st_Stage.GetCurStageTable()) )
 			return;
 		
 		CloseWindow();
 		
-		Main.GameRoom.SetState(GAMEROOMSTATE.READY);
+		Main.st_Stage.SetState(GAMEROOMSTATE.READY);
 	}
 	
 	void ClickNextStageBtn()
 	{
-		StageStateTable table = Main.GameRoom.FindNextStage();
+		StageStateTable table = Main.st_Stage.FindNextStage();
 		
-		if( !Main.GameRoom.CheckEnterStageEnable(table) )
+		if( !Main.st_Stage.CheckEnterStageEnable(table) )
 			return;
 		
 		if( table != null )
-			Main.StageListWindow.ClickEnterStage(table);
+			Main.st_StageListWindow.ClickEnterStage(table);
 		
 		CloseWindow();
 	}
@@ -128,19 +128,19 @@ public class DayDungeonResultWindow : MonoBehaviour
 				for(int i = 0; i < words2.Length -1; i++)
 				{
 					long gold = long.Parse(words2[i][1]);
-					Main.UserData.m_GoldController.SetValue(gold);
-					Main.UserData.m_UserInfo.DayDungeonCount = int.Parse(words2[i][2]);
+					Main.st_UserData.m_GoldController.SetValue(gold);
+					Main.st_UserData.m_UserInfo.DayDungeonCount = int.Parse(words2[i][2]);
 					
 					string szStat = words2[i][4];
-					Main.UserData.m_SummonStoneManager.LoadStatString(szStat);
+					Main.st_UserData.m_SummonStoneManager.LoadStatString(szStat);
 					
-					ServerStageStartInfo ssi = Main.StageInfo.GetClientStageStartInfo();
+					ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
 					
 					//소환석 
-					StageStateTable cst = Main.GameRoom.GetCurStageTable();
+					StageStateTable cst = Main.st_Stage.GetCurStageTable();
 					// The summon stone item index comes from stage level: level 35 gives 35 / 10 +
 					// 88 = 91, and level 90 or above gives 97 after the cap below.
-					cst.RewardItems[2] = Main.GameRoom.GetCurStageTable().Level / 10 + 88;
+					cst.RewardItems[2] = Main.st_Stage.GetCurStageTable().Level / 10 + 88;
 					
 					if(cst.RewardItems[2] >= 97)	// 일일 던전이 특이해서.. 짤라줌 ㅡㅡ
 						cst.RewardItems[2] = 97;
@@ -148,7 +148,7 @@ public class DayDungeonResultWindow : MonoBehaviour
 					
 					// Slot 3 gets item 108 only for stage indices 560 to 699; -1 marks it empty
 					// elsewhere.
-					if ((Main.GameRoom.GetCurStageTable().StageIndex >= 560) && (Main.GameRoom.GetCurStageTable().StageIndex <= 699))
+					if ((Main.st_Stage.GetCurStageTable().StageIndex >= 560) && (Main.st_Stage.GetCurStageTable().StageIndex <= 699))
 					{
 						cst.RewardItems[3] = 108;
 					}
@@ -161,11 +161,11 @@ public class DayDungeonResultWindow : MonoBehaviour
 	
 					for (int j = 0; j < cst.RewardItems.Length; j++)
 					{
-						MaterialItemTable mit = Main.TableManager.Find_MIT_Table(cst.RewardItems[j]);						
+						MaterialItemTable mit = Main.st_GameTableManager.Find_MIT_Table(cst.RewardItems[j]);						
 						
 						m_slot[j].SetData(mit, ItemSlotOpenType.StageResult, ssi.ItemCounts[j]);
 						
-						Main.MaterialInventory.AddMaterialItem(cst.RewardItems[j], ssi.ItemCounts[j]);
+						Main.st_MakingWindow.AddMaterialItem(cst.RewardItems[j], ssi.ItemCounts[j]);
 
 					}
 					
@@ -178,9 +178,9 @@ public class DayDungeonResultWindow : MonoBehaviour
 						cid.CharIndex = int.Parse(words2[i][7]);
 						cid.Level = int.Parse(words2[i][8]);
 						cid.Grade = int.Parse(words2[i][9]);												
-						Main.CharManager.AddInvenChar(cid);
+						Main.st_CharacterManager.AddInvenChar(cid);
 						
-						Main.HeroPromotionWindow.OpenWindow(cid, true, true);
+						Main.st_CharCardWindow.OpenWindow(cid, true, true);
 					}
 					else
 					{
@@ -188,11 +188,11 @@ public class DayDungeonResultWindow : MonoBehaviour
 					}
 				}
 				
-				Main.SoundManager.ActiveBGM(false);
+				Main.st_SFXManager.ActiveBGM(false);
 			}			
 			break;
 		default:
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, "RES_DayDungeonClear "+ szResult);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "RES_DayDungeonClear "+ szResult);
 			break;		
 		}
 		return szResult;
@@ -209,27 +209,27 @@ public class DayDungeonResultWindow : MonoBehaviour
 
 		m_myPanel.BringIn();
 		
-		Main.TopPanel.ShowGoldPanel(true);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 
-		ServerStageStartInfo ssi = Main.StageInfo.GetClientStageStartInfo();
+		ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
 		// On a clear, gold and exp are taken from the server copy of the start info.
 		if(ssi.Result == 1)
 		{
-		 	ssi.Gold = Main.StageInfo.m_ServerStageStartInfo.Gold;
-			ssi.Exp = Main.StageInfo.m_ServerStageStartInfo.Exp;
+		 	ssi.Gold = Main.st_BattleManager.m_ServerStageStartInfo.Gold;
+			ssi.Exp = Main.st_BattleManager.m_ServerStageStartInfo.Exp;
 		}
 		
-		Main.CharManager.AddExpCurSelectedChars((int)ssi.Exp);
-		Main.CharSlotWindow.UpdateCharSlot();
+		Main.st_CharacterManager.AddExpCurSelectedChars((int)ssi.Exp);
+		Main.st_INNWindowManager.UpdateCharSlot();
 		
-		StageStateTable cst1 = Main.GameRoom.GetCurStageTable();
+		StageStateTable cst1 = Main.st_Stage.GetCurStageTable();
 		for( int i = 0; i < cst1.RewardItems.Length; i++ )
 		{
-			MaterialItemTable mit = Main.TableManager.Find_MIT_Table(cst1.RewardItems[i]);
+			MaterialItemTable mit = Main.st_GameTableManager.Find_MIT_Table(cst1.RewardItems[i]);
 			m_slot[i].SetData(mit, ItemSlotOpenType.StageResult, ssi.ItemCounts[i]);
 		}
 		
-		Main.MaterialWindow.UpdateTotalMITCnt();
+		Main.st_MaterialItemManager.UpdateTotalMITCnt();
 						
 		m_labelGold.text = string.Format("{0:N0}", ssi.Gold);
 		m_labelExp.text = string.Format("{0}",cst1.Exp);
@@ -240,14 +240,14 @@ public class DayDungeonResultWindow : MonoBehaviour
 		m_ret = (int)ssi.Result;
 		if (ssi.Result == 1)
 		{
-			Main.SoundManager.PlaySound("victory_2", false);
+			Main.st_SFXManager.PlaySound("victory_2", false);
 			
 			m_objStageClear.SetActive(true);
 			m_objStageFail.SetActive(false);
 		}
 		else
 		{
-			Main.SoundManager.PlaySound("stagefail_2", false);
+			Main.st_SFXManager.PlaySound("stagefail_2", false);
 			
 			m_objStageClear.SetActive(false);
 			m_objStageFail.SetActive(true);
@@ -264,19 +264,19 @@ public class DayDungeonResultWindow : MonoBehaviour
 		LeanTween.delayedCall(gameObject, 0.0f, ProgressAuto);
 
 		//표시 초기화 
-		Main.AutoRepeatWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = 0.0f;
-		Main.AutoRepeatWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = 0.0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = 0.0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = 0.0f;
 
 		// 소환석 설정 
-		int gradeNo = ((Main.GameRoom.GetCurStageTable().Level / 10) ) ;
+		int gradeNo = ((Main.st_Stage.GetCurStageTable().Level / 10) ) ;
 		if(gradeNo >= 4)
 			gradeNo = 4;
 		
-		SummonStoneTable table = Main.TableManager.Find_SUT_Table(gradeNo);
+		SummonStoneTable table = Main.st_GameTableManager.Find_SUT_Table(gradeNo);
 		m_summonStone.SetData(table, 1);
 		
 		// The box sprite grade is level / 10 + 1 capped at 7, e.g. level 23 gives "box_3grade".
-		int iImageRewardNo = ((Main.GameRoom.GetCurStageTable().Level / 10) + 1) ;
+		int iImageRewardNo = ((Main.st_Stage.GetCurStageTable().Level / 10) + 1) ;
 		if(iImageRewardNo >= 7)
 			iImageRewardNo = 7;
 		
@@ -291,23 +291,23 @@ public class DayDungeonResultWindow : MonoBehaviour
 	{
 		LeanTween.value (gameObject, 0f, 1f, 1.5f).setOnUpdate ((float val) =>
 		{
-			if( Main.AutoRepeatWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value )
-				Main.AutoRepeatWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = val;
-			else if( Main.AutoRepeatWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value )
-				Main.AutoRepeatWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = val;
+			if( Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value )
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = val;
+			else if( Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value )
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = val;
 		}).setEase(LeanTweenType.easeInSine).setOnComplete(()=>
 		{
 			// Skips the automatic action if the window was closed during the tween.
 			if( m_isVisible )
 			{
-				if( Main.AutoRepeatWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value )
+				if( Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value )
 				{
 					if( m_ret == 0 )
 						ClickRetryBtn();
 					else
 						ClickNextStageBtn();
 				}
-				else if( Main.AutoRepeatWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value )
+				else if( Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value )
 				{
 					ClickRetryBtn();
 				}

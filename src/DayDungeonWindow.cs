@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AntiCheatBase;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
-using gui2;
 
 public class DayDungeonWindow : MonoBehaviour
 {
@@ -24,8 +22,8 @@ public class DayDungeonWindow : MonoBehaviour
 
 	private void ClickStartDayDungeon()
 	{
-		StageStateTable stageStateTable = Main.mgr_table.Find_SST_Table(8000 + Main.mgr_user.curWeekIndex);
-		stageStateTable.stageID = 1001 + Main.mgr_user.curWeekIndex;
+		StageStateTable stageStateTable = Main.st_GameTableManager.Find_SST_Table(8000 + Main.st_UserData.curWeekIndex);
+		stageStateTable.stageID = 1001 + Main.st_UserData.curWeekIndex;
 		stageStateTable.mapID = 102;
 		stageStateTable.monsterLevel = 250;
 		string[] array = new string[]
@@ -38,8 +36,8 @@ public class DayDungeonWindow : MonoBehaviour
 			ErrorList.GetErrorText(283),
 			ErrorList.GetErrorText(284)
 		};
-		string pm_Description = string.Format(ErrorList.GetErrorText(277), array[Main.mgr_user.curWeekIndex]);
-		Main.InfiniteMgr.OpenWindow(stageStateTable, pm_Description, StageType.DayDungeon, 0);
+		string pm_Description = string.Format(ErrorList.GetErrorText(277), array[Main.st_UserData.curWeekIndex]);
+		Main.st_DeckWindowManager.OpenWindow(stageStateTable, pm_Description, StageType.DayDungeon, 0);
 	}
 
 	public void OpenWindow()
@@ -67,41 +65,41 @@ public class DayDungeonWindow : MonoBehaviour
 			ErrorList.GetErrorText(283),
 			ErrorList.GetErrorText(284)
 		};
-		this.pnl_description.text = string.Format(ErrorList.GetErrorText(277), array[Main.mgr_user.curWeekIndex]);
+		this.pnl_description.text = string.Format(ErrorList.GetErrorText(277), array[Main.st_UserData.curWeekIndex]);
 	}
 
 	public void EnterStage()
 	{
-		Main.mgr_stage.m_StageType = StageType.DayDungeon;
-		StageStateTable stageStateTable = Main.mgr_table.Find_SST_Table(8000 + Main.mgr_user.curWeekIndex);
+		Main.st_Stage.m_StageType = StageType.DayDungeon;
+		StageStateTable stageStateTable = Main.st_GameTableManager.Find_SST_Table(8000 + Main.st_UserData.curWeekIndex);
 		this.m_CurSST = stageStateTable;
-		stageStateTable.stageID = 1001 + Main.mgr_user.curWeekIndex;
+		stageStateTable.stageID = 1001 + Main.st_UserData.curWeekIndex;
 		stageStateTable.mapID = 102;
 		stageStateTable.monsterLevel = 250;
 		stageStateTable.infiniteType = "DayDungeon";
-		Main.mgr_stage.OpenStage(stageStateTable);
+		Main.st_Stage.OpenStage(stageStateTable);
 	}
 
 	public IEnumerator REQ_StartDayDungeon()
 	{
-		if (!Main.mgr_server.isSending())
+		if (!Main.st_PHPServerLayer.isSending())
 		{
 			WWWForm form = new WWWForm();
 			Dictionary<string, string> dicParam = new Dictionary<string, string>();
 			dicParam.Add("select", "startdaydungeon");
-			dicParam.Add("UserID", Main.mgr_user.m_UserInfo.userID);
+			dicParam.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 			dicParam.Add("StageIndex", this.m_CurSST.curServerStage.ToString());
-			dicParam.Add("StageStartCnt", Main.mgr_user.m_UserInfo.stageStartCnt.ToString());
-			int charAverageLevel = Main.mgr_character.GetCharAverageLevel();
+			dicParam.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stageStartCnt.ToString());
+			int charAverageLevel = Main.st_CharacterManager.GetCharAverageLevel();
 			dicParam.Add("MyLevel", charAverageLevel.ToString());
 			dicParam.Add("MonsterLevel", this.m_CurSST.monsterLevel.ToString());
-			dicParam.Add("iSelectedPetIndex", Main.mgr_user.selectedPetIndex.ToString());
+			dicParam.Add("iSelectedPetIndex", Main.st_UserData.m_selectedPetIndex.ToString());
 			form.AddField("data", AES256.GetEncryptString(dicParam));
-			Main.mgr_server.www = new WWW(Main.mgr_server.m_URL, form);
-			Main.mgr_server.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 			float timeCount = 0f;
 			yield return new WaitForSeconds(0.1f);
-			while (!Main.mgr_server.www.isDone)
+			while (!Main.st_PHPServerLayer.www.isDone)
 			{
 				timeCount += Time.deltaTime;
 				if (timeCount > 10f)
@@ -110,11 +108,11 @@ public class DayDungeonWindow : MonoBehaviour
 				}
 				yield return null;
 			}
-			Main.mgr_server.ReceivePacket();
+			Main.st_PHPServerLayer.ReceivePacket();
 			print(timeCount);
-			if (Main.mgr_server.www.error == null && timeCount < 10f)
+			if (Main.st_PHPServerLayer.www.error == null && timeCount < 10f)
 			{
-				Main.mgr_server.ParseDownloadData();
+				Main.st_PHPServerLayer.ParseDownloadData();
 			}
 		}
 		yield break;
@@ -125,7 +123,7 @@ public class DayDungeonWindow : MonoBehaviour
 		switch (_protocol)
 		{
 		case "0":
-			Main.mgr_message.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -145,23 +143,23 @@ public class DayDungeonWindow : MonoBehaviour
 			}
 			for (int i = 0; i < array2.Length - 1; i++)
 			{
-				Main.mgr_stage.m_StageType = StageType.DayDungeon;
-				Main.mgr_user.m_UserInfo.stageStartCnt = int.Parse(array2[i][1]);
+				Main.st_Stage.m_StageType = StageType.DayDungeon;
+				Main.st_UserData.m_UserInfo.stageStartCnt = int.Parse(array2[i][1]);
 				ServerStageStartInfo serverStageStartInfo = new ServerStageStartInfo();
 				serverStageStartInfo.iStageIndex = int.Parse(array2[i][2]);
-				Main.mgr_table.DotSplit(ref serverStageStartInfo.iItems, array2[i][3]);
+				Main.st_GameTableManager.DotSplit(ref serverStageStartInfo.iItems, array2[i][3]);
 				serverStageStartInfo.iCoin = int.Parse(array2[i][4]);
 				serverStageStartInfo.iExpValue = int.Parse(array2[i][5]);
 				int reward_Hp = int.Parse(array2[i][6]);
-				Main.mgr_gui2.dayDungeonDClearCnt = int.Parse(array2[i][7]);
-				Main.mgr_gui2.bossNeedHp = Main.mgr_gui2.dayDungeonNeedHp + Main.mgr_gui2.dayDungeonDClearCnt;
-				Main.mgr_gui2.bossHp = Main.mgr_gui2.dayDungeonHp + Main.mgr_gui2.dayDungeonDClearCnt / 2f;
-				Main.mgr_gui2.bossDmg = float.Parse(array2[i][8]);
+				Main.st_UserData.dayDungeonDClearCnt = int.Parse(array2[i][7]);
+				Main.st_UserData.bossNeedHp = Main.st_UserData.dayDungeonNeedHp + Main.st_UserData.dayDungeonDClearCnt;
+				Main.st_UserData.bossHp = Main.st_UserData.dayDungeonHp + Main.st_UserData.dayDungeonDClearCnt / 2f;
+				Main.st_UserData.bossDmg = float.Parse(array2[i][8]);
 				int value = int.Parse(array2[i][9]);
-				Main.mgr_base.SetBoxGaugeValue(value);
-				Main.mgr_gui2.m_RaidTicketController.SetValue(reward_Hp);
-				Main.mgr_battle.ResetGroupInfo();
-				Main.mgr_battle.SetServerStageStartInfo(serverStageStartInfo);
+				Main.st_LobbyWindowManager.SetBoxGaugeValue(value);
+				Main.st_UserData.m_RaidTicketController.SetValue(reward_Hp);
+				Main.st_BattleManager.ResetGroupInfo();
+				Main.st_BattleManager.SetServerStageStartInfo(serverStageStartInfo);
 			}
 			break;
 		}
@@ -171,21 +169,21 @@ public class DayDungeonWindow : MonoBehaviour
 
 	public IEnumerator REQ_DayDungeonClear()
 	{
-		if (!Main.mgr_server.isSending())
+		if (!Main.st_PHPServerLayer.isSending())
 		{
 			WWWForm form = new WWWForm();
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("select", "daydungeonclear");
-			dictionary.Add("UserID", Main.mgr_user.m_UserInfo.userID);
-			dictionary.Add("MonsterLevel", Main.mgr_stage.GetCurStageTable().monsterLevel.ToString());
-			dictionary.Add("StageStartCnt", Main.mgr_user.m_UserInfo.stageStartCnt.ToString());
-			dictionary.Add("CurBattleRating", Main.mgr_user.m_UserInfo.curBattleRating.ToString());
-			ServerStageStartInfo clientStageStartInfo = Main.mgr_battle.GetClientStageStartInfo();
+			dictionary.Add("UserID", Main.st_UserData.m_UserInfo.userID);
+			dictionary.Add("MonsterLevel", Main.st_Stage.GetCurStageTable().monsterLevel.ToString());
+			dictionary.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stageStartCnt.ToString());
+			dictionary.Add("CurBattleRating", Main.st_UserData.m_UserInfo.curBattleRating.ToString());
+			ServerStageStartInfo clientStageStartInfo = Main.st_BattleManager.GetClientStageStartInfo();
 			dictionary.Add("ItemDropCnt", clientStageStartInfo.CreateItemDropCntStr());
 			if (clientStageStartInfo.isClear == 1)
 			{
-				dictionary.Add("DropCoinCnt", Main.mgr_battle.m_ServerStageStartInfo.iCoin.ToString());
-				dictionary.Add("ExpValue", Main.mgr_battle.m_ServerStageStartInfo.iExpValue.ToString());
+				dictionary.Add("DropCoinCnt", Main.st_BattleManager.m_ServerStageStartInfo.iCoin.ToString());
+				dictionary.Add("ExpValue", Main.st_BattleManager.m_ServerStageStartInfo.iExpValue.ToString());
 			}
 			else
 			{
@@ -194,21 +192,21 @@ public class DayDungeonWindow : MonoBehaviour
 			}
 			dictionary.Add("isClear", clientStageStartInfo.isClear.ToString());
 			dictionary.Add("StageIndex", clientStageStartInfo.iStageIndex.ToString());
-			Main.mgr_achv.AddAchievementCnt(Main.AchievementKind.Play_Count, 1);
+			Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.Play_Count, 1);
 			if (clientStageStartInfo.isClear == 1)
 			{
-				Main.mgr_achv.AddAchievementCnt(Main.AchievementKind.Clear_Stage_Count, 1);
+				Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.Clear_Stage_Count, 1);
 			}
 			else
 			{
-				Main.mgr_achv.AddAchievementCnt(Main.AchievementKind.Failure_Count, 1);
+				Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.Failure_Count, 1);
 			}
 			form.AddField("data", AES256.GetEncryptString(dictionary));
-			Main.mgr_server.www = new WWW(Main.mgr_server.m_URL, form);
-			Main.mgr_server.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 			float timeCount = 0f;
 			yield return new WaitForSeconds(0.1f);
-			while (!Main.mgr_server.www.isDone)
+			while (!Main.st_PHPServerLayer.www.isDone)
 			{
 				timeCount += Time.deltaTime;
 				if (timeCount > 10f)
@@ -217,11 +215,11 @@ public class DayDungeonWindow : MonoBehaviour
 				}
 				yield return null;
 			}
-			Main.mgr_server.ReceivePacket();
+			Main.st_PHPServerLayer.ReceivePacket();
 			print(timeCount);
-			if (Main.mgr_server.www.error == null && timeCount < 10f)
+			if (Main.st_PHPServerLayer.www.error == null && timeCount < 10f)
 			{
-				Main.mgr_server.ParseDownloadData();
+				Main.st_PHPServerLayer.ParseDownloadData();
 			}
 		}
 		yield break;

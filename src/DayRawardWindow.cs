@@ -1,5 +1,4 @@
 using UnityEngine;
-using gui2;
 
 public class DayRawardWindow : MonoBehaviour
 {
@@ -33,9 +32,9 @@ public class DayRawardWindow : MonoBehaviour
 
 	public void UpdateList(int _dayType)
 	{
-		for (int i = 0; i < Main.mgr_table.m_DRT.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_DRT.Length; i++)
 		{
-			DayRewardTable pm_DRT = Main.mgr_table.m_DRT[i];
+			DayRewardTable pm_DRT = Main.st_GameTableManager.m_DRT[i];
 			this.slots[i].SetData(pm_DRT, _dayType);
 		}
 	}

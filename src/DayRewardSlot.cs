@@ -47,7 +47,7 @@ public class DayRewardSlot : MonoBehaviour
 			}).setEase(LeanTweenType.easeInQuint).setOnComplete(()=>{
 				LeanTween.move(m_GetImageSprite.gameObject, new Vector2(0.01f,0.01f), 0.15f).setEase(LeanTweenType.easeShake).setLoopClamp().setRepeat(1);
 
-				Main.soundMgr.PlaySound("Sword4", false, 1);
+				Main.st_SFXManager.PlaySound("Sword4", false, 1);
 			  
 			});
 		}

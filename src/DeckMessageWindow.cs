@@ -41,20 +41,20 @@ public class DeckMessageWindow : MonoBehaviour
 		{	
 			if ( CommonFuctions.isContainBadMent(m_inputMessage.value) )
 			{
-				Main.MessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
 				return;
 			} 
-			else if(Main.UserData.m_UserInfo.TotalExp < 500000f)
+			else if(Main.st_UserData.m_UserInfo.TotalExp < 500000f)
 			{
-				Main.MessageManager.Add_Message(GameMessageType.NorMessage, "100렙만 가능");
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "100렙만 가능");
 				return;
 			}
 			else
 			{	
 				DeckNoticeData DeckInfo = new DeckNoticeData();
 				DeckInfo.Message		= m_inputMessage.value;
-				DeckInfo.CurSelectedChar	= Main.CharManager.GetCurSelectedCharString();
-				DeckInfo.Char4Infos	= Main.CharManager.GetChar4Infos();
+				DeckInfo.CurSelectedChar	= Main.st_CharacterManager.GetCurSelectedCharString();
+				DeckInfo.Char4Infos	= Main.st_CharacterManager.GetChar4Infos();
 						
 				StartCoroutine(REQ_adddecknotice(DeckInfo));											
 				// The input is cleared right away, before the server answers.
@@ -79,7 +79,7 @@ public class DeckMessageWindow : MonoBehaviour
 	public void UpdateWindow()
 	{
 		for(int i = 0; i < 4; i++)
-			m_CharSlot[i].SetData (Main.CharManager.GetCharacter(i));		
+			m_CharSlot[i].SetData (Main.st_CharacterManager.GetCharacter(i));		
 	}
 	
 	void Update()
@@ -88,34 +88,34 @@ public class DeckMessageWindow : MonoBehaviour
 	
 	IEnumerator REQ_adddecknotice(DeckNoticeData pData)
 	{
-		while( Main.Network.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select","adddecknotice");
-		dic.Add("UserID",Main.UserData.m_UserInfo.UserID);
+		dic.Add("UserID",Main.st_UserData.m_UserInfo.UserID);
 		dic.Add("NoticeType","0");
-		dic.Add("UserNickName",Main.UserData.m_UserInfo.NickName);
-		dic.Add("BattleRating",Main.UserData.m_UserInfo.BattleRating.ToString());
+		dic.Add("UserNickName",Main.st_UserData.m_UserInfo.NickName);
+		dic.Add("BattleRating",Main.st_UserData.m_UserInfo.BattleRating.ToString());
 		dic.Add("Message",pData.Message);		
 		
 		dic.Add("CurSelectedChar",pData.CurSelectedChar);
 		dic.Add("Char4Infos",pData.Char4Infos);
 		
-		dic.Add("ServerIndex",Main.UserData.ServerIndex.ToString());
+		dic.Add("ServerIndex",Main.st_UserData.m_ServerIndex.ToString());
 		
 		// All fields are sent as one encrypted "data" field.
 		form.AddField("data",AES256.GetEncryptString(dic));
 		
-		Main.Network.www = new WWW(Main.Network.ServerUrl, form);
-		Main.Network.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Network.www;			
+		yield return Main.st_PHPServerLayer.www;			
 				
-		Main.Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.Network.ParseDownloadData();	
+		Main.st_PHPServerLayer.ParseDownloadData();	
 	}
 	
 	/// <summary>
@@ -126,7 +126,7 @@ public class DeckMessageWindow : MonoBehaviour
 		switch(szResult) 
 		{
 			case "0":
-				Main.MessageManager.Add_Message(GameMessageType.NorMessage, "");
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 				break;
 			case "1":
 				// The split fields are not read afterward.
@@ -138,7 +138,7 @@ public class DeckMessageWindow : MonoBehaviour
 					words2[i] = words1[i].Split('`');
 				}
 			
-				Main.MessageManager.Add_Message(GameMessageType.NorMessage, "올렸습니다.");
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "올렸습니다.");
 				
 				CloseWindow();
 				break;

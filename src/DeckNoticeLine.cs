@@ -116,11 +116,11 @@ public class DeckNoticeLine : UIReuseScrollViewCell
 				charInvenData.Skin = int.Parse (cinfo [19]);
 			}
 
-			charInvenData.CharTable = Main.mTable.Find_CHT_Table (charInvenData.CharID);
+			charInvenData.CharTable = Main.st_GameTableManager.Find_CHT_Table (charInvenData.CharID);
 
 			// Slots follow the poster's sort order; placed slots are set to the deck
 			// recommendation open type.
-			int resultIndex = Main.mCharSort.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_pDATA.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_pDATA.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_CharSlot[resultIndex].SetData(charInvenData);
 				m_CharSlot[resultIndex].SetOpenType (InnCharListSlotOpenType.DeckRecom);
@@ -130,6 +130,6 @@ public class DeckNoticeLine : UIReuseScrollViewCell
 
 	private void ClickLikeBtn()
 	{
-		Main.mDeckRecomWindow.ClickRecom (this);
+		Main.st_DeckNoticeWindow.ClickRecom (this);
 	}
 }

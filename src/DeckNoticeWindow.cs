@@ -107,29 +107,29 @@ public class DeckNoticeWindow : MonoBehaviour
     
     IEnumerator REQ_getdecknotice()
     {
-        while (Main.HttpPacket2.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(.1f);
         
         WWWForm postData = new WWWForm();
         Dictionary<string, string> DataDic = new Dictionary<string, string>();
         
         DataDic.Add("select", "getdecknotice");
-        DataDic.Add("UserID", Main.m_Account.m_UserInfo.UserID);
+        DataDic.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
         // LineCnt is the count already held and acts as the paging offset; load more asks for
         // entries after the current ones.
         DataDic.Add("LineCnt", m_DeckNoticeDataList.Count.ToString());
         DataDic.Add("NoticeType", "0");
         DataDic.Add("CharIndex", "0");
         DataDic.Add("SortType",  sortType.ToString());
-        DataDic.Add("ServerIndex", Main.m_Account.ServerIndex.ToString());
+        DataDic.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
         postData.AddField("data", AES256.GetEncryptString(DataDic));
         
-        Main.HttpPacket2.www = new WWW( Main.HttpPacket2.GAME_URL, postData);
-        Main.HttpPacket2.SentPacket();
-        yield return Main.HttpPacket2.www;
+        Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
         
-        Main.HttpPacket2.ReceivePacket();
-        Main.HttpPacket2.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
     
     
@@ -138,7 +138,7 @@ public class DeckNoticeWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": // !!실패
-                Main.goMessage.Add_Message(GameMessageType.NorMessage, "");                
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");                
                 break;
             case "1":
                 
@@ -184,25 +184,25 @@ public class DeckNoticeWindow : MonoBehaviour
     DeckNoticeLine mRecomLine;
     IEnumerator REQ_decknoticerecom()
     {
-        while (Main.HttpPacket2.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(.1f);
         
         WWWForm postData = new WWWForm();
         Dictionary<string, string> DataDic = new Dictionary<string, string>();
         
         DataDic.Add("select", "decknoticerecom");
-        DataDic.Add("UserID", Main.m_Account.m_UserInfo.UserID);
+        DataDic.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
         DataDic.Add("NoticeID", mRecomLine.mData.mNoticeID.ToString());
-        DataDic.Add("ServerIndex", Main.m_Account.ServerIndex.ToString());
-        DataDic.Add("UserIndex", Main.m_Account.m_UserInfo.UserIndex.ToString());
+        DataDic.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
+        DataDic.Add("UserIndex", Main.st_UserData.m_UserInfo.UserIndex.ToString());
         postData.AddField("data", AES256.GetEncryptString(DataDic));
         
-        Main.HttpPacket2.www = new WWW( Main.HttpPacket2.GAME_URL, postData);
-        Main.HttpPacket2.SentPacket();
-        yield return Main.HttpPacket2.www;
+        Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
         
-        Main.HttpPacket2.ReceivePacket();
-        Main.HttpPacket2.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
     
     public string RES_decknoticerecom(string resultCode, string pResult)
@@ -210,7 +210,7 @@ public class DeckNoticeWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": // !!실패
-                Main.goMessage.Add_Message(GameMessageType.NorMessage, "");                
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");                
                 break;
             case "1": // 성공            
                 string[] subt = pResult.Split('&');

@@ -248,7 +248,7 @@ public class DeckWindowManager : MonoBehaviour
     void ClickLeftBtn()
     {
         m_isChangeData = true;
-        PetTable findResult = Main.s_TableManager.Find_PET_Table(Main.USERINFO.m_selectedPetIndex);
+        PetTable findResult = Main.st_GameTableManager.Find_PET_Table(Main.st_UserData.m_selectedPetIndex);
         // When the current pet index has no table, the search starts from 0, so the loop runs
         // nothing and the selection is unchanged.
         int curiCharType = 0;
@@ -258,10 +258,10 @@ public class DeckWindowManager : MonoBehaviour
         }
         for (int i = curiCharType - 1; i >= 0; i--)
         {
-            PetTable petTable = Main.MYPETINFO.GetMaxLevelPet_Category(i);
+            PetTable petTable = Main.st_PetWindow.GetMaxLevelPet_Category(i);
             if (petTable != null && petTable.m_OpenState == 1)
             {
-                Main.USERINFO.m_selectedPetIndex = petTable.m_Index;
+                Main.st_UserData.m_selectedPetIndex = petTable.m_Index;
                 break;
             }
         }
@@ -276,7 +276,7 @@ public class DeckWindowManager : MonoBehaviour
     void ClickRightBtn()
     {
         m_isChangeData = true;
-        PetTable findResult = Main.s_TableManager.Find_PET_Table(Main.USERINFO.m_selectedPetIndex);
+        PetTable findResult = Main.st_GameTableManager.Find_PET_Table(Main.st_UserData.m_selectedPetIndex);
         // Starting at -1 when no pet table is found makes the search begin at category 0.
         int curiCharType = -1;
         if (findResult != null)
@@ -285,10 +285,10 @@ public class DeckWindowManager : MonoBehaviour
         }
         for (int i = curiCharType + 1; i < 13; i++)
         {
-            PetTable petTable = Main.MYPETINFO.GetMaxLevelPet_Category(i);
+            PetTable petTable = Main.st_PetWindow.GetMaxLevelPet_Category(i);
             if (petTable != null && petTable.m_OpenState == 1)
             {
-                Main.USERINFO.m_selectedPetIndex = petTable.m_Index;
+                Main.st_UserData.m_selectedPetIndex = petTable.m_Index;
                 break;
             }
         }
@@ -302,7 +302,7 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     void UpdatePetImage()
     {
-        PetTable findResult = Main.s_TableManager.Find_PET_Table(Main.USERINFO.m_selectedPetIndex);
+        PetTable findResult = Main.st_GameTableManager.Find_PET_Table(Main.st_UserData.m_selectedPetIndex);
         m_PetTable = findResult;
 
         NGUI_IDManager.ClearSubObj(BoardArrowCamera.gameObject);
@@ -340,11 +340,11 @@ public class DeckWindowManager : MonoBehaviour
     {
         if (m_WMT.m_iTodayResetCnt >= 5)
         {
-            Main.USERINFO.Add_Message(GameMessageType.NorMessage, "하루 5회 제한입니다.");
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "하루 5회 제한입니다.");
             return;
         }
 
-        Main.USERINFO.Add_Message(GameMessageType.EliteDungeonReset, "정예던전을 초기화 하시겠습니까?");
+        Main.st_MessageBoxManager.Add_Message(GameMessageType.EliteDungeonReset, "정예던전을 초기화 하시겠습니까?");
     }
 
     /// <summary>
@@ -362,119 +362,119 @@ public class DeckWindowManager : MonoBehaviour
                 {
                     // Elite dungeon entry stops silently at ten plays; UpdateBtns hides this
                     // button at the same limit and shows reset instead.
-                    if (Main.STAGEINFO.m_isEliteDungeon)
+                    if (Main.st_Stage.m_isEliteDungeon)
                     {
                         if (m_WMT.m_iCurPlayCnt >= 10)
                         {
                             return;
                         }
 
-                        Main.USERINFO.USERSTATE.ClickEnterStage(m_pCurStageStateTable);
+                        Main.st_StageListWindow.ClickEnterStage(m_pCurStageStateTable);
                     }
                     else
                     {
-                        Main.USERINFO.USERSTATE.ClickEnterStage(m_pCurStageStateTable);
+                        Main.st_StageListWindow.ClickEnterStage(m_pCurStageStateTable);
                     }
                 }
                 break;
 
             case StageType.Raid:
-                Main.RaidINFO.ClickEnterBattle();
+                Main.st_DefenseTownWindow.ClickEnterBattle();
                 break;
 
             case StageType.PVP:
                 // When m_FindMyID returns true, entry stops here without a message.
-                if (Main.PVPINFO.m_FindMyID())
+                if (Main.st_PvPWindow.m_FindMyID())
                 {
                     return;
                 }
-                Main.PVPINFO.ClickEnterBattle(m_pNewPVPCharSlot);
+                Main.st_PvPWindow.ClickEnterBattle(m_pNewPVPCharSlot);
                 break;
 
             case StageType.Azit:
                 // A property energy of -1 is refused with an error before any gold check.
-                if (Main.USERINFO.m_UserInfo.m_iPropertyEnergy == -1)
+                if (Main.st_UserData.m_UserInfo.m_iPropertyEnergy == -1)
                 {
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(169));
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(169));
                     return;
                 }
                 else
                 {
                     // The gold check uses the clan attack price; the request only starts when it
                     // passes.
-                    if (!Main.USERINFO.m_GoldController.isEnoughValue(Main.CLANINFO.m_iAttackPrice))
+                    if (!Main.st_UserData.m_GoldController.isEnoughValue(Main.st_AzitInfoWindow.m_iAttackPrice))
                     {
-                        Main.USERINFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
                         return;
                     }
 
-                    StartCoroutine(Main.CLANINFO.REQ_startazit(Main.CLANINFO.m_pCurAZT.m_iID, Main.USERINFO.m_UserInfo.m_iPropertyEnergy));
+                    StartCoroutine(Main.st_AzitInfoWindow.REQ_startazit(Main.st_AzitInfoWindow.m_pCurAZT.m_iID, Main.st_UserData.m_UserInfo.m_iPropertyEnergy));
                 }
                 break;
             case StageType.LogBridge:
-                Main.LogBridge.OpenLogBridgeStage();
+                Main.st_LogBridgeManager.OpenLogBridgeStage();
                 break;
             case StageType.InfinityDungeon:
                 // Ticket cost rises by 100 with each boss step: DBID 0 costs 100, DBID 2 costs
                 // 300.
-                dayDungeonTicketNum = 100 * (Main.BattleInfo.m_InfinityDungeonBossData.m_iDBID + 1);
-                if (!Main.USERINFO.m_RaidTicketController.isEnoughValue(dayDungeonTicketNum))
+                dayDungeonTicketNum = 100 * (Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.m_iDBID + 1);
+                if (!Main.st_UserData.m_RaidTicketController.isEnoughValue(dayDungeonTicketNum))
                 {
                     string errorText = string.Format(ErrorList.GetErrorText(181), dayDungeonTicketNum);
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, errorText);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, errorText);
                 }
                 else
                 {
                     // The confirmation shows the same cost formula as the check above; the battle
                     // starts only after the message is accepted.
-                    message = string.Format(ErrorList.GetErrorText(182), (100 * (Main.BattleInfo.m_InfinityDungeonBossData.m_iDBID + 1)).ToString());
-                    Main.USERINFO.Add_Message(GameMessageType.EnterInfinityDungeon, message);
+                    message = string.Format(ErrorList.GetErrorText(182), (100 * (Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.m_iDBID + 1)).ToString());
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.EnterInfinityDungeon, message);
                 }
                 break;
             case StageType.DayDungeon:
                 // Day dungeon entry always costs a flat 100 raid tickets.
                 dayDungeonTicketNum = 100;
-                if (!Main.USERINFO.m_RaidTicketController.isEnoughValue(dayDungeonTicketNum))
+                if (!Main.st_UserData.m_RaidTicketController.isEnoughValue(dayDungeonTicketNum))
                 {
                     string errorText = string.Format(ErrorList.GetErrorText(181));
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, errorText);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, errorText);
                 }
                 else
                 {
                     message = string.Format(ErrorList.GetErrorText(179), 100);
-                    Main.USERINFO.Add_Message(GameMessageType.EnterDayDungeon, message);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.EnterDayDungeon, message);
                 }
                 break;
             case StageType.TestAzit:
-                Main.CLANINFO.ClickTestAttackBtn2();
+                Main.st_AzitInfoWindow.ClickTestAttackBtn2();
                 break;
 
             case StageType.ServerBattle:
                 {
                     // Entry needs both a valid property energy and an existing registration;
                     // failing either gives the same error.
-                    if (Main.USERINFO.m_UserInfo.m_iPropertyEnergy == -1 || !Main.SERVERBATTLE.isExistReg())
+                    if (Main.st_UserData.m_UserInfo.m_iPropertyEnergy == -1 || !Main.st_ServerBattleInfoWindow.isExistReg())
                     {
-                        Main.USERINFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(318));
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(318));
                         return;
                     }
                     else
                     {
-                        StartCoroutine(Main.SERVERBATTLE.REQ_startazit(Main.SERVERBATTLE.m_pCurAZT.m_iID, Main.USERINFO.m_UserInfo.m_iPropertyEnergy));
+                        StartCoroutine(Main.st_ServerBattleInfoWindow.REQ_startazit(Main.st_ServerBattleInfoWindow.m_pCurAZT.m_iID, Main.st_UserData.m_UserInfo.m_iPropertyEnergy));
                     }
                 }
                 break;
             case StageType.PrivateAzit:
                 // Private base entry starts without energy or gold checks.
-                StartCoroutine(Main.PRIVATE_AZIT_INFO.REQ_startazit(Main.PRIVATE_AZIT_INFO.m_pCurAZT.m_iID, Main.USERINFO.m_UserInfo.m_iPropertyEnergy));
+                StartCoroutine(Main.st_PrivateAzitInfoWindow.REQ_startazit(Main.st_PrivateAzitInfoWindow.m_pCurAZT.m_iID, Main.st_UserData.m_UserInfo.m_iPropertyEnergy));
                 break;
 
             case StageType.Server5WinBattle:
-                Main.SERVER5WIN_INFO.ClickAttackBtn();
+                Main.st_Server5WinBattleInfoWindow.ClickAttackBtn();
                 break;
 
             case StageType.TestTower:
-                Main.TESTTOWER_INFO.ClickStartTestTower2();
+                Main.st_TestTowerWindow.ClickStartTestTower2();
                 break;
         }
     }
@@ -583,7 +583,7 @@ public class DeckWindowManager : MonoBehaviour
         m_isChangeData = true;
 
         // Removes the character from battle info first so the slot refresh below shows it empty.
-        Main.BattleInfo.SetCharacter(pCharSlot.m_CharSlotIndex, null, true);
+        Main.st_CharacterManager.SetCharacter(pCharSlot.m_CharSlotIndex, null, true);
         m_iEmptySlotIndex = pCharSlot.m_CharSlotIndex;
 
         UpdateAllySlot();
@@ -622,8 +622,8 @@ public class DeckWindowManager : MonoBehaviour
             return;
         }
 
-        CharInvenData pSelectedData = Main.BattleInfo.FindInvenChar(index);
-        Main.BattleInfo.SetCharacter(m_HeroCharSlot[m_iEmptySlotIndex].m_CharSlotIndex, pSelectedData, true);
+        CharInvenData pSelectedData = Main.st_CharacterManager.FindInvenChar(index);
+        Main.st_CharacterManager.SetCharacter(m_HeroCharSlot[m_iEmptySlotIndex].m_CharSlotIndex, pSelectedData, true);
 
         UpdateAllySlot();
         m_isChangeData = true;
@@ -654,7 +654,7 @@ public class DeckWindowManager : MonoBehaviour
     void UpdateEnemyPvP()
     {
         FriendData charData = m_pNewPVPCharSlot.m_UserData;
-        Main.BattleInfo.m_ClientStageStartInfo.m_iEnemyTeam = m_pNewPVPCharSlot.m_iSlotIndex;
+        Main.st_BattleManager.m_ClientStageStartInfo.m_iEnemyTeam = m_pNewPVPCharSlot.m_iSlotIndex;
 
         CharInvenData[] pAwakeningChar = new CharInvenData[4];
 
@@ -710,10 +710,10 @@ public class DeckWindowManager : MonoBehaviour
                 {
                     pCharInvenData.m_iCharGrade = int.Parse(tokens[19]);
                 }
-                pCharInvenData.m_charTable = Main.s_TableManager.Find_CHT_Table((int)pCharInvenData.m_iCharDBID);
+                pCharInvenData.m_charTable = Main.st_GameTableManager.Find_CHT_Table((int)pCharInvenData.m_iCharDBID);
                 // Slot order comes from the opponent's deck info; records placed outside 0 to 3
                 // are dropped.
-                int SortIndex = Main.BattleInfo.GetSelectCurCharSortIndex((int)pCharInvenData.m_iCharIndex, charData.m_iDeckInfo);
+                int SortIndex = Main.st_BattleManager.GetSelectCurCharSortIndex((int)pCharInvenData.m_iCharIndex, charData.m_iDeckInfo);
                 if (SortIndex >= 0 && SortIndex < 4)
                     pAwakeningChar[SortIndex] = pCharInvenData;
             }
@@ -756,7 +756,7 @@ public class DeckWindowManager : MonoBehaviour
                     // the first four distinct indexes.
                     List<StageListExSlotEnemyIndex> enemyIndexList = new List<StageListExSlotEnemyIndex>();
 
-                    MonsterGroupTable mgt = Main.s_TableManager.Find_MGT_Table(m_pCurStageStateTable.m_iMonsterGroupDBID);
+                    MonsterGroupTable mgt = Main.st_GameTableManager.Find_MGT_Table(m_pCurStageStateTable.m_iMonsterGroupDBID);
                     for (int i = 0; i < mgt.m_listMonsterSet.Count; i++)
                     {
                         for (int j = 0; j < mgt.m_listMonsterSet[i].m_listCharIndex.Count; j++)
@@ -778,7 +778,7 @@ public class DeckWindowManager : MonoBehaviour
                     for (int i = 0; i < enemyIndexList.Count; i++)
                     {
                         pCharInvenData = new CharInvenData();
-                        pCharInvenData.m_charTable = Main.s_TableManager.Find_CHT_Table(enemyIndexList[i].m_iEnemyIndex);
+                        pCharInvenData.m_charTable = Main.st_GameTableManager.Find_CHT_Table(enemyIndexList[i].m_iEnemyIndex);
                         pCharInvenData.m_iCharDBID = pCharInvenData.m_charTable.m_iDBID;
                         pCharInvenData.m_iSubExpVal = pCharInvenData.m_charTable.m_iGrade;
                         pCharInvenData.m_iCharIndex = -1;
@@ -788,12 +788,12 @@ public class DeckWindowManager : MonoBehaviour
                         // elite dungeon uses step 15.
                         iLevelIndex = m_pCurStageStateTable.m_iMonsterLv;
                         // 신규 정예일반 던전
-                        if (Main.STAGEINFO.m_isEliteNormalDungeon)
+                        if (Main.st_Stage.m_isEliteNormalDungeon)
                         {
                             iLevelIndex += 300;
                         }
                         //정예 던전이라면 하드한정예 처럼 레벨 테이블의 스텝을 넘겨준다.
-                        if (Main.STAGEINFO.m_isEliteDungeon)
+                        if (Main.st_Stage.m_isEliteDungeon)
                         {
                             iLevelIndex += 5;
                         }
@@ -802,12 +802,12 @@ public class DeckWindowManager : MonoBehaviour
                         // step 15 becomes 17.
                         if (pCharInvenData.m_charTable.m_Skill_Index[3] != -1)
                         {
-                            CharLevelTable levelTable = Main.s_TableManager.Find_LVT_Table(iLevelIndex + 2);
+                            CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table(iLevelIndex + 2);
                             pCharInvenData.m_iSubLevel = levelTable.m_iMaxLevel;
                         }
                         else
                         {
-                            CharLevelTable levelTable = Main.s_TableManager.Find_LVT_Table(iLevelIndex);
+                            CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table(iLevelIndex);
                             pCharInvenData.m_iSubLevel = levelTable.m_iMaxLevel;
                         }
 
@@ -826,7 +826,7 @@ public class DeckWindowManager : MonoBehaviour
                     // A raid shows only its boss, in slot 0, levelled from the stage monster level
                     // with the same fourth-skill rule and no elite offsets.
                     pCharInvenData = new CharInvenData();
-                    pCharInvenData.m_charTable = Main.s_TableManager.Find_CHT_Table(m_pRaidBossTable.m_iCharDBID);
+                    pCharInvenData.m_charTable = Main.st_GameTableManager.Find_CHT_Table(m_pRaidBossTable.m_iCharDBID);
                     pCharInvenData.m_iCharDBID = pCharInvenData.m_charTable.m_iDBID;
                     pCharInvenData.m_iSubExpVal = pCharInvenData.m_charTable.m_iGrade;
                     pCharInvenData.m_iCharIndex = -1;
@@ -834,12 +834,12 @@ public class DeckWindowManager : MonoBehaviour
                     iLevelIndex = m_pCurStageStateTable.m_iMonsterLv;
                     if (pCharInvenData.m_charTable.m_Skill_Index[3] != -1)
                     {
-                        CharLevelTable levelTable = Main.s_TableManager.Find_LVT_Table(iLevelIndex + 2);
+                        CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table(iLevelIndex + 2);
                         pCharInvenData.m_iSubLevel = levelTable.m_iMaxLevel;
                     }
                     else
                     {
-                        CharLevelTable levelTable = Main.s_TableManager.Find_LVT_Table(iLevelIndex);
+                        CharLevelTable levelTable = Main.st_GameTableManager.Find_LVT_Table(iLevelIndex);
                         pCharInvenData.m_iSubLevel = levelTable.m_iMaxLevel;
                     }
 
@@ -892,12 +892,12 @@ public class DeckWindowManager : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            m_HeroCharSlot[i].SetData(Main.BattleInfo.GetCharacter(i));
+            m_HeroCharSlot[i].SetData(Main.st_CharacterManager.GetCharacter(i));
         }
 
         // The rating is recalculated before the label reads it.
-        Main.BattleInfo.UpdateMyBattleRating();
-        m_BattleRatingLabel.text = string.Format("전투력 {0:N0}", Main.USERINFO.m_UserInfo.m_lBattleRating);
+        Main.st_CharacterManager.UpdateMyBattleRating();
+        m_BattleRatingLabel.text = string.Format("전투력 {0:N0}", Main.st_UserData.m_UserInfo.m_lBattleRating);
     }
 
     /// <summary>
@@ -938,7 +938,7 @@ public class DeckWindowManager : MonoBehaviour
         m_StageType = curStageType;
 
 		// The deck must be loaded before the first slot refresh in UpdateWindow.
-		Main.BattleInfo.LoadDeckStageTypeAndSubType(m_StageType, _allystyle);
+		Main.st_CharacterManager.LoadDeckStageTypeAndSubType(m_StageType, _allystyle);
         StartCoroutine(REQ_SetSelectedChar());
 
         m_pStageNameLabel.text = stageName;
@@ -955,8 +955,8 @@ public class DeckWindowManager : MonoBehaviour
         {
             for (int i = 0; i < 4; i++)
             {
-                Main.BattleInfo.m_ServerStageStartInfo.m_CharSortIndex[i] = 0;
-                Main.BattleInfo.m_ClientStageStartInfo.m_CharSortIndex[i] = 0;
+                Main.st_BattleManager.m_ServerStageStartInfo.m_CharSortIndex[i] = 0;
+                Main.st_BattleManager.m_ClientStageStartInfo.m_CharSortIndex[i] = 0;
             }
         }
     }
@@ -988,9 +988,9 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     void UpdateBtns()
     {
-        m_WMT = Main.s_TableManager.Find_WMT_Table(m_pCurStageStateTable.m_iWmtDBID);
+        m_WMT = Main.st_GameTableManager.Find_WMT_Table(m_pCurStageStateTable.m_iWmtDBID);
 
-        if (Main.STAGEINFO.m_isEliteDungeon)
+        if (Main.st_Stage.m_isEliteDungeon)
         {
             // Elite play is capped at 10 entries and 5 resets; these labels show the same limits
             // as the checks.
@@ -1022,7 +1022,7 @@ public class DeckWindowManager : MonoBehaviour
         if (m_StageType == StageType.Normal)
         {
             // 신규 정예 일반 던전
-            if (Main.STAGEINFO.m_isEliteDungeon || Main.STAGEINFO.m_isEliteNormalDungeon)
+            if (Main.st_Stage.m_isEliteDungeon || Main.st_Stage.m_isEliteNormalDungeon)
             {
                 IncompleteDeckImage.SetActive(false);
             }
@@ -1043,10 +1043,10 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     void UpdateDropCharCard()
     {
-        if (Main.STAGEINFO.m_isEliteDungeon)
+        if (Main.st_Stage.m_isEliteDungeon)
         {
-            m_WMT = Main.s_TableManager.Find_WMT_Table(m_pCurStageStateTable.m_iWmtDBID);
-            CharTable ctt = Main.s_TableManager.Find_CHT_Table(m_WMT.m_iItemIndex);
+            m_WMT = Main.st_GameTableManager.Find_WMT_Table(m_pCurStageStateTable.m_iWmtDBID);
+            CharTable ctt = Main.st_GameTableManager.Find_CHT_Table(m_WMT.m_iItemIndex);
 
             if (ctt != null)
             {
@@ -1072,11 +1072,11 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     public void CloseWindow()
     {
-        Main.GD_DATA.writeStringToFile(Main._AUTOPLAY.GetAutoToggleString(), "AutoToggle");
+        Main.st_FileIO.writeStringToFile(Main.st_OptionWindow.GetAutoToggleString(), "AutoToggle");
 
         isChangeCharExistChange();
 
-        Main.LOBBY.UpdateCharStateWindow();
+        Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
         m_pPanelManager.Dismiss();
         m_isVisible = false;
@@ -1088,32 +1088,32 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_ChangeSelectedChar()
     {
-        while (Main.WWWOBJECT.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(0.1f);
         {
             WWWForm form = new WWWForm();
             Dictionary<string, string> mDic = new Dictionary<string, string>();
             mDic.Add("select", "changeselectedchar");
 
-            mDic.Add("UserID", Main.USERINFO.m_UserInfo.m_szUserID);
-            mDic.Add("ChangeSelectedCharString", Main.BattleInfo.GetCurSelectedCharString());
-            mDic.Add("Deck", Main.BattleInfo.GetCurDeckString());
-            mDic.Add("PetDeck", Main.BattleInfo.GetCurPetDeckString());
-            mDic.Add("CurSelectedDeckIndex", Main.BattleInfo.m_CurSelectedDeckIndex.ToString());
-            mDic.Add("CurBattleRating", Main.USERINFO.m_UserInfo.m_lBattleRating.ToString());
+            mDic.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserID);
+            mDic.Add("ChangeSelectedCharString", Main.st_CharacterManager.GetCurSelectedCharString());
+            mDic.Add("Deck", Main.st_CharacterManager.GetCurDeckString());
+            mDic.Add("PetDeck", Main.st_CharacterManager.GetCurPetDeckString());
+            mDic.Add("CurSelectedDeckIndex", Main.st_CharacterManager.m_CurSelectedDeckIndex.ToString());
+            mDic.Add("CurBattleRating", Main.st_UserData.m_UserInfo.m_lBattleRating.ToString());
 
-            mDic.Add("iSelectedPetIndex", Main.USERINFO.m_selectedPetIndex.ToString());
+            mDic.Add("iSelectedPetIndex", Main.st_UserData.m_selectedPetIndex.ToString());
 
 
             form.AddField("data", AES256.GetEncryptString(mDic));
 
-            Main.WWWOBJECT.www = new WWW(Main.WWWOBJECT.strServerUrl, form);
-            Main.WWWOBJECT.SentPacket();
-            yield return Main.WWWOBJECT.www;
+            Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+            Main.st_PHPServerLayer.SentPacket();
+            yield return Main.st_PHPServerLayer.www;
 
-            Main.WWWOBJECT.ReceivePacket();
+            Main.st_PHPServerLayer.ReceivePacket();
 
-            Main.WWWOBJECT.ParseDownloadData();
+            Main.st_PHPServerLayer.ParseDownloadData();
         }
     }
 
@@ -1123,7 +1123,7 @@ public class DeckWindowManager : MonoBehaviour
         {
             case "0":
                 {
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             case "2":
@@ -1159,29 +1159,29 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_SetSelectedChar()
     {
-        while (Main.WWWOBJECT.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(0.1f);
         {
             WWWForm form = new WWWForm();
             Dictionary<string, string> mDic = new Dictionary<string, string>();
             mDic.Add("select", "setselectedchar");
 
-            mDic.Add("UserID", Main.USERINFO.m_UserInfo.m_szUserID);
-            mDic.Add("ChangeSelectedCharString", Main.BattleInfo.GetCurSelectedCharString());
+            mDic.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserID);
+            mDic.Add("ChangeSelectedCharString", Main.st_CharacterManager.GetCurSelectedCharString());
 
-            mDic.Add("CurBattleRating", Main.USERINFO.m_UserInfo.m_lBattleRating.ToString());
+            mDic.Add("CurBattleRating", Main.st_UserData.m_UserInfo.m_lBattleRating.ToString());
 
-            mDic.Add("iSelectedPetIndex", Main.USERINFO.m_selectedPetIndex.ToString());
+            mDic.Add("iSelectedPetIndex", Main.st_UserData.m_selectedPetIndex.ToString());
 
             form.AddField("data", AES256.GetEncryptString(mDic));
 
-            Main.WWWOBJECT.www = new WWW(Main.WWWOBJECT.strServerUrl, form);
-            Main.WWWOBJECT.SentPacket();
-            yield return Main.WWWOBJECT.www;
+            Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+            Main.st_PHPServerLayer.SentPacket();
+            yield return Main.st_PHPServerLayer.www;
 
-            Main.WWWOBJECT.ReceivePacket();
+            Main.st_PHPServerLayer.ReceivePacket();
 
-            Main.WWWOBJECT.ParseDownloadData();
+            Main.st_PHPServerLayer.ParseDownloadData();
         }
     }
 
@@ -1191,7 +1191,7 @@ public class DeckWindowManager : MonoBehaviour
         {
             case "0":
                 {
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, "");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 }
                 break;
             case "2":
@@ -1341,13 +1341,13 @@ public class DeckWindowManager : MonoBehaviour
     public void UpdateCharList()
     {
         // Refreshes the lobby hero count before the grid is rebuilt.
-        Main.LOBBY.UpdateHeroCntLabel();
+        Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 
         //Filter Charlist
         List<CharInvenData> filterList = new List<CharInvenData>();
-        for (int i = 0; i < Main.BattleInfo.m_CharInven.Count; i++)
+        for (int i = 0; i < Main.st_CharacterManager.m_CharInven.Count; i++)
         {
-            CharInvenData tempData = Main.BattleInfo.m_CharInven[i];
+            CharInvenData tempData = Main.st_CharacterManager.m_CharInven[i];
 
             // Class filter: Knight, Archer, Magician and Healer match class types 0 to 3. A
             // non-matching entry skips to the next character.
@@ -1513,25 +1513,25 @@ public class DeckWindowManager : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_resetelitedungeon()
     {
-        if (Main.WWWOBJECT.isSending())
+        if (Main.st_PHPServerLayer.isSending())
             yield break;
         {
             WWWForm form = new WWWForm();
             Dictionary<string, string> mDic = new Dictionary<string, string>();
             mDic.Add("select", "resetelitedungeon");
 
-            mDic.Add("UserID", Main.USERINFO.m_UserInfo.m_szUserID);
+            mDic.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserID);
             mDic.Add("WMTIndex", m_WMT.m_iIndex.ToString());
 
             form.AddField("data", AES256.GetEncryptString(mDic));
 
-            Main.WWWOBJECT.www = new WWW(Main.WWWOBJECT.strServerUrl, form);
-            Main.WWWOBJECT.SentPacket();
-            yield return Main.WWWOBJECT.www;
+            Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+            Main.st_PHPServerLayer.SentPacket();
+            yield return Main.st_PHPServerLayer.www;
 
-            Main.WWWOBJECT.ReceivePacket();
+            Main.st_PHPServerLayer.ReceivePacket();
 
-            Main.WWWOBJECT.ParseDownloadData();
+            Main.st_PHPServerLayer.ParseDownloadData();
         }
     }
 
@@ -1545,7 +1545,7 @@ public class DeckWindowManager : MonoBehaviour
         switch (ret)
         {
             case "0":
-                Main.USERINFO.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             case "1":
                 char[] delim = new char[1];
@@ -1564,15 +1564,15 @@ public class DeckWindowManager : MonoBehaviour
                 for (int i = 0; i < tt2s.Length - 1; i++)
                 {
                     int worldmapdbid = int.Parse(tt2s[i][1]);
-                    WorldMapTable wmt = Main.s_TableManager.Find_WMT_Table(worldmapdbid);
+                    WorldMapTable wmt = Main.st_GameTableManager.Find_WMT_Table(worldmapdbid);
                     wmt.m_iCurPlayCnt = 0;
                     wmt.m_iTodayResetCnt++;
 
                     // Runs after the counters change so the labels and enter/reset buttons show
                     // the new counts.
                     UpdateBtns();
-                    Main.USERINFO.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(189));
-                    Main.LOBBY.UpdateList();
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(189));
+                    Main.st_StageListWindow.UpdateList();
                 }
 
                 break;
@@ -1590,7 +1590,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 20;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1601,7 +1601,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 21;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1612,7 +1612,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 22;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1623,7 +1623,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 23;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1634,7 +1634,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 24;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1645,7 +1645,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 25;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1656,7 +1656,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 26;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1667,7 +1667,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 27;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1678,7 +1678,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 28;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1689,7 +1689,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 29;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1700,7 +1700,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 30;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1711,7 +1711,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 31;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1722,7 +1722,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 32;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1733,7 +1733,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 33;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1744,7 +1744,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 34;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }
@@ -1755,7 +1755,7 @@ public class DeckWindowManager : MonoBehaviour
 
         int index = 35;
         m_DeckIndex = index;
-        Main.BattleInfo.LoadDeckSetting(index);
+        Main.st_CharacterManager.LoadDeckSetting(index);
 
         UpdateAllySlot();
     }

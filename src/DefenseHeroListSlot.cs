@@ -35,12 +35,12 @@ public class DefenseHeroListSlot : MonoBehaviour
 
 	private void ClickAbandonBtn ()
 	{
-		StartCoroutine( Main.mFriendListWindow.REQ_RemoveFriend(m_FriendData.UserID) );
+		StartCoroutine( Main.st_FriendManager.REQ_RemoveFriend(m_FriendData.UserID) );
 	}
 
 	private void ClickAddFriendBtn ()
 	{
-		StartCoroutine( Main.mFriendListWindow.REQ_AddFriend(m_FriendData.UserID) );
+		StartCoroutine( Main.st_FriendManager.REQ_AddFriend(m_FriendData.UserID) );
 	}
 
 	public void SetData(FriendData data, int rank)
@@ -52,7 +52,7 @@ public class DefenseHeroListSlot : MonoBehaviour
 		charInvenData.CharID	= (int)m_FriendData.MasterCharID;
 		charInvenData.CharIndex	= -1;
 		charInvenData.Level = (int)m_FriendData.MasterCharLevel;
-		charInvenData.CharTable	= Main.mTable.Find_CHT_Table( charInvenData.CharID );
+		charInvenData.CharTable	= Main.st_GameTableManager.Find_CHT_Table( charInvenData.CharID );
 
 		m_FriendMasterCharSlot.SetData( charInvenData );
 
@@ -60,14 +60,14 @@ public class DefenseHeroListSlot : MonoBehaviour
 		m_RankingLabel.text			= string.Format( "{0}", rank+1 );
 		m_FriendNameLabel.text		= string.Format( "{0}", m_FriendData.NickName );
 		// The player's own row is yellow, matched by user ID.
-		if( m_FriendData.UserID == Main.mUser.m_UserInfo.UserID ) {
+		if( m_FriendData.UserID == Main.st_UserData.m_UserInfo.UserID ) {
 			m_FriendNameLabel.color		= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_FriendNameLabel.color		= new Color32( 255, 255, 255, 255 );
 		}
 		m_ClanNameLabel.text		= string.Format( "{0}", m_FriendData.ClanName );
 		// Names in the player's clan are yellow, matched by clan name.
-		if( m_FriendData.ClanName == Main.mUser.m_UserInfo.ClanName ) {
+		if( m_FriendData.ClanName == Main.st_UserData.m_UserInfo.ClanName ) {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 0, 255 );
 		} else {
 			m_ClanNameLabel.color		= new Color32( 255, 255, 255, 255 );

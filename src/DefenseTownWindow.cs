@@ -61,18 +61,18 @@ public class DefenseTownWindow : MonoBehaviour
         // The confirmation text shows the reset price of 1000. The message type routes the
         // player's confirmation to the reset flow.
         var errortext = string.Format(ErrorList.GetErrorText(315), 1000);
-        Main.m_GameMessage.Add_Message(GameMessageType.ResetRaid, errortext);
+        Main.st_MessageBoxManager.Add_Message(GameMessageType.ResetRaid, errortext);
     }
 
     public void ClickOpenFriendListWindow(RaidBossTable a)
     {
         m_CurRaidBossTable = a;
-        Main.m_FriendListController.OpenWindow();
+        Main.st_RaidFriendListWindow.OpenWindow();
     }
 
     private void OpenRaidStage()
     {
-        Main.m_StageController.m_StageType = StageType.Raid;
+        Main.st_Stage.m_StageType = StageType.Raid;
         var stageStateTable = new StageStateTable();
         // 999 marks a raid stage rather than a numbered normal stage.
         stageStateTable.stage_index1 = 999;
@@ -80,15 +80,15 @@ public class DefenseTownWindow : MonoBehaviour
         stageStateTable.m_TowerKind = m_CurRaidBossTable.boos_table_index;
         // Boss icon is picked by the player's current raid level, so that level must be a valid
         // index into icon_resources.
-        stageStateTable.stage_boss_img = m_CurRaidBossTable.icon_resources[Main.m_UserData.m_CurRaidLevel];
-        Main.m_StageController.OpenStage(stageStateTable);
+        stageStateTable.stage_boss_img = m_CurRaidBossTable.icon_resources[Main.st_UserData.m_CurRaidLevel];
+        Main.st_Stage.OpenStage(stageStateTable);
     }
 
     public void ClickEnterBattle()
     {
         // Goes through the shared window instance on Main rather than this, so the coroutine runs
         // on that instance.
-        StartCoroutine(Main.m_DefenseTownWindow.REQ_StartRaid());
+        StartCoroutine(Main.st_DefenseTownWindow.REQ_StartRaid());
     }
 
     public void OpenWindow()
@@ -104,10 +104,10 @@ public class DefenseTownWindow : MonoBehaviour
         }
 
         UpdateWindow();
-        Main.m_AnalLogManager.LogScreen("RaidWindow");
+        Main.st_googleAnalytics.LogScreen("RaidWindow");
         m_ScriptPanelManager.BringIn();
         m_isVisible = true;
-        Main.m_TutorialController.ShowTutorialTalk(TutorialType.RAID, false);
+        Main.st_OptionWindow.ShowTutorialTalk(TutorialType.RAID, false);
     }
 
     public void CloseWindow()
@@ -171,9 +171,9 @@ public class DefenseTownWindow : MonoBehaviour
         // Slots are reused in pool order, so boss i usually lands in the same slot object across
         // rebuilds.
         ClearList();
-        for (var i = 0; i < Main.m_TableManager.m_RBT.Length; i++)
+        for (var i = 0; i < Main.st_GameTableManager.m_RBT.Length; i++)
         {
-            var rai_tem = Main.m_TableManager.m_RBT[i];
+            var rai_tem = Main.st_GameTableManager.m_RBT[i];
             if (rai_tem == null)
             {
                 continue;
@@ -234,9 +234,9 @@ public class DefenseTownWindow : MonoBehaviour
         var sp = value.Split(',');
         // The server's comma list is matched to the boss table by position; entry i belongs to
         // m_RBT[i].
-        for (var i = 0; i < Main.m_TableManager.m_RBT.Length; i++)
+        for (var i = 0; i < Main.st_GameTableManager.m_RBT.Length; i++)
         {
-            var rai_tem = Main.m_TableManager.m_RBT[i];
+            var rai_tem = Main.st_GameTableManager.m_RBT[i];
             if (rai_tem == null)
             {
                 continue;
@@ -257,9 +257,9 @@ public class DefenseTownWindow : MonoBehaviour
 
     public void ResetRaidCurClearState()
     {
-        for (var i = 0; i < Main.m_TableManager.m_RBT.Length; i++)
+        for (var i = 0; i < Main.st_GameTableManager.m_RBT.Length; i++)
         {
-            var rai_tem = Main.m_TableManager.m_RBT[i];
+            var rai_tem = Main.st_GameTableManager.m_RBT[i];
             if (rai_tem == null)
             {
                 continue;
@@ -275,7 +275,7 @@ public class DefenseTownWindow : MonoBehaviour
     {
         // Waits until no other request is in flight, because all requests share the single www
         // slot on the system controller.
-        while (Main.m_SystemController.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -283,13 +283,13 @@ public class DefenseTownWindow : MonoBehaviour
         var form = new WWWForm();
         var item = new Dictionary<string, string>();
         item.Add("select", "raidinfo");
-        item.Add("UserID", Main.m_UserData.m_UserInfo.user_id);
+        item.Add("UserID", Main.st_UserData.m_UserInfo.user_id);
         form.AddField("data", AES256.GetEncryptString(item));
-        Main.m_SystemController.www = new WWW(Main.m_SystemController.Server_URL, form);
-        Main.m_SystemController.SentPacket();
-        yield return Main.m_SystemController.www;
-        Main.m_SystemController.ReceivePacket();
-        var resultCode = Main.m_SystemController.ParseDownloadData();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        var resultCode = Main.st_PHPServerLayer.ParseDownloadData();
         if (resultCode == "1")
         {
         }
@@ -317,7 +317,7 @@ public class DefenseTownWindow : MonoBehaviour
                 switch (num)
                 {
                     case 0:
-                        Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                         break;
                     case 1:
                         break;
@@ -336,11 +336,11 @@ public class DefenseTownWindow : MonoBehaviour
                         // the trailing '&' would drop its only real record.
                         for (var i = 0; i < array.Length - 1; i++)
                         {
-                            Main.m_FriendListController.UpdateRaidUsedFriendList(array[i][1]);
-                            Main.m_DefenseTownWindow.UpdateRaidCurClearState(array[i][2]);
+                            Main.st_RaidFriendListWindow.UpdateRaidUsedFriendList(array[i][1]);
+                            Main.st_DefenseTownWindow.UpdateRaidCurClearState(array[i][2]);
                         }
 
-                        Main.m_DefenseTownWindow.UpdateWindow();
+                        Main.st_DefenseTownWindow.UpdateWindow();
                         break;
                 }
             }
@@ -351,7 +351,7 @@ public class DefenseTownWindow : MonoBehaviour
 
     public IEnumerator REQ_StartRaid()
     {
-        while (Main.m_SystemController.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -359,16 +359,16 @@ public class DefenseTownWindow : MonoBehaviour
         var form = new WWWForm();
         var item = new Dictionary<string, string>();
         item.Add("select", "startraid");
-        item.Add("UserID", Main.m_UserData.m_UserInfo.user_id);
-        item.Add("StageStartCnt", Main.m_UserData.m_UserInfo.stage_start_cnt.ToString());
+        item.Add("UserID", Main.st_UserData.m_UserInfo.user_id);
+        item.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stage_start_cnt.ToString());
         item.Add("RaidBossIndex", m_CurRaidBossTable.boss_index.ToString());
-        item.Add("UsedFriendList", Main.m_FriendListController.GetCurUsedFriendListString());
+        item.Add("UsedFriendList", Main.st_RaidFriendListWindow.GetCurUsedFriendListString());
         form.AddField("data", AES256.GetEncryptString(item));
-        Main.m_SystemController.www = new WWW(Main.m_SystemController.Server_URL, form);
-        Main.m_SystemController.SentPacket();
-        yield return Main.m_SystemController.www;
-        Main.m_SystemController.ReceivePacket();
-        if (Main.m_SystemController.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
     }
@@ -392,7 +392,7 @@ public class DefenseTownWindow : MonoBehaviour
                 switch (num)
                 {
                     case 0:
-                        Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                         break;
                     case 1:
                         break;
@@ -409,11 +409,11 @@ public class DefenseTownWindow : MonoBehaviour
                         // start info are set once per reply.
                         for (var i = 0; i < array.Length - 1; i++)
                         {
-                            Main.m_StageController.m_StageType = StageType.Raid;
-                            Main.m_UserData.m_UserInfo.stage_start_cnt = int.Parse(array[i][1]);
-                            Main.m_FriendListController.UpdateRaidUsedFriendList(array[i][2]);
+                            Main.st_Stage.m_StageType = StageType.Raid;
+                            Main.st_UserData.m_UserInfo.stage_start_cnt = int.Parse(array[i][1]);
+                            Main.st_RaidFriendListWindow.UpdateRaidUsedFriendList(array[i][2]);
                             var raidTicket = int.Parse(array[i][3]);
-                            Main.m_UserData.m_RaidTicketController.SetValue(raidTicket);
+                            Main.st_UserData.m_RaidTicketController.SetValue(raidTicket);
                             // 대전 초기화 데이터
                             var serverStageStartInfo = new ServerStageStartInfo();
                             serverStageStartInfo.m_PrisonNum = 0;
@@ -422,14 +422,14 @@ public class DefenseTownWindow : MonoBehaviour
                             serverStageStartInfo.m_PrisonNumTownBoss[2] = -1;
                             serverStageStartInfo.isBossDungeon = 0;
                             serverStageStartInfo.isAutoInactive = 0;
-                            Main.m_PvpField.SetServerStageStartInfo(serverStageStartInfo);
+                            Main.st_BattleManager.SetServerStageStartInfo(serverStageStartInfo);
                         }
 
-                        Main.m_PvpField.ResetGroupInfo();
+                        Main.st_BattleManager.ResetGroupInfo();
                         // 파티
-                        for (var k = 0; k < Main.m_FriendListController.m_SelectedFriendList.Count; k++)
+                        for (var k = 0; k < Main.st_RaidFriendListWindow.m_SelectedFriendList.Count; k++)
                         {
-                            var fd = Main.m_FriendListController.m_SelectedFriendList[k];
+                            var fd = Main.st_RaidFriendListWindow.m_SelectedFriendList[k];
                             var fd_UserName = fd.user_name;
                             var fd_PlayerLv = (int)fd.player_lv;
                             var fd_TeamLv = fd.party_point;
@@ -490,8 +490,8 @@ public class DefenseTownWindow : MonoBehaviour
                                         tChar.m_CurRuneSlotCnt = int.Parse(st3[19]);
                                     }
 
-                                    tChar.m_ChT = Main.m_TableManager.Find_CHT_Table((int)tChar.char_id);
-                                    var npcx = Main.m_PvpField.GetSelectCurCharSortIndex((int)tChar.char_index,
+                                    tChar.m_ChT = Main.st_GameTableManager.Find_CHT_Table((int)tChar.char_id);
+                                    var npcx = Main.st_BattleManager.GetSelectCurCharSortIndex((int)tChar.char_index,
                                         fd.m_CharUniqueNumberArray);
                                     // Only sort positions 0-3 fit the four party slots; characters
                                     // outside that range are dropped and their slot stays null.
@@ -505,7 +505,7 @@ public class DefenseTownWindow : MonoBehaviour
                             // Friend groups are numbered from 1 in selection order; ResetGroupInfo
                             // above clears earlier groups first so a previous party does not carry
                             // over.
-                            Main.m_PvpField.SetGroupInfo(true, k + 1, unit_inven_array, fd_TeamLv, fd_UserName,
+                            Main.st_BattleManager.SetGroupInfo(true, k + 1, unit_inven_array, fd_TeamLv, fd_UserName,
                                 fd_PlayerLv, fd_GuildName, fd_PvpTier, fd_BestUnit);
                         }
 
@@ -524,7 +524,7 @@ public class DefenseTownWindow : MonoBehaviour
 
     public IEnumerator REQ_EndRaid()
     {
-        while (Main.m_SystemController.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -532,25 +532,25 @@ public class DefenseTownWindow : MonoBehaviour
         var form = new WWWForm();
         var item = new Dictionary<string, string>();
         item.Add("select", "endraid");
-        item.Add("UserID", Main.m_UserData.m_UserInfo.user_id);
-        item.Add("StageStartCnt", Main.m_UserData.m_UserInfo.stage_start_cnt.ToString());
+        item.Add("UserID", Main.st_UserData.m_UserInfo.user_id);
+        item.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stage_start_cnt.ToString());
         item.Add("RaidBossIndex", m_CurRaidBossTable.boss_index.ToString());
-        var serverStageStartInfo = Main.m_PvpField.GetClientStageStartInfo();
+        var serverStageStartInfo = Main.st_BattleManager.GetClientStageStartInfo();
         item.Add("isWin", serverStageStartInfo.m_IsWin.ToString());
         // Achievement counts are added on the client before the end-raid request is sent, so they
         // count even if the server rejects the result.
-        Main.m_AchievementDB.AddAchievementCnt(AchievementType.DEFENSE_BUY, 1);
+        Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.DEFENSE_BUY, 1);
         if ((int)serverStageStartInfo.m_IsWin == 1)
         {
-            Main.m_AchievementDB.AddAchievementCnt(AchievementType.DEFENSE_BOSS_GETGOLD, 1);
+            Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.DEFENSE_BOSS_GETGOLD, 1);
         }
 
         form.AddField("data", AES256.GetEncryptString(item));
-        Main.m_SystemController.www = new WWW(Main.m_SystemController.Server_URL, form);
-        Main.m_SystemController.SentPacket();
-        yield return Main.m_SystemController.www;
-        Main.m_SystemController.ReceivePacket();
-        if (Main.m_SystemController.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
     }
@@ -574,7 +574,7 @@ public class DefenseTownWindow : MonoBehaviour
                 switch (num)
                 {
                     case 0:
-                        Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                         break;
                     case 1:
                         break;
@@ -588,16 +588,16 @@ public class DefenseTownWindow : MonoBehaviour
 
                         for (var i = 0; i < array.Length - 1; i++)
                         {
-                            Main.m_UserData.m_UserInfo.stage_start_cnt = int.Parse(array[i][1]);
+                            Main.st_UserData.m_UserInfo.stage_start_cnt = int.Parse(array[i][1]);
                             var lastTreasureCount = long.Parse(array[i][2]);
-                            Main.m_DefenseTownWindow.UpdateRaidCurClearState(array[i][3]);
+                            Main.st_DefenseTownWindow.UpdateRaidCurClearState(array[i][3]);
                             m_DefenseTowerBossData.m_GetJewel = int.Parse(array[i][4]);
                             m_DefenseTowerBossData.m_SpeListIndex = int.Parse(array[i][5]);
                             // -1 means no special drop. Otherwise the matching table entry's local
                             // count is increased by one to mirror the server's grant.
                             if (m_DefenseTowerBossData.m_SpeListIndex != -1)
                             {
-                                var spe = Main.m_TableManager.Find_SWT_Table(m_DefenseTowerBossData.m_SpeListIndex);
+                                var spe = Main.st_GameTableManager.Find_SWT_Table(m_DefenseTowerBossData.m_SpeListIndex);
                                 if (spe != null)
                                 {
                                     spe.count = (int)spe.count + 1;
@@ -605,8 +605,8 @@ public class DefenseTownWindow : MonoBehaviour
                             }
 
                             // Gold is set from the server's absolute total, not added as a delta.
-                            Main.m_UserData.m_GoldController.SetValue(lastTreasureCount);
-                            Main.m_DefenseTownResultWindow.OpenWindow(m_DefenseTowerBossData);
+                            Main.st_UserData.m_GoldController.SetValue(lastTreasureCount);
+                            Main.st_RaidResultWindow.OpenWindow(m_DefenseTowerBossData);
                         }
 
                         break;
@@ -619,7 +619,7 @@ public class DefenseTownWindow : MonoBehaviour
 
     public IEnumerator REQ_resetraid()
     {
-        while (Main.m_SystemController.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -627,13 +627,13 @@ public class DefenseTownWindow : MonoBehaviour
         var form = new WWWForm();
         var item = new Dictionary<string, string>();
         item.Add("select", "resetraid");
-        item.Add("UserID", Main.m_UserData.m_UserInfo.user_id);
+        item.Add("UserID", Main.st_UserData.m_UserInfo.user_id);
         form.AddField("data", AES256.GetEncryptString(item));
-        Main.m_SystemController.www = new WWW(Main.m_SystemController.Server_URL, form);
-        Main.m_SystemController.SentPacket();
-        yield return Main.m_SystemController.www;
-        Main.m_SystemController.ReceivePacket();
-        if (Main.m_SystemController.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
     }
@@ -657,7 +657,7 @@ public class DefenseTownWindow : MonoBehaviour
                 switch (num)
                 {
                     case 0:
-                        Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                         break;
                     case 1:
                         var st = msgCode.Split('&');
@@ -673,11 +673,11 @@ public class DefenseTownWindow : MonoBehaviour
                             // reset. Friend use and clear states are cleared locally to match
                             // before the list is redrawn.
                             var jewel = long.Parse(array[i][1]);
-                            Main.m_FriendListController.RaidUsedFriendListReset();
+                            Main.st_RaidFriendListWindow.RaidUsedFriendListReset();
                             ResetRaidCurClearState();
                             UpdateWindow();
-                            Main.m_UserData.m_JewelController.SetValue(jewel);
-                            Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(189));
+                            Main.st_UserData.m_JewelController.SetValue(jewel);
+                            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(189));
                         }
 
                         break;

@@ -85,9 +85,9 @@ public class DressMakingWindow : MonoBehaviour
 	{
 		// The gold check is made here, before the request starts, so a short balance shows message
 		// 125 and sends nothing.
-		if (!Main.USER.m_GoldController.isEnoughValue(SelectDressTable.m_Price))
+		if (!Main.st_UserData.m_GoldController.isEnoughValue(SelectDressTable.m_Price))
 		{
-			Main.instance.m_NetworkHashTable.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			return;
 		}
 
@@ -109,8 +109,8 @@ public class DressMakingWindow : MonoBehaviour
 		// controller.
 		NGUI_IDManager.ClearSubObj(CharSortingController.gameObject);
 
-		equipNameLabel.text = string.Format("{0}", el_table.name[Main.USER.m_ScriptVersion]);
-		ReturnLevelLabel.text = string.Format("{0}", el_table.return_lv[Main.USER.m_ScriptVersion]);
+		equipNameLabel.text = string.Format("{0}", el_table.name[Main.st_UserData.m_LanguageIdx]);
+		ReturnLevelLabel.text = string.Format("{0}", el_table.return_lv[Main.st_UserData.m_LanguageIdx]);
 		
 
 		for (int i = 0; i < m_SkillIcons.Length; ++i)
@@ -120,7 +120,7 @@ public class DressMakingWindow : MonoBehaviour
 				m_SkillIcons[i].gameObject.SetActive(false);
 			else
 			{
-				PrincessSkillTable skill_table = Main.instance.m_ClientTableDB.Find_PST_Table(el_table.needs_ability[i]);
+				PrincessSkillTable skill_table = Main.st_GameTableManager.Find_PST_Table(el_table.needs_ability[i]);
 				if(skill_table != null)
 				{
 					m_SkillIcons[i].SetData(skill_table);
@@ -160,7 +160,7 @@ public class DressMakingWindow : MonoBehaviour
 		}
 		else
 		{
-			CharSortingController.ChangeMaterial(Main.ASSETMANAGER.m_HideMaterial);
+			CharSortingController.ChangeMaterial(Main.st_BattleManager.m_HideMaterial);
 		}
 	}
 
@@ -186,7 +186,7 @@ public class DressMakingWindow : MonoBehaviour
 
 		for(int i = 0; i < SelectDressTable.need_material_index.Length; ++i)
 		{
-			MaterialItemTable material_table = Main.instance.m_ClientTableDB.Find_MIT_Table(SelectDressTable.need_material_index[i]);
+			MaterialItemTable material_table = Main.st_GameTableManager.Find_MIT_Table(SelectDressTable.need_material_index[i]);
 			if(material_table != null)
 			{
 				// Integer division rounds down, so a partial set counts as zero; a need value of 0
@@ -215,7 +215,7 @@ public class DressMakingWindow : MonoBehaviour
 
 		// Looks up the highest owned tier of part 40 for the princess; if none is found, both
 		// indexes stay at 0.
-		SelectDressTable = Main.instance.m_ClientTableDB.Find_PartMaxMIX_Table(true, 0, ArmyType.Princess, 40);
+		SelectDressTable = Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, ArmyType.Princess, 40);
 		if (SelectDressTable != null)
 		{
 			CompleteDressArrayIndex = SelectDressTable.el_array_index;
@@ -233,7 +233,7 @@ public class DressMakingWindow : MonoBehaviour
 		WorkingDressArrayIndex++;
 
 		// The upper clamp comes from the table, unlike the fixed 9 used for equipment.
-		int max_dress_arrayIndex = Main.instance.m_ClientTableDB.Find_MIX_MaxDressArrayIndex();
+		int max_dress_arrayIndex = Main.st_GameTableManager.Find_MIX_MaxDressArrayIndex();
 
 		if (WorkingDressArrayIndex >= max_dress_arrayIndex)
 		{
@@ -259,7 +259,7 @@ public class DressMakingWindow : MonoBehaviour
 
 		// Called after every index change, so the table is fetched again and all widgets are
 		// refreshed from it.
-		SelectDressTable = Main.instance.m_ClientTableDB.Find_NextOrPreMIX_Table(ArmyType.Princess, 40, WorkingDressArrayIndex);
+		SelectDressTable = Main.st_GameTableManager.Find_NextOrPreMIX_Table(ArmyType.Princess, 40, WorkingDressArrayIndex);
 
 		
 		// Star count comes from the costume index: with prin_costum_index 84 it is (84 - 80) / 2 +
@@ -278,7 +278,7 @@ public class DressMakingWindow : MonoBehaviour
 
 		// The wear button is disabled with the label "착용중" for the costume now worn and enabled
 		// with "착용하기" for others.
-		if (SelectDressTable.prin_costum_index == Main.USER.m_CharDressindex)
+		if (SelectDressTable.prin_costum_index == Main.st_CharacterManager.dbPrincessCustume)
 		{
 			SetDressBtn.isEnabled = false;
 			SetDressBtnLabel.text= "착용중";
@@ -307,7 +307,7 @@ public class DressMakingWindow : MonoBehaviour
 
 			for (int i = 0; i < SelectDressTable.need_material_index.Length; i++)
 			{
-				MaterialItemTable material_item_table = Main.instance.m_ClientTableDB.Find_MIT_Table(SelectDressTable.need_material_index[i]);
+				MaterialItemTable material_item_table = Main.st_GameTableManager.Find_MIT_Table(SelectDressTable.need_material_index[i]);
 
 				if (material_item_table != null)
 				{
@@ -365,27 +365,27 @@ public class DressMakingWindow : MonoBehaviour
 	/// </summary>
 	IEnumerator REQ_changeprincesscostum(int princessdressindex)
 	{
-		while (Main.instance.m_NetworkHashTable.isSending() == true)
+		while (Main.st_PHPServerLayer.isSending() == true)
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> postDic = new Dictionary<string, string>();
 		
 		postDic.Add("select", "changeprincesscostum");
-		postDic.Add("UserID", Main.USER.m_UserInfo.userID);
+		postDic.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 		postDic.Add("PrincessCostumIndex", princessdressindex.ToString());
 
 		// The fields are encrypted together and sent as a single "data" form field.
 		form.AddField("data", AES256.GetEncryptString(postDic));
-		Main.instance.m_NetworkHashTable.www = new WWW(Main.instance.m_NetworkHashTable.m_GameURL, form);
-		Main.instance.m_NetworkHashTable.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.instance.m_NetworkHashTable.www;
+		yield return Main.st_PHPServerLayer.www;
 		
 		// Parsing the reply passes it to RES_changeprincesscostum.
-		Main.instance.m_NetworkHashTable.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.instance.m_NetworkHashTable.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -398,7 +398,7 @@ public class DressMakingWindow : MonoBehaviour
 		{
 			case "0":
 				{
-					Main.instance.m_NetworkHashTable.Add_Message(GameMessageType.NorMessage, "");
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 				}
 				break;
 			case "2":
@@ -417,13 +417,13 @@ public class DressMakingWindow : MonoBehaviour
 						jaggedresult[i] = strResult[i].Split('`');
 					}
 					for (int i = 0; i < jaggedresult.Length-1; i++)
-						Main.USER.m_CharDressindex = int.Parse(jaggedresult[i][1]);
+						Main.st_CharacterManager.dbPrincessCustume = int.Parse(jaggedresult[i][1]);
 
 					// Refresh before the players panel so the wear button shows the new state.
 					UpdateWindow();
-					Main.instance.m_MyPlayersPanel.UpdatePrincessDress();
+					Main.st_LobbyWindowManager.UpdatePrincessDress();
 
-					Main.instance.m_NetworkHashTable.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(180));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(180));
 				}
 				break;
 		}

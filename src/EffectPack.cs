@@ -73,10 +73,10 @@ public class EffectPack : MonoBehaviour
 
 		// The option is read on each play, so a change made elsewhere reaches every audio source
 		// the next time an effect plays.
-		if( m_isEffectSoundOn != Main.UserOption.GetOptionOnOffState( OptionTypeIndex.SoundFx) )
+		if( m_isEffectSoundOn != Main.st_OptionWindow.GetOptionOnOffState( OptionTypeIndex.SoundFx) )
 		{
-			SetFXSoundOnOff( Main.UserOption.GetOptionOnOffState( OptionTypeIndex.SoundFx) );
-			m_isEffectSoundOn = Main.UserOption.GetOptionOnOffState( OptionTypeIndex.SoundFx);
+			SetFXSoundOnOff( Main.st_OptionWindow.GetOptionOnOffState( OptionTypeIndex.SoundFx) );
+			m_isEffectSoundOn = Main.st_OptionWindow.GetOptionOnOffState( OptionTypeIndex.SoundFx);
 		}
 		
 		CurEffect = m_ChildObjList.Find( delegate( GameObject item ) {

@@ -84,9 +84,9 @@ public class EnchantOptionWindow : MonoBehaviour
 	{
 		string strBuff = string.Empty;
 
-		for( int i = 0; i < Main.Table.m_BUF.Length; ++i )
+		for( int i = 0; i < Main.st_GameTableManager.m_BUF.Length; ++i )
 		{
-			BuffTable BuffTable = Main.Table.m_BUF[ i ];
+			BuffTable BuffTable = Main.st_GameTableManager.m_BUF[ i ];
             if (BuffTable.m_ID == 0) { continue; } /*< \Added 2015-12-29 to double check BuffTable Data at EnchantOptionWnd.UpdateEnchantOptionList() */ 
 			if( BuffTable.m_ArmyType == m_CharInvenData.m_InitTableData.m_ArmyType )
 			{
@@ -166,7 +166,7 @@ public class EnchantOptionWindow : MonoBehaviour
 		if( m_CharList.Count <= 0 )	{
 			m_EnchantBtn.isEnabled = false;
 		}
-		else if( Main.User.m_GoldController.isEnoughValue( iPrice ) )	{
+		else if( Main.st_UserData.m_GoldController.isEnoughValue( iPrice ) )	{
 			m_EnchantBtn.isEnabled = true;
 		}
 		else {
@@ -176,7 +176,7 @@ public class EnchantOptionWindow : MonoBehaviour
 		CommonFuctions.ActiveSubBtnState( m_EnchantBtn );
 
 		/*< \Added 2015-10-09 resource Button disabled */	
-		if( Main.User.m_JewelController.isEnoughValue( 5000 ) )	{
+		if( Main.st_UserData.m_JewelController.isEnoughValue( 5000 ) )	{
 			m_RubyEnchantBtn.isEnabled = true;
 		}
 		else {
@@ -203,7 +203,7 @@ public class EnchantOptionWindow : MonoBehaviour
 	public void OpenWindow( CharInvenData spData )
 	{
 		{
-			Main.CharSelect.isChangeCharExistChange();
+			Main.st_INNWindowManager.isChangeCharExistChange();
 
 			m_CharInvenData = spData;
 			m_BeforeItem.SetData( m_CharInvenData );
@@ -247,7 +247,7 @@ public class EnchantOptionWindow : MonoBehaviour
 
 		// Only one request may be in flight; a tap while another packet is sending is dropped, not
 		// queued.
-		if( Main.m_kWWWForm.isSending() ) {
+		if( Main.st_PHPServerLayer.isSending() ) {
 			yield break;
 		}
 
@@ -255,24 +255,24 @@ public class EnchantOptionWindow : MonoBehaviour
 		Dictionary<string,string> dicData = new Dictionary<string,string>();	
 
 		dicData.Add( "select", "enchantoptionchar" );
-		dicData.Add( "UserID", Main.User.m_UserInfo.m_AccessToken );
+		dicData.Add( "UserID", Main.st_UserData.m_UserInfo.m_AccessToken );
 		dicData.Add( "TargetCharUniqueIndex", m_CharInvenData.m_CharIndex.ToString() );
 		dicData.Add( "ResourceCharUniqueIndex", GetResourceCharUniqueIndexString() );
 		dicData.Add( "ArmyType", m_CharInvenData.m_InitTableData.m_ArmyType.ToString() );
 		
 		/*< \Added 2015-05-08 add AchievementData */
-		Main.Achieve.AddAchievementCnt( AchievementType.at_EnchantOption , 1 );
+		Main.st_AchievementListWindow.AddAchievementCnt( AchievementType.at_EnchantOption , 1 );
 
 		kPostData.AddField( "data", AES256.GetEncryptString( dicData ) );
 		
-		Main.m_kWWWForm.www = new WWW( Main.m_kWWWForm.m_strUrl, kPostData );
-		Main.m_kWWWForm.SentPacket();			
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, kPostData );
+		Main.st_PHPServerLayer.SentPacket();			
 		
-		yield return Main.m_kWWWForm.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_kWWWForm.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if( Main.m_kWWWForm.ParseDownloadData() == "1" ) {
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1" ) {
 		}
 	}
 	
@@ -293,7 +293,7 @@ public class EnchantOptionWindow : MonoBehaviour
 		if (menuSwitch1.TryGetValue(_strErrorCode, out someValue)) {
 			switch(someValue) {
 			case 0: 
-				Main.System_Messege.Add_Message( GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, string.Empty );
 				break;
 			case 1: 
 				break;
@@ -314,7 +314,7 @@ public class EnchantOptionWindow : MonoBehaviour
 			for( int i = 0; i < strValue.Length - 1; ++i ) {
                 
                 /*< \Added by to use Resource Item for optionEnchant of EnchantOptionWnd at 2014-12-02 */
-                Main.BuffInven.RemoveResourceChar(GetResourceCharUniqueIndexString()); //강화 캐릭터 제거.
+                Main.st_CharacterManager.RemoveResourceChar(GetResourceCharUniqueIndexString()); //강화 캐릭터 제거.
 				
 				int charindex = int.Parse( strValue[i][1] );
 				// Unfilled buff slots keep index -1 and value 0 when the reply carries fewer than
@@ -322,31 +322,31 @@ public class EnchantOptionWindow : MonoBehaviour
 				ObscuredInt[] buffindex = new ObscuredInt[]{(ObscuredInt)(-1),(ObscuredInt)(-1),(ObscuredInt)(-1),(ObscuredInt)(-1)};
 	    		ObscuredInt[] buffvalue = new ObscuredInt[]{(ObscuredInt)0,(ObscuredInt)0,(ObscuredInt)0,(ObscuredInt)0};
 			
-				Main.Table.DotSplit2(ref buffindex, strValue[i][2]);
-				Main.Table.DotSplit2(ref buffvalue, strValue[i][3]);	
-				Main.BuffInven.UpdateBuffInvenChar( charindex, buffindex, buffvalue );	
+				Main.st_GameTableManager.DotSplit2(ref buffindex, strValue[i][2]);
+				Main.st_GameTableManager.DotSplit2(ref buffvalue, strValue[i][3]);	
+				Main.st_CharacterManager.UpdateBuffInvenChar( charindex, buffindex, buffvalue );	
 				//player gold				
 				long lPlayerGold = long.Parse( strValue[i][4] );
 				// Field 4 is the player's gold total after the cost was taken, so it replaces the
 				// local value rather than being subtracted.
-				Main.User.m_GoldController.SetValue( lPlayerGold );
+				Main.st_UserData.m_GoldController.SetValue( lPlayerGold );
 				
 				// 옵션 향상 대상 캐릭터 카드 정보 업데이트
-				CharInvenData spCharInvenData = Main.BuffInven.FindInvenChar( charindex );
+				CharInvenData spCharInvenData = Main.st_CharacterManager.FindInvenChar( charindex );
 				
 				if( spCharInvenData != null )
 				{
-					Main.CharInfoWindow.OpenWindow( spCharInvenData, true, false );
+					Main.st_CharCardWindow.OpenWindow( spCharInvenData, true, false );
 				}
 				
 				// 캐릭터 슬롯 정보 업데이트
-				if( Main.CharSelect.m_isVisible )
+				if( Main.st_INNWindowManager.m_isVisible )
 				{
-					Main.CharSelect.UpdateCharList();
-					Main.CharSelect.UpdateCharSlot();
-					Main.CharSelect.m_CharCardInfoSlot.UpdateWindow();
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
-				Main.Lobby.UpdateCharStateWindow();
+				Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
 				//update data
 				OpenWindow(spCharInvenData);
@@ -361,7 +361,7 @@ public class EnchantOptionWindow : MonoBehaviour
 
 	IEnumerator REQ_RubyEnchantOptionChar() { // 루비 강화.
 
-		if( Main.m_kWWWForm.isSending() ) {
+		if( Main.st_PHPServerLayer.isSending() ) {
 			yield break;
 		}
 
@@ -369,20 +369,20 @@ public class EnchantOptionWindow : MonoBehaviour
 		Dictionary<string,string> dicData = new Dictionary<string,string>();	
 
 		dicData.Add( "select", "rubyenchantoptionchar" );
-		dicData.Add( "UserID", Main.User.m_UserInfo.m_AccessToken );
+		dicData.Add( "UserID", Main.st_UserData.m_UserInfo.m_AccessToken );
 		dicData.Add( "TargetCharUniqueIndex", m_CharInvenData.m_CharIndex.ToString() );
 		dicData.Add( "ArmyType", m_CharInvenData.m_InitTableData.m_ArmyType.ToString() );
 
 		kPostData.AddField( "data", AES256.GetEncryptString( dicData ) );
 		
-		Main.m_kWWWForm.www = new WWW( Main.m_kWWWForm.m_strUrl, kPostData );
-		Main.m_kWWWForm.SentPacket();			
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, kPostData );
+		Main.st_PHPServerLayer.SentPacket();			
 		
-		yield return Main.m_kWWWForm.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_kWWWForm.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if( Main.m_kWWWForm.ParseDownloadData() == "1" ) {
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1" ) {
 		}
 	}
 
@@ -401,7 +401,7 @@ public class EnchantOptionWindow : MonoBehaviour
 		if (menuSwitch2.TryGetValue(_strErrorCode, out someValue)) {
 			switch(someValue) {
 			case 0: // 서버 에러.
-				Main.System_Messege.Add_Message( GameMessageType.NorMessage, string.Empty );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, string.Empty );
 				break;
 			case 1: // 클라 에러.
 				break;
@@ -420,30 +420,30 @@ public class EnchantOptionWindow : MonoBehaviour
 				ObscuredInt[] buffindex = new ObscuredInt[]{(ObscuredInt)(-1),(ObscuredInt)(-1),(ObscuredInt)(-1),(ObscuredInt)(-1)};
 	    		ObscuredInt[] buffvalue = new ObscuredInt[]{(ObscuredInt)0,(ObscuredInt)0,(ObscuredInt)0,(ObscuredInt)0};
 			
-				Main.Table.DotSplit2(ref buffindex, strValue[i][2]);
-				Main.Table.DotSplit2(ref buffvalue, strValue[i][3]);	
-				Main.BuffInven.UpdateBuffInvenChar( charindex, buffindex, buffvalue );	
+				Main.st_GameTableManager.DotSplit2(ref buffindex, strValue[i][2]);
+				Main.st_GameTableManager.DotSplit2(ref buffvalue, strValue[i][3]);	
+				Main.st_CharacterManager.UpdateBuffInvenChar( charindex, buffindex, buffvalue );	
 				long lPlayerGold = long.Parse( strValue[i][4] );
 				// In this reply field 4 is the gem total, not gold, so it is stored in the jewel
 				// controller.
-				Main.User.m_JewelController.SetValue( lPlayerGold );
+				Main.st_UserData.m_JewelController.SetValue( lPlayerGold );
 				
 				// 옵션 향상 대상 캐릭터 카드 정보 업데이트
-				CharInvenData spCharInvenData = Main.BuffInven.FindInvenChar( charindex );
+				CharInvenData spCharInvenData = Main.st_CharacterManager.FindInvenChar( charindex );
 				
 				if( spCharInvenData != null )
 				{
-					Main.CharInfoWindow.OpenWindow( spCharInvenData, true, false );
+					Main.st_CharCardWindow.OpenWindow( spCharInvenData, true, false );
 				}
 				
 				// 캐릭터 슬롯 정보 업데이트
-				if( Main.CharSelect.m_isVisible )
+				if( Main.st_INNWindowManager.m_isVisible )
 				{
-					Main.CharSelect.UpdateCharList();
-					Main.CharSelect.UpdateCharSlot();
-					Main.CharSelect.m_CharCardInfoSlot.UpdateWindow();
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.UpdateCharSlot();
+					Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 				}
-				Main.Lobby.UpdateCharStateWindow();
+				Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
 				//update data
 				OpenWindow(spCharInvenData);
@@ -509,9 +509,9 @@ public class EnchantOptionWindow : MonoBehaviour
 	{
 		ClearList();
 		
-		for( int i = 0; i < Main.BuffInven.m_CharInven.Count; ++i )
+		for( int i = 0; i < Main.st_CharacterManager.m_CharInven.Count; ++i )
 		{
-			CharInvenData CharInvenData = Main.BuffInven.m_CharInven[ i ];
+			CharInvenData CharInvenData = Main.st_CharacterManager.m_CharInven[ i ];
 			
 			//분배.
 			if( isExistResourceList(CharInvenData) ) { continue; }
@@ -521,7 +521,7 @@ public class EnchantOptionWindow : MonoBehaviour
 			if (m_CharInvenData.m_CharIndex == CharInvenData.m_CharIndex) {
 				continue;
 			}
-			if( Main.BuffInven.isExistSelectedChar( CharInvenData.m_CharIndex ) ) { continue; }
+			if( Main.st_CharacterManager.isExistSelectedChar( CharInvenData.m_CharIndex ) ) { continue; }
 			if( !isMatchingChar( CharInvenData ) ) { continue; }
 			
 			InnCharListSlot charSlot = GetEmptySlot();

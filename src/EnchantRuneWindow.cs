@@ -55,13 +55,13 @@ public class EnchantRuneWindow : MonoBehaviour
 //--------------------------------------------		
 		if (m_LastOpenRuneExplainSlot.m_pRuneTable.iEnchant >= 10)
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage , "+10 까지만 가능합니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "+10 까지만 가능합니다.");
 			return;
 		}
 //--------------------------------------------		
 		if ((long)TempDataSaver.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
 			return;
 		}
 //--------------------------------------------		
@@ -69,7 +69,7 @@ public class EnchantRuneWindow : MonoBehaviour
 			StartCoroutine("REQ_EnchantRune");
 		else
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 		}
 	}
 
@@ -78,8 +78,8 @@ public class EnchantRuneWindow : MonoBehaviour
 		RuneTable rune_info = m_pRuneTable_Current;
 		// The percent table is looked up by the rune index minus one and the target level. For
 		// example, a +3 rune with iIndex 4 uses row (3, 4).
-		RuneEnchantPercentTable pERT = Main.instance.m_TableLoader.Find_REP_Table(rune_info.iIndex - 1, rune_info.iEnchant + 1);
-		RuneTable next_rnt   = Main.instance.m_TableLoader.Find_NextEnchat_RNT_Table(rune_info.iGroupIndex
+		RuneEnchantPercentTable pERT = Main.st_GameTableManager.Find_REP_Table(rune_info.iIndex - 1, rune_info.iEnchant + 1);
+		RuneTable next_rnt   = Main.st_GameTableManager.Find_NextEnchat_RNT_Table(rune_info.iGroupIndex
 																	  ,rune_info.iIndex
 																	  ,rune_info.iEnchant + 1);	
 		// A missing next-level rune means the rune is at maximum. The costs are only reloaded in
@@ -150,7 +150,7 @@ public class EnchantRuneWindow : MonoBehaviour
 
 		// Main's HttpClient holds a single shared www, so this waits for any request already in
 		// flight rather than overwrite it.
-		while (Main.instance.m_HttpClient.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		{
@@ -165,18 +165,18 @@ public class EnchantRuneWindow : MonoBehaviour
 			// Every argument travels as one encrypted "data" field.
 			form.AddField("data",   AES256.GetEncryptString(postArguments));
 			
-			Main.instance.m_HttpClient.www = new WWW(Main.instance.m_HttpClient.url, form);
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 			
-			Main.instance.m_HttpClient.SentPacket();
+			Main.st_PHPServerLayer.SentPacket();
 		}	
 		
-		yield return Main.instance.m_HttpClient.www;
+		yield return Main.st_PHPServerLayer.www;
 		
 		// Parsing the download routes the reply into the RES_ handler, which receives the packet
 		// code and its parameters.
-		Main.instance.m_HttpClient.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.instance.m_HttpClient.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -188,7 +188,7 @@ public class EnchantRuneWindow : MonoBehaviour
 		{
 			case "0":
 				{
-					Main.instance.Add_Message(GameMessageType.NorMessage , string.Empty);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , string.Empty);
 				}
 				break;
 			case "2":
@@ -219,14 +219,14 @@ public class EnchantRuneWindow : MonoBehaviour
 							// window updated.
 							if (resultFlag == 1)
 							{
-								Main.instance.m_RewardWindow.OpenRuneRewardWindow("강화성공!!.", resultRuneIndex);
+								Main.st_CommonRewardWindow.OpenRuneRewardWindow("강화성공!!.", resultRuneIndex);
 								CharInvenData chartTempDta = TempDataSaver.instance.FindInvenChar(resultCharIndex);
 								if (chartTempDta != null)
-									Main.instance.m_TableLoader.DotSplit2(ref chartTempDta.m_Runes, resultEnchantRunes);
+									Main.st_GameTableManager.DotSplit2(ref chartTempDta.m_Runes, resultEnchantRunes);
 							}
 							else
 							{
-								Main.instance.m_RewardText.AddRewardText("강화실패...");
+								Main.st_RewardTextManager.AddRewardText("강화실패...");
 							}
 
 							// Gem and stone totals are taken from the server on both success and
@@ -237,7 +237,7 @@ public class EnchantRuneWindow : MonoBehaviour
 							((CharDetailWindow2)CharDetailWindow2.instance).OpenWindow(((CharDetailWindow2)CharDetailWindow2.instance).m_TargetCharInvenData);
 							// Reopening the detail and enhance windows reloads the rune from the
 							// updated slot, so the costs and values shown match the new level.
-							Main.instance.m_EnchantRuneWindow.OpenWindow(((CharDetailWindow2)CharDetailWindow2.instance).m_TargetCharInvenData, Main.instance.m_EnchantRuneWindow.m_LastOpenRuneExplainSlot);
+							Main.st_EnchantRuneWindow.OpenWindow(((CharDetailWindow2)CharDetailWindow2.instance).m_TargetCharInvenData, Main.st_EnchantRuneWindow.m_LastOpenRuneExplainSlot);
 							UpdateWindow();
 						}
 					break;
@@ -297,18 +297,18 @@ public class EnchantWeaponWindow : MonoBehaviour
 	void ClickEnchantBtn()
 	{
 		//--------------------------------------------		
-		SpecialWeaponTable pSWT = Main.instance.m_TableLoader.Find_SWT_Table((int)m_TargetCharInvenData.iEnchant);
+		SpecialWeaponTable pSWT = Main.st_GameTableManager.Find_SWT_Table((int)m_TargetCharInvenData.iEnchant);
 		// Enhancement is capped at +10, read from the weapon table row for the character's current
 		// level.
 		if (pSWT.iEnchant >= 10)
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage , "+10 까지만 가능합니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "+10 까지만 가능합니다.");
 			return;
 		}
 		//--------------------------------------------		
 		if ((long)TempDataSaver.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
 			return;
 		}
 		//--------------------------------------------		
@@ -316,17 +316,17 @@ public class EnchantWeaponWindow : MonoBehaviour
 			StartCoroutine("REQ_EnchantWeapon");
 		else
 		{
-			Main.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 		}
 	}
 
 	void UpdateWindow()
 	{
-		SpecialWeaponTable pSWT = Main.instance.m_TableLoader.Find_SWT_Table((int)m_TargetCharInvenData.iEnchant);
+		SpecialWeaponTable pSWT = Main.st_GameTableManager.Find_SWT_Table((int)m_TargetCharInvenData.iEnchant);
 		// Row 0 of the weapon percent table is used for every weapon, keyed only by the target
 		// level.
-		WeaponEnchantPercentTable pWEPT = Main.instance.m_TableLoader.Find_WEP_Table(0, pSWT.iEnchant + 1);
-		SpecialWeaponTable next_swt   = Main.instance.m_TableLoader.Find_NextEnchat_SWT_Table(pSWT.iWeaponIndex
+		WeaponEnchantPercentTable pWEPT = Main.st_GameTableManager.Find_WEP_Table(0, pSWT.iEnchant + 1);
+		SpecialWeaponTable next_swt   = Main.st_GameTableManager.Find_NextEnchat_SWT_Table(pSWT.iWeaponIndex
 																			   ,pSWT.iEnchant + 1);	
 		if (next_swt != null)
 		{
@@ -359,7 +359,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 		m_TargetCharInvenData         = target_char_invendata;
 
 		// The 3D character is hidden while this panel is open, and CloseWindow shows it again.
-		Main.instance.m_3DCharacter.ShowChar(false);
+		Main.st_SpecialWeaponSettingWindow.ShowChar(false);
 		UpdateWindow();
 		m_OpenWindow      = true;
 		m_MainWindow.SetActive(true);
@@ -367,7 +367,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 	
 	public void CloseWindow()
 	{
-		Main.instance.m_3DCharacter.ShowChar(true);
+		Main.st_SpecialWeaponSettingWindow.ShowChar(true);
 		m_OpenWindow = false;
 		m_MainWindow.SetActive(false);
 	}
@@ -390,7 +390,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		
 		// This waits for any in-flight request because the HttpClient's www is shared.
-		while (Main.instance.m_HttpClient.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		{
@@ -403,16 +403,16 @@ public class EnchantWeaponWindow : MonoBehaviour
 			
 			form.AddField("data",   AES256.GetEncryptString(postArguments));
 			
-			Main.instance.m_HttpClient.www = new WWW(Main.instance.m_HttpClient.url, form);
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 			
-			Main.instance.m_HttpClient.SentPacket();
+			Main.st_PHPServerLayer.SentPacket();
 		}	
 		
-		yield return Main.instance.m_HttpClient.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.instance.m_HttpClient.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.instance.m_HttpClient.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_EnchantWeapon(string packet , string param)
@@ -421,7 +421,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 		{
 			case "0":
 				{
-					Main.instance.Add_Message(GameMessageType.NorMessage , string.Empty);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , string.Empty);
 				}
 				break;
 			case "1":
@@ -445,14 +445,14 @@ public class EnchantWeaponWindow : MonoBehaviour
 
 							if (resultFlag == 1)
 							{
-								Main.instance.m_RewardWindow.OpenWeaponRewardWindow("강화성공!!.", resultSpell);
+								Main.st_CommonRewardWindow.OpenWeaponRewardWindow("강화성공!!.", resultSpell);
 								CharInvenData chartTempDta = TempDataSaver.instance.FindInvenChar(resultCharIndex);
 								if (chartTempDta != null)
 									chartTempDta.iEnchant = resultSpell;
 							}
 							else
 							{
-								Main.instance.m_RewardText.AddRewardText("강화실패...");
+								Main.st_RewardTextManager.AddRewardText("강화실패...");
 							}
 
 							// Totals from the server replace the local ones whatever the outcome.
@@ -460,7 +460,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 							TempDataSaver.m_EnchantStoneController.SetValue(resultEnchantStone);
 
 							((CharDetailWindow)CharDetailWindow.instance).OpenWindow(((CharDetailWindow)CharDetailWindow.instance).m_TargetCharInvenData);
-							Main.instance.m_EnchantWeaponWindow.OpenWindow(((CharDetailWindow)CharDetailWindow.instance).m_TargetCharInvenData);
+							Main.st_EnchantWeaponWindow.OpenWindow(((CharDetailWindow)CharDetailWindow.instance).m_TargetCharInvenData);
 						}
 					break;
 				}

@@ -11,7 +11,7 @@ public class EqipUpgradeSlot : MonoBehaviour
 	{
 		m_pMIX			= mix;
 		m_EquipSlot.SetData (mix, EqipSlotOpenType.EquipUpgradeWindow);
-		m_ItemNameLabel.text	= string.Format( "{0}", mix.Name[Main.mUser.LanguageIndex] );
+		m_ItemNameLabel.text	= string.Format( "{0}", mix.Name[Main.st_UserData.m_LanguageIdx] );
 		// Blanks all effect labels first so a reused slot drops old effects.
 		for( int i=0; i < m_EffectsLabel.Length; i++ ) {
 			m_EffectsLabel[i].text	= string.Empty;
@@ -21,10 +21,10 @@ public class EqipUpgradeSlot : MonoBehaviour
 		// labels.
 		for( int i=0; i < mix.BuffList.Count; i++ ) {
 			MaterialMixTable_BuffInfo buffinfo = mix.BuffList[i];
-			BuffTable buffTble			= Main.mTable.Find_BUF_Table( buffinfo.BuffID);
+			BuffTable buffTble			= Main.st_GameTableManager.Find_BUF_Table( buffinfo.BuffID);
 			if( buffTble != null ) {
 				// The description is used as the format string, so its {0} takes buffinfo.Value.
-				m_EffectsLabel[count].text	= string.Format( "-"+buffTble.Description[Main.mUser.LanguageIndex], buffinfo.Value );
+				m_EffectsLabel[count].text	= string.Format( "-"+buffTble.Description[Main.st_UserData.m_LanguageIdx], buffinfo.Value );
 				count++;
 			}
 		}

@@ -45,11 +45,11 @@ public class EquipAlbumInfoWindow : MonoBehaviour
 	{
 		equip_table = equip_mix_table;
 
-		titleLabel.text = string.Format("{0}", equip_table.name[Main.USER.m_ScriptVersion]);
+		titleLabel.text = string.Format("{0}", equip_table.name[Main.st_UserData.m_LanguageIdx]);
 
 		equipSlot.SetData(equip_table, EqipSlotOpenType.EquipAlbum, ArmyType.Knight);
 		// The name label shows return_lv here, and the item name is shown in the title label.
-		equipNameLabel.text = string.Format("{0}", equip_table.return_lv[Main.USER.m_ScriptVersion]);
+		equipNameLabel.text = string.Format("{0}", equip_table.return_lv[Main.st_UserData.m_LanguageIdx]);
 
 		if (equip_table.eqip_part == 5)
 		{
@@ -59,7 +59,7 @@ public class EquipAlbumInfoWindow : MonoBehaviour
 					DressSkillIcons[i].gameObject.SetActive(false);
 				else
 				{
-					PrincessSkillTable skill_table = Main.instance.m_ClientTableDB.Find_PST_Table(equip_table.needs_ability[i]);
+					PrincessSkillTable skill_table = Main.st_GameTableManager.Find_PST_Table(equip_table.needs_ability[i]);
 					if (skill_table != null)
 					{
 						DressSkillIcons[i].SetData(skill_table);
@@ -81,9 +81,9 @@ public class EquipAlbumInfoWindow : MonoBehaviour
 			{
 				MaterialMixTable_BuffInfo buff_info = equip_table.abilityBuffList[i];
 
-				BuffTable buff_table = Main.instance.m_ClientTableDB.Find_BUF_Table(buff_info.buffindex);
+				BuffTable buff_table = Main.st_GameTableManager.Find_BUF_Table(buff_info.buffindex);
 				if (buff_table != null)
-					equipBuffLabel.text = string.Format("- "+buff_table.name[Main.USER.m_ScriptVersion], buff_info.val);
+					equipBuffLabel.text = string.Format("- "+buff_table.name[Main.st_UserData.m_LanguageIdx], buff_info.val);
 			}
 		}
 

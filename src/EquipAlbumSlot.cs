@@ -31,7 +31,7 @@ public class EquipAlbumSlot : MonoBehaviour
 	{
 		// Entries not yet opened do nothing when clicked.
 		if( m_pMIX.IsOpen[0] ){
-			Main.mWeaponDetailWindow.OpenWindow (m_pMIX);
+			Main.st_EquipAlbumInfoWindow.OpenWindow (m_pMIX);
 		}
 	}
 
@@ -54,7 +54,7 @@ public class EquipAlbumSlot : MonoBehaviour
 		m_ItemImageSprite.spriteName	= m_pMIX.ImageName;
 		// The background sprite name follows the grade, e.g. grade 3 gives "box_3grade".
 		m_GradeBG.spriteName			= string.Format( "box_{0}grade", m_pMIX.Grade);
-		m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.mUser.LanguageIndex] );
+		m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.st_UserData.m_LanguageIdx] );
 		m_ItemImageSprite.gameObject.SetActive(true);
 
 		m_ShowRoot.SetActive( true );

@@ -46,7 +46,7 @@ public class EquipListWindow : MonoBehaviour
 	public void OpenWindow()
 	{
 		UpdateWindow();
-		Main.instance.m_Analytics.LogScreen("Collection");
+		Main.st_googleAnalytics.LogScreen("Collection");
 		m_MainWindow.BringIn();
 		m_isVisible = true;
 	}
@@ -113,9 +113,9 @@ public class EquipListWindow : MonoBehaviour
 		int iCount = 0;
 
 		//Add List
-		for (int i = 0; i < Main.instance.m_TableLoader.m_MIX.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_MIX.Length; i++)
 		{
-			MaterialMixTable pMIX = Main.instance.m_TableLoader.m_MIX[i];
+			MaterialMixTable pMIX = Main.st_GameTableManager.m_MIX[i];
 
 			if (pMIX == null)
 				continue;

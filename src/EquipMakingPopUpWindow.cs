@@ -34,9 +34,9 @@ public class EquipMakingPopUpWindow : MonoBehaviour
 	{
 		// The check and the request use the upgrade tier's price, not the price of the original
 		// item.
-		if (!Main.USER.m_GoldController.isEnoughValue(equipItemSlot.m_pMIX.m_Price))
+		if (!Main.st_UserData.m_GoldController.isEnoughValue(equipItemSlot.m_pMIX.m_Price))
 		{
-			Main.instance.m_NetworkHashTable.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			return;
 		}
 

@@ -66,13 +66,13 @@ public class EquipMakingWindow : MonoBehaviour
 	{
 		if (isWatingtingOnlyEquip == false)
 		{
-			Main.instance.m_EquipMakingPopUpWindow.OpenWindow(SelectEquipTable, NextOrPreEquipTable);
+			Main.st_EquipMakingPopUpWindow.OpenWindow(SelectEquipTable, NextOrPreEquipTable);
 		}
 		else
 		{
-			if (!Main.USER.m_GoldController.isEnoughValue(SelectEquipTable.m_Price))
+			if (!Main.st_UserData.m_GoldController.isEnoughValue(SelectEquipTable.m_Price))
 			{
-				Main.instance.m_NetworkHashTable.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 				return;
 			}
 
@@ -99,7 +99,7 @@ public class EquipMakingWindow : MonoBehaviour
 
 		for(int i = 0; i < NextOrPreEquipTable.need_material_index.Length; ++i)
 		{
-			MaterialItemTable material_table = Main.instance.m_ClientTableDB.Find_MIT_Table(NextOrPreEquipTable.need_material_index[i]);
+			MaterialItemTable material_table = Main.st_GameTableManager.Find_MIT_Table(NextOrPreEquipTable.need_material_index[i]);
 			if(material_table != null)
 			{
 				int need_mat = material_table.unit / NextOrPreEquipTable.need_material_value[i];
@@ -126,7 +126,7 @@ public class EquipMakingWindow : MonoBehaviour
 		CompleteEquipArrayIndex = -1;
 		WorkingEquipArrayIndex = 0;
 
-		SelectEquipTable = Main.instance.m_ClientTableDB.Find_PartMaxMIX_Table(true, 0, m_ArmyType, m_PartIndex);
+		SelectEquipTable = Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, m_ArmyType, m_PartIndex);
 		if (SelectEquipTable != null)
 		{
 			CompleteEquipArrayIndex = SelectEquipTable.el_array_index;
@@ -165,9 +165,9 @@ public class EquipMakingWindow : MonoBehaviour
 
 	void UpdateWindow()
 	{
-		SelectEquipTable = Main.instance.m_ClientTableDB.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex);
+		SelectEquipTable = Main.st_GameTableManager.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex);
 
-		equipNameLabel.text = string.Format("{0}", SelectEquipTable.name[Main.USER.m_ScriptVersion]);
+		equipNameLabel.text = string.Format("{0}", SelectEquipTable.name[Main.st_UserData.m_LanguageIdx]);
 
 		for (int i = 0; i < equipBuffLabel.Length; ++i)
 		{
@@ -180,30 +180,30 @@ public class EquipMakingWindow : MonoBehaviour
 		{
 			MaterialMixTable_BuffInfo buff_info = SelectEquipTable.abilityBuffList[i];
 
-			BuffTable buff_table = Main.instance.m_ClientTableDB.Find_BUF_Table(buff_info.buffindex);
+			BuffTable buff_table = Main.st_GameTableManager.Find_BUF_Table(buff_info.buffindex);
 
 			if (buff_table != null)
 			{
 				// Filled labels are packed to the top; more than five buffs found would overrun
 				// the five labels.
-				equipBuffLabel[buffLabelCnt].text = string.Format("- " + buff_table.name[Main.USER.m_ScriptVersion], buff_info.val);
+				equipBuffLabel[buffLabelCnt].text = string.Format("- " + buff_table.name[Main.st_UserData.m_LanguageIdx], buff_info.val);
 				buffLabelCnt++;
 			}
 		}
 
 		equipSlot.SetData(SelectEquipTable, EqipSlotOpenType.EquipExplain, m_ArmyType);
 
-		returnLevelLabel.text = string.Format("{0}", SelectEquipTable.return_lv[Main.USER.m_ScriptVersion]);
+		returnLevelLabel.text = string.Format("{0}", SelectEquipTable.return_lv[Main.st_UserData.m_LanguageIdx]);
 
 		// With nothing owned, tier 0 is both shown and crafted; otherwise the craft target is the
 		// tier after the one shown.
 		if (CompleteEquipArrayIndex == -1 && WorkingEquipArrayIndex == 0)
 		{
-			NextOrPreEquipTable = Main.instance.m_ClientTableDB.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex);
+			NextOrPreEquipTable = Main.st_GameTableManager.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex);
 		}
 		else
 		{
-			NextOrPreEquipTable = Main.instance.m_ClientTableDB.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex + 1);
+			NextOrPreEquipTable = Main.st_GameTableManager.Find_NextOrPreMIX_Table(m_ArmyType, m_PartIndex, WorkingEquipArrayIndex + 1);
 		}
 
 		if (NextOrPreEquipTable != null)
@@ -223,7 +223,7 @@ public class EquipMakingWindow : MonoBehaviour
 
 			for (int i = 0; i < NextOrPreEquipTable.need_material_index.Length; i++)
 			{
-				MaterialItemTable material_item_table = Main.instance.m_ClientTableDB.Find_MIT_Table(NextOrPreEquipTable.need_material_index[i]);
+				MaterialItemTable material_item_table = Main.st_GameTableManager.Find_MIT_Table(NextOrPreEquipTable.need_material_index[i]);
 
 				if (material_item_table != null)
 					equipItemSlot[i].SetData(material_item_table, ItemSlotOpenType.MakingPopUp, NextOrPreEquipTable.need_material_value[i]);

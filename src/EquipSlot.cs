@@ -32,7 +32,7 @@ public class EquipSlot : MonoBehaviour
 		// window.
 		switch( m_EqipSlotOpenType ) {
 		case EqipSlotOpenType.EquipSlot:
-			Main.mEquipWindow.ClickSlot (m_iSlotIndex);
+			Main.st_EquipSlotWindow.ClickSlot (m_iSlotIndex);
 			break;
 		case EqipSlotOpenType.EquipExplain:
 			break;
@@ -65,7 +65,7 @@ public class EquipSlot : MonoBehaviour
 
 		m_ItemImageSprite.spriteName	= m_pMIX.ImageName;
 		m_GradeBG.spriteName			= string.Format( "box_{0}grade", m_pMIX.Grade);
-		m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.mUser.LanguageIndex] );
+		m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.st_UserData.m_LanguageIdx] );
 		m_ItemImageSprite.gameObject.SetActive(true);
 	}
 

@@ -46,7 +46,7 @@ public class EquipSlotWindow : MonoBehaviour
 		m_SelectEquipSlot = slot;
 
 		// Opens the crafting screen first, then marks the chosen slot's frame.
-		Main.instance.m_EquipMakingWindow.OpenWindow(m_ArmyType, slot);
+		Main.st_EquipMakingWindow.OpenWindow(m_ArmyType, slot);
 
 		for(int i = 0; i < 4; ++i)
 		{
@@ -71,7 +71,7 @@ public class EquipSlotWindow : MonoBehaviour
 
 		// Reopens the last chosen slot, which starts at 0, so the crafting screen always follows
 		// the slot window.
-		Main.instance.m_EquipSlotWindow.ClickSlot(m_SelectEquipSlot);
+		Main.st_EquipSlotWindow.ClickSlot(m_SelectEquipSlot);
 
 		m_MainPanel.SetActive(true);
 		m_isVisible = true;
@@ -81,7 +81,7 @@ public class EquipSlotWindow : MonoBehaviour
 	{
 		NGUI_IDManager.ClearSubObj(CharSortingController.gameObject);
 
-		CharInvenData char_data = Main.USER.GetArmyTypeCharInMyChars(armytype);
+		CharInvenData char_data = Main.st_CharacterManager.GetArmyTypeCharInMyChars(armytype);
 
 		if (char_data != null)
 		{
@@ -90,7 +90,7 @@ public class EquipSlotWindow : MonoBehaviour
 			// to the controller.
 			equipObj = (GameObject)Instantiate(Resources.Load(char_data.character_table.prefab_path));
 
-			Main.USER.SetWeaponImg(equipObj, char_data);
+			Main.st_CharacterManager.SetWeaponImg(equipObj, char_data);
 
 			NGUITools.SetChildLayer(equipObj.transform, LayerMask.NameToLayer("NGUI"));
 			if (equipObj != null)
@@ -123,7 +123,7 @@ public class EquipSlotWindow : MonoBehaviour
 		{
 			// Slot i shows the highest owned tier of part i; the lookup may return null when
 			// nothing of that part is owned.
-			MaterialMixTable table = Main.instance.m_ClientTableDB.Find_PartMaxMIX_Table(true, 0, m_ArmyType, i);
+			MaterialMixTable table = Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, m_ArmyType, i);
 			equipSlot[i].SetData(table, EqipSlotOpenType.EquipSlot, m_ArmyType, i);
 		}
 

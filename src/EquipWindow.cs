@@ -83,16 +83,16 @@ public class EquipWindow : MonoBehaviour
 		UpdateWindow();
 		m_Panel.BringIn();
 		m_isVisible = true;
-		Main.Instance.ShowTutorialTalk(TutorialType.EQUIP, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.EQUIP, false);
 	}
 	//======================================================================
 	public void				CloseWindow()
 	{
 		// All three sub-windows are closed here because UpdateWindow may have left any of them
 		// open.
-		Main.Instance.m_PrincessEquipSetWindow.CloseWindow();
-		Main.Instance.m_LordArmorSetWindow.CloseWindow();
-		Main.Instance.m_ChampionsEquipSetWindow.CloseWindow();
+		Main.st_DressMakingWindow.CloseWindow();
+		Main.st_EquipMakingWindow.CloseWindow();
+		Main.st_EquipSlotWindow.CloseWindow();
 		m_Panel.Dismiss();
 		m_isVisible = false;
 	}
@@ -105,17 +105,17 @@ public class EquipWindow : MonoBehaviour
 		{
 			// Princess shows only the princess set window; the other two are closed so they don't
 			// overlap it.
-			Main.Instance.m_PrincessEquipSetWindow.OpenWindow();
-			Main.Instance.m_ChampionsEquipSetWindow.CloseWindow();
-			Main.Instance.m_LordArmorSetWindow.CloseWindow();
+			Main.st_DressMakingWindow.OpenWindow();
+			Main.st_EquipSlotWindow.CloseWindow();
+			Main.st_EquipMakingWindow.CloseWindow();
 		}
 		else
 		{
 			// The lord armor window is not closed on this branch, so a soldier class leaves it in
 			// whatever state it had.
-			Main.Instance.m_PrincessEquipSetWindow.CloseWindow();
+			Main.st_DressMakingWindow.CloseWindow();
 			//용무군 장비 설정 창 오픈
-			Main.Instance.m_ChampionsEquipSetWindow.OpenWindow( m_SelArmyType );
+			Main.st_EquipSlotWindow.OpenWindow( m_SelArmyType );
 		}
 	}
 	//======================================================================
@@ -125,7 +125,7 @@ public class EquipWindow : MonoBehaviour
 	{
 		// Waits in 0.1 second steps until the shared comm manager is free, because it holds a
 		// single www slot.
-		while(Main.Instance.m_CommManager.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		// Stored before the request so RES_MakingItem and ProcessingItemCnts know which recipe was
 		// made.
@@ -135,7 +135,7 @@ public class EquipWindow : MonoBehaviour
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 		
 		postArgs.Add("select"	, "makingitem");
-		postArgs.Add("UserID"	, Main.Instance.m_UserInfo.m_szWToken);
+		postArgs.Add("UserID"	, Main.st_UserData.m_UserInfo.m_szWToken);
 		postArgs.Add("MIXIndex"	, MT.MIXIndex.ToString());
 		postArgs.Add("MakingCnt"	, MakingCnt.ToString());
 		
@@ -143,23 +143,23 @@ public class EquipWindow : MonoBehaviour
 		// so a failed craft still counts.
 		if(MT.MaterialType == 5) // 장신구
 		{
-			Main.Instance.m_AchievementManager.AddAchievementCnt(Achievement_Type.ExtractAccessory, 1);
+			Main.st_AchievementListWindow.AddAchievementCnt(Achievement_Type.ExtractAccessory, 1);
 		}
 		else
 		{
-			Main.Instance.m_AchievementManager.AddAchievementCnt(Achievement_Type.ExtractEquipment, 1);
+			Main.st_AchievementListWindow.AddAchievementCnt(Achievement_Type.ExtractEquipment, 1);
 		}
 		
 		form.AddField( "data", AES256.GetEncryptString(postArgs) );
 
-		Main.Instance.m_CommManager.www = new WWW( Main.Instance.m_CommManager.m_szTargetUrl, form );
-		Main.Instance.m_CommManager.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Instance.m_CommManager.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Instance.m_CommManager.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.Instance.m_CommManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	//======================================================================
 	// 장비 제작 "결과" 웹 통신에 대한 인터페이스
@@ -174,7 +174,7 @@ public class EquipWindow : MonoBehaviour
 			// 에러
 			//=================
 		case "0":
-			Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 			break;
@@ -193,14 +193,14 @@ public class EquipWindow : MonoBehaviour
 			for (int i = 0; i < Message.Length - 1; i++)
 			{
 				long RemainGold = long.Parse(Message[i][1]);
-				Main.Instance.m_GoldController.SetValue(RemainGold);
+				Main.st_UserData.m_GoldController.SetValue(RemainGold);
 				string ReturnString = Message[i][2];
 				// Material counts are cut locally once per record instead of being read back from
 				// the server.
 				ProcessingItemCnts();
-				Main.Instance.m_ArtifactProcessWindow.SetArtifactState(true, 0, ReturnString);
-				Main.Instance.m_MakingInfo = ReturnString;
-				Main.Instance.m_NotificationWindow.OpenEquipWindow( m_SelMixTable.MIXIndex );
+				Main.st_BattleManager.SetArtifactState(true, 0, ReturnString);
+				Main.st_UserData.m_MakingInfo = ReturnString;
+				Main.st_CommonRewardWindow.OpenEquipWindow( m_SelMixTable.MIXIndex );
 				UpdateWindow();
 			}
 
@@ -220,7 +220,7 @@ public class EquipWindow : MonoBehaviour
 
 		for( int i = 0; i < m_SelMixTable.m_ItemIndex.Length ; i++ )
 		{
-			MaterialItemTable MT = Main.Instance.m_TableManager.Find_MIT_Table(m_SelMixTable.m_ItemIndex[i]);
+			MaterialItemTable MT = Main.st_GameTableManager.Find_MIT_Table(m_SelMixTable.m_ItemIndex[i]);
 			// Materials missing from the table are skipped, not treated as an error.
 			if (MT != null)
 				MT.Table_Cnt -= m_SelMixTable.m_UseCount[i] * realMaking;

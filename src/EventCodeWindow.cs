@@ -46,9 +46,9 @@ public class EventCodeWindow : MonoBehaviour
 	public void CloseWindow()
 	{	
 		// While the social-network reward is unclaimed, closing reminds the player of it.
-		if(Main.User.m_nFaceBookRubyState == 0){
+		if(Main.st_UserData.m_nFaceBookRubyState == 0){
 			string strError = string.Format( ErrorList.GetErrorText(252) );
-			Main.System_Messege.Add_Message( GameMessageType.GoFaceBook, strError );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.GoFaceBook, strError );
 		}
 		m_MyPanelManager.Dismiss();
 		m_isVisible = false;
@@ -69,7 +69,7 @@ public class EventCodeWindow : MonoBehaviour
 			isSend = true;
 			StartCoroutine(SendCode(m_inputer.text));
 		}else{
-			Main.System_Messege.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 133) );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 133) );
 		}
 	}
 
@@ -84,7 +84,7 @@ public class EventCodeWindow : MonoBehaviour
 
 	public IEnumerator REQ_geteventruby( string a_strName ) {
 		// Unlike the enchant requests, this waits for the pending packet instead of giving up.
-		while( Main.m_kWWWForm.isSending() ) {
+		while( Main.st_PHPServerLayer.isSending() ) {
 			yield return new WaitForSeconds(0.1f);
 		}
 		
@@ -92,18 +92,18 @@ public class EventCodeWindow : MonoBehaviour
 		Dictionary<string,string> dicData = new Dictionary<string,string>();	
 		
 		dicData.Add( "select", "geteventruby" );
-		dicData.Add( "UserID", Main.User.m_UserInfo.m_AccessToken );
+		dicData.Add( "UserID", Main.st_UserData.m_UserInfo.m_AccessToken );
 		dicData.Add( "Code", a_strName);
 		kPostData.AddField( "data", AES256.GetEncryptString( dicData ) );
 		
-		Main.m_kWWWForm.www = new WWW( Main.m_kWWWForm.m_strUrl, kPostData );
-		Main.m_kWWWForm.SentPacket();			
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, kPostData );
+		Main.st_PHPServerLayer.SentPacket();			
 		
-		yield return Main.m_kWWWForm.www;			
+		yield return Main.st_PHPServerLayer.www;			
 		
-		Main.m_kWWWForm.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if( Main.m_kWWWForm.ParseDownloadData() == "1" ) {
+		if( Main.st_PHPServerLayer.ParseDownloadData() == "1" ) {
 		}
 
 	}
@@ -125,10 +125,10 @@ public class EventCodeWindow : MonoBehaviour
 		if (menuSwitch1.TryGetValue(_strErrorCode, out someValue)) {
 			switch(someValue) {
 			case 0: // 서버 에러.
-				Main.System_Messege.Add_Message( GameMessageType.NorMessage, "fail" );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, "fail" );
 				break;
 			case 1: // 클라 에러(이미 등록한 코드 입니다.).
-				Main.System_Messege.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 113) );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 113) );
 				break;
 			case 2: // 성공.
 			string[] strRows = _strData.Split( '&' );		
@@ -146,15 +146,15 @@ public class EventCodeWindow : MonoBehaviour
 				string strMiuser = strValue[i][0];
 				int iMyUser = int.Parse( strValue[i][1] );
 				// Field 1 is the new gem total, which replaces the local value.
-				Main.User.m_JewelController.SetValue( iMyUser );	
+				Main.st_UserData.m_JewelController.SetValue( iMyUser );	
 				// 이벤트 참여 설정.
-				Main.User.m_nFaceBookRubyState = 1;
+				Main.st_UserData.m_nFaceBookRubyState = 1;
 				// 버튼 상태 갱신.
-				Main.Lobby.ShowFaceBookRubyEventBtn(Main.User.m_nFaceBookRubyState);
+				Main.st_LobbyWindowManager.ShowFaceBookRubyEventBtn(Main.st_UserData.m_nFaceBookRubyState);
 				// 유저 정보 갱신.
-				Main.Lobby.UpdateUserInfo();
+				Main.st_LobbyWindowManager.UpdateUserInfo();
 			}
-				Main.System_Messege.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 137) );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText( 137) );
 				CloseWindow();
 				break;
 			}

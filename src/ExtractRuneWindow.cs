@@ -50,13 +50,13 @@ public class ExtractRuneWindow : MonoBehaviour {
 	{
 
 		// The gold check here is client-side only, using the cost last worked out in UpdateWindow.
-		if(Main.Instance.m_GoldController.m_iValue >= m_ConsumeGold)
+		if(Main.st_UserData.m_GoldController.m_iValue >= m_ConsumeGold)
 		{
 			StartCoroutine("REQ_ExtractRune");
 		}
 		else
 		{
-			Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		}
 	}
 
@@ -169,27 +169,27 @@ public class ExtractRuneWindow : MonoBehaviour {
 	{
 		// Unlike the crafting request, this one is dropped, not queued, if another request is in
 		// flight.
-		if(Main.Instance.m_CommManager.isSending())
+		if(Main.st_PHPServerLayer.isSending())
 			yield break;
 
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 
 		postArgs.Add("select", "extractrune");
-		postArgs.Add("UserID", Main.Instance.m_UserInfo.m_szWToken);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.m_szWToken);
 		postArgs.Add("RuneIndex", m_RuneTable.IR_Index.ToString());
 		postArgs.Add("extractcnt", m_SelectCount.ToString());
 		postArgs.Add("runegrade", m_RuneTable.IR_Grade.ToString());
 		form.AddField( "data", AES256.GetEncryptString(postArgs) );
 
-		Main.Instance.m_CommManager.www = new WWW( Main.Instance.m_CommManager.m_szTargetUrl, form );
-		Main.Instance.m_CommManager.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.Instance.m_CommManager.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Instance.m_CommManager.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.Instance.m_CommManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_ExtractRune(string zipcode, string strMessage)
@@ -197,7 +197,7 @@ public class ExtractRuneWindow : MonoBehaviour {
 		switch(zipcode)
 		{
 		case "0":
-			Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 			break;
@@ -219,7 +219,7 @@ public class ExtractRuneWindow : MonoBehaviour {
 				int getStoneCnt = int.Parse(Message[i][4]);
 				int updateStone = int.Parse(Message[i][5]);
 
-				RuneTable table = Main.Instance.m_TableManager.Find_RNT_Table(runeIndex);
+				RuneTable table = Main.st_GameTableManager.Find_RNT_Table(runeIndex);
 				if (table != null)
 				{
 					table.IR_Cnt = runeCnt;
@@ -227,20 +227,20 @@ public class ExtractRuneWindow : MonoBehaviour {
 
 				// Material 108 holds the stone total set from the server; what item 108 is comes
 				// from the table.
-				MaterialItemTable mat = Main.Instance.m_TableManager.Find_MIT_Table(108);
+				MaterialItemTable mat = Main.st_GameTableManager.Find_MIT_Table(108);
 				if (mat != null)
 				{
 					mat.Table_Cnt = updateStone;
 				}
-				Main.Instance.m_GoldController.SetValue(gold);
+				Main.st_UserData.m_GoldController.SetValue(gold);
 
 				string messageMent = string.Format(ErrorList.GetErrorText(285), getStoneCnt);
-				Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, messageMent);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, messageMent);
 
 				// Closes, then reopens the rune compound window so it shows the new counts.
 				CloseWindow();
 
-				Main.Instance.m_RuneCompoundWindow.OpenWindow();
+				Main.st_RuneMakeWindow.OpenWindow();
 			}
 
 			break;

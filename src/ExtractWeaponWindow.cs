@@ -55,13 +55,13 @@ public class ExtractWeaponWindow : MonoBehaviour {
 	void ClickBtn()
 	{
 		
-		if(Main.Instance.m_GoldController.m_iValue >= m_ConsumeGold)
+		if(Main.st_UserData.m_GoldController.m_iValue >= m_ConsumeGold)
 		{
 			StartCoroutine("REQ_ExtractWeapon");
 		}
 		else
 		{
-			Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		}
 	}
 	
@@ -168,26 +168,26 @@ public class ExtractWeaponWindow : MonoBehaviour {
 	IEnumerator REQ_ExtractWeapon()
 	{
 		// This request is dropped, not queued, while another one is being sent.
-		if(Main.Instance.m_CommManager.isSending())
+		if(Main.st_PHPServerLayer.isSending())
 			yield break;
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 		
 		postArgs.Add("select", "extractweapon");
-		postArgs.Add("UserID", Main.Instance.m_UserInfo.m_szWToken);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.m_szWToken);
 		postArgs.Add("SpecialWeaponIndex", m_ExSpecialWeaponTable.SW_Index.ToString());
 		postArgs.Add("extractcnt", m_SelectCount.ToString());
 		form.AddField( "data", AES256.GetEncryptString(postArgs) );
 		
-		Main.Instance.m_CommManager.www = new WWW( Main.Instance.m_CommManager.m_szTargetUrl, form );
-		Main.Instance.m_CommManager.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Instance.m_CommManager.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Instance.m_CommManager.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.Instance.m_CommManager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_ExtractWeapon(string zipcode, string strMessage)
@@ -195,7 +195,7 @@ public class ExtractWeaponWindow : MonoBehaviour {
 		switch(zipcode)
 		{
 		case "0":
-			Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 			break;
@@ -217,22 +217,22 @@ public class ExtractWeaponWindow : MonoBehaviour {
 				int stoneCnt = int.Parse(Message[i][4]);
 				int updateStone = int.Parse(Message[i][5]);
 				
-				SpecialWeaponTable table = Main.Instance.m_TableManager.Find_SWT_Table(weaponIndex);
+				SpecialWeaponTable table = Main.st_GameTableManager.Find_SWT_Table(weaponIndex);
 				if (table != null)
 				{
 					table.SW_Cnt = (ObscuredInt)weaponCnt;
 				}
 
-				Main.Instance.m_GoldController.SetValue(gold);
-				Main.Instance.m_EnchantStoneController.SetValue(updateStone);
+				Main.st_UserData.m_GoldController.SetValue(gold);
+				Main.st_UserData.m_EnchantStoneController.SetValue(updateStone);
 
 				string messageMent = string.Format("장비 분해로 [39CAFF]강화석 {0}개[-] 을 얻었습니다.", stoneCnt);
-				Main.Instance.m_NormalMessageManager.Add_Message(GameMessageType.NorMessage, messageMent);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, messageMent);
 
 				CloseWindow();
 				
 				// Reopens the inventory with its current target so it shows the new weapon count.
-				Main.Instance.m_CharInventoryWindow.OpenWindow(Main.Instance.m_CharInventoryWindow.m_TargetCharInvenData);
+				Main.st_SpecialWeaponSettingWindow.OpenWindow(Main.st_SpecialWeaponSettingWindow.m_TargetCharInvenData);
 			}
 			
 			break;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
-using LitJson;
 
 /// <summary>
 /// A farm plot: holds the planted crop, accumulates growth seconds while the app runs and shows
@@ -61,11 +60,11 @@ public class FarmSlot : MonoBehaviour
 		// A locked plot only reports which stage unlocks it and never reaches the farm window.
 		if( m_isLock )
 		{
-			StageStateTable find_sst = Main.instance.Find_SST_Table(FarmUnLockStageIndex);
+			StageStateTable find_sst = Main.st_GameTableManager.Find_SST_Table(FarmUnLockStageIndex);
 			if( find_sst != null )
 			{
 				string	temp = string.Format(ErrorList.GetErrorText(108), find_sst.grade_id, find_sst.diff_step);
-				Main.s_pGameMessage.Add_Message(GameMessageType.NorMessage, temp);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, temp);
 			}
 
 			return;
@@ -75,7 +74,7 @@ public class FarmSlot : MonoBehaviour
 		if( m_pCurFarmTable == null )
 			return;
 
-		Main.s_pFarmWindow.ClickFarmInfoBtn(this);
+		Main.st_FarmWindow.ClickFarmInfoBtn(this);
 	}
 
 	public	void	OpenInfoWindow()
@@ -121,20 +120,20 @@ public class FarmSlot : MonoBehaviour
 		
 		// Only the confirmation message is queued here; the plot is stored on the message so the
 		// delete can act on it once confirmed.
-		string	temp = string.Format(ErrorList.GetErrorText(109), m_pCurFarmTable.plant_name[Main.s_pDataMng.GetLanIdx()]);
-		Main.s_pGameMessage.Add_Message(GameMessageType.DeleteFarmSlot, temp); 
-		Main.s_pGameMessage.m_DeleteFarmSlot = this;
+		string	temp = string.Format(ErrorList.GetErrorText(109), m_pCurFarmTable.plant_name[Main.st_UserData.m_LanguageIdx]);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.DeleteFarmSlot, temp); 
+		Main.st_MessageBoxManager.m_DeleteFarmSlot = this;
 	}
 
 	void ClickCompleteBtn()
 	{
 
-		Main.s_pFarmWindow.ClickCompleteBtn(this);
+		Main.st_FarmWindow.ClickCompleteBtn(this);
 	}
 
 	void ClickSetPlantBtn()
 	{
-		Main.s_pFarmWindow.ClickSetPlantBtn(this);
+		Main.st_FarmWindow.ClickSetPlantBtn(this);
 	}
 
 	public	void	UpdateSetSeed(MaterialItemTable find_mit)
@@ -186,7 +185,7 @@ public class FarmSlot : MonoBehaviour
 		// grown before the call.
 		m_LastCheckTime = DateTime.Now;
 
-        m_pCurFarmTable = Main.instance.Find_FAT_Table(plant_id);
+        m_pCurFarmTable = Main.st_GameTableManager.Find_FAT_Table(plant_id);
         m_PlatingTime = total_platingTime;
         m_PlantImageSprite.spriteName = m_pCurFarmTable.plant_step[0];
 
@@ -196,7 +195,7 @@ public class FarmSlot : MonoBehaviour
         m_CompleteBtnObj.SetActive(false);
         m_ProgressBar.value = 0;
 
-        m_PlantNameLabel.text = string.Format("{0}", m_pCurFarmTable.plant_name[Main.s_pDataMng.GetLanIdx()]);
+        m_PlantNameLabel.text = string.Format("{0}", m_pCurFarmTable.plant_name[Main.st_UserData.m_LanguageIdx]);
         // The label shows twice the gold passed in, e.g. 150 shows as 300.
         m_RewardGoldCntLabel.text = string.Format("{0}", plant_gold * 2);
 
@@ -224,7 +223,7 @@ public class FarmSlot : MonoBehaviour
 			return;
 
 		// Refresh every second while the plot is being watched, otherwise every ten seconds.
-		if (m_isInfoPanelOpen || Main.s_pFarmWindow.m_isVisible == true)
+		if (m_isInfoPanelOpen || Main.st_FarmWindow.m_isVisible == true)
 			m_fUpdateCheckTime = 1.0f;
 		else
 			m_fUpdateCheckTime = 10.0f;
@@ -237,7 +236,7 @@ public class FarmSlot : MonoBehaviour
 
 		m_LastCheckTime = DateTime.Now;
 
-		if (Main.s_pFarmWindow.m_isVisible == false)
+		if (Main.st_FarmWindow.m_isVisible == false)
 			return;
 
 		m_fUpdateTime -= Time.deltaTime;

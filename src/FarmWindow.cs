@@ -147,18 +147,18 @@ public class FarmWindow : MonoBehaviour
 		// text.
 		if(m_curSeedMTT == null)
 		{
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(163));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(163));
 			return;
 		}
 
 		if(m_curSeedMTT.iCnt == 0)
 		{
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(164));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(164));
 			return;
 		}
 
 		// If no farm table matches the seed, nothing is sent and no message is shown.
-		FarmTable farmTable = Main.TableManager.Find_FAT_Table_by_MITIndex(m_curSeedMTT.nMIT_Index);
+		FarmTable farmTable = Main.st_GameTableManager.Find_FAT_Table_by_MITIndex(m_curSeedMTT.nMIT_Index);
 		if(farmTable != null)
 		{
 			StartCoroutine(REQ_setplant(farmSlot.FarmArrayIndex, farmTable.MT_Index));
@@ -197,7 +197,7 @@ public class FarmWindow : MonoBehaviour
 
 	public void ClickSelectSeed()
 	{
-		Main.SeedSelectWindow.OpenWindow();
+		Main.st_SeedListWindow.OpenWindow();
 	}
 
 	#endregion
@@ -208,7 +208,7 @@ public class FarmWindow : MonoBehaviour
 		// index, so it unlocks on reaching that stage.
 		for(int i=0; i<16; ++i)
 		{
-			if(m_FarmSlot[i].FarmUnLockStageIndex <= Main.GameData.m_UserInfo.Stage_idx)
+			if(m_FarmSlot[i].FarmUnLockStageIndex <= Main.st_UserData.m_UserInfo.Stage_idx)
 			{
 				m_FarmSlot[i].m_isLock = false;
 			}
@@ -254,25 +254,25 @@ public class FarmWindow : MonoBehaviour
 	{
 		// All requests share Main.Network.www, so each one waits until the previous send has
 		// finished.
-		while(Main.Network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		
 		Dictionary<string, string> nmcsDataword = new Dictionary<string, string>();
 		nmcsDataword.Add("select", "getfarminfo");
-		nmcsDataword.Add("UserID", Main.GameData.m_UserInfo.UserID);
+		nmcsDataword.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		form.AddField("data", AES256.GetEncryptString(nmcsDataword));
 		
-		Main.Network.www = new WWW(Main.Network.serverUrl, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 		// Timer starts before waiting on the response.
-		Main.Network.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
+		Main.st_PHPServerLayer.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
 		
-		yield return Main.Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		
 	}
 
@@ -287,7 +287,7 @@ public class FarmWindow : MonoBehaviour
 		case "0":
 		{
 			//팝업창
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, "");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 		}
 			break;
 		case "2":
@@ -326,26 +326,26 @@ public class FarmWindow : MonoBehaviour
 
 	private IEnumerator REQ_setplant(int FarmArrayIndex, int SetPlantIndex)
 	{
-		while(Main.Network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
 		
 		Dictionary<string, string> nmcsDataword = new Dictionary<string, string>();
 		nmcsDataword.Add("select", "setplant");
-		nmcsDataword.Add("UserID", Main.GameData.m_UserInfo.UserID);
+		nmcsDataword.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		nmcsDataword.Add("FarmArrayIndex", FarmArrayIndex.ToString());
 		nmcsDataword.Add("SetPlantIndex", SetPlantIndex.ToString());
 		form.AddField("data", AES256.GetEncryptString(nmcsDataword));
 		
-		Main.Network.www = new WWW(Main.Network.serverUrl, form);
-		Main.Network.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
 		
-		yield return Main.Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		
 	}
 	
@@ -358,7 +358,7 @@ public class FarmWindow : MonoBehaviour
 		case "0":
 		{
 			//팝업창
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, "");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 		}
 			break;
 		case "2":
@@ -405,25 +405,25 @@ public class FarmWindow : MonoBehaviour
 
 	private IEnumerator REQ_cancelplant(int FarmArrayIndex)
 	{
-		while(Main.Network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
 		
 		Dictionary<string, string> nmcsDataword = new Dictionary<string, string>();
 		nmcsDataword.Add("select", "cancelplant");
-		nmcsDataword.Add("UserID", Main.GameData.m_UserInfo.UserID);
+		nmcsDataword.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		nmcsDataword.Add("FarmArrayIndex", FarmArrayIndex.ToString());
 		form.AddField("data", AES256.GetEncryptString(nmcsDataword));
 		
-		Main.Network.www = new WWW(Main.Network.serverUrl, form);
-		Main.Network.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
 		
-		yield return Main.Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		
 	}
 	
@@ -436,7 +436,7 @@ public class FarmWindow : MonoBehaviour
 		case "0":
 		{
 			//팝업창
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, "");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 		}
 			break;
 		case "2":
@@ -472,25 +472,25 @@ public class FarmWindow : MonoBehaviour
 
 	private IEnumerator REQ_getcompleteplantreward(int FarmArrayIndex)
 	{
-		while(Main.Network.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
 		
 		Dictionary<string, string> nmcsDataword = new Dictionary<string, string>();
 		nmcsDataword.Add("select", "getcompleteplantreward");
-		nmcsDataword.Add("UserID", Main.GameData.m_UserInfo.UserID);
+		nmcsDataword.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		nmcsDataword.Add("FarmArrayIndex", FarmArrayIndex.ToString());
 		form.AddField("data", AES256.GetEncryptString(nmcsDataword));
 		
-		Main.Network.www = new WWW(Main.Network.serverUrl, form);
-		Main.Network.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket(); //패킷 받기 시작후 타이머 함수 시작
 		
-		yield return Main.Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		
 	}
 	
@@ -503,7 +503,7 @@ public class FarmWindow : MonoBehaviour
 		case "0":
 		{
 			//팝업창
-			Main.MessageManager.Add_Message(GameMessageType.NorMessage, "");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
 		}
 			break;
 		case "2":
@@ -526,13 +526,13 @@ public class FarmWindow : MonoBehaviour
 				long r_gold = long.Parse(write[i][2]);
 
 				// The gold value from the server is applied to the gold controller as given.
-				Main.GameData.m_GoldController.SetValue(r_gold);
+				Main.st_UserData.m_GoldController.SetValue(r_gold);
 
 				// Five drop items spawn at the plot, and these must run before SetData clears the
 				// plot, because they read its current farm table.
 				for(int j=0; j<5; ++j)
 				{
-					Main.DropItemManager.CreateEnemyDieDropItem(DropItemType.FARM,
+					Main.st_FarmDropItemManager.CreateEnemyDieDropItem(DropItemType.FARM,
 					                              m_FarmSlot[Used].m_pCurFarmTable.nItemBuffIndex,
 					                              m_FarmSlot[Used].transform.position);
 				}

@@ -37,7 +37,7 @@ public class FriendListSlot : MonoBehaviour
 		
 	void ClickMessageEdit()
 	{
-		Main.s_pFriendMyMessageWindow.OpenWindow();
+		Main.st_ChangeFriendMessageWindow.OpenWindow();
 	}
 
 
@@ -54,20 +54,20 @@ public class FriendListSlot : MonoBehaviour
 	void ClickAbandonBtn()
 	{
 		string	temp = string.Format(ErrorList.GetErrorText(110), m_FriendData.nickname);
-		Main.s_pGameMessage.Add_Message(GameMessageType.DeleteFriend, temp);	
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.DeleteFriend, temp);	
 		// The friend to remove is stored on the message and used once the player confirms.
-		Main.s_pGameMessage.m_DeleteFriendUserID = m_FriendData.userid;
+		Main.st_MessageBoxManager.m_DeleteFriendUserID = m_FriendData.userid;
 	}
 
 	void ClickAddFriendBtn()
 	{
-		StartCoroutine(Main.s_pHttpMng.REQ_AddFriend(m_FriendData.userid));
+		StartCoroutine(Main.st_FriendManager.REQ_AddFriend(m_FriendData.userid));
 	}
 
 	void	ClickRequestFriendBtn()
 	{
 
-		StartCoroutine(Main.s_pHttpMng.REQ_RequestFriend(m_FriendData.userid));
+		StartCoroutine(Main.st_FriendManager.REQ_RequestFriend(m_FriendData.userid));
 
 	}
 
@@ -78,7 +78,7 @@ public class FriendListSlot : MonoBehaviour
 
         // The player's own row offers message editing instead of removing and shows no
         // last-connect time.
-        if (m_FriendData.userid == Main.s_pDataMng.m_UserInfo.user_id)
+        if (m_FriendData.userid == Main.st_UserData.m_UserInfo.user_id)
 		{
 			m_MessageEditObjRoot.SetActive(true);
 			m_FriendOutObjRoot.SetActive(false);
@@ -88,7 +88,7 @@ public class FriendListSlot : MonoBehaviour
 		{
 			m_MessageEditObjRoot.SetActive(false);
 			m_FriendOutObjRoot.SetActive(true);
-            m_LastConnectDayLabel.text = Main.s_pHttpMng.GetLastConnectTimeString(m_FriendData.last_connect_dt);
+            m_LastConnectDayLabel.text = Main.st_FriendManager.GetLastConnectTimeString(m_FriendData.last_connect_dt);
 		}
 
 
@@ -98,7 +98,7 @@ public class FriendListSlot : MonoBehaviour
 		m_ClanNameLabel.text = string.Format("{0}", m_FriendData.clan_nickname);
 
         // Clan names equal to the player's own are drawn in yellow.
-        if (m_FriendData.clan_nickname == Main.s_pDataMng.m_UserInfo.clan_nickname)
+        if (m_FriendData.clan_nickname == Main.st_UserData.m_UserInfo.clan_nickname)
         {
             m_ClanNameLabel.color = new Color32(255, 255, 0, 255);
         }
@@ -173,10 +173,10 @@ public class FriendListSlot : MonoBehaviour
                     cid.m_ChemiIndex = int.Parse(split_frdChar2[19]);
                 }
 
-                cid.m_pCT = Main.instance.Find_CHT_Table(cid.char_id);
+                cid.m_pCT = Main.st_GameTableManager.Find_CHT_Table(cid.char_id);
 
                 // The deck order picks the slot; heroes that map outside 0 to 3 are not shown.
-                int empty_index = Main.s_pStageSelectWindow.GetSelectCurCharSortIndex(cid.uniq_id, m_FriendData.deck_sort_no);
+                int empty_index = Main.st_BattleManager.GetSelectCurCharSortIndex(cid.uniq_id, m_FriendData.deck_sort_no);
 
                 if (empty_index >= 0 && empty_index < 4)
                 {
@@ -192,7 +192,7 @@ public class FriendListSlot : MonoBehaviour
 
 	public	void	ClickMessageBtn()
 	{
-        Main.s_pFriendMessageWindow.OpenWindow(m_FriendData);
+        Main.st_ClanMessageWindow.OpenWindow(m_FriendData);
 	}
 
 }

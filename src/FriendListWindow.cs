@@ -78,7 +78,7 @@ public class FriendListWindow : MonoBehaviour
 
 	void ClickSendInviteBtn()
 	{
-		string str = string.Format( ErrorList.GetErrorText(286), Main.ins.m_UserInfo.m_Nick );
+		string str = string.Format( ErrorList.GetErrorText(286), Main.st_UserData.m_UserInfo.m_Nick );
 		ShareBunch.GetInstance().ShareText( str );
 	}
 
@@ -86,14 +86,14 @@ public class FriendListWindow : MonoBehaviour
 	
 	void ClickSearchFriendBtn()
 	{		
-		Main.ins.m_SearchFriendWindow.OpenWindow();
+		Main.st_SearchFriendListWindow.OpenWindow();
 	}
 
 	
 	
 	void ClickOtherFriendBtn()
 	{		
-		Main.ins.m_OtherUserInfoWindow.OpenWindow();
+		Main.st_OtherFriendListWindow.OpenWindow();
 	}
 
 	#region 서버와 통신
@@ -101,7 +101,7 @@ public class FriendListWindow : MonoBehaviour
 	{	
 		
 
-		yield return StartCoroutine( Main.ins.m_FriendMaster.GetFriendServerInfo() );
+		yield return StartCoroutine( Main.st_FriendManager.GetFriendServerInfo() );
 	}
 	
 	#endregion
@@ -205,29 +205,29 @@ public class FriendListWindow : MonoBehaviour
 		#region 나의 정보
 		FriendData myInfo = new FriendData();
 		
-		myInfo.m_UserId = Main.ins.m_UserInfo.m_UserId;
+		myInfo.m_UserId = Main.st_UserData.m_UserInfo.m_UserId;
 
-		myInfo.m_UserLevel = Main.ins.m_UserInfo.m_iUserLevel;
+		myInfo.m_UserLevel = Main.st_UserData.m_UserInfo.m_iUserLevel;
 		
-		myInfo.m_Nick = Main.ins.m_UserInfo.m_Nick;
+		myInfo.m_Nick = Main.st_UserData.m_UserInfo.m_Nick;
 		
-		myInfo.m_Chars = Main.ins.m_CharManager.GetChar4Infos();
+		myInfo.m_Chars = Main.st_CharacterManager.GetChar4Infos();
 		
-		myInfo.m_TitleID = Main.ins.m_UserInfo.m_TitleID;
+		myInfo.m_TitleID = Main.st_UserData.m_UserInfo.m_TitleID;
 		
-		myInfo.m_AccessoryItemID = Main.ins.m_UserInfo.m_AccessoryItemID;
+		myInfo.m_AccessoryItemID = Main.st_UserData.m_UserInfo.m_AccessoryItemID;
 		
 		
 		
-		myInfo.m_UserCnt = Main.ins.m_MasterWindow.m_TotalPlayerCnt;
+		myInfo.m_UserCnt = Main.st_FriendManager.m_TotalPlayerCnt;
 		
-		myInfo.m_PlayerWinCnt = Main.ins.m_UserInfo.m_PlayerWinCnt;
+		myInfo.m_PlayerWinCnt = Main.st_UserData.m_UserInfo.m_PlayerWinCnt;
 		
-		myInfo.m_PlayerLoseCnt = Main.ins.m_UserInfo.m_PlayerLoseCnt;
+		myInfo.m_PlayerLoseCnt = Main.st_UserData.m_UserInfo.m_PlayerLoseCnt;
 		
-		myInfo.m_laststage = Main.ins.m_UserInfo.m_iLastStage;
-		myInfo.m_Guildname = Main.ins.m_UserInfo.m_guildname;
-		myInfo.m_Union = Main.ins.m_UserInfo.m_GuildUnion;
+		myInfo.m_laststage = Main.st_UserData.m_UserInfo.m_iLastStage;
+		myInfo.m_Guildname = Main.st_UserData.m_UserInfo.m_guildname;
+		myInfo.m_Union = Main.st_UserData.m_UserInfo.m_GuildUnion;
 
 		
 		FriendListSlot slot = GetEmptySlot();
@@ -243,9 +243,9 @@ public class FriendListWindow : MonoBehaviour
 		#endregion
 
 		#region 친구들	
-		for(int i=0; i<Main.ins.m_FriendMaster.m_FriendList.Count; ++i )
+		for(int i=0; i<Main.st_FriendManager.m_FriendList.Count; ++i )
 		{
-			FriendData data = Main.ins.m_FriendMaster.m_FriendList[i];
+			FriendData data = Main.st_FriendManager.m_FriendList[i];
 			
 			// Friends that are null or have no character data get no row, but they still count in
 			// the title total.
@@ -277,7 +277,7 @@ public class FriendListWindow : MonoBehaviour
 		// reposition.
 		m_panelResetDelay = 0.1f;
 		
-		m_titleFriendNum.m_str = string.Format( "{0} / {1}", Main.ins.m_FriendMaster.m_FriendList.Count, Main.ins.m_FriendMaster.m_ServerFriendMaxCnt );
+		m_titleFriendNum.m_str = string.Format( "{0} / {1}", Main.st_FriendManager.m_FriendList.Count, Main.st_FriendManager.m_ServerFriendMaxCnt );
 	}
 	
 	

@@ -34,7 +34,7 @@ public class GameOverWindow : MonoBehaviour
 	
 	private void ClickGoLobby()
 	{
-		Main.LobbyManager.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 		CloseWindow();
 	}
 

@@ -136,9 +136,9 @@ public partial class GameTableManager : MonoBehaviour
 		string[] Splits1 = rnt_Value.Split( '|' );
 		
 		int i = 0;
-		for( i = 0; i < Main.GAME_TABLE.m_RNT.Length; ++i )
+		for( i = 0; i < Main.st_GameTableManager.m_RNT.Length; ++i )
 		{
-			RuneTable rnt1 = Main.GAME_TABLE.m_RNT[i];
+			RuneTable rnt1 = Main.st_GameTableManager.m_RNT[i];
 			
 			if( null != rnt1 )
 			{
@@ -154,9 +154,9 @@ public partial class GameTableManager : MonoBehaviour
 		
 		string[] Splits1 = wmt_Enter.Split( ',' );
 		
-		for( int i = 0; i < Main.GAME_TABLE.m_WMT.Length; ++i )
+		for( int i = 0; i < Main.st_GameTableManager.m_WMT.Length; ++i )
 		{
-			WorldMapTable wmt1 = Main.GAME_TABLE.m_WMT[i];
+			WorldMapTable wmt1 = Main.st_GameTableManager.m_WMT[i];
 			
 			// Empty entries keep the value already in the slot. Null slots, from skipped sheet
 			// rows, still consume an entry so positions stay aligned.
@@ -174,9 +174,9 @@ public partial class GameTableManager : MonoBehaviour
 		
 		string[] Splits1 = wmt_Reset.Split( ',' );
 		
-		for( int i = 0; i < Main.GAME_TABLE.m_WMT.Length; ++i )
+		for( int i = 0; i < Main.st_GameTableManager.m_WMT.Length; ++i )
 		{
-			WorldMapTable wmt1 = Main.GAME_TABLE.m_WMT[i];
+			WorldMapTable wmt1 = Main.st_GameTableManager.m_WMT[i];
 			
 			if( null != wmt1 && Splits1[i] != string.Empty )
 			{
@@ -192,9 +192,9 @@ public partial class GameTableManager : MonoBehaviour
 		
 		string[] Splits1 = ccl_State.Split( ',' );
 		
-		for( int i = 0; i < Main.GAME_TABLE.m_CHT.Length; ++i )
+		for( int i = 0; i < Main.st_GameTableManager.m_CHT.Length; ++i )
 		{
-			CharTable Cht1 = Main.GAME_TABLE.m_CHT[i];
+			CharTable Cht1 = Main.st_GameTableManager.m_CHT[i];
 			
 			// The card state list is aligned to m_CHT slot order, including skipped rows.
 			if( null != Cht1 && Splits1[i] != string.Empty )
@@ -1144,7 +1144,7 @@ public partial class GameTableManager : MonoBehaviour
 
 			// The localized talk column sits at 1 + LanguageType, so USER_DATA must be set before
 			// this table loads.
-			cttTable[Row].CHAR_TALK_LIST = StringParser_ForCTT(cells[i][Main.USER_DATA.LanguageType+1]);
+			cttTable[Row].CHAR_TALK_LIST = StringParser_ForCTT(cells[i][Main.st_UserData.m_LanguageIdx+1]);
 			
 			// Each row starts at a random talk index in 0..2, because Random.Range with int bounds
 			// excludes the upper bound.
@@ -1152,7 +1152,7 @@ public partial class GameTableManager : MonoBehaviour
 			
 			// Rows are also appended to Main.GAME.m_pCTT. Loading this table a second time adds
 			// every row again.
-			Main.GAME.m_pCTT.Add( cttTable[Row] );
+			Main.st_CharTalkManager.m_pCTT.Add( cttTable[Row] );
 		}
 		
 		return cttTable;
@@ -1365,7 +1365,7 @@ public partial class GameTableManager : MonoBehaviour
 			
 			// The contents cell is chosen by language, not by index++. Only INDEX consumes a
 			// counted column.
-			TTT_Table[Row].CONTENTS = StringParser(cells[i][1 + Main.USER_DATA.LanguageType]);
+			TTT_Table[Row].CONTENTS = StringParser(cells[i][1 + Main.st_UserData.m_LanguageIdx]);
 		}
 		
 		return TTT_Table;
@@ -1418,7 +1418,7 @@ public partial class GameTableManager : MonoBehaviour
 
 			// This lookup needs m_WMT to be filled already. LoadGameTable loads WMT before SST for
 			// that reason. If no map is found, none of the derived fields below are set.
-			WorldMapTable WMT = Main.GAME_TABLE.Find_WMT_Table(  SST_Table[Row].MAP_INDEX );
+			WorldMapTable WMT = Main.st_GameTableManager.Find_WMT_Table(  SST_Table[Row].MAP_INDEX );
 			if( WMT != null )
 			{
 				// A value of -1 in the sheet means "inherit from the world map row".
@@ -1492,7 +1492,7 @@ public partial class GameTableManager : MonoBehaviour
 				
 				// The shown number is 1-based. Position 0 displays as "-1" and position 9 as
 				// "-10".
-				SST_Table[Row].MAP_DESC = string.Format("{0} {1}-{2}", WMT.MAP_DESC[Main.USER_DATA.LanguageType], diff2, (SST_Table[Row].PURE_INDEX + 1) );
+				SST_Table[Row].MAP_DESC = string.Format("{0} {1}-{2}", WMT.MAP_DESC[Main.st_UserData.m_LanguageIdx], diff2, (SST_Table[Row].PURE_INDEX + 1) );
 			}
 			
 
@@ -1588,7 +1588,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].INDEX  = int.Parse( cells[i][0] );
 			// Columns are read by absolute position. Name is 1-3 by language, and column 6 is
 			// never read.
-			Table[Row].NAME  = cells[i][1 + Main.USER_DATA.LanguageType];
+			Table[Row].NAME  = cells[i][1 + Main.st_UserData.m_LanguageIdx];
 			Table[Row].STAT_LVL  = int.Parse( cells[i][4] );
 			Table[Row].GRADE  = int.Parse( cells[i][5] );
 			Table[Row].ATK  = int.Parse( cells[i][7] );
@@ -1724,7 +1724,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].MAP_INDEX  = int.Parse( cells[i][index++] );
 			// Localized columns are addressed as a fixed base plus LanguageType. The name occupies
 			// columns 3-5, which is why the next reads jump to fixed column numbers.
-			Table[Row].BOSS_NAME  = cells[i][3 + Main.USER_DATA.LanguageType];
+			Table[Row].BOSS_NAME  = cells[i][3 + Main.st_UserData.m_LanguageIdx];
 
 			Table[Row].RARITY  = int.Parse( cells[i][6 ] );
 			Table[Row].BOSS_TYPE  = int.Parse( cells[i][7 ] );
@@ -1742,8 +1742,8 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].EFFECT_INTENSITY       = float.Parse( cells[i][17] );
 			Table[Row].EFFECT_IMAGE 	      = cells[i][18];
 			Table[Row].EFFECT_REWARD 		  = int.Parse( cells[i][19]);
-			Table[Row].BOSS_SPEECH_BEFORE 	  = cells[i][20 + Main.USER_DATA.LanguageType];
-			Table[Row].BOSS_SKILL_NAME        = cells[i][23 + Main.USER_DATA.LanguageType];
+			Table[Row].BOSS_SPEECH_BEFORE 	  = cells[i][20 + Main.st_UserData.m_LanguageIdx];
+			Table[Row].BOSS_SKILL_NAME        = cells[i][23 + Main.st_UserData.m_LanguageIdx];
 			
 			// Derived HP grows with IDENTITY. IDENTITY 0 gives 900 and IDENTITY 5 gives 900 ×
 			// 30/25 = 1080; the result is truncated to int.
@@ -1898,7 +1898,7 @@ public partial class GameTableManager : MonoBehaviour
 			
 			// Needs m_LVT loaded, which Start does. The level must exist in LVT, because the
 			// result is used without a null check.
-			CharLevelTable LVT = Main.GAME_TABLE.Find_LVT_Table(Table[Row].NEED_PRINCESS_LEVEL);
+			CharLevelTable LVT = Main.st_GameTableManager.Find_LVT_Table(Table[Row].NEED_PRINCESS_LEVEL);
 			// Base pet gold is NEED_GOLD × level × 20, then a level-dependent multiplier is
 			// applied. For example, with NEED_GOLD 100 at level 80: 100 × 80 × 20 = 160000, times
 			// 60 gives 9600000. Levels above 75 that are not 80, 85 or 90 keep the base value.
@@ -2010,7 +2010,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].MAX_LEVEL  = int.Parse( cells[i][index++] );
 			
 			// Same LVT dependency and base formula as the AZT loader.
-			CharLevelTable LVT = Main.GAME_TABLE.Find_LVT_Table(Table[Row].MAX_LEVEL);
+			CharLevelTable LVT = Main.st_GameTableManager.Find_LVT_Table(Table[Row].MAX_LEVEL);
 			Table[Row].PET_MAX_GOLD = (int)LVT.NEED_GOLD * Table[Row].MAX_LEVEL * 20;
 			// ROW 0, 1 and 2 each carry fixed multipliers, town rewards and farm stats. Any other
 			// ROW keeps the base gold and leaves TOWN_REWARD and FARM_STAT at their defaults.
@@ -2076,7 +2076,7 @@ public partial class GameTableManager : MonoBehaviour
 			
 			// Every row uses level 100 from LVT, so level 100 must exist there. The result is
 			// NEED_GOLD × 100 × 20 × 100; with NEED_GOLD 50 this is 10000000.
-			CharLevelTable LVT = Main.GAME_TABLE.Find_LVT_Table(100);
+			CharLevelTable LVT = Main.st_GameTableManager.Find_LVT_Table(100);
 			Table[Row].PET_MAX_GOLD = (int)LVT.NEED_GOLD*100 * 20;
 			Table[Row].PET_MAX_GOLD *= 100;
 		}
@@ -2124,7 +2124,7 @@ public partial class GameTableManager : MonoBehaviour
 			// Raid rewards are derived from the boss row. For example, with MAX_EXP 1000, INDEX 4
 			// and CHAR_LEVEL 35, ADD_EXP is 333 (truncated), ADD_GOLD is 10 and ADD_PRINCESS_EXP
 			// is 3 (integer division). CHAR_LEVEL must exist in LVT.
-			CharLevelTable LVT = Main.GAME_TABLE.Find_LVT_Table(Table[Row].CHAR_LEVEL);
+			CharLevelTable LVT = Main.st_GameTableManager.Find_LVT_Table(Table[Row].CHAR_LEVEL);
 			Table[Row].ADD_EXP = (int)(LVT.MAX_EXP/3f);
 			Table[Row].ADD_GOLD = (Table[Row].INDEX + 1) * 2;
 			// Integer division, so levels 1 to 9 give 0 princess experience.
@@ -2446,7 +2446,7 @@ public partial class GameTableManager : MonoBehaviour
 			if( Table[Row].NEED_MATERIAL_INDEX.Length != Table[Row].NEED_MATERIAL_COUNT.Length ||
 				Table[Row].NEED_MATERIAL_INDEX.Length > 8 )
 			{
-				Main.MANAGER.Add_Message( GameMessageType.NorMessage, "MIX table error" );
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, "MIX table error" );
 			}
 			
 			Table[Row].MIX_PRICE = long.Parse( cells[i][index++] );

@@ -126,7 +126,7 @@ public class Heron : MonoBehaviour {
         if(m_CharData.ࡹ.ࢁ == 1) // 몬스터
             m_SkillTextLabel.ࡅ	= "WARNING!!";
         else
-            m_SkillTextLabel.ࡅ	= skill.ࡂ[Main.ࢤ.ࡌ];
+            m_SkillTextLabel.ࡅ	= skill.ࡂ[Main.st_UserData.m_LanguageIdx];
 
 		m_SkillTextLabel.fxv    = skill.ࡌ;
 		m_SkillTextLabel.fxw    = skill.ࠔ;
@@ -296,7 +296,7 @@ public class Heron : MonoBehaviour {
         if(m_CharData.ࡌ != null) charObj = (GameObject)Instantiate(Resources.Load(m_CharData.ࡌ.ࢺ));  // 복장 바꾸기
         else charObj = (GameObject)Instantiate(Resources.Load(m_CharData.ࡹ.ࠑ)); // 복장이 없다면 기본 모습으로.
 
-        Main.ࡢ.SetWeaponImg(charObj, m_CharData);
+        Main.st_CharacterManager.SetWeaponImg(charObj, m_CharData);
 
         m_Renderers = charObj.GetComponentsInChildren<Renderer>(true);
 
@@ -324,7 +324,7 @@ public class Heron : MonoBehaviour {
             m_Renderers[i].sortingOrder = 1;
         }
 
-        ChangeMaterial(Main.ࠨ.m_NorMaterial);
+        ChangeMaterial(Main.st_BattleManager.m_NorMaterial);
 
         m_Animator = charObj.GetComponentInChildren<Animator>();
 
@@ -342,7 +342,7 @@ public class Heron : MonoBehaviour {
 
 		m_Transform.localScale = new Vector3(1f, 1f, 1f);
 
-		if(Main.beg.m_StageType == StageType.Raid) {
+		if(Main.st_Stage.m_StageType == StageType.Raid) {
 			// Raid bosses are drawn at 1.5x. Elsewhere the root keeps 1x.
 			if(m_StateValue.ࣄ) m_Transform.localScale = new Vector3(1.5f, 1.5f, 1f);
         } else {
@@ -356,18 +356,18 @@ public class Heron : MonoBehaviour {
 
         float posY = 0;
 
-        if(Main.beg.m_StageType == StageType.Raid) { // 레이드는 이렇게 처리
+        if(Main.st_Stage.m_StageType == StageType.Raid) { // 레이드는 이렇게 처리
             int lineIndex   = (int)m_ArmyType + sideOffset;
             // The counters are static, so every Heron shares them, and the spawn row depends on
             // how many fighters were placed before. In Raid the index is ArmyType + 5 for enemies,
             // which must stay below 10.
             s_PosLineCounts[lineIndex]++;
             if(m_isAlly) {
-                if(s_PosLineCounts[lineIndex] >= Main.ࠨ.ࣁ + 1) {
+                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.ࣁ + 1) {
                     s_PosLineCounts[lineIndex] = 0;
                 }
             } else {
-                if(s_PosLineCounts[lineIndex] >= Main.ࠨ.ࢮ + 1) {
+                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.ࢮ + 1) {
                     s_PosLineCounts[lineIndex] = 0;
                 }
             }
@@ -415,13 +415,13 @@ public class Heron : MonoBehaviour {
                 break;
             }
 
-			if(Main.beg.m_StageType == StageType.Raid)
-				m_Transform.localPosition = new Vector3(-1460.0f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+			if(Main.st_Stage.m_StageType == StageType.Raid)
+				m_Transform.localPosition = new Vector3(-1460.0f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
             else
-                m_Transform.localPosition = new Vector3(-660.0f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+                m_Transform.localPosition = new Vector3(-660.0f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
 
-            if(Main.beg.m_StageType == StageType.PVP || Main.beg.m_StageType == StageType.LogBridge) {
-                m_Transform.localPosition = new Vector3(-660.0f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+            if(Main.st_Stage.m_StageType == StageType.PVP || Main.st_Stage.m_StageType == StageType.LogBridge) {
+                m_Transform.localPosition = new Vector3(-660.0f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
             }
 
             m_SkillTextLabel.transform.localEulerAngles	    = new Vector3(0f, 0.0f, 0.0f);
@@ -455,14 +455,14 @@ public class Heron : MonoBehaviour {
             }
 
 			// For PVP and LogBridge the 1400 set here is overwritten by 1260 just below.
-			if(Main.beg.m_StageType == StageType.PVP || Main.beg.m_StageType == StageType.LogBridge || Main.beg.m_StageType == StageType.Raid)
-				m_Transform.localPosition = new Vector3(1400f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+			if(Main.st_Stage.m_StageType == StageType.PVP || Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.Raid)
+				m_Transform.localPosition = new Vector3(1400f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
             else
-                m_Transform.localPosition = new Vector3(660.0f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+                m_Transform.localPosition = new Vector3(660.0f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
 
             // PVP, PVP로그일때 적캐릭 위치 조정.
-            if(Main.beg.m_StageType == StageType.PVP || Main.beg.m_StageType == StageType.LogBridge) {
-                m_Transform.localPosition = new Vector3(1260.0f + Main.ࠨ.m_fCurAllyFrontLine, posY, 0.0f);
+            if(Main.st_Stage.m_StageType == StageType.PVP || Main.st_Stage.m_StageType == StageType.LogBridge) {
+                m_Transform.localPosition = new Vector3(1260.0f + Main.st_BattleManager.m_fCurAllyFrontLine, posY, 0.0f);
             }
 
             // The enemy root is turned -180 on Y in Init, and this 180 turn keeps the bar facing
@@ -490,34 +490,34 @@ public class Heron : MonoBehaviour {
         // Registers the boss for its stage type and zeroes the chat timer before reporting damage.
         if(m_StateValue.ࣄ)
         {
-            if(Main.beg.m_StageType == StageType.Azit|| Main.beg.m_StageType == StageType.TestAzit)
+            if(Main.st_Stage.m_StageType == StageType.Azit|| Main.st_Stage.m_StageType == StageType.TestAzit)
             {
-                Main.ࠨ.m_AzitBattleBoss = this;
-                Main.beg.m_ChatUpdateLeftTime = 0.0f;
-                Main.beg.ReportAzitDamage();
+                Main.st_BattleManager.m_AzitBattleBoss = this;
+                Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
+                Main.st_Stage.ReportAzitDamage();
             }
         }
         
 
-        if(m_StateValue.ࣄ && Main.beg.m_StageType == StageType.ServerBattle)
+        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.ServerBattle)
         {
-            Main.ࠨ.m_ServerBattleBoss = this;
-            Main.beg.m_ChatUpdateLeftTime = 0.0f;
-            Main.beg.ReportServerBattleDamage();
+            Main.st_BattleManager.m_ServerBattleBoss = this;
+            Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
+            Main.st_Stage.ReportServerBattleDamage();
         }
 
-        if(m_StateValue.ࣄ && Main.beg.m_StageType == StageType.Server5WinBattle)
+        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.Server5WinBattle)
         {
-            Main.ࠨ.m_Server5WinBattleBoss = this;
-            Main.beg.m_ChatUpdateLeftTime = 0.0f;
-            Main.beg.ReportServer5WinBattleDamage();
+            Main.st_BattleManager.m_Server5WinBattleBoss = this;
+            Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
+            Main.st_Stage.ReportServer5WinBattleDamage();
         }
 
-        if(m_StateValue.ࣄ && Main.beg.m_StageType == StageType.PrivateAzit)
+        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.PrivateAzit)
         {
-            Main.ࠨ.m_PrivateAzitBattleBoss = this;
-            Main.beg.m_ChatUpdateLeftTime = 0.0f;
-            Main.beg.ReportPrivateAzitDamage();
+            Main.st_BattleManager.m_PrivateAzitBattleBoss = this;
+            Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
+            Main.st_Stage.ReportPrivateAzitDamage();
         }
 
 		UpdateHPBarHeight();
@@ -535,7 +535,7 @@ public class Heron : MonoBehaviour {
             SetState(HeronState.Idle);
         } else {
             // Enemies march at once except in PVP and LogBridge, where both sides start Idle.
-            if(Main.beg.m_StageType == StageType.PVP || Main.beg.m_StageType == StageType.LogBridge) {
+            if(Main.st_Stage.m_StageType == StageType.PVP || Main.st_Stage.m_StageType == StageType.LogBridge) {
                 SetState(HeronState.Idle);
             } else {
                 SetState(HeronState.Battle);
@@ -572,7 +572,7 @@ public class Heron : MonoBehaviour {
 
         if(!m_isAlly && m_CharData.ࡹ.ࢁ == 1 && value < 0) {
             // The int cast drops the fraction. value is negative here.
-            Main.ࠨ.AddRaidTotalAttackValue((int)value);
+            Main.st_BattleManager.AddRaidTotalAttackValue((int)value);
         }
 
         // 부활 처리...
@@ -582,7 +582,7 @@ public class Heron : MonoBehaviour {
 
 
             for(int ifx = 0; ifx < 5; ifx++) {
-                RuneTable rune               = Main.ࢯ.Find_RNT_Table(m_CharData.bhd[ifx]);
+                RuneTable rune               = Main.st_GameTableManager.Find_RNT_Table(m_CharData.bhd[ifx]);
                 if(rune != null) {
 
                     RuneBuffArrayType buffType      = (RuneBuffArrayType)rune.bob;
@@ -595,7 +595,7 @@ public class Heron : MonoBehaviour {
                 }
             }
 
-            SpecialWeaponTable specialWeapon        = Main.ࢯ.Find_SWT_Table(m_CharData.ࡸ);
+            SpecialWeaponTable specialWeapon        = Main.st_GameTableManager.Find_SWT_Table(m_CharData.ࡸ);
             if(specialWeapon != null) {
                 RuneBuffArrayType buffType     = (RuneBuffArrayType)specialWeapon.bks;
 
@@ -612,7 +612,7 @@ public class Heron : MonoBehaviour {
 
                 if(m_isAlly && m_iGroup == 0) {
                     string msg = string.Format("룬에 의해서 HP 10%로 부활합니다.");
-                    Main.bfs.AddRewardText(msg);
+                    Main.st_RewardTextManager.AddRewardText(msg);
                 }
             }
         }
@@ -626,19 +626,19 @@ public class Heron : MonoBehaviour {
             // Achievements are only counted for ally group 0.
             if(m_iGroup == 0 && m_isAlly) ///처음 그룹 0에서만 체크
             {
-                Main.ࣃ.AddAchievementCnt(9, 1);
+                Main.st_AchievementListWindow.AddAchievementCnt(9, 1);
             }
 
             if(m_StateValue.ࠚ.ࡹ.ࢁ == 1) {
                 if(m_StateValue.ࣄ)
-                    Main.ࣃ.AddAchievementCnt(4, 1);
+                    Main.st_AchievementListWindow.AddAchievementCnt(4, 1);
                 else
-                    Main.ࣃ.AddAchievementCnt(3, 1);
+                    Main.st_AchievementListWindow.AddAchievementCnt(3, 1);
             }
 
             if(!m_isAlly && m_CharData.ࡹ.ࢁ == 1) {
                 m_HitEffectPack.PlayEffect("Coin");
-                Main.ࠨ.KillMonster(this);
+                Main.st_BattleManager.KillMonster(this);
             }
         }
 
@@ -653,7 +653,7 @@ public class Heron : MonoBehaviour {
 		if(m_isDead) return;
 
 		if(attackData.btw && attackData.ࢃ != null && attackData.ࢃ.m_isAlly && attackData.ࡻ.ࠇ != SearchTargetType.WeekAlly) {
-			Main.bev.ShockCamera(5.0f);
+			Main.st_BattleMapManager.ShockCamera(5.0f);
 		}
 
         // 속성 데미지 변동 처리...
@@ -762,7 +762,7 @@ public class Heron : MonoBehaviour {
         }
 
 		// TestAzit throws away the element multiplier and uses the raw btx.
-		if(Main.beg.m_StageType == StageType.TestAzit) {
+		if(Main.st_Stage.m_StageType == StageType.TestAzit) {
 			ductvalue = (double)attackData.btx;
 		}
 		// 힐일때...
@@ -771,11 +771,11 @@ public class Heron : MonoBehaviour {
                 for(int ifx = 0; ifx < 4; ifx++) {
                     int index = m_iGroup * 4 + ifx;
                     CharInvenData charData = null;
-                    if(m_isAlly) charData  = Main.ࠨ.m_AllyCharsList[index];
-                    else charData  = Main.ࠨ.m_EnemyCharsList[index];
+                    if(m_isAlly) charData  = Main.st_BattleManager.m_AllyCharsList[index];
+                    else charData  = Main.st_BattleManager.m_EnemyCharsList[index];
                     if(charData  != null)
                     {
-                            PassiveTable passive = Main.ࢯ.Find_PSV_Table(charData.ࡊ);
+                            PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.ࡊ);
                             for(int i = 0; i < 2; i++) {
                                     if(passive != null) {
                                             PassiveArrayType passiveType = (PassiveArrayType)passive.ࠚ[i];
@@ -806,13 +806,13 @@ public class Heron : MonoBehaviour {
 						m_HitEffectPack.PlayEffect("2D_Status_Sleep_01");
 
 						string msg = string.Format("수면...");
-						Main.bel.CreateDamageNumETC(msg, this);
+						Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
 					}
 				}
 			}
 
 			// 속도감소, 캐릭터 스턴, 패시브가 적용 될수 있다!.
-			PassiveTable attackerPassive = Main.ࢯ.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
+			PassiveTable attackerPassive = Main.st_GameTableManager.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
             for(int i = 0; i < 2; i++) {
                 if(attackerPassive != null) {
                     PassiveArrayType passiveType = (PassiveArrayType)attackerPassive.ࠚ[i];
@@ -830,8 +830,8 @@ public class Heron : MonoBehaviour {
                                 m_isAttcking = false;
                                 m_HitEffectPack.PlayEffect("2D_Status_Sleep_01");
 
-                                string msg = string.Format("{0}", attackerPassive.bpj[Main.ࢤ.ࡌ]);
-                                Main.bel.CreateDamageNumETC(msg, attackData.ࢃ);
+                                string msg = string.Format("{0}", attackerPassive.bpj[Main.st_UserData.m_LanguageIdx]);
+                                Main.st_DamageNumManager.CreateDamageNumETC(msg, attackData.ࢃ);
                             }
                         }
                     }
@@ -839,7 +839,7 @@ public class Heron : MonoBehaviour {
             }
 
 			// 보스 스킬 시전시 탭을 하면 캔슬시킨다.
-            if(Main.beg.m_StageType == StageType.InfinityDungeon) {
+            if(Main.st_Stage.m_StageType == StageType.InfinityDungeon) {
                 if(attackData.btv == AttackType.Skill && m_CharData.ࡹ.ࢁ == 1) {
                     // With no fourth skill, any Skill hit just clears m_isAttcking. Otherwise a
                     // cancel needs the fourth skill to be the current one.
@@ -853,7 +853,7 @@ public class Heron : MonoBehaviour {
                             string msg = string.Format("보스 스킬을 캔슬 시켰습니다.");
                             if(attackData.ࢿ != null)
                                 attackData.ࢿ.m_CancelSkill = true;
-                            Main.bfs.AddRewardText(msg);
+                            Main.st_RewardTextManager.AddRewardText(msg);
                         }
                     } else {
                         m_isAttcking = false;
@@ -873,7 +873,7 @@ public class Heron : MonoBehaviour {
                             string msg = string.Format("보스 스킬을 캔슬 시켰습니다.");
                             if(attackData.ࢿ != null)
                                 attackData.ࢿ.m_CancelSkill = true;
-                            Main.bfs.AddRewardText(msg);
+                            Main.st_RewardTextManager.AddRewardText(msg);
                         }
                     } else {
                         m_isAttcking = false;
@@ -893,7 +893,7 @@ public class Heron : MonoBehaviour {
             int criDefenceCnt = 0;
             float reduceDamagePercent = 0;
             for(int ifx = 0; ifx < 5; ifx++) {
-                RuneTable rune = Main.ࢯ.Find_RNT_Table(m_CharData.bhd[ifx]);
+                RuneTable rune = Main.st_GameTableManager.Find_RNT_Table(m_CharData.bhd[ifx]);
                 if(rune != null) {
                     switch((RuneBuffArrayType)rune.bob) {
                         case RuneBuffArrayType.IgnoreDamage:
@@ -918,7 +918,7 @@ public class Heron : MonoBehaviour {
                 }
             }
 
-            SpecialWeaponTable specialWeapon = Main.ࢯ.Find_SWT_Table(m_CharData.ࡸ);
+            SpecialWeaponTable specialWeapon = Main.st_GameTableManager.Find_SWT_Table(m_CharData.ࡸ);
             if(specialWeapon != null) {
                 switch((RuneBuffArrayType)specialWeapon.bks) {
                     case RuneBuffArrayType.IgnoreDamage:
@@ -941,7 +941,7 @@ public class Heron : MonoBehaviour {
             }
             
 
-            PassiveTable myPassive = Main.ࢯ.Find_PSV_Table(m_CharData.ࡊ);
+            PassiveTable myPassive = Main.st_GameTableManager.Find_PSV_Table(m_CharData.ࡊ);
             for(int i = 0; i < 2; i++) {
                 if(myPassive != null) {
                     switch((PassiveArrayType)myPassive.ࠚ[i]) {
@@ -962,8 +962,8 @@ public class Heron : MonoBehaviour {
             int petListIndex = 0 + m_iGroup;// 0,1,2,3
             if(!m_isAlly) petListIndex = 4 + m_iGroup; // 4,5,6,7
 
-            int petID = Main.ࠨ.ࡣ[petListIndex];
-            PetTable petTable = Main.ࢯ.Find_PET_Table(petID);
+            int petID = Main.st_BattleManager.m_EnemyPetID[petListIndex];
+            PetTable petTable = Main.st_GameTableManager.Find_PET_Table(petID);
             if(petTable != null) {
                 for(int ifx = 0; ifx < 3; ifx++) {
                     switch((PetPassiveArrayType)petTable.ࢭ[ifx]) {
@@ -982,11 +982,11 @@ public class Heron : MonoBehaviour {
 			for(int ifx = 0; ifx < 4; ifx++) {
                 int index = m_iGroup * 4 + ifx;
                 CharInvenData charData = null;
-                if(m_isAlly) charData  = Main.ࠨ.m_AllyCharsList[index];
-                else charData  = Main.ࠨ.m_EnemyCharsList[index];
+                if(m_isAlly) charData  = Main.st_BattleManager.m_AllyCharsList[index];
+                else charData  = Main.st_BattleManager.m_EnemyCharsList[index];
                 if(charData  != null)
                 {
-                        PassiveTable passive = Main.ࢯ.Find_PSV_Table(charData.ࡊ);
+                        PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.ࡊ);
                         for(int i = 0; i < 2; i++) {
                                 if(passive != null) {
                                         PassiveArrayType passiveType = (PassiveArrayType)passive.ࠚ[i];
@@ -1001,7 +1001,7 @@ public class Heron : MonoBehaviour {
             float hitBackForce = 0;
             if(attackData.ࢃ != null) {
                 for(int ifx = 0; ifx < 5; ifx++) {
-                    RuneTable attackerRune = Main.ࢯ.Find_RNT_Table(attackData.ࢃ.m_CharData.bhd[ifx]);
+                    RuneTable attackerRune = Main.st_GameTableManager.Find_RNT_Table(attackData.ࢃ.m_CharData.bhd[ifx]);
                     if(attackerRune != null) {
                         switch((RuneBuffArrayType)attackerRune.bob) {
                             case RuneBuffArrayType.SkillHitBackForce:
@@ -1016,7 +1016,7 @@ public class Heron : MonoBehaviour {
                     }
                 }
 
-                SpecialWeaponTable attackerWeapon = Main.ࢯ.Find_SWT_Table(attackData.ࢃ.m_CharData.ࡸ);
+                SpecialWeaponTable attackerWeapon = Main.st_GameTableManager.Find_SWT_Table(attackData.ࢃ.m_CharData.ࡸ);
                 if(attackerWeapon != null) {
                     switch((RuneBuffArrayType)attackerWeapon.bks) {
                         case RuneBuffArrayType.SkillHitBackForce:
@@ -1030,7 +1030,7 @@ public class Heron : MonoBehaviour {
                     }
                 }
 
-                attackerPassive  = Main.ࢯ.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
+                attackerPassive  = Main.st_GameTableManager.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
                 for(int i = 0; i < 2; i++) {
                     if(attackerPassive != null) {
                         switch((PassiveArrayType)attackerPassive.ࠚ[i]) {
@@ -1046,10 +1046,10 @@ public class Heron : MonoBehaviour {
                 if(gotMP != 0) {
                     if(attackData.ࢃ != null) {
                         // MP moves from this fighter's side and group to the attacker's.
-                        Main.bew.AddMP(attackData.ࢃ.m_isAlly, attackData.ࢃ.m_iGroup, gotMP);
+                        Main.st_BattleMPManager.AddMP(attackData.ࢃ.m_isAlly, attackData.ࢃ.m_iGroup, gotMP);
                     }
 
-                    Main.bew.AddMP(m_isAlly, m_iGroup, -gotMP);
+                    Main.st_BattleMPManager.AddMP(m_isAlly, m_iGroup, -gotMP);
                 }
             }
 
@@ -1075,7 +1075,7 @@ public class Heron : MonoBehaviour {
 					reflectData.btx = reflectData.ࡒ;
 					reflectData.bty     = attackData.bty;
 					reflectData.ࢡ                = false;
-					reflectData.ࡻ                 = Main.ࢯ.Find_SKT_Table(1);
+					reflectData.ࡻ                 = Main.st_GameTableManager.Find_SKT_Table(1);
 					reflectData.ࢃ                 = attackData.ࢿ;
 					reflectData.ࢿ                 = attackData.ࢃ;
 
@@ -1084,7 +1084,7 @@ public class Heron : MonoBehaviour {
 					attackData.ࢿ.AddDamage(reflectData, reflectData.ࢿ, 0);
 
 					string msg = string.Format("데미지 반사!!");
-					Main.bel.CreateDamageNumETC(msg, this);
+					Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
 				}
 			}
 
@@ -1095,7 +1095,7 @@ public class Heron : MonoBehaviour {
 				if(ductvalue > 0) ductvalue = attackData.ࡒ;
 
 				string msg = string.Format("크리티컬 방어!!");
-				Main.bel.CreateDamageNumETC(msg, this);
+				Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
 			}
 
             rand = Random.Range(0, 100);
@@ -1109,11 +1109,11 @@ public class Heron : MonoBehaviour {
                 ductvalue    = 0;
 
                 string msg = string.Format("데미지 무시");
-                Main.bel.CreateDamageNumETC(msg, this);
+                Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
                 return;
             }
 
-            if(Main.ࠨ.GetArtifactGodMode(this)) {
+            if(Main.st_BattleManager.GetArtifactGodMode(this)) {
                 if(m_isAlly && m_iGroup == 0) {
                     m_HitEffectPack.PlayEffect("2D_Guard_02");
                 }
@@ -1125,7 +1125,7 @@ public class Heron : MonoBehaviour {
 
             AddHP(-ductvalue);
 
-			if(Main.beg.m_StageType == StageType.Raid) {
+			if(Main.st_Stage.m_StageType == StageType.Raid) {
 				// In Raid only crits flash. Elsewhere every hit that gets through flashes.
 				if(attackData.ࢡ) {
 					StartCoroutine(FlashSprites(m_Renderers, 5, 0.05f)); // 색 바꾸기.
@@ -1144,7 +1144,7 @@ public class Heron : MonoBehaviour {
 			if(attacker.m_isAlly) {
                 float force = attackData.ࡻ.ࠓ + hitBackForce;
 
-                if(Main.beg.m_StageType == StageType.LogBridge || Main.beg.m_StageType == StageType.PVP) {
+                if(Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) {
                     force = 1;
                 }
 
@@ -1152,7 +1152,7 @@ public class Heron : MonoBehaviour {
 				LeanTween.moveLocalX(gameObject, targetX, 0.25f).setEase(LeanTweenType.linear).setLoopClamp().setRepeat(1).setOnComplete(HitMoveEndEvent);
 			} else {
 				float force = attackData.ࡻ.ࠓ + hitBackForce;
-				if(Main.beg.m_StageType == StageType.LogBridge || Main.beg.m_StageType == StageType.PVP) {
+				if(Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) {
                 } else if(!m_StateValue.ࣄ) {
                     // Outside PVP and LogBridge, non-boss targets hit by an enemy are pushed four
                     // times as far.
@@ -1164,12 +1164,12 @@ public class Heron : MonoBehaviour {
                     // even in InfinityDungeon.
                     if(m_Transform.localPosition.x > 18000) {
 
-                    } else if(Main.beg.m_StageType == StageType.InfinityDungeon) {
+                    } else if(Main.st_Stage.m_StageType == StageType.InfinityDungeon) {
                         force = 1;
                     }
                 }
 
-                if(Main.beg.m_StageType == StageType.LogBridge || Main.beg.m_StageType == StageType.PVP) {
+                if(Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) {
                     force = 1;
                 }
 
@@ -1183,15 +1183,15 @@ public class Heron : MonoBehaviour {
 		}
 
         // 타격이펙트...
-        if(Main.ࠕ.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
+        if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
             m_HitEffectPack.PlayEffect(attackData.ࡻ.ࢢ);
         }
         
-        if(Main.ࠕ.GetOptionOnOffState(OptionTypeIndex.ShowNormalDamage)) {
-            Main.bel.CreateDamageNum(attackData, ductvalue, attacker);
-        } else if(Main.ࠕ.GetOptionOnOffState(OptionTypeIndex.ShowCriDamage)) {
+        if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ShowNormalDamage)) {
+            Main.st_DamageNumManager.CreateDamageNum(attackData, ductvalue, attacker);
+        } else if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ShowCriDamage)) {
 		    if(attackData.ࢡ) {
-                Main.bel.CreateDamageNum(attackData, ductvalue, attacker);
+                Main.st_DamageNumManager.CreateDamageNum(attackData, ductvalue, attacker);
             }
         }
     }
@@ -1201,7 +1201,7 @@ public class Heron : MonoBehaviour {
 
         float dir = 0;
 
-        float frontLineX  = Main.ࠨ.GetFrontLineX(this); // 캐릭이 갈수 있는 전선을 알아 온다.
+        float frontLineX  = Main.st_BattleManager.GetFrontLineX(this); // 캐릭이 갈수 있는 전선을 알아 온다.
 
 		float range = 10.0f;
 
@@ -1232,7 +1232,7 @@ public class Heron : MonoBehaviour {
         }
 
         // The artifact speed buff scales direction and so scales the step.
-        dir *= Main.ࠨ.GetArtifactAttackSpeedBuff(this);
+        dir *= Main.st_BattleManager.GetArtifactAttackSpeedBuff(this);
 
         float slowPercent = 0;
         bool isBlocked = false;
@@ -1250,7 +1250,7 @@ public class Heron : MonoBehaviour {
 			    pos.x    = -450.0f;
             }
 
-		    if(Main.beg.m_StageType == StageType.InfinityDungeon) {
+		    if(Main.st_Stage.m_StageType == StageType.InfinityDungeon) {
                 if(pos.x > 199000.0f) {
                     pos.x = 199000.0f;
                 }
@@ -1273,7 +1273,7 @@ public class Heron : MonoBehaviour {
 		Vector3 pos = m_Transform.localPosition;
 
 
-		Vector3 basePos = m_BasePos + new Vector3(Main.ࠨ.m_fCurAllyFrontLine, 0.0f, 0.0f);
+		Vector3 basePos = m_BasePos + new Vector3(Main.st_BattleManager.m_fCurAllyFrontLine, 0.0f, 0.0f);
 
         // The fighter walks at bui units per second and stops once within 10 of the base position.
         if(Mathf.Abs(pos.x - basePos.x) > 10.0f) { // 본진으로 이동
@@ -1315,7 +1315,7 @@ public class Heron : MonoBehaviour {
     }
 
     void ProcessSkillAttackPassive(AttackData skillAttack) {
-        PassiveTable passive     = Main.ࢯ.Find_PSV_Table(m_CharData.ࡊ);
+        PassiveTable passive     = Main.st_GameTableManager.Find_PSV_Table(m_CharData.ࡊ);
 
         for(int i = 0; i < 2; i++) {
 
@@ -1337,26 +1337,26 @@ public class Heron : MonoBehaviour {
 
                                 // Only codes 11, 13 and 22 choose a skill table for the extra
                                 // shot.
-                                if(passive.ࠚ[i] == 11)     attack.ࡻ = Main.ࢯ.Find_SKT_Table(78); // 불화살
-                                if(passive.ࠚ[i] == 13)     attack.ࡻ = Main.ࢯ.Find_SKT_Table(79); // 버서커 화살
-                                if(passive.ࠚ[i] == 22)     attack.ࡻ = Main.ࢯ.Find_SKT_Table(80); // 파이어 볼
+                                if(passive.ࠚ[i] == 11)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(78); // 불화살
+                                if(passive.ࠚ[i] == 13)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(79); // 버서커 화살
+                                if(passive.ࠚ[i] == 22)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(80); // 파이어 볼
 
                                 attack.ࢃ = skillAttack.ࢃ;
                                 attack.ࢿ = skillAttack.ࢿ;
 
-                                Main.bep.CreateArrow(attack); // 패시브 스킬 발사...
+                                Main.st_ArrowManager.CreateArrow(attack); // 패시브 스킬 발사...
 
                                 // 강한 공격 문구 띄우기.
-                                string msg = string.Format("{0}", passive.bpj[Main.ࢤ.ࡌ]);
-                                Main.bel.CreateDamageNumETC(msg, skillAttack.ࢃ);
+                                string msg = string.Format("{0}", passive.bpj[Main.st_UserData.m_LanguageIdx]);
+                                Main.st_DamageNumManager.CreateDamageNumETC(msg, skillAttack.ࢃ);
                             }
                         }
                         
                         break;
 
                     case PassiveArrayType.SkillUseAllAllyHealPercent:
-                        for(int ifx = 0; ifx < Main.ࠨ.ࢯ.Count; ifx++) {
-                            Heron x = Main.ࠨ.ࢯ[ifx];
+                        for(int ifx = 0; ifx < Main.st_BattleManager.m_HeronGroup.Count; ifx++) {
+                            Heron x = Main.st_BattleManager.m_HeronGroup[ifx];
 
                             if(x.m_isAlly != m_isAlly) continue;
                             if(x.isDie()) continue;
@@ -1375,7 +1375,7 @@ public class Heron : MonoBehaviour {
                     case PassiveArrayType.SkillCriAddMP:
 
                         if(skillAttack.ࢡ == true) {
-                            Main.bew.AddMP(m_isAlly, m_iGroup, (float)passive.bph[i]);
+                            Main.st_BattleMPManager.AddMP(m_isAlly, m_iGroup, (float)passive.bph[i]);
                         }
                         break;
                 }
@@ -1391,16 +1391,16 @@ public class Heron : MonoBehaviour {
 		}
         
         if(m_AttackData != null) {
-            Main.bep.CreateArrow(m_AttackData);
+            Main.st_ArrowManager.CreateArrow(m_AttackData);
 
             // 타격이펙트...
-            if(Main.ࠕ.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
+            if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
                 m_HitEffectPack.PlayEffect(m_AttackData.ࡻ.bme);
             }
 
 			if(m_AttackData.btw == true) {
 				if(m_AttackData.ࢃ.m_StateValue.ࣄ) {
-					Main.bev.ShockCamera(20.0f);
+					Main.st_BattleMapManager.ShockCamera(20.0f);
 				}
 			}
 
@@ -1423,10 +1423,10 @@ public class Heron : MonoBehaviour {
 
         // For example, x = front line + 100 and y = -20 give 100 + 600 + 200 = 900. Sprite order 5
         // then gives z = -0.905. Lower and further right means a larger offset.
-        int sortOffset   = (int)(m_Transform.localPosition.x - Main.ࠨ.m_fCurAllyFrontLine + 600.0f + m_Transform.localPosition.y * -1.0f * 10.0f);
+        int sortOffset   = (int)(m_Transform.localPosition.x - Main.st_BattleManager.m_fCurAllyFrontLine + 600.0f + m_Transform.localPosition.y * -1.0f * 10.0f);
 
         if(m_isDead)
-             sortOffset   = (int)(m_Transform.localPosition.x - Main.ࠨ.m_fCurAllyFrontLine + 600.0f + m_Transform.localPosition.y * -1.0f * 10.0f);
+             sortOffset   = (int)(m_Transform.localPosition.x - Main.st_BattleManager.m_fCurAllyFrontLine + 600.0f + m_Transform.localPosition.y * -1.0f * 10.0f);
 
         float dieOffset = 0;
         // The dead sink 600 behind the living: the same sprite gives z = -0.305.
@@ -1522,7 +1522,7 @@ public class Heron : MonoBehaviour {
 
 		m_fSkillCoolTime -= Time.deltaTime;
 
-        m_Animator.speed = Main.ࠨ.GetArtifactAttackSpeedBuff(this);
+        m_Animator.speed = Main.st_BattleManager.GetArtifactAttackSpeedBuff(this);
 
         switch(m_CurState) {
             case HeronState.None:
@@ -1561,24 +1561,24 @@ public class Heron : MonoBehaviour {
                 bool canAttack = true;
                 if((m_isAttcking == false && m_fAttackInterval < 0.0f) || m_UseSkillOn) {
                     // For example, ࣃ = 1.5 with a 1.5 speed buff gives one attack per second.
-                    m_fAttackInterval = m_StateValue.ࣃ / Main.ࠨ.GetArtifactAttackSpeedBuff(this);
+                    m_fAttackInterval = m_StateValue.ࣃ / Main.st_BattleManager.GetArtifactAttackSpeedBuff(this);
 
                     int  skillIndex = GetSkillArrayIndex();
 					m_iCurSkillIndex = skillIndex;
-                    SkillTable skill = Main.ࢯ.Find_SKT_Table(m_SkillIDs[skillIndex]);
+                    SkillTable skill = Main.st_GameTableManager.Find_SKT_Table(m_SkillIDs[skillIndex]);
 
-					if(m_isAlly && m_ArmyType == ArmyType.Healer && skillIndex != 3 && Main.ࠨ.GetAliveCnt(true) == 1) { // 아군일때, 힐러가 스킬사용중이 아니고, 힐러 한명만 살아있다...
+					if(m_isAlly && m_ArmyType == ArmyType.Healer && skillIndex != 3 && Main.st_BattleManager.GetAliveCnt(true) == 1) { // 아군일때, 힐러가 스킬사용중이 아니고, 힐러 한명만 살아있다...
 						// Skill table 0 replaces the pick whenever an ally healer is the only ally
 						// alive.
-						skill = Main.ࢯ.Find_SKT_Table(0); // 무조건 기본공격!
+						skill = Main.st_GameTableManager.Find_SKT_Table(0); // 무조건 기본공격!
 					}
 
                     if(skill != null) {
 						Heron target;
 						if(m_iCurSkillIndex == 3)
-							target = Main.ࠨ.SerchTarget(skill.ࠇ, this, true);
+							target = Main.st_BattleManager.SerchTarget(skill.ࠇ, this, true);
 						else
-							target = Main.ࠨ.SerchTarget(skill.ࠇ, this, false);
+							target = Main.st_BattleManager.SerchTarget(skill.ࠇ, this, false);
 
                         // Skills with target type None may go ahead with a null target, which
                         // CreateAttackData stores as is.
@@ -1614,11 +1614,11 @@ public class Heron : MonoBehaviour {
                             }
 
                             // PVE 인트로 화살 스킬 1회 발동...
-                            if(m_StateValue.ࣄ && Main.beg.GetCurStageTable().biw == 10000) {
+                            if(m_StateValue.ࣄ && Main.st_Stage.GetCurStageTable().biw == 10000) {
                                 if(m_isFirstIntroSkill == true) {
                                     m_isFirstIntroSkill = false;
-                                    Main.beo.ShowIntroTip(1);
-                                    Main.bew.AddMP(true, 0, 100);
+                                    Main.st_StageWindowManager.ShowIntroTip(1);
+                                    Main.st_BattleMPManager.AddMP(true, 0, 100);
                                 }
                             }
 
@@ -1626,10 +1626,10 @@ public class Heron : MonoBehaviour {
 
                             // 공격체가 화살인데, 
                             if(m_StateValue.ࠚ.ࡹ.ࢁ == 0 && skillIndex == 3 && m_AttackData != null) {
-                                Main.bep.CreateArrow(m_AttackData);
+                                Main.st_ArrowManager.CreateArrow(m_AttackData);
 
                                 // 타격이펙트...
-                                if(Main.ࠕ.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
+                                if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
                                     m_HitEffectPack.PlayEffect(m_AttackData.ࡻ.bme);
                                 }
 
@@ -1663,7 +1663,7 @@ public class Heron : MonoBehaviour {
 
                     m_HPBarRoot.SetActive(false);
 
-                    ChangeMaterial(Main.ࠨ.m_DieMaterial);
+                    ChangeMaterial(Main.st_BattleManager.m_DieMaterial);
                 }
                 m_fDieTime += Time.deltaTime;
                 
@@ -1689,16 +1689,16 @@ public class Heron : MonoBehaviour {
     }
 
 	IEnumerator FlashSprites(Renderer[] renderers, int count, float interval, bool flag = false) {
-        ChangeMaterial(Main.ࠨ.m_HitMaterial);
+        ChangeMaterial(Main.st_BattleManager.m_HitMaterial);
 
         // After 0.1 s the material follows m_isDead as it is at that moment, so a fighter that
         // died meanwhile gets the die material.
         yield return new WaitForSeconds(0.1f);
 
         if(m_isDead) {
-            ChangeMaterial(Main.ࠨ.m_DieMaterial);
+            ChangeMaterial(Main.st_BattleManager.m_DieMaterial);
         } else {
-            ChangeMaterial(Main.ࠨ.m_NorMaterial);
+            ChangeMaterial(Main.st_BattleManager.m_NorMaterial);
         }
     }
 }

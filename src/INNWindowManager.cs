@@ -233,10 +233,10 @@ public class INNWindowManager : MonoBehaviour
 		// Marks the data dirty so that leaving deck mode or closing the window sends the deck.
 		m_isChangeData = true;
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = m_CurSelectedDeckIndex;
 		
 		// 정보 불러옴.
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 		// Assumes m_CurSelectedDeckIndex is within 20..35.
 		m_CurDeckIndexToggle[m_CurSelectedDeckIndex-20].value = true;
 		
@@ -245,17 +245,17 @@ public class INNWindowManager : MonoBehaviour
 	
 	private void ClickShowRecomDeck()
 	{
-		Main.m_pDeckJosaSoldierInfoWindow.OpenWindow();
+		Main.st_DeckNoticeWindow.OpenWindow();
 	}
 	
 	private void ClickDeckRecom()
 	{
-		Main.m_pRecomDeckWindow.OpenWindow();
+		Main.st_DeckMessageWindow.OpenWindow();
 	}
 	
 	private void ClickStoreHouse()
 	{
-		Main.m_pStoreHouseWindow.OpenWindow();
+		Main.st_StoreHouseWindow.OpenWindow();
 	}
 	
 	private void ClickDeck1()
@@ -268,9 +268,9 @@ public class INNWindowManager : MonoBehaviour
 		// the payload is built later and carries the new deck instead.
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 20;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 20;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck2()
 	{
@@ -278,9 +278,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 21;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 21;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck3()
 	{
@@ -288,9 +288,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 22;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 22;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck4()
 	{
@@ -298,9 +298,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 23;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 23;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck5()
 	{
@@ -308,9 +308,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 24;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 24;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck6()
 	{
@@ -318,9 +318,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 25;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 25;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck7()
 	{
@@ -328,9 +328,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 26;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 26;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}		
 	private void ClickDeck8()
 	{
@@ -338,9 +338,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 27;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 27;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck9()
 	{
@@ -348,9 +348,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 28;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 28;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck10()
 	{
@@ -358,9 +358,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 29;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 29;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck11()
 	{
@@ -368,9 +368,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 30;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 30;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck12()
 	{
@@ -378,9 +378,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 31;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 31;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck13()
 	{
@@ -388,9 +388,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 32;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 32;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	private void ClickDeck14()
 	{
@@ -398,9 +398,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 		
-		Main.PlayInfo.m_CurSelectedDeckIndex = 33;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);	
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 33;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);	
 	}
 	private void ClickDeck15()
 	{
@@ -408,9 +408,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 
-		Main.PlayInfo.m_CurSelectedDeckIndex = 34;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 34;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}
 	
 	private void ClickDeck16()
@@ -419,9 +419,9 @@ public class INNWindowManager : MonoBehaviour
 		
 		StartCoroutine( REQ_ChangeSelectedChar() );
 
-		Main.PlayInfo.m_CurSelectedDeckIndex = 35;
-		m_CurSelectedDeckIndex = Main.PlayInfo.m_CurSelectedDeckIndex;
-		Main.PlayInfo.LoadDeckSetting(Main.PlayInfo.m_CurSelectedDeckIndex);
+		Main.st_CharacterManager.m_CurSelectedDeckIndex = 35;
+		m_CurSelectedDeckIndex = Main.st_CharacterManager.m_CurSelectedDeckIndex;
+		Main.st_CharacterManager.LoadDeckSetting(Main.st_CharacterManager.m_CurSelectedDeckIndex);
 	}		
 	
 	public void FocusCurDeckToggle()
@@ -435,11 +435,11 @@ public class INNWindowManager : MonoBehaviour
 	private void ClickAddInvenSlot()
 	{
 		// 구매 한도 검사.
-		if( Main.UserData.bySlotCount >= 20 )
+		if( Main.st_UserData.bySlotCount >= 20 )
 		{
 			string szErrorText = string.Format( ErrorList.GetErrorText(138) );
 			
-			Main.m_pMainManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
 			return;
 		}
 		
@@ -447,24 +447,24 @@ public class INNWindowManager : MonoBehaviour
 		int[] priceInfo = new int[]{ 100, 1000, 10000, 100000, 100000, 1000000, 10000000, 100000000, 200000000, 300000000, 400000000,
 									 500000000, 600000000, 700000000, 800000000, 900000000, 1000000000, 1100000000, 1200000000, 1300000000, 1400000000};
 		
-		if( !Main.UserData.m_GoldController.isEnoughValue( priceInfo[Main.UserData.bySlotCount] ) )
+		if( !Main.st_UserData.m_GoldController.isEnoughValue( priceInfo[Main.st_UserData.bySlotCount] ) )
 		{
-			string szErrorText = string.Format( ErrorList.GetErrorText(126), priceInfo[Main.UserData.bySlotCount] );
+			string szErrorText = string.Format( ErrorList.GetErrorText(126), priceInfo[Main.st_UserData.bySlotCount] );
 			
-			Main.m_pMainManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
 			return;
 		}
 		
-		string szText = string.Format( ErrorList.GetErrorText(127), priceInfo[Main.UserData.bySlotCount] );
+		string szText = string.Format( ErrorList.GetErrorText(127), priceInfo[Main.st_UserData.bySlotCount] );
 		
 		// Nothing is charged here. The ExpandINN message asks the player to confirm, and the
 		// actual expansion is the REQ_ExpandInn request.
-		Main.m_pMainManager.Add_Message( GameMessageType.ExpandINN, szText ); 		
+		Main.st_MessageBoxManager.Add_Message( GameMessageType.ExpandINN, szText ); 		
 	}
 
 	private void ClickSellHero()
 	{
-		Main.m_pSellMultiFormWindow.OpenWindow();
+		Main.st_SellCharWindow.OpenWindow();
 	}
 
 #region Sort버튼
@@ -615,9 +615,9 @@ public class INNWindowManager : MonoBehaviour
 			}
 			
 			// 다른데 있는건 교체.
-			CharInvenData CurSelectedChar = Main.PlayInfo.FindInvenChar(m_CurSelectedCharUniqueIndex);
+			CharInvenData CurSelectedChar = Main.st_CharacterManager.FindInvenChar(m_CurSelectedCharUniqueIndex);
 			
-			Main.PlayInfo.SetCharacterEx( pValClickSlot.m_CharSlotIndex, CurSelectedChar, true ); 
+			Main.st_CharacterManager.SetCharacterEx( pValClickSlot.m_CharSlotIndex, CurSelectedChar, true ); 
 			m_isChangeData = true;
 		}
 		
@@ -646,7 +646,7 @@ public class INNWindowManager : MonoBehaviour
 		{
 			m_CharSlotInnInfo[i].m_ChangeBtn.gameObject.SetActive( true );
 			
-			if ( Main.PlayInfo.isExistSelectedChar( valIdx ) )
+			if ( Main.st_CharacterManager.isExistSelectedChar( valIdx ) )
 			{
 				m_CharSlotInnInfo[i].m_ChangeBtnLabel.text = "여기로 이동";
 				m_CharSlotInnInfo[i].m_ChangeBtnLabel.color = Color.green;
@@ -707,12 +707,12 @@ public class INNWindowManager : MonoBehaviour
 	{
 		for ( int i=0; i<4; i++ )
 		{
-			m_CharSlotInnInfo[i].SetData( Main.PlayInfo.GetCharacter(i) );
+			m_CharSlotInnInfo[i].SetData( Main.st_CharacterManager.GetCharacter(i) );
 		}
 		
 		// Slot contents changed, so the battle rating is recomputed. It is later sent with
 		// REQ_ChangeSelectedChar.
-		Main.PlayInfo.UpdateMyBattleRating();
+		Main.st_CharacterManager.UpdateMyBattleRating();
 	}
 
 #region OpenWindow
@@ -732,11 +732,11 @@ public class INNWindowManager : MonoBehaviour
 		// 덱 관련.
 		FocusCurDeckToggle();
 		
-		Main.m_FlurryAnalyticsManager.LogScreen("Inn");
+		Main.st_googleAnalytics.LogScreen("Inn");
 		m_pMyPanelManager.BringIn();
 		m_isVisible = true;
 		
-		Main.m_pTutorialManager.ShowTutorialTalk( TutorialType.INN, false );
+		Main.st_OptionWindow.ShowTutorialTalk( TutorialType.INN, false );
 		
 		// The window always opens in normal (non-deck) mode, whatever mode it was closed in.
 		m_isShowDeckMode = false;
@@ -750,13 +750,13 @@ public class INNWindowManager : MonoBehaviour
 	public void CloseWindow()
 	{
 		// 게시판 자동 이동 스트링.
-		Main.m_pFileManager.writeStringToFile(Main.m_pTutorialManager.GetAutoToggleString(), "AutoToggle");
+		Main.st_FileIO.writeStringToFile(Main.st_OptionWindow.GetAutoToggleString(), "AutoToggle");
 		
 		// 창닫기.
 		isChangeCharExistChange();
 		
 		// 메인 슬롯 업데이트.
-		Main.m_pMainWindow.UpdateCharStateWindow();
+		Main.st_LobbyWindowManager.UpdateCharStateWindow();
 
 		m_pMyPanelManager.Dismiss();
 				
@@ -770,7 +770,7 @@ public class INNWindowManager : MonoBehaviour
 	{
 		// Only one lobby request is in flight at a time. This waits, polling every 0.1s, rather
 		// than dropping the request.
-		while ( Main.m_pLobbyNetwork.isSending() )
+		while ( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
@@ -778,26 +778,26 @@ public class INNWindowManager : MonoBehaviour
 		// 서버로 요청할 정보의 타입을 정한다.
 		Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 		m_DicData.Add( "select", "changeselectedchar" );
-		m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
-		m_DicData.Add( "ChangeSelectedCharString", Main.PlayInfo.GetCurSelectedCharString() );
-		m_DicData.Add( "Deck", Main.PlayInfo.GetCurDeckString() );
-		m_DicData.Add( "CurSelectedDeckIndex", Main.PlayInfo.m_CurSelectedDeckIndex.ToString() );
+		m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
+		m_DicData.Add( "ChangeSelectedCharString", Main.st_CharacterManager.GetCurSelectedCharString() );
+		m_DicData.Add( "Deck", Main.st_CharacterManager.GetCurDeckString() );
+		m_DicData.Add( "CurSelectedDeckIndex", Main.st_CharacterManager.m_CurSelectedDeckIndex.ToString() );
 		
 		// [2012/12/17] 캐릭터 설정 변경시 배틀 레이팅도 보내자.
-		m_DicData.Add( "CurBattleRating", Main.UserData.m_UserInfo.CurBattleRating.ToString() );
+		m_DicData.Add( "CurBattleRating", Main.st_UserData.m_UserInfo.CurBattleRating.ToString() );
 		
 		// The whole key/value set goes encrypted in a single "data" field.
 		form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 		
-		Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-		Main.m_pLobbyNetwork.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 			
-		yield return Main.m_pLobbyNetwork.www;
+		yield return Main.st_PHPServerLayer.www;
 		
 		// The reply is dispatched by ParseDownloadData, which presumably calls back into the
 		// matching RES_ method.
-		Main.m_pLobbyNetwork.ReceivePacket();
-		Main.m_pLobbyNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_ChangeSelectedChar(string idx, string values)
@@ -805,7 +805,7 @@ public class INNWindowManager : MonoBehaviour
 		switch(idx)
 		{
 		case "0":
-			Main.m_pMainManager.Add_Message( GameMessageType.NorMessage, "" );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, "" );
 			break;
 		case "2":
 			break;
@@ -997,13 +997,13 @@ public class INNWindowManager : MonoBehaviour
 			return;
 		}
 		
-		Main.m_pMainWindow.UpdateHeroCntLabel();
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 		
 		List<CharInvenData> TempCharInven = new List<CharInvenData>();
 		
-		for( int i=0; i<Main.PlayInfo.m_CharInven.Count; i++ )
+		for( int i=0; i<Main.st_CharacterManager.m_CharInven.Count; i++ )
 		{
-			CharInvenData CurData = Main.PlayInfo.m_CharInven[i];
+			CharInvenData CurData = Main.st_CharacterManager.m_CharInven[i];
 			
 			switch (m_SortingFilterType)
 			{
@@ -1110,16 +1110,16 @@ public class INNWindowManager : MonoBehaviour
 	/// </summary>
 	public void UpdateCharList2()
 	{
-		Main.m_pMainWindow.UpdateHeroCntLabel();
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 		
 		// 리스트 내의 모든 슬롯 초기화.
 		ClearList();
 		
 		List<CharInvenData> TempCharInven = new List<CharInvenData>();
 		
-		for( int i=0; i<Main.PlayInfo.m_CharInven.Count; i++ )
+		for( int i=0; i<Main.st_CharacterManager.m_CharInven.Count; i++ )
 		{
-			CharInvenData CurData = Main.PlayInfo.m_CharInven[i];
+			CharInvenData CurData = Main.st_CharacterManager.m_CharInven[i];
 			
 			switch (m_SortingFilterType)
 			{
@@ -1243,7 +1243,7 @@ public class INNWindowManager : MonoBehaviour
 	// 용병단 확장.
 	public IEnumerator REQ_ExpandInn()
 	{
-		while ( Main.m_pLobbyNetwork.isSending() )
+		while ( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
@@ -1251,17 +1251,17 @@ public class INNWindowManager : MonoBehaviour
 		// 서버로 요청할 정보의 타입을 정한다.
 		Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 		m_DicData.Add( "select", "expandinn" );
-		m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+		m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 		
 		form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 		
-		Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-		Main.m_pLobbyNetwork.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 			
-		yield return Main.m_pLobbyNetwork.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pLobbyNetwork.ReceivePacket();
-		Main.m_pLobbyNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 		
 	// 용병단 확장.
@@ -1287,19 +1287,19 @@ public class INNWindowManager : MonoBehaviour
 				long szGold = long.Parse(sData[nCnt][1]);
 				int a_Jewel = int.Parse(sData[nCnt][2]);
 				
-				Main.UserData.m_GoldController.SetValue(szGold);
-				Main.UserData.bySlotCount = a_Jewel;
+				Main.st_UserData.m_GoldController.SetValue(szGold);
+				Main.st_UserData.bySlotCount = a_Jewel;
 			}
 
 			string szErrorText = string.Format( ErrorList.GetErrorText(253) );
 			
 			// UI 업뎃.
-			Main.m_pMainWindow.UpdateHeroCntLabel();
+			Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 
-			Main.m_pMainManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, szErrorText ); 
 			break;
 		default:
-			Main.m_pMainManager.Add_Message( GameMessageType.NorMessage, "RES_ExpandInn "+idx );  
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, "RES_ExpandInn "+idx );  
 			break;
 		}
 			
@@ -1309,7 +1309,7 @@ public class INNWindowManager : MonoBehaviour
 	// 캐릭터 잠금 처리.
 	public IEnumerator REQ_setcharlock(int UniqueIndex, int isLock)
 	{
-		while ( Main.m_pLobbyNetwork.isSending() )
+		while ( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
@@ -1317,20 +1317,20 @@ public class INNWindowManager : MonoBehaviour
 		// 서버로 요청할 정보의 타입을 정한다.
 		Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 		m_DicData.Add( "select", "setcharlock" );
-		m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+		m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 		// The request uses these keys and values in the order shown. The server reads them by key.
 		m_DicData.Add( "isLock", UniqueIndex.ToString() );
 		m_DicData.Add( "UniqueIndex", isLock.ToString() );
 		
 		form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 		
-		Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-		Main.m_pLobbyNetwork.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 			
-		yield return Main.m_pLobbyNetwork.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pLobbyNetwork.ReceivePacket();
-		Main.m_pLobbyNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 		
 	// 캐릭터 잠금 처리.
@@ -1355,7 +1355,7 @@ public class INNWindowManager : MonoBehaviour
 				int a_iUnique = int.Parse(sData[nCnt][1]);
 				int a_isLock = int.Parse(sData[nCnt][2]);
 				
-				CharInvenData data = Main.PlayInfo.FindInvenChar( a_iUnique );
+				CharInvenData data = Main.st_CharacterManager.FindInvenChar( a_iUnique );
 				
 				if ( data != null )
 				{
@@ -1375,7 +1375,7 @@ public class INNWindowManager : MonoBehaviour
 	// 캐릭터 스킬 레벨업 처리.
 	public IEnumerator REQ_skilllevelup(SkillLevelUpSlot levelup)
 	{
-		while ( Main.m_pLobbyNetwork.isSending() )
+		while ( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
@@ -1383,7 +1383,7 @@ public class INNWindowManager : MonoBehaviour
 		// 서버로 요청할 정보의 타입을 정한다.
 		Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 		m_DicData.Add( "select", "skilllevelup" );
-		m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+		m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 		m_DicData.Add( "LevelUpValue", levelup.m_LevelUpValue.ToString() );
 		m_DicData.Add( "NeedPrice", levelup.m_LevelUpPrice.ToString() );
 		// Targets the hero on the info card, not the list selection. The card must hold a hero.
@@ -1391,13 +1391,13 @@ public class INNWindowManager : MonoBehaviour
 		
 		form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 		
-		Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-		Main.m_pLobbyNetwork.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 			
-		yield return Main.m_pLobbyNetwork.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pLobbyNetwork.ReceivePacket();
-		Main.m_pLobbyNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 		
 	// 캐릭터 스킬 레벨업 처리.
@@ -1424,9 +1424,9 @@ public class INNWindowManager : MonoBehaviour
 				int a_Skillpoint = int.Parse(sData[nCnt][2]);
 				long szGold = long.Parse(sData[nCnt][3]);
 					
-				Main.UserData.m_GoldController.SetValue(szGold);
+				Main.st_UserData.m_GoldController.SetValue(szGold);
 				
-				CharInvenData data = Main.PlayInfo.FindInvenChar( a_iUnique );
+				CharInvenData data = Main.st_CharacterManager.FindInvenChar( a_iUnique );
 				
 				if ( data != null )
 				{
@@ -1446,7 +1446,7 @@ public class INNWindowManager : MonoBehaviour
 	// 캐릭터 보관함.
 	public IEnumerator REQ_setcharstore(int UniqueIndex, int isLock)
 	{
-		while ( Main.m_pLobbyNetwork.isSending() )
+		while ( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
 		
 		WWWForm form = new WWWForm();
@@ -1454,19 +1454,19 @@ public class INNWindowManager : MonoBehaviour
 		// 서버로 요청할 정보의 타입을 정한다.
 		Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 		m_DicData.Add( "select", "setcharstore" );
-		m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+		m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 		m_DicData.Add( "isLock", UniqueIndex.ToString() );
 		m_DicData.Add( "UniqueIndex", isLock.ToString() );
 		
 		form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 		
-		Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-		Main.m_pLobbyNetwork.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 			
-		yield return Main.m_pLobbyNetwork.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_pLobbyNetwork.ReceivePacket();
-		Main.m_pLobbyNetwork.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 		
 	// 캐릭터 보관함.
@@ -1492,7 +1492,7 @@ public class INNWindowManager : MonoBehaviour
 				int a_iUnique = int.Parse(sData[nCnt][1]);
 				int a_isStore = int.Parse(sData[nCnt][2]);
 				
-				CharInvenData data = Main.PlayInfo.FindInvenChar( a_iUnique );
+				CharInvenData data = Main.st_CharacterManager.FindInvenChar( a_iUnique );
 				
 				if ( data != null )
 				{
@@ -1503,13 +1503,13 @@ public class INNWindowManager : MonoBehaviour
 				// storehouse list. Each window is refreshed and marked as if sorted.
 				if ( a_isStore == 2 )
 				{
-					Main.m_pHeroMultiFormWindow.UpdateCharList();
-					Main.m_pHeroMultiFormWindow.m_ClickSortBtn = true;
+					Main.st_DeckWindowManager.UpdateCharList();
+					Main.st_DeckWindowManager.m_ClickSortBtn = true;
 				}
 				if ( a_isStore == 1 )
 				{
-					Main.m_pStoreHouseWindow.UpdateCharList();
-					Main.m_pStoreHouseWindow.m_ClickSortBtn = true;
+					Main.st_StoreHouseWindow.UpdateCharList();
+					Main.st_StoreHouseWindow.m_ClickSortBtn = true;
 				}
 				
 				m_CharCardInfoSlot.UpdateWindow();
@@ -1527,27 +1527,27 @@ public class INNWindowManager : MonoBehaviour
 	{
 		// Unlike the requests above, this one is dropped rather than queued if another request is
 		// still sending.
-		if ( !Main.m_pLobbyNetwork.isSending() )
+		if ( !Main.st_PHPServerLayer.isSending() )
 		{
 			WWWForm form = new WWWForm();
 			
 			// 서버로 요청할 정보의 타입을 정한다.
 			Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 			m_DicData.Add( "select", "passiveopen" );
-			m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+			m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 			m_DicData.Add( "ArmyType", a_data.ChtData.byKind.ToString() );
 			m_DicData.Add( "DefaultGrade", a_data.ChtData.DefaultGrade.ToString() );
 			m_DicData.Add( "UniqueIndex", a_data.iUniqueIndex.ToString() );
 			
 			form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 			
-			Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-			Main.m_pLobbyNetwork.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 				
-			yield return Main.m_pLobbyNetwork.www;
+			yield return Main.st_PHPServerLayer.www;
 			
-			Main.m_pLobbyNetwork.ReceivePacket();
-			Main.m_pLobbyNetwork.ParseDownloadData();
+			Main.st_PHPServerLayer.ReceivePacket();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 		
@@ -1575,9 +1575,9 @@ public class INNWindowManager : MonoBehaviour
 				int a_iPassive = int.Parse(sData[nCnt][2]);
 				int a_Jewel = int.Parse(sData[nCnt][3]);
 				
-				Main.UserData.m_JewelController.SetValue(a_Jewel);
+				Main.st_UserData.m_JewelController.SetValue(a_Jewel);
 				
-				CharInvenData data = Main.PlayInfo.FindInvenChar( a_iUnique );
+				CharInvenData data = Main.st_CharacterManager.FindInvenChar( a_iUnique );
 				
 				if ( data != null )
 				{
@@ -1585,7 +1585,7 @@ public class INNWindowManager : MonoBehaviour
 				}
 				
 				m_CharCardInfoSlot.UpdateWindow();
-				Main.m_pSkillSetWindow.UpdateWindow();
+				Main.st_CharCardWindow.UpdateWindow();
 				m_pCharReuseGrid.UpdateAllCellData();
 			}
 			break;
@@ -1600,14 +1600,14 @@ public class INNWindowManager : MonoBehaviour
 	public IEnumerator REQ_passivereset(CharInvenData a_data, int checkType, int DecPieceCnt )
 	{
 		// Dropped, not queued, while another request is sending.
-		if ( !Main.m_pLobbyNetwork.isSending() )
+		if ( !Main.st_PHPServerLayer.isSending() )
 		{
 			WWWForm form = new WWWForm();
 			
 			// 서버로 요청할 정보의 타입을 정한다.
 			Dictionary<string, string> m_DicData = new Dictionary<string, string>();
 			m_DicData.Add( "select", "passivereset" );
-			m_DicData.Add( "UserID", Main.UserData.m_UserInfo.UserID );
+			m_DicData.Add( "UserID", Main.st_UserData.m_UserInfo.UserID );
 			m_DicData.Add( "ArmyType", a_data.ChtData.byKind.ToString() );
 			m_DicData.Add( "DefaultGrade", a_data.ChtData.DefaultGrade.ToString() );
 			m_DicData.Add( "UniqueIndex", a_data.iUniqueIndex.ToString() );
@@ -1618,13 +1618,13 @@ public class INNWindowManager : MonoBehaviour
 			
 			form.AddField("data", AES256.GetEncryptString(m_DicData)) ;
 			
-			Main.m_pLobbyNetwork.www = new WWW(Main.m_pLobbyNetwork.LobbyURL, form);
-			Main.m_pLobbyNetwork.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 				
-			yield return Main.m_pLobbyNetwork.www;
+			yield return Main.st_PHPServerLayer.www;
 			
-			Main.m_pLobbyNetwork.ReceivePacket();
-			Main.m_pLobbyNetwork.ParseDownloadData();
+			Main.st_PHPServerLayer.ReceivePacket();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 		
@@ -1652,7 +1652,7 @@ public class INNWindowManager : MonoBehaviour
 				int a_DecPieceCnt = int.Parse(sData[nCnt][3]);
 				
 				// 구슬 감소.
-				CharTable temp = Main.TableData.Find_CHT_Table( a_TempCardIDX );
+				CharTable temp = Main.st_GameTableManager.Find_CHT_Table( a_TempCardIDX );
 				
 				if( temp != null )
 				{
@@ -1661,7 +1661,7 @@ public class INNWindowManager : MonoBehaviour
 					temp.byPieceCnt -= a_DecPieceCnt;
 				}
 				
-				CharInvenData data = Main.PlayInfo.FindInvenChar( a_iUnique );
+				CharInvenData data = Main.st_CharacterManager.FindInvenChar( a_iUnique );
 				
 				if ( data != null )
 				{
@@ -1670,7 +1670,7 @@ public class INNWindowManager : MonoBehaviour
 				}
 				
 				m_CharCardInfoSlot.UpdateWindow();
-				Main.m_pSkillSetWindow.UpdateWindow();
+				Main.st_CharCardWindow.UpdateWindow();
 				m_pCharReuseGrid.UpdateAllCellData();
 			}
 			break;

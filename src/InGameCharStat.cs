@@ -56,21 +56,21 @@ public class InGameCharStat : MonoBehaviour
         // The grade picks the frame sprite, e.g. grade 3 gives "box_3grade".
         m_GradeBG.spriteName = string.Format("box_{0}grade", m_Heron.m_pCUT.m_iGradeType);
         m_FaceSprite.spriteName = m_Heron.m_pCUT.m_pCHT.m_FaceSpriteName;
-        m_LevelLabel.text = string.Format("Lv.{0}", Main.BM.GetLevel(m_Heron.m_pCUT.m_iExp));
+        m_LevelLabel.text = string.Format("Lv.{0}", Main.st_CharacterManager.GetLevel(m_Heron.m_pCUT.m_iExp));
 
-        float atk = Main.BM.GetAttackPoint(m_Heron.m_pCUT, true);
-        float def = Main.BM.GetAttackPoint(m_Heron.m_pCUT, false);
+        float atk = Main.st_CharacterManager.GetAttackPoint(m_Heron.m_pCUT, true);
+        float def = Main.st_CharacterManager.GetAttackPoint(m_Heron.m_pCUT, false);
 
         m_AtkLabel.text = string.Format("{0:N0}", def);
         m_HPLabel.text = string.Format("{0:N0}", m_Heron.m_HeronBm.m_fHP);
 
         // The exp animation starts from the exp held now; later gains are eased in from here.
         m_FinalExp = m_Heron.m_pCUT.m_iExp;
-        m_ProgressLevel = Main.BM.GetLevel((int)m_FinalExp);
+        m_ProgressLevel = Main.st_CharacterManager.GetLevel((int)m_FinalExp);
 
-        m_ExpBar.value = Main.BM.GetExpGauge((int)m_FinalExp);
+        m_ExpBar.value = Main.st_CharacterManager.GetExpGauge((int)m_FinalExp);
 
-        if (Main.SM.m_StageType == EnterStageType.Stage)
+        if (Main.st_Stage.m_StageType == EnterStageType.Stage)
         {
             m_ExpBar.gameObject.SetActive(true);
         }
@@ -90,7 +90,7 @@ public class InGameCharStat : MonoBehaviour
                 {
                     option = true;
 
-                    BuffTable bft = Main.TM.m_BUF[m_Heron.m_pCUT.m_iEnchantOptionIndex[i]];
+                    BuffTable bft = Main.st_GameTableManager.m_BUF[m_Heron.m_pCUT.m_iEnchantOptionIndex[i]];
                     if (bft != null)
                     {
                        div += (float)m_Heron.m_pCUT.m_iEnchantOptionValue[i] / (float)bft.m_iMaxValue;
@@ -129,7 +129,7 @@ public class InGameCharStat : MonoBehaviour
     }
     void UpdateStageType()
     {
-        if (!Main.IngameUI.m_isVisible)
+        if (!Main.st_StageWindowManager.m_isVisible)
         {
             return;
         }
@@ -152,7 +152,7 @@ public class InGameCharStat : MonoBehaviour
             m_HpBar.value = (float)m_Heron.m_HeronBm.m_fHP / (float)m_Heron.m_HeronBm.m_fMaxHP;
         }
 
-        if (Main.StatM.m_UserInfo.m_NickName == "TestUser")
+        if (Main.st_UserData.m_UserInfo.m_NickName == "TestUser")
         {
             m_AttackDamageLabel.text = string.Format("{0:N0}", m_Heron.m_HeronBm.m_fAttackDamage);
         }
@@ -162,8 +162,8 @@ public class InGameCharStat : MonoBehaviour
     {
         bool isResultWindow = false;
 
-        if ( Main.StageResultUI.m_isVisible == true||
-            Main.RaidResultUI.m_isVisible == true)
+        if ( Main.st_StageResultWindow.m_isVisible == true||
+            Main.st_RaidResultWindow.m_isVisible == true)
         {
             isResultWindow = true;
             
@@ -199,7 +199,7 @@ public class InGameCharStat : MonoBehaviour
             m_FinalExp = Mathf.Lerp(m_FinalExp, m_Heron.m_pCUT.m_iExp, m_TimeForIncrease / 3.0f);
             m_TimeForIncrease += Time.deltaTime;
 
-            int tempLevel = Main.BM.GetLevel((int)m_FinalExp);
+            int tempLevel = Main.st_CharacterManager.GetLevel((int)m_FinalExp);
             // Each level crossed during the climb updates the label and plays the level-up effect
             // again.
             if (tempLevel != m_ProgressLevel)
@@ -213,7 +213,7 @@ public class InGameCharStat : MonoBehaviour
 
         }
 
-        m_ExpBar.value = Main.BM.GetExpGauge((int)m_FinalExp);
+        m_ExpBar.value = Main.st_CharacterManager.GetExpGauge((int)m_FinalExp);
     
     }
 
@@ -239,9 +239,9 @@ public class InGameCharStat : MonoBehaviour
         // 텍스트 결정 부분 
         m_GetExpValueLabel.text = string.Format("+{0:N0}", expValue);
         
-        int heroLevel = Main.BM.GetLevel(m_Heron.m_pCUT.m_iExp);
+        int heroLevel = Main.st_CharacterManager.GetLevel(m_Heron.m_pCUT.m_iExp);
 
-        int maxHeroLevel = Main.BM.GetMaxLevel(m_Heron.m_pCUT.m_iGradeType);
+        int maxHeroLevel = Main.st_CharacterManager.GetMaxLevel(m_Heron.m_pCUT.m_iGradeType);
         if (heroLevel >= maxHeroLevel)
         {
             m_GetExpValueLabel.text = string.Format("{0}", "Max");

@@ -66,7 +66,7 @@ public class InGameSkillBtn : MonoBehaviour
         {
             // A unit summon needs at least costNum total in-game gold. Otherwise the click is
             // ignored.
-            if (Main.m_UserData.m_InGameTotalGoldController.GetValue() < m_pBST.costNum)
+            if (Main.st_UserData.m_InGameTotalGoldController.GetValue() < m_pBST.costNum)
                 return;
         }
 

@@ -37,8 +37,8 @@ public class InfinityDungeonResultWindow : MonoBehaviour
 		// Closes first, then moves to the lobby and reopens the dungeon window, so the player
 		// lands back on the dungeon entry screen.
 		CloseWindow();
-		Main.LobbyManager.SetState(LOBBYSTATE.LOBBY);
-		Main.InfinityDungeonWindow.OpenWindow();
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
+		Main.st_InfinityDungeonWindow.OpenWindow();
 	}
 
 	public void OpenWindow(InfinityDungeonBossData resData)

@@ -86,7 +86,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		tNewBattleData.m_StageChapter = 0;		
 		tNewBattleData.m_StageDifficult = 101;		
 		tNewBattleData.m_RecommandedLevel = 120;		
-		Main.ins.m_TeamSelectWindow.OpenWindow( tNewBattleData,"무한던전", StageType.InfinityDungeon,0);		
+		Main.st_DeckWindowManager.OpenWindow( tNewBattleData,"무한던전", StageType.InfinityDungeon,0);		
 	}
 
 	/// <summary>
@@ -95,7 +95,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 	/// </summary>
 	void OpenInfinityDungeonStage()
 	{
-		Main.ins.m_StageManager.m_StageType = StageType.InfinityDungeon;
+		Main.st_Stage.m_StageType = StageType.InfinityDungeon;
 
 		StageStateTable tNewBattleData = new StageStateTable();
 		
@@ -107,7 +107,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		tNewBattleData.m_stageName = "InfinityDungeon";
 		
-		Main.ins.m_StageManager.OpenStage(tNewBattleData);
+		Main.st_Stage.OpenStage(tNewBattleData);
 	}
 
 	/// <summary>
@@ -301,7 +301,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		// All requests share Main.ins.www_Cs. Each one polls every 0.1 s until the previous
 		// request is done, so only one is in flight at a time.
-		while( Main.ins.www_Cs.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -311,20 +311,20 @@ public class InfinityDungeonWindow : MonoBehaviour
 		DataList = new Dictionary<string, string>();
 		DataList.Add( "select", "infinitydungeonranking" );
 		
-		DataList.Add( "UserID", Main.ins.m_UserInfo.m_UserId );
+		DataList.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserId );
 		
 		dic.AddField("data",  AES256.GetEncryptString( DataList ) );
 		
-		Main.ins.www_Cs.www = new WWW(Main.ins.www_Cs.serverAddress, dic);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, dic);
 		
-		Main.ins.www_Cs.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
 		//대기
-		yield return Main.ins.www_Cs.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.ins.www_Cs.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.ins.www_Cs.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -339,7 +339,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		{		
 		case "0": //처리되지않은 예외발생
 			
-			Main.ins.m_ErrorManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
 			break;
 		case "1": //로그인 실패. ID 또는 pw 오류 
 
@@ -393,7 +393,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		Dictionary<string, string> DataList;
 		
-		while( Main.ins.www_Cs.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -403,24 +403,24 @@ public class InfinityDungeonWindow : MonoBehaviour
 		DataList = new Dictionary<string, string>();
 		DataList.Add( "select", "startinfinitydungeon" );
 		
-		DataList.Add( "UserID", Main.ins.m_UserInfo.m_UserId );
+		DataList.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserId );
 
-		DataList.Add( "StageStartCnt", Main.ins.m_UserInfo.m_StageStartCnt.ToString());
+		DataList.Add( "StageStartCnt", Main.st_UserData.m_UserInfo.m_StageStartCnt.ToString());
 
 		DataList.Add( "VerCheck12", "check" );
 		
 		dic.AddField("data",  AES256.GetEncryptString( DataList ) );
 		
-		Main.ins.www_Cs.www = new WWW(Main.ins.www_Cs.serverAddress, dic);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, dic);
 		
-		Main.ins.www_Cs.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
 		//대기
-		yield return Main.ins.www_Cs.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.ins.www_Cs.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.ins.www_Cs.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -433,7 +433,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		{		
 		case "0": //처리되지않은 예외발생
 			
-			Main.ins.m_ErrorManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
 			break;
 		case "1": //로그인 실패. ID 또는 pw 오류 
 			
@@ -453,14 +453,14 @@ public class InfinityDungeonWindow : MonoBehaviour
 			for( int i=0; i<d.Length-1; ++i )
 			{
 				
-				Main.ins.m_StageManager.m_StageType = StageType.InfinityDungeon;
+				Main.st_Stage.m_StageType = StageType.InfinityDungeon;
 				
-				Main.ins.m_UserInfo.m_StageStartCnt = int.Parse(d[i][1]);
+				Main.st_UserData.m_UserInfo.m_StageStartCnt = int.Parse(d[i][1]);
 
 				//스카이 갯수 반영
 				int sky = int.Parse( d[i][2] );
 
-				Main.ins.m_RaidTicketController.SetValue(sky);
+				Main.st_UserData.m_RaidTicketController.SetValue(sky);
 
 				ServerStageStartInfo info = new ServerStageStartInfo();
 				info.m_StageStartCnt = 0;
@@ -472,11 +472,11 @@ public class InfinityDungeonWindow : MonoBehaviour
 				
 				m_InfinityDungeonBossData.m_StageStartCnt = 120;
 				
-				Main.ins.m_StageManager.SetServerStageStartInfo(info);
+				Main.st_BattleManager.SetServerStageStartInfo(info);
 				
 			}
 			
-			Main.ins.m_StageManager.ResetGroupInfo();
+			Main.st_BattleManager.ResetGroupInfo();
 			
 			OpenInfinityDungeonStage(); 
 
@@ -496,7 +496,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		Dictionary<string, string> DataList;
 		
-		while( Main.ins.www_Cs.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -506,11 +506,11 @@ public class InfinityDungeonWindow : MonoBehaviour
 		DataList = new Dictionary<string, string>();
 		DataList.Add( "select", "endinfinitydungeon" );
 		
-		DataList.Add( "UserID", Main.ins.m_UserInfo.m_UserId );
+		DataList.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserId );
 
-		DataList.Add( "StageStartCnt", Main.ins.m_UserInfo.m_StageStartCnt.ToString());
+		DataList.Add( "StageStartCnt", Main.st_UserData.m_UserInfo.m_StageStartCnt.ToString());
 
-		ServerStageStartInfo info2 = Main.ins.m_StageManager.GetClientStageStartInfo();
+		ServerStageStartInfo info2 = Main.st_BattleManager.GetClientStageStartInfo();
 		DataList.Add( "AttackPoint", info2.m_AttackPoint.ToString() );
 
 		// Seconds since the play time stored in the client start info, truncated to an int,
@@ -521,16 +521,16 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		dic.AddField("data",  AES256.GetEncryptString( DataList ) );
 		
-		Main.ins.www_Cs.www = new WWW(Main.ins.www_Cs.serverAddress, dic);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, dic);
 		
-		Main.ins.www_Cs.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
 		//대기
-		yield return Main.ins.www_Cs.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.ins.www_Cs.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.ins.www_Cs.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -543,7 +543,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		{		
 		case "0": //처리되지않은 예외발생
 			
-			Main.ins.m_ErrorManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty); 
 			break;
 		case "1": //로그인 실패. ID 또는 pw 오류 
 
@@ -560,11 +560,11 @@ public class InfinityDungeonWindow : MonoBehaviour
 			
 			for( int i=0; i<d.Length-1; ++i )
 			{						
-				Main.ins.m_UserInfo.m_StageStartCnt = int.Parse(d[i][1]);
+				Main.st_UserData.m_UserInfo.m_StageStartCnt = int.Parse(d[i][1]);
 				m_InfinityDungeonBossData.m_ClearTime = (ObscuredInt)( int.Parse(d[i][2]));
 				m_InfinityDungeonBossData.m_TotalDmg = long.Parse(d[i][3]);
 				
-				Main.ins.m_DungeonResultWindow.OpenWindow(m_InfinityDungeonBossData);
+				Main.st_InfinityDungeonResultWindow.OpenWindow(m_InfinityDungeonBossData);
 			}
 			break;
 		}

@@ -45,7 +45,7 @@ public class IngameSkillSlot : MonoBehaviour
             int b = m_pOwner.m_pCUT.m_pCHT.m_iSkillIndex[3];
 
             
-            m_pSKT = Main.TM.Find_SKT_Table(b);
+            m_pSKT = Main.st_GameTableManager.Find_SKT_Table(b);
             ObscuredFloat skillCost = m_pOwner.m_HeronBm.m_SkillCost;
 
             if (m_pSKT != null)
@@ -61,7 +61,7 @@ public class IngameSkillSlot : MonoBehaviour
                     m_SkillSprite.spriteName = string.Format("skill_icon_empty");
                 }
 
-                m_SkillNameLabel.text = m_pSKT.m_Name[(int)Main.StatM.Language];
+                m_SkillNameLabel.text = m_pSKT.m_Name[(int)Main.st_UserData.m_LanguageIdx];
                 m_SkillCoolTimeLeftTime = 0.0f;
 
                 m_CoolTimeSlider.gameObject.SetActive(true);
@@ -93,7 +93,7 @@ public class IngameSkillSlot : MonoBehaviour
     {
 
         // Only accepted while the room is in PLAYING state.
-        if (Main.SM.GetState() != GAMEROOMSTATE.PLAYING)
+        if (Main.st_Stage.GetState() != GAMEROOMSTATE.PLAYING)
         {       
             return;
         }
@@ -113,13 +113,13 @@ public class IngameSkillSlot : MonoBehaviour
         ObscuredFloat skillCost = m_pOwner.m_HeronBm.m_SkillCost;
 
         // The check uses the cost minus 0.5, so a cost of 3.0 is tested as 2.5.
-        if (Main.MpM.isMpEnough(m_pOwner.m_isAlly, m_pOwner.m_iGroup, skillCost - 0.5f))
+        if (Main.st_BattleMPManager.isMpEnough(m_pOwner.m_isAlly, m_pOwner.m_iGroup, skillCost - 0.5f))
         {
 
             bool isSkill = true;
 
             Heron serchedHeron;
-            serchedHeron = Main.BattleM.SerchTarget(m_pSKT.m_SearchTargetType, m_pOwner, true);
+            serchedHeron = Main.st_BattleManager.SerchTarget(m_pSKT.m_SearchTargetType, m_pOwner, true);
 
             // Skills that need a target are blocked when none is found. Type None skips this.
             if (m_pSKT.m_SearchTargetType != SearchTargetType.None)
@@ -140,7 +140,7 @@ public class IngameSkillSlot : MonoBehaviour
                     m_pOwner.m_UseSkillOn = true;
                     m_SkillCoolTimeLeftTime = m_SkillCoolTime;
 
-                    PassiveTable psvPassiveTable = Main.TM.Find_PSV_Table(m_pOwner.m_pCUT.m_iPassiveIndex);
+                    PassiveTable psvPassiveTable = Main.st_GameTableManager.Find_PSV_Table(m_pOwner.m_pCUT.m_iPassiveIndex);
 
                     // Only the first two passive entries are checked. When the no-MP counter
                     // reaches the passive's value, the counter resets and this use costs nothing.
@@ -157,9 +157,9 @@ public class IngameSkillSlot : MonoBehaviour
                                         m_pOwner.m_iPassiveNoMPSkillAttackCnt = 0;
                                         skillCost = 0.0f;
 
-										string damNum = string.Format( "{0}", psvPassiveTable.m_Desc[(int)Main.StatM.Language]); 
+										string damNum = string.Format( "{0}", psvPassiveTable.m_Desc[(int)Main.st_UserData.m_LanguageIdx]); 
 
-                                        Main.DamageNumM.CreateDamageNumETC(damNum, m_pOwner);
+                                        Main.st_DamageNumManager.CreateDamageNumETC(damNum, m_pOwner);
                                     }
                                }
                        
@@ -171,12 +171,12 @@ public class IngameSkillSlot : MonoBehaviour
 
                     // Mana is removed by adding a negative amount. It is zero when the passive
                     // above fired.
-                    Main.MpM.AddMP(m_pOwner.m_isAlly, m_pOwner.m_iGroup, -skillCost);
+                    Main.st_BattleMPManager.AddMP(m_pOwner.m_isAlly, m_pOwner.m_iGroup, -skillCost);
 
                     // 헤븐패스 스킬사용 갯수
                     if (m_pOwner.m_iGroup == 0 && m_pOwner.m_isAlly == true)
                     {
-                        Main.AchievementM.AddAchievementCnt(5, 1);
+                        Main.st_AchievementListWindow.AddAchievementCnt(5, 1);
                     }
                 }
              }
@@ -198,7 +198,7 @@ public class IngameSkillSlot : MonoBehaviour
         if (m_delta > 0.0f)
             return;
 
-        if (Main.SM.m_StageType == EnterStageType.Stage)
+        if (Main.st_Stage.m_StageType == EnterStageType.Stage)
         {
             m_delta = 1.5f;
         }
@@ -207,7 +207,7 @@ public class IngameSkillSlot : MonoBehaviour
             m_delta = 0.1f;
         }
         // 시리즈가 Auto 눌린 시리즈 인지 체크 ....
-        bool autoOn = Main.BattleM.SerieseAutoOn[m_iSeriesGroupIndex];
+        bool autoOn = Main.st_BattleManager.SerieseAutoOn[m_iSeriesGroupIndex];
         if(!autoOn)
         {
             return;
@@ -216,7 +216,7 @@ public class IngameSkillSlot : MonoBehaviour
         // -1 means no per-slot toggle, so only the series auto flag applies.
         if ( m_AutoToggleIndex != -1)
         {
-            if (Main.IngameUI.m_AutoToggles[m_AutoToggleIndex].value == false)
+            if (Main.st_StageWindowManager.m_AutoToggles[m_AutoToggleIndex].value == false)
             {
                 return;
             }
@@ -226,7 +226,7 @@ public class IngameSkillSlot : MonoBehaviour
         {
             case SearchTargetType.WeekAlly:
                 {
-                    Heron weekAlly =  Main.BattleM.SearchWeekAllyTarget(m_pOwner, false);
+                    Heron weekAlly =  Main.st_BattleManager.SearchWeekAllyTarget(m_pOwner, false);
                     if (weekAlly != null)
                     {
                         float per = (float)weekAlly.m_HeronBm.m_fHP / (float)weekAlly.m_HeronBm.m_fMaxHP;
@@ -243,7 +243,7 @@ public class IngameSkillSlot : MonoBehaviour
 
         // 적의 갯수를 체크해서 지정된 갯수보다 더 많으면 스킬을 사용한다...
         {
-            int count = Main.BattleM.GetMultiSkillTargetInEnemyCnt(m_pOwner, m_pSKT);
+            int count = Main.st_BattleManager.GetMultiSkillTargetInEnemyCnt(m_pOwner, m_pSKT);
             if (count >= 1)
             {
                 // Both checks may call ClickBtn in one pass. After a successful use, the
@@ -256,7 +256,7 @@ public class IngameSkillSlot : MonoBehaviour
 
     void Update()
     {
-        if (!Main.IngameUI.m_isVisible) return;
+        if (!Main.st_StageWindowManager.m_isVisible) return;
 
         if (m_pOwner == null)  return;
         
@@ -276,7 +276,7 @@ public class IngameSkillSlot : MonoBehaviour
         
         ObscuredFloat skillCost = m_pOwner.m_HeronBm.m_SkillCost;
 
-        if (Main.MpM.isMpEnough(m_pOwner.m_isAlly, m_pOwner.m_iGroup, skillCost - 0.5f))
+        if (Main.st_BattleMPManager.isMpEnough(m_pOwner.m_isAlly, m_pOwner.m_iGroup, skillCost - 0.5f))
         {
             m_Btn.isEnabled = true;
             Auto();

@@ -194,9 +194,9 @@ public class InnCharListSlot : UIReuseScrollViewCell
 			}
 		}
 
-		m_CharLevelLabel.text = string.Format("{0}", Main.s_pExptableMng.GetLevel(m_charInvenData.level));
+		m_CharLevelLabel.text = string.Format("{0}", Main.st_CharacterManager.GetLevel(m_charInvenData.level));
 		m_CharImageSprite.spriteName =  string.Format("{0}", m_charInvenData.m_pCT.resource_id);
-		m_CharNameLabel.text = string.Format("{0}", m_charInvenData.m_pCT.char_name[Main.s_pDataMng.GetLanIdx()]);
+		m_CharNameLabel.text = string.Format("{0}", m_charInvenData.m_pCT.char_name[Main.st_UserData.m_LanguageIdx]);
 
 
         float cal_offset = 4.5f;
@@ -215,7 +215,7 @@ public class InnCharListSlot : UIReuseScrollViewCell
 
 		if( m_OpenType == InnCharListSlotOpenType.Inven )
 		{
-			if( Main.s_pExptableMng.isExistSelectedChar(m_charInvenData.uniq_id) == true )
+			if( Main.st_CharacterManager.isExistSelectedChar(m_charInvenData.uniq_id) == true )
 			{
 				m_IsSelect.SetActive(true);
 			}
@@ -241,7 +241,7 @@ public class InnCharListSlot : UIReuseScrollViewCell
 
 		if( m_OpenType == InnCharListSlotOpenType.Collection )
 		{
-			m_CharLevelLabel.text = string.Format("{0}",m_charInvenData.m_pCT.char_name[Main.s_pDataMng.GetLanIdx()]);
+			m_CharLevelLabel.text = string.Format("{0}",m_charInvenData.m_pCT.char_name[Main.st_UserData.m_LanguageIdx]);
 		}
 
 
@@ -260,7 +260,7 @@ public class InnCharListSlot : UIReuseScrollViewCell
 	            {
 	                isSetEmpty = true;
 
-	                BuffTable buf = Main.instance.m_BUF[(int)m_charInvenData.m_SlotBuff_idx[i]];
+	                BuffTable buf = Main.st_GameTableManager.m_BUF[(int)m_charInvenData.m_SlotBuff_idx[i]];
 
 	                if (buf != null)
 	                {
@@ -298,9 +298,9 @@ public class InnCharListSlot : UIReuseScrollViewCell
 
 		            // In the deck list the marker shows only when no deck slot is waiting to be
 		            // filled and the hero is not yet picked.
-		            if (Main.s_pStageSelectWindow.m_iEmptySlotIndex == -1)
+		            if (Main.st_DeckWindowManager.m_iEmptySlotIndex == -1)
 		            {
-		                if (Main.s_pExptableMng.isExistSelectedChar(m_charInvenData.uniq_id) == true)
+		                if (Main.st_CharacterManager.isExistSelectedChar(m_charInvenData.uniq_id) == true)
 		                {
 		                    m_SelectObj.SetActive(false);
 		                }
@@ -332,7 +332,7 @@ public class InnCharListSlot : UIReuseScrollViewCell
 
 		if( m_PassiveOBjSprite != null )
 		{
-            PassiveTable passive = Main.instance.Find_PSV_Table((int)m_charInvenData.m_ChemiIndex);
+            PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table((int)m_charInvenData.m_ChemiIndex);
 			if( passive != null)
 			{
 			
@@ -365,34 +365,34 @@ public class InnCharListSlot : UIReuseScrollViewCell
 		{
 			case InnCharListSlotOpenType.SelectedCharSlot:
 			{
-				if (Main.s_pBagWindow.isShowDeck == true)
+				if (Main.st_INNWindowManager.isShowDeck == true)
                 { 
-					Main.s_pBagWindow.UnFocusAllSlot();
+					Main.st_INNWindowManager.UnFocusAllSlot();
                 }
 
-				Main.s_pStageSelectWindow.UnFocusAllSlot();
+				Main.st_DeckWindowManager.UnFocusAllSlot();
 				m_FocusObj.SetActive(true);
 				break;
 			}
 			case InnCharListSlotOpenType.DeckCharList:
 			{
 
-				Main.s_pStageSelectWindow.UnFocusAllSlot();
+				Main.st_DeckWindowManager.UnFocusAllSlot();
 				if( m_charInvenData != null )
 				{
-					Main.s_pStageSelectWindow.ClickInvenChar((int)m_charInvenData.uniq_id);
+					Main.st_DeckWindowManager.ClickInvenChar((int)m_charInvenData.uniq_id);
 				}	
 
 				break;
 			}
 			case InnCharListSlotOpenType.Inven:
 			{
-				Main.s_pBagWindow.UnFocusAllSlot();
+				Main.st_INNWindowManager.UnFocusAllSlot();
 
 				if( m_charInvenData != null )
 				{
-                    Main.s_pBagWindow.SetCurSelectedCharUniqueIndex((int)m_charInvenData.uniq_id);
-                    Main.s_pBagWindow.UpdateCharInfo(m_charInvenData);
+                    Main.st_INNWindowManager.SetCurSelectedCharUniqueIndex((int)m_charInvenData.uniq_id);
+                    Main.st_INNWindowManager.UpdateCharInfo(m_charInvenData);
 					m_FocusObj.SetActive(true);
 				}
 
@@ -400,11 +400,11 @@ public class InnCharListSlot : UIReuseScrollViewCell
 			}
 			case InnCharListSlotOpenType.StoreHouse:
 			{
-				Main.s_pStoreHouseWindow.UnFocusAllSlot();
+				Main.st_StoreHouseWindow.UnFocusAllSlot();
 
 				if( m_charInvenData != null )
 				{
-                    Main.s_pStoreHouseWindow.UpdateCharInfo(m_charInvenData);
+                    Main.st_StoreHouseWindow.UpdateCharInfo(m_charInvenData);
 					m_FocusObj.SetActive(true);
 				}
 
@@ -416,73 +416,73 @@ public class InnCharListSlot : UIReuseScrollViewCell
 				// Uses the same test as the blank collection card, so blank cards open nothing.
 				if( m_charInvenData.m_pCT.mainCharacter > 0 || m_charInvenData.m_pCT.crt_exp > 0 )
 				{
-                    Main.vset.OpenWindow(m_charInvenData, false, true);
-					Main.s_pMyCollectionWindow.m_LastClickCard = this;
+                    Main.st_CharCardWindow.OpenWindow(m_charInvenData, false, true);
+					Main.st_CharListWindow.m_LastClickCard = this;
 				}
 
 				break;
 			}
 			case InnCharListSlotOpenType.Lobby:
 			{
-				Main.vset.OpenWindow(m_charInvenData, false, false);
+				Main.st_CharCardWindow.OpenWindow(m_charInvenData, false, false);
 				break;
 			}
 			case InnCharListSlotOpenType.EnchantResourceList:
 			{
-				Main.s_pEnchantWindow.AddResourceChar(m_charInvenData);
+				Main.st_CharEnchantWindow.AddResourceChar(m_charInvenData);
 				break;
 			}
 
 			case InnCharListSlotOpenType.EnchantResource:
 			{
-				Main.s_pEnchantWindow.RemoveResourceChar(m_charInvenData);
+				Main.st_CharEnchantWindow.RemoveResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.UpGradeResourceList:
 			{
-				Main.s_pUpgradeWindow.AddResourceChar(m_charInvenData);
+				Main.st_CharUpGradeWindow.AddResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.UpgradeResource:
 			{
-				Main.s_pUpgradeWindow.RemoveResourceChar(m_charInvenData);
+				Main.st_CharUpGradeWindow.RemoveResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.SellHeroList:
 			{
-				Main.s_pHeroSellWindow.AddResourceChar(m_charInvenData);
+				Main.st_SellCharWindow.AddResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.SellHero:
 			{
-				Main.s_pHeroSellWindow.RemoveResourceChar(m_charInvenData);
+				Main.st_SellCharWindow.RemoveResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.EnchantOptionResourcesList:
 			{
-				Main.s_pEnchantOptionWindow.AddResourceChar(m_charInvenData);
+				Main.st_EnchantOptionWindow.AddResourceChar(m_charInvenData);
 				break;
 			}
 
 			case InnCharListSlotOpenType.EnchantOptionResources:
 			{
-				Main.s_pEnchantOptionWindow.RemoveResourceChar(m_charInvenData);
+				Main.st_EnchantOptionWindow.RemoveResourceChar(m_charInvenData);
 				break;
 			}
 			case InnCharListSlotOpenType.DefaultGradeUpList:
 			{
-				Main.s_pDefaultGradeUpWindow.AddResourceChar(m_charInvenData);
+				Main.st_CharDefaultGradeUpWindow.AddResourceChar(m_charInvenData);
 				break;
 			}
 
 			case InnCharListSlotOpenType.DefaultGradeUpresources:
 			{
-				Main.s_pDefaultGradeUpWindow.RemoveResourceChar(m_charInvenData);
+				Main.st_CharDefaultGradeUpWindow.RemoveResourceChar(m_charInvenData);
 				break;
 			}
             case InnCharListSlotOpenType.DeckRecom:
                 {
-                    Main.vset.OpenWindow(m_charInvenData, false, false);
+                    Main.st_CharCardWindow.OpenWindow(m_charInvenData, false, false);
                     break;
                 }
         }

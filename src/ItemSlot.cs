@@ -37,9 +37,9 @@ public	class	ItemSlot : MonoBehaviour
 	/// </summary>
 	StageStateTable FindMITFirstStage()
 	{
-		for(int i=0;i<Main.instance.m_SST.Length;i++)
+		for(int i=0;i<Main.st_GameTableManager.m_SST.Length;i++)
 		{
-			StageStateTable pSST = Main.instance.m_SST[i];
+			StageStateTable pSST = Main.st_GameTableManager.m_SST[i];
 
 			if( pSST == null )
 				continue;
@@ -60,25 +60,25 @@ public	class	ItemSlot : MonoBehaviour
 		if( m_MITShorCutBtn == null )
 			return;
 
-		Main.s_pStageListWindow.m_isEliteNormalDungeon = false;		
-		Main.s_pStageListWindow.m_isEliteDungeon = false;		
+		Main.st_Stage.m_isEliteNormalDungeon = false;		
+		Main.st_Stage.m_isEliteDungeon = false;		
 
 		StageStateTable find_sst = FindMITFirstStage();
 		if( find_sst != null )
 		{
 			// Stages more than one grade above the player's current one are refused with a message
 			// instead of the enter prompt.
-			if( find_sst.rgid > Main.s_pDataMng.m_UserInfo.grade_step + 1 )
+			if( find_sst.rgid > Main.st_UserData.m_UserInfo.grade_step + 1 )
 			{
 				string	temp = string.Format(ErrorList.GetErrorText(111), find_sst.diff_step);
-				Main.s_pGameMessage.Add_Message(GameMessageType.NorMessage, temp);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, temp);
 			}
 			else
 			{
 				string	temp = string.Format(ErrorList.GetErrorText(112), find_sst.grade_id, find_sst.diff_step);
-				Main.s_pGameMessage.Add_Message(GameMessageType.EnterStage, temp);	
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.EnterStage, temp);	
 				// The chosen stage is stored on the message and entered once the player confirms.
-				Main.s_pGameMessage.m_EnterSST = find_sst;
+				Main.st_MessageBoxManager.m_EnterSST = find_sst;
 			}
 
 		}
@@ -116,7 +116,7 @@ public	class	ItemSlot : MonoBehaviour
 		m_GradeBG.spriteName = string.Format("box_{0}grade", m_pMIT.grade);
 
 		if( m_ItemNameLabel != null )
-			m_ItemNameLabel.text = string.Format("{0}", m_pMIT.materilal_name[Main.s_pDataMng.GetLanIdx()]);
+			m_ItemNameLabel.text = string.Format("{0}", m_pMIT.materilal_name[Main.st_UserData.m_LanguageIdx]);
 
 		m_ItemImageSprite.spriteName = string.Format("{0}",m_pMIT.m_c6MaterialIconName);
 

@@ -72,7 +72,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 	{
 		if (this.minedCount <= 0)
 		{
-			Main.bei.Add_Message(GameMessageType.NorMessage, "수거할 크립토 나이트가 없습니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "수거할 크립토 나이트가 없습니다.");
 			return;
 		}
 		base.StartCoroutine("REQ_GetMiningKriptonite");
@@ -94,21 +94,21 @@ public class KriptoniteMiningManager : MonoBehaviour
 	{
 		// Waits in 0.1-second steps until no other request is in flight, since requests share one
 		// WWW slot.
-		while (Main.ࡀ.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "getminingkriptonite");
-		data.Add("UserID", Main.ࢤ.m_UserInfo.ࡡ);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.ࡡ);
 		// The request fields go out encrypted as a single "data" field.
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.ࡀ.www = new WWW(Main.ࡀ.ࢼ, form);
-		Main.ࡀ.SentPacket();
-		yield return Main.ࡀ.www;
-		Main.ࡀ.ReceivePacket();
-		Main.ࡀ.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_GetMiningKriptonite(string result, string data)
@@ -116,7 +116,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 		switch (result)
 		{
 		case "0":
-			Main.bei.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -141,7 +141,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 				this.m_MiningTime = double.Parse(array2[j][1]);
 				int value = int.Parse(array2[j][2]);
 				int.Parse(array2[j][3]);
-				Main.ࢤ.m_KryptonController.SetValue(value);
+				Main.st_UserData.m_KryptonController.SetValue(value);
 			}
 			break;
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using EVLEZA;
 
 using UnityEngine;
 
@@ -86,9 +85,9 @@ public class LevelBonusWindow : MonoBehaviour
 		// The state string is comma-separated, one entry per m_LVB row in the same order, and
 		// needs at least that many entries. "1" marks a claimed reward; any other value resets it
 		// to unclaimed.
-		for (int i = 0; i < Main.bei.m_LVB.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_LVB.Length; i++)
 		{
-			LevelBonusTable myBonusTable = Main.bei.m_LVB[i];
+			LevelBonusTable myBonusTable = Main.st_GameTableManager.m_LVB[i];
 			if (stateArray[i] == "1")
 			{
 				myBonusTable.m_isGetReward = true;
@@ -104,9 +103,9 @@ public class LevelBonusWindow : MonoBehaviour
 	public void UpdateList()
 	{
 		int count = 0;
-		for (int i = 0; i < Main.bei.m_LVB.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_LVB.Length; i++)
 		{
-			LevelBonusTable myBonusTable = Main.bei.m_LVB[i];
+			LevelBonusTable myBonusTable = Main.st_GameTableManager.m_LVB[i];
 			m_LevelRewardSlot[i].SetData(myBonusTable);
 			// The badge counts only entries with m_isZero set that are not yet claimed. Example:
 			// three such entries, one claimed, shows 2.
@@ -125,7 +124,7 @@ public class LevelBonusWindow : MonoBehaviour
 	{
 		// Waits for any request already in flight, polling every 0.1s, because the shared www slot
 		// holds one request at a time.
-		while (Main.boy.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -133,17 +132,17 @@ public class LevelBonusWindow : MonoBehaviour
 		WWWForm wwwForm = new WWWForm();
 		Dictionary<string, string> kVal = new Dictionary<string, string>();
 		kVal.Add("select", "getlevelbonus");
-		kVal.Add("UserID", Main.userData.m_UserInfo.UserID);
+		kVal.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		kVal.Add("LVBIndex", charLevelIndex.ToString());
 
 		wwwForm.AddField("data", AES256.GetEncryptString(kVal));
 
-		Main.boy.www = new WWW(Main.boy.modulurl, wwwForm);
-		Main.boy.SentPacket();
-		yield return Main.boy.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wwwForm);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.boy.ReceivePacket();
-		Main.boy.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	//-----------------------------------------------------------------------------
@@ -152,7 +151,7 @@ public class LevelBonusWindow : MonoBehaviour
 		switch (errorcode)
 		{
 		case "0":
-			Main.UIMsgBox.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -179,7 +178,7 @@ public class LevelBonusWindow : MonoBehaviour
 				string jewel = tranzaDataArray[i][index++];
 				// The server sends the new total, which replaces the local value rather than
 				// adding to it.
-				Main.userData.m_JewelController.SetValue (long.Parse (jewel));
+				Main.st_UserData.m_JewelController.SetValue (long.Parse (jewel));
 				GetLevelBonusStateString(tranzaDataArray[i][index++]);
 
 
@@ -187,9 +186,9 @@ public class LevelBonusWindow : MonoBehaviour
 				// are left alone.
 				if (kItem.ID != -1)
 				{
-					Main.uiC.UpdateCharAlbum(kItem.ID);
-					Main.uiC.AddInvenChar(kItem);
-					Main.charInfoWindow.OpenWindow(kItem, true, true);
+					Main.st_CharacterManager.UpdateCharAlbum(kItem.ID);
+					Main.st_CharacterManager.AddInvenChar(kItem);
+					Main.st_CharCardWindow.OpenWindow(kItem, true, true);
 				}
 			}
 			// Redraws after the claim states were replaced, so the slots and badge match the

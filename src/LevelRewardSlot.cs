@@ -59,7 +59,7 @@ public class LevelRewardSlot : MonoBehaviour
             m_GetImageSprite.gameObject.SetActive(false);
         }
 
-        int iPlayerLevel = Main.s_pExptableMng.GetLevel((int)Main.s_pDataMng.m_UserInfo.exp);
+        int iPlayerLevel = Main.st_CharacterManager.GetLevel((int)Main.st_UserData.m_UserInfo.exp);
 
         if (iPlayerLevel >= m_pLvBonusTable.level)
         {
@@ -82,17 +82,17 @@ public class LevelRewardSlot : MonoBehaviour
         // gettable.
         if (m_pLvBonusTable.m_isReceived == true)
         {
-            Main.s_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(113));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(113));
             return;
         }
 
         if (m_pLvBonusTable.m_isGettable == false)
         {
-            Main.s_pGameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(114));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(114));
             return;
         }
 
-        StartCoroutine(Main.s_pHttpMng.REQ_GetLevelBonus(m_pLvBonusTable.level));
+        StartCoroutine(Main.st_LevelBonusWindow.REQ_GetLevelBonus(m_pLvBonusTable.level));
 
 	}
 

@@ -64,7 +64,7 @@ public class Lobby : MonoBehaviour
 				if (!this.isStateEntered)
 				{
 					this.isStateEntered = true;
-					Main.ࡏ.SetLoadingText(string.Empty);
+					Main.st_LobbyBGWindow.SetLoadingText(string.Empty);
 					this.SetState(LOBBYSTATE.LOGIN);
 				}
 				break;
@@ -72,56 +72,56 @@ public class Lobby : MonoBehaviour
 				if (!this.isStateEntered)
 				{
 					this.isStateEntered = true;
-					Main.ࡩ.PlaySound("Battle04", false, 1f);
-					Main.ࡏ.OpenWindow();
+					Main.st_SFXManager.PlaySound("Battle04", false, 1f);
+					Main.st_LobbyBGWindow.OpenWindow();
 					// The login click flag is cleared on entry so only a click made in this state
 					// starts login.
 					this.eventState.ࡦ = false;
-					Main.bfo.LogScreen("Login");
+					Main.st_googleAnalytics.LogScreen("Login");
 					break;
 				}
 				if (!this.eventState.ࡦ)
 				{
 					break;
 				}
-				Main.ࣈ.CloseWindow();
-				Main.ࡏ.SetLoadingText("Login...");
-				yield return base.StartCoroutine(Main.ࡀ.REQ_Login());
+				Main.LoginWindow.CloseWindow();
+				Main.st_LobbyBGWindow.SetLoadingText("Login...");
+				yield return base.StartCoroutine(Main.st_PHPServerLayer.REQ_Login());
 				// Only result "1" continues; any other result clears the click and reopens the
 				// window for a retry.
-				if (Main.ࡀ.ParseDownloadData() == "1")
+				if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
 				{
-					Main.ࢯ.LoadGameTable();
-					if (Main.ࢤ.m_MaintenanceStruct.ࢶ == 1)
+					Main.st_GameTableManager.LoadGameTable();
+					if (Main.st_UserData.m_MaintenanceStruct.ࢶ == 1)
 					{
-						string maintenanceText = Main.ࢤ.m_MaintenanceStruct.bsb[Main.ࢤ.ࡌ];
-						Main.bei.Add_Message(GameMessageType.ExitApp, maintenanceText);
+						string maintenanceText = Main.st_UserData.m_MaintenanceStruct.bsb[Main.st_UserData.m_LanguageIdx];
+						Main.st_MessageBoxManager.Add_Message(GameMessageType.ExitApp, maintenanceText);
 					}
 					// A version number above 7 from the server triggers the update prompt.
-					if (7f < float.Parse(Main.ࢤ.m_MaintenanceStruct.ࢹ))
+					if (7f < float.Parse(Main.st_UserData.m_MaintenanceStruct.ࢹ))
 					{
 						string updateText = ErrorList.GetErrorText(203);
-						Main.bei.Add_Message(GameMessageType.UpdateApp, updateText);
+						Main.st_MessageBoxManager.Add_Message(GameMessageType.UpdateApp, updateText);
 						Main.bha = true;
 					}
-					Main.ࠕ.InitVoidDefaultText();
+					Main.st_OptionWindow.InitVoidDefaultText();
 					bool isNewUser = false;
 					// An empty nickname marks a new user, sent to the intro instead of the lobby.
-					if (Main.ࢤ.m_UserInfo.ࠉ == string.Empty)
+					if (Main.st_UserData.m_UserInfo.ࠉ == string.Empty)
 					{
 						isNewUser = true;
 					}
 					// Clan info is only requested when the clan value is not -1.
-					if (Main.ࢤ.m_UserInfo.ࡣ != -1)
+					if (Main.st_UserData.m_UserInfo.ࡣ != -1)
 					{
-						yield return base.StartCoroutine(Main.bfk.REQ_myclaninfo());
+						yield return base.StartCoroutine(Main.st_Clan_MyClanInfo_Window.REQ_myclaninfo());
 					}
-					Main.ࠨ.SetArtifactState(true, 0, Main.ࢤ.bsn);
+					Main.st_BattleManager.SetArtifactState(true, 0, Main.st_UserData.m_ArtifactString);
 					// These requests run one after another; each finishes before the next starts.
-					yield return base.StartCoroutine(Main.ࡢ.REQ_GetCharInven());
-					Main.ࢤ.InitServerData();
-					yield return base.StartCoroutine(Main.ࡹ.REQ_GetMailList());
-					yield return base.StartCoroutine(Main.ࡃ.REQ_getfarminfo());
+					yield return base.StartCoroutine(Main.st_CharacterManager.REQ_GetCharInven());
+					Main.st_UserData.InitServerData();
+					yield return base.StartCoroutine(Main.st_MailBoxWindow.REQ_GetMailList());
+					yield return base.StartCoroutine(Main.st_FarmWindow.REQ_getfarminfo());
 					if (isNewUser)
 					{
 						this.SetState(LOBBYSTATE.INTRO);
@@ -134,18 +134,18 @@ public class Lobby : MonoBehaviour
 				else
 				{
 					this.eventState.ࡦ = false;
-					Main.ࣈ.OpenWindow(false);
+					Main.LoginWindow.OpenWindow(false);
 				}
 				break;
 			case LOBBYSTATE.INTRO:
 				if (!this.isStateEntered)
 				{
 					this.isStateEntered = true;
-					Main.ࡩ.PlaySound("Lobby", false, 1f);
-					Main.ࡏ.CloseWindow();
-					Main.ࣈ.CloseWindow();
-					StageStateTable introTable = Main.ࢯ.Find_SST_Table(9999);
-					Main.ࠏ.OpenWindow(TalkType.Intro, introTable.ࢂ[Main.ࢤ.ࡌ]);
+					Main.st_SFXManager.PlaySound("Lobby", false, 1f);
+					Main.st_LobbyBGWindow.CloseWindow();
+					Main.LoginWindow.CloseWindow();
+					StageStateTable introTable = Main.st_GameTableManager.Find_SST_Table(9999);
+					Main.st_TalkWindowManager.OpenWindow(TalkType.Intro, introTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
 				}
 				break;
 			case LOBBYSTATE.CREATENICKNAME:
@@ -153,14 +153,14 @@ public class Lobby : MonoBehaviour
 				{
 					this.isStateEntered = true;
 					// The nickname flow and first stage run only when no nickname exists yet.
-					if (Main.ࢤ.m_UserInfo.ࠉ == string.Empty)
+					if (Main.st_UserData.m_UserInfo.ࠉ == string.Empty)
 					{
 						this.m_FirstLogin = true;
-						Main.ben.OpenWindow();
-						yield return base.StartCoroutine(Main.ben.courtnCreateNickName());
-						StageStateTable firstStage = Main.ࢯ.Find_SST_Table(10000);
-						Main.beg.m_StageType = StageType.Normal;
-						Main.beg.OpenStage(firstStage);
+						Main.st_CreateNickName.OpenWindow();
+						yield return base.StartCoroutine(Main.st_CreateNickName.courtnCreateNickName());
+						StageStateTable firstStage = Main.st_GameTableManager.Find_SST_Table(10000);
+						Main.st_Stage.m_StageType = StageType.Normal;
+						Main.st_Stage.OpenStage(firstStage);
 					}
 				}
 				break;
@@ -168,37 +168,37 @@ public class Lobby : MonoBehaviour
 				if (!this.isStateEntered)
 				{
 					this.isStateEntered = true;
-					Main.ࠓ.ShowStart();
+					Main.st_RealtimeChatting_Window.ShowStart();
 					// Memory is collected and unused assets unloaded on each lobby entry.
 					GC.Collect();
 					Resources.UnloadUnusedAssets();
-					Main.ࣃ.UpdateNoticeOnly();
-					Main.beg.m_StageType = StageType.Normal;
-					Main.ࠨ.Reset();
-					Main.bfo.LogScreen("Lobby");
-					Main.ࡩ.PlaySound("Lobby", false, 1f);
-					Main.beg.Clear();
-					Main.ࢸ.OpenBuffWindow();
-					Main.ࢀ.OpenWindow();
-					Main.ࡏ.CloseWindow();
-					Main.ࣈ.CloseWindow();
-					Main.ࢀ.OpenWindow();
-					Main.beo.CloseWindow();
-					Main.ࣃ.SummitAchievement();
-					Main.ࠏ.CloseWindow();
-					Main.beg.SetState(GAMEROOMSTATE.NONE);
+					Main.st_AchievementListWindow.UpdateNoticeOnly();
+					Main.st_Stage.m_StageType = StageType.Normal;
+					Main.st_BattleManager.Reset();
+					Main.st_googleAnalytics.LogScreen("Lobby");
+					Main.st_SFXManager.PlaySound("Lobby", false, 1f);
+					Main.st_Stage.Clear();
+					Main.st_UsePotionWindow.OpenBuffWindow();
+					Main.st_LobbyWindowManager.OpenWindow();
+					Main.st_LobbyBGWindow.CloseWindow();
+					Main.LoginWindow.CloseWindow();
+					Main.st_LobbyWindowManager.OpenWindow();
+					Main.st_StageWindowManager.CloseWindow();
+					Main.st_AchievementListWindow.SummitAchievement();
+					Main.st_TalkWindowManager.CloseWindow();
+					Main.st_Stage.SetState(GAMEROOMSTATE.NONE);
 					// A first login shows the first-lobby talk instead of the pending window.
 					if (this.m_FirstLogin)
 					{
 						this.m_FirstLogin = false;
-						StageStateTable lobbyTalkTable = Main.ࢯ.Find_SST_Table(10001);
-						Main.ࠏ.OpenWindow(TalkType.FirstLobbyTalk, lobbyTalkTable.ࢂ[Main.ࢤ.ࡌ]);
+						StageStateTable lobbyTalkTable = Main.st_GameTableManager.Find_SST_Table(10001);
+						Main.st_TalkWindowManager.OpenWindow(TalkType.FirstLobbyTalk, lobbyTalkTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
 					}
-					else if (Main.ࢤ.bsu != -1)
+					else if (Main.st_UserData.m_SelectedGoblinIdx != -1)
 					{
-						Main.bfx.OpenWindow(Main.ࢤ.bsu);
+						Main.st_CharCard.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
 						// Reset to -1 so the pending window opens only once.
-						Main.ࢤ.bsu = -1;
+						Main.st_UserData.m_SelectedGoblinIdx = -1;
 					}
 				}
 				break;
@@ -206,12 +206,12 @@ public class Lobby : MonoBehaviour
 				if (!this.isStateEntered)
 				{
 					this.isStateEntered = true;
-					Main.ࢀ.CloseWindow();
-					Main.bes.CloseWindow();
-					Main.ber.CloseWindow();
-					Main.bge.CloseWindow();
-					Main.beo.ShowStageIntro();
-					Main.beg.SetState(GAMEROOMSTATE.READY);
+					Main.st_LobbyWindowManager.CloseWindow();
+					Main.st_StageListWindow.CloseWindow();
+					Main.st_WorldMapWindow.CloseWindow();
+					Main.st_DeckWindowManager.CloseWindow();
+					Main.st_StageWindowManager.ShowStageIntro();
+					Main.st_Stage.SetState(GAMEROOMSTATE.READY);
 				}
 				break;
 			}

@@ -19,18 +19,18 @@ public class LobbyBG : MonoBehaviour
 
 	private void Start()
 	{
-		this.stageRoot = Main.ࠨ.m_StageRoot.transform;
+		this.stageRoot = Main.st_BattleManager.m_StageRoot.transform;
 	}
 
 	private void Update()
 	{
 		// A negative front line keeps the previous value and leaves the camera where it is.
-		if (Main.ࠨ.m_fCurAllyFrontLine >= 0f)
+		if (Main.st_BattleManager.m_fCurAllyFrontLine >= 0f)
 		{
-			this.frontLine = Main.ࠨ.m_fCurAllyFrontLine;
-			Vector3 localPosition = Main.bev.m_BattleMovingCamera.localPosition;
+			this.frontLine = Main.st_BattleManager.m_fCurAllyFrontLine;
+			Vector3 localPosition = Main.st_BattleMapManager.m_BattleMovingCamera.localPosition;
 			localPosition.x = this.frontLine;
-			Main.bev.m_BattleMovingCamera.localPosition = localPosition;
+			Main.st_BattleMapManager.m_BattleMovingCamera.localPosition = localPosition;
 		}
 		// m_MapLayers must not be longer than the seven follow rates.
 		for (int i = 0; i < this.m_MapLayers.Length; i++)

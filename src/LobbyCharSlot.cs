@@ -152,7 +152,7 @@ public class LobbyCharSlot : MonoBehaviour {
 				break;
 		}
 
-		m_LevelLabel.text = string.Format("Lv.{0}", Main.instance.GetLevel(m_pCharInvenData.m_Exp));
+		m_LevelLabel.text = string.Format("Lv.{0}", Main.st_CharacterManager.GetLevel(m_pCharInvenData.m_Exp));
 		m_CharSprite.spriteName = string.Format("{0}", m_pCharInvenData.m_BasicTable.m_IconPortrait);
 		m_CharNameLabel.text = string.Format("{0}", m_pCharInvenData.m_BasicTable.m_Name[DataManager.m_SelectedLanguage]);
 
@@ -170,7 +170,7 @@ public class LobbyCharSlot : MonoBehaviour {
 		// The use mark is only updated for inventory slots; other open types leave it as it was.
 		if (m_OpenType == InnCharListSlotOpenType.Inven)
 		{
-            if (Main.instance.isExistSelectedChar(m_pCharInvenData.m_nUniqueIndex))
+            if (Main.st_CharacterManager.isExistSelectedChar(m_pCharInvenData.m_nUniqueIndex))
 			{
 				m_UseMarkObj.SetActive(true);
 			}
@@ -205,7 +205,7 @@ public class LobbyCharSlot : MonoBehaviour {
 				if(m_pCharInvenData.m_BuffID[i] != -1)
 				{
 					b = true;
-					BuffTable bf = Main.instance.m_Resource_Manager.m_BUF[m_pCharInvenData.m_BuffID[i]];
+					BuffTable bf = Main.st_GameTableManager.m_BUF[m_pCharInvenData.m_BuffID[i]];
 					if(bf != null)
 					{
 						r += ((float)m_pCharInvenData.m_BuffValue[i] / (float)bf.m_GradeValue);
@@ -249,7 +249,7 @@ public class LobbyCharSlot : MonoBehaviour {
 		
 		if(m_PassiveIcon != null)
 		{
-			PassiveTable pt = Main.instance.m_Resource_Manager.Find_PSV_Table(m_pCharInvenData.m_nPassiveID);
+			PassiveTable pt = Main.st_GameTableManager.Find_PSV_Table(m_pCharInvenData.m_nPassiveID);
 			if(pt != null)
 			{
 				// Background type 1 moves the frame up five grades, so ntype 0 gives box_6grade
@@ -275,7 +275,7 @@ public class LobbyCharSlot : MonoBehaviour {
 		{
 			for(int i = 0; i < 5; i++)
 			{
-				RuneTable rt = Main.instance.m_Resource_Manager.Find_RNT_Table(m_pCharInvenData.m_Rune[i]);
+				RuneTable rt = Main.st_GameTableManager.Find_RNT_Table(m_pCharInvenData.m_Rune[i]);
 				m_RuneSlots[i].SetData(rt);
 				// Only -2 hides a rune slot; every other ID stays visible, even one with no rune
 				// table.
@@ -293,38 +293,38 @@ public class LobbyCharSlot : MonoBehaviour {
 
 	public void ClickShowInfo()
 	{
-		Main.instance.m_CharInfoWindow.OpenWindow(m_pCharInvenData, false, false);
+		Main.st_CharCardWindow.OpenWindow(m_pCharInvenData, false, false);
 	}
 
 	public void ClickChar()
 	{
 		if (m_OpenType == InnCharListSlotOpenType.SelectedCharSlot)
 		{
-			Main.instance.m_CharDeckWindow.ClickDeckChar(this);
-			Main.instance.m_CharDeckWindow.UnFocusAllSlot();
+			Main.st_DeckWindowManager.ClickDeckChar(this);
+			Main.st_DeckWindowManager.UnFocusAllSlot();
 			m_FocusObj.SetActive(true);
 		}
 		else if (m_OpenType == InnCharListSlotOpenType.InnSelectedCharSlot)
 		{
-			Main.instance.m_InnWindow.UnFocusAllSlot();
+			Main.st_INNWindowManager.UnFocusAllSlot();
 			if (m_pCharInvenData != null)
 			{
-                Main.instance.m_InnWindow.SetCurSelectedCharUniqueIndex(m_pCharInvenData.m_nUniqueIndex);
+                Main.st_INNWindowManager.SetCurSelectedCharUniqueIndex(m_pCharInvenData.m_nUniqueIndex);
                 
-                Main.instance.m_InnWindow.UpdateCharInfo(m_pCharInvenData);
+                Main.st_INNWindowManager.UpdateCharInfo(m_pCharInvenData);
                 
                 m_FocusObj.SetActive(true);
 			}
 		}
 		else if (m_OpenType == InnCharListSlotOpenType.Lobby)
 		{
-			Main.instance.m_CharInfoWindow.OpenWindow(m_pCharInvenData, false, false);
+			Main.st_CharCardWindow.OpenWindow(m_pCharInvenData, false, false);
 		}
 	}
 
 	void ClickChangeBtn()
 	{
-		Main.instance.m_InnWindow.ClickChangeCharBtn(this);
+		Main.st_INNWindowManager.ClickChangeCharBtn(this);
 	}
 
 	public void SetCharImage()
@@ -333,7 +333,7 @@ public class LobbyCharSlot : MonoBehaviour {
 
 		GameObject pTmpObj = null;
 		pTmpObj = (GameObject)Instantiate(Resources.Load(m_pCharInvenData.m_BasicTable.m_CharPrefab));
-        Main.instance.SetWeaponImg(pTmpObj, m_pCharInvenData);
+        Main.st_CharacterManager.SetWeaponImg(pTmpObj, m_pCharInvenData);
 		NGUITools.SetChildLayer(pTmpObj.transform, LayerMask.NameToLayer("NGUI"));
 		if (pTmpObj != null)
 		{

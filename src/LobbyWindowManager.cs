@@ -163,13 +163,13 @@ public class LobbyWindowManager : MonoBehaviour {
 	}
 	private void ClickPetBtn()
 	{
-		Main.m_Option.OpenWindow();
+		Main.st_PetWindow.OpenWindow();
 	}
 
 
 	public void ClickEventBtn ()
 	{
-		Main.m_FBRubyEvent.OpenWindow();
+		Main.st_EventCodeWindow.OpenWindow();
 	}
 	
 	/// <summary>
@@ -228,32 +228,32 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator REQ_ChangeGiftBoxToggle(int toggle) 
 	{
-		if( !Main.m_WWW_Manager.isSending() )
+		if( !Main.st_PHPServerLayer.isSending() )
 		{
 			
 			WWWForm form = new WWWForm();
 			Dictionary<string, string> row = new Dictionary<string, string>();
 			
 			row.Add("select", 			"changegiftboxtoggle");
-			row.Add("UserID",			Main.m_UserInfo.m_UserInfo.userid);
+			row.Add("UserID",			Main.st_UserData.m_UserInfo.userid);
 			row.Add("GiftBoxToggle",	toggle.ToString());
 			
 			// The whole request is a dictionary encrypted into the single "data" form field.
 			form.AddField("data",		AES256.GetEncryptString(row));
 
-			Main.m_WWW_Manager.www = new WWW(Main.m_WWW_Manager.DataDownloadURL, form);
-			Main.m_WWW_Manager.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 			
-			yield return Main.m_WWW_Manager.www;
+			yield return Main.st_PHPServerLayer.www;
 		}
 		else
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		
-		Main.m_WWW_Manager.ReceivePacket(); 
+		Main.st_PHPServerLayer.ReceivePacket(); 
 
-		Main.m_WWW_Manager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 
 	}
 	
@@ -266,7 +266,7 @@ public class LobbyWindowManager : MonoBehaviour {
 		switch(Result)
 		{
 			case "0":
-				Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 				
 			case "1":
@@ -286,17 +286,17 @@ public class LobbyWindowManager : MonoBehaviour {
 
 	private void ClickBoxBtn ()
 	{
-		Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(165));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(165));
 	}
 
 	private void ClickDayDungeonBtn()
 	{
-		Main.m_DayBaseDungeon.OpenWindow();
+		Main.st_DayDungeonWindow.OpenWindow();
 	}
 	
 	private void ClickInfinityDungeonBtn()
 	{
-		Main.m_GlobalBaseDungeon.OpenWindow();
+		Main.st_InfinityDungeonWindow.OpenWindow();
 	}
 	
 	/// <summary>
@@ -310,7 +310,7 @@ public class LobbyWindowManager : MonoBehaviour {
 	
 	public void ClickSpecialSummon()
 	{
-		Main.m_SpecialSummon.OpenWindow();
+		Main.st_SpecialSummonWindow.OpenWindow();
 	}
 	
 	/// <summary>
@@ -398,24 +398,24 @@ public class LobbyWindowManager : MonoBehaviour {
 	
 	private void ClickFarmBtn ()
 	{
-		Main.m_FarmWindow.OpenWindow();
+		Main.st_FarmWindow.OpenWindow();
 	}
 	
 	private void ClickLobbyChatBtn ()
 	{
-		Main.m_CommunityWindow.OpenWindow();
+		Main.st_ChatWindow.OpenWindow();
 	}
 	
 	
 	
 	private void AddRubyBtn ()
 	{
-		Main.m_ShopWindow.OpenWindow();
+		Main.st_ShopWindow.OpenWindow();
 	}
 	
 	private void AddGoldBtn ()
 	{
-		Main.m_ShopWindow.OpenWindow();
+		Main.st_ShopWindow.OpenWindow();
 	}
 	
 	public void ShowGoldPanel (bool bShow)
@@ -429,22 +429,22 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	public void UpdateUserInfo ()
 	{
-		CharTable		pCharTable = Main.m_TableManager.Find_CHT_Table (Main.m_UserInfo.m_UserInfo.recentlyLeaderCharID);
+		CharTable		pCharTable = Main.st_GameTableManager.Find_CHT_Table (Main.st_UserData.m_UserInfo.recentlyLeaderCharID);
 		// If the leader id has no table row, the slot, gauge and nickname are cleared. The
 		// nickname is still set again below.
 		if (pCharTable != null)
 		{
 			CharInvenData pCharData = new CharInvenData();
-			pCharData.inven_id = (ObscuredInt)Main.m_UserInfo.m_UserInfo.recentlyLeaderCharID;
-			pCharData.lv = (ObscuredInt)(int)Main.m_UserInfo.m_UserInfo.level;
-			pCharData.exp = (ObscuredInt)Main.m_UserInfo.m_UserInfo.exp;
+			pCharData.inven_id = (ObscuredInt)Main.st_UserData.m_UserInfo.recentlyLeaderCharID;
+			pCharData.lv = (ObscuredInt)(int)Main.st_UserData.m_UserInfo.level;
+			pCharData.exp = (ObscuredInt)Main.st_UserData.m_UserInfo.exp;
 			pCharData.Index = (ObscuredInt)(-1);
 			
 			pCharData.pCharData = pCharTable;
 			
 			m_InnCharListSlot.SetOpenType(InnCharListSlotOpenType.Lobby);
 			m_InnCharListSlot.SetData(pCharData);
-			m_UserExpGaugeSlider.sliderValue = Main.m_UserExpManager.GetExpGauge((int)Main.m_UserInfo.m_UserInfo.level);
+			m_UserExpGaugeSlider.sliderValue = Main.st_CharacterManager.GetExpGauge((int)Main.st_UserData.m_UserInfo.level);
 		}
 		else
 		{
@@ -453,8 +453,8 @@ public class LobbyWindowManager : MonoBehaviour {
 			m_UserNicknameLabel.text = string.Empty;
 		}
 		
-		m_UserLevelLabel.text = string.Format ("{0}", Main.m_UserInfo.m_UserInfo.userLevel);
-		m_UserNicknameLabel.text = Main.m_UserInfo.m_UserInfo.nickname;
+		m_UserLevelLabel.text = string.Format ("{0}", Main.st_UserData.m_UserInfo.userLevel);
+		m_UserNicknameLabel.text = Main.st_UserData.m_UserInfo.nickname;
 	}
 	
 	/// <summary>
@@ -463,100 +463,100 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	public void UpdateHeroCntLabel()
 	{
-		ObscuredInt	totalInvenCnt = 200 + (int)Main.m_UserInfo.TotalInvenCnt;
-		m_HeroCntLabel.text = string.Format ("{0} / {1}", Main.m_UserExpManager.m_CharInven.Count, totalInvenCnt);
+		ObscuredInt	totalInvenCnt = 200 + (int)Main.st_UserData.bySlotCount;
+		m_HeroCntLabel.text = string.Format ("{0} / {1}", Main.st_CharacterManager.m_CharInven.Count, totalInvenCnt);
 	}
 	
 	private void ClickClan()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_ClanMainWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_ClanWindow.OpenWindow();
 	}
 	
 	private void ClickPasswordChest()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_PasswordChestResult.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_PasswordChestWindowManager.OpenWindow();
 	}
 	
 	
 	private void ClickLogbridge()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_LogBridgeWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_LogbridgeWindow.OpenWindow();
 	}
 	
 	private void ClickMaterialInven()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_MaterialInven.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_MaterialInvenWindow.OpenWindow();
 	}
 	
 	private void ClickMail()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_MailBoxWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_MailBoxWindow.OpenWindow();
 	}
 	
 	private void ClickEqip()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_EqipWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_EquipWindow.OpenWindow();
 	}
 	
 	private void ClickPortal()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_ArriveWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_SummonManager.OpenWindow();
 	}
 	
 	private void ClickLibrary()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_LibraryWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_CharListWindow.OpenWindow();
 	}
 	
 	private void ClickINN()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_InnWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_INNWindowManager.OpenWindow();
 	}
 	
 	private void ClickMakingRoom()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_MakingRoom.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_MakingWindow.OpenWindow();
 	}
 	
 	private void ClickOption()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_OptionWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_OptionWindow.OpenWindow();
 	}
 	
 	private void ClickFriend()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_FriendWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_FriendListWindow.OpenWindow();
 	}
 	
 	private void ClickQuest()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_QuestWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_QuestWindow.OpenWindow();
 	}
 	
 	private void ClickQuest2()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_QuestWindow2.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_StoryQuestWindow.OpenWindow();
 	}
 	
 	
 	private void ClickShop()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_ShopWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_ShopWindow.OpenWindow();
 	}
 	
 	/// <summary>
@@ -566,13 +566,13 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	private void ClickDungeonShortcut()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		StageStateTable		pStageTable = Main.m_TableManager.Find_SST_Table( Main.m_UserInfo.m_UserInfo.userChapter + 1 );
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		StageStateTable		pStageTable = Main.st_GameTableManager.Find_SST_Table( Main.st_UserData.m_UserInfo.userChapter + 1 );
 		if (pStageTable != null)
 		{
 			string	szLabel = string.Format(ErrorList.GetErrorText(275), pStageTable.m_groupLevel, pStageTable.m_orderLevel);
-			Main.m_GameMessage.Add_Message(GameMessageType.EnterStage, szLabel);
-			Main.m_GameMessage.m_EnterSST = pStageTable;
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.EnterStage, szLabel);
+			Main.st_MessageBoxManager.m_EnterSST = pStageTable;
 			
 		}
 	}
@@ -583,16 +583,16 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	private void ClickDungeon()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_PlayerDungeon.SetEliteNormalDungeon(false);
-		Main.m_PlayerDungeon.SetEliteDungeon(false);
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_Stage.SetEliteNormalDungeon(false);
+		Main.st_Stage.SetEliteDungeon(false);
 		
 		
 		// userChapter is shared between normal and elite mode, so each entry path overwrites it
 		// with its own saved progress.
-		Main.m_UserInfo.m_UserInfo.userChapter = Main.m_UserInfo.m_UserInfo.userPreChapter;
+		Main.st_UserData.m_UserInfo.userChapter = Main.st_UserData.m_UserInfo.userPreChapter;
 		
-		Main.m_DungeonLevelSelectWindow.OpenWindow();
+		Main.st_WorldMapWindow.OpenWindow();
 		
 		StartCoroutine( REQ_GetServerTime() );
 	}
@@ -603,19 +603,19 @@ public class LobbyWindowManager : MonoBehaviour {
 	{
 		// Elite mode is only entered once the normal chapter reaches 699. Below that, a message is
 		// shown and nothing else changes.
-		if(Main.m_UserInfo.m_UserInfo.userPreChapter < 699)
+		if(Main.st_UserData.m_UserInfo.userPreChapter < 699)
 		{
-			Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, "일반 던전을 올 클리어 하셔야 입장 가능합니다."); //클라 에러
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "일반 던전을 올 클리어 하셔야 입장 가능합니다."); //클라 에러
 			return;
 		}
 		
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
 		
-		Main.m_PlayerDungeon.SetEliteNormalDungeon(true);
+		Main.st_Stage.SetEliteNormalDungeon(true);
 		
-		Main.m_UserInfo.m_UserInfo.userChapter = Main.m_UserInfo.m_UserInfo.userEliteChapter;        
+		Main.st_UserData.m_UserInfo.userChapter = Main.st_UserData.m_UserInfo.userEliteChapter;        
 		
-		Main.m_DungeonLevelSelectWindow.OpenWindow();
+		Main.st_WorldMapWindow.OpenWindow();
 		StartCoroutine( REQ_GetServerTime() );       
 	}
 		
@@ -625,30 +625,30 @@ public class LobbyWindowManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator REQ_GetServerTime () 
 	{
-		if( !Main.m_WWW_Manager.isSending() )
+		if( !Main.st_PHPServerLayer.isSending() )
 		{
 			
 			WWWForm form = new WWWForm();
 			Dictionary<string, string> row = new Dictionary<string, string>();
 			
 			row.Add("select", "getservertime");
-			row.Add("UserID", Main.m_UserInfo.m_UserInfo.userid);
+			row.Add("UserID", Main.st_UserData.m_UserInfo.userid);
 			
 			form.AddField("data", AES256.GetEncryptString(row));
 			
-			Main.m_WWW_Manager.www = new WWW(Main.m_WWW_Manager.DataDownloadURL, form);
-			Main.m_WWW_Manager.SentPacket();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
 			
-			yield return Main.m_WWW_Manager.www;
+			yield return Main.st_PHPServerLayer.www;
 		}
 		else
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		
-		Main.m_WWW_Manager.ReceivePacket(); 
+		Main.st_PHPServerLayer.ReceivePacket(); 
 		
-		Main.m_WWW_Manager.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -660,7 +660,7 @@ public class LobbyWindowManager : MonoBehaviour {
 		switch(Result)
 		{
 			case "0":
-				Main.m_GameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "1":
 				string[]     tokens = ResultMSG.Split('&');
@@ -673,7 +673,7 @@ public class LobbyWindowManager : MonoBehaviour {
 				
 				for (int j = 0; j < tables.Length - 1; j++)
 				{
-					Main.m_dungeonServerTime = double.Parse(tables[0][1]);
+					Main.m_CurrentServerTime = double.Parse(tables[0][1]);
 				}
 				break;
 		}
@@ -684,16 +684,16 @@ public class LobbyWindowManager : MonoBehaviour {
 	
 	private void ClickRanking()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_RankingWindow.OpenWindow();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_ScoreWindow.OpenWindow();
 	}
 	
 	
 	
 	private void ClickArrive()
 	{
-		Main.m_SoundManager.PlaySound("menu_open", false, 1f);
-		Main.m_ArriveWindow.ClickArriveBtn();
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_SummonManager.ClickArriveBtn();
 	}
 	
 	
@@ -745,25 +745,25 @@ public class LobbyWindowManager : MonoBehaviour {
 		UpdateUserInfo();
 		UpdateHeroCntLabel();
 		
-		Main.m_GuideWindow.UpdateList();
+		Main.st_AchievementListWindow.UpdateList();
 		
 		m_bShow = true;
 		m_MyPanelManager.BringIn();
 		
-		Main.m_ArriveWindow.SummonEffectOn();
+		Main.st_SummonManager.SummonEffectOn();
 		
 		UpdateCharStateWindow();
 		UpdatePrincessDress();
 		UpdatePetDress();
 		
-		Main.m_PowerUpWindow.UpdateWindow();
+		Main.st_QuestWindow.UpdateWindow();
 		
-		Main.m_LobbyWindow.ShowGoldPanel(true);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 	}
 	
 	public void UpdatePrincessDress()
 	{
-		MaterialMixTable	costumeMaterialMix = Main.m_TableManager.Find_MIX_Table(Main.m_UserExpManager.dbPrincessCustume);
+		MaterialMixTable	costumeMaterialMix = Main.st_GameTableManager.Find_MIX_Table(Main.st_CharacterManager.dbPrincessCustume);
 		
 		if(costumeMaterialMix != null)
 		{
@@ -773,7 +773,7 @@ public class LobbyWindowManager : MonoBehaviour {
 	
 	public void UpdatePetDress()
 	{
-		PetTable	costumePetTable = Main.m_TableManager.Find_PET_Table(Main.m_UserInfo.currentPet);
+		PetTable	costumePetTable = Main.st_GameTableManager.Find_PET_Table(Main.st_UserData.m_selectedPetIndex);
 		
 		if(costumePetTable != null)
 		{
@@ -789,10 +789,10 @@ public class LobbyWindowManager : MonoBehaviour {
 	{
 		for(int i = 0; i < 4; ++i)
 		{
-			m_LobbyCharSlots[i].SetData(Main.m_UserExpManager.GetCharacter(i));
+			m_LobbyCharSlots[i].SetData(Main.st_CharacterManager.GetCharacter(i));
 		}
 		
-		Main.m_UserExpManager.UpdateMyBattleRating();
+		Main.st_CharacterManager.UpdateMyBattleRating();
 	}
 	
 	/// <summary>
@@ -819,7 +819,7 @@ public class LobbyWindowManager : MonoBehaviour {
 	
 	public void ClickMakeRuneBtn()
 	{
-		Main.m_MakeRuneMainWindow.OpenWindow();
+		Main.st_RuneMakeWindow.OpenWindow();
 	}
 	
 }

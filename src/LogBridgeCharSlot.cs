@@ -58,7 +58,7 @@ public class LogBridgeCharSlot : MonoBehaviour {
 			return;
 		}
 		
-		m_LevelLabel.text = string.Format("Lv.{0}", Main.instance.GetLevel(m_pCharInvenData.m_Exp));
+		m_LevelLabel.text = string.Format("Lv.{0}", Main.st_CharacterManager.GetLevel(m_pCharInvenData.m_Exp));
 		m_BattleRatingLabel.text = string.Format("BP.{0}",	m_UserData.m_BattleRating);
 		m_CharNameLabel.text = string.Format("{0}", m_UserData.m_CharName);
 		
@@ -88,27 +88,27 @@ public class LogBridgeCharSlot : MonoBehaviour {
 	
 	public void ClickChar()
 	{
-		Main.instance.m_CharInfoWindow.OpenWindow(m_pCharInvenData, false, false);
+		Main.st_CharCardWindow.OpenWindow(m_pCharInvenData, false, false);
 	}
 	
 	void ClickBattleBtn()
 	{
 		// The checks run in this order and stop at the first failure: rest-time window, elapsed
 		// time over 3600, then no attacks left.
-		if (Main.instance.m_RestTimeWindow.OpenWindow())
+		if (Main.st_AntiMacroWindow.OpenWindow())
 		{
 			return ;
 		}
 		
-		if ( Main.instance.m_LogBridge.m_BridgeElapsedTime > 3600 )
+		if ( Main.st_LogbridgeWindow.m_BridgeElapsedTime > 3600 )
 		{
-			Main.instance.m_CurMessageWindow.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 184 ) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 184 ) );
 			return;
 		}
 		
-		if(Main.instance.m_LogBridge.m_LeftAttackCnt <= 0)
+		if(Main.st_LogbridgeWindow.m_LeftAttackCnt <= 0)
 		{
-			Main.instance.m_CurMessageWindow.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 185 ) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 185 ) );
 			return;
 		}
 		
@@ -116,15 +116,15 @@ public class LogBridgeCharSlot : MonoBehaviour {
 		SST.m_nStageID = 15;
 		
 		// The slot is handed over before OpenWindow, so the window already has it when it opens.
-		Main.instance.m_pBattleReadyWindow.m_pLogBridgeCharSlot = this;
-		Main.instance.m_pBattleReadyWindow.OpenWindow(SST, "외나무다리", StageType.LogBridge,  0 );
+		Main.st_DeckWindowManager.m_pLogBridgeCharSlot = this;
+		Main.st_DeckWindowManager.OpenWindow(SST, "외나무다리", StageType.LogBridge,  0 );
 
 		// A dead slot still opens the ready window but does not enter the battle.
 		if(m_isDie)
 		{
 			return ;
 		}
-		Main.instance.m_LogBridge.ClickEnterBattle(m_SlotIndex, m_UserData);
+		Main.st_LogbridgeWindow.ClickEnterBattle(m_SlotIndex, m_UserData);
 	}
 	
 	public void SetCharImage()

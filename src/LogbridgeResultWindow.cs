@@ -41,9 +41,9 @@ public class LogbridgeResultWindow : MonoBehaviour
 	{
 		CloseWindow();
 		
-		Main.m_LobbyState.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 		
-		Main.m_LogBridgeWindow.OpenWindow();
+		Main.st_LogbridgeWindow.OpenWindow();
 	}
 
 	/// <summary>
@@ -57,13 +57,13 @@ public class LogbridgeResultWindow : MonoBehaviour
 		
 		if( pData.Result == 1 )
 		{
-			Main.m_SoundManager.PlaySound("victory_2", false, 1.0f);
+			Main.st_SFXManager.PlaySound("victory_2", false, 1.0f);
 			m_pWinObjectPanel.SetActive(true);
 			m_pLoseObjectPanel.SetActive(false);					
 		}
 		else
 		{
-			Main.m_SoundManager.PlaySound("stagefail_2", false, 1.0f);
+			Main.st_SFXManager.PlaySound("stagefail_2", false, 1.0f);
 			m_pWinObjectPanel.SetActive(false);
 			m_pLoseObjectPanel.SetActive(true);
 		}

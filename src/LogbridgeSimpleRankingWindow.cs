@@ -201,7 +201,7 @@ public class LogbridgeSimpleRankingWindow : MonoBehaviour
 	//-----------------------------------------------------------------------------
 	IEnumerator REQ_logbridgeranking()
 	{
-		while (Main.boy.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -209,15 +209,15 @@ public class LogbridgeSimpleRankingWindow : MonoBehaviour
 		WWWForm wwwForm = new WWWForm();
 		Dictionary<string, string> kVal = new Dictionary<string, string>();
 		kVal.Add("select", "logbridgeranking");
-		kVal.Add("UserID", Main.userData.m_UserInfo.UserID);
+		kVal.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		wwwForm.AddField("data", AES256.GetEncryptString(kVal));
 
-		Main.boy.www = new WWW(Main.boy.modulurl, wwwForm);
-		Main.boy.SentPacket();
-		yield return Main.boy.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wwwForm);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.boy.ReceivePacket();
-		Main.boy.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	//-----------------------------------------------------------------------------
@@ -226,7 +226,7 @@ public class LogbridgeSimpleRankingWindow : MonoBehaviour
 		switch (errorcode)
 		{
 		case "0":
-			Main.UIMsgBox.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;

@@ -105,7 +105,7 @@ public class LogbridgeWindow : MonoBehaviour {
 		// The confirmation text is filled with 100 as its argument; the reset request itself is
 		// sent from elsewhere once the message is handled.
 		string strMessage = string.Format(ErrorList.GetErrorText(183), 100);
-		Main.g_GameMessage.Add_Message(GameMessageType.LogBridgeAttackCntReset, strMessage);		
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.LogBridgeAttackCntReset, strMessage);		
 	}
 
 	/// <summary>
@@ -141,7 +141,7 @@ public class LogbridgeWindow : MonoBehaviour {
 	}
 
 	public void ClickEnterBattle(int slotIndex, FriendData enemyData) {
-		Main.m_DN_ANDROID.GetLogbridgeEnemyInfo(slotIndex, enemyData);		
+		Main.st_LogBridgeManager.GetLogbridgeEnemyInfo(slotIndex, enemyData);		
 	}
 	
 	/// <summary>
@@ -171,17 +171,17 @@ public class LogbridgeWindow : MonoBehaviour {
 		// handler redraws on arrival.
 		StartCoroutine("Req_Info");
 
-		Main.g_ScreenRecord.LogScreen("LogbridgeWindow");
+		Main.st_googleAnalytics.LogScreen("LogbridgeWindow");
 		
 		UpdateWindow();
 		
-		Main.m_STG_Menu.OpenWindow();
+		Main.st_LogbridgeSimpleRankingWindow.OpenWindow();
 		
 		m_Window.BringIn();
 		
 		m_isVisible = true;
 
-		Main.m_TutorialManager.ShowTutorialTalk(TutorialType.LOGBRIDGE, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.LOGBRIDGE, false);
 	}
 	
 	public void UpdateWindow() {
@@ -239,16 +239,16 @@ public class LogbridgeWindow : MonoBehaviour {
 
 	void ShowMyMasterChar() {
 		FriendData leaderCharInfo = new FriendData();
-		leaderCharInfo.m_UserID = Main.m_UserData.m_UserInfo.ID;
-		leaderCharInfo.m_UserNick = Main.m_UserData.m_UserInfo.NickName;
-		leaderCharInfo.ClanLevel = Main.m_UserData.m_MyClanData.Level;
-		leaderCharInfo.ClanName = Main.m_UserData.m_MyClanData.Title;		
-		leaderCharInfo.TeamUnitingCnt = Main.m_UserData.m_UserInfo.MyUnitingCnt;
+		leaderCharInfo.m_UserID = Main.st_UserData.m_UserInfo.ID;
+		leaderCharInfo.m_UserNick = Main.st_UserData.m_UserInfo.NickName;
+		leaderCharInfo.ClanLevel = Main.st_UserData.m_MyClanData.Level;
+		leaderCharInfo.ClanName = Main.st_UserData.m_MyClanData.Title;		
+		leaderCharInfo.TeamUnitingCnt = Main.st_UserData.m_UserInfo.MyUnitingCnt;
 
 		CharInvenData leaderCharInvenInfo = new CharInvenData();
-		leaderCharInvenInfo.CHT_UniqueID = (int)Main.m_UserData.m_UserInfo.SelectedCharInven_UID;
-		leaderCharInvenInfo.CHT_ID = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Main.m_UserData.m_UserInfo.Selected_CHT_ID;
-		leaderCharInvenInfo.myCHT_Table = Main.m_CHT_Manager.Find_CHT_Table((int)leaderCharInvenInfo.CHT_ID);
+		leaderCharInvenInfo.CHT_UniqueID = (int)Main.st_UserData.m_UserInfo.SelectedCharInven_UID;
+		leaderCharInvenInfo.CHT_ID = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Main.st_UserData.m_UserInfo.Selected_CHT_ID;
+		leaderCharInvenInfo.myCHT_Table = Main.st_GameTableManager.Find_CHT_Table((int)leaderCharInvenInfo.CHT_ID);
 
 		m_MyCharSlot.SetData(leaderCharInfo, leaderCharInvenInfo);
 	}
@@ -274,25 +274,25 @@ public class LogbridgeWindow : MonoBehaviour {
 	/// </summary>
 	IEnumerator REQ_getlogbridgeinfo() {
 		// 요청 중일 경우 대기 
-		while(Main.g_DN_Android.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 		postArgs.Add("select", "getlogbridgeinfo");
-		postArgs.Add("UserID", Main.m_UserData.m_UserInfo.ID);
-		int MyMaxLevel = Main.m_GAME_STATIC_Table.GetLevel((int)Main.m_UserData.m_UserInfo.SelectedCharInven_UID);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.ID);
+		int MyMaxLevel = Main.st_CharacterManager.GetLevel((int)Main.st_UserData.m_UserInfo.SelectedCharInven_UID);
 		postArgs.Add("MyMaxLevel", MyMaxLevel.ToString());
 		form.AddField("data", AES256.GetEncryptString(postArgs));
 		
-		Main.g_DN_Android.www = new WWW(Main.g_DN_Android.m_StringURL_View, form);
-		Main.g_DN_Android.SentPacket();
-		yield return Main.g_DN_Android.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 		
 		//수신 처리 
-		Main.g_DN_Android.ReceivePacket();	
+		Main.st_PHPServerLayer.ReceivePacket();	
 		// The reply is routed by ParseDownloadData, presumably to RES_getlogbridgeinfo.
-		Main.g_DN_Android.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -302,7 +302,7 @@ public class LogbridgeWindow : MonoBehaviour {
 	/// </summary>
 	public string RES_getlogbridgeinfo(string parseResult, string recvDecodedStr) {
 		switch(parseResult) {
-		case "0":	Main.g_GameMessage.Add_Message(GameMessageType.NorMessage, ""); break;
+		case "0":	Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ""); break;
 		case "1":	break; //패킷 조작 프로그램 사용자
 		case "2":	//	성공시 
 			{
@@ -351,7 +351,7 @@ public class LogbridgeWindow : MonoBehaviour {
 						targetLeaderCharInvenInfo.CHT_UniqueID = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int.Parse(splitResultArray[i][offset++]));
 						targetLeaderCharInvenInfo.CHT_ID = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int.Parse(splitResultArray[i][offset++]));						
 						int TotalLevel = int.Parse(splitResultArray[i][offset++]);						
-						targetLeaderCharInvenInfo.myCHT_Table = Main.m_CHT_Manager.Find_CHT_Table((int)targetLeaderCharInvenInfo.CHT_ID);						
+						targetLeaderCharInvenInfo.myCHT_Table = Main.st_GameTableManager.Find_CHT_Table((int)targetLeaderCharInvenInfo.CHT_ID);						
 						// A rival ID missing from the order list gives -1 and this line throws.
 						int enemySortIndex = GetEnemySortIndex(targetLeaderCharInfo.m_UserID);
 						m_EnemyCharSlot[enemySortIndex].SetData(targetLeaderCharInfo, targetLeaderCharInvenInfo);
@@ -376,22 +376,22 @@ public class LogbridgeWindow : MonoBehaviour {
 	
 	public IEnumerator REQ_resetlogbridgeattackcnt() {
 		// 요청 중일 경우 대기 
-		while(Main.g_DN_Android.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 		postArgs.Add("select", "resetlogbridgeattackcnt");
-		postArgs.Add("UserID", Main.m_UserData.m_UserInfo.ID);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.ID);
 		form.AddField("data", AES256.GetEncryptString(postArgs));
 		
-		Main.g_DN_Android.www = new WWW(Main.g_DN_Android.m_StringURL_View, form);
-		Main.g_DN_Android.SentPacket();
-		yield return Main.g_DN_Android.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
 		//수신 처리 
-		Main.g_DN_Android.ReceivePacket();	
-		Main.g_DN_Android.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();	
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -399,7 +399,7 @@ public class LogbridgeWindow : MonoBehaviour {
 	/// </summary>
 	public string RES_resetlogbridgeattackcnt(string parseResult, string recvDecodedStr) {
 		switch(parseResult) {
-		case "0":	Main.g_GameMessage.Add_Message(GameMessageType.NorMessage,""); break;
+		case "0":	Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,""); break;
 		case "1":	break; //패킷 조작 프로그램 사용자
 		case "2":	//	성공시 
 			{
@@ -415,11 +415,11 @@ public class LogbridgeWindow : MonoBehaviour {
 					// 남은 공격 횟수 
 					m_LeftAttackCnt = int.Parse(splitResultArray[i][2]);
 					
-					Main.m_UserData.m_JewelController.SetValue(Jewel);
+					Main.st_UserData.m_JewelController.SetValue(Jewel);
 					
 					UpdateWindow();
 
-					Main.g_GameMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(186));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(186));
 				}
 			}
 			break;
@@ -430,22 +430,22 @@ public class LogbridgeWindow : MonoBehaviour {
 
 	IEnumerator REQ_getlogbridgereward() {
 		// 요청 중일 경우 대기 
-		while(Main.g_DN_Android.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> postArgs = new Dictionary<string, string>();
 		postArgs.Add("select", "getlogbridgereward");
-		postArgs.Add("UserID", Main.m_UserData.m_UserInfo.ID);
+		postArgs.Add("UserID", Main.st_UserData.m_UserInfo.ID);
 		form.AddField("data", AES256.GetEncryptString(postArgs));
 		
-		Main.g_DN_Android.www = new WWW(Main.g_DN_Android.m_StringURL_View, form);
-		Main.g_DN_Android.SentPacket();
-		yield return Main.g_DN_Android.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
 		//수신 처리 
-		Main.g_DN_Android.ReceivePacket();	
-		Main.g_DN_Android.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();	
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -453,7 +453,7 @@ public class LogbridgeWindow : MonoBehaviour {
 	/// </summary>
 	public string RES_getlogbridgereward(string parseResult, string recvDecodedStr) {
 		switch(parseResult) {
-		case "0":	Main.g_GameMessage.Add_Message(GameMessageType.NorMessage,""); break;
+		case "0":	Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,""); break;
 		case "1":	break; //패킷 조작 프로그램 사용자
 		case "2":	//	성공시 
 			{
@@ -467,10 +467,10 @@ public class LogbridgeWindow : MonoBehaviour {
 					long Gold = long.Parse(splitResultArray[i][1]);
 					
 					// 클리어 보상 
-					Main.m_LogbridgeWindow.m_iReward = int.Parse(splitResultArray[i][2]);
-					Main.m_LogbridgeWindow.m_iRewardJewel = int.Parse(splitResultArray[i][3]);
+					Main.st_LogbridgeWindow.m_iReward = int.Parse(splitResultArray[i][2]);
+					Main.st_LogbridgeWindow.m_iRewardJewel = int.Parse(splitResultArray[i][3]);
 
-					Main.m_UserData.m_GoldController.SetValue(Gold);
+					Main.st_UserData.m_GoldController.SetValue(Gold);
 					
 					// Forces fresh challenge data on the next open.
 					m_NeedReq = true;

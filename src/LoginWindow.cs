@@ -61,7 +61,7 @@ public class LoginWindow : MonoBehaviour
                     }
                     else
                     {
-                        Main.MessageMgr.Add_Message(GameMessageType.NorMessage, "GooglePlayService Fail");
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "GooglePlayService Fail");
                         return;
                     }
                 });
@@ -81,7 +81,7 @@ public class LoginWindow : MonoBehaviour
 
     private void ClickUDIDLogin()
     {
-        Main.UDIDLoginWin.OpenWindow();
+        Main.st_UDIDLoginWindow.OpenWindow();
     }
 
     private void ClickLogout()
@@ -89,7 +89,7 @@ public class LoginWindow : MonoBehaviour
         if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated() == true)
         {
             GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
-            Main.MessageMgr.Add_Message(GameMessageType.NorMessage, "GooglePlayService Logout. Please Restart");
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "GooglePlayService Logout. Please Restart");
 
         }
     }
@@ -122,58 +122,58 @@ public class LoginWindow : MonoBehaviour
     //--------------------------------------------------------------------------------
     private void ClickLogin1()
     {
-        Main.SoundMgr.PlaySound("menu_open", true);
+        Main.st_SFXManager.PlaySound("menu_open", true);
         CloseWindow();
         print("ClickLogin");
-        Main.NetMgr.ServerURL = Main.NetMgr.Server1;
-        Main.GameData.ServerIndex = 0;
-        Main.LoginMgr.ClickLogin();
+        Main.st_PHPServerLayer.m_ServerURL = Main.st_PHPServerLayer.Server1;
+        Main.st_UserData.m_ServerIndex = 0;
+        Main.st_Lobby.ClickLogin();
     }
 
     private void ClickLogin2()
     {
-        Main.SoundMgr.PlaySound("menu_open", true);
+        Main.st_SFXManager.PlaySound("menu_open", true);
         CloseWindow();
         print("ClickLogin");
-        Main.NetMgr.ServerURL = Main.NetMgr.Server2;
-        Main.GameData.ServerIndex = 1;
-        Main.LoginMgr.ClickLogin();
+        Main.st_PHPServerLayer.m_ServerURL = Main.st_PHPServerLayer.Server2;
+        Main.st_UserData.m_ServerIndex = 1;
+        Main.st_Lobby.ClickLogin();
     }
 
     private void ClickLogin3()
     {
-        Main.SoundMgr.PlaySound("menu_open", true);
+        Main.st_SFXManager.PlaySound("menu_open", true);
         CloseWindow();
         print("ClickLogin");
-        Main.NetMgr.ServerURL = Main.NetMgr.Server3;
-        Main.GameData.ServerIndex = 2;
-        Main.LoginMgr.ClickLogin();
+        Main.st_PHPServerLayer.m_ServerURL = Main.st_PHPServerLayer.Server3;
+        Main.st_UserData.m_ServerIndex = 2;
+        Main.st_Lobby.ClickLogin();
     }
 
     private void ClickLogin4()
     {
-        Main.SoundMgr.PlaySound("menu_open", true);
+        Main.st_SFXManager.PlaySound("menu_open", true);
         CloseWindow();
         print("ClickLogin");
-        Main.NetMgr.ServerURL = Main.NetMgr.Server4;
-        Main.GameData.ServerIndex = 3;
-        Main.LoginMgr.ClickLogin();
+        Main.st_PHPServerLayer.m_ServerURL = Main.st_PHPServerLayer.Server4;
+        Main.st_UserData.m_ServerIndex = 3;
+        Main.st_Lobby.ClickLogin();
     }
 
     private void ClickLogin5()
     {
-        Main.SoundMgr.PlaySound("menu_open", true);
+        Main.st_SFXManager.PlaySound("menu_open", true);
         CloseWindow();
         print("ClickLogin");
-        Main.NetMgr.ServerURL = Main.NetMgr.Server5;
-        Main.GameData.ServerIndex = 4;
-        Main.LoginMgr.ClickLogin();
+        Main.st_PHPServerLayer.m_ServerURL = Main.st_PHPServerLayer.Server5;
+        Main.st_UserData.m_ServerIndex = 4;
+        Main.st_Lobby.ClickLogin();
     }
     //--------------------------------------------------------------------------------
 
     public void OpenWindow(bool type)
     {
-        Main.UDIDLoginWin.CloseWindow();
+        Main.st_UDIDLoginWindow.CloseWindow();
         if (type)
         {
             m_Device_SelectBtn.SetActive( false);

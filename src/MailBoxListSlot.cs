@@ -28,11 +28,11 @@ public class MailBoxListSlot : MonoBehaviour{
         // mailbox window's reward handler.
         if (m_Data.m_SubType != "Mail")
         {
-            Main.instance.m_MailBoxWindow.ClickGetRewardBtn(m_Data);
+            Main.st_MailBoxWindow.ClickGetRewardBtn(m_Data);
         }
         else
         {
-            Main.instance.m_MailWindow.OpenWindow(m_Data);
+            Main.st_MailMessageWindow.OpenWindow(m_Data);
         }
 	}
 	

@@ -86,11 +86,11 @@ public class MailBoxWindow : MonoBehaviour {
                 _Value += ",";
 
             if (m_MailList[i].MailBoxType == "WinPvP")
-                Main.m_AchievementController.AddAchievementCnt((int)AchievementType.GetPvpReward, 1);
+                Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.GetPvpReward, 1);
             if (m_MailList[i].MailBoxType == "AzitReward")
-                Main.m_AchievementController.AddAchievementCnt((int)AchievementType.GetAzitReward, 1);
+                Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.GetAzitReward, 1);
             if (m_MailList[i].MailBoxType == "PasswordChestReward")
-                Main.m_AchievementController.AddAchievementCnt((int)AchievementType.Get_Password_Reward, 1);
+                Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.Get_Password_Reward, 1);
         }
 
         return _Value;
@@ -112,11 +112,11 @@ public class MailBoxWindow : MonoBehaviour {
         // Achievement counts are added before the server replies, so they still go up if the claim
         // later fails.
         if (getObj.MailBoxType == "WinPvP")
-            Main.m_AchievementController.AddAchievementCnt((int)AchievementType.GetPvpReward,1);
+            Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.GetPvpReward,1);
         if (getObj.MailBoxType == "AzitReward")
-            Main.m_AchievementController.AddAchievementCnt((int)AchievementType.GetAzitReward,1);
+            Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.GetAzitReward,1);
         if (getObj.MailBoxType == "PasswordChestReward")
-            Main.m_AchievementController.AddAchievementCnt((int)AchievementType.Get_Password_Reward, 1);
+            Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.Get_Password_Reward, 1);
 
         StartCoroutine(REQ_GetMailBoxReward(getObj.MailUniqueIndex.ToString()));
     }
@@ -263,20 +263,20 @@ public class MailBoxWindow : MonoBehaviour {
 
         // Only one request may be in flight through the shared DataManager, so this waits in 0.1 s
         // steps until it is free.
-        while (Main.m_DataManager.isSending() == true)
+        while (Main.st_PHPServerLayer.isSending() == true)
             yield return new WaitForSeconds(0.1f);
 
         dataWrite.Add("select", "getmaillist");
-        dataWrite.Add("UserID", Main.m_PrincessInfoController.m_UserInfo.USERID);
+        dataWrite.Add("UserID", Main.st_UserData.m_UserInfo.USERID);
         form.AddField("data", AES256.GetEncryptString(dataWrite));
 
-        Main.m_DataManager.www = new WWW(Main.m_DataManager.m_strURL, form);
-        Main.m_DataManager.SentPacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
 
-        yield return Main.m_DataManager.www;
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.m_DataManager.ReceivePacket();
-        if (Main.m_DataManager.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         { 
         }
     }
@@ -297,7 +297,7 @@ public class MailBoxWindow : MonoBehaviour {
         switch (dnRESstrings.ContainsKey(_Result) ? dnRESstrings[_Result] : -1)
         {
             case 0:
-                Main.m_NoticeWindow.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
             case 1:
                 break;
@@ -346,21 +346,21 @@ public class MailBoxWindow : MonoBehaviour {
         WWWForm form = new WWWForm();
         Dictionary<string, string> dataWrite = new Dictionary<string, string>();
 
-        while (Main.m_DataManager.isSending() == true)
+        while (Main.st_PHPServerLayer.isSending() == true)
             yield return new WaitForSeconds(0.1f);
 
         dataWrite.Add("select", "getmailboxreward");
-        dataWrite.Add("UserID", Main.m_PrincessInfoController.m_UserInfo.USERID);
+        dataWrite.Add("UserID", Main.st_UserData.m_UserInfo.USERID);
         dataWrite.Add("MailUniqueIndexArray", _MailUniqueIndexArray);
         form.AddField("data", AES256.GetEncryptString(dataWrite));
 
-        Main.m_DataManager.www = new WWW(Main.m_DataManager.m_strURL, form);
-        Main.m_DataManager.SentPacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
 
-        yield return Main.m_DataManager.www;
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.m_DataManager.ReceivePacket();
-        if (Main.m_DataManager.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
         }
     }
@@ -377,7 +377,7 @@ public class MailBoxWindow : MonoBehaviour {
         switch (doRESstrings.ContainsKey(_Result) ? doRESstrings[_Result] : -1)
         {
             case 0:
-                Main.m_NoticeWindow.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
             case 1:
                 break;
@@ -399,10 +399,10 @@ public class MailBoxWindow : MonoBehaviour {
                         // 월드보스 입장권
                         long _RaidTicket = long.Parse(_ItemArray[i][4]);                                               
                         string _RemoveMailStr = _ItemArray[i][5];
-                        Main.m_PrincessInfoController.m_JewelController.SetValue(_Jewel);
-                        Main.m_PrincessInfoController.m_GoldController.SetValue(_Gold);
-                        Main.m_PrincessInfoController.m_MedalController.SetValue(_Medal);
-                        Main.m_PrincessInfoController.m_RaidTicketController.SetValue(_RaidTicket);
+                        Main.st_UserData.m_JewelController.SetValue(_Jewel);
+                        Main.st_UserData.m_GoldController.SetValue(_Gold);
+                        Main.st_UserData.m_MedalController.SetValue(_Medal);
+                        Main.st_UserData.m_RaidTicketController.SetValue(_RaidTicket);
                         RemoveMail(_RemoveMailStr);
                         // Rebuilds the list for every record, so it runs once for each claim reply
                         // entry.

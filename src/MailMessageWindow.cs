@@ -36,7 +36,7 @@ public class MailMessageWindow : MonoBehaviour {
     {
         // The claim goes through the mailbox window with the mail shown here. The popup then
         // closes whether or not the claim works.
-        Main.MailBoxWin.ClickGetRewardBtn(m_Data);       
+        Main.st_MailBoxWindow.ClickGetRewardBtn(m_Data);       
         CloseWindow();
     }
 

@@ -19,7 +19,7 @@ public class MakingItemSlot : MonoBehaviour{
         float Gauge = 0;
         for (int i = 0; i < m_pMIX.m_MinusArray.Length; i++)
         {
-            MaterialItemTable MT = Main.instance.m_Resource_Manager.Find_MIT_Table(m_pMIX.m_MinusArray[i]);
+            MaterialItemTable MT = Main.st_GameTableManager.Find_MIT_Table(m_pMIX.m_MinusArray[i]);
             if (MT != null)
             {
                 count++;
@@ -49,7 +49,7 @@ public class MakingItemSlot : MonoBehaviour{
 			m_DressImageSprite.gameObject.SetActive(false);
 			m_ItemImageSprite.gameObject.SetActive(true);
 
-            SummonStoneTable SUT = Main.instance.m_Resource_Manager.Find_SUT_Table(m_pMIX.m_DressID);
+            SummonStoneTable SUT = Main.st_GameTableManager.Find_SUT_Table(m_pMIX.m_DressID);
             if (SUT != null)
             {
                 // Summon stone grade 0 gives box_1grade, and grade 4 gives box_5grade.
@@ -78,7 +78,7 @@ public class MakingItemSlot : MonoBehaviour{
 	
 	void ClickBtn()
 	{
-        Main.instance.m_ItemMakeWindow.ClickMakingItemSlot(this);
+        Main.st_MakingWindow.ClickMakingItemSlot(this);
 	}
 	#region UNITY
 	void Start()

@@ -80,7 +80,7 @@ public class MakingPopUpWindow
 		int _MakingCnt = 99999;
 		for(int i = 0; i < m_MIXObj.MixNeedItemArray.Length; ++i)
 		{
-            MaterialItemTable _MATable = Main.m_TableManager.Find_MIT_Table(m_MIXObj.MixNeedItemArray[i]);
+            MaterialItemTable _MATable = Main.st_GameTableManager.Find_MIT_Table(m_MIXObj.MixNeedItemArray[i]);
             if (_MATable != null)
             {
                 // A need count of zero here throws a divide-by-zero error.
@@ -104,13 +104,13 @@ public class MakingPopUpWindow
 
         m_SlotObj.SetData(m_MIXObj);
 
-        m_MaterialNameLabel.text = string.Format("{0}", m_MIXObj.MakeName[Main.m_PrincessInfoController.selectlanguage]);
+        m_MaterialNameLabel.text = string.Format("{0}", m_MIXObj.MakeName[Main.st_UserData.m_LanguageIdx]);
 
         EmptyAllResourceSlot();
 
         for (int i = 0; i < m_MIXObj.MixNeedItemArray.Length; ++i)
         {
-            MaterialItemTable _MATable = Main.m_TableManager.Find_MIT_Table(m_MIXObj.MixNeedItemArray[i]);
+            MaterialItemTable _MATable = Main.st_GameTableManager.Find_MIT_Table(m_MIXObj.MixNeedItemArray[i]);
             if (_MATable != null)
                 m_ItemSlotArray[i].SetData(_MATable, ItemSlotOpenType.MakingPopUp, m_MIXObj.MixNeedItemCntArray[i]);
         }
@@ -154,7 +154,7 @@ public class MakingPopUpWindow
             m_NormalResultRoot.SetActive(false);
             m_PriResultRoot.SetActive(true);
 
-            m_PriNameLabel.text = string.Format("{0}", m_MIXObj.MakeName[Main.m_PrincessInfoController.selectlanguage]);
+            m_PriNameLabel.text = string.Format("{0}", m_MIXObj.MakeName[Main.st_UserData.m_LanguageIdx]);
 
             for (int i = 0; i < m_PriSkillIconArray.Length; ++i)
             {
@@ -165,7 +165,7 @@ public class MakingPopUpWindow
                     continue;
                 }
 
-                PrincessSkillTable _PSTableData = Main.m_TableManager.Find_PST_Table(m_MIXObj.MakeResourceArray[i]);
+                PrincessSkillTable _PSTableData = Main.st_GameTableManager.Find_PST_Table(m_MIXObj.MakeResourceArray[i]);
                 if (_PSTableData != null)
                     m_PriSkillIconArray[i].SetData(_PSTableData);
 
@@ -305,14 +305,14 @@ public class MakingWindow : MonoBehaviour
 
     public void AddMaterialItem(int _MakingItemIndex, int _MakingCnt)
     {
-        MaterialItemTable _MatItem = Main.m_TableManager.Find_MIT_Table(_MakingItemIndex);
+        MaterialItemTable _MatItem = Main.st_GameTableManager.Find_MIT_Table(_MakingItemIndex);
 
         if (_MatItem != null)
         {
             // Adds the made amount to both the local table count and the item controller so they
             // stay in step.
             _MatItem.CurHaveCnt += (ObscuredInt)_MakingCnt;
-            Main.m_MITItemController.AddMITItem(_MatItem.MakingTableIndex, _MakingCnt);
+            Main.st_MaterialItemManager.AddMITItem(_MatItem.MakingTableIndex, _MakingCnt);
         }
     }
 
@@ -385,9 +385,9 @@ public class MakingWindow : MonoBehaviour
         ClearList();
 
         // Null entries in the mix table are skipped.
-        for (int i = 0; i < Main.m_TableManager.m_MIX.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_MIX.Length; ++i)
         {
-            MaterialMixTable _MatMixTable = Main.m_TableManager.m_MIX[i];
+            MaterialMixTable _MatMixTable = Main.st_GameTableManager.m_MIX[i];
 
             if (_MatMixTable == null)
                 continue;
@@ -469,7 +469,7 @@ public class MakingWindow : MonoBehaviour
 
         for (int i = 0; i < _MatMixTable.MixNeedItemArray.Length; ++i)
         {
-            MaterialItemTable _MatItemTable = Main.m_TableManager.Find_MIT_Table(_MatMixTable.MixNeedItemArray[i]);
+            MaterialItemTable _MatItemTable = Main.st_GameTableManager.Find_MIT_Table(_MatMixTable.MixNeedItemArray[i]);
             if (_MatItemTable != null)
             {
                 // For 2 crafts needing 3 of a material, its count drops by 6.
@@ -482,11 +482,11 @@ public class MakingWindow : MonoBehaviour
         switch (_MatMixTable.MakeType)
         {
             case (int)Defind_DataType.MAT_MEDAL:
-                Main.m_PrincessInfoController.m_MedalController.AddValue(nCnt);
+                Main.st_UserData.m_MedalController.AddValue(nCnt);
                 break;
             case (int)Defind_DataType.MAT_MAKEPIECE:
                 {
-                    SummonStoneTable pSummonHero = Main.m_TableManager.Find_SUT_Table(_MatMixTable.MakeResourceIndex);
+                    SummonStoneTable pSummonHero = Main.st_GameTableManager.Find_SUT_Table(_MatMixTable.MakeResourceIndex);
                     if (pSummonHero != null)
                     {
                         pSummonHero.CurHaveCnt += (ObscuredInt)nCnt;
@@ -495,7 +495,7 @@ public class MakingWindow : MonoBehaviour
                 break;
             case (int)Defind_DataType.MAT_POTION:
                 {
-                    Main.m_PrincessInfoController.m_MPPotionItemController.AddValue(nCnt);
+                    Main.st_UserData.m_MPPotionItemController.AddValue(nCnt);
                 }
                 break;
         }

@@ -88,7 +88,7 @@ public class MapDragAndScaleManager : MonoBehaviour {
 		//드래그
 		if( Input.touchCount == 1  && m_OrderDelay<0.0f )
 		{
-			if(Main.g_pStageManager.m_isVisible)
+			if(Main.st_WorldMapWindow.m_isVisible)
 			{
 				return;
 			}
@@ -118,7 +118,7 @@ public class MapDragAndScaleManager : MonoBehaviour {
 		//스케일
 		if (Input.touchCount == 2)
 		{
-			if(Main.g_pStageManager.m_isVisible)
+			if(Main.st_WorldMapWindow.m_isVisible)
 			{
 				return;
 			}

@@ -33,15 +33,15 @@ public class MapIcon : MonoBehaviour
 
 	void UpdateWindow()
 	{
-		if( Main.BS.m_isEliteNormalDungeon )
+		if( Main.st_Stage.m_isEliteNormalDungeon )
 		{
 			// Elite dungeons show the level raised by 300, but the label colour still uses the
 			// base level.
-			m_NameLabel.text = string.Format("Lv.{0}\n{1}",m_pWMT.m_PowerLevel + 300, m_pWMT.m_StageName[Main.Instance.LANGUAGE]);
+			m_NameLabel.text = string.Format("Lv.{0}\n{1}",m_pWMT.m_PowerLevel + 300, m_pWMT.m_StageName[Main.st_UserData.m_LanguageIdx]);
 		}
 		else
 		{
-			m_NameLabel.text = string.Format("Lv.{0}\n{1}",m_pWMT.m_PowerLevel, m_pWMT.m_StageName[Main.Instance.LANGUAGE]);
+			m_NameLabel.text = string.Format("Lv.{0}\n{1}",m_pWMT.m_PowerLevel, m_pWMT.m_StageName[Main.st_UserData.m_LanguageIdx]);
 		}
 
 		m_EnterableDiffSprite.gameObject.SetActive( false );
@@ -49,12 +49,12 @@ public class MapIcon : MonoBehaviour
 		m_NameLabel.color = CommonFuctions.GetLevelDiffEnemyLevelColor( m_pWMT.m_PowerLevel );
 
 		// 이전 월드맵에 마지막 스테이지를 완료해야 다음 월드맵을 오픈한다.
-		if( Main.Instance.m_UserInfo.m_MaxClearStage + 1 < m_pWMT.m_Map * 10 )
+		if( Main.st_UserData.m_UserInfo.m_MaxClearStage + 1 < m_pWMT.m_Map * 10 )
 		{				
 			m_EnterableDiffSprite.gameObject.SetActive( false );
 			m_LockObj2.SetActive( true );
 		}
-		else if( (Main.Instance.m_UserInfo.m_MaxClearStage+1) / 10 == m_pWMT.m_Map )
+		else if( (Main.st_UserData.m_UserInfo.m_MaxClearStage+1) / 10 == m_pWMT.m_Map )
 		{
 			m_LockObj2.SetActive( false );
 		}
@@ -67,6 +67,6 @@ public class MapIcon : MonoBehaviour
 
 	void ClickBtn()
 	{
-		Main.WorldMap.SetMapFocus( this );
+		Main.st_WorldMapWindow.SetMapFocus( this );
 	}
 }

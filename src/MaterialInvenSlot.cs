@@ -46,10 +46,10 @@ public class MaterialInvenSlot : MonoBehaviour {
 
         int finalPrice = 0;
 
-        float per = Main.DropM.GetMITGradeDropPercent(m_pMIT.m_iGrade);
+        float per = Main.st_MaterialItemManager.GetMITGradeDropPercent(m_pMIT.m_iGrade);
         // The price scales inversely with the grade's drop chance. A 20% chance with a base price
         // of 50 gives 5 * 50 = 250.
-        finalPrice = (int)((100.0f / per) * Main.MaterialInfoUI.m_BasePrice);
+        finalPrice = (int)((100.0f / per) * Main.st_SellMaterialWindow.m_BasePrice);
         m_PriceLabel.text = string.Format("{0:N0}", finalPrice);
 
         switch (m_OpenType)
@@ -70,7 +70,7 @@ public class MaterialInvenSlot : MonoBehaviour {
                 {
                     m_ItemCntLabel.text = string.Format("{0}", m_pMIT.m_iCount);
 
-                    FarmTable pFT = Main.TM.Find_FAT_Table_by_MITIndex(m_pMIT.m_iIndex);
+                    FarmTable pFT = Main.st_GameTableManager.Find_FAT_Table_by_MITIndex(m_pMIT.m_iIndex);
                     int farmSecond = 0;
 
                     // Grade 2, 30 minutes and price 250 give 2*30*100 + 250*10 = 8500, shown as
@@ -100,13 +100,13 @@ public class MaterialInvenSlot : MonoBehaviour {
         // Type 2 opens this window, then still falls through to the checks below.
         if (m_pMIT.m_iType == 2)
         {
-            Main.SJ.OpenWindow(m_pMIT);
+            Main.st_RefiningWindow.OpenWindow(m_pMIT);
         }
 
         // 룬 타입템인 경우..
 		if (m_pMIT.m_iType >= 20 && m_pMIT.m_iType <= 22)
         {
-            Main.RuneInfoUI.OpenWindow(m_pMIT);
+            Main.st_PetExpRuneWindow.OpenWindow(m_pMIT);
         }
         else
         {
@@ -115,14 +115,14 @@ public class MaterialInvenSlot : MonoBehaviour {
             {
                 case MaterialInvenSlotOpenType.Inven:
                     {
-                        Main.MaterialInfoUI.OpenWindow(m_pMIT);
+                        Main.st_SellMaterialWindow.OpenWindow(m_pMIT);
                     }
                     break;
                 case MaterialInvenSlotOpenType.SeedList:
                     {
                         // 가장 첫 시드가 자동 설정..
-                        Main.FarmM.SetCurSeed(m_pMIT);
-                        Main.SeedListUI.CloseWindow();   
+                        Main.st_FarmWindow.SetCurSeed(m_pMIT);
+                        Main.st_SeedListWindow.CloseWindow();   
                     }
                     break;
 

@@ -52,8 +52,8 @@ public class MaterialInvenWindow : MonoBehaviour
 
 	void UpdateCapacityUI()
 	{
-		int curCapacity = Main.bff.GetTotalMITCnt();
-		int maxCapacity = Main.bff.GetMaxMITCnt();
+		int curCapacity = Main.st_MaterialItemManager.GetTotalMITCnt();
+		int maxCapacity = Main.st_MaterialItemManager.GetMaxMITCnt();
 
 		// A max count of zero gives a division by zero in float, so the slider gets NaN or
 		// infinity instead of an exception.
@@ -65,9 +65,9 @@ public class MaterialInvenWindow : MonoBehaviour
 	{
 		// Refining is refused while the inventory has no free space; the message comes from error
 		// text 142.
-		if( Main.bff.GetiEmptySpace() <= 0)
+		if( Main.st_MaterialItemManager.GetiEmptySpace() <= 0)
 		{
-			Main.bei.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(142));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(142));
 			return;
 		}
 	}
@@ -131,14 +131,14 @@ public class MaterialInvenWindow : MonoBehaviour
 
 	public void UpdateWindow()
 	{
-		if(Main.ga.m_MIT == null) return;
+		if(Main.st_GameTableManager.m_MIT == null) return;
 
 		UpdateCapacityUI();
 		ClearList();
 
-		for(int i = 0; i < Main.ga.m_MIT.Length; ++i)
+		for(int i = 0; i < Main.st_GameTableManager.m_MIT.Length; ++i)
 		{
-			MaterialItemTable tItem = Main.ga.m_MIT[i];
+			MaterialItemTable tItem = Main.st_GameTableManager.m_MIT[i];
 			if(tItem == null) continue;
 			// Only materials with a positive count get a row; zero or negative counts are skipped.
 			if(tItem.cnt <= 0) continue;

@@ -57,9 +57,9 @@ public class MaterialItemManager : MonoBehaviour
 	public void UpdateTotalMITCnt()
 	{
 		this.totalMITCount = 0;
-		for (int i = 0; i < Main.ࢯ.m_MIT.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_MIT.Length; i++)
 		{
-			MaterialItemTable materialItemTable = Main.ࢯ.m_MIT[i];
+			MaterialItemTable materialItemTable = Main.st_GameTableManager.m_MIT[i];
 			this.totalMITCount += (int)materialItemTable.blb;
 		}
 	}
@@ -73,9 +73,9 @@ public class MaterialItemManager : MonoBehaviour
 		string[] array = stateString.Split(Convert.ToChar(","));
 		// The state string needs at least one entry per table row; empty entries keep the current
 		// count.
-		for (int i = 0; i < Main.ࢯ.m_MIT.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_MIT.Length; i++)
 		{
-			MaterialItemTable materialItemTable = Main.ࢯ.m_MIT[i];
+			MaterialItemTable materialItemTable = Main.st_GameTableManager.m_MIT[i];
 			if (!(array[i] == string.Empty))
 			{
 				materialItemTable.blb = int.Parse(array[i]);

@@ -110,14 +110,14 @@ public class MessageBoxManager : MonoBehaviour {
 			{
 				//----- 200.05.10 안드로이드 업데이트 플레이 스토어로 가는 방법 알려줌.
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.lanvotix.herocollection");
-				Main.g_pSessionManager.StopSession();
+				Main.st_googleAnalytics.StopSession();
 				Application.Quit();
 			}break;
 
 			case GameMessageType.ExitGame:
 			case GameMessageType.ExitApp:
 			{
-				Main.g_pSessionManager.StopSession();
+				Main.st_googleAnalytics.StopSession();
 				Application.Quit();
 				print ("application end");
 			} break;
@@ -127,58 +127,58 @@ public class MessageBoxManager : MonoBehaviour {
 			{
 				// The jewel check happens here on confirmation, not when the prompt is queued, so
 				// the balance is read at the moment of confirming.
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(100) == false)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(100) == false)
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
 					// Returning skips the request; ClickYes still closes the window afterwards.
 					return;
 				}
-				StartCoroutine(Main.g_pNetworkManager.REQ_resetlogbridgeattackcnt());
+				StartCoroutine(Main.st_LogbridgeWindow.REQ_resetlogbridgeattackcnt());
 			}break;
 
 			case GameMessageType.PvPAttackReset:
 			{
 				
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(100) == false)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(100) == false)
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
 					return;
 				}
-				StartCoroutine(Main.g_pPvPManager.REQ_resetpvpattacktime());
+				StartCoroutine(Main.st_PVPManager.REQ_resetpvpattacktime());
 			}break;
 
 			case GameMessageType.ResetRaid:
 			{
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(1000)==false)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(1000)==false)
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(123));
 					return;
 				}
-				StartCoroutine(Main.g_pRaidManager.REQ_resetraid());
+				StartCoroutine(Main.st_DefenseTownWindow.REQ_resetraid());
 			}break;
 
 			//-------------- 200.01.01 친구 삭제하기
 			case GameMessageType.DeleteFriend:
 			{
-				StartCoroutine(Main.g_pFriendsManager.REQ_RemoveFriend(m_DeleteFriendUserID));
+				StartCoroutine(Main.st_FriendManager.REQ_RemoveFriend(m_DeleteFriendUserID));
 			} break;
 
 			//-------------- 200.01.27 길드원 추방하기 기능 추가^^
 			case GameMessageType.DeleteMember:
 			{
-				StartCoroutine(Main.g_pClanManager.REQ_removeclanmember(m_OutMemberUserID));
+				StartCoroutine(Main.st_Clan_Member_Window.REQ_removeclanmember(m_OutMemberUserID));
 			} break;
 
 			//-------------- 200.02.14 농장 씨앗 삭제
 			case GameMessageType.DeleteFarmSlot:
 			{
-				Main.g_pFarmManager.ClickCancelPlantBtn(m_DeleteFarmSlot);
+				Main.st_FarmWindow.ClickCancelPlantBtn(m_DeleteFarmSlot);
 			} break;
 
 			//-------------- 200.02.20 스테이지 별3개는 클리어 아니면 초기화 없이 넘어갈때 메시지 박스 띠우기.
 			case GameMessageType.EnterStage:
 			{
-				Main.g_pStageManager.ClickEnterStage(m_EnterSST);
+				Main.st_StageListWindow.ClickEnterStage(m_EnterSST);
 				
 				
 			} break;
@@ -191,37 +191,37 @@ public class MessageBoxManager : MonoBehaviour {
 			//-------------- 200.02.26 길드탈퇴.
 			case GameMessageType.LeaveClan:
 			{
-				StartCoroutine(Main.g_pClanNetworkManager.REQ_leaveclan());
+				StartCoroutine(Main.st_Clan_MyClanInfo_Window.REQ_leaveclan());
 			} break;
 
 			//200.02.28 0.채팅 금지.
 			case GameMessageType.BanChat:
 			{
-				StartCoroutine(Main.g_pChatManager.REQ_banchat(m_BanChatUserID));
+				StartCoroutine(Main.st_ChatWindow.REQ_banchat(m_BanChatUserID));
 			} break;
 
 			//-------------- 200.03.14 채팅서버 레벨차이로 인하여 들어갈 수 없습니다 보여줌.채팅금지및 메시지 보내기.
 			case GameMessageType.ServerBanChat:
 			{
-				StartCoroutine(Main.g_pServerChatManager.REQ_banchat(m_BanChatUserID));
+				StartCoroutine(Main.st_ServerChatting_Window.REQ_banchat(m_BanChatUserID));
 				
 			} break;
 
 			//200.11.17 무한던전 입장. 
 			case GameMessageType.EnterInfinityDungeon:
 			{
-				StartCoroutine(Main.g_pInfinityDungeonManager.REQ_StartInfinityDungeon ());
+				StartCoroutine(Main.st_InfinityDungeonWindow.REQ_StartInfinityDungeon ());
 			} break;
 
 			case GameMessageType.EnterDayDungeon:
 			{
-				Main.g_NGUIRight_DayDungeon.EnterStage ();
+				Main.st_DayDungeonWindow.EnterStage ();
 			} break;
 
 			//200.11.18 여관 확장. 
 			case GameMessageType.ExpandINN:
 			{
-				StartCoroutine(Main.g_Neighbors.REQ_ExpandInn());
+				StartCoroutine(Main.st_INNWindowManager.REQ_ExpandInn());
 			} break;
 
 			//200.03.21 페이스북으로 가기. 
@@ -232,7 +232,7 @@ public class MessageBoxManager : MonoBehaviour {
 
 			case GameMessageType.SettingRune:
 			{
-				Main.g_MorganaController.ClickRuneSettingBtn(m_SettingRuneTable);
+				Main.st_RuneSettingWindow.ClickRuneSettingBtn(m_SettingRuneTable);
 			} break;
 
 			case GameMessageType.RemoveRune:
@@ -253,72 +253,72 @@ public class MessageBoxManager : MonoBehaviour {
 					iJewelNeed = 1500;
 				}
 
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(iJewelNeed) == true)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(iJewelNeed) == true)
 				{
-					Main.g_MorganaController.ClickRuneRemoveBtn(m_pRemoveRuneExplainSlot.m_pRuneTable, m_pRemoveRuneExplainSlot.m_Bar);
+					Main.st_RuneSettingWindow.ClickRuneRemoveBtn(m_pRemoveRuneExplainSlot.m_pRuneTable, m_pRemoveRuneExplainSlot.m_Bar);
 				}
 				else
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				}
 
 			} break;
 
 			case GameMessageType.UnlockRuneSlot:
 			{
-				Main.g_MorganaController.ClickRuneSlotUnLockBtn(m_RuneSlotUnlockIndex);
+				Main.st_RuneSettingWindow.ClickRuneSlotUnLockBtn(m_RuneSlotUnlockIndex);
 			} break;
 
 			//----- 200.07.13 길드 마스터 위임하기
 			case GameMessageType.ChangeClanMaster:
 			{
-				StartCoroutine(Main.g_pClanManager.REQ_ChangeClanMaster(m_ChangeNewMasterInfo));
+				StartCoroutine(Main.st_Clan_Member_Window.REQ_ChangeClanMaster(m_ChangeNewMasterInfo));
 			} break;
 
 			case GameMessageType.SettingSpecialWeapon:
 			{
-				Main.g_GuildwayController.ClickSpecialWeaponSettingBtn(m_SettingSpecialWeaponTable);
+				Main.st_SpecialWeaponSettingWindow.ClickSpecialWeaponSettingBtn(m_SettingSpecialWeaponTable);
 			} break;
 
 			case GameMessageType.RemoveSpecialWeapon:
 			{
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(1500) == true)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(1500) == true)
 				{
-					Main.g_GuildwayController.ClickSpecialWeaponRemoveBtn(m_pRemoveSepcialWeaponExplainSlot.m_pSpecialWeaponTable);
+					Main.st_SpecialWeaponSettingWindow.ClickSpecialWeaponRemoveBtn(m_pRemoveSepcialWeaponExplainSlot.m_pSpecialWeaponTable);
 				}
 				else
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				}
 
 			} break;
 
 			case GameMessageType.BlackFeatherLevelUp:
 			{
-				StartCoroutine(Main.g_pFairyManager.REQ_EnchantCharBlackFeather(m_iBFTargetUniqueIndex, m_iBFNeedBlackFeatherCnt));
+				StartCoroutine(Main.st_CharEnchantWindow.REQ_EnchantCharBlackFeather(m_iBFTargetUniqueIndex, m_iBFNeedBlackFeatherCnt));
 			} break;
 
 			//----- 200.11.18 룬 강화.
 			case GameMessageType.EnchantRune:
 			{
-				StartCoroutine(Main.g_FairyFableManager.REQ_EnchantRune());
+				StartCoroutine(Main.st_EnchantRuneWindow.REQ_EnchantRune());
 			} break;
 
 			//----- 200.11.23 시련의 탑 시작..
 			case GameMessageType.EnterTestTower:
 			{
-				StartCoroutine(Main.g_TestTowerManager.REQ_starttesttower());
+				StartCoroutine(Main.st_TestTowerWindow.REQ_starttesttower());
 			} break;
 
 			case GameMessageType.EliteDungeonReset:
 			{
-				if(Main.g_pPlayerData.m_JewelController.isEnoughValue(1000) == true)
+				if(Main.st_UserData.m_JewelController.isEnoughValue(1000) == true)
 				{
-				    StartCoroutine(Main.g_pHollowWayManager.REQ_resetelitedungeon());
+				    StartCoroutine(Main.st_DeckWindowManager.REQ_resetelitedungeon());
 				}
 				else
 				{
-					Main.g_pMessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				}
 
 			} break;
@@ -332,7 +332,7 @@ public class MessageBoxManager : MonoBehaviour {
 			//----- 200.12.28 마법연구소에서 광석 활용을 위해서 다시 사용.
 			case GameMessageType.RubyUpGradeChar:
 			{
-				Main.g_pMagicManager.ClickRubyEnchantBtn2 ();
+				Main.st_CharUpGradeWindow.ClickRubyEnchantBtn2 ();
 			} break;
 		}
 		
@@ -386,7 +386,7 @@ public class MessageBoxManager : MonoBehaviour {
 		// window and never blocks other prompts.
 		if (eType == GameMessageType.NorMessage) {
 			
-			Main.g_RewardManager.AddRewardText (strMessage);
+			Main.st_RewardTextManager.AddRewardText (strMessage);
 	
 			
 		}

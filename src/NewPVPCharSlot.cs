@@ -57,7 +57,7 @@ public class NewPVPCharSlot : MonoBehaviour {
     void UpdateWindow()
     {
 
-		if( m_UserData.ownerID == Main. instance.m_UserInfo.userID )
+		if( m_UserData.ownerID == Main.st_UserData.m_UserInfo.userID )
 		{
 			m_EditBtnObj.SetActive(true);
 		}
@@ -82,7 +82,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 
 		// Elapsed server time is divided by 300 and truncated, then doubled. A difference of 900
 		// gives 3, shown as 6 Ruby.
-		int hourCount = (int)((Main.m_ServerTime - m_UserData.LastCoinPVPStartTime) / ( 60.0 * 5.0));
+		int hourCount = (int)((Main.m_CurrentServerTime - m_UserData.LastCoinPVPStartTime) / ( 60.0 * 5.0));
 		hourCount *= 2;
 		// The slot index offsets the text id, so slot 0 uses text 306 and slot 1 uses 307.
 		m_LevelRange.text = string.Format("{0} [FF6783]{1}Ruby[-]",ErrorList.GetErrorText(306+(int)m_iSlotIndex),hourCount);
@@ -100,7 +100,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 
 		// This runs after the m_FindMyID check, so the user's own slot always hides the change
 		// button, whatever that check returned.
-		if( m_UserData.ownerID == Main.instance.m_UserInfo.userID )
+		if( m_UserData.ownerID == Main.st_UserData.m_UserInfo.userID )
 		{
 			m_ChangeBtn.gameObject.SetActive(false);
 		}

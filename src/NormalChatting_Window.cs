@@ -111,13 +111,13 @@ public class NormalChatting_Window : MonoBehaviour
 		{
 			if (CommonFuctions.isContainBadMent(this.m_leftInput.value))
 			{
-				Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
 				return;
 			}
 			// At least 10000 gold is needed to post.
-			if (Main.NetInfo.m_UserInfo.iGold < 10000f)
+			if (Main.st_UserData.m_UserInfo.iGold < 10000f)
 			{
-				Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(130));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(130));
 				return;
 			}
 			base.StartCoroutine(this.REQ_addnormalchat(this.m_leftInput.value));
@@ -129,31 +129,31 @@ public class NormalChatting_Window : MonoBehaviour
 	{
 		// Waits while the shared webHttp sender is busy, because the request is stored in the
 		// single Main.webHttp.www slot.
-		while (Main.webHttp.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm wForm = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "addnormalchat");
-		dic.Add("UserID", Main.NetInfo.m_UserInfo.strUserID);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.strUserID);
 		dic.Add("Channel", this.m_iCurrentChannel.ToString());
 		string barNameText = string.Empty;
 		if (this.m_iCurrentChannel == 0)
 		{
-			barNameText = string.Format(ErrorList.GetErrorText(271), Main.NetInfo.m_UserInfo.strNickName, message);
+			barNameText = string.Format(ErrorList.GetErrorText(271), Main.st_UserData.m_UserInfo.strNickName, message);
 		}
 		else
 		{
-			barNameText = string.Format(ErrorList.GetErrorText(272), this.m_iCurrentChannel, Main.NetInfo.m_UserInfo.strNickName, message);
+			barNameText = string.Format(ErrorList.GetErrorText(272), this.m_iCurrentChannel, Main.st_UserData.m_UserInfo.strNickName, message);
 		}
 		dic.Add("Message", barNameText);
 		wForm.AddField("data", AES256.GetEncryptString(dic));
-		Main.webHttp.www = new WWW(Main.webHttp.Server_URL, wForm);
-		Main.webHttp.SentPacket();
-		yield return Main.webHttp.www;
-		Main.webHttp.ReceivePacket();
-		Main.webHttp.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wForm);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_addnormalchat(string req, string res)
@@ -161,7 +161,7 @@ public class NormalChatting_Window : MonoBehaviour
 		switch (req)
 		{
 		case "0":
-			Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 		{
@@ -188,22 +188,22 @@ public class NormalChatting_Window : MonoBehaviour
 
 	private IEnumerator REQ_getnormalchat()
 	{
-		while (Main.webHttp.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm wForm = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "getnormalchat");
-		dic.Add("UserID", Main.NetInfo.m_UserInfo.strUserID);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.strUserID);
 		dic.Add("LastMessageTime", this.m_LastMessageTime.ToString());
 		dic.Add("Channel", this.m_iCurrentChannel.ToString());
 		wForm.AddField("data", AES256.GetEncryptString(dic));
-		Main.webHttp.www = new WWW(Main.webHttp.Server_URL, wForm);
-		Main.webHttp.SentPacket();
-		yield return Main.webHttp.www;
-		Main.webHttp.ReceivePacket();
-		Main.webHttp.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wForm);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_getnormalchat(string req, string res)
@@ -211,7 +211,7 @@ public class NormalChatting_Window : MonoBehaviour
 		switch (req)
 		{
 		case "0":
-			Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 		{
@@ -243,7 +243,7 @@ public class NormalChatting_Window : MonoBehaviour
 					this.m_LastMessageTime = chatData.lusTime;
 					// The newest time is passed to the notification manager so the ticker does not
 					// show these messages again.
-					Main.m_NotificationMgr.m_LastNorMessageTime = this.m_LastMessageTime;
+					Main.st_RealtimeChatting_Window.m_LastNorMessageTime = this.m_LastMessageTime;
 				}
 			}
 			// A fresh reply restarts the full poll interval.
@@ -264,7 +264,7 @@ public class NormalChatting_Window : MonoBehaviour
 			this.m_bStartTime = false;
 			// The first open fetches the last 24 hours (86400 seconds) before the session start
 			// time.
-			this.m_LastMessageTime = (int)(Main.iStartUnixTime - 86400d);
+			this.m_LastMessageTime = (int)(Main.m_CurrentServerTime - 86400d);
 			base.StartCoroutine("REQ_getnormalchat");
 		}
 		this.mObject.SetActive(true);
@@ -293,7 +293,7 @@ public class NormalChatting_Window : MonoBehaviour
 			itemCellData.BField = data;
 			this.m_Grid.AddItem(itemCellData, true);
 		}
-		if (Main.NormalChatting_MainWindow.m_AutoScrollToggle.m_isEnable)
+		if (Main.st_ChatWindow.m_AutoScrollToggle.m_isEnable)
 		{
 			this.m_fScrollDelayTime = 1f;
 		}

@@ -55,10 +55,10 @@ public class OptionWindow : MonoBehaviour
 		if (!this.tutorialCleared[(int)type] || force)
 		{
 			// Tutorial talk tables start at 10002, one per tutorial type.
-			StageStateTable stageStateTable = Main.ࢯ.Find_SST_Table(10002 + (int)type);
-			Main.ࠏ.OpenWindow(TalkType.TutorialTalk, stageStateTable.ࢂ[Main.ࢤ.ࡌ]);
+			StageStateTable stageStateTable = Main.st_GameTableManager.Find_SST_Table(10002 + (int)type);
+			Main.st_TalkWindowManager.OpenWindow(TalkType.TutorialTalk, stageStateTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
 			this.tutorialCleared[(int)type] = true;
-			Main.ࡖ.writeStringToFile(this.GetTutorialString(), "Tutorial");
+			Main.st_FileIO.writeStringToFile(this.GetTutorialString(), "Tutorial");
 		}
 	}
 
@@ -85,7 +85,7 @@ public class OptionWindow : MonoBehaviour
 		this.LoadTutorialClearFile();
 		if (this.GetOptionOnOffState(OptionTypeIndex.HideHomeBtn))
 		{
-			Main.bfy.ModeOn();
+			Main.st_ImmersiveModeEnabler.ModeOn();
 		}
 		if (this.GetOptionOnOffState(OptionTypeIndex.LowCPU))
 		{
@@ -114,7 +114,7 @@ public class OptionWindow : MonoBehaviour
 	public void LoadAuttoToggleFile()
 	{
 		// A missing file (null) keeps the current toggles.
-		string text = Main.ࡖ.readStringFromFile("AutoToggle");
+		string text = Main.st_FileIO.readStringFromFile("AutoToggle");
 		if (text == null)
 		{
 			return;
@@ -128,11 +128,11 @@ public class OptionWindow : MonoBehaviour
 			// Saved entries beyond the toggle count overflow the array.
 			if (int.Parse(array[i]) == 1)
 			{
-				Main.beo.ࡘ[i].fud = true;
+				Main.st_StageWindowManager.m_AutoToggles[i].fud = true;
 			}
 			else
 			{
-				Main.beo.ࡘ[i].fud = false;
+				Main.st_StageWindowManager.m_AutoToggles[i].fud = false;
 			}
 		}
 	}
@@ -140,9 +140,9 @@ public class OptionWindow : MonoBehaviour
 	public string GetAutoToggleString()
 	{
 		string text = string.Empty;
-		for (int i = 0; i < Main.beo.ࡘ.Length; i++)
+		for (int i = 0; i < Main.st_StageWindowManager.m_AutoToggles.Length; i++)
 		{
-			if (Main.beo.ࡘ[i].fud)
+			if (Main.st_StageWindowManager.m_AutoToggles[i].fud)
 			{
 				text += "1";
 			}
@@ -150,7 +150,7 @@ public class OptionWindow : MonoBehaviour
 			{
 				text += "0";
 			}
-			if (i != Main.beo.ࡘ.Length - 1)
+			if (i != Main.st_StageWindowManager.m_AutoToggles.Length - 1)
 			{
 				text += ",";
 			}
@@ -160,7 +160,7 @@ public class OptionWindow : MonoBehaviour
 
 	public void LoadOptionFile()
 	{
-		string text = Main.ࡖ.readStringFromFile("Option");
+		string text = Main.st_FileIO.readStringFromFile("Option");
 		if (text == null)
 		{
 			return;
@@ -202,7 +202,7 @@ public class OptionWindow : MonoBehaviour
 
 	public void LoadTutorialClearFile()
 	{
-		string text = Main.ࡖ.readStringFromFile("Tutorial");
+		string text = Main.st_FileIO.readStringFromFile("Tutorial");
 		if (text == null)
 		{
 			return;
@@ -252,8 +252,8 @@ public class OptionWindow : MonoBehaviour
 		this.m_MainPanel.gameObject.SetActive(false);
 		this.m_isVisible = false;
 		// Options are saved each time the window closes.
-		Main.ࡖ.writeStringToFile(this.GetOptionString(), "Option");
-		Main.ࡩ.ActiveBGM(this.GetOptionOnOffState(OptionTypeIndex.BGM));
+		Main.st_FileIO.writeStringToFile(this.GetOptionString(), "Option");
+		Main.st_SFXManager.ActiveBGM(this.GetOptionOnOffState(OptionTypeIndex.BGM));
 		if (this.GetOptionOnOffState(OptionTypeIndex.LowCPU))
 		{
 			Screen.sleepTimeout = -1;
@@ -268,8 +268,8 @@ public class OptionWindow : MonoBehaviour
 
 	private void UpdateWindow()
 	{
-		this.m_RecommndCodeLabel.ࡅ = string.Format(ErrorList.GetErrorText(254), Main.ࢤ.m_UserInfo.ࠓ);
-		this.m_UDIDCodeLabel.ࡅ = string.Format("UDID : {0}", Main.ࢤ.m_UserInfo.bqw);
+		this.m_RecommndCodeLabel.ࡅ = string.Format(ErrorList.GetErrorText(254), Main.st_UserData.m_UserInfo.ࠓ);
+		this.m_UDIDCodeLabel.ࡅ = string.Format("UDID : {0}", Main.st_UserData.m_UserInfo.bqw);
 		// Line 4 mirrors the live sign-in state rather than the saved value.
 		if (PlayGamesPlatform.ࢣ.IsAuthenticated())
 		{

@@ -61,18 +61,18 @@ public class OtherFriendListWindow : MonoBehaviour
 	public void ClickDeleteAllBtn()
 	{
 		// With an empty request list no request is sent and message 187 is shown instead.
-		if(Main.ga.m_OtherFriendList.Count <= 0)
+		if(Main.st_OtherFriendManager.m_OtherFriendList.Count <= 0)
 		{
-			Main.bei.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(187));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(187));
 			return;
 		}
 
-		StartCoroutine( Main.ga.REQ_removeallfriendrequest() );
+		StartCoroutine( Main.st_OtherFriendManager.REQ_removeallfriendrequest() );
 	}
 
 	IEnumerator Req_Info()
 	{
-		yield return StartCoroutine(Main.ga.GetOtherFriendServerInfo());
+		yield return StartCoroutine(Main.st_OtherFriendManager.GetOtherFriendServerInfo());
 	}
 	
 	public void OpenWindow()
@@ -141,14 +141,14 @@ public class OtherFriendListWindow : MonoBehaviour
 
 		int tcnt = 0;
 		
-		for(int i = 0; i < Main.ga.m_OtherFriendList.Count; ++i)
+		for(int i = 0; i < Main.st_OtherFriendManager.m_OtherFriendList.Count; ++i)
 		{
-			FriendData tItem = Main.ga.m_OtherFriendList[i];
+			FriendData tItem = Main.st_OtherFriendManager.m_OtherFriendList[i];
 			if(tItem == null) continue;
 			if(tItem.Userinfo == null) continue;
 			// Requests from users who are already friends are not listed and do not count toward
 			// the total.
-			if( Main.gem.isFriend(tItem.publish_id) == true ) continue;
+			if( Main.st_FriendManager.isFriend(tItem.publish_id) == true ) continue;
 
 			FriendListSlot emptySlot = GetEmptySlot();
 

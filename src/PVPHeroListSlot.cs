@@ -36,7 +36,7 @@ public class PVPHeroListSlot : MonoBehaviour {
 		
 		// The user's own entry is drawn in yellow and all others in white. Colors are set on every
 		// call because rows are reused.
-		if (m_FriendData.ownerID == Main. instance.m_UserInfo.userID) {         
+		if (m_FriendData.ownerID == Main.st_UserData.m_UserInfo.userID) {         
 			m_FriendNameLabel.color = new Color32( 255,255,0,255 );
 		} else {
 			m_FriendNameLabel.color = new Color32( 255,255,255,255 );
@@ -62,7 +62,7 @@ public class PVPHeroListSlot : MonoBehaviour {
 		
 		// This label shows Level. It turns yellow when Level equals the user's clanLevel.
 		m_ClanNameLabel.text = string.Format("{0}",m_FriendData.Level );
-        if (m_FriendData.Level == Main.instance.m_UserInfo.clanLevel)
+        if (m_FriendData.Level == Main.st_UserData.m_UserInfo.clanLevel)
         {
             m_ClanNameLabel.color = new Color32(255, 255, 0, 255);
         }

@@ -99,7 +99,7 @@ public class PWChestPlayWindow : MonoBehaviour
 
 	public void OpenWindow()
 	{
-		Main.gfo.LogScreen("PWChest");
+		Main.st_googleAnalytics.LogScreen("PWChest");
 		UpdateWindow();
 		m_PanelManager.BringIn();
 
@@ -255,26 +255,26 @@ public class PWChestPlayWindow : MonoBehaviour
 		
 		// Only one packet is in flight at a time; this polls every 0.1 s until the previous one is
 		// done.
-		while(Main.ga.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 		
 		form = new WWWForm();
 
 		dicData = new Dictionary<string, string>();
 		dicData.Add("select", "trypasswordchest");
-		dicData.Add("UserID", Main.gb.m_UserInfo.UserID);
+		dicData.Add("UserID", Main.st_UserData.m_UserInfo.UserID);
 		dicData.Add("ClientPassword", GetCurTryPasswordString());
 		
 		form.AddField("data", AES256.GetEncryptString(dicData));
 		
 		// The WWW goes into the shared field, so ReceivePacket and ParseDownloadData read this
 		// reply.
-		Main.ga.www = new WWW (Main.ga.sGateUrl, form);	//실제경로 form참조 이용
-		Main.ga.SentPacket ();
-		yield return Main.ga.www;
+		Main.st_PHPServerLayer.www = new WWW (Main.st_PHPServerLayer.m_ServerURL, form);	//실제경로 form참조 이용
+		Main.st_PHPServerLayer.SentPacket ();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.ga.ReceivePacket();
-		Main.ga.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_TryPasswordChest(string resultcode, string str)
@@ -282,7 +282,7 @@ public class PWChestPlayWindow : MonoBehaviour
 		switch(resultcode)
 		{
 		case "0":
-			Main.bei.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -309,7 +309,7 @@ public class PWChestPlayWindow : MonoBehaviour
 				{
 					//축하
 					string msg = string.Format(ErrorList.GetErrorText(191), nextpwcnt);
-					Main.bei.Add_Message(GameMessageType.NorMessage, msg);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, msg);
 					// A correct guess locks the try button in UpdateWindow, even if tries remain.
 					m_bTryReward = true;
 				}
@@ -317,7 +317,7 @@ public class PWChestPlayWindow : MonoBehaviour
 				{
 					if(m_LeftTryCnt <= 0)
 					{//다 시도 했음
-						Main.bei.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(190));
+						Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(190));
 					}
 				}
 			}

@@ -78,9 +78,9 @@ public class PasswordChestWindowManager : MonoBehaviour {
 	{
 		// Checks the player can pay for one start before any request is sent; on failure only a
 		// message is shown.
-		if( !Main.USER_INFO.m_PasswordChestController.isEnoughValue( 1 ) )
+		if( !Main.st_UserData.m_PasswordChestController.isEnoughValue( 1 ) )
 		{
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(139) );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(139) );
 			return;
 		}
 		
@@ -92,9 +92,9 @@ public class PasswordChestWindowManager : MonoBehaviour {
 	{
 		// A chest that still has tries left goes straight to the confirm window instead of this
 		// picker.
-		if( Main.PASSWORD_CHEST_CONFIRM.m_LeftTryCnt > 0 )
+		if( Main.st_PWChestPlayWindow.m_LeftTryCnt > 0 )
 		{
-			Main.PASSWORD_CHEST_CONFIRM.OpenWindow();
+			Main.st_PWChestPlayWindow.OpenWindow();
 			return;
 		}
 		
@@ -103,7 +103,7 @@ public class PasswordChestWindowManager : MonoBehaviour {
 		m_isVisible	= true;
 		m_panelManager.BringIn();
 		
-		Main.TUTORIAL_TALK.ShowTutorialTalk( TutorialType.PWCHAST, false );
+		Main.st_OptionWindow.ShowTutorialTalk( TutorialType.PWCHAST, false );
 	}
 	
 	public void CloseWindow ()
@@ -114,7 +114,7 @@ public class PasswordChestWindowManager : MonoBehaviour {
 	
 	void UpdateWindow ()
 	{
-		m_Tuto_CostLabel.text	= string.Format( "{0}", Main.USER_INFO.m_PasswordChestController.GetValue() );
+		m_Tuto_CostLabel.text	= string.Format( "{0}", Main.st_UserData.m_PasswordChestController.GetValue() );
 	}
 	
 	
@@ -124,28 +124,28 @@ public class PasswordChestWindowManager : MonoBehaviour {
 	IEnumerator REQ_StartPasswordChest()
 	{
 		// Waits for any request in flight, since all requests share the single Main.Net.www slot.
-		while( Main.Net.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds( 0.1f );
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string, string>	send_data_list = new Dictionary<string, string>();
 		
 		send_data_list.Add( "select", "startpasswordchest" );
-		send_data_list.Add( "UserID", Main.USER_INFO.m_UserInfo.m_UserID );
+		send_data_list.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserID );
 		send_data_list.Add( "MaxTryCnt", m_MaxTryCnt.ToString() );
 		
 		// The achievement is counted when the request is sent, before the server has answered.
-		Main.TUTORIAL_UI.AddAchievementCnt( (int)AchievementList.StuffProduction_PasswordChest, 1 ); 
+		Main.st_AchievementListWindow.AddAchievementCnt( (int)AchievementList.StuffProduction_PasswordChest, 1 ); 
 		
 		form.AddField( "data", AES256.GetEncryptString(send_data_list) );
 		
-		Main.Net.www			= new WWW( Main.Net.urlString, form );
-		Main.Net.SentPacket();
+		Main.st_PHPServerLayer.www			= new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Net.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Net.ReceivePacket();
-		Main.Net.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_StartPasswordChest( string response, string data )
@@ -153,7 +153,7 @@ public class PasswordChestWindowManager : MonoBehaviour {
 		switch( response )
 		{
 		case "0" : // fail
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, string.Empty );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, string.Empty );
 			break;
 		
 		case "2" :
@@ -179,10 +179,10 @@ public class PasswordChestWindowManager : MonoBehaviour {
 				
 				// The parsed value is written straight into the controller as its new stored
 				// value.
-				Main.USER_INFO.m_PasswordChestController.SetValue( minus );
+				Main.st_UserData.m_PasswordChestController.SetValue( minus );
 				
-				Main.PASSWORD_CHEST_CONFIRM.init( try_cnt, max_try_cnt, string.Empty );
-				Main.PASSWORD_CHEST_CONFIRM.OpenWindow();
+				Main.st_PWChestPlayWindow.init( try_cnt, max_try_cnt, string.Empty );
+				Main.st_PWChestPlayWindow.OpenWindow();
 				CloseWindow();
 			}
 			break;

@@ -41,13 +41,13 @@ public class PetExpRuneWindow : MonoBehaviour
 
     private void ClickBtn()
     {
-        if (Main.m_PlayerData.m_GoldController.m_iValue >= m_CalculatedPrice)
+        if (Main.st_UserData.m_GoldController.m_iValue >= m_CalculatedPrice)
         {
             StartCoroutine("REQ_AddPetExp");
         }
         else
         {
-            Main.m_MessageManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
         }
     }
 
@@ -173,7 +173,7 @@ public class PetExpRuneWindow : MonoBehaviour
 
     private IEnumerator REQ_AddPetExp()
     {
-        while (Main.m_ProtocolManager.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -181,21 +181,21 @@ public class PetExpRuneWindow : MonoBehaviour
         var form = new WWWForm();
         var crypt = new Dictionary<string, string>();
         crypt.Add("select", "addpetexp");
-        crypt.Add("UserID", Main.m_PlayerData.m_UserInfo.m_strUserID);
+        crypt.Add("UserID", Main.st_UserData.m_UserInfo.m_strUserID);
         crypt.Add("RuneIndex", selectedRune.Index.ToString());
         crypt.Add("extractcnt", m_bundleEachItemObscuredCnt.ToString());
         crypt.Add("runegrade", selectedRune.Grade.ToString());
         // All parameters travel encrypted inside one "data" field, not as separate form fields.
         form.AddField("data", AES256.GetEncryptString(crypt));
 
-        Main.m_ProtocolManager.www = new WWW(Main.m_ProtocolManager.m_strShopURL, form);
-        Main.m_ProtocolManager.SentPacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
 
         // ReceivePacket and ParseDownloadData must run only after the download completes.
-        yield return Main.m_ProtocolManager.www;
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.m_ProtocolManager.ReceivePacket();
-        Main.m_ProtocolManager.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_AddPetExp(string errorCode,string data)
@@ -204,7 +204,7 @@ public class PetExpRuneWindow : MonoBehaviour
         {
             case "0":
                 {
-                    Main.m_MessageManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 }break;
             case "1":
                 {
@@ -223,7 +223,7 @@ public class PetExpRuneWindow : MonoBehaviour
                         long gold = long.Parse(fields[i][3]);
                         float petExp = float.Parse(fields[i][4]);
 
-                        RuneTable rune = Main.m_GameDataManager.Find_RNT_Table(runeIndex);
+                        RuneTable rune = Main.st_GameTableManager.Find_RNT_Table(runeIndex);
                         if (rune != null)
                         {
                             rune.HaveCount = runeCount;
@@ -231,18 +231,18 @@ public class PetExpRuneWindow : MonoBehaviour
 
                         // The gain is the new total minus the old total, so it must be read before
                         // m_PetExp is overwritten.
-                        float gainedExp = petExp - (float)Main.m_PlayerData.m_PetExp;
-                        Main.m_PlayerData.m_PetExp = petExp;
+                        float gainedExp = petExp - (float)Main.st_UserData.m_PetExp;
+                        Main.st_UserData.m_PetExp = petExp;
                         // The server's gold value replaces the local one rather than having the
                         // cost subtracted here.
-                        Main.m_PlayerData.m_GoldController.SetValue(gold);
+                        Main.st_UserData.m_GoldController.SetValue(gold);
 
                         string message = string.Format("펫 경험치가 {0:F2} 올랐습니다.", gainedExp);
-                        Main.m_MessageManager.Add_Message(GameMessageType.NorMessage, message);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, message);
                         // Runs once per applied row, so the rune window closes and the pet list
                         // opens after each update.
                         CloseWindow();
-                        Main.m_PetListWindow.OpenWindow();
+                        Main.st_PetWindow.OpenWindow();
                     }
                 }break;
             case "2":

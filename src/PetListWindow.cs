@@ -104,9 +104,9 @@ public class PetListWindow : MonoBehaviour
 
 
 
-        for (int i = 0; i < Main.m_GameDataManager.m_PET.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_PET.Length; ++i)
         {
-            var pet = Main.m_GameDataManager.m_PET[i];
+            var pet = Main.st_GameTableManager.m_PET[i];
 
             // Null entries leave no row, so row order follows m_PET with gaps closed.
             if (pet == null)
@@ -166,9 +166,9 @@ public class PetListWindow : MonoBehaviour
         if (str == string.Empty)
             return;
         string[] pet = str.Split(',');
-        for (int i = 0; i < Main.m_GameDataManager.m_SWT.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_SWT.Length; ++i)
         {
-            var swt = Main.m_GameDataManager.m_SWT[i];
+            var swt = Main.st_GameTableManager.m_SWT[i];
             if (pet[i] != string.Empty)
                 swt.PetExp = (ObscuredInt)int.Parse(pet[i]);
         }

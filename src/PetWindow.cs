@@ -117,9 +117,9 @@ public class PetWindow : MonoBehaviour {
 	public int GetLVT( float _PetExp )
 	{
 		int result = 0;
-		for( int i = 0; i < Main.ManagerTable.m_PLT.Length ; i++ )
+		for( int i = 0; i < Main.st_GameTableManager.m_PLT.Length ; i++ )
 		{
-			PetLevelTable table = Main.ManagerTable.m_PLT[i];
+			PetLevelTable table = Main.st_GameTableManager.m_PLT[i];
 			if( _PetExp >= (int)table.m_ReqPetExp )
 			{
 				result = table.m_PetLv;
@@ -131,9 +131,9 @@ public class PetWindow : MonoBehaviour {
 	public float GetAddSecMP( float _PetExp )
 	{
 		float result = 0;
-		for( int i = 0; i < Main.ManagerTable.m_PLT.Length ; i++ )
+		for( int i = 0; i < Main.st_GameTableManager.m_PLT.Length ; i++ )
 		{
-			PetLevelTable table = Main.ManagerTable.m_PLT[i];
+			PetLevelTable table = Main.st_GameTableManager.m_PLT[i];
 			if( _PetExp >= (int)table.m_ReqPetExp )
 			{
 				result = table.m_AddSecMp;
@@ -147,7 +147,7 @@ public class PetWindow : MonoBehaviour {
 		float result = 0;
 		
 		int petLv = GetLVT(_PetExp);
-		PetLevelTable table = Main.ManagerTable.Find_PLT_Table( petLv );
+		PetLevelTable table = Main.st_GameTableManager.Find_PLT_Table( petLv );
 		
 		if( table != null )
 		{
@@ -163,7 +163,7 @@ public class PetWindow : MonoBehaviour {
 		int result = 0;
 		
 		int petLv = GetLVT(_PetExp);
-		PetLevelTable table = Main.ManagerTable.Find_PLT_Table( petLv );
+		PetLevelTable table = Main.st_GameTableManager.Find_PLT_Table( petLv );
 		
 		if( table != null )
 		{
@@ -177,7 +177,7 @@ public class PetWindow : MonoBehaviour {
 		int result = 0;
 		
 		int petLv = GetLVT(_PetExp);
-		PetLevelTable table = Main.ManagerTable.Find_PLT_Table( petLv );
+		PetLevelTable table = Main.st_GameTableManager.Find_PLT_Table( petLv );
 		
 		if( table != null )
 		{
@@ -191,22 +191,22 @@ public class PetWindow : MonoBehaviour {
 	{
 		// Strengthening works on the highest unlocked level of the category being shown; it does
 		// nothing once no next-level row exists.
-		PetTable _new_Pet = Main.PET_WINDOW.GetMaxLevelPet_Category( m_PreViewPetCategory );
+		PetTable _new_Pet = Main.st_PetWindow.GetMaxLevelPet_Category( m_PreViewPetCategory );
 		
 		if( _new_Pet == null ) return;
 		
-		PetTable _next_new_Pet = Main.ManagerTable.Find_PET_Table_Category( m_PreViewPetCategory, _new_Pet.m_PetLevel + 1 );
+		PetTable _next_new_Pet = Main.st_GameTableManager.Find_PET_Table_Category( m_PreViewPetCategory, _new_Pet.m_PetLevel + 1 );
 		
 		if( _next_new_Pet != null )
 		{
 			// Compares against m_CurPetTable, the same table UpdatePetImage shows.
-			if( Main.USER_INFO.m_JewelController.m_iValue >= m_CurPetTable.m_UnlockNeedRuby )
+			if( Main.st_UserData.m_JewelController.m_iValue >= m_CurPetTable.m_UnlockNeedRuby )
 			{
 				StartCoroutine( REQ_enchantpet() );
 			}
 			else
 			{
-				Main.MESSAGE.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				return;
 			}
 		}
@@ -222,21 +222,21 @@ public class PetWindow : MonoBehaviour {
 		
 		// Buying needs the player's pet level to reach the unlock level (error 114) and enough
 		// rubies (error 123).
-		if( m_CurPetTable.m_UnlockLevel <= GetLVT(Main.USER_INFO.m_iPacth13PetExp) )
+		if( m_CurPetTable.m_UnlockLevel <= GetLVT(Main.st_UserData.m_PetExp) )
 		{
-			if( Main.USER_INFO.m_JewelController.m_iValue >= m_CurPetTable.m_UnlockNeedRuby )
+			if( Main.st_UserData.m_JewelController.m_iValue >= m_CurPetTable.m_UnlockNeedRuby )
 			{
 				StartCoroutine( REQ_UnlockPet() );
 			}
 			else
 			{
-				Main.MESSAGE.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+				Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 				return;
 			}
 		}
 		else
 		{
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(114));
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(114));
 			return;
 		}
 		
@@ -263,19 +263,19 @@ public class PetWindow : MonoBehaviour {
 			m_PreViewPetCategory = (int)PetCategory.PETD13;
 		}
 		
-		PetTable _new_Pet = Main.ManagerTable.Find_PET_Table_Category( m_PreViewPetCategory, 1 );
+		PetTable _new_Pet = Main.st_GameTableManager.Find_PET_Table_Category( m_PreViewPetCategory, 1 );
 		
 		// A category whose level-1 pet needs a higher pet level is not entered; the index goes
 		// back and the missing level count is shown.
 		if( _new_Pet != null
-			&& _new_Pet.m_UnlockLevel > GetLVT(Main.USER_INFO.m_iPacth13PetExp) )
+			&& _new_Pet.m_UnlockLevel > GetLVT(Main.st_UserData.m_PetExp) )
 		{
 			m_PreViewPetCategory	= temp;
-			int result = _new_Pet.m_UnlockLevel - GetLVT(Main.USER_INFO.m_iPacth13PetExp);
+			int result = _new_Pet.m_UnlockLevel - GetLVT(Main.st_UserData.m_PetExp);
 			
 			string temp_string = string.Format( "{0} 레벨 부족합니다.", result );
 			
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, temp_string );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, temp_string );
 			return;
 		}
 		
@@ -284,14 +284,14 @@ public class PetWindow : MonoBehaviour {
 	
 	void UpdatePetImage()
 	{
-		PetTable _new_Pet = Main.PET_WINDOW.GetMaxLevelPet_Category( m_PreViewPetCategory );
+		PetTable _new_Pet = Main.st_PetWindow.GetMaxLevelPet_Category( m_PreViewPetCategory );
         // For a category with nothing unlocked, the level-1 row is shown so the buy button can be
         // offered.
-        if( _new_Pet == null ) _new_Pet = Main.ManagerTable.Find_PET_Table_Category( m_PreViewPetCategory, 1 );
+        if( _new_Pet == null ) _new_Pet = Main.st_GameTableManager.Find_PET_Table_Category( m_PreViewPetCategory, 1 );
 		
 		m_CurPetTable			= _new_Pet;
 		
-		m_CurLvLabel.text = string.Format("+{0} {1}", _new_Pet.m_PetLevel, _new_Pet.m_PetName[Main.USER_INFO.m_nSelectLanguageIdx] );
+		m_CurLvLabel.text = string.Format("+{0} {1}", _new_Pet.m_PetLevel, _new_Pet.m_PetName[Main.st_UserData.m_LanguageIdx] );
 		
 		// Removes the previous model before adding the new one, so only one pet model stays under
 		// the controller.
@@ -341,7 +341,7 @@ public class PetWindow : MonoBehaviour {
 		
 		// m_toInformation holds comma-separated format strings, one for each of the three ability
 		// slots; a slot with type -1 is cleared.
-		string[] _toInformation = _new_Pet.m_toInformation[Main.USER_INFO.m_nSelectLanguageIdx].Split(',');
+		string[] _toInformation = _new_Pet.m_toInformation[Main.st_UserData.m_LanguageIdx].Split(',');
 		for( int i = 0; i < 3; i ++ )
 		{
 			if( _new_Pet.m_AddAbilityType[i] != -1 )
@@ -384,7 +384,7 @@ public class PetWindow : MonoBehaviour {
 		if( m_bFirstOpen )
 		{
 			m_bFirstOpen = false;
-			PetTable _new_Pet = Main.ManagerTable.Find_PET_Table( Main.USER_INFO.m_nSelectPet );
+			PetTable _new_Pet = Main.st_GameTableManager.Find_PET_Table( Main.st_UserData.m_selectedPetIndex );
 			if( _new_Pet != null )
 			{
 				m_PreViewPetCategory = _new_Pet.m_PetCategoryIndex;
@@ -406,12 +406,12 @@ public class PetWindow : MonoBehaviour {
 	
 	void UpdateWindow()
 	{
-		m_lbPetLvText.text		= string.Format( "Lv.{0}", GetLVT(Main.USER_INFO.m_iPacth13PetExp) );
-		m_slPetLvGauge.sliderValue	= GetExpGauge(Main.USER_INFO.m_iPacth13PetExp);
-		int _curValue			= GetCurLevelExpValue(Main.USER_INFO.m_iPacth13PetExp);
-		int _MaxValue			= GetCurLevelMaxExpValue(Main.USER_INFO.m_iPacth13PetExp);
+		m_lbPetLvText.text		= string.Format( "Lv.{0}", GetLVT(Main.st_UserData.m_PetExp) );
+		m_slPetLvGauge.sliderValue	= GetExpGauge(Main.st_UserData.m_PetExp);
+		int _curValue			= GetCurLevelExpValue(Main.st_UserData.m_PetExp);
+		int _MaxValue			= GetCurLevelMaxExpValue(Main.st_UserData.m_PetExp);
 		m_lbExpValue.text		= string.Format("{0}/{1}",_curValue, _MaxValue);
-		m_lbSecMp.text			= string.Format("{0:F2}",GetAddSecMP(Main.USER_INFO.m_iPacth13PetExp));
+		m_lbSecMp.text			= string.Format("{0:F2}",GetAddSecMP(Main.st_UserData.m_PetExp));
 	}
 	
 	public void CloseWindow()
@@ -512,9 +512,9 @@ public class PetWindow : MonoBehaviour {
 		m_tempRuneTable.Clear();
 		
 		
-		for( int i = 0 ; i < Main.ManagerTable.m_RNT.Length ; i ++ )
+		for( int i = 0 ; i < Main.st_GameTableManager.m_RNT.Length ; i ++ )
 		{
-			RuneTable temp_rune = Main.ManagerTable.m_RNT[i];
+			RuneTable temp_rune = Main.st_GameTableManager.m_RNT[i];
 			
 			// Only runes with a level above 0 are listed.
 			if( temp_rune.m_iRuneLevel > 0 )
@@ -591,7 +591,7 @@ public class PetWindow : MonoBehaviour {
 	
 	IEnumerator REQ_UnlockPet()
 	{
-		while( Main.Net.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds( 0.1f );
 		
 		WWWForm form = new WWWForm();
@@ -599,19 +599,19 @@ public class PetWindow : MonoBehaviour {
 		
 		
 		send_data_list.Add( "select", "unlockpet" );
-		send_data_list.Add( "UserID", Main.USER_INFO.m_UserInfo.m_UserID );
+		send_data_list.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserID );
 		send_data_list.Add( "PetCategoryIndex", m_CurPetTable.m_PetCategoryIndex.ToString() );
 		send_data_list.Add( "NeedRuby", m_CurPetTable.m_UnlockNeedRuby.ToString() );
 		
 		form.AddField( "data", AES256.GetEncryptString(send_data_list) );
 		
-		Main.Net.www			= new WWW( Main.Net.urlString, form );
-		Main.Net.SentPacket();
+		Main.st_PHPServerLayer.www			= new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Net.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Net.ReceivePacket();
-		Main.Net.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_UnlockPet( string response, string data )
@@ -619,7 +619,7 @@ public class PetWindow : MonoBehaviour {
 		switch( response )
 		{
 		case "0" : // fail
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, string.Empty );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, string.Empty );
 			break;
 		
 		case "2" :
@@ -641,21 +641,21 @@ public class PetWindow : MonoBehaviour {
 				long _cost_ruby		= long.Parse(temp[i][2]);
 				
 				// The parsed ruby value is stored as the new total, not taken off the current one.
-				Main.USER_INFO.m_JewelController.SetValue( _cost_ruby );
+				Main.st_UserData.m_JewelController.SetValue( _cost_ruby );
 
-				PetTable _new_Pet = Main.ManagerTable.Find_PET_Table_Category( _new_pet, 1 );
+				PetTable _new_Pet = Main.st_GameTableManager.Find_PET_Table_Category( _new_pet, 1 );
 				
 				if( _new_Pet != null )
 				{
 					_new_Pet.m_isUnlock = 1;
 					
-					string temp_string = string.Format("{0} 펫 을 구입하였습니다.", _new_Pet.m_PetName[Main.USER_INFO.m_nSelectLanguageIdx]);
-					Main.MESSAGE.Add_Message( GameMessageType.NorMessage, temp_string );
+					string temp_string = string.Format("{0} 펫 을 구입하였습니다.", _new_Pet.m_PetName[Main.st_UserData.m_LanguageIdx]);
+					Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, temp_string );
 					
 				}
 				
 				// Reopening the window redraws the list and the pet view with the unlocked state.
-				Main.PET_WINDOW.OpenWindow();
+				Main.st_PetWindow.OpenWindow();
 			}
 			break;
 		}
@@ -668,7 +668,7 @@ public class PetWindow : MonoBehaviour {
 	
 	IEnumerator REQ_enchantpet()
 	{
-		while( Main.Net.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds( 0.1f );
 		
 		WWWForm form = new WWWForm();
@@ -676,18 +676,18 @@ public class PetWindow : MonoBehaviour {
 		
 		
 		send_data_list.Add( "select", "enchantpet" );
-		send_data_list.Add( "UserID", Main.USER_INFO.m_UserInfo.m_UserID );
+		send_data_list.Add( "UserID", Main.st_UserData.m_UserInfo.m_UserID );
 		send_data_list.Add( "PetCategoryIndex", m_CurPetTable.m_PetCategoryIndex.ToString() );
 		
 		form.AddField( "data", AES256.GetEncryptString(send_data_list) );
 		
-		Main.Net.www			= new WWW( Main.Net.urlString, form );
-		Main.Net.SentPacket();
+		Main.st_PHPServerLayer.www			= new WWW( Main.st_PHPServerLayer.m_ServerURL, form );
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.Net.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.Net.ReceivePacket();
-		Main.Net.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_enchantpet( string response, string data )
@@ -695,7 +695,7 @@ public class PetWindow : MonoBehaviour {
 		switch( response )
 		{
 		case "0" : // fail
-			Main.MESSAGE.Add_Message( GameMessageType.NorMessage, string.Empty );
+			Main.st_MessageBoxManager.Add_Message( GameMessageType.NorMessage, string.Empty );
 			break;
 		
 		case "2" :
@@ -718,7 +718,7 @@ public class PetWindow : MonoBehaviour {
 				int _result			= int.Parse(temp[i][3]);
 				int _NextLevel		= int.Parse(temp[i][4]);
 				
-				Main.USER_INFO.m_JewelController.SetValue( _cost_ruby );
+				Main.st_UserData.m_JewelController.SetValue( _cost_ruby );
 				
 				if( _result == 1 )
 				{
@@ -727,20 +727,20 @@ public class PetWindow : MonoBehaviour {
 					m_ResultEffectObj.SetActive(false);
 					m_ResultEffectObj.SetActive(true);
 					
-					PetTable _new_Pet = Main.ManagerTable.Find_PET_Table_Category( _new_pet, _NextLevel );
+					PetTable _new_Pet = Main.st_GameTableManager.Find_PET_Table_Category( _new_pet, _NextLevel );
 				
 					if( _new_Pet != null )
 					{
 						_new_Pet.m_isUnlock = 1;
 					
-						string temp_string = string.Format("{0} 펫 강화에 성공하였습니다.", _new_Pet.m_PetName[Main.USER_INFO.m_nSelectLanguageIdx]);
-						Main.REWARD_UI.AddRewardText( temp_string );
+						string temp_string = string.Format("{0} 펫 강화에 성공하였습니다.", _new_Pet.m_PetName[Main.st_UserData.m_LanguageIdx]);
+						Main.st_RewardTextManager.AddRewardText( temp_string );
 						
 					}
 				}
 				else
 				{
-					Main.REWARD_UI.AddRewardText( "강화 실패" );
+					Main.st_RewardTextManager.AddRewardText( "강화 실패" );
 				}
 				
 			}
@@ -779,9 +779,9 @@ public class PetWindow : MonoBehaviour {
 	{
 		PetTable result = null;
 		
-		for( int i = 0 ; i < Main.ManagerTable.m_PET.Length ; i ++ )
+		for( int i = 0 ; i < Main.st_GameTableManager.m_PET.Length ; i ++ )
 		{
-			PetTable temp = Main.ManagerTable.m_PET[i];
+			PetTable temp = Main.st_GameTableManager.m_PET[i];
 			
 			if( temp.m_PetCategoryIndex == _category && temp.m_isUnlock == 1 )
 			{
@@ -794,9 +794,9 @@ public class PetWindow : MonoBehaviour {
 	
 	public void SetMaxPetLevel( int _category, int _PetLevel )
 	{
-		for( int i = 0 ; i < Main.ManagerTable.m_PET.Length ; i ++ )
+		for( int i = 0 ; i < Main.st_GameTableManager.m_PET.Length ; i ++ )
 		{
-			PetTable temp = Main.ManagerTable.m_PET[i];
+			PetTable temp = Main.st_GameTableManager.m_PET[i];
 			
 			// Every level up to and including _PetLevel is marked unlocked; higher levels are left
 			// as they are, not locked again.

@@ -14,7 +14,7 @@ public class PrincessSkillIconInDressRoom : MonoBehaviour {
 		m_SkillIconSprite.spriteName = m_PrincessSkillTable.szSkillSpriteName;
 		// The description for the current language is a format string: {0} gets the skill value
 		// and {1} the effective time.
-		m_SkillEffectLabel.text = string.Format(skillTable.szSkillDescription[Main.m_ConstantData.m_LanguageIndex],
+		m_SkillEffectLabel.text = string.Format(skillTable.szSkillDescription[Main.st_UserData.m_LanguageIdx],
 		                                        m_PrincessSkillTable.iSkillValue,
 		                                        m_PrincessSkillTable.fEffectiveTime);
 	}

@@ -60,7 +60,7 @@ public class PrincessSkillSlot : MonoBehaviour
 
         // Clicks outside PLAYING are ignored. Only Enable moves to UseSkill, so clicks during the
         // effect or the cooldown do nothing.
-        if (Main.gamestate.GetState() != GAMEROOMSTATE.PLAYING)
+        if (Main.st_Stage.GetState() != GAMEROOMSTATE.PLAYING)
             return;
 
         if (m_eState == PrincessSkillSlotState.Enable)
@@ -84,7 +84,7 @@ public class PrincessSkillSlot : MonoBehaviour
         if (m_eState != PrincessSkillSlotState.Enable)
             return;
 
-        if (Main.gamestate.m_StageType == StageType.LogBridge || Main.gamestate.m_StageType == StageType.PVP)
+        if (Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP)
             return;
 
         mTime -= Time.deltaTime;
@@ -102,7 +102,7 @@ public class PrincessSkillSlot : MonoBehaviour
         {
             nSkillSlot = 1 + m_Slot;
         }
-        bool bEnable = Main.mgrPrincess.m_bIsSummonPrincess[nSkillSlot];
+        bool bEnable = Main.st_BattleManager.m_bIsSummonPrincess[nSkillSlot];
         if (!bEnable)
             return;
 
@@ -114,7 +114,7 @@ public class PrincessSkillSlot : MonoBehaviour
                 ClickBtn();
                 break;
             case 2:
-                if (Main.mgrPrincess.isExistLowHPChar(m_bIsOurChar, m_Slot))
+                if (Main.st_BattleManager.isExistLowHPChar(m_bIsOurChar, m_Slot))
                     ClickBtn();
                 break;
             case 3:
@@ -132,7 +132,7 @@ public class PrincessSkillSlot : MonoBehaviour
     void Update()
     {
         // While hidden, nothing here runs, so the effect and cooldown timers pause.
-        if (!Main.PrincserMain.m_isVisible)
+        if (!Main.st_StageWindowManager.m_isVisible)
             return;
 
         Auto();
@@ -164,10 +164,10 @@ public class PrincessSkillSlot : MonoBehaviour
                         m_LeftTimeGauge.invert = false;
                         m_LeftTimeGauge.color = new Color32(0xff, 0xa4, 0x00, 0xff);
 
-                        Main.mgrPrincess.OnPrincessSkill(m_bIsOurChar, m_Slot, m_pPST);
+                        Main.st_BattleManager.OnPrincessSkill(m_bIsOurChar, m_Slot, m_pPST);
                         if (m_bIsOurChar && m_Slot == 0 && m_pPST.m_iType == 4)
-                            Main.PrincserMain.ShowPrincessMPRecoveryEffect();
-                        Main.mgrPrincess.SetInstantAttack(m_bIsOurChar);
+                            Main.st_StageWindowManager.ShowPrincessMPRecoveryEffect();
+                        Main.st_BattleManager.SetInstantAttack(m_bIsOurChar);
                     }
                     m_UseSkilTime -= Time.deltaTime;
                     // The gauge drains from 1 to 0. For example, a keep time of 10 with 2.5 left
@@ -191,12 +191,12 @@ public class PrincessSkillSlot : MonoBehaviour
                         m_SkillSprite.color = Color.gray;
                         m_LeftTimeGauge.invert = true;
                         m_LeftTimeGauge.color = Color.white;
-                        Main.mgrPrincess.OffPrincessSkill(m_bIsOurChar, m_Slot, m_pPST);
+                        Main.st_BattleManager.OffPrincessSkill(m_bIsOurChar, m_Slot, m_pPST);
 
                         // Entering cooldown for type 1 sets Time.timeScale back to
                         // m_CurBoostTimeScale.
                         if (m_pPST.m_iType == 1)
-                            Time.timeScale = Main.PrincserMain.m_CurBoostTimeScale;
+                            Time.timeScale = Main.st_StageWindowManager.m_CurBoostTimeScale;
                     }
                     m_SkillCoolTime -= Time.deltaTime;
                     // The gauge refills. For example, a cooldown of 20 with 5 left gives 0.75.

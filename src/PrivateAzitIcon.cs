@@ -40,7 +40,7 @@ public class PrivateAzitIcon : MonoBehaviour
 
 		// The entering clan's name turns yellow when it matches the player's clan, otherwise
 		// white.
-		if( m_pPAZ.m_EnterableClanName == Main.Instance.m_UserInfo.m_ClanName )
+		if( m_pPAZ.m_EnterableClanName == Main.st_UserData.m_UserInfo.m_ClanName )
 		{
 			m_OwnerClanNameLabel.color = new Color32( 255, 255, 0, 255 );
 		}
@@ -53,20 +53,20 @@ public class PrivateAzitIcon : MonoBehaviour
 		// registered battle.
 		m_BallonTipRoot.SetActive(false);
 
-		if( Main.OD.m_AzitBattleUniqueIndex == Main.Instance.m_MyClanData.m_UniqueIndex )
+		if( Main.st_PrivateAzitMapWindow.m_AzitBattleUniqueIndex == Main.st_UserData.m_MyClanData.m_UniqueIndex )
 		{
 			// 등록된 클랜은 전투중에 표시해준다.
-			if( m_pPAZ.m_AzitUniqueIndex == Main.Instance.m_MyClanData.m_CurGuildAzitNum )
+			if( m_pPAZ.m_AzitUniqueIndex == Main.st_UserData.m_MyClanData.m_CurGuildAzitNum )
 			{
 				m_BallonTipRoot.SetActive(true);
 
 				// State 0 marks the clan as registered; state 1 means battle.
-				if( Main.OD.m_AzitBattleState == 0 )
+				if( Main.st_PrivateAzitMapWindow.m_AzitBattleState == 0 )
 				{
 					m_ClanStateLabel.text = "등록됨";
 				}
 
-				if( Main.OD.m_AzitBattleState == 1 )
+				if( Main.st_PrivateAzitMapWindow.m_AzitBattleState == 1 )
 				{
 					// 전투중
 					if( m_pPAZ.m_BattleClanUniqueIndex == -1 )
@@ -84,6 +84,6 @@ public class PrivateAzitIcon : MonoBehaviour
 
 	void ClickBtn()
 	{
-		Main.OD.SetMapFocus( this );
+		Main.st_PrivateAzitMapWindow.SetMapFocus( this );
 	}
 }

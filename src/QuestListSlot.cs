@@ -46,7 +46,7 @@ public class QuestListSlot : MonoBehaviour {
 		int showCurValue = m_pDayQuestTable.QuestCurCnt; 
 		if (showCurValue > m_pDayQuestTable.QuestCompleteCnt)
 			showCurValue = m_pDayQuestTable.QuestCompleteCnt;
-		m_TitleLabel.text = string.Format("{0} ([22ff22]{1}[-]/{2})", m_pDayQuestTable.ConditionDetail[Main.instance.m_UseLanguageIndex],showCurValue ,m_pDayQuestTable.QuestCompleteCnt);
+		m_TitleLabel.text = string.Format("{0} ([22ff22]{1}[-]/{2})", m_pDayQuestTable.ConditionDetail[Main.st_UserData.m_LanguageIdx],showCurValue ,m_pDayQuestTable.QuestCompleteCnt);
 		m_QuestTypeSprite.spriteName = m_pDayQuestTable.QuestTypeIcon;
 
 		// Reward types 0, 1 and 2 map to coin, ruby and enchant stone. Any other value keeps the

@@ -119,9 +119,9 @@ public class QuestWindow : MonoBehaviour
 		ClearList();
 
 		// receive
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pDQ = Main.Table.m_DQT[i];
+			DayQuestTable pDQ = Main.st_GameTableManager.m_DQT[i];
 			// Claimable means the goal is reached and the reward is not yet received (m_cRecv 0).
 			if(pDQ.m_cUse == 1
 			   && pDQ.cnt >= pDQ.goal)
@@ -147,9 +147,9 @@ public class QuestWindow : MonoBehaviour
 			}
 		}
 		// doing
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pDQ = Main.Table.m_DQT[i];
+			DayQuestTable pDQ = Main.st_GameTableManager.m_DQT[i];
 			if(pDQ.m_cUse == 1
 			   && pDQ.cnt < pDQ.goal
 			   && pDQ.m_cRecv == 0
@@ -169,9 +169,9 @@ public class QuestWindow : MonoBehaviour
 			}
 		}
 		// keep
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pDQ = Main.Table.m_DQT[i];
+			DayQuestTable pDQ = Main.st_GameTableManager.m_DQT[i];
 			if(pDQ.m_cUse == 1
 			   && pDQ.cnt < pDQ.goal
 			   && pDQ.m_cRecv == 0
@@ -191,9 +191,9 @@ public class QuestWindow : MonoBehaviour
 			}
 		}
 		// done
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pDQ = Main.Table.m_DQT[i];
+			DayQuestTable pDQ = Main.st_GameTableManager.m_DQT[i];
 			if(pDQ.m_cUse == 1
 			   && pDQ.m_cRecv == 1)
 			{
@@ -248,7 +248,7 @@ public class QuestWindow : MonoBehaviour
 	public IEnumerator REQ_GetDayQuestState()
 	{
 
-        while (Main.instance.isSending())
+        while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -256,18 +256,18 @@ public class QuestWindow : MonoBehaviour
         WWWForm form = new WWWForm();
         Dictionary<string, string> dicData = new Dictionary<string, string>();
         dicData.Add("select", "getdayqueststate");
-        dicData.Add("UserID", Main.User.m_UserInfo.m_UserID);
+        dicData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 
         // The dictionary is encrypted into one "data" form field.
         form.AddField("data", AES256.GetEncryptString(dicData));
-        Main.instance.www = new WWW(Main.instance.m_DownloadURL, form);
-        Main.instance.SentPacket();
-        yield return Main.instance.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.instance.ReceivePacket();
+        Main.st_PHPServerLayer.ReceivePacket();
         // The response is handled through ParseDownloadData, which is expected to reach
         // RES_GetDayQuestState.
-        Main.instance.ParseDownloadData();
+        Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_GetDayQuestState(string sRes, string sData)
@@ -275,7 +275,7 @@ public class QuestWindow : MonoBehaviour
 		switch (sRes)
 		{
 		    case "0":
-                Main.Msg.Add_Message(GameMessageType.NorMessage, "fail");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "fail");
                 break;
             case "1":
 			    {	// 쿼스트상태 읽기
@@ -313,9 +313,9 @@ public class QuestWindow : MonoBehaviour
 			return;
 
 		string[] strTemp = sQuest.Split(',');
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pItem = Main.Table.m_DQT[i];
+			DayQuestTable pItem = Main.st_GameTableManager.m_DQT[i];
 			if(pItem != null)
 			{
 				// The list lines up with m_DQT by index; an empty entry keeps the old value. It
@@ -339,9 +339,9 @@ public class QuestWindow : MonoBehaviour
 			return;
 
 		string[] strTemp = sQuest.Split(',');
-		for(int i=0;i<Main.Table.m_DQT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_DQT.Length;++i)
 		{
-			DayQuestTable pItem = Main.Table.m_DQT[i];
+			DayQuestTable pItem = Main.st_GameTableManager.m_DQT[i];
 			if(pItem != null)
 			{
 				if(strTemp[i] == string.Empty)
@@ -359,7 +359,7 @@ public class QuestWindow : MonoBehaviour
 	IEnumerator REQ_GetQuestReward(DayQuestTable pItem)
 	{
         // Same wait as the state request, so the shared www is not overwritten.
-        while (Main.instance.isSending())
+        while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -367,23 +367,23 @@ public class QuestWindow : MonoBehaviour
         WWWForm form = new WWWForm();
         Dictionary<string, string> dicData = new Dictionary<string, string>();
         dicData.Add("select", "getquestreward");
-        dicData.Add("UserID", Main.User.m_UserInfo.m_UserID);
+        dicData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
         dicData.Add("DayQuestIndex", pItem.index.ToString());
 
         form.AddField("data", AES256.GetEncryptString(dicData));
-        Main.instance.www = new WWW(Main.instance.m_DownloadURL, form);
-        Main.instance.SentPacket();
-        yield return Main.instance.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.instance.ReceivePacket();
-        Main.instance.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	public string RES_GetQuestReward(string sRes, string sData)
 	{
 		switch (sRes)
 		{
 		    case "0":
-                Main.Msg.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             case "1":
                 break;
@@ -408,11 +408,11 @@ public class QuestWindow : MonoBehaviour
 					    string sRecv = Data[i][6];
 
 					    // 옮기기
-					    Main.User.m_JewelController.SetValue((int)nIndex);
-					    Main.User.m_GoldController.SetValue(aGold);
-					    Main.User.m_MedalController.SetValue((int)nCnt);
-					    Main.User.m_RaidTicketController.SetValue(bGold);
-					    Main.User.m_EnchantStoneController.SetValue(nEnchantStone);
+					    Main.st_UserData.m_JewelController.SetValue((int)nIndex);
+					    Main.st_UserData.m_GoldController.SetValue(aGold);
+					    Main.st_UserData.m_MedalController.SetValue((int)nCnt);
+					    Main.st_UserData.m_RaidTicketController.SetValue(bGold);
+					    Main.st_UserData.m_EnchantStoneController.SetValue(nEnchantStone);
 	
 
 					    // Reloading received flags moves the claimed quest into the "done" pass on

@@ -110,7 +110,7 @@ public class RaidFriendListSlot : MonoBehaviour {
 			}
 			
 		}
-		if (m_pFriendData.Level == Main. instance.m_UserInfo.clanLevel) {         
+		if (m_pFriendData.Level == Main.st_UserData.m_UserInfo.clanLevel) {         
 			m_ClanNameLabel.color = new Color32( 255,255,0,255 );
 		} else {
 			m_ClanNameLabel.color = new Color32( 255,255,255,255 );

@@ -61,8 +61,8 @@ public class RaidFriendListWindow : MonoBehaviour
 		// stage index comes from the current raid boss.
 		ssData.m_nStageType = 999;
 		ssData.m_nOpenRateB = 999;
-		ssData.m_cStageIndex = Main.GoUpgrade.m_pRaidBossTable.m_cBossIndex;
-		Main.GoUpgrade.OpenWindow(ssData, "레이드", StageType.Raid, 0);
+		ssData.m_cStageIndex = Main.st_DeckWindowManager.m_pRaidBossTable.m_cBossIndex;
+		Main.st_DeckWindowManager.OpenWindow(ssData, "레이드", StageType.Raid, 0);
 
 		CloseWindow();
 	}
@@ -75,9 +75,9 @@ public class RaidFriendListWindow : MonoBehaviour
 	{
 		if(pItem.m_CheckBox.isChecked)
 		{
-			if(Main.RaidFriendList.m_SelectedFriendList.Count >= 3)
+			if(Main.st_RaidFriendListWindow.m_SelectedFriendList.Count >= 3)
 			{
-				Main.Msg.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(192));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(192));
 				pItem.m_CheckBox.isChecked = false;
 			}
 			else
@@ -152,9 +152,9 @@ public class RaidFriendListWindow : MonoBehaviour
 
 	IEnumerator Req_Info()
 	{
-		while( Main.instance.isSending() )
+		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds(0.1f);
-		yield return StartCoroutine( Main.Friends.GetFriendServerInfo() );
+		yield return StartCoroutine( Main.st_FriendManager.GetFriendServerInfo() );
 	}
 
 	/// <summary>
@@ -181,7 +181,7 @@ public class RaidFriendListWindow : MonoBehaviour
 		UpdateWindow();
 
 		#region Firebase Logging
-		Main.FireBase.LogScreen("Friend");
+		Main.st_googleAnalytics.LogScreen("Friend");
 		#endregion
 		m_MyPanelManager.BringIn();
 		m_isVisible = true;
@@ -264,11 +264,11 @@ public class RaidFriendListWindow : MonoBehaviour
 		List<FriendData> pFriend = new List<FriendData>();
 
 		// 내 친구 리스트 
-		for(int i=0; i<Main.Friends.m_FriendList.Count; ++i)
+		for(int i=0; i<Main.st_FriendManager.m_FriendList.Count; ++i)
 		{
 			// Skips null entries, friends without m_FriendUser, and friends already in use, both
 			// before the sort and again when slots are filled.
-			FriendData Friend = Main.Friends.m_FriendList[i];
+			FriendData Friend = Main.st_FriendManager.m_FriendList[i];
 			if(Friend == null)
 				continue;				
 			if(Friend.m_FriendUser == null)

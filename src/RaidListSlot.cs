@@ -28,7 +28,7 @@ public class RaidListSlot : MonoBehaviour {
         // fails.
         RaidPopup.instance.m_pRaidBossTable = m_pRBT;
 
-		if( !Main.instance.m_RaidTicketController.isEnoughValue( RaidPopup.instance.m_pRaidBossTable.Price) )
+		if( !Main.st_UserData.m_RaidTicketController.isEnoughValue( RaidPopup.instance.m_pRaidBossTable.Price) )
 		{
 			GameMsgPopup.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 128 ) );
 			return;
@@ -44,7 +44,7 @@ public class RaidListSlot : MonoBehaviour {
     }
 
 	public void UpdateWindow(){
-		m_RaidBossNameLabel.text = string.Format("{0}", m_pRBT.Name[Main.instance.m_UseLanguageIndex] );
+		m_RaidBossNameLabel.text = string.Format("{0}", m_pRBT.Name[Main.st_UserData.m_LanguageIdx] );
 		// Star is read out of 5, so 3 stars fill the gauge to 0.6.
 		m_StarGauge.value = (float)m_pRBT.Star / 5f;
 		m_BossImage.spriteName = m_pRBT.BossImagePath;

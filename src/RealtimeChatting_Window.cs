@@ -48,29 +48,29 @@ public class RealtimeChatting_Window : MonoBehaviour
 		{
 			this.m_bStartTime = false;
 			this.m_bUpdateEnable = true;
-			this.m_LastNorMessageTime = (long)Main.iStartUnixTime;
-			this.m_LastClanMessageTime = (long)Main.iStartUnixTime;
+			this.m_LastNorMessageTime = (long)Main.m_CurrentServerTime;
+			this.m_LastClanMessageTime = (long)Main.m_CurrentServerTime;
 		}
 	}
 
 	private IEnumerator REQ_addnormalchat(string message)
 	{
-		while (Main.webHttp.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm wForm = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "addnormalchat");
-		dic.Add("UserID", Main.NetInfo.m_UserInfo.strUserID);
-		string barNameText = string.Format(ErrorList.GetErrorText(273), Main.NetInfo.m_UserInfo.strNickName, message);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.strUserID);
+		string barNameText = string.Format(ErrorList.GetErrorText(273), Main.st_UserData.m_UserInfo.strNickName, message);
 		dic.Add("Message", barNameText);
 		wForm.AddField("data", AES256.GetEncryptString(dic));
-		Main.webHttp.www = new WWW(Main.webHttp.Server_URL, wForm);
-		Main.webHttp.SentPacket();
-		yield return Main.webHttp.www;
-		Main.webHttp.ReceivePacket();
-		Main.webHttp.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wForm);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	private void SetMessage(ChatData addchat)
@@ -81,24 +81,24 @@ public class RealtimeChatting_Window : MonoBehaviour
 
 	private IEnumerator REQ_getnormalchat2()
 	{
-		while (Main.webHttp.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm wForm = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "getnormalchat2");
-		dic.Add("UserID", Main.NetInfo.m_UserInfo.strUserID);
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.strUserID);
 		dic.Add("LastMessageTime", this.m_LastNorMessageTime.ToString());
-		dic.Add("Channel", Main.NormalChatting_Window.m_iCurrentChannel.ToString());
+		dic.Add("Channel", Main.st_NormalChatting_Window.m_iCurrentChannel.ToString());
 		wForm.AddField("data", AES256.GetEncryptString(dic));
-		Main.webHttp.www = new WWW(Main.webHttp.Server_URL, wForm);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wForm);
 		// Sets m_isSending directly instead of going through SentPacket/ReceivePacket, so other
 		// requests wait on it the same way.
-		Main.webHttp.m_isSending = true;
-		yield return Main.webHttp.www;
-		Main.webHttp.m_isSending = false;
-		Main.webHttp.ParseDownloadData();
+		Main.st_PHPServerLayer.m_isSending = true;
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.m_isSending = false;
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_getnormalchat2(string req, string res)
@@ -106,7 +106,7 @@ public class RealtimeChatting_Window : MonoBehaviour
 		switch (req)
 		{
 		case "0":
-			Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 		{
@@ -147,22 +147,22 @@ public class RealtimeChatting_Window : MonoBehaviour
 
 	private IEnumerator REQ_getclanchat2()
 	{
-		while (Main.webHttp.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		WWWForm wForm = new WWWForm();
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("select", "getclanchat2");
-		dic.Add("UserID", Main.NetInfo.m_UserInfo.strUserID);
-		dic.Add("ClanIndex", Main.NetInfo.m_UserInfo.iClan.ToString());
+		dic.Add("UserID", Main.st_UserData.m_UserInfo.strUserID);
+		dic.Add("ClanIndex", Main.st_UserData.m_UserInfo.iClan.ToString());
 		dic.Add("LastMessageTime", this.m_LastClanMessageTime.ToString());
 		wForm.AddField("data", AES256.GetEncryptString(dic));
-		Main.webHttp.www = new WWW(Main.webHttp.Server_URL, wForm);
-		Main.webHttp.m_isSending = true;
-		yield return Main.webHttp.www;
-		Main.webHttp.m_isSending = false;
-		Main.webHttp.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, wForm);
+		Main.st_PHPServerLayer.m_isSending = true;
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.m_isSending = false;
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_getclanchat2(string req, string res)
@@ -170,7 +170,7 @@ public class RealtimeChatting_Window : MonoBehaviour
 		switch (req)
 		{
 		case "0":
-			Main.ResultMessageQueue.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 		{
@@ -227,7 +227,7 @@ public class RealtimeChatting_Window : MonoBehaviour
 		}
 		// The ticker does nothing while the real-time chat option is off, and its timers stay as
 		// they are.
-		if (!Main.Option_Window.GetOptionOnOffState(OptionTypeIndex.RealTimeChat))
+		if (!Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.RealTimeChat))
 		{
 			return;
 		}
@@ -247,19 +247,19 @@ public class RealtimeChatting_Window : MonoBehaviour
 			{
 				// Skips polling while the matching full chat window is open, since that window
 				// fetches the same messages itself.
-				if (!Main.NormalChatting_Window.m_isVisible)
+				if (!Main.st_NormalChatting_Window.m_isVisible)
 				{
 					base.StartCoroutine("REQ_getnormalchat2");
 				}
 			}
-			else if (Main.NetInfo.m_UserInfo.iClan != -1)
+			else if (Main.st_UserData.m_UserInfo.iClan != -1)
 			{
-				if (!Main.ClanChatting_Window.m_isVisible)
+				if (!Main.st_Clan_ClanChatting_Window.m_isVisible)
 				{
 					base.StartCoroutine("REQ_getclanchat2");
 				}
 			}
-			else if (!Main.NormalChatting_Window.m_isVisible)
+			else if (!Main.st_NormalChatting_Window.m_isVisible)
 			{
 				base.StartCoroutine("REQ_getnormalchat2");
 			}

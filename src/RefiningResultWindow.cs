@@ -47,9 +47,9 @@ public class RefiningResultWindow : MonoBehaviour
 			return;
 
 		string[] strTemp = data.Split(',');
-		for(int i=0;i<Main.Table.m_MIT.Length;++i)
+		for(int i=0;i<Main.st_GameTableManager.m_MIT.Length;++i)
 		{
-			MaterialItemTable pItem = Main.Table.m_MIT[i];
+			MaterialItemTable pItem = Main.st_GameTableManager.m_MIT[i];
 			// This writes the refine result into the shared table entries, overwriting
 			// m_cMaterialCnt.
 			pItem.m_cMaterialCnt = int.Parse(strTemp[i]);

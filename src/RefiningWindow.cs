@@ -51,7 +51,7 @@ public class RefiningWindow : MonoBehaviour
 
 	void ClickRefineBtn()
 	{
-		Main.instance.CloseWindow();
+		Main.st_RefiningWindow.CloseWindow();
 	
 
 		StartCoroutine("REQ_Refining");
@@ -117,7 +117,7 @@ public class RefiningWindow : MonoBehaviour
 			appropriatenessRefiningCnt = holdRefiningCnt;
 
 		// 요구 골드를 넘었는지 체크
-		long needGold = Main.instance.m_GoldController.GetValue() / (refiningGoldConstant * m_MITData.needGold);
+		long needGold = Main.st_UserData.m_GoldController.GetValue() / (refiningGoldConstant * m_MITData.needGold);
 
 		if(appropriatenessRefiningCnt > needGold)
 			appropriatenessRefiningCnt = needGold;
@@ -188,7 +188,7 @@ public class RefiningWindow : MonoBehaviour
 
 	IEnumerator REQ_Refining()
 	{
-		while (Main.instance.m_ServerAPI.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -196,7 +196,7 @@ public class RefiningWindow : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> parameter = new Dictionary<string, string>();
 		parameter.Add("select", "refining");
-		parameter.Add("UserID", Main.instance.m_UserInfo.userID);
+		parameter.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 
 		parameter.Add("UseKryptoniteCnt", useKryptoniteCnt.ToString());
 		parameter.Add("MITIndex", this.m_MITData.index.ToString());
@@ -204,14 +204,14 @@ public class RefiningWindow : MonoBehaviour
 		
 		form.AddField("data", AES256.GetEncryptString(parameter));
 
-		Main.instance.m_ServerAPI.www = new WWW(Main.instance.m_ServerAPI.strGameInfoAddr, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 
-		Main.instance.m_ServerAPI.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.instance.m_ServerAPI.www;
-		Main.instance.m_ServerAPI.ReceivePacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.instance.m_ServerAPI.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -223,7 +223,7 @@ public class RefiningWindow : MonoBehaviour
 		switch (retCode)
 		{
 		case "0":
-			Main.instance.m_GameMessageInfo.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 
 			break;
 
@@ -252,15 +252,15 @@ public class RefiningWindow : MonoBehaviour
 
 				UpdateMaterialItemCnts(retMITName); // 우선 클라이언트에서 계산하거나 아니면 서버에서 매번 받는다.
 
-				Main.instance.m_RefiningResultNoticeWnd.OpenWindow(retMITName, retInvenCnt, retRefiningGoldCnt);
+				Main.st_RefiningResultWindow.OpenWindow(retMITName, retInvenCnt, retRefiningGoldCnt);
 
-				Main.instance.m_JewelController.SetValue(retRefinedMITCnt);
-				Main.instance.m_GoldController.SetValue(retCurrentGoldCnt);
+				Main.st_UserData.m_JewelController.SetValue(retRefinedMITCnt);
+				Main.st_UserData.m_GoldController.SetValue(retCurrentGoldCnt);
 
 				// 전체 재료 개수는 서버에서 받아 업데이트 한다.
-				Main.instance.m_MainWindowController.UpdateTotalMITCnt();
+				Main.st_MaterialItemManager.UpdateTotalMITCnt();
 
-				Main.instance.m_MainInventoryWindow.UpdateWindow();
+				Main.st_MaterialInvenWindow.UpdateWindow();
 
 				// Reopening while still visible keeps the chosen count within the new limits.
 				OpenWindow(m_MITData);
@@ -284,15 +284,15 @@ public class RefiningWindow : MonoBehaviour
 		
 		string[] pieces = getActualMITNameStr.Split(',');
 		
-		for (int index = 0; index < Main.instance.m_DataTableManager.m_MIT.Length; index++)
+		for (int index = 0; index < Main.st_GameTableManager.m_MIT.Length; index++)
 		{
-			MaterialItemTable tempMIT = Main.instance.m_DataTableManager.m_MIT[index];
+			MaterialItemTable tempMIT = Main.st_GameTableManager.m_MIT[index];
 			
 			tempMIT.invenCnt += int.Parse(pieces[index]);
 			
-			Main.instance.m_MainInventoryWindow.AddMITItem(index, int.Parse(pieces[index]));
+			Main.st_MaterialItemManager.AddMITItem(index, int.Parse(pieces[index]));
 		}
 		
-		Main.instance.m_MainWindowController.UpdateTotalMITCnt();
+		Main.st_MaterialItemManager.UpdateTotalMITCnt();
 	}
 }

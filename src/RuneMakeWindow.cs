@@ -201,7 +201,7 @@ public class RuneMakeWindow : MonoBehaviour {
 
 		// Premium draws cost 50 gems each. A count of 1 uses the single-draw request, and larger
 		// counts use the multi request.
-		if (Main.USER_DATA.m_JewelController.isEnoughValue (50 * (int)m_MakeCnt)) {
+		if (Main.st_UserData.m_JewelController.isEnoughValue (50 * (int)m_MakeCnt)) {
 			if ((int)m_MakeCnt == 1) {
 				StartCoroutine ("REQ_MakePremiumRune");
 			} else {
@@ -209,7 +209,7 @@ public class RuneMakeWindow : MonoBehaviour {
 			}
 				
 		} else {
-			Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, ErrorList.GetErrorText (123));
+			Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, ErrorList.GetErrorText (123));
 		}
 	}
 
@@ -222,14 +222,14 @@ public class RuneMakeWindow : MonoBehaviour {
 
 		// Material 108 is the rune fragment stock. If its table is missing, the click does nothing
 		// and shows no message.
-		MaterialItemTable tempTable = Main.GAME_DATA.Find_MIT_Table(108);
+		MaterialItemTable tempTable = Main.st_GameTableManager.Find_MIT_Table(108);
 		if(tempTable != null)
 		{
 			// Fragments are checked before gold, so a player short on both sees the fragment
 			// error.
 			if(tempTable.m_Value >= 10*(int)m_MakeCnt)
 			{
-				if(Main.USER_DATA.m_GoldController.isEnoughValue(1000000*(int)m_MakeCnt))
+				if(Main.st_UserData.m_GoldController.isEnoughValue(1000000*(int)m_MakeCnt))
 				{
 					if((int)m_MakeCnt == 1)
 					{
@@ -242,12 +242,12 @@ public class RuneMakeWindow : MonoBehaviour {
 				}
 				else
 				{
-					Main.GAME_MESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 				}
 			}
 			else
 			{
-				Main.GAME_MESSAGE.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(205));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(205));
 			}
 		}
 	}
@@ -288,7 +288,7 @@ public class RuneMakeWindow : MonoBehaviour {
 
 	void UpdateCreateWindow()
 	{
-		MaterialItemTable tempTable = Main.GAME_DATA.Find_MIT_Table(108);
+		MaterialItemTable tempTable = Main.st_GameTableManager.Find_MIT_Table(108);
 		if(tempTable != null)
 		{
 			m_MaterialIconSlot.SetData(tempTable, MaterialInvenSlotOpenType.RuneCreate);
@@ -305,50 +305,50 @@ public class RuneMakeWindow : MonoBehaviour {
 	{		
 		// Only one request runs at a time. A click while another request is in flight is dropped
 		// with no message.
-		if (Main.VariousNetState.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 			yield break;
 	
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> sendPacket = new Dictionary<string, string>();
 
 		sendPacket.Add("select", "makerune");
-		sendPacket.Add("UserID", Main.USER_DATA.m_UserInfo.UserCode);
+		sendPacket.Add("UserID", Main.st_UserData.m_UserInfo.UserCode);
 
 		form.AddField("data", AES256.GetEncryptString(sendPacket));
-		Main.VariousNetState.www = new WWW(Main.VariousNetState._EC, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 
 		// SentPacket is called before the yield and ReceivePacket after it. This pairing brackets
 		// the in-flight state that isSending checks.
-		Main.VariousNetState.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.VariousNetState.www;
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.VariousNetState.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.VariousNetState.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	IEnumerator REQ_MakeRuneMulti(int makeCnt)
 	{
-		if (Main.VariousNetState.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 			yield break;
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> sendPacket = new Dictionary<string, string>();
 		
 		sendPacket.Add("select", "makerunemulti");
-		sendPacket.Add("UserID", Main.USER_DATA.m_UserInfo.UserCode);
+		sendPacket.Add("UserID", Main.st_UserData.m_UserInfo.UserCode);
 		sendPacket.Add("MakeCnt", makeCnt.ToString());
 		
 		form.AddField("data", AES256.GetEncryptString(sendPacket));
-		Main.VariousNetState.www = new WWW(Main.VariousNetState._EC, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 		
-		Main.VariousNetState.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.VariousNetState.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.VariousNetState.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.VariousNetState.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_MakeRune(string status, string message)
@@ -369,7 +369,7 @@ public class RuneMakeWindow : MonoBehaviour {
 			switch (num)
 			{
 			case 0:
-				Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, string.Empty);
 				break;
 			case 1:
 				break;
@@ -393,9 +393,9 @@ public class RuneMakeWindow : MonoBehaviour {
 					// The server sends the gold total, not the amount spent, so the value is set
 					// directly.
 					long CurrentGold = long.Parse(subResult[i][2]);
-					Main.USER_DATA.m_GoldController.SetValue(CurrentGold);
+					Main.st_UserData.m_GoldController.SetValue(CurrentGold);
 					
-					RuneTable tempRNT = Main.GAME_DATA.Find_RNT_Table(RuneIDX);
+					RuneTable tempRNT = Main.st_GameTableManager.Find_RNT_Table(RuneIDX);
 					if(tempRNT != null)
 					{
 						// The held count and the fragment stock are only changed locally here, to
@@ -410,7 +410,7 @@ public class RuneMakeWindow : MonoBehaviour {
 						
 						string alertText = string.Format(ErrorList.GetErrorText(255), CommonFuctions.GetRuneFullName(tempRNT));
 						
-						Main.UI_Reward.AddRewardText(alertText);
+						Main.st_RewardTextManager.AddRewardText(alertText);
 						
 						// The effect is turned off and then on again so that it restarts even if
 						// it is already showing.
@@ -419,7 +419,7 @@ public class RuneMakeWindow : MonoBehaviour {
 						
 					}
 					
-					MaterialItemTable itemTable = Main.GAME_DATA.Find_MIT_Table(108);
+					MaterialItemTable itemTable = Main.st_GameTableManager.Find_MIT_Table(108);
 					if(itemTable != null)
 					{
 						itemTable.m_Value = itemTable.m_Value - 10;
@@ -456,7 +456,7 @@ public class RuneMakeWindow : MonoBehaviour {
 			switch (num)
 			{
 			case 0:
-				Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, string.Empty);
 				break;
 			case 1:
 				break;
@@ -476,15 +476,15 @@ public class RuneMakeWindow : MonoBehaviour {
 					string runeState = subResult[i][1];
 					int runeCount = int.Parse(subResult[i][2]);
 					long CurrentGold = long.Parse(subResult[i][3]);
-					Main.USER_DATA.m_GoldController.SetValue(CurrentGold);
+					Main.st_UserData.m_GoldController.SetValue(CurrentGold);
 					
 
-					Main.UI_RefineResultList.CreateRefineResultItemList(runeState);
+					Main.st_RuneResultWindow.CreateRefineResultItemList(runeState);
 					// This replaces every held count with the server's state, so there is no
 					// per-rune increment here.
-					Main.UI_RuneMake.LoadRuneStateString(runeState);
+					Main.st_RuneMakeWindow.LoadRuneStateString(runeState);
 					
-					MaterialItemTable itemTable = Main.GAME_DATA.Find_MIT_Table(108);
+					MaterialItemTable itemTable = Main.st_GameTableManager.Find_MIT_Table(108);
 					if(itemTable != null)
 					{
 						// Deducts 10 fragments per rune drawn. For example, 5 runes remove 50.
@@ -495,9 +495,9 @@ public class RuneMakeWindow : MonoBehaviour {
 					UpdateCreateWindow();
 					
 					string str = string.Format("룬을 {0}개 뽑았습니다.", runeCount);
-					Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, str);
+					Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, str);
 					
-					Main.UI_RefineResultList.OpenWindow();
+					Main.st_RuneResultWindow.OpenWindow();
 					
 					
 				}
@@ -509,25 +509,25 @@ public class RuneMakeWindow : MonoBehaviour {
 
 	IEnumerator REQ_MakePremiumRune()
 	{		
-		if (Main.VariousNetState.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 			yield break;
 	
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> sendPacket = new Dictionary<string, string>();
 
 		sendPacket.Add("select", "makepremiumrune");
-		sendPacket.Add("UserID", Main.USER_DATA.m_UserInfo.UserCode);
+		sendPacket.Add("UserID", Main.st_UserData.m_UserInfo.UserCode);
 
 		form.AddField("data", AES256.GetEncryptString(sendPacket));
-		Main.VariousNetState.www = new WWW(Main.VariousNetState._EC, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 
-		Main.VariousNetState.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.VariousNetState.www;
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.VariousNetState.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.VariousNetState.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	/// <summary>
@@ -549,7 +549,7 @@ public class RuneMakeWindow : MonoBehaviour {
 			switch (num)
 			{
 			case 0:
-				Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, string.Empty);
 				break;
 			case 1:
 				break;
@@ -568,9 +568,9 @@ public class RuneMakeWindow : MonoBehaviour {
 				{
 					int RuneIDX = int.Parse(subResult[i][1]);
 					long CurrentJewel = long.Parse(subResult[i][2]);
-					Main.USER_DATA.m_JewelController.SetValue(CurrentJewel);
+					Main.st_UserData.m_JewelController.SetValue(CurrentJewel);
 					
-					RuneTable tempRNT = Main.GAME_DATA.Find_RNT_Table(RuneIDX);
+					RuneTable tempRNT = Main.st_GameTableManager.Find_RNT_Table(RuneIDX);
 					if(tempRNT != null)
 					{
 						++tempRNT.m_iHoldCount;
@@ -583,7 +583,7 @@ public class RuneMakeWindow : MonoBehaviour {
 						
 						string alertText = string.Format(ErrorList.GetErrorText(255), CommonFuctions.GetRuneFullName(tempRNT));
 						
-						Main.UI_Reward.AddRewardText(alertText);
+						Main.st_RewardTextManager.AddRewardText(alertText);
 						
 						m_RuneExtractEffect.SetActive(false);
 						m_RuneExtractEffect.SetActive(true);
@@ -602,26 +602,26 @@ public class RuneMakeWindow : MonoBehaviour {
 
 	IEnumerator REQ_MakePremiumRuneMulti(int makeCnt)
 	{
-		if (Main.VariousNetState.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 			yield break;
 		
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> sendPacket = new Dictionary<string, string>();
 		
 		sendPacket.Add("select", "makepremiumrunemulti");
-		sendPacket.Add("UserID", Main.USER_DATA.m_UserInfo.UserCode);
+		sendPacket.Add("UserID", Main.st_UserData.m_UserInfo.UserCode);
 		sendPacket.Add("MakeCnt", makeCnt.ToString());
 		
 		form.AddField("data", AES256.GetEncryptString(sendPacket));
-		Main.VariousNetState.www = new WWW(Main.VariousNetState._EC, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 		
-		Main.VariousNetState.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.VariousNetState.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.VariousNetState.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.VariousNetState.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_MakePremiumRuneMulti(string status, string message)
@@ -641,7 +641,7 @@ public class RuneMakeWindow : MonoBehaviour {
 			switch (num)
 			{
 			case 0:
-				Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, string.Empty);
 				break;
 			case 1:
 				break;
@@ -661,18 +661,18 @@ public class RuneMakeWindow : MonoBehaviour {
 					string runeState = subResult[i][1];
 					int runeCount = int.Parse(subResult[i][2]);
 					long CurrentJewel = long.Parse(subResult[i][3]);
-					Main.USER_DATA.m_JewelController.SetValue(CurrentJewel);
+					Main.st_UserData.m_JewelController.SetValue(CurrentJewel);
 					
-					Main.UI_RefineResultList.CreateRefineResultItemList(runeState);
-					Main.UI_RuneMake.LoadRuneStateString(runeState);
+					Main.st_RuneResultWindow.CreateRefineResultItemList(runeState);
+					Main.st_RuneMakeWindow.LoadRuneStateString(runeState);
 					
 					UpdateRuneList();
 					UpdateCreateWindow();
 					
 					string str = string.Format("룬을 {0}개 뽑았습니다.", runeCount);
-					Main.GAME_MESSAGE.Add_Message (GameMessageType.NorMessage, str);
+					Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, str);
 					
-					Main.UI_RefineResultList.OpenWindow();
+					Main.st_RuneResultWindow.OpenWindow();
 					
 					
 				}
@@ -770,9 +770,9 @@ public class RuneMakeWindow : MonoBehaviour {
 		
 		m_TempList.Clear();
 
-		for (int i=0; i<Main.GAME_DATA.m_RNT.Length; ++i)
+		for (int i=0; i<Main.st_GameTableManager.m_RNT.Length; ++i)
 		{
-			RuneTable tempData = Main.GAME_DATA.m_RNT[ i ];
+			RuneTable tempData = Main.st_GameTableManager.m_RNT[ i ];
 			
 			if((int)tempData.m_iHoldCount > 0)
 			{
@@ -848,9 +848,9 @@ public class RuneMakeWindow : MonoBehaviour {
 			return;
 		
 		string[] sStateToken = loadState.Split(',');
-		for (int i=0; i<Main.GAME_DATA.m_RNT.Length; ++i)
+		for (int i=0; i<Main.st_GameTableManager.m_RNT.Length; ++i)
 		{
-			RuneTable tempTable = Main.GAME_DATA.m_RNT[ i ];
+			RuneTable tempTable = Main.st_GameTableManager.m_RNT[ i ];
 			
 			if(i < sStateToken.Length)
 			{

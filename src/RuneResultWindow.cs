@@ -58,9 +58,9 @@ public class RuneResultWindow : MonoBehaviour
 
 		string[] pieces = updatedRets.Split(',');
 
-		for (int index = 0; index < Main.instance.m_DataTableManager.m_RNT.Length; index++)
+		for (int index = 0; index < Main.st_GameTableManager.m_RNT.Length; index++)
 		{
-			RuneTable tempRNT = Main.instance.m_DataTableManager.m_RNT[index];
+			RuneTable tempRNT = Main.st_GameTableManager.m_RNT[index];
 			tempRNT.invenCnt = int.Parse(pieces[index]) - tempRNT.prevInvenCnt;
 
 			if (tempRNT.invenCnt > 0)

@@ -1,10 +1,7 @@
-using GaltavanSRC.Util;
-using P31RestKit;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 /// <summary>
 /// Rune equip screen for one character: lists owned runes with Remain above zero, shows five equip
@@ -127,7 +124,7 @@ public class RuneSettingWindow : MonoBehaviour
             }
         }
         if (isfirst == false)
-            Main.Game_Message.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(206));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(206));
     }
     #endregion
     /// <summary>
@@ -184,7 +181,7 @@ public class RuneSettingWindow : MonoBehaviour
         m_myPanelManager.BringIn();
         this.isOpen = true;
         //cam off
-        Main.Cur_Camera.CloseWindow();
+        Main.st_LobbyBGWindow.CloseWindow();
     }
     #endregion OpenFunction
     #region LocFuctions
@@ -202,7 +199,7 @@ public class RuneSettingWindow : MonoBehaviour
     //window close
     public void CloseWindow()
     {
-        Main.Cur_Camera.CloseWindow();
+        Main.st_LobbyBGWindow.CloseWindow();
         m_myPanelManager.Dismiss();
         {
             this.isOpen = false;
@@ -215,7 +212,7 @@ public class RuneSettingWindow : MonoBehaviour
     IEnumerator REQ_SettingRune()
     {
         // When a request is already in flight, this one is dropped silently, not queued.
-        if (Main.P31RestKit.isSending())
+        if (Main.st_PHPServerLayer.isSending())
         {
             yield break;
         }
@@ -225,7 +222,7 @@ public class RuneSettingWindow : MonoBehaviour
         Dictionary<string, string> WWWSendData = new Dictionary<string, string>();
         //UserData in Send
         WWWSendData.Add("select", "settingrune");
-        WWWSendData.Add("UserID", Main.DataClass.m_UserInfo.UserIndex);
+        WWWSendData.Add("UserID", Main.st_UserData.m_UserInfo.UserIndex);
         //SendData : Char Info
         WWWSendData.Add("TargetCharUniqueIndex",m_TargetCharInvenData.UniqueIndex.ToString());//sel_uid
         //PackageData : Rune Info
@@ -233,11 +230,11 @@ public class RuneSettingWindow : MonoBehaviour
 
         // All fields go in one AES-encrypted "data" field.
         form.AddField("data", AES256.GetEncryptString(WWWSendData));
-        Main.P31RestKit.www = new WWW(Main.P31RestKit.url, form);
-        Main.P31RestKit.SentPacket();
-        yield return Main.P31RestKit.www;
-        Main.P31RestKit.ReceivePacket();
-        if (Main.P31RestKit.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
 
         }
@@ -255,7 +252,7 @@ public class RuneSettingWindow : MonoBehaviour
         {
             #region application_error
             case "0":
-                Main.Game_Message.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             #endregion application_error
             #region invalid_access
@@ -280,13 +277,13 @@ public class RuneSettingWindow : MonoBehaviour
                 for (int i = 0; i < SplitSplit.Length - 1; i++)
                 {
                     //Rune Slot Info Update
-                    Main.DataClass.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
+                    Main.st_GameTableManager.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
                     //Rune Remove In RuneInven
                     selectRuneTable.Remain = (ObscuredInt)((int)selectRuneTable.Remain - 1);
                     //show rune set login message
                     string MSG_Temp = string.Format(ErrorList.GetErrorText(256), CommonFuctions.GetRuneFullName(selectRuneTable));
-                    Main.Game_Message.Add_Message(GameMessageType.NorMessage, MSG_Temp);
-                    Main.userInfoUI.UpdateCharInfo();
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, MSG_Temp);
+                    Main.st_INNWindowManager.UpdateCharInfo();
                     OpenWindow(m_TargetCharInvenData);
                 }
                 break;
@@ -299,7 +296,7 @@ public class RuneSettingWindow : MonoBehaviour
 
     IEnumerator REQ_RemoveRune()
     {
-        if (Main.P31RestKit.isSending())
+        if (Main.st_PHPServerLayer.isSending())
         {
             yield break;
         }
@@ -309,7 +306,7 @@ public class RuneSettingWindow : MonoBehaviour
         Dictionary<string, string> WWWSendData = new Dictionary<string, string>();
         //UserData in Send
         WWWSendData.Add("select", "removerune");
-        WWWSendData.Add("UserID", Main.DataClass.m_UserInfo.UserIndex);
+        WWWSendData.Add("UserID", Main.st_UserData.m_UserInfo.UserIndex);
         //SendData : Char Info
         WWWSendData.Add("TargetCharUniqueIndex", m_TargetCharInvenData.UniqueIndex.ToString());//sel_uid
         //PackageData : Rune Info
@@ -317,11 +314,11 @@ public class RuneSettingWindow : MonoBehaviour
         WWWSendData.Add("RuneGrade", LastRemoveRuneTable.G_Index.ToString());
 
         form.AddField("data", AES256.GetEncryptString(WWWSendData));
-        Main.P31RestKit.www = new WWW(Main.P31RestKit.url, form);
-        Main.P31RestKit.SentPacket();
-        yield return Main.P31RestKit.www;
-        Main.P31RestKit.ReceivePacket();
-        if (Main.P31RestKit.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
 
         }
@@ -335,7 +332,7 @@ public class RuneSettingWindow : MonoBehaviour
         {
             #region application_error
             case "0":
-                Main.Game_Message.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             #endregion application_error
             #region invalid_access
@@ -354,7 +351,7 @@ public class RuneSettingWindow : MonoBehaviour
                 }
                 for (int i = 0; i < SplitSplit.Length - 1; i++)
                 {
-                    Main.DataClass.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
+                    Main.st_GameTableManager.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
 
                     #region rune remove element setting
                     // Field 3 is passed straight to the jewel controller, and field 4 is the rune
@@ -363,18 +360,18 @@ public class RuneSettingWindow : MonoBehaviour
                     int removeCost = int.Parse(SplitSplit[i][3]);//jewel_change
                     int removeRuneIndex = int.Parse(SplitSplit[i][4]);//stone_index
                     //rune remove add runeinvenlist Add remain
-                    RuneTable Setting_RNT = Main.DataClass.Find_RNT_Table(removeRuneIndex);
+                    RuneTable Setting_RNT = Main.st_GameTableManager.Find_RNT_Table(removeRuneIndex);
                     // If the rune index is not in the table, the inventory count is left as it is,
                     // but the slot and jewels are still updated.
                     if(Setting_RNT !=null)
                         Setting_RNT.Remain = (ObscuredInt)((int)Setting_RNT.Remain + 1);
 
                     //contorl jewel
-                    Main.userInfoUI.m_JewelController.SetValue(removeCost);
+                    Main.st_UserData.m_JewelController.SetValue(removeCost);
                     #endregion rune remove element setting
                     string MSG_Temp = string.Format(ErrorList.GetErrorText(257), CommonFuctions.GetRuneFullName(LastRemoveRuneTable));
-                    Main.Game_Message.Add_Message(GameMessageType.NorMessage, MSG_Temp);
-                    Main.userInfoUI.UpdateCharInfo();
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, MSG_Temp);
+                    Main.st_INNWindowManager.UpdateCharInfo();
 
                     OpenWindow(m_TargetCharInvenData);
                 }
@@ -387,7 +384,7 @@ public class RuneSettingWindow : MonoBehaviour
 #region RuneOutSlotUnlock
     IEnumerator REQ_RuneSlotUnLock()
     {
-        if (Main.P31RestKit.isSending())
+        if (Main.st_PHPServerLayer.isSending())
         {
             yield break;
         }
@@ -397,19 +394,19 @@ public class RuneSettingWindow : MonoBehaviour
         Dictionary<string, string> WWWSendData = new Dictionary<string, string>();
         //UserData in Send
         WWWSendData.Add("select", "runeslotunlock");
-        WWWSendData.Add("UserID", Main.DataClass.m_UserInfo.UserIndex);
+        WWWSendData.Add("UserID", Main.st_UserData.m_UserInfo.UserIndex);
         //SendData : Char Info
         WWWSendData.Add("TargetCharUniqueIndex", m_TargetCharInvenData.UniqueIndex.ToString());//sel_uid
         //PackageData : Which Slot Unlock(a Slot Open Cost Increasment)
         WWWSendData.Add("UnlockSlotIndex", runeSlotIndex.ToString());//rune_idx
         
         form.AddField("data", AES256.GetEncryptString(WWWSendData));
-        Main.P31RestKit.www = new WWW(Main.P31RestKit.url, form);
-        Main.P31RestKit.SentPacket();
-        yield return Main.P31RestKit.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
         
-        Main.P31RestKit.ReceivePacket();
-        if (Main.P31RestKit.ParseDownloadData() == "1")
+        Main.st_PHPServerLayer.ReceivePacket();
+        if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
         {
 
         }
@@ -423,7 +420,7 @@ public class RuneSettingWindow : MonoBehaviour
         {
             #region application_error
             case "0":
-                Main.Game_Message.Add_Message(GameMessageType.NorMessage, "");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "");
                 break;
             #endregion application_error
             #region invalid_access
@@ -447,12 +444,12 @@ public class RuneSettingWindow : MonoBehaviour
                     // so amounts above int range still fit.
                     long resultfee = long.Parse(SplitSplit[i][3]); //fee
 
-                    Main.userInfoUI.m_GoldController.SetValue(resultfee);
+                    Main.st_UserData.m_GoldController.SetValue(resultfee);
                     #endregion gold slot open gold control
                     //result set  and refresh window
-                    Main.DataClass.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
+                    Main.st_GameTableManager.DotSplit2(ref m_TargetCharInvenData.m_RuneInfo, SplitSplit[i][2]);
                     string MSG_Temp = string.Format(ErrorList.GetErrorText(258));
-                    Main.Game_Message.Add_Message(GameMessageType.NorMessage, MSG_Temp);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, MSG_Temp);
                     OpenWindow(m_TargetCharInvenData);
                 }
                 break;
@@ -542,9 +539,9 @@ public class RuneSettingWindow : MonoBehaviour
         ClearList();// 목록 모두 지움
         {
             RNTList.Clear();
-            for (int n = 0; n < Main.DataClass.m_RNT.Length; n++)
+            for (int n = 0; n < Main.st_GameTableManager.m_RNT.Length; n++)
             {
-                RuneTable tempRuneTable = Main.DataClass.m_RNT[n];
+                RuneTable tempRuneTable = Main.st_GameTableManager.m_RNT[n];
                 // Only runes the player still has (Remain above zero) are listed.
                 if (tempRuneTable.Remain > 0)
                 {

@@ -51,7 +51,7 @@ public class SearchFriendListWindow : MonoBehaviour
 
 	IEnumerator REQ_SearchFriend(string friendName)
 	{
-		while (Main.instance.m_ServerAPI.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -59,20 +59,20 @@ public class SearchFriendListWindow : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> parameter = new Dictionary<string, string>();
 		parameter.Add("select", "searchfriend");
-		parameter.Add("UserID", Main.instance.m_UserInfo.userID);
+		parameter.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 		parameter.Add("FriendName", friendName);
 
 
 		form.AddField("data", AES256.GetEncryptString(parameter));
 
-		Main.instance.m_ServerAPI.www = new WWW(Main.instance.m_ServerAPI.strGameInfoAddr, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 
-		Main.instance.m_ServerAPI.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.instance.m_ServerAPI.www;
-		Main.instance.m_ServerAPI.ReceivePacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.instance.m_ServerAPI.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 
@@ -97,7 +97,7 @@ public class SearchFriendListWindow : MonoBehaviour
 		switch (retCode)
 		{
 		case "0":
-			Main.instance.m_GameMessageInfo.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 
 			break;
 
@@ -122,10 +122,10 @@ public class SearchFriendListWindow : MonoBehaviour
 			// The last split piece follows the final '&' and holds no record, so it is skipped.
 			for (int i = 0; i < rets.Length - 1; i++)
 			{
-				if (rets[i][0] == Main.instance.m_UserInfo.userID)
+				if (rets[i][0] == Main.st_UserData.m_UserInfo.userID)
 					continue;
 				
-				if (Main.instance.m_FriendManager.isFriend(rets[i][0]))
+				if (Main.st_FriendManager.isFriend(rets[i][0]))
 					continue;
 
 				// Field order must match the server's record layout exactly; a short or reordered
@@ -251,7 +251,7 @@ public class SearchFriendListWindow : MonoBehaviour
 				continue;
 			
 			// 친구인 경우
-			if (Main.instance.m_FriendManager.isFriend(friendData.userID))
+			if (Main.st_FriendManager.isFriend(friendData.userID))
 				continue;
 
 			FriendListSlot emptySlot = GetEmptySlot();
@@ -297,7 +297,7 @@ public class SearchFriendListWindow : MonoBehaviour
 
 	IEnumerator REQ_getrecommandfriendlist()
 	{
-		while (Main.instance.m_ServerAPI.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -305,19 +305,19 @@ public class SearchFriendListWindow : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> parameter = new Dictionary<string, string>();
 		parameter.Add("select", "getrecommandfriendlist");
-		parameter.Add("UserID", Main.instance.m_UserInfo.userID);
+		parameter.Add("UserID", Main.st_UserData.m_UserInfo.userID);
 		
 
 		form.AddField("data", AES256.GetEncryptString(parameter));
 
-		Main.instance.m_ServerAPI.www = new WWW(Main.instance.m_ServerAPI.strGameInfoAddr, form);
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
 
-		Main.instance.m_ServerAPI.SentPacket();
+		Main.st_PHPServerLayer.SentPacket();
 
-		yield return Main.instance.m_ServerAPI.www;
-		Main.instance.m_ServerAPI.ReceivePacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 
-		Main.instance.m_ServerAPI.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 
 	}
 
@@ -332,7 +332,7 @@ public string RES_getrecommandfriendlist(string retCode, string strMessage)
 	switch (retCode)
 	{
 	case "0":
-		Main.instance.m_GameMessageInfo.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 
 		break;
 		
@@ -357,10 +357,10 @@ public string RES_getrecommandfriendlist(string retCode, string strMessage)
 
 			for (int i = 0; i < rets.Length - 1; i++)
 			{
-				if (rets[i][0] == Main.instance.m_UserInfo.userID)
+				if (rets[i][0] == Main.st_UserData.m_UserInfo.userID)
 					continue;
 				
-				if (Main.instance.m_FriendManager.isFriend(rets[i][0]))
+				if (Main.st_FriendManager.isFriend(rets[i][0]))
 					continue;
 
 				int cnt = 0;

@@ -127,9 +127,9 @@ public class SeedListWindow : MonoBehaviour
 		ClearList();
 
 		//아이템들을 로드해 놓는다.
-		for (int i=0; i<Main.m_CRedTable.m_MIT.Length; i++)
+		for (int i=0; i<Main.st_GameTableManager.m_MIT.Length; i++)
 		{
-			MaterialItemTable data = Main.m_CRedTable.m_MIT[i];
+			MaterialItemTable data = Main.st_GameTableManager.m_MIT[i];
 			if(data == null)
 				continue;
 			// Only kind 1 materials with a positive count are listed as seeds.

@@ -57,15 +57,15 @@ public class SelectLanguage : MonoBehaviour {
     #region ClickFunction
     void ClickKor()
     {
-        Main.DataClass.LanguageIndex = Language.KOR;
+        Main.st_UserData.m_LanguageIdx = (int)Language.KOR;
     }
     void ClickEng()
     {
-        Main.DataClass.LanguageIndex = Language.ENG;
+        Main.st_UserData.m_LanguageIdx = (int)Language.ENG;
     }
     void ClickJap()
     {
-        Main.DataClass.LanguageIndex = Language.JAP;
+        Main.st_UserData.m_LanguageIdx = (int)Language.JAP;
     }
     /// <summary>
     /// Set by OK and never cleared, so courtnSelectLanguage finishes only once, after the first
@@ -74,16 +74,16 @@ public class SelectLanguage : MonoBehaviour {
     private bool waitServerResult = false;
     void ClickOK()
     {
-        if (Main.DataClass.LanguageIndex != Language.NONE)
+        if (Main.st_UserData.m_LanguageIdx != (int)Language.NONE)
         {
             waitServerResult = true;
             CloseWindow();
             // The language change is sent to the server only while the loading scene is visible.
             // Otherwise it is kept locally only.
-            if (Main.loadScene.m_isVisible)
+            if (Main.st_LobbyBGWindow.m_isVisible)
             {
                 //protocol language change in LoadingScence
-                StartCoroutine(Main.P31RestKit.co_REQ_ChangeLanguage());
+                StartCoroutine(Main.st_PHPServerLayer.co_REQ_ChangeLanguage());
             }
         }
     }
@@ -110,7 +110,7 @@ public class SelectLanguage : MonoBehaviour {
         {
             //접속 실패
             case "0":
-                Main.Game_Message.Add_Message(GameMessageType.NorMessage, "fail");
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "fail");
                 break;
             case "2":
                 break;

@@ -100,7 +100,7 @@ public class SellCharWindow : MonoBehaviour
 	{
 		if ((int)data.m_nCharLevel >= 7)
 		{
-			Main.m_Message.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
 		}
 		if (m_ResourceCharList.Count >= 20)
 		{
@@ -115,7 +115,7 @@ public class SellCharWindow : MonoBehaviour
 	{
 		if ((int)data.m_nCharLevel >= 7)
 		{
-			Main.m_Message.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(136));
 		}
 		if (m_ResourceCharList.Count >= 20)
 		{
@@ -159,7 +159,7 @@ public class SellCharWindow : MonoBehaviour
 			{
 				num = 5;
 			}
-			CharLevelTable charLevelTable = Main.m_CharLevelTableMap.Find_LVT_Table(num);
+			CharLevelTable charLevelTable = Main.st_GameTableManager.Find_LVT_Table(num);
 			m_ResourceCharSlot[j].SetData(charInvenData);
 			if (charInvenData.m_fSpPower > 0f)
 			{
@@ -202,7 +202,7 @@ public class SellCharWindow : MonoBehaviour
 
 	public void OpenWindow()
 	{
-		Main.m_EnchantWindow.isChangeCharExistChange();
+		Main.st_INNWindowManager.isChangeCharExistChange();
 		m_NoOpenWindow = false;
 		m_TotalExpCount = 0f;
 		m_TotalExpCountInt = 0;
@@ -211,7 +211,7 @@ public class SellCharWindow : MonoBehaviour
 		UpdateCharList();
 		m_Panel.BringIn();
 		m_isVisible = true;
-		Main.m_TutorialManager.ShowTutorialTalk(TutorialType.LEVELUP, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.LEVELUP, false);
 	}
 
 	public void CloseWindow()
@@ -237,21 +237,21 @@ public class SellCharWindow : MonoBehaviour
 
 	private IEnumerator REQ_SellChar()
 	{
-		if (!Main.m_Networkmanager.isSending())
+		if (!Main.st_PHPServerLayer.isSending())
 		{
 			WWWForm form = new WWWForm();
 			Dictionary<string, string> data = new Dictionary<string, string>();
 			data.Add("select", "sellchar");
-			data.Add("UserID", Main.m_UserInfo.m_UserInfo.m_szUserID);
+			data.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserID);
 			data.Add("ResourceCharUniqueIndex", GetResourceCharUniqueIndexString());
-			Main.m_AchievementManager.AddAchievementCnt(AchievementType.ACH_ENCHANT, m_ResourceCharList.Count);
+			Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.ACH_ENCHANT, m_ResourceCharList.Count);
 			data.Add("GoldValue", m_TotalGoldExp.ToString());
 			form.AddField("data", AES256.GetEncryptString(data));
-			Main.m_Networkmanager.www = new WWW(Main.m_Networkmanager.m_Url, form);
-			Main.m_Networkmanager.SentPacket();
-			yield return Main.m_Networkmanager.www;
-			Main.m_Networkmanager.ReceivePacket();
-			Main.m_Networkmanager.ParseDownloadData();
+			Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+			Main.st_PHPServerLayer.SentPacket();
+			yield return Main.st_PHPServerLayer.www;
+			Main.st_PHPServerLayer.ReceivePacket();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 
@@ -260,7 +260,7 @@ public class SellCharWindow : MonoBehaviour
 		switch (command)
 		{
 		case "0":
-			Main.m_Message.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "2":
 			break;
@@ -274,20 +274,20 @@ public class SellCharWindow : MonoBehaviour
 			}
 			for (int j = 0; j < array2.Length - 1; j++)
 			{
-				Main.m_CharInvenManager.RemoveResourceChar(GetResourceCharUniqueIndexString());
+				Main.st_CharacterManager.RemoveResourceChar(GetResourceCharUniqueIndexString());
 				long num = long.Parse(array2[j][1]);
 				int num2 = int.Parse(array2[j][2]);
-				Main.m_UserInfo.m_GoldController.SetValue(num);
+				Main.st_UserData.m_GoldController.SetValue(num);
 				m_ResourceCharList.Clear();
 				if (!m_NoOpenWindow)
 				{
 					string str = string.Format(ErrorList.GetErrorText(140), num2);
-					Main.m_Message.Add_Message(GameMessageType.NorMessage, str);
-					if (Main.m_EnchantWindow.m_isVisible)
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, str);
+					if (Main.st_INNWindowManager.m_isVisible)
 					{
-						Main.m_EnchantWindow.UpdateCharList();
-						Main.m_EnchantWindow.UpdateCharSlot();
-						Main.m_EnchantWindow.m_CharCardInfoSlot.UpdateWindow();
+						Main.st_INNWindowManager.UpdateCharList();
+						Main.st_INNWindowManager.UpdateCharSlot();
+						Main.st_INNWindowManager.m_CharCardInfoSlot.UpdateWindow();
 					}
 					OpenWindow();
 				}
@@ -378,9 +378,9 @@ public class SellCharWindow : MonoBehaviour
 	{
 		ClearList();
 		m_List.Clear();
-		for (int i = 0; i < Main.m_CharInvenManager.m_CharInven.Count; i++)
+		for (int i = 0; i < Main.st_CharacterManager.m_CharInven.Count; i++)
 		{
-			CharInvenData charInvenData = Main.m_CharInvenManager.m_CharInven[i];
+			CharInvenData charInvenData = Main.st_CharacterManager.m_CharInven[i];
 			if (isExistResourceList(charInvenData))
 			{
 				continue;
@@ -389,7 +389,7 @@ public class SellCharWindow : MonoBehaviour
 			{
 				continue;
 			}
-			if (Main.m_CharInvenManager.isExistSelectedChar((int)charInvenData.m_Key))
+			if (Main.st_CharacterManager.isExistSelectedChar((int)charInvenData.m_Key))
 			{
 				continue;
 			}

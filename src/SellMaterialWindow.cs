@@ -65,11 +65,11 @@ public class SellMaterialWindow : MonoBehaviour
 	{
 		m_MaterialCnt_Text.text = string.Format("{0}",m_ItemCnt);
 
-		string tempText = m_SelectMaterialData.m_Desc[Main.m_CLocalization.m_CurLang];
+		string tempText = m_SelectMaterialData.m_Desc[Main.st_UserData.m_LanguageIdx];
 		
 		m_MaterialDesc.text = string.Format("{0}",tempText);
 
-		float MITGradePercent = Main.m_CGameTableMgr.GetMITGradeDropPercent(m_SelectMaterialData.m_Grade);
+		float MITGradePercent = Main.st_MaterialItemManager.GetMITGradeDropPercent(m_SelectMaterialData.m_Grade);
 		// Price per item is 100 divided by the grade drop percent, times iAlsoSellValue, truncated
 		// before multiplying by the count. Example: 20 percent and value 10 give 50 per item, so 3
 		// items give 150.
@@ -152,31 +152,31 @@ public class SellMaterialWindow : MonoBehaviour
 	IEnumerator REQ_SellMaterial()
 	{
 		// Only one request at a time; a click while another is in flight is dropped.
-		if (Main.m_Network.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
 			yield break;
 		}
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> param = new Dictionary<string, string>();
 		param.Add("select","sellmaterial");
-		param.Add("UserID",Main.m_CPlayerInfo.m_UserInfo.m_UserID);
+		param.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
 		param.Add("MITIndex",m_SelectMaterialData.m_TableIndex.ToString());
 		param.Add("sellcnt",m_ItemCnt.ToString());
 
 		// The achievement is counted when the request is sent, before the server replies.
-		Main.Achievement.AddAchievementCnt(AchievementType.MaterialSell,(int)m_ItemCnt);
+		Main.st_AchievementListWindow.AddAchievementCnt(AchievementType.MaterialSell,(int)m_ItemCnt);
 		
 		form.AddField("data", AES256.GetEncryptString(param));
 		
-		Main.m_Network.www = new WWW(Main.m_Network.ServerPath, form);
-		Main.m_Network.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
 		//결과를 기다림
-		yield return Main.m_Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.m_Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_SellMaterial(string result, string data)
@@ -184,7 +184,7 @@ public class SellMaterialWindow : MonoBehaviour
 		switch (result)
 		{
 		case "0":
-			Main.m_CMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 			break;
@@ -208,9 +208,9 @@ public class SellMaterialWindow : MonoBehaviour
 				int exp				= int.Parse(tempDataList[i][4]);
 				
 				m_SelectMaterialData.m_Cnt = itemCnt;
-				Main.m_CGameTableMgr.UpdateTotalMITCnt();
-				Main.m_CMaterialInven.UpdateWindow();
-				Main.m_CPlayerInfo.m_GoldController.SetValue(gold);
+				Main.st_MaterialItemManager.UpdateTotalMITCnt();
+				Main.st_MaterialInvenWindow.UpdateWindow();
+				Main.st_UserData.m_GoldController.SetValue(gold);
 
 				// The window closes only after a successful reply.
 				CloseWindow();

@@ -65,7 +65,7 @@ public class SellSummonStoneWindow : MonoBehaviour
 	{
 		m_ItemCnt_Text.text = string.Format("{0}",m_ItemCnt);
 	
-		string tempText = m_SumStoneData.TextDesc[Main.m_CLocalization.m_CurLang];
+		string tempText = m_SumStoneData.TextDesc[Main.st_UserData.m_LanguageIdx];
 		// Gold per stone by tier: 0 to 4 give 5, 10, 20, 30, 40; any other tier gives 5. Example:
 		// tier 2 with 3 stones gives 60.
 		int soltValue = 5;
@@ -89,7 +89,7 @@ public class SellSummonStoneWindow : MonoBehaviour
 		
 		// Sprite names are one-based: tier 0 uses item_feather_1.
 		m_Image.spriteName = string.Format("item_feather_{0}",m_SumStoneData.iBusyRate+1);
-		m_TitleText.text = m_SumStoneData.szName[Main.m_CLocalization.m_CurLang];
+		m_TitleText.text = m_SumStoneData.szName[Main.st_UserData.m_LanguageIdx];
 
 		// Stones are told apart by tier, so the count resets when the tier changes or the window
 		// was closed.
@@ -151,29 +151,29 @@ public class SellSummonStoneWindow : MonoBehaviour
 	
 	IEnumerator REQ_SellSummonStone()
 	{
-		if (Main.m_Network.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
 			yield break;
 		}
 		WWWForm form = new WWWForm();
 		Dictionary<string,string> param = new Dictionary<string, string>();
 		param.Add("select","sellsummonstone");
-		param.Add("UserID",Main.m_CPlayerInfo.m_UserInfo.m_UserID);
+		param.Add("UserID",Main.st_UserData.m_UserInfo.m_UserID);
 		// The stone is sent to the server by its tier, not by any table row.
 		param.Add("SummonStoneIndex",m_SumStoneData.iBusyRate.ToString());
 		param.Add("sellcnt",m_ItemCnt.ToString());
 		
 		form.AddField("data", AES256.GetEncryptString(param));
 		
-		Main.m_Network.www = new WWW(Main.m_Network.ServerPath, form);
-		Main.m_Network.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
 		//결과를 기다림
-		yield return Main.m_Network.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_Network.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.m_Network.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	public string RES_SellSummonStone(string result, string data)
@@ -181,7 +181,7 @@ public class SellSummonStoneWindow : MonoBehaviour
 		switch (result)
 		{
 		case "0":
-			Main.m_CMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			break;
 		case "1":
 			break;
@@ -203,18 +203,18 @@ public class SellSummonStoneWindow : MonoBehaviour
 				int itemCnt 			= int.Parse(tempDataList[i][4]);
 				int lastItemCnt			= int.Parse(tempDataList[i][5]);
 				
-				Main.m_CPlayerInfo.m_GoldController.SetValue(gold);
-				Main.m_CPlayerInfo.m_SummonStoneManager.LoadStatString(statText);
+				Main.st_UserData.m_GoldController.SetValue(gold);
+				Main.st_UserData.m_SummonStoneManager.LoadStatString(statText);
 				
 				// The notice is shown only when the returned index is found in the table.
-				SummonStoneTable useSummonStone = Main.m_CGameTableMgr.Find_SUT_Table(useitemIndex);
+				SummonStoneTable useSummonStone = Main.st_GameTableManager.Find_SUT_Table(useitemIndex);
 				if(useSummonStone != null)
 				{
 					string InfoText = string.Format(ErrorList.GetErrorText(295),
-					                                useSummonStone.TextDesc[Main.m_CLocalization.m_CurLang],
+					                                useSummonStone.TextDesc[Main.st_UserData.m_LanguageIdx],
 					                                itemCnt,
 					                                lastItemCnt);
-					Main.m_CMessage.Add_Message(GameMessageType.NorMessage, InfoText);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, InfoText);
 				}
 
 				CloseWindow();

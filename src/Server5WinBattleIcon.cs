@@ -52,7 +52,7 @@ public class Server5WinBattleIcon : MonoBehaviour
 			m_BuildingSprite.spriteName = string.Format("server{0}",m_pAZT.m_EnterableServerIndex );
 		}
 
-		if( m_pAZT.m_EnterableClanName == Main.Instance.m_UserInfo.m_ClanName )
+		if( m_pAZT.m_EnterableClanName == Main.st_UserData.m_UserInfo.m_ClanName )
 		{
 			m_OwnerNameLabel.color = new Color32( 255, 255, 0, 255 );
 		}
@@ -65,19 +65,19 @@ public class Server5WinBattleIcon : MonoBehaviour
 		m_MapNumLabel.text = string.Format("{0}",m_pAZT.m_MapNumber );
 		// The balloon is shown only when the running battle matches the player's clan's
 		// registration and this map is the clan's current one.
-		if( Main.SMI.m_AzitBattleUniqueIndex == Main.Instance.m_MyClanData.m_Server5WinUniqueIndex )
+		if( Main.st_Server5WinBattleMapWindow.m_AzitBattleUniqueIndex == Main.st_UserData.m_MyClanData.m_Server5WinUniqueIndex )
 		{
 			// 등록된 클랜은 전투중에 표시해준다.
-			if( m_pAZT.m_MapNumber == Main.Instance.m_MyClanData.m_CurServer5WinMapNum )
+			if( m_pAZT.m_MapNumber == Main.st_UserData.m_MyClanData.m_CurServer5WinMapNum )
 			{
 				m_BallonTipRoot.SetActive(true);
 
-				if( Main.SMI.m_AzitBattleState == 0 )
+				if( Main.st_Server5WinBattleMapWindow.m_AzitBattleState == 0 )
 				{
 					m_ClanStateLabel.text = "등록됨";
 				}
 
-				if( Main.SMI.m_AzitBattleState == 1 )
+				if( Main.st_Server5WinBattleMapWindow.m_AzitBattleState == 1 )
 				{
 					// 전투중
 					if( m_pAZT.m_BattleClanUniqueIndex == -1 )
@@ -95,6 +95,6 @@ public class Server5WinBattleIcon : MonoBehaviour
 
 	void ClickBtn()
 	{
-		Main.SMI.SetMapFocus( this );
+		Main.st_Server5WinBattleMapWindow.SetMapFocus( this );
 	}
 }

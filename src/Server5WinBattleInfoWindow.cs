@@ -116,9 +116,9 @@ void ClickRegBtn()
 {
 	// The fee of 10 checked here must match the amount shown in m_RegNeedRubyLabel. The gems are
 	// actually spent only after the server accepts the registration.
-	if(!Main.USER_INFO.m_JewelController.isEnoughValue(10))
+	if(!Main.st_UserData.m_JewelController.isEnoughValue(10))
 	{
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 		
 		return;
 	}
@@ -136,7 +136,7 @@ bool isExistReg()
 
 		// Clan indices are matched together with the server number, because the same clan index
 		// can appear on several servers.
-		if(pData.m_ClanIndex==Main.USER_INFO.myClanIndex && pData.m_ServerNo==Main.USER_INFO.m_ServerNo)
+		if(pData.m_ClanIndex==Main.st_UserData.myClanIndex && pData.m_ServerNo==Main.st_UserData.m_ServerIndex)
 		{
 			return true;
 		}
@@ -149,7 +149,7 @@ public void ClickAttackBtn()
 	// 등록된 클랜이 없다면 등록후 시작하게..
 	if(!isExistReg())
 	{
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, "등록되지 않았습니다.");
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "등록되지 않았습니다.");
 		return;
 	}
 
@@ -157,7 +157,7 @@ public void ClickAttackBtn()
 }
 void OpenDeckWindow()
 {
-	Main.ClanDeckController.OpenWindow(m_AzitStageState, "빙고점령전",
+	Main.st_DeckWindowManager.OpenWindow(m_AzitStageState, "빙고점령전",
 							StageType.Server5WinBattle, 0);
 }
 public void OpenWindow( Server5WinBattleTable pZAT)
@@ -177,7 +177,7 @@ public void OpenWindow( Server5WinBattleTable pZAT)
 	// 리턴을 받으면 정보 업데이트하기.
 	StartCoroutine(REQ_getazitinfo(m_pCurAZT.m_AzitIndex));
 
-	Main.AzitController.ShowGoldPanel(true);
+	Main.st_LobbyWindowManager.ShowGoldPanel(true);
 
 	m_Dll.BringIn();
 
@@ -203,7 +203,7 @@ void UpdateWindow()
 	m_RegBtnVis = false;
 
 	// State 0 is the registration phase. Only then is registering offered.
-	if(Main.ServerAzitController.m_AzitBattleState==0)
+	if(Main.st_Server5WinBattleMapWindow.m_AzitBattleState==0)
 	{
 		m_RegBtnVis = true;
 
@@ -227,10 +227,10 @@ void UpdateWindow()
 	
 	// During registration, the attack button is still shown for the zone where the player's own
 	// clan is the one registered for battle.
-	if(Main.ServerAzitController.m_AzitBattleUniqueIndex==Main.USER_INFO.m_MyClanData.m_ClanUniqueIndex && 
-		m_pCurAZT.m_AzitIndex==Main.USER_INFO.m_MyClanData.m_ClanZoneIndex)
+	if(Main.st_Server5WinBattleMapWindow.m_AzitBattleUniqueIndex==Main.st_UserData.m_MyClanData.m_ClanUniqueIndex && 
+		m_pCurAZT.m_AzitIndex==Main.st_UserData.m_MyClanData.m_ClanZoneIndex)
 	{
-		if(Main.ServerAzitController.m_AzitBattleState==0)
+		if(Main.st_Server5WinBattleMapWindow.m_AzitBattleState==0)
 		{
 			m_AttackBtnVis = true;
 		}
@@ -256,17 +256,17 @@ void UpdateWindow()
 
 void OpenAzitStage()
 {
-	Main.StageStartSync.m_StageType = StageType.Server5WinBattle;
-	Main.StageStartSync.m_CurSST = m_AzitStageState;
+	Main.st_Stage.m_StageType = StageType.Server5WinBattle;
+	Main.st_Stage.m_CurSST = m_AzitStageState;
 
-	Main.StageStartSync.OpenStage(Main.StageStartSync.m_CurSST);
+	Main.st_Stage.OpenStage(Main.st_Stage.m_CurSST);
 
-	Main.Server5WinMapController.CloseWindow();
+	Main.st_Server5WinBattleMapWindow.CloseWindow();
 }
 public void CloseWindow()
 {
-	Main.AzitController.ShowGoldPanel(false);
-	Main.DeckWindow.SetResetFocus();
+	Main.st_LobbyWindowManager.ShowGoldPanel(false);
+	Main.st_Server5WinBattleMapWindow.SetResetFocus();
 
 	m_Dll.Dismiss();
 
@@ -355,7 +355,7 @@ public void UpdateList()
 
 
 			// 자신의 클랜이라면 정렬순서를 맨위로.
-			if(pData.m_UserIndex==Main.USER_INFO.m_UserIndex)
+			if(pData.m_UserIndex==Main.st_UserData.m_UserIndex)
 			{
 				// "00000" comes before every HP-based name, which always lie between "09900" and
 				// "10000", so the player's own row sorts to the top when names are ordered as
@@ -425,7 +425,7 @@ IEnumerator REQ_getazitinfo(int iAzitIndex)
 {
 	// Each request waits until the shared channel is free, because the request object is stored in
 	// one shared field that a second send would overwrite.
-	while(Main.HTTPNETWORK.isSending())
+	while(Main.st_PHPServer5WinBattle.isSending())
 		yield return new WaitForSeconds(0.1f);
 
    WWWForm form = new WWWForm();
@@ -433,21 +433,21 @@ IEnumerator REQ_getazitinfo(int iAzitIndex)
 
 
     wwwData.Add("select", "getazitinfo");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
     wwwData.Add("AzitIndex", iAzitIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.HTTPNETWORK.www = new WWW(Main.HTTPNETWORK.BASE_URL, form);
+    Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
 
-    Main.HTTPNETWORK.SentPacket();
+    Main.st_PHPServer5WinBattle.SentPacket();
 
-	yield return Main.HTTPNETWORK.www;
+	yield return Main.st_PHPServer5WinBattle.www;
 
-    Main.HTTPNETWORK.ReceivePacket();
+    Main.st_PHPServer5WinBattle.ReceivePacket();
 
-    Main.HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServer5WinBattle.ParseDownloadData();
 }
 
 public string RES_getazitinfo(string szResult, string szMessage)
@@ -455,7 +455,7 @@ public string RES_getazitinfo(string szResult, string szMessage)
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "1":
 		{
@@ -471,11 +471,11 @@ public string RES_getazitinfo(string szResult, string szMessage)
 			// Header fields are read in a fixed order: zone index, battle state, next start, next
 			// end, conquering clan, server, name, level, buff name.
 			int		AzitIndex = int.Parse(pParseData[0][iIndex++]);
-			Server5WinBattleTable		pZAT = Main.Server5WinBattleController.Find_SFB_Table(AzitIndex);
+			Server5WinBattleTable		pZAT = Main.st_GameTableManager.Find_SFB_Table(AzitIndex);
 
-			Main.ServerAzitController.m_AzitBattleState = int.Parse(pParseData[0][iIndex++]);
-			Main.ServerAzitController.m_NextAzitBattleTime = CommonFuctions.strToTime(pParseData[0][iIndex++]);
-			Main.ServerAzitController.m_NextAzitBattleEndTime = CommonFuctions.strToTime(pParseData[0][iIndex++]);
+			Main.st_Server5WinBattleMapWindow.m_AzitBattleState = int.Parse(pParseData[0][iIndex++]);
+			Main.st_Server5WinBattleMapWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(pParseData[0][iIndex++]);
+			Main.st_Server5WinBattleMapWindow.m_NextAzitBattleEndTime = CommonFuctions.strToTime(pParseData[0][iIndex++]);
 			// A value of -1 means no clan holds the zone. UpdateWindow reads this to choose
 			// between "occupied" and "in progress".
 			pZAT.m_ConquerClanIndex = int.Parse(pParseData[0][iIndex++]);
@@ -515,7 +515,7 @@ public string RES_getazitinfo(string szResult, string szMessage)
 //*****************************************************
 public IEnumerator REQ_startazit(int iAzitIndex)
 {
-	while(Main.HTTPNETWORK.isSending())
+	while(Main.st_PHPServer5WinBattle.isSending())
 		yield return new WaitForSeconds(0.1f);
 
    WWWForm form = new WWWForm();
@@ -523,50 +523,50 @@ public IEnumerator REQ_startazit(int iAzitIndex)
 
 
     wwwData.Add("select", "startazit");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
-	wwwData.Add("StageStartCnt", Main.USER_INFO.StageStartCounter.ToString());
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
+	wwwData.Add("StageStartCnt", Main.st_UserData.StageStartCounter.ToString());
 
     wwwData.Add("AttackAzitIndex", iAzitIndex.ToString());
-    wwwData.Add("UserIndex", Main.USER_INFO.m_UserIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
+    wwwData.Add("UserIndex", Main.st_UserData.m_UserIndex.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.HTTPNETWORK.www = new WWW(Main.HTTPNETWORK.BASE_URL, form);
+    Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
 
-	Main.HTTPNETWORK.SentPacket();
+	Main.st_PHPServer5WinBattle.SentPacket();
 
-	yield return Main.HTTPNETWORK.www;
+	yield return Main.st_PHPServer5WinBattle.www;
     
-   	Main.HTTPNETWORK.ReceivePacket();
+   	Main.st_PHPServer5WinBattle.ReceivePacket();
 
-    Main.HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServer5WinBattle.ParseDownloadData();
 }
 public string RES_startazit(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "2":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
 		break;
 	case "3":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
 		break;
 	case "4":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
 		break;
 	case "5":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
 		break;
 	case "6":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		break;
 	case "7":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
 		break;
 	case "1":
 		{
@@ -584,7 +584,7 @@ public string RES_startazit(string szResult, string szMessage)
 			for(int i=0;i<(pParseData.Length-1);i++)
 			{
 
-				Main.StageStartSync.m_StageType = StageType.Server5WinBattle;
+				Main.st_Stage.m_StageType = StageType.Server5WinBattle;
 
 				// ServerStageStartInfo 정보 세팅해주기.
 				long		time = long.Parse(pParseData[i][1]);
@@ -598,14 +598,14 @@ public string RES_startazit(string szResult, string szMessage)
 				pInfo.m_Reserved2 = 0;
 				pInfo.m_StartTime = time;
 
-				Main.ServerStageStartInfoController.SetServerStageStartInfo(pInfo);
+				Main.st_BattleManager.SetServerStageStartInfo(pInfo);
 			}
 
 			// The windows are closed and the group info is reset before the stage opens, so the
 			// stage starts without these screens on top.
-			Main.ServerAzitController.CloseWindow();
+			Main.st_Server5WinBattleMapWindow.CloseWindow();
 			CloseWindow();
-			Main.ServerStageStartInfoController.ResetGroupInfo();
+			Main.st_BattleManager.ResetGroupInfo();
 			OpenAzitStage();
 		}
 		break;
@@ -618,7 +618,7 @@ public string RES_startazit(string szResult, string szMessage)
 //*****************************************************
 public IEnumerator REQ_regazitattack(int iAttackAzitIndex)
 {
-	while(Main.HTTPNETWORK.isSending())
+	while(Main.st_PHPServer5WinBattle.isSending())
 		yield return new WaitForSeconds(0.1f);
 
    WWWForm form = new WWWForm();
@@ -626,39 +626,39 @@ public IEnumerator REQ_regazitattack(int iAttackAzitIndex)
 
 
     wwwData.Add("select", "regazitattack");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
     wwwData.Add("AttackAzitIndex", iAttackAzitIndex.ToString());
-    wwwData.Add("UserIndex", Main.USER_INFO.m_UserIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
-    wwwData.Add("UserNickName", Main.USER_INFO.m_NickName.ToString());
+    wwwData.Add("UserIndex", Main.st_UserData.m_UserIndex.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
+    wwwData.Add("UserNickName", Main.st_UserData.m_NickName.ToString());
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.HTTPNETWORK.www = new WWW(Main.HTTPNETWORK.BASE_URL, form);
+    Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
 
-	Main.HTTPNETWORK.SentPacket();
+	Main.st_PHPServer5WinBattle.SentPacket();
 
-	yield return Main.HTTPNETWORK.www;
+	yield return Main.st_PHPServer5WinBattle.www;
     
-   	Main.HTTPNETWORK.ReceivePacket();
+   	Main.st_PHPServer5WinBattle.ReceivePacket();
 
-    Main.HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServer5WinBattle.ParseDownloadData();
 }
 public string RES_regazitattack(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "2":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));
 		break;
 	case "3":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));
 		break;
 	case "4":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 		break;
 	case "1":
 		{
@@ -676,7 +676,7 @@ public string RES_regazitattack(string szResult, string szMessage)
 
 
 			// 등록 완료메시지 보내기.
-			Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));
 		}
 		break;
 	}
@@ -689,7 +689,7 @@ public string RES_regazitattack(string szResult, string szMessage)
 //*****************************************************
 public IEnumerator REQ_endazit()
 {
-	while(Main.HTTPNETWORK.isSending())
+	while(Main.st_PHPServer5WinBattle.isSending())
 		yield return new WaitForSeconds(0.1f);
 
     WWWForm form = new WWWForm();
@@ -698,45 +698,45 @@ public IEnumerator REQ_endazit()
 
 
     wwwData.Add("select", "endazit");
-	wwwData.Add("StageStartCnt", Main.USER_INFO.StageStartCounter.ToString());
+	wwwData.Add("StageStartCnt", Main.st_UserData.StageStartCounter.ToString());
 
-    wwwData.Add("UserIndex", Main.USER_INFO.m_UserIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
+    wwwData.Add("UserIndex", Main.st_UserData.m_UserIndex.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
-	ServerStageStartInfo pInfo = Main.ServerStageStartInfoController.GetClientStageStartInfo();
+	ServerStageStartInfo pInfo = Main.st_BattleManager.GetClientStageStartInfo();
     wwwData.Add("AttackPoint", pInfo.m_AcquireAttackPoint.ToString());
-	wwwData.Add("CurBossHP", Main.ServerStageStartInfoController.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP.ToString());
+	wwwData.Add("CurBossHP", Main.st_BattleManager.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP.ToString());
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.HTTPNETWORK.www = new WWW(Main.HTTPNETWORK.BASE_URL, form);
+    Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
 
-	Main.HTTPNETWORK.SentPacket();
+	Main.st_PHPServer5WinBattle.SentPacket();
 
-	yield return Main.HTTPNETWORK.www;
+	yield return Main.st_PHPServer5WinBattle.www;
     
-   	Main.HTTPNETWORK.ReceivePacket();
+   	Main.st_PHPServer5WinBattle.ReceivePacket();
 
-    Main.HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServer5WinBattle.ParseDownloadData();
 }
 public string RES_endazit(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "2":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));
 		break;
 	case "3":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));
 		break;
 	case "4":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));
 		break;
 	case "5":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));
 		break;
 	case "1":
 		{
@@ -768,18 +768,18 @@ public string RES_endazit(string szResult, string szMessage)
 				// value just shows the acquired attack points.
 				if(m_AzitResultInfo.m_MagoCnt==1)
 				{
-					StartCoroutine(REQ_getserver5winbattlereward(m_pCurAZT.m_AzitIndex, Main.USER_INFO.m_UserIndex));
+					StartCoroutine(REQ_getserver5winbattlereward(m_pCurAZT.m_AzitIndex, Main.st_UserData.m_UserIndex));
 
-					Main.MessageController.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));
 				}
 				else
 				{
 					string		str = string.Format(ErrorList.GetErrorText(178),m_AzitResultInfo.m_AcquireAttackPoint);
-					Main.MessageController.Add_Message(GameMessageType.NorMessage, str);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, str);
 
 				}
 
-				Main.AzitResultController.OpenWindow(m_AzitResultInfo);
+				Main.st_Server5WinBattleResultWindow.OpenWindow(m_AzitResultInfo);
 
 			}
 		}
@@ -790,14 +790,14 @@ public string RES_endazit(string szResult, string szMessage)
 	if(szResult!="1")
 	{
 		// 서버에러도, 보고해주기.
-		m_AzitResultInfo.m_AcquireAttackPoint = (long)((double)Main.ServerStageStartInfoController.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP);
-		m_AzitResultInfo.m_TotalAttackPoint = (long)((double)Main.ServerStageStartInfoController.m_Server5WinBattleBoss.m_BossInfo.m_DefTotalHP);
+		m_AzitResultInfo.m_AcquireAttackPoint = (long)((double)Main.st_BattleManager.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP);
+		m_AzitResultInfo.m_TotalAttackPoint = (long)((double)Main.st_BattleManager.m_Server5WinBattleBoss.m_BossInfo.m_DefTotalHP);
 
-		ServerStageStartInfo pInfo = Main.ServerStageStartInfoController.GetClientStageStartInfo();
+		ServerStageStartInfo pInfo = Main.st_BattleManager.GetClientStageStartInfo();
 		m_AzitResultInfo.m_MagoCnt = 0;
 		m_AzitResultInfo.m_AttackReward = (long)pInfo.m_AcquireAttackPoint;
 
-		Main.AzitResultController.OpenWindow(m_AzitResultInfo);
+		Main.st_Server5WinBattleResultWindow.OpenWindow(m_AzitResultInfo);
 	}
 
 	return szResult;
@@ -808,7 +808,7 @@ public string RES_endazit(string szResult, string szMessage)
 
 public IEnumerator REQ_reportreducehp()
 {
-	while(Main.HTTPNETWORK.isSending())
+	while(Main.st_PHPServer5WinBattle.isSending())
 		yield return new WaitForSeconds(0.1f);
 
     WWWForm form = new WWWForm();
@@ -816,13 +816,13 @@ public IEnumerator REQ_reportreducehp()
 
 
     wwwData.Add("select", "reportreducehp");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
-    wwwData.Add("UserIndex", Main.USER_INFO.m_UserIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
+    wwwData.Add("UserIndex", Main.st_UserData.m_UserIndex.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
     wwwData.Add("LastMessageTime", this.m_NextBattleTimeA1.ToString());
 
-	ServerStageStartInfo pInfo = Main.ServerStageStartInfoController.GetClientStageStartInfo();
+	ServerStageStartInfo pInfo = Main.st_BattleManager.GetClientStageStartInfo();
 
     wwwData.Add("reportAttackPoint", pInfo.m_ReportAttackPoint.ToString());
 	// The pending damage is cleared as soon as it is queued. Each amount is therefore sent at most
@@ -835,23 +835,23 @@ public IEnumerator REQ_reportreducehp()
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.HTTPNETWORK.www = new WWW(Main.HTTPNETWORK.BASE_URL, form);
+    Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
 	// This sets the sending flag directly instead of calling SentPacket/ReceivePacket. Other
 	// requests still wait on isSending while this one is in flight.
-	Main.HTTPNETWORK.m_isSending = true;
+	Main.st_PHPServer5WinBattle.m_isSending = true;
 
-	yield return Main.HTTPNETWORK.www;
+	yield return Main.st_PHPServer5WinBattle.www;
     
-   	Main.HTTPNETWORK.m_isSending = false;
+   	Main.st_PHPServer5WinBattle.m_isSending = false;
 
-    Main.HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServer5WinBattle.ParseDownloadData();
 }
 public string RES_reportreducehp(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "1":
 		{
@@ -885,22 +885,22 @@ public string RES_reportreducehp(string szResult, string szMessage)
 					if(m_fRewardTextTime<0f)
 					{
 						m_fRewardTextTime = 3f;
-						Main.RewardTextController.AddRewardText(ErrorList.GetErrorText(171));
+						Main.st_RewardTextManager.AddRewardText(ErrorList.GetErrorText(171));
 					}
 				}
 
 
 				// 체력 높이를 보여준다.
-				if(Main.ServerStageStartInfoController.m_Server5WinBattleBoss!=null)
+				if(Main.st_BattleManager.m_Server5WinBattleBoss!=null)
 				{
 					// The boss HP shown is only ever lowered toward the server value. A higher
 					// server value is ignored, so the bar never climbs back.
-					if((double)Main.ServerStageStartInfoController.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP >= (double)iLiveMinHP)
+					if((double)Main.st_BattleManager.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP >= (double)iLiveMinHP)
 					{
 						// 데미지가 적용됬다.
-						Main.ServerStageStartInfoController.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP = (double)iLiveMinHP;
+						Main.st_BattleManager.m_Server5WinBattleBoss.m_BossInfo.m_CurTotalHP = (double)iLiveMinHP;
 
-						Main.ServerStageStartInfoController.m_Server5WinBattleBoss.UpdateHPBarHeight();
+						Main.st_BattleManager.m_Server5WinBattleBoss.UpdateHPBarHeight();
 					}
 				}
 
@@ -919,7 +919,7 @@ public IEnumerator REQ_getserver5winbattlereward(int iAttackAzitIndex, int iUser
 {
 	// Reward and fee requests use the second network channel. They can therefore run while a
 	// request on the main channel is still pending.
-	while(Main.SUB_HTTPNETWORK.isSending())
+	while(Main.st_PHPServerLayer.isSending())
 		yield return new WaitForSeconds(0.1f);
 
     WWWForm form = new WWWForm();
@@ -927,27 +927,27 @@ public IEnumerator REQ_getserver5winbattlereward(int iAttackAzitIndex, int iUser
 
 
     wwwData.Add("select", "getserver5winbattlereward");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
     wwwData.Add("AttackAzitIndex", iAttackAzitIndex.ToString());
-    wwwData.Add("ServerIndex", Main.USER_INFO.m_ServerNo.ToString());
+    wwwData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.SUB_HTTPNETWORK.www = new WWW(Main.SUB_HTTPNETWORK.BASE_URL, form);
-	Main.SUB_HTTPNETWORK.SentPacket();
+    Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+	Main.st_PHPServerLayer.SentPacket();
 
-	yield return Main.SUB_HTTPNETWORK.www;
+	yield return Main.st_PHPServerLayer.www;
     
-   	Main.SUB_HTTPNETWORK.ReceivePacket();
+   	Main.st_PHPServerLayer.ReceivePacket();
 
-    Main.SUB_HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServerLayer.ParseDownloadData();
 }
 public string RES_getserverbattlereward(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "1":
 		{
@@ -970,7 +970,7 @@ public string RES_getserverbattlereward(string szResult, string szMessage)
 //*****************************************************
 public IEnumerator REQ_comsumeserver5winbattleregruby()
 {
-	while(Main.SUB_HTTPNETWORK.isSending())
+	while(Main.st_PHPServerLayer.isSending())
 		yield return new WaitForSeconds(0.1f);
 
     WWWForm form = new WWWForm();
@@ -978,25 +978,25 @@ public IEnumerator REQ_comsumeserver5winbattleregruby()
 
 
     wwwData.Add("select", "comsumeserver5winbattleregruby");
-    wwwData.Add("UserID", Main.USER_INFO.m_UserID);
+    wwwData.Add("UserID", Main.st_UserData.m_UserID);
 
     form.AddField("data", AES256.GetEncryptString(wwwData));
 
-    Main.SUB_HTTPNETWORK.www = new WWW(Main.SUB_HTTPNETWORK.BASE_URL, form);
-	Main.SUB_HTTPNETWORK.SentPacket();
+    Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+	Main.st_PHPServerLayer.SentPacket();
 
-	yield return Main.SUB_HTTPNETWORK.www;
+	yield return Main.st_PHPServerLayer.www;
     
-   	Main.SUB_HTTPNETWORK.ReceivePacket();
+   	Main.st_PHPServerLayer.ReceivePacket();
 
-    Main.SUB_HTTPNETWORK.ParseDownloadData();
+    Main.st_PHPServerLayer.ParseDownloadData();
 }
 public string RES_comsumeserverbattleregruby(string szResult, string szMessage)
 {
 	switch( szResult )
 	{
 	case "0":
-		Main.MessageController.Add_Message(GameMessageType.NorMessage, string.Empty);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		break;
 	case "1":
 		{
@@ -1015,7 +1015,7 @@ public string RES_comsumeserverbattleregruby(string szResult, string szMessage)
 
 				int		iReward = int.Parse(pParseData[i][index++]);
 
-				Main.USER_INFO.m_JewelController.SetValue(iReward);
+				Main.st_UserData.m_JewelController.SetValue(iReward);
 			}
 		}
 		break;

@@ -68,16 +68,16 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{
 		// Both ends of the window are inclusive, so the running label shows at the exact start and
 		// end seconds.
-		if (Main.m_ServerTime >= m_NextAzitBattleTime && Main.m_ServerTime <= m_NextAzitBattleEndTime)
+		if (Main.m_CurrentServerTime >= m_NextAzitBattleTime && Main.m_CurrentServerTime <= m_NextAzitBattleEndTime)
 		{
 			m_LeftTimeLabel.text = "점령전 진행중";
-			Main.gampHeroBuildingFrom.m_AzitStateLabel.text = m_LeftTimeLabel.text;
+			Main.st_Server5WinBattleInfoWindow.m_AzitStateLabel.text = m_LeftTimeLabel.text;
 			return;
 		}
 
 		// The remaining time is split into hh:mm:ss. For example, 3725 seconds gives hours 1,
 		// minutes 2 and seconds 5, shown as "01:02:05". Hours are not wrapped at 24.
-		int totalSeconds = (int)(m_NextAzitBattleTime - Main.m_ServerTime);
+		int totalSeconds = (int)(m_NextAzitBattleTime - Main.m_CurrentServerTime);
 		
 		int minutes = totalSeconds / 60;
 		int seconds = totalSeconds % 60;
@@ -87,7 +87,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 		
 		m_LeftTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}",hours,minutes,seconds);
 
-		Main.gampHeroBuildingFrom.m_AzitStateLabel.text = m_LeftTimeLabel.text;
+		Main.st_Server5WinBattleInfoWindow.m_AzitStateLabel.text = m_LeftTimeLabel.text;
 	}
 	
 	void Update()
@@ -107,9 +107,9 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{
 		// This assumes m_SFB has no more than 36 entries, one per icon slot. Any extra entry would
 		// index past m_Icons.
-		for (int i = 0; i < Main.gbaSF.m_SFB.Length; i++)
+		for (int i = 0; i < Main.st_GameTableManager.m_SFB.Length; i++)
 		{
-			m_Icons[i].SetData(Main.gbaSF.m_SFB[i]);
+			m_Icons[i].SetData(Main.st_GameTableManager.m_SFB[i]);
 		}
 
 		m_RewardLabel.text = string.Format ("{0}서버 보상받기",CommonFuctions.GetServerName(m_LastWinServerIndex));
@@ -121,8 +121,8 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 		// response calls UpdateWindow again when it arrives.
 		StartCoroutine("REQ_getazittableinfo");
 		UpdateWindow ();
-		Main.gamedatasc.LogScreen("AzitMap");
-		Main.gampGetGoods.ShowGoldPanel(false);
+		Main.st_googleAnalytics.LogScreen("AzitMap");
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
 
 		// The panel is shown only after the request has started and the gold panel is hidden.
 		// CloseWindow restores the gold panel.
@@ -134,7 +134,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{
 		m_FocusIcon = imsi;
 		
-		Main.gampHeroBuildingFrom.OpenWindow(m_FocusIcon.m_pAZT);
+		Main.st_Server5WinBattleInfoWindow.OpenWindow(m_FocusIcon.m_pAZT);
 	}
 	
 	public void SetResetFocus()
@@ -151,7 +151,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	
 	public void CloseWindow()
 	{
-		Main.gampGetGoods.ShowGoldPanel(true);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 
 		m_PanelManager.Dismiss();
 		m_isVisible = false;
@@ -161,7 +161,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{        
 		// This waits until no other request is using the shared webdata.www, because a new WWW
 		// would replace the one still in flight.
-		while (Main.webdata.isSending())
+		while (Main.st_PHPServer5WinBattle.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -170,17 +170,17 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param.Add("select", "getazittableinfo");
-		param.Add("UserID", Main.gdsMyInfo.m_UserInfo.m_UserID);
-		param.Add("UserIndex", Main.gdsMyInfo.m_UserInfo.m_UserIndex.ToString());
-		param.Add("ServerIndex", Main.gdsMyInfo.m_ServerIndex.ToString());
+		param.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
+		param.Add("UserIndex", Main.st_UserData.m_UserInfo.m_UserIndex.ToString());
+		param.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 		form.AddField("data", AES256.GetEncryptString(param));
 
-		Main.webdata.www = new WWW(Main.webdata.m_WebURL, form);
-		Main.webdata.SentPacket();
-		yield return Main.webdata.www;
-		Main.webdata.ReceivePacket();
+		Main.st_PHPServer5WinBattle.www = new WWW(Main.st_PHPServer5WinBattle.m_ServerURL, form);
+		Main.st_PHPServer5WinBattle.SentPacket();
+		yield return Main.st_PHPServer5WinBattle.www;
+		Main.st_PHPServer5WinBattle.ReceivePacket();
 		
-		if (Main.webdata.ParseDownloadData() == "1")
+		if (Main.st_PHPServer5WinBattle.ParseDownloadData() == "1")
 		{
 			
 		}
@@ -192,7 +192,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 		{
 		case "0":
 		{
-			Main.backMsg.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		}
 			break;
 			
@@ -206,14 +206,14 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 			}
 
 			// The parsed status is stored on Main.gampTopTour, which the reward button checks.
-			Main.gampTopTour.m_AzitBattleState = int.Parse(temp_Result[0][0]);
-			Main.gampTopTour.m_AzitBattleUniqueIndex = int.Parse(temp_Result[0][1]);
-			Main.gampTopTour.m_NextAzitBattleTime = CommonFuctions.strToTime(temp_Result[0][2]);
-			Main.gampTopTour.m_NextAzitBattleEndTime = CommonFuctions.strToTime (temp_Result[0][3]);
-			Main.gampTopTour.m_LastWinServerIndex = int.Parse(temp_Result[0][4]);
+			Main.st_Server5WinBattleMapWindow.m_AzitBattleState = int.Parse(temp_Result[0][0]);
+			Main.st_Server5WinBattleMapWindow.m_AzitBattleUniqueIndex = int.Parse(temp_Result[0][1]);
+			Main.st_Server5WinBattleMapWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(temp_Result[0][2]);
+			Main.st_Server5WinBattleMapWindow.m_NextAzitBattleEndTime = CommonFuctions.strToTime (temp_Result[0][3]);
+			Main.st_Server5WinBattleMapWindow.m_LastWinServerIndex = int.Parse(temp_Result[0][4]);
 
-			Main.gdsMyInfo.m_MyClanData.m_AzitBattleValue = int.Parse(temp_Result[0][5]);
-			Main.gdsMyInfo.m_MyClanData.m_AzitBattleSubValue = int.Parse(temp_Result[0][6]);
+			Main.st_UserData.m_MyClanData.m_AzitBattleValue = int.Parse(temp_Result[0][5]);
+			Main.st_UserData.m_MyClanData.m_AzitBattleSubValue = int.Parse(temp_Result[0][6]);
 			
 			// Row 0 holds the battle status and is read above. The last row is never parsed, so a
 			// trailing '&' leaves an empty final element that is skipped. Only rows 1 to Length-2
@@ -224,7 +224,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 				// Each site row is ordered as index, m_DarkC, m_State, name. Rows whose index
 				// matches no table are ignored.
 				int tableIndex = int.Parse(temp_Result[i][j++]);
-				Server5WinBattleTable table = Main.gbaSF.Find_SFB_Table(tableIndex);
+				Server5WinBattleTable table = Main.st_GameTableManager.Find_SFB_Table(tableIndex);
 				if (table != null)
 				{
 					table.m_DarkC = int.Parse(temp_Result[i][j++]);
@@ -248,7 +248,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{        
 		// Reward requests go through backData instead of webdata, so they only wait on that
 		// channel.
-		while (Main.backData.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -257,20 +257,20 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param.Add("select", "getserver5winbattleserverreward");
-		param.Add("UserID", Main.gdsMyInfo.m_UserInfo.m_UserID);
-		param.Add("ServerIndex", Main.gdsMyInfo.m_ServerIndex.ToString());
+		param.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
+		param.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
 		param.Add("OwnerServerIndex",serverindex.ToString());
 		param.Add("AzitBattleUniqueIndex",azitbattleuniqueindex.ToString());
 
 		form.AddField("data", AES256.GetEncryptString(param));
 		
-		Main.backData.www = new WWW(Main.backData.m_BackURL, form);
-		Main.backData.SentPacket();
-		yield return Main.backData.www;
-		Main.backData.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		if (Main.backData.ParseDownloadData() == "1")
+		if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
 		{
 			
 		}
@@ -282,7 +282,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 		{
 		case "0":
 		{
-			Main.backMsg.Add_Message(GameMessageType.NorMessage, string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 		}
 			break;
 			
@@ -301,7 +301,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 			{
 				string type = temp_Result[i][0];
 				int amt = int.Parse(temp_Result[i][1]);
-				Main.gdsMyInfo.m_JewelController.SetValue(amt);
+				Main.st_UserData.m_JewelController.SetValue(amt);
 			}
 		}
 			break;
@@ -317,9 +317,9 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 	{
 		// State 1 blocks the claim, which matches the rule that a reward cannot be claimed while a
 		// battle is running.
-		if (Main.gampTopTour.m_AzitBattleState == 1)
+		if (Main.st_Server5WinBattleMapWindow.m_AzitBattleState == 1)
 		{
-			Main.backMsg.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(319));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(319));
 			return;
 		}
 		StartCoroutine(REQ_getserverbattleserverreward(m_LastWinServerIndex,m_AzitBattleUniqueIndex));

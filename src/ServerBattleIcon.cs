@@ -52,7 +52,7 @@ public class ServerBattleIcon : MonoBehaviour
 		}
 
 		m_ServerLabel.text = string.Empty;
-		if( m_pAZT.m_EnterableClanName == Main.Instance.m_UserInfo.m_ClanName )
+		if( m_pAZT.m_EnterableClanName == Main.st_UserData.m_UserInfo.m_ClanName )
 		{
 			m_OwnerClanNameLabel.color = new Color32( 255, 255, 0, 255 );
 		}
@@ -67,20 +67,20 @@ public class ServerBattleIcon : MonoBehaviour
 
 	void ClickBtn()
 	{
-		Main.SBI.SetMapFocus( this );
+		Main.st_ServerBattleMapWindow.SetMapFocus( this );
 	}
 
 	void ClickServerRewardBtn()
 	{
 		// The reward cannot be claimed during battle state 1; the player gets a message instead.
-		if( Main.SBI.m_AzitBattleState == 1 )
+		if( Main.st_ServerBattleMapWindow.m_AzitBattleState == 1 )
 		{
-			Main.MSG.Add_Message(GameMessageType.NorMessage,"전투중에는 받으실 수 없습니다. 23시부터 수령 가능합니다.");
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,"전투중에는 받으실 수 없습니다. 23시부터 수령 가능합니다.");
 			return;
 		}
 		else
 		{
-			Main.SBI.ClickServerRewardBtn( this  );
+			Main.st_ServerBattleMapWindow.ClickServerRewardBtn( this  );
 		}
 	}
 }

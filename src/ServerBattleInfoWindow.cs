@@ -93,19 +93,19 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
 	void ClickRegBtn()
 	{
-        if (Main.m_GameData.m_MyClanData.m_szManagerUserKey != Main.m_GameData.m_UserInfo.m_szUserKey)
+        if (Main.st_UserData.m_MyClanData.m_szManagerUserKey != Main.st_UserData.m_UserInfo.m_szUserKey)
         {
-            Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(168));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(168));
             return;
         }
 
-        if(Main.m_GameData.m_JewelController.isEnoughValue(300) == false)
+        if(Main.st_UserData.m_JewelController.isEnoughValue(300) == false)
         {
-            Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
             return;
         }
 
-        StartCoroutine(REQ_regazitattack(m_pCurAZT.m_nAzitIndex, Main.m_GameData.m_UserInfo.m_nGuildIndex));
+        StartCoroutine(REQ_regazitattack(m_pCurAZT.m_nAzitIndex, Main.st_UserData.m_UserInfo.m_nGuildIndex));
 	}
 
     public bool isExistReg()
@@ -116,9 +116,9 @@ public class ServerBattleInfoWindow : MonoBehaviour
             if (cd == null)
                 continue;
 
-            if(cd.m_nGuildIndex == Main.m_GameData.m_UserInfo.m_nGuildIndex)
+            if(cd.m_nGuildIndex == Main.st_UserData.m_UserInfo.m_nGuildIndex)
             {
-                if(cd.m_nServerIndex == Main.m_GameData.m_nServerNumber)
+                if(cd.m_nServerIndex == Main.st_UserData.m_ServerIndex)
                 {
                     return true;
                 }
@@ -135,7 +135,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
 		sst.m_nMapIndex = 1010;
 		sst.m_StarCount = 250;
 		
-		Main.m_STW.OpenWindow(sst, "서버점령전",StageType.ServerBattle, 0);
+		Main.st_DeckWindowManager.OpenWindow(sst, "서버점령전",StageType.ServerBattle, 0);
 	}	
 
 
@@ -149,7 +149,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         
 		StartCoroutine(REQ_getazitinfo(m_pCurAZT.m_nAzitIndex));
 
-        Main.m_Information.ShowGoldPanel(true);
+        Main.st_LobbyWindowManager.ShowGoldPanel(true);
 
 		m_MyNGUIPanelManager.BringIn();
 		m_isVisible = true;
@@ -172,7 +172,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
 	void UpdateWindow()
 	{
-        if (Main.m_GuildAzitWindow.m_AzitBattleState == 0)
+        if (Main.st_ServerBattleMapWindow.m_AzitBattleState == 0)
         {
             m_isAbleReg = true;
             m_isAbleAttack = false;
@@ -195,11 +195,11 @@ public class ServerBattleInfoWindow : MonoBehaviour
             }
         }
 
-        if (Main.m_GuildAzitWindow.m_AzitBattleUniqueIndex == Main.m_GameData.m_MyClanData.m_nUniqueIndex)
+        if (Main.st_ServerBattleMapWindow.m_AzitBattleUniqueIndex == Main.st_UserData.m_MyClanData.m_nUniqueIndex)
         {
-            if (m_pCurAZT.m_nAzitIndex == Main.m_GameData.m_MyClanData.m_nCurAzitIndex)
+            if (m_pCurAZT.m_nAzitIndex == Main.st_UserData.m_MyClanData.m_nCurAzitIndex)
             {
-                if (Main.m_GuildAzitWindow.m_AzitBattleState == 0)
+                if (Main.st_ServerBattleMapWindow.m_AzitBattleState == 0)
                 {
                     m_isAbleAttack = true;
                 }
@@ -207,10 +207,10 @@ public class ServerBattleInfoWindow : MonoBehaviour
         }
 
 		m_MarkSprite.spriteName = string.Format("{0}", m_pCurAZT.m_nMarkID);
-        m_ServerName.text = string.Format("Lv.{0} {1}", m_pCurAZT.m_nCastleLevel, m_pCurAZT.m_szCastleName[Main.m_GameData.m_nLanguageNumber]);
+        m_ServerName.text = string.Format("Lv.{0} {1}", m_pCurAZT.m_nCastleLevel, m_pCurAZT.m_szCastleName[Main.st_UserData.m_LanguageIdx]);
         m_CastleName.text = string.Format("({0}) {1}", CommonFuctions.GetServerName(m_pCurAZT.m_nOwnerServer), m_pCurAZT.m_szOwnerGuildName);
              
-		CharLevelTable pTable = Main.m_LevelData.Find_LVT_Table(m_pCurAZT.m_nCastleLevel);
+		CharLevelTable pTable = Main.st_GameTableManager.Find_LVT_Table(m_pCurAZT.m_nCastleLevel);
         
         m_OccupyGuildName.text = string.Format("{0:N0}", m_pCurAZT.m_nOccupyPoint);
         m_EntryGuildCnt.text = string.Format("{0}", m_pCurAZT.m_EntryClanCount);
@@ -229,22 +229,22 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
     void OpenAzitStage()
     {
-        Main.m_FieldManager.m_StageType = StageType.ServerBattle;
+        Main.st_Stage.m_StageType = StageType.ServerBattle;
         
         StageStateTable sst = new StageStateTable();
         sst.m_nContinentsIndex = 23;
         sst.m_nMapIndex = 1010;
 
-        Main.m_FieldManager.m_CurSST = sst;
+        Main.st_Stage.m_CurSST = sst;
 
-        Main.m_FieldManager.OpenStage(Main.m_FieldManager.m_CurSST);
-        Main.m_ServerBattleMapWindow.CloseWindow();
+        Main.st_Stage.OpenStage(Main.st_Stage.m_CurSST);
+        Main.st_ServerBattleMapWindow.CloseWindow();
     }
 
 	public void CloseWindow()
 	{
-		Main.m_Information.ShowGoldPanel(false);
-        Main.m_Chat.SetResetFocus();
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
+        Main.st_ServerBattleMapWindow.SetResetFocus();
         
 		m_MyNGUIPanelManager.Dismiss();
 		m_isVisible = false;
@@ -325,7 +325,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
             {
                 slot.SetData(cd, i);
 
-                if (cd.m_nGuildIndex == Main.m_GameData.m_UserInfo.m_nGuildIndex)
+                if (cd.m_nGuildIndex == Main.st_UserData.m_UserInfo.m_nGuildIndex)
                 {
                     slot.name = string.Format("00000");
                 }
@@ -378,7 +378,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     IEnumerator REQ_getazitinfo(int nIndex)
     {
         //req
-        while (Main.m_Network.isSending())
+        while (Main.st_PHPServerBattle.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -386,20 +386,20 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "getazitinfo");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
         postRequest.Add("AzitIndex", nIndex.ToString());
 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_Network.www = new WWW(Main.m_Network.m_RequestURL, postData);
-        Main.m_Network.SentPacket();
-        yield return Main.m_Network.www;
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postData);
+        Main.st_PHPServerBattle.SentPacket();
+        yield return Main.st_PHPServerBattle.www;
 
         //res
-        Main.m_Network.ReceivePacket();
-        Main.m_Network.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_getazitinfo(string resultCode, string recvData)
@@ -407,7 +407,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
 
             case "1": //success
@@ -422,11 +422,11 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
                 int nAzitIndex = int.Parse(a_spData[0][nArrayNum++]);
 
-                ServerBattleTable pSBT = Main.m_LevelData.Find_SBT_Table(nAzitIndex);
+                ServerBattleTable pSBT = Main.st_GameTableManager.Find_SBT_Table(nAzitIndex);
 
-                Main.m_GuildAzitWindow.m_AzitBattleState = int.Parse(a_spData[0][nArrayNum++]);
-                Main.m_GuildAzitWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(a_spData[0][nArrayNum++]);
-                Main.m_GuildAzitWindow.m_NextAzitBattleEndTime = CommonFuctions.strToTime(a_spData[0][nArrayNum++]);
+                Main.st_ServerBattleMapWindow.m_AzitBattleState = int.Parse(a_spData[0][nArrayNum++]);
+                Main.st_ServerBattleMapWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(a_spData[0][nArrayNum++]);
+                Main.st_ServerBattleMapWindow.m_NextAzitBattleEndTime = CommonFuctions.strToTime(a_spData[0][nArrayNum++]);
 
                 pSBT.m_nOwnerGuildIndex = int.Parse(a_spData[0][nArrayNum++]);
                 pSBT.m_nOwnerServer = int.Parse(a_spData[0][nArrayNum++]);
@@ -467,7 +467,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_startazit(int nAzitIndex, int nClanIndex)
     {
         //req
-        while (Main.m_Network.isSending())
+        while (Main.st_PHPServerBattle.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -475,23 +475,23 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "startazit");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
-        postRequest.Add("StageStartCnt", Main.m_GameData.m_UserInfo.m_nStageStartCnt.ToString());
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
+        postRequest.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_nStageStartCnt.ToString());
 
         postRequest.Add("AttackAzitIndex", nAzitIndex.ToString());
         postRequest.Add("ClanIndex", nClanIndex.ToString());
 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_Network.www = new WWW(Main.m_Network.m_RequestURL, postData);
-        Main.m_Network.SentPacket();
-        yield return Main.m_Network.www;
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postData);
+        Main.st_PHPServerBattle.SentPacket();
+        yield return Main.st_PHPServerBattle.www;
 
         //res
-        Main.m_Network.ReceivePacket();
-        Main.m_Network.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_startazit(string resultCode, string recvData)
@@ -499,31 +499,31 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
 
             case "2":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));	
 				break;
 				
 			case "3":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));	
 				break;
 				
 			case "4":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));	
 				break;
 				
 			case "5":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));	
 				break;
 				
 			case "6":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));	
 				break;
 				
 			case "7":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(174));
                 break;
 
             case "1": //success
@@ -536,7 +536,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
                 for (int i = 0; i < a_spData.Length-1; i++)
                 {
-                    Main.m_FieldManager.m_StageType = StageType.ServerBattle;
+                    Main.st_Stage.m_StageType = StageType.ServerBattle;
                     
                     long numAzitMonsterHP = long.Parse(a_spData[i][1]);
 
@@ -549,14 +549,14 @@ public class ServerBattleInfoWindow : MonoBehaviour
                     ssi.m_bAzitHasLevelUpColiseumItem = 0;
                     ssi.m_nAzitMonsterHP = numAzitMonsterHP;
 
-                    Main.m_ServerBattle.SetServerStageStartInfo(ssi);
+                    Main.st_BattleManager.SetServerStageStartInfo(ssi);
                 }
 
-                Main.m_GuildAzitWindow.CloseWindow();
+                Main.st_ServerBattleMapWindow.CloseWindow();
 
                 CloseWindow();
                 
-				Main.m_ServerBattle.ResetGroupInfo();
+				Main.st_BattleManager.ResetGroupInfo();
 
                 OpenAzitStage();
                 break;
@@ -570,7 +570,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_regazitattack(int nAttackAzitIndex, int nClanIndex)
     {
         //req
-        while (Main.m_Network.isSending())
+        while (Main.st_PHPServerBattle.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -578,27 +578,27 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "regazitattack");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
 
         postRequest.Add("AttackAzitIndex", nAttackAzitIndex.ToString());
         postRequest.Add("ClanIndex", nClanIndex.ToString());
-        postRequest.Add("ClanSecurityCode", Main.m_GameData.m_MyClanData.m_nSecurityCode.ToString());
+        postRequest.Add("ClanSecurityCode", Main.st_UserData.m_MyClanData.m_nSecurityCode.ToString());
                 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
-        postRequest.Add("MemberCnt", Main.m_GameData.m_MyClanData.m_nCurMemberCount.ToString());
-        postRequest.Add("UserNickName", Main.m_GameData.m_UserInfo.m_szNickName.ToString());
-        postRequest.Add("ClanName", Main.m_GameData.m_MyClanData.m_szGuildName.ToString());
+        postRequest.Add("MemberCnt", Main.st_UserData.m_MyClanData.m_nCurMemberCount.ToString());
+        postRequest.Add("UserNickName", Main.st_UserData.m_UserInfo.m_szNickName.ToString());
+        postRequest.Add("ClanName", Main.st_UserData.m_MyClanData.m_szGuildName.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_Network.www = new WWW(Main.m_Network.m_RequestURL, postData);
-        Main.m_Network.SentPacket();
-        yield return Main.m_Network.www;
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postData);
+        Main.st_PHPServerBattle.SentPacket();
+        yield return Main.st_PHPServerBattle.www;
 
         //res
-        Main.m_Network.ReceivePacket();
-        Main.m_Network.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_regazitattack(string resultCode, string recvData)
@@ -606,19 +606,19 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
 
             case "2":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(175));	
                 break;
 				
 			case "3":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(176));	
                 break;
 
             case "4":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));	
 				break;
 
             case "1": //success
@@ -626,7 +626,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
                 StartCoroutine(REQ_getazitinfo(this.m_pCurAZT.m_nAzitIndex));
                 
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(207));	
 				break;
 				
 		}	
@@ -638,7 +638,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_endazit()
     {
         //req
-        while (Main.m_Network.isSending())
+        while (Main.st_PHPServerBattle.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -646,26 +646,26 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "endazit");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
-        postRequest.Add("StageStartCnt", Main.m_GameData.m_UserInfo.m_nStageStartCnt.ToString());
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
+        postRequest.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_nStageStartCnt.ToString());
 
-        postRequest.Add("ClanIndex", Main.m_GameData.m_UserInfo.m_nGuildIndex.ToString());
+        postRequest.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_nGuildIndex.ToString());
 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
-        ServerStageStartInfo ssi = Main.m_ServerBattle.GetClientStageStartInfo();
+        ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
         postRequest.Add("AttackPoint", ssi.m_nAttackPointSum.ToString());
-        postRequest.Add("CurBossHP", Main.m_ServerBattle.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp.ToString());
+        postRequest.Add("CurBossHP", Main.st_BattleManager.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_Network.www = new WWW(Main.m_Network.m_RequestURL, postData);
-        Main.m_Network.SentPacket();
-        yield return Main.m_Network.www;
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postData);
+        Main.st_PHPServerBattle.SentPacket();
+        yield return Main.st_PHPServerBattle.www;
 
         //res
-        Main.m_Network.ReceivePacket();
-        Main.m_Network.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_endazit(string resultCode, string recvData)
@@ -673,23 +673,23 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 break;
 
             case "2":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(170));	
 				break;
 				
 			case "3":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(173));	
 				break;
 				
 			case "4":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(172));	
 				break;
 				
 			case "5":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));	
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(171));	
 				break;
 				
 			case "1": //success
@@ -714,33 +714,33 @@ public class ServerBattleInfoWindow : MonoBehaviour
                     if (m_AzitBattleResult.m_isDefense == 1)
                     {
                         //collect reward
-                        StartCoroutine(REQ_getserverbattlereward(this.m_pCurAZT.m_nAzitIndex, Main.m_GameData.m_UserInfo.m_nGuildIndex));
+                        StartCoroutine(REQ_getserverbattlereward(this.m_pCurAZT.m_nAzitIndex, Main.st_UserData.m_UserInfo.m_nGuildIndex));
 
-                        Main.m_UI.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));	
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(177));	
                     }
                     else
                     {
                         string szMessage = string.Format(ErrorList.GetErrorText(178), m_AzitBattleResult.m_nMonsterHP);
-                        Main.m_UI.Add_Message(GameMessageType.NorMessage, szMessage);	
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, szMessage);	
                     }
 
                     StartCoroutine(REQ_endserverbattle());
                     
-                    Main.m_AzitResult.OpenWindow(m_AzitBattleResult);
+                    Main.st_ServerBattleResultWindow.OpenWindow(m_AzitBattleResult);
                 }
 				break;
 		}
 
         if (resultCode != "1")
         {
-            m_AzitBattleResult.m_nMonsterHP = (long)(double)Main.m_ServerBattle.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp;
-            m_AzitBattleResult.m_nAttackPoint = (long)(double)Main.m_ServerBattle.m_ServerBattleBoss.m_AzitInfo.MaxAzitHp;
+            m_AzitBattleResult.m_nMonsterHP = (long)(double)Main.st_BattleManager.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp;
+            m_AzitBattleResult.m_nAttackPoint = (long)(double)Main.st_BattleManager.m_ServerBattleBoss.m_AzitInfo.MaxAzitHp;
 
-            ServerStageStartInfo ssi = Main.m_ServerBattle.GetClientStageStartInfo();
+            ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
             m_AzitBattleResult.m_isDefense = 0;
             m_AzitBattleResult.m_nAddExperience = (long)ssi.m_nAttackPointSum;
 
-            Main.m_AzitResult.OpenWindow(m_AzitBattleResult);
+            Main.st_ServerBattleResultWindow.OpenWindow(m_AzitBattleResult);
         }
 
         return resultCode;
@@ -750,7 +750,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_reportreducehp()
     {
         //req
-        while (Main.m_Network.isSending())
+        while (Main.st_PHPServerBattle.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -758,14 +758,14 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "reportreducehp");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
-        postRequest.Add("ClanIndex", Main.m_GameData.m_MyClanData.m_nGuildIndex.ToString());
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
+        postRequest.Add("ClanIndex", Main.st_UserData.m_MyClanData.m_nGuildIndex.ToString());
 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
         
         postRequest.Add("LastMessageTime", m_nLastReportAttackPointTime.ToString());
 
-        ServerStageStartInfo ssi = Main.m_ServerBattle.GetClientStageStartInfo();
+        ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
 
         postRequest.Add("reportAttackPoint", ssi.m_nAttackPointTotalTemp.ToString());
 
@@ -775,14 +775,14 @@ public class ServerBattleInfoWindow : MonoBehaviour
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_Network.www = new WWW(Main.m_Network.m_RequestURL, postData);
-        Main.m_Network.m_isSending = true;
-        yield return Main.m_Network.www;
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postData);
+        Main.st_PHPServerBattle.m_isSending = true;
+        yield return Main.st_PHPServerBattle.www;
 
         //res
-        Main.m_Network.m_isSending = false;
+        Main.st_PHPServerBattle.m_isSending = false;
 
-        Main.m_Network.ParseDownloadData();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     float m_fExhaustDuration = 3.0f;
@@ -791,7 +791,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
             break;
 
             case "1": //success
@@ -813,14 +813,14 @@ public class ServerBattleInfoWindow : MonoBehaviour
                         if (m_fExhaustDuration < 0.0f)
                         {
                             m_fExhaustDuration = 3.0f;
-                            Main.m_BattleRewardText.AddRewardText(ErrorList.GetErrorText(171));
+                            Main.st_RewardTextManager.AddRewardText(ErrorList.GetErrorText(171));
                         }
                     }
 
-                    if (Main.m_ServerBattle.m_ServerBattleBoss != null && Main.m_ServerBattle.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp >= fBossLeftHP)
+                    if (Main.st_BattleManager.m_ServerBattleBoss != null && Main.st_BattleManager.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp >= fBossLeftHP)
                     {
-                        Main.m_ServerBattle.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp = (double)fBossLeftHP;
-                        Main.m_ServerBattle.m_ServerBattleBoss.UpdateHPBarHeight();
+                        Main.st_BattleManager.m_ServerBattleBoss.m_AzitInfo.CurAzitRestHp = (double)fBossLeftHP;
+                        Main.st_BattleManager.m_ServerBattleBoss.UpdateHPBarHeight();
                     }
                 }
 
@@ -834,7 +834,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_getserverbattlereward(int nAttackAzitIndex, int nEntryClanIndex)
     {
         //req
-        while (Main.m_ServerBattleNetwork.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -842,22 +842,22 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "getserverbattlereward");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
 
         postRequest.Add("AttackAzitIndex", nAttackAzitIndex.ToString());
         postRequest.Add("ClanIndex", nEntryClanIndex.ToString());
 
-        postRequest.Add("ServerIndex", Main.m_GameData.m_nServerNumber.ToString());
+        postRequest.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_ServerBattleNetwork.www = new WWW(Main.m_ServerBattleNetwork.m_RequestURL, postData);
-        Main.m_ServerBattleNetwork.SentPacket();
-        yield return Main.m_ServerBattleNetwork.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
 
         //res
-        Main.m_ServerBattleNetwork.ReceivePacket();
-        Main.m_ServerBattleNetwork.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_getserverbattlereward(string resultCode, string recvData)
@@ -865,7 +865,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
             break;
 
             case "1": //success
@@ -878,29 +878,29 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_endserverbattle()
     {
         //req
-        while (Main.m_ServerBattleNetwork.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(0.1f);
 
-        ServerStageStartInfo ssi = Main.m_ServerBattle.GetClientStageStartInfo();
+        ServerStageStartInfo ssi = Main.st_BattleManager.GetClientStageStartInfo();
 
         WWWForm postData = new WWWForm();
 
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "endserverbattle");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
 
         postRequest.Add("AttackPoint", ssi.m_nAttackPointSum.ToString());
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_ServerBattleNetwork.www = new WWW(Main.m_ServerBattleNetwork.m_RequestURL, postData);
-        Main.m_ServerBattleNetwork.SentPacket();
-        yield return Main.m_ServerBattleNetwork.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
 
         //res
-        Main.m_ServerBattleNetwork.ReceivePacket();
-        Main.m_ServerBattleNetwork.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_endserverbattle(string resultCode, string recvData)
@@ -908,7 +908,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0":
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
             break;
 
             case "1": //success
@@ -921,7 +921,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
     public IEnumerator REQ_comsumeserverbattleregruby()
     {
         //req
-        while (Main.m_ServerBattleNetwork.isSending())
+        while (Main.st_PHPServerLayer.isSending())
             yield return new WaitForSeconds(0.1f);
 
         WWWForm postData = new WWWForm();
@@ -929,17 +929,17 @@ public class ServerBattleInfoWindow : MonoBehaviour
         Dictionary<string, string> postRequest = new Dictionary<string, string>();
         postRequest.Add("select", "comsumeserverbattleregruby");
 
-        postRequest.Add("UserID", Main.m_GameData.m_UserInfo.m_szUserKey);
+        postRequest.Add("UserID", Main.st_UserData.m_UserInfo.m_szUserKey);
 
         postData.AddField("data", AES256.GetEncryptString(postRequest));
 
-        Main.m_ServerBattleNetwork.www = new WWW(Main.m_ServerBattleNetwork.m_RequestURL, postData);
-        Main.m_ServerBattleNetwork.SentPacket();
-        yield return Main.m_ServerBattleNetwork.www;
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, postData);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
 
         //res
-        Main.m_ServerBattleNetwork.ReceivePacket();
-        Main.m_ServerBattleNetwork.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
 
     public string RES_comsumeserverbattleregruby(string resultCode, string recvData)
@@ -947,7 +947,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
         switch (resultCode)
         {
             case "0": 		
-                Main.m_UI.Add_Message(GameMessageType.NorMessage, string.Empty);
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
             break;
 
             case "1": //success
@@ -961,7 +961,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
                 for (int i = 0; i < a_spData.Length-1; i++)
                 {
                     int nDia = int.Parse(a_spData[i][1]);
-                    Main.m_GameData.m_JewelController.SetValue(nDia);
+                    Main.st_UserData.m_JewelController.SetValue(nDia);
                 }
             break;
 		}

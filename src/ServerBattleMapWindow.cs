@@ -58,7 +58,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 		{
 			m_tLeftBattleTime.text = "점령전 진행중";
 			
-			Main.m_WorldMapBoxManager.m_AzitStateLabel.text = m_tLeftBattleTime.text;
+			Main.st_ServerBattleInfoWindow.m_AzitStateLabel.text = m_tLeftBattleTime.text;
 		}else
 		{
 			// Outside the window this counts down to the next start, e.g. 3725 seconds gives
@@ -71,7 +71,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 			tMinTimeCalc 		= tMinTimeCalc % 60;
 
 			m_tLeftBattleTime.text = string.Format("{0:00}:{1:00}:{2:00}", tHourCalc, tMinTimeCalc, (iTimeSec % 60));
-			Main.m_WorldMapBoxManager.m_AzitStateLabel.text = m_tLeftBattleTime.text;
+			Main.st_ServerBattleInfoWindow.m_AzitStateLabel.text = m_tLeftBattleTime.text;
 		}
 	}
 		
@@ -91,9 +91,9 @@ public class ServerBattleMapWindow : MonoBehaviour
 	void UpdateWindow()
 	{
 		
-		for(int i = 0 ; i < Main.instance.m_WorldMapManager.m_SBT.Length; i++)
+		for(int i = 0 ; i < Main.st_GameTableManager.m_SBT.Length; i++)
 		{
-			m_ServerIcon[i].SetData(Main.instance.m_WorldMapManager.m_SBT[i]);
+			m_ServerIcon[i].SetData(Main.st_GameTableManager.m_SBT[i]);
 		}
 			
 	}		
@@ -105,8 +105,8 @@ public class ServerBattleMapWindow : MonoBehaviour
 		StartCoroutine("REQ_getazittableinfo");
 			
 		UpdateWindow();
-		Main.instance.LogScreen("AzitMap");
-		Main.m_WorldMapController.ShowGoldPanel(false);
+		Main.st_googleAnalytics.LogScreen("AzitMap");
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
 		
 		m_MyPanel.BringIn();
 		
@@ -116,7 +116,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 	public void SetMapFocus(ServerBattleIcon tSBI)
 	{
 		m_FocusServerIcon = tSBI;
-		Main.m_WorldMapBoxManager.OpenWindow(m_FocusServerIcon.m_pAZT);
+		Main.st_ServerBattleInfoWindow.OpenWindow(m_FocusServerIcon.m_pAZT);
 	}
 	
 	public void SetResetFocus()
@@ -131,31 +131,31 @@ public class ServerBattleMapWindow : MonoBehaviour
 	
 	public void CloseWindow()
 	{
-		Main.m_WorldMapController.ShowGoldPanel(true);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 		
 		m_MyPanel.Dismiss();
 		m_isVisible = false;
 	}	
 	IEnumerator REQ_getazittableinfo()
 	{
-		while(Main.instance.m_HttpConnecter.isSending())
+		while(Main.st_PHPServerBattle.isSending())
 			yield return new WaitForSeconds(0.1f);
 			
 		WWWForm postForm = new WWWForm();
 		var dicData = new Dictionary<string, string>();
 		dicData.Add("select",				"getazittableinfo");
-		dicData.Add("UserID",				Main.m_WorldMapController.m_UserInfo.UserID);
-		dicData.Add("ClanIndex",			Main.m_WorldMapController.m_UserInfo.ClanIndex.ToString());
-		dicData.Add("ServerIndex",			Main.m_WorldMapController.m_ServerIndex.ToString());
+		dicData.Add("UserID",				Main.st_UserData.m_UserInfo.UserID);
+		dicData.Add("ClanIndex",			Main.st_UserData.m_UserInfo.ClanIndex.ToString());
+		dicData.Add("ServerIndex",			Main.st_UserData.m_ServerIndex.ToString());
 		postForm.AddField("data", AES256.GetEncryptString(dicData) ) ;
-		Main.instance.m_HttpConnecter.www = new WWW(Main.instance.m_HttpConnecter.ServerURL, postForm);
-		Main.instance.m_HttpConnecter.SentPacket();
+		Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, postForm);
+		Main.st_PHPServerBattle.SentPacket();
 		
-		yield return Main.instance.m_HttpConnecter.www;
+		yield return Main.st_PHPServerBattle.www;
 		
-		Main.instance.m_HttpConnecter.ReceivePacket();
+		Main.st_PHPServerBattle.ReceivePacket();
 		
-		Main.instance.m_HttpConnecter.ParseDownloadData();
+		Main.st_PHPServerBattle.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -168,7 +168,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 		switch(tResult)
 		{
 			case "0":
-				Main.instance.m_MainMessageBox.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "1":
 				string[] temp 	= tStrBuffer.Split('&');
@@ -179,10 +179,10 @@ public class ServerBattleMapWindow : MonoBehaviour
 					temp2[i] = temp[i].Split('`');
 				}
 		
-				Main.instance.m_ServerBattleMapWindow.m_AzitBattleState 				= int.Parse(temp2[0][0]);
-				Main.instance.m_ServerBattleMapWindow.m_AzitBattleUniqueIndex 			= int.Parse(temp2[0][1]);
-				Main.instance.m_ServerBattleMapWindow.m_NextAzitBattleTime				= CommonFuctions.strToTime(temp2[0][2]);
-				Main.instance.m_ServerBattleMapWindow.m_NextAzitBattleEndTime			= CommonFuctions.strToTime(temp2[0][3]);
+				Main.st_ServerBattleMapWindow.m_AzitBattleState 				= int.Parse(temp2[0][0]);
+				Main.st_ServerBattleMapWindow.m_AzitBattleUniqueIndex 			= int.Parse(temp2[0][1]);
+				Main.st_ServerBattleMapWindow.m_NextAzitBattleTime				= CommonFuctions.strToTime(temp2[0][2]);
+				Main.st_ServerBattleMapWindow.m_NextAzitBattleEndTime			= CommonFuctions.strToTime(temp2[0][3]);
 
 				// The last '&' record is skipped, so the buffer is taken to end with a trailing
 				// '&'. Unknown table indexes are ignored.
@@ -191,7 +191,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 					int j = 0;
 		
 					int 			sbtIndex 			= int.Parse(temp2[i][j++]); 		
-					ServerBattleTable pServerBattleTable = Main.instance.m_WorldMapManager.Find_SBT_Table(sbtIndex);
+					ServerBattleTable pServerBattleTable = Main.st_GameTableManager.Find_SBT_Table(sbtIndex);
 					if(pServerBattleTable != null)
 					{
 						pServerBattleTable.AzitWin 				= int.Parse(temp2[i][j++]);
@@ -210,7 +210,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 	
 	public IEnumerator REQ_getserverbattleserverreward(int AttackAzitIndex,int ClanIndex, int OwnerServerIndex, int AzitBattleUniqueIndex)
 	{
-		while(Main.m_HttpConnecter.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 			
 		WWWForm postForm 						= new WWWForm();
@@ -218,22 +218,22 @@ public class ServerBattleMapWindow : MonoBehaviour
 	
 
 		dicData.Add("select",							"getserverbattleserverreward");
-		dicData.Add("UserID",							Main.m_WorldMapController.m_UserInfo.UserID);
+		dicData.Add("UserID",							Main.st_UserData.m_UserInfo.UserID);
 		dicData.Add("AttackAzitIndex",					AttackAzitIndex.ToString());
 		dicData.Add("ClanIndex",						ClanIndex.ToString());
-		dicData.Add("ServerIndex",						Main.m_WorldMapController.m_ServerIndex.ToString());
+		dicData.Add("ServerIndex",						Main.st_UserData.m_ServerIndex.ToString());
 		dicData.Add("OwnerServerIndex",					OwnerServerIndex.ToString());
 		dicData.Add("AzitBattleUniqueIndex",			AzitBattleUniqueIndex.ToString());
 		
 		postForm.AddField("data", AES256.GetEncryptString(dicData) ) ;
-		Main.m_HttpConnecter.www = new WWW(Main.m_HttpConnecter.ServerURL, postForm);
-		Main.m_HttpConnecter.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, postForm);
+		Main.st_PHPServerLayer.SentPacket();
 		
-		yield return Main.m_HttpConnecter.www;
+		yield return Main.st_PHPServerLayer.www;
 		
-		Main.m_HttpConnecter.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
-		Main.m_HttpConnecter.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	public string RES_getserverbattleserverreward(string tResult, string tStrBuffer)
@@ -241,7 +241,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 		switch(tResult)
 		{
 			case "0":
-				Main.instance.m_MainMessageBox.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "1":
 				string[] temp 	= tStrBuffer.Split('&');
@@ -259,7 +259,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 					string rewardCode 	= temp2[i][0];
 					int rewardValue		= int.Parse(temp2[i][1]);
 					
-					Main.m_WorldMapController.m_JewelController.SetValue(rewardValue);
+					Main.st_UserData.m_JewelController.SetValue(rewardValue);
 				}
 				break;
 		}
@@ -273,7 +273,7 @@ public class ServerBattleMapWindow : MonoBehaviour
 		// keep this order in line with what the server expects.
 		StartCoroutine(REQ_getserverbattleserverreward(
 									tServerBattleIcon.m_pAZT.ServerIndex, 
-									Main.m_WorldMapController.m_UserInfo.ClanIndex, 
+									Main.st_UserData.m_UserInfo.ClanIndex, 
 									tServerBattleIcon.m_pAZT.AzitIndex,
 									m_AzitBattleUniqueIndex));
 	}

@@ -118,14 +118,14 @@ public class ServerChatting_Window : MonoBehaviour
         {
             if (CommonFuctions.isContainBadMent(pInput.value))
             {
-                Main.mMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129));
                 return;
             }
             // Only players with UserPower of at least 10000 may post. Weaker players get a notice,
             // and their input is kept.
-            if (Main.mUser.m_UserInfo.UserPower < 10000)
+            if (Main.st_UserData.m_UserInfo.UserPower < 10000)
             {
-                Main.mMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(130));
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(130));
                 return;
             }
             StartCoroutine(REQ_addserverchat(pInput.value));
@@ -137,35 +137,35 @@ public class ServerChatting_Window : MonoBehaviour
     {
         // The web controller carries one request at a time, so this waits in 0.1 s steps until it
         // is free.
-        while (Main.mWebCont.isSending())
+        while (Main.st_PHPServerBattle.isSending())
         {
             yield return new WaitForSeconds(.1f);
         }
         WWWForm form = new WWWForm();
         Dictionary<string, string> temp = new Dictionary<string, string>();
         temp.Add("select", "addserverchat");
-        temp.Add("UserID", Main.mUser.m_UserInfo.m_UserID);
+        temp.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
         temp.Add("Channel", m_ChannelNumber.ToString());
         string m = string.Empty;
         // Channel 0 uses a message template without a channel number. Any other channel uses one
         // that has the number.
         if (m_ChannelNumber == 0)
         {
-            m = string.Format(ErrorList.GetErrorText(320), CommonFuctions.GetServerName(Main.mUser.m_ServerNum), Main.mUser.m_UserInfo.m_Name, Message);//Message
+            m = string.Format(ErrorList.GetErrorText(320), CommonFuctions.GetServerName(Main.st_UserData.m_ServerIndex), Main.st_UserData.m_UserInfo.m_Name, Message);//Message
         }
         else
         {
-            m = string.Format(ErrorList.GetErrorText(321), CommonFuctions.GetServerName(Main.mUser.m_ServerNum), m_ChannelNumber, Main.mUser.m_UserInfo.m_Name, Message);//Message
+            m = string.Format(ErrorList.GetErrorText(321), CommonFuctions.GetServerName(Main.st_UserData.m_ServerIndex), m_ChannelNumber, Main.st_UserData.m_UserInfo.m_Name, Message);//Message
         }
         temp.Add("Message",m);
         form.AddField("data", AES256.GetEncryptString(temp));
-        Main.mWebCont.www = new WWW(Main.mWebCont.mUrl, form);
-        Main.mWebCont.SentPacket();
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, form);
+        Main.st_PHPServerBattle.SentPacket();
 
-        yield return Main.mWebCont.www;
+        yield return Main.st_PHPServerBattle.www;
 
-        Main.mWebCont.ReceivePacket();
-        Main.mWebCont.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_addserverchat(string aResults, string aMsg)
@@ -174,7 +174,7 @@ public class ServerChatting_Window : MonoBehaviour
         {
             case "0":
                 {
-                    Main.mMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                     break;
                 }
             case "1":
@@ -195,25 +195,25 @@ public class ServerChatting_Window : MonoBehaviour
 
     IEnumerator REQ_getserverchat()
     {
-        while (Main.mWebCont.isSending())
+        while (Main.st_PHPServerBattle.isSending())
         {
             yield return new WaitForSeconds(.1f);
         }
         WWWForm form = new WWWForm();
         Dictionary<string, string> temp = new Dictionary<string, string>();
         temp.Add("select", "getserverchat");
-        temp.Add("UserID", Main.mUser.m_UserInfo.m_UserID);
+        temp.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
         // Only lines newer than this cursor are asked for.
         temp.Add("LastMessageTime", LastMessageTime.ToString());
         temp.Add("Channel", m_ChannelNumber.ToString());
         form.AddField("data", AES256.GetEncryptString(temp));
-        Main.mWebCont.www = new WWW(Main.mWebCont.mUrl, form);
-        Main.mWebCont.SentPacket();
+        Main.st_PHPServerBattle.www = new WWW(Main.st_PHPServerBattle.m_ServerURL, form);
+        Main.st_PHPServerBattle.SentPacket();
 
-        yield return Main.mWebCont.www;
+        yield return Main.st_PHPServerBattle.www;
 
-        Main.mWebCont.ReceivePacket();
-        Main.mWebCont.ParseDownloadData();
+        Main.st_PHPServerBattle.ReceivePacket();
+        Main.st_PHPServerBattle.ParseDownloadData();
     }
 
     public string RES_getserverchat(string aResults, string aMsg)
@@ -222,7 +222,7 @@ public class ServerChatting_Window : MonoBehaviour
         {
             case "0":
                 {
-                    Main.mMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                     break;
                 }
             case "1":
@@ -253,7 +253,7 @@ public class ServerChatting_Window : MonoBehaviour
                         if (newdata.Time > LastMessageTime)
                         {
                             LastMessageTime = newdata.Time;
-                            Main.mUserInfo.m_LastNorMessageTime = LastMessageTime;
+                            Main.st_RealtimeChatting_Window.m_LastNorMessageTime = LastMessageTime;
                         }
                     }
                     _CheckTimer = CheckTimer;
@@ -269,24 +269,24 @@ public class ServerChatting_Window : MonoBehaviour
     /// </summary>
     public IEnumerator REQ_banchat(string ABan)
     {
-        while (Main.mBanChatWebCont.isSending())
+        while (Main.st_PHPServerLayer.isSending())
         {
             yield return new WaitForSeconds(.1f);
         }
         WWWForm form = new WWWForm();
         Dictionary<string, string> temp = new Dictionary<string, string>();
         temp.Add("select", "banchat");
-        temp.Add("UserID", Main.mUser.m_UserInfo.m_UserID);
+        temp.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
         temp.Add("BanUserID", ABan);
 
         form.AddField("data", AES256.GetEncryptString(temp));
-        Main.mBanChatWebCont.www = new WWW(Main.mBanChatWebCont.mUrl, form);
-        Main.mBanChatWebCont.SentPacket();
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
 
-        yield return Main.mBanChatWebCont.www;
+        yield return Main.st_PHPServerLayer.www;
 
-        Main.mBanChatWebCont.ReceivePacket();
-        Main.mBanChatWebCont.ParseDownloadData();
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
     }
     
     public string RES_banchat(string aResults, string aMsg)
@@ -295,13 +295,13 @@ public class ServerChatting_Window : MonoBehaviour
         {
             case "0":
                 {
-                    Main.mMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                     break;
                 }
             // Result "2" shows a fixed notice instead of a text looked up by id.
             case "2":
                 {
-                    Main.mMessage.Add_Message(GameMessageType.NorMessage, "한번만 가능합니다.");
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "한번만 가능합니다.");
                     break;
                 }
             case "1":
@@ -317,7 +317,7 @@ public class ServerChatting_Window : MonoBehaviour
                     for (int i = 0; i < InvitedList.Length - 1; i++)
                     {
                         string message = string.Format(ErrorList.GetErrorText(267));
-                        Main.mMessage.Add_Message(GameMessageType.NorMessage, message);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, message);
                         CloseWindow();
                     }
                     break;
@@ -335,7 +335,7 @@ public class ServerChatting_Window : MonoBehaviour
             first = false;
             // On the first open, the cursor goes back one day. For example, m_CurTime 100000 gives
             // 100000 - 86400 = 13600. The value goes through an int.
-            LastMessageTime = (int)(Main.m_CurTime - 24 * 60 * 60);
+            LastMessageTime = (int)(Main.m_CurrentServerTime - 24 * 60 * 60);
             StartCoroutine("REQ_getserverchat");
         }        
         gMain.SetActive(true);
@@ -362,7 +362,7 @@ public class ServerChatting_Window : MonoBehaviour
             temp.aObj = cd;
             uireGrid.AddItem(temp, true);
         }
-        if (Main.mRegulationCont.m_AutoScrollToggle.m_isEnable)
+        if (Main.st_ChatWindow.m_AutoScrollToggle.m_isEnable)
         {
             fResetScrollTimer = 1.0f;
         }

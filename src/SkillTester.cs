@@ -13,12 +13,12 @@ public class SkillTester : MonoBehaviour
 	{
 		for( int i=0;i<m_TestMasterHeron.Length;++i )
 		{
-			Main.User.m_AllHeronList.Add( m_TestMasterHeron[i] );
+			Main.st_BattleManager.m_HeronGroup.Add( m_TestMasterHeron[i] );
 		}
 
 		for( int i=0;i<m_TestTargetHeron.Length;++i )
 		{
-			Main.User.m_AllHeronList.Add( m_TestTargetHeron[i] );
+			Main.st_BattleManager.m_HeronGroup.Add( m_TestTargetHeron[i] );
 		}
 	}
 
@@ -31,9 +31,9 @@ public class SkillTester : MonoBehaviour
 			tmpData.m_OriginHeron = m_TestMasterHeron[0];
 			tmpData.m_TargetHeron = m_TestTargetHeron[0];
 			tmpData.m_SkillTable = new SkillTable();
-			tmpData.m_SkillTable = Main.TBM.Find_SKT_Table( 9 );
+			tmpData.m_SkillTable = Main.st_GameTableManager.Find_SKT_Table( 9 );
 			
-			Main.PM.CreateArrow( tmpData );
+			Main.st_ArrowManager.CreateArrow( tmpData );
 		}
 	}
 }

@@ -47,7 +47,7 @@ public class SkyManager : MonoBehaviour
 			m_SkyRe = NGUI_IDManager.FindInID<Renderer>(8004);
 			m_FxSnow = NGUI_IDManager.FindInID<Transform>(8006).gameObject;
 			DateTime now = DateTime.Now;
-			Main.m_SkyManager.SetCurTime(now.Hour);
+			Main.st_SkyManager.SetCurTime(now.Hour);
 			m_LastCheckTime = DateTime.Now;
 			m_FxStarLight = NGUI_IDManager.FindInID<Transform>(8007).gameObject;
 		}
@@ -145,7 +145,7 @@ public class SkyManager : MonoBehaviour
 				{
 					m_AddSkyTime = 60f;
 					DateTime now = DateTime.Now;
-					Main.m_SkyManager.SetCurTime(now.Hour);
+					Main.st_SkyManager.SetCurTime(now.Hour);
 					m_LastCheckTime = DateTime.Now;
 					isInit = true;
 				}

@@ -96,7 +96,7 @@ public class SpecialSummonWindow : MonoBehaviour
 	{
 		
 		yield return new WaitForSeconds(0.01f);
-		Main.m_ASMMgr.InstantSummon(5);
+		Main.st_SummonManager.InstantSummon(5);
 		yield break;
 	}
 	
@@ -110,18 +110,18 @@ public class SpecialSummonWindow : MonoBehaviour
 			return;
 		}
 		// Roster cap grows with title rank: rank 3 gives 200 + 3 = 203 characters.
-		ObscuredInt u_OCnt = 200 + (int)Main.USER_INFO.titleRank;
-		if (Main.USER_DATA.m_CharInven.Count >= u_OCnt)
+		ObscuredInt u_OCnt = 200 + (int)Main.st_UserData.bySlotCount;
+		if (Main.st_CharacterManager.m_CharInven.Count >= u_OCnt)
 		{
-			Main.GAMEROOM.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(124));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(124));
 			// Each failed check also turns the auto toggle off, so Update does not keep retrying a
 			// rejected purchase.
 			this.m_AutoSummonToggle.value = false;
 			return;
 		}
-		if (!Main.USER_INFO.m_JewelController.isEnoughValue(100L))
+		if (!Main.st_UserData.m_JewelController.isEnoughValue(100L))
 		{
-			Main.GAMEROOM.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 			this.m_AutoSummonToggle.value = false;
 			return;
 		}

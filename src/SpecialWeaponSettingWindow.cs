@@ -71,7 +71,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
         myPanelManager.BringIn();
         bOpenWindow = true;
 
-        Main.m_MenuAudio.CloseWindow();
+        Main.st_LobbyBGWindow.CloseWindow();
     }
     private void UpdateCurSpecialWeaponSettingWindow()
     {
@@ -80,7 +80,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
     }
     public void CloseWindow()
     {
-        Main.m_MenuAudio.CloseWindow();
+        Main.st_LobbyBGWindow.CloseWindow();
 
         myPanelManager.Dismiss();
         bOpenWindow = false;
@@ -90,26 +90,26 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
     {
         // While another request is in flight, the coroutine ends without sending, so the click is
         // dropped rather than queued.
-        if (Main.m_Server.isSending() == false)
+        if (Main.st_PHPServerLayer.isSending() == false)
         {
             //////////////////////////////////////////////////
             WWWForm form = new WWWForm();
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("select", "settingspecialweapon");
-            dic.Add("UserID", Main.m_UserManager.m_UserInfo.ForceGamekey);
+            dic.Add("UserID", Main.st_UserData.m_UserInfo.ForceGamekey);
             dic.Add("TargetCharUniqueIndex", m_TargetCharInvenData.UniqueIndex.ToString());
             dic.Add("SelectedWeaponIndex", ST_Setting.Unique.ToString());
 
             form.AddField("data", AES256.GetEncryptString(dic));
 
-            Main.m_Server.www = new WWW(Main.m_Server.urlGameSharePlatform, form);
-            Main.m_Server.SentPacket();
-            yield return Main.m_Server.www;
+            Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+            Main.st_PHPServerLayer.SentPacket();
+            yield return Main.st_PHPServerLayer.www;
             //////////////////////////////////////////////////
-            Main.m_Server.ReceivePacket();
+            Main.st_PHPServerLayer.ReceivePacket();
             // Parsing the download is expected to route the reply to the matching RES_ method
             // below.
-            Main.m_Server.ParseDownloadData();
+            Main.st_PHPServerLayer.ParseDownloadData();
         }
     }
 
@@ -119,7 +119,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
         {
             case "0":       // 파라메터 오류
                 {
-                    Main.gameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 }
                 break;
             case "2":       // DB 오류
@@ -145,9 +145,9 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
                         // count for this table.
                         ST_Setting.Have--;
 
-                        string Text = string.Format(ErrorList.GetErrorText(256), ST_Setting.themeCodeName[Main.m_UserManager.languageIndex_First]);
-                        Main.gameMessage.Add_Message(GameMessageType.NorMessage, Text);
-                        Main.m_UIManager.UpdateCharInfo();
+                        string Text = string.Format(ErrorList.GetErrorText(256), ST_Setting.themeCodeName[Main.st_UserData.m_LanguageIdx]);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, Text);
+                        Main.st_INNWindowManager.UpdateCharInfo();
                         // Reopening rebuilds the list, so a weapon whose Have just reached zero
                         // drops out of it.
                         OpenWindow(m_TargetCharInvenData);
@@ -160,23 +160,23 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
 
     IEnumerator REQ_RemoveSpecialWeapon()
     {
-        if (Main.m_Server.isSending() == false)
+        if (Main.st_PHPServerLayer.isSending() == false)
         {
             //////////////////////////////////////////////////
             WWWForm form = new WWWForm();
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("select", "removespecialweapon");
-            dic.Add("UserID", Main.m_UserManager.m_UserInfo.ForceGamekey);
+            dic.Add("UserID", Main.st_UserData.m_UserInfo.ForceGamekey);
             dic.Add("TargetCharUniqueIndex", m_TargetCharInvenData.UniqueIndex.ToString());
 
             form.AddField("data", AES256.GetEncryptString(dic));
 
-            Main.m_Server.www = new WWW(Main.m_Server.urlGameSharePlatform, form);
-            Main.m_Server.SentPacket();
-            yield return Main.m_Server.www;
+            Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+            Main.st_PHPServerLayer.SentPacket();
+            yield return Main.st_PHPServerLayer.www;
             //////////////////////////////////////////////////
-            Main.m_Server.ReceivePacket();
-            Main.m_Server.ParseDownloadData();
+            Main.st_PHPServerLayer.ReceivePacket();
+            Main.st_PHPServerLayer.ParseDownloadData();
         }
     }
     public string RES_RemoveSpecialWeapon(string ResultCode, string strValues)
@@ -185,7 +185,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
         {
             case "0":       // 파라메터 오류
                 {
-                    Main.gameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 }
                 break;
             case "2":       // DB 오류
@@ -208,12 +208,12 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
                         // The character is looked up by the key in the reply rather than taken
                         // from m_TargetCharInvenData, so the reply decides whose weapon is
                         // cleared.
-                        CharInvenData CID = Main.CharInven.FindInvenChar(CharGamekey);
+                        CharInvenData CID = Main.st_CharacterManager.FindInvenChar(CharGamekey);
                         CID.ParticipatingInSubject = -1;
 
                         int value = int.Parse(data1[i][2]);
                         int SWTGarmekey = int.Parse(data1[i][3]);
-                        SpecialWeaponTable SWT = Main.SpecialWeaponTable.Find_SWT_Table(SWTGarmekey);
+                        SpecialWeaponTable SWT = Main.st_GameTableManager.Find_SWT_Table(SWTGarmekey);
                         // An unknown weapon key leaves every count unchanged, but the character is
                         // still cleared and the jewel value is still applied.
                         if (SWT != null)
@@ -222,13 +222,13 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
                         }
                         // The reply value replaces the jewel total outright rather than being
                         // added to it.
-                        Main.m_UserManager.m_JewelController.SetValue(value);
+                        Main.st_UserData.m_JewelController.SetValue(value);
 
                         // The message names ST_Remove, the table passed to the remove button, not
                         // the table found from the reply.
-                        string Text = string.Format(ErrorList.GetErrorText(257), ST_Remove.themeCodeName[Main.m_UserManager.languageIndex_First]);
-                        Main.gameMessage.Add_Message(GameMessageType.NorMessage, Text);
-                        Main.m_UIManager.UpdateCharInfo();
+                        string Text = string.Format(ErrorList.GetErrorText(257), ST_Remove.themeCodeName[Main.st_UserData.m_LanguageIdx]);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, Text);
+                        Main.st_INNWindowManager.UpdateCharInfo();
                         OpenWindow(m_TargetCharInvenData);
                     }
                 }
@@ -242,7 +242,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
         {
             case "0":       // 파라메터 오류
                 {
-                    Main.gameMessage.Add_Message(GameMessageType.NorMessage, string.Empty);
+                    Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
                 }
                 break;
             case "2":       // DB 오류
@@ -261,11 +261,11 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
                     {
                         // The gold in field 3 replaces the current total.
                         long gold = long.Parse(data1[i][3]);
-                        Main.m_UserManager.m_GoldController.SetValue(gold);
+                        Main.st_UserData.m_GoldController.SetValue(gold);
                         m_TargetCharInvenData.ParticipatingInSubject = int.Parse(data1[i][2]);
 
                         string Text = string.Format(ErrorList.GetErrorText(258));
-                        Main.gameMessage.Add_Message(GameMessageType.NorMessage, Text);
+                        Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, Text);
 
                         OpenWindow(m_TargetCharInvenData);
                     }
@@ -334,9 +334,9 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
 
         //////////////////////////////////////////////////
         // CurWeapon
-        for (int i = 0; i < Main.SpecialWeaponTable.m_SWT.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_SWT.Length; ++i)
         {
-            SpecialWeaponTable SWT = Main.SpecialWeaponTable.m_SWT[i];
+            SpecialWeaponTable SWT = Main.st_GameTableManager.m_SWT[i];
 
             // TargetMatchClassKind
             if (SWT.targetJobClassKind != m_TargetCharInvenData.Data.ClassKind)
@@ -348,9 +348,9 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
             }
         }
         // OtherClassWeapon
-        for (int i = 0; i < Main.SpecialWeaponTable.m_SWT.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_SWT.Length; ++i)
         {
-            SpecialWeaponTable SWT = Main.SpecialWeaponTable.m_SWT[i];
+            SpecialWeaponTable SWT = Main.st_GameTableManager.m_SWT[i];
 
             // TargetMatchClassKind
             if (SWT.targetJobClassKind == m_TargetCharInvenData.Data.ClassKind)
@@ -422,9 +422,9 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
             return;
 
         string[] data0 = ValueString.Split('|');
-        for (int i = 0; i < Main.SpecialWeaponTable.m_SWT.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_SWT.Length; ++i)
         {
-            SpecialWeaponTable SWT = Main.SpecialWeaponTable.m_SWT[i];
+            SpecialWeaponTable SWT = Main.st_GameTableManager.m_SWT[i];
             if (SWT != null)
             {
                 SWT.refreshPercent = float.Parse(data0[i]);
@@ -437,9 +437,9 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
             return;
 
         string[] data0 = ValueString.Split(',');
-        for (int i = 0; i < Main.SpecialWeaponTable.m_SWT.Length; ++i)
+        for (int i = 0; i < Main.st_GameTableManager.m_SWT.Length; ++i)
         {
-            SpecialWeaponTable SWT = Main.SpecialWeaponTable.m_SWT[i];
+            SpecialWeaponTable SWT = Main.st_GameTableManager.m_SWT[i];
             if (SWT != null)
             {
                 // An empty entry keeps the current count, so a position can be skipped without

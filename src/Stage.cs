@@ -56,7 +56,7 @@ public class Stage : MonoBehaviour
 		// The next stage is the current index plus one. m_CurSST must be set, and the result is
 		// null when the table has no such stage.
 		int iNextSTIndex = m_CurSST.StageIndex + 1;
-		StageStateTable sst = Main.m_TableServer.Find_SST_Table(iNextSTIndex);
+		StageStateTable sst = Main.st_GameTableManager.Find_SST_Table(iNextSTIndex);
 		return sst;
 	}
 
@@ -66,29 +66,29 @@ public class Stage : MonoBehaviour
 		{
 			// Stages below 8000 need a world map entry for StageIndex / 10. A missing entry, or a
 			// map ID above 419, blocks entry with the same message.
-			WorldMapTable t_PreWMT = Main.m_TableServer.Find_WMT_Table(a_SST.StageIndex/10);
+			WorldMapTable t_PreWMT = Main.st_GameTableManager.Find_WMT_Table(a_SST.StageIndex/10);
 			if(t_PreWMT != null && t_PreWMT.m_WorldMapID > 419)
 			{
-				Main.m_MessagePopupSystem.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(141));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(141));
 				return false;
 			}
 
 			if(t_PreWMT == null)
 			{
-				Main.m_MessagePopupSystem.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(141));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(141));
 				return false;
 			}
 		}
 
-		if(Main.m_UserInfoSystem.m_RaidTicketController.isEnoughValue(a_SST.RaidTicketCount) == false)
+		if(Main.st_UserData.m_RaidTicketController.isEnoughValue(a_SST.RaidTicketCount) == false)
 		{
-			Main.m_MessagePopupSystem.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(128));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(128));
 			return false;
 		}
 		// Entry also needs at least one free inventory slot.
-		if (Main.m_MyCharInvenSystem.GetiEmptySpace() <= 0)
+		if (Main.st_MaterialItemManager.GetiEmptySpace() <= 0)
 		{
-			Main.m_MessagePopupSystem.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(142));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(142));
 			return false;	
 		}		
 		return true;
@@ -97,7 +97,7 @@ public class Stage : MonoBehaviour
 	public void OpenStage(StageStateTable ss)
 	{
 		m_CurSST = ss;
-		Main.m_LobbySystem.SetState(LOBBYSTATE.STAGE);
+		Main.st_Lobby.SetState(LOBBYSTATE.STAGE);
 	}
 
 	bool m_IsIntroCameraSetting = false;
@@ -119,7 +119,7 @@ public class Stage : MonoBehaviour
 
 	public void Clear()
 	{
-		Main.m_MyGroupInfo.Reset();
+		Main.st_BattleManager.Reset();
 
 		// The time scale is put back to 1 because PLAYING leaves it at 0.3 while a result shows in
 		// slow motion.
@@ -141,7 +141,7 @@ public class Stage : MonoBehaviour
 	IEnumerator SpawnAllyGroup()
 	{
 		m_bAllySummon = false;
-		for (int group = 0; group < Main.m_MyGroupInfo.iCurGroupCnt; group++)
+		for (int group = 0; group < Main.st_BattleManager.m_iCurAllyGroup; group++)
 		{
 			for (int charIndex = 0; charIndex < 4; charIndex++)
 			{
@@ -149,16 +149,16 @@ public class Stage : MonoBehaviour
 				// links the skill button and state window.
 				int index = group * 4 + charIndex;
 
-				CharInvenData heroData = Main.m_MyGroupInfo.m_AllyCharsList[index];
+				CharInvenData heroData = Main.st_BattleManager.m_AllyCharsList[index];
 				
 				// The comparison reads indices 0 to charIndex without adding the group offset, so
 				// it only looks at the first group's entries.
 				for (int i = 0; i < charIndex; i++)
 				{
 					// 중복 영웅 체크
-					if (Main.m_MyGroupInfo.m_AllyCharsList[i] != null &&
-						Main.m_MyGroupInfo.m_AllyCharsList[charIndex] != null &&
-						Main.m_MyGroupInfo.m_AllyCharsList[i].nCharTableIndex == Main.m_MyGroupInfo.m_AllyCharsList[charIndex].nCharTableIndex)
+					if (Main.st_BattleManager.m_AllyCharsList[i] != null &&
+						Main.st_BattleManager.m_AllyCharsList[charIndex] != null &&
+						Main.st_BattleManager.m_AllyCharsList[i].nCharTableIndex == Main.st_BattleManager.m_AllyCharsList[charIndex].nCharTableIndex)
 					{
 						heroData = null;						
 					}
@@ -174,41 +174,41 @@ public class Stage : MonoBehaviour
 						heroData.nCharTableIndex = 157;
 						heroData.nGrade = 57767;
 						heroData.nLevel = 5;
-						heroData.myChartTable = Main.m_TableServer.Find_CHT_Table(heroData.nCharTableIndex);
+						heroData.myChartTable = Main.st_GameTableManager.Find_CHT_Table(heroData.nCharTableIndex);
 					}
 					if (charIndex == 1)
 					{
 						heroData.nCharTableIndex = 105;
 						heroData.nGrade = 57767;
 						heroData.nLevel = 5;
-						heroData.myChartTable = Main.m_TableServer.Find_CHT_Table(heroData.nCharTableIndex);
+						heroData.myChartTable = Main.st_GameTableManager.Find_CHT_Table(heroData.nCharTableIndex);
 					}
 					if (charIndex == 2)
 					{
 						heroData.nCharTableIndex = 41;
 						heroData.nGrade = 57767;
 						heroData.nLevel = 5;
-						heroData.myChartTable = Main.m_TableServer.Find_CHT_Table(heroData.nCharTableIndex);
+						heroData.myChartTable = Main.st_GameTableManager.Find_CHT_Table(heroData.nCharTableIndex);
 					}
 					if (charIndex == 3)
 					{
 						heroData.nCharTableIndex = 100;
 						heroData.nGrade = 57767;
 						heroData.nLevel = 5;
-						heroData.myChartTable = Main.m_TableServer.Find_CHT_Table(heroData.nCharTableIndex);
+						heroData.myChartTable = Main.st_GameTableManager.Find_CHT_Table(heroData.nCharTableIndex);
 					}
 				}
 
 				if ( heroData != null )
 				{
-					Heron heron = Main.m_MyGroupInfo.AddChar(heroData, true, group, false);
-					Main.m_BattleUISystem.LinkAllySkillBtn(heron, index);
-					Main.m_BattleUISystem.LinkAllyStateWindow(heron, index);
+					Heron heron = Main.st_BattleManager.AddChar(heroData, true, group, false);
+					Main.st_StageWindowManager.LinkAllySkillBtn(heron, index);
+					Main.st_StageWindowManager.LinkAllyStateWindow(heron, index);
 
 					if(group == 0)
 					{
-						Main.m_BattleRoomUI.LinkStateWindow(heron, charIndex);
-						Main.m_StageUISystem.LinkStateWindow(heron, charIndex);
+						Main.st_StageResultWindow.LinkStateWindow(heron, charIndex);
+						Main.st_DayDungeonResultWindow.LinkStateWindow(heron, charIndex);
 					}
 
 					// Allies appear half a second apart. Empty slots add no delay.
@@ -216,20 +216,20 @@ public class Stage : MonoBehaviour
 				}
 				else
 				{
-					Main.m_BattleUISystem.LinkAllySkillBtn(null, index);
-					Main.m_BattleUISystem.LinkAllyStateWindow(null, index);
+					Main.st_StageWindowManager.LinkAllySkillBtn(null, index);
+					Main.st_StageWindowManager.LinkAllyStateWindow(null, index);
 
 					if(group == 0)
 					{
-						Main.m_BattleRoomUI.LinkStateWindow(null, charIndex);
-						Main.m_StageUISystem.LinkStateWindow(null, charIndex);							
+						Main.st_StageResultWindow.LinkStateWindow(null, charIndex);
+						Main.st_DayDungeonResultWindow.LinkStateWindow(null, charIndex);							
 					}
 				}
 			}
 
 			//Princess Skill
-			if( (Main.m_Stage.m_StageType == StageType.LogBridge)
-			  || (Main.m_Stage.m_StageType == StageType.PVP)
+			if( (Main.st_Stage.m_StageType == StageType.LogBridge)
+			  || (Main.st_Stage.m_StageType == StageType.PVP)
 			  )
 			{
 				//LogBridge, PVP는 Princess Skill 사용 안함.
@@ -239,20 +239,20 @@ public class Stage : MonoBehaviour
 				MaterialMixTable mtPrincess = null;
 				if(m_CurSST.StageIndex == 10000)
 				{
-					mtPrincess = Main.m_TableServer.Find_MIX_Table(92);
-					Main.m_BattleUISystem.InitAllyPrincessSkill(mtPrincess, group);
+					mtPrincess = Main.st_GameTableManager.Find_MIX_Table(92);
+					Main.st_StageWindowManager.InitAllyPrincessSkill(mtPrincess, group);
 				}
 				else
 				{
-					mtPrincess = Main.m_TableServer.Find_PartMaxMIX_Table(true, group, ArmyType.Princess, 0);
-					Main.m_BattleUISystem.InitAllyPrincessSkill(mtPrincess, group);
+					mtPrincess = Main.st_GameTableManager.Find_PartMaxMIX_Table(true, group, ArmyType.Princess, 0);
+					Main.st_StageWindowManager.InitAllyPrincessSkill(mtPrincess, group);
 
 					if(group == 0)
 					{
 						// The princess added as a character comes from m_iRiskPrincessID and
 						// belongs only to group 0.
-						mtPrincess = Main.m_TableServer.Find_MIX_Table(Main.m_MyArmyInfo.m_iRiskPrincessID);
-						CharTable rct = Main.m_TableServer.Find_CHT_Table(mtPrincess.chtNum);
+						mtPrincess = Main.st_GameTableManager.Find_MIX_Table(Main.st_CharacterManager.dbPrincessCustume);
+						CharTable rct = Main.st_GameTableManager.Find_CHT_Table(mtPrincess.chtNum);
 						if(rct != null)
 						{
 							CharInvenData princessData = new CharInvenData();
@@ -261,27 +261,27 @@ public class Stage : MonoBehaviour
 							princessData.nScore = -1;
 							princessData.myChartTable = rct;
 
-							Main.m_MyGroupInfo.AddChar(princessData, true, 0, false);
+							Main.st_BattleManager.AddChar(princessData, true, 0, false);
 						}
 					}
 				}
 			}
 
 			// Pets always join group 0, whichever group they belong to.
-			PetTable myPet = Main.m_TableServer.Find_PET_Table(Main.m_MyGroupInfo.m_pets[group]);
+			PetTable myPet = Main.st_GameTableManager.Find_PET_Table(Main.st_BattleManager.m_EnemyPetID[group]);
 			if(myPet != null)
 			{
-				CharTable ct = Main.m_TableServer.Find_CHT_Table(myPet.monsterTableId);
+				CharTable ct = Main.st_GameTableManager.Find_CHT_Table(myPet.monsterTableId);
 
 				if(ct != null)
 				{
 					CharInvenData petData = new CharInvenData();
 					petData.nCharTableIndex = ct.m_IDX;
-					petData.nGrade = (int)Main.m_MyGroupInfo.m_arrPetGrade[group];
+					petData.nGrade = (int)Main.st_BattleManager.m_arrPetGrade[group];
 					petData.nScore = -1;
 					petData.myChartTable = ct;
 					petData.myPetTable = myPet;
-					Main.m_MyGroupInfo.AddChar(petData, true, 0, false);
+					Main.st_BattleManager.AddChar(petData, true, 0, false);
 				}
 			}
 		}
@@ -295,60 +295,60 @@ public class Stage : MonoBehaviour
 	{
 		// Guard so that a PvP or LogBridge enemy team is spawned only once per READY.
 		// m_bEnemySummon is reset to false in READY.
-		if( !m_bEnemySummon && Main.m_MyGroupInfo.m_fCurAllyFrontLine >= 0 )
+		if( !m_bEnemySummon && Main.st_BattleManager.m_fCurAllyFrontLine >= 0 )
 		{
 			//적군 패치
 
 			m_bEnemySummon = false;
-			for (int group = 0; group < Main.m_MyGroupInfo.iEnemyGroupCount; group++)
+			for (int group = 0; group < Main.st_BattleManager.m_iCurEnemyGroup; group++)
 			{
 				for (int charIndex = 0; charIndex < 4; charIndex++)
 				{
 					int index = group * 4 + charIndex;
 
-					CharInvenData heroData = Main.m_MyGroupInfo.m_EnemyCharsList[index];
+					CharInvenData heroData = Main.st_BattleManager.m_EnemyCharsList[index];
 
 					for (int i = 0; i < charIndex; i++)
 					{
 						// 중복 영웅 체크
-						if (Main.m_MyGroupInfo.m_EnemyCharsList[i] != null &&
-							Main.m_MyGroupInfo.m_EnemyCharsList[charIndex] != null &&
-							Main.m_MyGroupInfo.m_EnemyCharsList[i].nCharTableIndex == Main.m_MyGroupInfo.m_EnemyCharsList[charIndex].nCharTableIndex)
+						if (Main.st_BattleManager.m_EnemyCharsList[i] != null &&
+							Main.st_BattleManager.m_EnemyCharsList[charIndex] != null &&
+							Main.st_BattleManager.m_EnemyCharsList[i].nCharTableIndex == Main.st_BattleManager.m_EnemyCharsList[charIndex].nCharTableIndex)
 						{
 							heroData = null;
 						}
 					}
 					if ( heroData != null )
 					{
-						Heron heron = Main.m_MyGroupInfo.AddChar(heroData, false, group, false);
-						Main.m_BattleUISystem.LinkEnemySkillBtn(heron, index);
-						Main.m_BattleUISystem.LinkEnemyStateWindow(heron, index);
+						Heron heron = Main.st_BattleManager.AddChar(heroData, false, group, false);
+						Main.st_StageWindowManager.LinkEnemySkillBtn(heron, index);
+						Main.st_StageWindowManager.LinkEnemyStateWindow(heron, index);
 						yield return new WaitForSeconds(0.1f);
 					}
 					else
 					{
-						Main.m_BattleUISystem.LinkEnemySkillBtn(null, index);
-						Main.m_BattleUISystem.LinkEnemyStateWindow(null, index);
+						Main.st_StageWindowManager.LinkEnemySkillBtn(null, index);
+						Main.st_StageWindowManager.LinkEnemyStateWindow(null, index);
 					}
 				}
 				
 				// 싸울 때 적군 패치 
-				MaterialMixTable mtPrincess = Main.m_TableServer.Find_PartMaxMIX_Table(false, group, ArmyType.Princess, 0);
-				Main.m_BattleUISystem.InitEnemyPrincessSkill(mtPrincess);
+				MaterialMixTable mtPrincess = Main.st_GameTableManager.Find_PartMaxMIX_Table(false, group, ArmyType.Princess, 0);
+				Main.st_StageWindowManager.InitEnemyPrincessSkill(mtPrincess);
 
 				//펫 스포닝
-				PetTable enemyPet = Main.m_TableServer.Find_PET_Table(Main.m_MyGroupInfo.m_pets[group + 4]);
+				PetTable enemyPet = Main.st_GameTableManager.Find_PET_Table(Main.st_BattleManager.m_EnemyPetID[group + 4]);
 				if(enemyPet != null)
 				{
-					CharTable ect = Main.m_TableServer.Find_CHT_Table(enemyPet.monsterTableId);
+					CharTable ect = Main.st_GameTableManager.Find_CHT_Table(enemyPet.monsterTableId);
 					if(ect != null)
 					{
 						CharInvenData epetData = new CharInvenData();
 						epetData.nCharTableIndex = ect.m_IDX;
-						epetData.nGrade = (int)Main.m_MyGroupInfo.m_arrPetGrade[group + 4];
+						epetData.nGrade = (int)Main.st_BattleManager.m_arrPetGrade[group + 4];
 						epetData.nScore = -1;
 						epetData.myChartTable = ect;
-						Main.m_MyGroupInfo.AddChar(epetData, false, 0, false);
+						Main.st_BattleManager.AddChar(epetData, false, 0, false);
 					}
 				}
 			}
@@ -360,61 +360,61 @@ public class Stage : MonoBehaviour
 	#region private IEnumerator SpawnLogbridgeEnemyGroup()
 	IEnumerator SpawnLogbridgeEnemyGroup()
 	{
-		if( !m_bEnemySummon && Main.m_MyGroupInfo.m_fCurAllyFrontLine >= 0 )
+		if( !m_bEnemySummon && Main.st_BattleManager.m_fCurAllyFrontLine >= 0 )
 		{
 			//적군 패치
 
 			m_bEnemySummon = false;
-			for (int group = 0; group < Main.m_MyGroupInfo.iEnemyGroupCount; group++)
+			for (int group = 0; group < Main.st_BattleManager.m_iCurEnemyGroup; group++)
 			{
 				for (int charIndex = 0; charIndex < 4; charIndex++)
 				{
 					int index = group * 4 + charIndex;
 
-					CharInvenData heroData = Main.m_MyGroupInfo.m_EnemyCharsList[index];
+					CharInvenData heroData = Main.st_BattleManager.m_EnemyCharsList[index];
 
 					for (int i = 0; i < charIndex; i++)
 					{
 						// 중복 영웅 체크
-						if (Main.m_MyGroupInfo.m_EnemyCharsList[i] != null &&
-							Main.m_MyGroupInfo.m_EnemyCharsList[charIndex] != null &&
-							Main.m_MyGroupInfo.m_EnemyCharsList[i].nCharTableIndex == Main.m_MyGroupInfo.m_EnemyCharsList[charIndex].nCharTableIndex)
+						if (Main.st_BattleManager.m_EnemyCharsList[i] != null &&
+							Main.st_BattleManager.m_EnemyCharsList[charIndex] != null &&
+							Main.st_BattleManager.m_EnemyCharsList[i].nCharTableIndex == Main.st_BattleManager.m_EnemyCharsList[charIndex].nCharTableIndex)
 						{
 							heroData = null;
 						}
 					}
 					if ( heroData != null )
 					{
-						Heron heron = Main.m_MyGroupInfo.AddChar(heroData, false, group, false);
-						Main.m_BattleUISystem.LinkEnemySkillBtn(heron, index);
-						Main.m_BattleUISystem.LinkEnemyStateWindow(heron, index);
+						Heron heron = Main.st_BattleManager.AddChar(heroData, false, group, false);
+						Main.st_StageWindowManager.LinkEnemySkillBtn(heron, index);
+						Main.st_StageWindowManager.LinkEnemyStateWindow(heron, index);
 						yield return new WaitForSeconds(0.1f);
 					}
 					else
 					{
-						Main.m_BattleUISystem.LinkEnemySkillBtn(null, index);
-						Main.m_BattleUISystem.LinkEnemyStateWindow(null, index);
+						Main.st_StageWindowManager.LinkEnemySkillBtn(null, index);
+						Main.st_StageWindowManager.LinkEnemyStateWindow(null, index);
 					}
 				}
 				
 				// 싸울 때 적군 패치 
-				MaterialMixTable mtPrincess = Main.m_TableServer.Find_PartMaxMIX_Table(false, group, ArmyType.Princess, 0);
-				Main.m_BattleUISystem.InitEnemyPrincessSkill(mtPrincess);
+				MaterialMixTable mtPrincess = Main.st_GameTableManager.Find_PartMaxMIX_Table(false, group, ArmyType.Princess, 0);
+				Main.st_StageWindowManager.InitEnemyPrincessSkill(mtPrincess);
 
 				//펫 스포닝
-				PetTable enemyPet = Main.m_TableServer.Find_PET_Table(Main.m_MyGroupInfo.m_pets[group + 4]);
+				PetTable enemyPet = Main.st_GameTableManager.Find_PET_Table(Main.st_BattleManager.m_EnemyPetID[group + 4]);
 				if(enemyPet != null)
 				{
-					CharTable ect = Main.m_TableServer.Find_CHT_Table(enemyPet.monsterTableId);
+					CharTable ect = Main.st_GameTableManager.Find_CHT_Table(enemyPet.monsterTableId);
 					if(ect != null)
 					{
 						CharInvenData epetData = new CharInvenData();
 						epetData.nCharTableIndex = ect.m_IDX;
-						epetData.nGrade = (int)Main.m_MyGroupInfo.m_arrPetGrade[group + 4];
+						epetData.nGrade = (int)Main.st_BattleManager.m_arrPetGrade[group + 4];
 						epetData.nScore = -1;
 						epetData.myChartTable = ect;
 
-						Main.m_MyGroupInfo.AddChar(epetData, false, 0, false);
+						Main.st_BattleManager.AddChar(epetData, false, 0, false);
 					}
 				}
 			}
@@ -426,13 +426,13 @@ public class Stage : MonoBehaviour
 	#region private IEnumerator SpawnTestTowerEnemy()
 	IEnumerator SpawnTestTowerEnemy()
 	{
-		if (!m_bEnemySummon && Main.m_MyGroupInfo.m_fCurAllyFrontLine >= 0)	
+		if (!m_bEnemySummon && Main.st_BattleManager.m_fCurAllyFrontLine >= 0)	
 		{
-			MonsterGroupTable MGT = Main.m_TableServer.Find_MGT_Table(m_CurSST.GroupID);	//리스트
+			MonsterGroupTable MGT = Main.st_GameTableManager.Find_MGT_Table(m_CurSST.GroupID);	//리스트
 
 			// Each enemy group opens after another 1900 units of front line. For example, a front
 			// line of 3800 gives groupIndex 2, so the third entry of m_lGroup is spawned.
-			int groupIndex = (int)(Main.m_MyGroupInfo.m_fCurAllyFrontLine / 1900f);
+			int groupIndex = (int)(Main.st_BattleManager.m_fCurAllyFrontLine / 1900f);
 
 			if (groupIndex > m_iCurGroupIndex)
 			{
@@ -447,7 +447,7 @@ public class Stage : MonoBehaviour
 					MGTLine groupInfo = MGT.m_lGroup[m_iCurGroupIndex];
 					if (groupInfo.m_lMonsterTID.Count > 0)
 					{
-						Main.m_BattleUISystem.ShowWave(m_iCurGroupIndex + 1);
+						Main.st_StageWindowManager.ShowWave(m_iCurGroupIndex + 1);
 						for (int alpha = 0; alpha < groupInfo.m_lMonsterTID.Count; ++alpha)
 						{
 							yield return new WaitForSeconds(0.5f);
@@ -456,19 +456,19 @@ public class Stage : MonoBehaviour
 							if (groupInfo.m_bBoss && !m_bShownBossWarning_UI)
 							{
 								m_bShownBossWarning_UI = true;
-								Main.m_BattleUISystem.OpenBossWarning();
+								Main.st_StageWindowManager.OpenBossWarning();
 								yield return new WaitForSeconds(3.2f);
 
-								Main.m_BattleUISystem.CloseBossWarning();
+								Main.st_StageWindowManager.CloseBossWarning();
 							}
 
 							// In Raid, every monster in a group is replaced by the current raid
 							// boss.
 							if (m_StageType == StageType.Raid)
 							{
-								iMonster_TID = Main.m_RaidSystem.m_CurRaidBossTable.Boss_TID;
+								iMonster_TID = Main.st_DefenseTownWindow.m_CurRaidBossTable.Boss_TID;
 							}
-							CharTable ct = Main.m_TableServer.Find_CHT_Table(iMonster_TID);
+							CharTable ct = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 							if (ct != null)
 							{
 								CharInvenData heroData = new CharInvenData();
@@ -477,7 +477,7 @@ public class Stage : MonoBehaviour
 								heroData.nScore = -1;
 								heroData.myChartTable = ct;
 
-								Main.m_MyGroupInfo.AddChar(heroData, false, 0, groupInfo.m_bBoss);
+								Main.st_BattleManager.AddChar(heroData, false, 0, groupInfo.m_bBoss);
 							}
 						}
 						if (groupInfo.m_bBoss)
@@ -498,35 +498,35 @@ public class Stage : MonoBehaviour
 	#region private IEnumerator SpawnEnemy()
 	IEnumerator SpawnEnemy()
 	{
-		if (!m_bEnemySummon && Main.m_MyGroupInfo.m_fCurAllyFrontLine >= 0)
+		if (!m_bEnemySummon && Main.st_BattleManager.m_fCurAllyFrontLine >= 0)
 		{
 			if(m_CurSST.StageIndex == 10000)
 			{
 				if (m_bFirstArena == true)
 				{
-					Main.m_BattleUISystem.ShowIntroTip(0);
+					Main.st_StageWindowManager.ShowIntroTip(0);
 					m_bFirstArena = false;
 				}
 			}
 
-			MonsterGroupTable MGT = Main.m_TableServer.Find_MGT_Table(m_CurSST.GroupID);	//리스트
+			MonsterGroupTable MGT = Main.st_GameTableManager.Find_MGT_Table(m_CurSST.GroupID);	//리스트
 			
 			int groupIndex = 0;
 
-			if(Main.m_Stage.m_StageType == StageType.Raid)
+			if(Main.st_Stage.m_StageType == StageType.Raid)
 			{
 				// In Raid, groups open every 500 units, shifted down by one. A front line of 1200
 				// gives 2 - 1 = 1. Below 500 the result is -1, which is not greater than the
 				// starting m_iCurGroupIndex of -1, so nothing spawns yet.
-				groupIndex = (int)(Main.m_MyGroupInfo.m_fCurAllyFrontLine / 500f)-1;
+				groupIndex = (int)(Main.st_BattleManager.m_fCurAllyFrontLine / 500f)-1;
 			}
-			else if(Main.m_Stage.m_StageType == StageType.DayDungeon)
+			else if(Main.st_Stage.m_StageType == StageType.DayDungeon)
 			{
-				groupIndex = (int)(Main.m_MyGroupInfo.m_fCurAllyFrontLine / 500f)-1;
+				groupIndex = (int)(Main.st_BattleManager.m_fCurAllyFrontLine / 500f)-1;
 			}
 			else
 			{
-				groupIndex = (int)(Main.m_MyGroupInfo.m_fCurAllyFrontLine / 1900f);
+				groupIndex = (int)(Main.st_BattleManager.m_fCurAllyFrontLine / 1900f);
 			}
 			
 			// A group spawns only once, when the front line first reaches it. m_iCurGroupIndex
@@ -547,7 +547,7 @@ public class Stage : MonoBehaviour
 					MGTLine groupInfo = MGT.m_lGroup[m_iCurGroupIndex];
 					if(groupInfo.m_lMonsterTID.Count > 0)
 					{
-						Main.m_BattleUISystem.ShowWave(m_iCurGroupIndex + 1);
+						Main.st_StageWindowManager.ShowWave(m_iCurGroupIndex + 1);
 						for (int alpha = 0; alpha < groupInfo.m_lMonsterTID.Count; ++alpha)
 						{
 							yield return new WaitForSeconds(0.5f);
@@ -558,39 +558,39 @@ public class Stage : MonoBehaviour
 							{
 								m_bShownBossWarning_UI = true;
 
-								Main.m_BattleUISystem.OpenBossWarning();
+								Main.st_StageWindowManager.OpenBossWarning();
 								yield return new WaitForSeconds(3.2f);
 
-								Main.m_BattleUISystem.CloseBossWarning();
+								Main.st_StageWindowManager.CloseBossWarning();
 							}
 
 							if (m_StageType == StageType.Raid)
 							{
-								iMonster_TID = Main.m_RaidSystem.m_CurRaidBossTable.Boss_TID;
+								iMonster_TID = Main.st_DefenseTownWindow.m_CurRaidBossTable.Boss_TID;
 							}
 							if (m_StageType == StageType.Normal)
 							{
 								if(m_CurSST.StageIndex >= 390 && m_CurSST.StageIndex <= 399)
 								{
-									CharTable ct_temp = Main.m_TableServer.Find_CHT_Table(iMonster_TID);
+									CharTable ct_temp = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 									if(ct_temp.m_Types[3] != -1)
 										iMonster_TID = 156;
 								}
 								if(m_CurSST.StageIndex == 289 && m_CurSST.StageIndex == 349)
 								{
-									CharTable ct_temp = Main.m_TableServer.Find_CHT_Table(iMonster_TID);
+									CharTable ct_temp = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 									if(ct_temp.m_Types[3] != -1)
 										iMonster_TID = 155;
 								}
 							}
 							if(m_CurSST.StageIndex == 10000 && groupInfo.m_bBoss == true)
 							{
-								CharTable ct_temp = Main.m_TableServer.Find_CHT_Table(iMonster_TID);
+								CharTable ct_temp = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 								if(ct_temp.m_Types[3] != -1)
 									iMonster_TID = 155;
 							}
 
-							CharTable ct = Main.m_TableServer.Find_CHT_Table(iMonster_TID);
+							CharTable ct = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 							if(ct != null)
 							{
 								CharInvenData heroData = new CharInvenData();
@@ -599,7 +599,7 @@ public class Stage : MonoBehaviour
 								heroData.nScore = -1;
 								heroData.myChartTable = ct;
 
-								Main.m_MyGroupInfo.AddChar(heroData, false, 0, groupInfo.m_bBoss);
+								Main.st_BattleManager.AddChar(heroData, false, 0, groupInfo.m_bBoss);
 							}
 						}
 						// A boss group ends summoning, even if later groups exist in the table.
@@ -621,19 +621,19 @@ public class Stage : MonoBehaviour
 	#region private IEnumerator SpawnInfinityEnemy()
 	IEnumerator SpawnInfinityEnemy()
 	{
-		if (!m_bEnemySummon && Main.m_MyGroupInfo.m_fCurAllyFrontLine >= 0)
+		if (!m_bEnemySummon && Main.st_BattleManager.m_fCurAllyFrontLine >= 0)
 		{
 			m_bEnemySummon = false;
 
 			// 만약 적 그룹이 모두 죽었다면
-			if(Main.m_MyGroupInfo.isAliveGroup(false) == false)
+			if(Main.st_BattleManager.isAliveGroup(false) == false)
 			{
 				// 보스의 갯수를 올려준다.
-				Main.m_InfinityDungeonSystem.m_InfinityDungeonBossData.iBossCount++;
+				Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.iBossCount++;
 
 				// The boss is looked up before the ID moves on, so the current m_iBossTID is the
 				// one spawned in this wave.
-				CharTable temp_ct_1 = Main.m_TableServer.Find_CHT_Table(m_iBossTID);
+				CharTable temp_ct_1 = Main.st_GameTableManager.Find_CHT_Table(m_iBossTID);
 
 				// Boss IDs cycle through 141 to 154, then 174 to 178, then start again at 141.
 				// After 154 the next boss is 174, and after 178 it is 141. READY resets the cycle
@@ -655,14 +655,14 @@ public class Stage : MonoBehaviour
 					heroData.nScore = -1;
 					heroData.myChartTable = temp_ct_1;
 
-					Main.m_MyGroupInfo.AddChar(heroData, false, 0, false);
+					Main.st_BattleManager.AddChar(heroData, false, 0, false);
 				}
 
 				// Each Infinity wave adds the boss plus four of the same minion, spawned one
 				// second apart.
 				for (int zIndex = 0; zIndex < 4; zIndex++)
 				{		
-					CharTable temp_ct_2 = Main.m_TableServer.Find_CHT_Table(128);
+					CharTable temp_ct_2 = Main.st_GameTableManager.Find_CHT_Table(128);
 
 					if(temp_ct_2 != null)
 					{
@@ -673,7 +673,7 @@ public class Stage : MonoBehaviour
 						heroData.nScore = -1;
 						heroData.myChartTable = temp_ct_2;
 
-						Main.m_MyGroupInfo.AddChar(heroData, false, 0, false);
+						Main.st_BattleManager.AddChar(heroData, false, 0, false);
 					}
 
 					yield return new WaitForSeconds(1);
@@ -715,53 +715,53 @@ public class Stage : MonoBehaviour
 
 						m_iBossTID = 141;
 
-						Main.m_BattleUISystem.ResetBossSkill();
+						Main.st_StageWindowManager.ResetBossSkill();
 						m_bShownBossWarning_UI = false;
-						Main.m_GoldPanelSystem.ShowGoldPanel(false);
-						Main.m_BattleUISystem.CloseBossWarning();
-						Main.m_BattleUISystem.HideStageIntro();
-						Main.m_SpirtBall.CloseWindow();
-						Main.m_AdventureBuffSystem.SetUI(m_StageType);
-						Main.m_GA.LogScreen("Battle");
+						Main.st_LobbyWindowManager.ShowGoldPanel(false);
+						Main.st_StageWindowManager.CloseBossWarning();
+						Main.st_StageWindowManager.HideStageIntro();
+						Main.st_UsePotionWindow.CloseWindow();
+						Main.st_AutoWindow.SetUI(m_StageType);
+						Main.st_googleAnalytics.LogScreen("Battle");
 
-						if( (Main.m_Stage.m_StageType == StageType.Azit) 
-						  || (Main.m_Stage.m_StageType == StageType.ServerBattle) 
-						  || (Main.m_Stage.m_StageType == StageType.PrivateAzit) 
-						  || (Main.m_Stage.m_StageType == StageType.TestAzit) 
-						  || (Main.m_Stage.m_StageType == StageType.Server5WinBattle) 
+						if( (Main.st_Stage.m_StageType == StageType.Azit) 
+						  || (Main.st_Stage.m_StageType == StageType.ServerBattle) 
+						  || (Main.st_Stage.m_StageType == StageType.PrivateAzit) 
+						  || (Main.st_Stage.m_StageType == StageType.TestAzit) 
+						  || (Main.st_Stage.m_StageType == StageType.Server5WinBattle) 
 						)
 						{
-							Main.m_BattleUISystem.SpeedReset();
+							Main.st_StageWindowManager.SpeedReset();
 						}
 						// The battle runs at the boost speed chosen in the battle UI. For
 						// Azit-type modes the speed is reset first.
-						Time.timeScale = Main.m_BattleUISystem.m_CurBoostTimeScale;
+						Time.timeScale = Main.st_StageWindowManager.m_CurBoostTimeScale;
 
 						// The time-attack clock always restarts at 30 seconds, but
 						// UpdateTimeAttack counts it down only in elite dungeons.
 						m_fLeftTimeAttack = 30;
-						Main.m_BattleUISystem.UpdateTimeAttack(m_fLeftTimeAttack);
+						Main.st_StageWindowManager.UpdateTimeAttack(m_fLeftTimeAttack);
 
-						Main.m_BattleCamera.m_BattleCamera.orthographicSize = 1.0f;
-						Main.m_SpirtBallBuff.CloseBuffWindow();
+						Main.st_BattleMapManager.m_BattleCamera.orthographicSize = 1.0f;
+						Main.st_UsePotionWindow.CloseBuffWindow();
 
 						switch(m_StageType)
 						{
 						case StageType.Normal:
 
-							Main.m_BattleUISystem.SetStageTypeNormalUI();
+							Main.st_StageWindowManager.SetStageTypeNormalUI();
 
 							if (m_CurSST.StageIndex >= 560 && m_CurSST.StageIndex <= 699)
 							{
 								string msg = string.Format(ErrorList.GetErrorText(259));
-								Main.m_RewardTextSystem.AddRewardText(msg);
+								Main.st_RewardTextManager.AddRewardText(msg);
 							}	
 
 							// Stage 10000 skips the start-stage request and only resets the group
 							// info.
 							if(m_CurSST.StageIndex == 10000)
 							{
-								Main.m_MyGroupInfo.ResetGroupInfo();
+								Main.st_BattleManager.ResetGroupInfo();
 							}
 							else
 							{
@@ -770,50 +770,50 @@ public class Stage : MonoBehaviour
 							break;
 						case StageType.Raid:
 
-							Main.m_BattleCamera.m_BattleCamera.orthographicSize = 1.5f;
-							Main.m_BattleUISystem.SetStageTypeRaidUI();
+							Main.st_BattleMapManager.m_BattleCamera.orthographicSize = 1.5f;
+							Main.st_StageWindowManager.SetStageTypeRaidUI();
 							break;
 						case StageType.PVP:
 
-							Main.m_BattleUISystem.SetStageTypePvPUI();
-							yield return StartCoroutine(Main.m_PvPSystem.REQ_StartPVP());
+							Main.st_StageWindowManager.SetStageTypePvPUI();
+							yield return StartCoroutine(Main.st_PVPManager.REQ_StartPVP());
 							break;
 						case StageType.Azit:
 						case StageType.TestAzit:
 						case StageType.ServerBattle:
 						case StageType.PrivateAzit:
 						case StageType.Server5WinBattle:
-							Main.m_BattleUISystem.SetStageTypeAzitUI();
+							Main.st_StageWindowManager.SetStageTypeAzitUI();
 							break;
 						case StageType.LogBridge:
-							Main.m_BattleUISystem.SetStageTypeLogBridgeUI();
-							yield return StartCoroutine(Main.m_LogBridgeSystem.REQ_startlogbridge());
+							Main.st_StageWindowManager.SetStageTypeLogBridgeUI();
+							yield return StartCoroutine(Main.st_LogBridgeManager.REQ_startlogbridge());
 							break;
 						case StageType.InfinityDungeon:
 
-							Main.m_BattleUISystem.SetStageTypeRaidUI();
+							Main.st_StageWindowManager.SetStageTypeRaidUI();
 							break;
 						case StageType.DayDungeon:
-							Main.m_BattleUISystem.SetStageTypeNormalUI();
+							Main.st_StageWindowManager.SetStageTypeNormalUI();
 
-							yield return StartCoroutine(Main.m_DayDungeonSystem.REQ_StartDayDungeon());
+							yield return StartCoroutine(Main.st_DayDungeonWindow.REQ_StartDayDungeon());
 							break;
 
 						case StageType.TestTower:
-							Main.m_BattleUISystem.SetStageTypeTestTowerUI();
+							Main.st_StageWindowManager.SetStageTypeTestTowerUI();
 							break;
 						}
 
-						Main.m_MyGroupInfo.SetArtifactState(true, 0, Main.m_UserInfoSystem.m_TeamArtifactInfo);
-						Main.m_BattleUISystem.SetNameUI();
+						Main.st_BattleManager.SetArtifactState(true, 0, Main.st_UserData.m_ArtifactString);
+						Main.st_StageWindowManager.SetNameUI();
 						m_bAllySummon = false;
 						m_iCurGroupIndex = -1;
 						m_bEnemySummon = false;
-						Main.m_UserInfoSystem.m_InGamePlusGoldController.ResetValue();
-						Main.m_UserInfoSystem.m_InGameTotalGoldController.SetValue(Main.m_UserInfoSystem.m_GoldController.GetValue());
-						Main.m_BattleUISystem.SettingStageBG();
-						Main.m_BattleUISystem.OpenWindow();
-						Main.m_GoldPanelSystem.CloseWindow();
+						Main.st_UserData.m_InGamePlusGoldController.ResetValue();
+						Main.st_UserData.m_InGameTotalGoldController.SetValue(Main.st_UserData.m_GoldController.GetValue());
+						Main.st_StageWindowManager.SettingStageBG();
+						Main.st_StageWindowManager.OpenWindow();
+						Main.st_LobbyWindowManager.CloseWindow();
 
 						switch(m_StageType)
 						{
@@ -854,7 +854,7 @@ public class Stage : MonoBehaviour
 							}
 						}
 
-						Main.m_Stage.SetState(GAMEROOMSTATE.INTRO);
+						Main.st_Stage.SetState(GAMEROOMSTATE.INTRO);
 					}
 
 					break;
@@ -870,20 +870,20 @@ public class Stage : MonoBehaviour
 						case StageType.Normal:
 							if (m_isEliteNormalDungeon == false)
 							{
-								if (Main.m_GameOption.GetOptionOnOffState(OptionTypeIndex.NOReplayTalk))
+								if (Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.NOReplayTalk))
 								{
 									// With the NOReplayTalk option on, the intro dialog plays only
 									// on stages not yet cleared, that is at index iClearStage + 1
 									// or above. A dialog with one line or fewer goes straight to
 									// PLAYING.
-									if ((m_CurSST.StageStartDialog[Main.m_UserInfoSystem.Selected_Char_Index].Count > 1)
-									  && (m_CurSST.StageIndex >= Main.m_UserInfoSystem.m_UserInfo.iClearStage+1)
+									if ((m_CurSST.StageStartDialog[Main.st_UserData.m_LanguageIdx].Count > 1)
+									  && (m_CurSST.StageIndex >= Main.st_UserData.m_UserInfo.iClearStage+1)
 									   )
 									{
-										Main.m_SoundSystem.PlaySound("Lobby", false);
+										Main.st_SFXManager.PlaySound("Lobby", false);
 
-										Main.m_ChatWindowSystem.OpenWindow(TalkType.StageIntro
-											, m_CurSST.StageStartDialog[Main.m_UserInfoSystem.Selected_Char_Index]);
+										Main.st_TalkWindowManager.OpenWindow(TalkType.StageIntro
+											, m_CurSST.StageStartDialog[Main.st_UserData.m_LanguageIdx]);
 
 									}
 									else
@@ -893,12 +893,12 @@ public class Stage : MonoBehaviour
 								}
 								else
 								{
-									if (m_CurSST.StageStartDialog[Main.m_UserInfoSystem.Selected_Char_Index].Count > 1)
+									if (m_CurSST.StageStartDialog[Main.st_UserData.m_LanguageIdx].Count > 1)
 									{
-										Main.m_SoundSystem.PlaySound("Lobby", false);
+										Main.st_SFXManager.PlaySound("Lobby", false);
 
-										Main.m_ChatWindowSystem.OpenWindow(TalkType.StageIntro
-											, m_CurSST.StageStartDialog[Main.m_UserInfoSystem.Selected_Char_Index]);
+										Main.st_TalkWindowManager.OpenWindow(TalkType.StageIntro
+											, m_CurSST.StageStartDialog[Main.st_UserData.m_LanguageIdx]);
 
 									}
 									else
@@ -950,8 +950,8 @@ public class Stage : MonoBehaviour
 					if (!m_bInit)
 					{
 						m_bInit = true;
-						Main.m_SoundSystem.PlaySound("Battle", false);
-						Main.m_MyGroupInfo.SetArmyState(true, HeronState.Battle);
+						Main.st_SFXManager.PlaySound("Battle", false);
+						Main.st_BattleManager.SetArmyState(true, HeronState.Battle);
 
 						if(m_StageType == StageType.PVP
 						  || m_StageType == StageType.LogBridge
@@ -959,11 +959,11 @@ public class Stage : MonoBehaviour
 						{
 							// In PvP and LogBridge the enemy team is also set to battle, because
 							// it is made of spawned heroes and not table monsters.
-							Main.m_MyGroupInfo.SetArmyState(false, HeronState.Battle);
+							Main.st_BattleManager.SetArmyState(false, HeronState.Battle);
 						}
 
 						m_bFirstStage = true;
-						Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 0;
+						Main.st_BattleManager.m_ClientStageStartInfo.state = 0;
 
 						m_fLeftTimeInGame = 0;
 					}
@@ -981,27 +981,27 @@ public class Stage : MonoBehaviour
 							if(m_isEliteDungeon == false && m_fLeftTimeInGame > 120)
 							{
 								//타임아웃 발생. [스테이지 패킷 Error]
-								Main.m_NetworkForMe.ReceivePacket();
+								Main.st_PHPServerLayer.ReceivePacket();
 
-								Main.m_Stage.SetState(GAMEROOMSTATE.READY);
+								Main.st_Stage.SetState(GAMEROOMSTATE.READY);
 							}
 						}
 
 						// Defeat is checked only after the allies have finished spawning. Before
 						// that, isAliveGroup(true) would be false while the team is still empty.
-						if(m_bAllySummon && !Main.m_MyGroupInfo.isAliveGroup(true)
-							&& m_bFirstStage && Main.m_MyGroupInfo.m_ClientStageStartInfo.state != 1)
+						if(m_bAllySummon && !Main.st_BattleManager.isAliveGroup(true)
+							&& m_bFirstStage && Main.st_BattleManager.m_ClientStageStartInfo.state != 1)
 						{
 							m_bFirstStage = false;
 
 							if(m_StageType == StageType.PVP)
 							{
-								Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 0;
+								Main.st_BattleManager.m_ClientStageStartInfo.state = 0;
 							}
 
 							if(m_StageType == StageType.LogBridge)
 							{
-								Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 0;
+								Main.st_BattleManager.m_ClientStageStartInfo.state = 0;
 							}
 
 
@@ -1023,22 +1023,22 @@ public class Stage : MonoBehaviour
 						}
 
 						//BATTLE FIELD MOVE!!
-						Main.m_MyGroupInfo.m_fCurAllyFrontLine -= 1000f * Time.deltaTime;
+						Main.st_BattleManager.m_fCurAllyFrontLine -= 1000f * Time.deltaTime;
 
-						if(Main.m_MyGroupInfo.m_CurFrontLineHeron != null)
+						if(Main.st_BattleManager.m_CurFrontLineHeron != null)
 						{
-							if(Main.m_MyGroupInfo.m_CurFrontLineHeron.isDie() == false)
+							if(Main.st_BattleManager.m_CurFrontLineHeron.isDie() == false)
 							{
-								if(Main.m_MyGroupInfo.m_CurFrontLineHeron.transform.localPosition.x > Main.m_MyGroupInfo.m_fCurAllyFrontLine)
+								if(Main.st_BattleManager.m_CurFrontLineHeron.transform.localPosition.x > Main.st_BattleManager.m_fCurAllyFrontLine)
 								{
-									Main.m_MyGroupInfo.m_fCurAllyFrontLine = Main.m_MyGroupInfo.m_CurFrontLineHeron.transform.localPosition.x;
+									Main.st_BattleManager.m_fCurAllyFrontLine = Main.st_BattleManager.m_CurFrontLineHeron.transform.localPosition.x;
 								}
 							}
 							else
 							{
 								// When the front hero is dead, a new one is picked. Until then the
 								// front line just keeps falling back.
-								Main.m_MyGroupInfo.UpdateFrontXAllyHeron();
+								Main.st_BattleManager.UpdateFrontXAllyHeron();
 							}
 						}
 						
@@ -1071,25 +1071,25 @@ public class Stage : MonoBehaviour
 						// Stage clear needs three things: summoning is finished, no enemy is
 						// alive, and no result has been decided yet (m_bFirstStage).
 						// InfinityDungeon never clears here; it only ends through defeat.
-						if(m_bEnemySummon && !Main.m_MyGroupInfo.isAliveGroup(false)
+						if(m_bEnemySummon && !Main.st_BattleManager.isAliveGroup(false)
 							&& m_bFirstStage && m_StageType != StageType.InfinityDungeon)//마지막 몬스터가 죽었다면
 						{//STAGE CLEAR!!
 							if(m_StageType == StageType.Raid)
 							{
 								m_bFirstStage = false;
-								Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 1;
+								Main.st_BattleManager.m_ClientStageStartInfo.state = 1;
 							}
 
 							if(m_StageType == StageType.PVP)
 							{
 								m_bFirstStage = false;
-								Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 1;
+								Main.st_BattleManager.m_ClientStageStartInfo.state = 1;
 							}
 							
 							if(m_StageType == StageType.LogBridge)
 							{
 								m_bFirstStage = false;
-								Main.m_MyGroupInfo.m_ClientStageStartInfo.state = 1;
+								Main.st_BattleManager.m_ClientStageStartInfo.state = 1;
 							}
 
 							SetState(GAMEROOMSTATE.STAGECLEAR);
@@ -1110,16 +1110,16 @@ public class Stage : MonoBehaviour
 					{
 						m_bInit = true;
 
-						Main.m_MyGroupInfo.StageEnd();
+						Main.st_BattleManager.StageEnd();
 						yield return new WaitForSeconds(1);
 
 						// The end dialog plays only when it has more than one line.
-						if (m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index].Count > 1)
+						if (m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx].Count > 1)
 						{
-							Main.m_SoundSystem.PlaySound("Lobby", false);
+							Main.st_SFXManager.PlaySound("Lobby", false);
 
-							Main.m_ChatWindowSystem.OpenWindow(TalkType.StageEnd
-								, m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index]);
+							Main.st_TalkWindowManager.OpenWindow(TalkType.StageEnd
+								, m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx]);
 						}
 					}
 
@@ -1137,12 +1137,12 @@ public class Stage : MonoBehaviour
 						if (m_StageType != StageType.TestTower)
 						{
 							StopCoroutine("SpawnEnemy");
-							Main.m_MyGroupInfo.StageEnd();
+							Main.st_BattleManager.StageEnd();
 							SetState(GAMEROOMSTATE.SHOWLEVELUP);
 						}
 						else
 						{
-							Main.m_TestTowerSystem.OpenNextTestTowerStage();
+							Main.st_TestTowerWindow.OpenNextTestTowerStage();
 						}
 					}
 
@@ -1155,7 +1155,7 @@ public class Stage : MonoBehaviour
 					{
 						m_bInit = true;
 
-						Main.m_MyGroupInfo.StageEnd();
+						Main.st_BattleManager.StageEnd();
 						yield return new WaitForSeconds(1);
 
 						switch(m_StageType)
@@ -1163,16 +1163,16 @@ public class Stage : MonoBehaviour
 						case StageType.Normal:
 							if (m_isEliteNormalDungeon == false)
 							{
-								if (Main.m_GameOption.GetOptionOnOffState(OptionTypeIndex.NOReplayTalk))
+								if (Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.NOReplayTalk))
 								{
-									if ((m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index].Count > 1)
-									  && (m_CurSST.StageIndex >= Main.m_UserInfoSystem.m_UserInfo.iClearStage+1)
+									if ((m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx].Count > 1)
+									  && (m_CurSST.StageIndex >= Main.st_UserData.m_UserInfo.iClearStage+1)
 									   )
 									{
-										Main.m_SoundSystem.PlaySound("Lobby", false);
+										Main.st_SFXManager.PlaySound("Lobby", false);
 
-										Main.m_ChatWindowSystem.OpenWindow(TalkType.StageEnd
-											, m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index]);
+										Main.st_TalkWindowManager.OpenWindow(TalkType.StageEnd
+											, m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx]);
 									}
 									else
 									{
@@ -1181,12 +1181,12 @@ public class Stage : MonoBehaviour
 								}
 								else
 								{
-									if (m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index].Count > 1)
+									if (m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx].Count > 1)
 									{
-										Main.m_SoundSystem.PlaySound("Lobby", false);
+										Main.st_SFXManager.PlaySound("Lobby", false);
 
-										Main.m_ChatWindowSystem.OpenWindow(TalkType.StageEnd
-											, m_CurSST.StageEndDialog[Main.m_UserInfoSystem.Selected_Char_Index]);
+										Main.st_TalkWindowManager.OpenWindow(TalkType.StageEnd
+											, m_CurSST.StageEndDialog[Main.st_UserData.m_LanguageIdx]);
 									}
 									else
 									{
@@ -1222,17 +1222,17 @@ public class Stage : MonoBehaviour
 							SetState(GAMEROOMSTATE.SHOWLEVELUP);
 							break;
 						case StageType.TestTower:
-							Main.m_TestTowerSystem.m_CurTestTowerFloor++;
+							Main.st_TestTowerWindow.m_CurTestTowerFloor++;
 							// When the floor counter reaches the number of tower table entries,
 							// the run ends. Otherwise the next floor opens instead of showing
 							// results.
-							if (Main.m_TestTowerSystem.m_CurTestTowerFloor >= Main.m_TableServer.m_TST.Length)
+							if (Main.st_TestTowerWindow.m_CurTestTowerFloor >= Main.st_GameTableManager.m_TST.Length)
 							{
 								SetState(GAMEROOMSTATE.SHOWLEVELUP);
 							}
 							else
 							{
-								Main.m_TestTowerSystem.OpenNextTestTowerStage();
+								Main.st_TestTowerWindow.OpenNextTestTowerStage();
 							}
 							break;
 						}
@@ -1245,56 +1245,56 @@ public class Stage : MonoBehaviour
 					if (!m_bInit)
 					{
 						m_bInit = true;
-						ServerStageStartInfo info = Main.m_MyGroupInfo.GetClientStageStartInfo();
+						ServerStageStartInfo info = Main.st_BattleManager.GetClientStageStartInfo();
 						switch (m_StageType)
 						{
 							case StageType.Normal:
-							    yield return StartCoroutine(Main.m_NetworkForMe.REQ_StageClear());
+							    yield return StartCoroutine(Main.st_PHPServerLayer.REQ_StageClear());
 
 								break;
 
 							case StageType.Raid:
-								yield return StartCoroutine(Main.m_RaidSystem.REQ_EndRaid());
+								yield return StartCoroutine(Main.st_DefenseTownWindow.REQ_EndRaid());
 
 								break;
 
 							case StageType.PVP:
-								yield return StartCoroutine(Main.m_PvPSystem.REQ_EndPVP());
+								yield return StartCoroutine(Main.st_PVPManager.REQ_EndPVP());
 								break;
 							case StageType.Azit:
-								yield return StartCoroutine(Main.m_AzitSystem.REQ_endazit());
+								yield return StartCoroutine(Main.st_AzitInfoWindow.REQ_endazit());
 								break;
 								
 							case StageType.PrivateAzit:
-								yield return StartCoroutine(Main.m_PrivateAzitSystem.REQ_endazit());
+								yield return StartCoroutine(Main.st_PrivateAzitInfoWindow.REQ_endazit());
 								break;
 							case StageType.ServerBattle:
-								yield return StartCoroutine(Main.m_ServerBattleSystem.REQ_endazit());
+								yield return StartCoroutine(Main.st_ServerBattleInfoWindow.REQ_endazit());
 								break;
 							case StageType.Server5WinBattle:
-								yield return StartCoroutine(Main.m_5WinBattleSystem.REQ_endazit());
+								yield return StartCoroutine(Main.st_Server5WinBattleInfoWindow.REQ_endazit());
 								break;
 							case StageType.LogBridge:
-								yield return StartCoroutine(Main.m_LogBridgeSystem.REQ_endlogbridge());
+								yield return StartCoroutine(Main.st_LogBridgeManager.REQ_endlogbridge());
 								
 								break;
 							
 							case StageType.InfinityDungeon:
-								yield return StartCoroutine(Main.m_InfinityDungeonSystem.REQ_EndInfinityDungeon());									
+								yield return StartCoroutine(Main.st_InfinityDungeonWindow.REQ_EndInfinityDungeon());									
 								break;
 
 							case StageType.DayDungeon:
-								yield return StartCoroutine(Main.m_DayDungeonSystem.REQ_DayDungeonClear());
+								yield return StartCoroutine(Main.st_DayDungeonWindow.REQ_DayDungeonClear());
 								
 								break;
 
 							case StageType.TestTower:
-								yield return StartCoroutine(Main.m_TestTowerSystem.REQ_endtesttower());
+								yield return StartCoroutine(Main.st_TestTowerWindow.REQ_endtesttower());
 								break;
 						}
 
 						
-						Main.m_BattleFieldUI.CloseWindow();
+						Main.st_StageWindowManager.CloseWindow();
 						m_fLeftTimeInGame = 0;
 					}
 					else
@@ -1308,9 +1308,9 @@ public class Stage : MonoBehaviour
 							if(m_isEliteDungeon == false && m_fLeftTimeInGame > 120)
 							{
 								//타임아웃 발생. [스테이지 패킷 Error]
-								Main.m_NetworkForMe.ReceivePacket();
+								Main.st_PHPServerLayer.ReceivePacket();
 
-								Main.m_Stage.SetState(GAMEROOMSTATE.READY);
+								Main.st_Stage.SetState(GAMEROOMSTATE.READY);
 							}
 						}
 					}
@@ -1365,7 +1365,7 @@ public class Stage : MonoBehaviour
 		if( m_ChatUpdateLeftTime < 0 )	// 1초마다 보냄
 		{
 			m_ChatUpdateLeftTime = 1.0f;
-			StartCoroutine(Main.m_ServerBattleSystem.REQ_reportreducehp());
+			StartCoroutine(Main.st_ServerBattleInfoWindow.REQ_reportreducehp());
 		}
 	}
 #endregion
@@ -1386,7 +1386,7 @@ public class Stage : MonoBehaviour
 		if( m_ChatUpdateLeftTime < 0 )	// 1초마다 보냄
 		{
 			m_ChatUpdateLeftTime = 1.0f;
-			StartCoroutine(Main.m_5WinBattleSystem.REQ_reportreducehp());
+			StartCoroutine(Main.st_Server5WinBattleInfoWindow.REQ_reportreducehp());
 		}
 	}
 	#endregion
@@ -1408,7 +1408,7 @@ public class Stage : MonoBehaviour
 		if( m_ChatUpdateLeftTime < 0 )	// 1초마다 보냄
 		{
 			m_ChatUpdateLeftTime = 1.0f;
-			StartCoroutine(Main.m_AzitSystem.REQ_reportreducehp());
+			StartCoroutine(Main.st_AzitInfoWindow.REQ_reportreducehp());
 		}
 	}
 	#endregion
@@ -1430,7 +1430,7 @@ public class Stage : MonoBehaviour
 		if( m_ChatUpdateLeftTime < 0 )	// 1초마다 보냄
 		{
 			m_ChatUpdateLeftTime = 1.0f;
-			StartCoroutine(Main.m_PrivateAzitSystem.REQ_reportreducehp());
+			StartCoroutine(Main.st_PrivateAzitInfoWindow.REQ_reportreducehp());
 		}
 	}
 	#endregion
@@ -1450,7 +1450,7 @@ public class Stage : MonoBehaviour
 	{
 		// When the time runs out in an elite dungeon, the stage ends as a defeat. The value is
 		// clamped at 0 so the UI never shows a negative time.
-		if( m_RoomState == GAMEROOMSTATE.PLAYING && Main.m_Stage.m_isEliteDungeon == true)
+		if( m_RoomState == GAMEROOMSTATE.PLAYING && Main.st_Stage.m_isEliteDungeon == true)
 		{
 			m_fLeftTimeAttack -= Time.deltaTime;
 
@@ -1460,7 +1460,7 @@ public class Stage : MonoBehaviour
 				SetState(GAMEROOMSTATE.GAMEOVER);
 			}
 
-			Main.m_BattleUISystem.UpdateTimeAttack(m_fLeftTimeAttack);
+			Main.st_StageWindowManager.UpdateTimeAttack(m_fLeftTimeAttack);
 		}
 	}
 
@@ -1469,7 +1469,7 @@ public class Stage : MonoBehaviour
 	{
 		// Only one request may be in flight at a time, so this waits until the previous one has
 		// been answered.
-		while(Main.m_NetworkForMe.isSending())
+		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -1481,11 +1481,11 @@ public class Stage : MonoBehaviour
 		Dictionary<string, string> postData = new Dictionary<string,string>();
 		postData.Add("select", pid);
 		
-		postData.Add("UserID", Main.m_UserInfoSystem.m_UserInfo.iUserID);
+		postData.Add("UserID", Main.st_UserData.m_UserInfo.iUserID);
 		postData.Add("StageIndex", m_CurSST.StageIndex.ToString());
-		postData.Add("StageStartCnt", Main.m_UserInfoSystem.m_UserInfo.iStageStartCounter.ToString());
+		postData.Add("StageStartCnt", Main.st_UserData.m_UserInfo.iStageStartCounter.ToString());
 		
-		int iAvg = Main.m_MyArmyInfo.GetCharAverageLevel();
+		int iAvg = Main.st_CharacterManager.GetCharAverageLevel();
 		postData.Add("MyLevel", iAvg.ToString());
 		
 		postData.Add("MonsterLevel", m_CurSST.MonsterLevel.ToString());
@@ -1495,7 +1495,7 @@ public class Stage : MonoBehaviour
 		// mapping.
 		int iWMT_id = m_CurSST.StageIndex/10;
 		postData.Add("WMTIndex", iWMT_id.ToString());
-		postData.Add("iSelectedPetIndex", Main.m_UserInfoSystem.iSelectedPetIndex.ToString());
+		postData.Add("iSelectedPetIndex", Main.st_UserData.m_selectedPetIndex.ToString());
 		if(m_isEliteDungeon == true)
 		{
 			postData.Add("isEliteDungeon", "1");
@@ -1516,14 +1516,14 @@ public class Stage : MonoBehaviour
 		
 		form.AddField("data", AES256.GetEncryptString(postData));
 		
-		Main.m_NetworkForMe.www = new WWW(Main.m_NetworkForMe.URL, form);
-		Main.m_NetworkForMe.SentPacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
 		
 		float fContinueTime = 0;
 		
 		// The server is waited on for at most 10 seconds of scaled time. The reply is parsed only
 		// if it arrived without error and within that limit; ReceivePacket runs in both cases.
-		while(!Main.m_NetworkForMe.www.isDone)
+		while(!Main.st_PHPServerLayer.www.isDone)
 		{
 			fContinueTime += Time.deltaTime;
 			if(fContinueTime > 10f)
@@ -1533,15 +1533,15 @@ public class Stage : MonoBehaviour
 			yield return null;
 		}
 		
-		Main.m_NetworkForMe.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		
 		print(fContinueTime);
 		
-		if (Main.m_NetworkForMe.www.error == null &&
+		if (Main.st_PHPServerLayer.www.error == null &&
 		    fContinueTime < 10f
 		    )
 		{
-			Main.m_NetworkForMe.ParseDownloadData();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 
@@ -1551,7 +1551,7 @@ public class Stage : MonoBehaviour
 		{
 		case "0"://유저 블럭
 			{
-				Main.m_MessagePopupSystem.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 			}
 			break;
 		case "2"://데이터 위조
@@ -1578,22 +1578,22 @@ public class Stage : MonoBehaviour
 				// fields 1 to 7.
 				for (int index = 0; index < arrData2.Length - 1; ++index)
 				{
-					Main.m_Stage.m_StageType = StageType.Normal;
-					Main.m_UserInfoSystem.m_UserInfo.iStageStartCounter = int.Parse(arrData2[index][1]);
+					Main.st_Stage.m_StageType = StageType.Normal;
+					Main.st_UserData.m_UserInfo.iStageStartCounter = int.Parse(arrData2[index][1]);
 
 					ServerStageStartInfo info = new ServerStageStartInfo();
 					info.hash = int.Parse(arrData2[index][2]);
-					Main.m_TableServer.DotSplit(ref info.iRandomSeed, arrData2[index][3]);
+					Main.st_GameTableManager.DotSplit(ref info.iRandomSeed, arrData2[index][3]);
 					info.pt = int.Parse(arrData2[index][4]);
 					info.cnt = int.Parse(arrData2[index][5]);
 
 					int iRaidTicketCount = int.Parse(arrData2[index][6]);
 					int iRaidGauge = int.Parse(arrData2[index][7]);
 					
-					Main.m_GoldPanelSystem.SetBoxGaugeValue(iRaidGauge);
-					Main.m_UserInfoSystem.m_RaidTicketController.SetValue(iRaidTicketCount);
-					Main.m_MyGroupInfo.ResetGroupInfo();
-					Main.m_MyGroupInfo.SetServerStageStartInfo(info);
+					Main.st_LobbyWindowManager.SetBoxGaugeValue(iRaidGauge);
+					Main.st_UserData.m_RaidTicketController.SetValue(iRaidTicketCount);
+					Main.st_BattleManager.ResetGroupInfo();
+					Main.st_BattleManager.SetServerStageStartInfo(info);
 				}
 			}
 			break;
@@ -1608,21 +1608,21 @@ public class Stage : MonoBehaviour
 		if(bEliteNormalDungeon)
 		{
 			//일반 Menu Btn off
-			Main.m_RoomUI.m_OtherDungeonBtnRoot.SetActive(false);
+			Main.st_WorldMapWindow.m_OtherDungeonBtnRoot.SetActive(false);
 
-			Main.m_BattleUISystem.m_DropItemShowRoot.SetActive(false);
-			Main.m_BattleRoomUI.m_RewardBox.SetActive(false);
+			Main.st_StageWindowManager.m_DropItemShowRoot.SetActive(false);
+			Main.st_StageResultWindow.m_RewardBox.SetActive(false);
 
-			Main.m_RoomUI.m_EliteEffectObj.SetActive(true);
+			Main.st_WorldMapWindow.m_EliteEffectObj.SetActive(true);
 		}
 		else
 		{
-			Main.m_RoomUI.m_OtherDungeonBtnRoot.SetActive(true);
+			Main.st_WorldMapWindow.m_OtherDungeonBtnRoot.SetActive(true);
 
-			Main.m_BattleUISystem.m_DropItemShowRoot.SetActive(true);
-			Main.m_BattleRoomUI.m_RewardBox.SetActive(true);
+			Main.st_StageWindowManager.m_DropItemShowRoot.SetActive(true);
+			Main.st_StageResultWindow.m_RewardBox.SetActive(true);
 
-			Main.m_RoomUI.m_EliteEffectObj.SetActive(false);
+			Main.st_WorldMapWindow.m_EliteEffectObj.SetActive(false);
 		}
 
 	}
@@ -1635,13 +1635,13 @@ public class Stage : MonoBehaviour
 		{
 			//일반 Menu Btn off
 
-			Main.m_BattleRoomUI.ShowAutoCheckBox(false);
+			Main.st_StageResultWindow.ShowAutoCheckBox(false);
 		}
 		else
 		{
 			//일반 Menu Btn on
 
-			Main.m_BattleRoomUI.ShowAutoCheckBox(true);
+			Main.st_StageResultWindow.ShowAutoCheckBox(true);
 		}
 		
 	}
@@ -1651,7 +1651,7 @@ public class Stage : MonoBehaviour
 		string temp = string.Empty;
 
 		int iWMT_id = sst.StageIndex/10;
-		WorldMapTable wmt = Main.m_TableServer.Find_WMT_Table(iWMT_id);
+		WorldMapTable wmt = Main.st_GameTableManager.Find_WMT_Table(iWMT_id);
 		if(wmt != null)
 		{
 			string mode = "Easy";
@@ -1669,16 +1669,16 @@ public class Stage : MonoBehaviour
 
 			if(m_isEliteDungeon == true)
 			{
-				temp = string.Format("[{0}] {1}-정예보스",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index]);
+				temp = string.Format("[{0}] {1}-정예보스",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx]);
 			}
 			else if(m_isEliteNormalDungeon == true)
 			{
 				// SubStageIndex is shown counting from one, so 0 appears as "-1".
-				temp = string.Format("[{0}] {1}-{2} 정예",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index],sst.SubStageIndex+1);
+				temp = string.Format("[{0}] {1}-{2} 정예",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx],sst.SubStageIndex+1);
 			}
 			else
 			{
-				temp = string.Format("[{0}] {1}-{2}",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index],sst.SubStageIndex+1);
+				temp = string.Format("[{0}] {1}-{2}",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx],sst.SubStageIndex+1);
 			}
 		}
 		else
@@ -1705,14 +1705,14 @@ public class Stage : MonoBehaviour
 		if(wmt.m_WorldMapID * 10 > 559)
 			mode = "Hell2";
 		
-		temp = string.Format("[{0}] {1}",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index]);
+		temp = string.Format("[{0}] {1}",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx]);
 		if(m_isEliteNormalDungeon == true)
 		{
-			temp = string.Format("[{0}] {1}-정예",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index]);
+			temp = string.Format("[{0}] {1}-정예",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx]);
 		}
 		else
 		{
-			temp = string.Format("[{0}] {1}",mode, wmt.m_name[Main.m_UserInfoSystem.Selected_Char_Index]);
+			temp = string.Format("[{0}] {1}",mode, wmt.m_name[Main.st_UserData.m_LanguageIdx]);
 		}
 		
 		return temp;

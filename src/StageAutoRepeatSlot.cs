@@ -14,7 +14,7 @@ public class StageAutoRepeatSlot : MonoBehaviour
 	/// </summary>
 	public void ClickBtn()
 	{
-		Main.talkManager.ClickSaveBtn();
+		Main.st_AutoWindow.ClickSaveBtn();
 	}
 
 	private void Start()

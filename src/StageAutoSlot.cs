@@ -11,7 +11,7 @@ public class StageAutoSlot : MonoBehaviour
 	/// </summary>
 	public void ClickBtn()
 	{
-		Main.talkManager.ClickSaveBtn();
+		Main.st_AutoWindow.ClickSaveBtn();
 	}
 
 	private void Start()

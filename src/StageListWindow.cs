@@ -53,7 +53,7 @@ public class StageListWindow : MonoBehaviour
 		// Neighbouring regions are found by adjacent Index; when no table exists, the window stays
 		// on the current region.
 		int tPrevMapIndex = m_tWMT.Index - 1;
-		WorldMapTable pPrevMap = Main.instance.m_WorldMapManager.Find_WMT_Table(tPrevMapIndex);
+		WorldMapTable pPrevMap = Main.st_GameTableManager.Find_WMT_Table(tPrevMapIndex);
 		if(pPrevMap != null)
 			OpenWindow(pPrevMap);
 	}
@@ -61,7 +61,7 @@ public class StageListWindow : MonoBehaviour
 	void ClickRightBtn()
 	{
 		int tNextMapIndex = m_tWMT.Index + 1;
-		WorldMapTable pNextMap = Main.instance.m_WorldMapManager.Find_WMT_Table(tNextMapIndex);
+		WorldMapTable pNextMap = Main.st_GameTableManager.Find_WMT_Table(tNextMapIndex);
 		if(pNextMap != null)
 			OpenWindow(pNextMap);
 	}	
@@ -86,51 +86,51 @@ public class StageListWindow : MonoBehaviour
 		
 		m_isVisible = true;
 		
-		m_tMapNameLabel.text 		= String.Format("{0}", Main.instance.m_WorldMapManager.GetNormalStageNameWMT(m_tWMT));
+		m_tMapNameLabel.text 		= String.Format("{0}", Main.st_Stage.GetNormalStageNameWMT(m_tWMT));
 		m_tRecomandLabel.text 		= String.Format("Lv. {0}~{1}", m_tWMT.RecomandMin, m_tWMT.RecomandMax);
 		
-		Main.m_WorldMapController.ShowGoldPanel(true);
-		Main.m_WorldMapManager.m_DiffRoot.SetActive(false);
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
+		Main.st_WorldMapWindow.m_DiffRoot.SetActive(false);
 		
-		Main.m_TutorialTalkController.ShowTutorialTalk(TutorialType.STAGELIST ,false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.STAGELIST ,false);
 	}
 
 	public void ClickEnterStage(StageStateTable pSST)
 	{
 		// The raid ticket check is skipped only when both elite flags are set.
-		if(Main.instance.m_WorldMapManager.m_isEliteDungeon && Main.instance.m_WorldMapManager.m_isEliteNormalDungeon)
+		if(Main.st_Stage.m_isEliteDungeon && Main.st_Stage.m_isEliteNormalDungeon)
 		{
 		}else
 		{
-			if(Main.m_WorldMapController.m_RaidTicketController.isEnoughValue(pSST.ReqRaidTicket) == false)
+			if(Main.st_UserData.m_RaidTicketController.isEnoughValue(pSST.ReqRaidTicket) == false)
 			{
-				Main.instance.m_MainMessageBox.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(128));
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(128));
 				return;
 			}
 		}
 
 		
-		if(Main.instance.m_WorldMapManager.CheckEnterStageEnable(pSST) == false)
+		if(Main.st_Stage.CheckEnterStageEnable(pSST) == false)
 			return;
 			
-		Main.instance.m_WorldMapManager.m_StageType = StageType.Normal;
-		Main.instance.m_WorldMapManager.OpenStage(pSST);
+		Main.st_Stage.m_StageType = StageType.Normal;
+		Main.st_Stage.OpenStage(pSST);
 
 		CloseWindow();
 		
 		// 팩션 인포 윈도우도 닫아준다.
-		Main.instance.m_FactionInfoWindow.CloseWindow();
+		Main.st_WorldMapWindow.CloseWindow();
 	}
 	
 	public void CloseWindow()
 	{
-		Main.m_WorldMapController.ShowGoldPanel(false);
-		Main.instance.m_WorldMapManager.SetResetFocus();
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
+		Main.st_WorldMapWindow.SetResetFocus();
 		
 		m_MyPanel.Dismiss();
 		m_isVisible = false;
 		
-		Main.instance.m_WorldMapManager.m_DiffRoot.SetActive(true);
+		Main.st_WorldMapWindow.m_DiffRoot.SetActive(true);
 	}	
 	
 	private float updateTime = 1000000000f;
@@ -138,9 +138,9 @@ public class StageListWindow : MonoBehaviour
 	{
 		int temp = 0;
 		
-		for(int i = 0 ; i < Main.instance.m_WorldMapManager.m_SST.Length ; i++)
+		for(int i = 0 ; i < Main.st_GameTableManager.m_SST.Length ; i++)
 		{
-			StageStateTable pSST 	= Main.instance.m_WorldMapManager.m_SST[i];
+			StageStateTable pSST 	= Main.st_GameTableManager.m_SST[i];
 			if(pSST == null) continue;
 			// A stage belongs to region Index/10, e.g. stage 57 sits in region 5, so each region
 			// holds at most ten stage indexes.
@@ -153,14 +153,14 @@ public class StageListWindow : MonoBehaviour
 			// 보스 버튼이라 별도처리.
 			if(temp == 9)
 			{
-				if(pSST.Index > Main.m_WorldMapController.m_UserInfo.SelectStage + 1)
+				if(pSST.Index > Main.st_UserData.m_UserInfo.SelectStage + 1)
 				{
 					m_BossSlot.SetActive(false);
 				}else
 				{
 					m_tStageListSlot_Boss.SetData(pSST, m_tWMT);
 					
-					if(Main.instance.m_WorldMapManager.m_isEliteNormalDungeon)
+					if(Main.st_Stage.m_isEliteNormalDungeon)
 					{
 						m_BossSlot.SetActive(true);
 					}else

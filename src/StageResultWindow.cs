@@ -80,13 +80,13 @@ public class StageResultWindow : MonoBehaviour
 	private void ExitGame()
 	{
 		this.CloseWindow();
-		Main.m_CurLobbyState.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 	}
 	
 	
 	private void StartCardGame()
 	{
-		Main.CARDGAME.OpenWindow();
+		Main.st_CardGameWindow.OpenWindow();
 	}
 	
 	
@@ -99,53 +99,53 @@ public class StageResultWindow : MonoBehaviour
 	private void ClickStageListBtn()
 	{
 		this.CloseWindow();
-		Main.m_CurLobbyState.SetState(LOBBYSTATE.LOBBY);
-		Main.m_StageSelectWindow.OpenWindow();
-		Main.m_StageEnterWindow.OpenWindow(null);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
+		Main.st_WorldMapWindow.OpenWindow();
+		Main.st_StageListWindow.OpenWindow(null);
 	}
 	
 	
 	private void ClickLobbyBtn()
 	{
 		this.CloseWindow();
-		Main.m_CurLobbyState.SetState(LOBBYSTATE.LOBBY);
+		Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
 	}
 	
 	
 	private void ClickRetryBtn()
 	{
-		if (Main.m_CurGameRoomState.m_isEliteDungeon)
+		if (Main.st_Stage.m_isEliteDungeon)
 		{
-			WorldMapTable u_WMT = Main.m_ClientInfoManager.Find_WMT_Table(Main.m_CurGameRoomState.GetCurStageTable().WORLD_MAP_ID);
+			WorldMapTable u_WMT = Main.st_GameTableManager.Find_WMT_Table(Main.st_Stage.GetCurStageTable().WORLD_MAP_ID);
 			// Elite dungeons allow 10 entries a day; dayAccCount is raised in RES_StageClear when
 			// the server reports an elite finish.
 			if (u_WMT.dayAccCount >= 10)
 			{
-				Main.GAMEROOM.Add_Message(GameMessageType.NorMessage, " 하루 10회 제한입니다.");
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, " 하루 10회 제한입니다.");
 				return;
 			}
 		}
-		else if (!Main.m_CurGameRoomState.CheckEnterStageEnable(Main.m_CurGameRoomState.GetCurStageTable()))
+		else if (!Main.st_Stage.CheckEnterStageEnable(Main.st_Stage.GetCurStageTable()))
 		{
 			return;
 		}
 		this.CloseWindow();
-		Main.m_CurGameRoomState.SetState(GAMEROOMSTATE.READY);
+		Main.st_Stage.SetState(GAMEROOMSTATE.READY);
 	}
 	
 	
 	private void ClickNextStageBtn()
 	{
 		// Next stage always leaves elite mode before looking up the following stage.
-		Main.m_CurGameRoomState.SetEliteDungeon(false);
-		StageStateTable u_next_stage_table = Main.m_CurGameRoomState.FindNextStage();
-		if (!Main.m_CurGameRoomState.CheckEnterStageEnable(u_next_stage_table))
+		Main.st_Stage.SetEliteDungeon(false);
+		StageStateTable u_next_stage_table = Main.st_Stage.FindNextStage();
+		if (!Main.st_Stage.CheckEnterStageEnable(u_next_stage_table))
 		{
 			return;
 		}
 		if (u_next_stage_table != null)
 		{
-			Main.m_StageEnterWindow.ClickEnterStage(u_next_stage_table);
+			Main.st_StageListWindow.ClickEnterStage(u_next_stage_table);
 		}
 		// The window closes even when there is no next stage, as long as the entry check passed.
 		this.CloseWindow();
@@ -161,7 +161,7 @@ public class StageResultWindow : MonoBehaviour
 	{
 		if (url != "1")
 		{
-			Main.GAMEROOM.Add_Message(GameMessageType.NorMessage, "RES_StageClear " + url);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, "RES_StageClear " + url);
 			return url;
 		}
 		string[] token = data.Split(new char[] { '&' });
@@ -175,29 +175,29 @@ public class StageResultWindow : MonoBehaviour
 	    for (int idx = 0; idx < token_secondary.Length - 1; idx++)
 		{
 			long gold = long.Parse(token_secondary[idx][1]);
-			Main.USER_INFO.m_GoldController.SetValue(gold);
-			Main.USER_INFO.m_UserInfo.tempClearStepNum = int.Parse(token_secondary[idx][2]);
-			if (Main.m_CurGameRoomState.m_isEliteNormalDungeon)
+			Main.st_UserData.m_GoldController.SetValue(gold);
+			Main.st_UserData.m_UserInfo.tempClearStepNum = int.Parse(token_secondary[idx][2]);
+			if (Main.st_Stage.m_isEliteNormalDungeon)
 			{
-				Main.USER_INFO.m_UserInfo.eliteNormalHighStep = int.Parse(token_secondary[idx][3]);
+				Main.st_UserData.m_UserInfo.eliteNormalHighStep = int.Parse(token_secondary[idx][3]);
 			}
 			else
 			{
-				Main.USER_INFO.m_UserInfo.m_ClearStepNum = int.Parse(token_secondary[idx][3]);
+				Main.st_UserData.m_UserInfo.m_ClearStepNum = int.Parse(token_secondary[idx][3]);
 			}
-			Main.USER_INFO.m_UserInfo.lastClearStepNum = int.Parse(token_secondary[idx][3]);
+			Main.st_UserData.m_UserInfo.lastClearStepNum = int.Parse(token_secondary[idx][3]);
 			string data2 = token_secondary[idx][4];
-			Main.USER_INFO.m_SummonStoneManager.LoadStatString(data2);
-			ServerStageStartInfo _info = Main.m_Controler.GetClientStageStartInfo();
-			StageStateTable stageTable = Main.m_CurGameRoomState.GetCurStageTable();
+			Main.st_UserData.m_SummonStoneManager.LoadStatString(data2);
+			ServerStageStartInfo _info = Main.st_BattleManager.GetClientStageStartInfo();
+			StageStateTable stageTable = Main.st_Stage.GetCurStageTable();
 			// The third item code is derived from the stage number: stage 47 gives 47 / 10 + 88 =
 			// 92, capped at 97.
-			stageTable.itemcode[2] = Main.m_CurGameRoomState.GetCurStageTable().STAGE / 10 + 88;
+			stageTable.itemcode[2] = Main.st_Stage.GetCurStageTable().STAGE / 10 + 88;
 			if (stageTable.itemcode[2] >= 97)
 			{
 				stageTable.itemcode[2] = 97;
 			}
-			if (Main.m_CurGameRoomState.GetCurStageTable().World >= 560 && Main.m_CurGameRoomState.GetCurStageTable().World <= 699)
+			if (Main.st_Stage.GetCurStageTable().World >= 560 && Main.st_Stage.GetCurStageTable().World <= 699)
 			{
 				// Worlds 560 to 699 add a fourth item code of 108; -1 marks the slot as empty
 				// everywhere else.
@@ -209,11 +209,11 @@ public class StageResultWindow : MonoBehaviour
 			}
 			for (int i = 0; i < stageTable.itemcode.Length; i++)
 			{
-				MaterialItemTable resultTable = Main.m_ClientInfoManager.Find_MIT_Table(stageTable.itemcode[i]);
+				MaterialItemTable resultTable = Main.st_GameTableManager.Find_MIT_Table(stageTable.itemcode[i]);
 				// itemcode entries must line up with _info.itemCnts and can be at most four, the
 				// number of item slots.
 				this.m_ItemSlot[i].SetData(resultTable, ItemSlotOpenType.StageResult, _info.itemCnts[i]);
-				Main.PLAYER_BOOK.AddMaterialItem(stageTable.itemcode[i], _info.itemCnts[i]);
+				Main.st_MakingWindow.AddMaterialItem(stageTable.itemcode[i], _info.itemCnts[i]);
 			}
 			int bNewCharOpen = int.Parse(token_secondary[idx][5]);
 			int newOpenHero = int.Parse(token_secondary[idx][6]);
@@ -226,10 +226,10 @@ public class StageResultWindow : MonoBehaviour
 				newChar.grade = (ObscuredInt)int.Parse(token_secondary[idx][7]);
 				newChar.level = (ObscuredInt)int.Parse(token_secondary[idx][8]);
 				newChar.exp = (ObscuredInt)int.Parse(token_secondary[idx][9]);
-				Main.USER_DATA.AddInvenChar(newChar);
-				Main.HERO_GET_WIN.OpenWindow(newChar, true, true);
-				Main.HERO_GET_WIN.m_ResultOpen = true;
-				Main.HERO_GET_WIN.fCloseTime = 3f;
+				Main.st_CharacterManager.AddInvenChar(newChar);
+				Main.st_CharCardWindow.OpenWindow(newChar, true, true);
+				Main.st_CharCardWindow.m_ResultOpen = true;
+				Main.st_CharCardWindow.fCloseTime = 3f;
 			}
 			else
 			{
@@ -250,29 +250,29 @@ public class StageResultWindow : MonoBehaviour
 			int _slotnum = int.Parse(token_secondary[idx][11]);
 			if (_slotnum != -1)
 			{
-				CharTable u_hero = Main.m_ClientInfoManager.Find_CHT_Table(_slotnum);
+				CharTable u_hero = Main.st_GameTableManager.Find_CHT_Table(_slotnum);
 				if (u_hero != null)
 				{
 					u_hero.land += 1;
-					Main.HERO_SKILL_BOOST.OpenWindow(_slotnum);
+					Main.st_CharCard.OpenWindow(_slotnum);
 				}
 			}
 			int nEliteFinish = int.Parse(token_secondary[idx][12]);
 			// The daily elite counter is raised here on the client, so the retry limit applies
 			// before the next data refresh.
-			if (Main.m_CurGameRoomState.m_isEliteDungeon && nEliteFinish == 1)
+			if (Main.st_Stage.m_isEliteDungeon && nEliteFinish == 1)
 			{
-				WorldMapTable u_WMT = Main.m_ClientInfoManager.Find_WMT_Table(stageTable.WORLD_MAP_ID);
+				WorldMapTable u_WMT = Main.st_GameTableManager.Find_WMT_Table(stageTable.WORLD_MAP_ID);
 				if (u_WMT != null)
 				{
 					u_WMT.dayAccCount += 1;
 				}
 			}
-			Main.m_StageEnterWindow.UpdateList();
+			Main.st_StageListWindow.UpdateList();
 		}
 		// Runs once after every record has been handled, not once per record.
 		this.StageClearDeckSetting();
-		Main.GAMESOUND.ActiveBGM(false);
+		Main.st_SFXManager.ActiveBGM(false);
 		return url;
 	}
 	
@@ -281,12 +281,12 @@ public class StageResultWindow : MonoBehaviour
 	{
 		// Each world map owns deck index 40 + WORLD_MAP_ID, and each deck has 4 character slots:
 		// map 3 uses deck 43, slots 172 to 175.
-		int u_dIdx = 40 + Main.m_CurGameRoomState.GetCurStageTable().WORLD_MAP_ID;
+		int u_dIdx = 40 + Main.st_Stage.GetCurStageTable().WORLD_MAP_ID;
 		int u_SchIdx = u_dIdx * 4;
 		bool u_SelectedCheck = false;
 		for (int i = 0; i < 4; i++)
 		{
-			if ((int)Main.USER_DATA.m_CurDeckCharUniqueIndex20[u_SchIdx + i] != -1)
+			if ((int)Main.st_CharacterManager.m_CurDeckCharUniqueIndex20[u_SchIdx + i] != -1)
 			{
 				u_SelectedCheck = true;
 			}
@@ -295,8 +295,8 @@ public class StageResultWindow : MonoBehaviour
 		// deck.
 		if (!u_SelectedCheck)
 		{
-			Main.USER_DATA.m_CurSelectedDeckIndex = u_dIdx;
-			base.StartCoroutine(Main.STAGE_NET.REQ_ChangeSelectedChar());
+			Main.st_CharacterManager.m_CurSelectedDeckIndex = u_dIdx;
+			base.StartCoroutine(Main.st_DeckWindowManager.REQ_ChangeSelectedChar());
 			print("클리어 하였으나 덱이 비어서 현재의 덱으로 저장하였다.");
 		}
 	}
@@ -306,34 +306,34 @@ public class StageResultWindow : MonoBehaviour
 	{
 		this.m_isVisible = true;
 		this.m_ParentManager.BringIn();
-		Main.TOP_UI.ShowGoldPanel(true);
-		ServerStageStartInfo _info = Main.m_Controler.GetClientStageStartInfo();
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
+		ServerStageStartInfo _info = Main.st_BattleManager.GetClientStageStartInfo();
 		// After a win, gold and exp are taken from the server copy, not the client's own totals.
 		if ((int)_info.gameResult == 1)
 		{
-			_info.gold = Main.m_Controler.m_ServerStageStartInfo.gold;
-			_info.myExp = Main.m_Controler.m_ServerStageStartInfo.myExp;
+			_info.gold = Main.st_BattleManager.m_ServerStageStartInfo.gold;
+			_info.myExp = Main.st_BattleManager.m_ServerStageStartInfo.myExp;
 		}
-		Main.USER_DATA.AddExpCurSelectedChars((int)_info.myExp);
-		Main.LOBBY_MNG.UpdateCharSlot();
-		StageStateTable st = Main.m_CurGameRoomState.GetCurStageTable();
+		Main.st_CharacterManager.AddExpCurSelectedChars((int)_info.myExp);
+		Main.st_INNWindowManager.UpdateCharSlot();
+		StageStateTable st = Main.st_Stage.GetCurStageTable();
 		for (int i = 0; i < st.itemcode.Length; i++)
 		{
-			MaterialItemTable resultTable = Main.m_ClientInfoManager.Find_MIT_Table(st.itemcode[i]);
+			MaterialItemTable resultTable = Main.st_GameTableManager.Find_MIT_Table(st.itemcode[i]);
 			this.m_ItemSlot[i].SetData(resultTable, ItemSlotOpenType.StageResult, _info.itemCnts[i]);
 		}
-		Main.ITEM_SELL_WINDOW.UpdateTotalMITCnt();
+		Main.st_MaterialItemManager.UpdateTotalMITCnt();
 		this.m_gold.text = string.Format("{0:N0}", _info.gold);
-		this.m_StageTitleLabel.text = string.Format("{0}", Main.m_CurGameRoomState.GetNormalStageName(st));
-		this.m_StageTitleLabel2.text = string.Format("{0}", Main.m_CurGameRoomState.GetNormalStageName(st));
+		this.m_StageTitleLabel.text = string.Format("{0}", Main.st_Stage.GetNormalStageName(st));
+		this.m_StageTitleLabel2.text = string.Format("{0}", Main.st_Stage.GetNormalStageName(st));
 		this.ClearWinKind = (int)_info.gameResult;
 		this.m_AttachRoot.gameObject.SetActive(false);
 		if ((int)_info.gameResult == 1)
 		{
-			Main.GAMESOUND.PlaySound("victory_2", false, 1f);
+			Main.st_SFXManager.PlaySound("victory_2", false, 1f);
 			this.m_clearCont.SetActive(true);
 			this.m_failCont.SetActive(false);
-			if (Main.m_CurGameRoomState.FindNextStage() != null)
+			if (Main.st_Stage.FindNextStage() != null)
 			{
 				this.m_NextBtn.isEnabled = true;
 			}
@@ -343,14 +343,14 @@ public class StageResultWindow : MonoBehaviour
 			}
 			// The reward attachment shows only when the reward index matches the most recently
 			// cleared step.
-			if ((int)_info.rewardIdx == Main.USER_INFO.m_UserInfo.lastClearStepNum)
+			if ((int)_info.rewardIdx == Main.st_UserData.m_UserInfo.lastClearStepNum)
 			{
 				this.m_AttachRoot.gameObject.SetActive(true);
 			}
 		}
 		else
 		{
-			Main.GAMESOUND.PlaySound("stagefail_2", false, 1f);
+			Main.st_SFXManager.PlaySound("stagefail_2", false, 1f);
 			this.m_clearCont.SetActive(false);
 			this.m_failCont.SetActive(true);
 			this.m_NextBtn.isEnabled = false;
@@ -365,26 +365,26 @@ public class StageResultWindow : MonoBehaviour
 		CommonFuctions.ActiveSubBtnState(this.m_NextBtn);
 		// Auto-repeat starts on the next LeanTween update, not inside OpenWindow.
 		LeanTween.delayedCall(base.gameObject, 0f, new Action(this.ProgressAuto));
-		Main.STAGE_UI.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = 0f;
-		Main.STAGE_UI.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = 0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = 0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = 0f;
 		
 		// Summon stone table index is STAGE / 10, capped at 4: stage 25 gives 2.
-		int _FindIdx = Main.m_CurGameRoomState.GetCurStageTable().STAGE / 10;
+		int _FindIdx = Main.st_Stage.GetCurStageTable().STAGE / 10;
 		if (_FindIdx >= 4)
 		{
 			_FindIdx = 4;
 		}
-		SummonStoneTable u_table = Main.m_ClientInfoManager.Find_SUT_Table(_FindIdx);
+		SummonStoneTable u_table = Main.st_GameTableManager.Find_SUT_Table(_FindIdx);
 		this.m_StonSlot.SetData(u_table, 1);
 		
 		// Box sprite grade is STAGE / 10 + 1, capped at 7: stage 25 gives "box_3grade".
-		int _imageidx = Main.m_CurGameRoomState.GetCurStageTable().STAGE / 10 + 1;
+		int _imageidx = Main.st_Stage.GetCurStageTable().STAGE / 10 + 1;
 		if (_imageidx >= 7)
 		{
 			_imageidx = 7;
 		}
 		this.m_Star.spriteName = string.Format("box_{0}grade", _imageidx);
-		if (Main.m_CurGameRoomState.m_isEliteDungeon)
+		if (Main.st_Stage.m_isEliteDungeon)
 		{
 			this.m_NextBtn.isEnabled = false;
 		}
@@ -400,20 +400,20 @@ public class StageResultWindow : MonoBehaviour
 		LTDescr descr1 = LeanTween.value(base.gameObject, 0f, 1f, 3f);
 		descr1.setOnUpdate(new Action<float>(delegate(float val)
 		{
-			if (Main.STAGE_UI.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
+			if (Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
 			{
-				Main.STAGE_UI.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = val;
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = val;
 			}
-			else if (Main.STAGE_UI.m_StageAutoRepeatSlot[0].m_AutoToggle.value)
+			else if (Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value)
 			{
-				Main.STAGE_UI.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = val;
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = val;
 			}
 		})).setEase(LeanTweenType.easeInSine).setOnComplete(delegate()
 		{
 			// Nothing happens if the window was closed during the wait, or in an elite dungeon.
-			if (!Main.m_CurGameRoomState.m_isEliteDungeon && this.m_isVisible)
+			if (!Main.st_Stage.m_isEliteDungeon && this.m_isVisible)
 			{
-				if (Main.STAGE_UI.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
+				if (Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
 				{
 					if (this.ClearWinKind == 0)
 					{
@@ -424,7 +424,7 @@ public class StageResultWindow : MonoBehaviour
 						this.ClickNextStageBtn();
 					}
 				}
-				else if (Main.STAGE_UI.m_StageAutoRepeatSlot[0].m_AutoToggle.value)
+				else if (Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value)
 				{
 					this.ClickRetryBtn();
 				}

@@ -183,18 +183,18 @@ public class StoreHouseWindow : MonoBehaviour
 		this.UpdateCharInfo(null);
 		this.UnFocusAllSlot();
 		this.UpdateCharList();
-		Main.utility.LogScreen("Inn");
+		Main.st_googleAnalytics.LogScreen("Inn");
 		this.m_windowManager.BringIn();
 		this.m_isVisible = true;
-		Main.dialogSystem.ShowTutorialTalk(TutorialType.INN, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.INN, false);
 	}
 
 	public void CloseWindow()
 	{
 		this.m_CharCardInfoSlot.CloseWindow();
 		// Saves the auto toggle state on close, before the other list is refreshed.
-		Main.fileIO.writeStringToFile(Main.dialogSystem.GetAutoToggleString(), "AutoToggle");
-		Main.innWindowManager.UpdateCharList();
+		Main.st_FileIO.writeStringToFile(Main.st_OptionWindow.GetAutoToggleString(), "AutoToggle");
+		Main.st_INNWindowManager.UpdateCharList();
 		this.m_windowManager.Dismiss();
 		this.m_isVisible = false;
 	}
@@ -335,12 +335,12 @@ public class StoreHouseWindow : MonoBehaviour
 
 	public void UpdateCharList()
 	{
-		Main.tavernManager.UpdateHeroCntLabel();
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 		this.ClearList();
 		List<CharInvenData> list = new List<CharInvenData>();
-		for (int j = 0; j < Main.gameValue.m_CharInven.Count; j++)
+		for (int j = 0; j < Main.st_CharacterManager.m_CharInven.Count; j++)
 		{
-			CharInvenData charInvenData = Main.gameValue.m_CharInven[j];
+			CharInvenData charInvenData = Main.st_CharacterManager.m_CharInven[j];
 			if (charInvenData.m_State != CHAR_INVENTORY_STATE.STORAGE)
 			{
 				continue;

@@ -72,7 +72,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		m_CurSummonStoneGrade = nGrade;
 		m_SummonStartTime = nTime;
 
-		m_pCurSUT = Main.m_dataTable.Find_SUT_Table(m_CurSummonStoneGrade);
+		m_pCurSUT = Main.st_GameTableManager.Find_SUT_Table(m_CurSummonStoneGrade);
 
 		// A grade of -1 means no summon is running; the state is then left unchanged and
 		// m_NeedSummonSecond keeps its old value.
@@ -85,7 +85,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 
 	public void ClickArriveBtn() // 도착버튼을 눌렀을때
 	{
-		Main.m_SummonManager.Summon();		
+		Main.st_SummonManager.Summon();		
 	}
 
 
@@ -123,16 +123,16 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 					    // Sprite names are 1-based while grades are 0-based, so grade 2 shows
 					    // "item_feather_3".
 					    m_SummonStoneSprite.spriteName = string.Format("item_feather_{0}",m_CurSummonStoneGrade+1);
-						Main.m_LobbyScene.m_SummonStoneSprite.spriteName = string.Format("item_feather_{0}",m_CurSummonStoneGrade+1);
+						Main.st_SummoningWindowManager.m_SummonStoneSprite.spriteName = string.Format("item_feather_{0}",m_CurSummonStoneGrade+1);
 					}
 			    
-					Main.m_LobbyScene.m_LeftTimelabel.gameObject.SetActive(true);	
-					Main.m_LobbyScene.m_SummonStoneSprite.gameObject.SetActive(true);
+					Main.st_SummoningWindowManager.m_LeftTimelabel.gameObject.SetActive(true);	
+					Main.st_SummoningWindowManager.m_SummonStoneSprite.gameObject.SetActive(true);
 					m_SummonStoneSprite.gameObject.SetActive(true);
 					m_ChangeField3Sprite.SetActive(false);
 					m_LobbySummonSuccessEffect.SetActive(false);
-					Main.m_pUISummon.m_StartSummonBtn.gameObject.SetActive(false);
-					Main.m_LobbyScene.m_SkipSummonBtn.gameObject.SetActive(true);
+					Main.st_SummonWindowManager.m_StartSummonBtn.gameObject.SetActive(false);
+					Main.st_SummoningWindowManager.m_SkipSummonBtn.gameObject.SetActive(true);
 					m_LeftTimelabel.gameObject.SetActive(true);
 					m_SummonEffectParticle.Play();
 				}
@@ -147,8 +147,8 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
                	    
 		            m_ChangeField3Sprite.SetActive(true);
 		            m_LobbySummonSuccessEffect.SetActive(true);
-		            Main.m_LobbyScene.m_SkipSummonBtn.gameObject.SetActive(false);
-		            Main.m_LobbyScene.m_LeftTimelabel.gameObject.SetActive(false);
+		            Main.st_SummoningWindowManager.m_SkipSummonBtn.gameObject.SetActive(false);
+		            Main.st_SummoningWindowManager.m_LeftTimelabel.gameObject.SetActive(false);
 		            m_LeftTimelabel.gameObject.SetActive(false);
 		            m_SummonSuccedCall.Play();
 				}
@@ -162,7 +162,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 	/// </summary>
 	private void UpdateLobbyLeftTimeLabel()
 	{
-		int nSecond = Main.m_SummonManager.m_LeftSummonTime;
+		int nSecond = Main.st_SummonManager.m_LeftSummonTime;
 		
 		int nMin = nSecond/60;
 		int nSec = nSecond%60;
@@ -208,16 +208,16 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		m_CurSummonStoneGrade = -1;
 		m_ChangeField3Sprite.SetActive(false);
 		m_LobbySummonSuccessEffect.SetActive(false);
-		Main.m_pUISummon.m_StartSummonBtn.gameObject.SetActive(true);
+		Main.st_SummonWindowManager.m_StartSummonBtn.gameObject.SetActive(true);
 		m_SummonStoneSprite.gameObject.SetActive(false);
-		Main.m_LobbyScene.m_SummonStoneSprite.gameObject.SetActive(false);
+		Main.st_SummoningWindowManager.m_SummonStoneSprite.gameObject.SetActive(false);
 		SetState(SummonState.None);
-		Main.m_HeroManagementScene.UpdateHeroCntLabel();
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 	}
 
 	public void OpenWindow()
 	{
-		Main.m_pUISummon.OpenWindow();
+		Main.st_SummonWindowManager.OpenWindow();
 	}
 
 	#region SUB FUNC
@@ -227,7 +227,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		// Elapsed seconds come from the server clock, not the device clock. Example: need 600,
 		// start 1000, server time 1250 gives 350 left; once the result reaches 0 or less it is
 		// clamped to 0 and the state moves to SummonLeftTimeEnd.
-		int nSec = (int)(Main.m_ServerTime - m_SummonStartTime);
+		int nSec = (int)(Main.m_CurrentServerTime - m_SummonStartTime);
 		m_LeftSummonTime = m_NeedSummonSecond - nSec;
 		
 		if (m_LeftSummonTime <= 0)
@@ -259,7 +259,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		switch(rt)
 		{
 			case "0":	// 실패
-				Main.m_ChattingManager.Add_Message(GameMessageType.NorMessage,string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty);
 				return rt;
 			// Result code "2" falls through with no change and returns the code to the caller as
 			// it is.
@@ -286,12 +286,12 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 					string ItemString = Data[p][3];
 					
 					InitServerData(Grade, Time);
-					Main.m_UserInfoManager.m_SummonStoneManager.LoadStatString(ItemString);
-					Main.m_pUISummon.UpdateWindow();
-					Main.m_LobbyScene.m_UpdateLeftTime = 1f;
-					Main.m_SummonManager.UpdateSummonLeftTime();
-					Main.m_LobbyScene.UpdateLeftTimeLabel();
-					Main.m_LobbyScene.UpdateNeedJewelCntLabel();	
+					Main.st_UserData.m_SummonStoneManager.LoadStatString(ItemString);
+					Main.st_SummonWindowManager.UpdateWindow();
+					Main.st_SummoningWindowManager.m_UpdateLeftTime = 1f;
+					Main.st_SummonManager.UpdateSummonLeftTime();
+					Main.st_SummoningWindowManager.UpdateLeftTimeLabel();
+					Main.st_SummoningWindowManager.UpdateNeedJewelCntLabel();	
 				}
 
 			}
@@ -308,7 +308,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		switch(rt)
 		{
 			case "0":	// 실패
-				Main.m_ChattingManager.Add_Message(GameMessageType.NorMessage,string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty);
 				return rt;
 			case "2":
 			{
@@ -330,11 +330,11 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 				{
 					long nGold = long.Parse(Data[p][2]);
 					
-					Main.m_SummonManager.m_SummonStartTime = 0;
-					Main.m_UserInfoManager.m_GoldController.SetValue(nGold);
-					Main.m_LobbyScene.m_SkipSummonBtn.gameObject.SetActive(false);
+					Main.st_SummonManager.m_SummonStartTime = 0;
+					Main.st_UserData.m_GoldController.SetValue(nGold);
+					Main.st_SummoningWindowManager.m_SkipSummonBtn.gameObject.SetActive(false);
 			
-					Main.m_SummonManager.Summon();
+					Main.st_SummonManager.Summon();
 				}
 				
 			}
@@ -351,7 +351,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		switch(rt)
 		{
 			case "0":	// 실패
-				Main.m_ChattingManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				return rt;
 			case "2":
 			{
@@ -377,18 +377,18 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 					pCharData.pkIndex = int.Parse(Data[p][2]);
 					pCharData.EquipWeaponPkIndex = 0;
 					pCharData.grade = int.Parse(Data[p][3]);
-					Main.m_CharInvenManager.AddInvenChar(pCharData);
-					Main.m_CharacterListScene.OpenWindow(pCharData, true, true);
+					Main.st_CharacterManager.AddInvenChar(pCharData);
+					Main.st_CharCardWindow.OpenWindow(pCharData, true, true);
 					// SummonEnd runs before the album update and again for every record, then the
 					// state is set to None once more; the extra SetState re-arms m_isFirst.
 					SummonEnd();
-					Main.m_CharInvenManager.UpdateCharAlbum((int)pCharData.id);
+					Main.st_CharacterManager.UpdateCharAlbum((int)pCharData.id);
 					SetState(SummonState.None);
 					
 					// With the auto-lock option on, each hero of grade 5 or higher gets its own
 					// lock request to the server.
-					if(Main.m_SystemOptionManager.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
-						StartCoroutine( Main.m_ServNetTask.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
+					if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
+						StartCoroutine( Main.st_INNWindowManager.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
 				}
 				
 			}
@@ -405,7 +405,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		switch(rt)
 		{
 			case "0":	// 실패
-				Main.m_ChattingManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				return rt;
 			case "2":
 			{
@@ -432,37 +432,37 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 					string ItemString = Data[p][5];
 					long nJewel = long.Parse(Data[p][6]);
 					
-					Main.m_CharInvenManager.UpdateCharAlbum((int)pCharData.id);
+					Main.st_CharacterManager.UpdateCharAlbum((int)pCharData.id);
 
-					Main.m_UserInfoManager.m_SummonStoneManager.LoadStatString(ItemString);
-					Main.m_UserInfoManager.m_GoldController.SetValue(nGold);
-					Main.m_UserInfoManager.m_JewelController.SetValue(nJewel);
+					Main.st_UserData.m_SummonStoneManager.LoadStatString(ItemString);
+					Main.st_UserData.m_GoldController.SetValue(nGold);
+					Main.st_UserData.m_JewelController.SetValue(nJewel);
 
-					Main.m_CharInvenManager.AddInvenChar(pCharData);
-					Main.m_CharacterListScene.OpenWindow(pCharData, true, true);
+					Main.st_CharacterManager.AddInvenChar(pCharData);
+					Main.st_CharCardWindow.OpenWindow(pCharData, true, true);
 					
 					// Auto-sell only applies while the summon scene is visible. Heroes at or below
 					// the m_AutoSellOn grade go to the result list, and once that list holds 10 or
 					// more, enchanting is triggered without opening a window.
-					Main.m_CharSummonScene.m_SummonStart = false;
-					if(Main.m_CharSummonScene.m_isVisible == true)
+					Main.st_SpecialSummonWindow.m_SummonStart = false;
+					if(Main.st_SpecialSummonWindow.m_isVisible == true)
 					{
-						if(Main.m_CharSummonScene.m_AutoSellOn != -1)
+						if(Main.st_SpecialSummonWindow.m_AutoSellOn != -1)
 						{
-							if((int)pCharData.grade <= Main.m_CharSummonScene.m_AutoSellOn)
+							if((int)pCharData.grade <= Main.st_SpecialSummonWindow.m_AutoSellOn)
 							{
-								Main.m_CharSummonResultScene.AddResourceCharSummonWindow(pCharData);
+								Main.st_SellCharWindow.AddResourceCharSummonWindow(pCharData);
 							}
-							if(Main.m_CharSummonResultScene.m_ResourceCharList.Count >= 10)
+							if(Main.st_SellCharWindow.m_ResourceCharList.Count >= 10)
 							{
-								Main.m_CharSummonResultScene.m_NoOpenWindow = true;
-								Main.m_CharSummonResultScene.ClickEnchantBtn();
+								Main.st_SellCharWindow.m_NoOpenWindow = true;
+								Main.st_SellCharWindow.ClickEnchantBtn();
 							}
 						}
 					}
 					
-					if(Main.m_SystemOptionManager.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
-						StartCoroutine( Main.m_ServNetTask.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
+					if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
+						StartCoroutine( Main.st_INNWindowManager.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
 				}
 				
 			}
@@ -479,7 +479,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 		switch(rt)
 		{
 			case "0":	// 실패
-				Main.m_ChattingManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				return rt;
 			case "2":
 			{
@@ -497,15 +497,15 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 				
 				int p = 0;
 				long nJewel = long.Parse(Data[p][1]);
-				Main.m_UserInfoManager.m_JewelController.SetValue(nJewel);
+				Main.st_UserData.m_JewelController.SetValue(nJewel);
 				
 				long nGold = long.Parse(Data[p][2]);
-				Main.m_UserInfoManager.m_GoldController.SetValue(nGold);
+				Main.st_UserData.m_GoldController.SetValue(nGold);
 				
 				string ItemString = Data[p][3];
-				Main.m_UserInfoManager.m_SummonStoneManager.LoadStatString(ItemString);
+				Main.st_UserData.m_SummonStoneManager.LoadStatString(ItemString);
 				
-				Main.m_SummonResultScene.m_SummonCharList.Clear();
+				Main.st_SummonAllResultWindow.m_SummonCharList.Clear();
 				
 				// The last split piece is skipped, as in the other handlers, so heroes are read
 				// from record 1 up to Data.Length-2; a reply with no trailing '&' drops its last
@@ -518,17 +518,17 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 					pCharData.EquipWeaponPkIndex = 0;
 					pCharData.grade = int.Parse(Data[p][2]);
 					
-					Main.m_CharInvenManager.UpdateCharAlbum((int)pCharData.id);
-					Main.m_CharInvenManager.AddInvenChar(pCharData);
+					Main.st_CharacterManager.UpdateCharAlbum((int)pCharData.id);
+					Main.st_CharacterManager.AddInvenChar(pCharData);
 					
-					Main.m_SummonResultScene.m_SummonCharList.Add(pCharData);
+					Main.st_SummonAllResultWindow.m_SummonCharList.Add(pCharData);
 					
-					if(Main.m_SystemOptionManager.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
-						StartCoroutine( Main.m_ServNetTask.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
+					if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.AutoLock5Grade) == true && (int)pCharData.grade >= 5 )
+						StartCoroutine( Main.st_INNWindowManager.REQ_setcharlock(1, (int)pCharData.pkIndex ) );
 				}
 
-				Main.m_SummonResultScene.OpenWindow();
-				Main.m_CharSummonScene.m_SummonStart = false;
+				Main.st_SummonAllResultWindow.OpenWindow();
+				Main.st_SpecialSummonWindow.m_SummonStart = false;
 			}
 				break;
 		}
@@ -543,113 +543,113 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 	{
 		// Each request waits in 0.1 s steps until the shared connection is free, because every
 		// request writes the same Main.m_pServNet.www field.
-		while (Main.m_pServNet.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "startsummon");
-		data.Add("UserID", Main.m_UserInfoManager.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		data.Add("SummonGrade", grade.ToString());
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_pServNet.www = new WWW(Main.m_pServNet.m_ServerURL, form);
-		Main.m_pServNet.SentPacket();
-		yield return Main.m_pServNet.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_pServNet.ReceivePacket();
-		Main.m_pServNet.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	private IEnumerator REQ_SkipSummon()
 	{
-		while (Main.m_pServNet.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "skipsummon");
-		data.Add("UserID", Main.m_UserInfoManager.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_pServNet.www = new WWW(Main.m_pServNet.m_ServerURL, form);
-		Main.m_pServNet.SentPacket();
-		yield return Main.m_pServNet.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_pServNet.ReceivePacket();
-		Main.m_pServNet.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	private IEnumerator REQ_Summon()
 	{
-		while (Main.m_pServNet.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "summon");
-		data.Add("UserID", Main.m_UserInfoManager.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_pServNet.www = new WWW(Main.m_pServNet.m_ServerURL, form);
-		Main.m_pServNet.SentPacket();
-		yield return Main.m_pServNet.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_pServNet.ReceivePacket();
-		Main.m_pServNet.ParseDownloadData();
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 
 	private IEnumerator REQ_InstantSummon(int grade)
 	{
-		while (Main.m_pServNet.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "instantsummon");
-		data.Add("UserID", Main.m_UserInfoManager.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		data.Add("SummonGrade", grade.ToString());
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_pServNet.www = new WWW(Main.m_pServNet.m_ServerURL, form);
-		Main.m_pServNet.SentPacket();
-		yield return Main.m_pServNet.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_pServNet.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 		// On a network error auto-summon is switched off in both windows, so a repeating
 		// auto-summon stops instead of sending again; the reply is then not parsed.
-		if (Main.m_pServNet.www.error != null)	// 통신 실패시 자동 소환 해제
+		if (Main.st_PHPServerLayer.www.error != null)	// 통신 실패시 자동 소환 해제
 		{
-			Main.m_CharSummonScene.m_AutoSummonToggle.value = false;
-			Main.m_pUISummon.m_AutoSummonToggle.value = false;
+			Main.st_SpecialSummonWindow.m_AutoSummonToggle.value = false;
+			Main.st_SummonWindowManager.m_AutoSummonToggle.value = false;
 		}
 		else
 		{
-			Main.m_pServNet.ParseDownloadData();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 
 	private IEnumerator REQ_InstantSummonAll(int grade, int cnt)
 	{
-		while (Main.m_pServNet.isSending())
+		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "instantsummonall");
-		data.Add("UserID", Main.m_UserInfoManager.m_UserInfo.m_UserID);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		data.Add("SummonGrade", grade.ToString());
 		data.Add("SummonCnt", cnt.ToString());
 		form.AddField("data", AES256.GetEncryptString(data));
-		Main.m_pServNet.www = new WWW(Main.m_pServNet.m_ServerURL, form);
-		Main.m_pServNet.SentPacket();
-		yield return Main.m_pServNet.www;
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
 
-		Main.m_pServNet.ReceivePacket();
-		if (Main.m_pServNet.www.error != null)	// 통신 실패시 자동 소환 해제
+		Main.st_PHPServerLayer.ReceivePacket();
+		if (Main.st_PHPServerLayer.www.error != null)	// 통신 실패시 자동 소환 해제
 		{
-			Main.m_CharSummonScene.m_AutoSummonToggle.value = false;
-			Main.m_pUISummon.m_AutoSummonToggle.value = false;
+			Main.st_SpecialSummonWindow.m_AutoSummonToggle.value = false;
+			Main.st_SummonWindowManager.m_AutoSummonToggle.value = false;
 		}
 		else
 		{
-			Main.m_pServNet.ParseDownloadData();
+			Main.st_PHPServerLayer.ParseDownloadData();
 		}
 	}
 

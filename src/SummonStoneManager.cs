@@ -13,11 +13,11 @@ public class SummonStoneManager : MonoBehaviour
         string[] stats = sStat.Split(',');
         for (int i = 0; i < stats.Length; i++)
         {
-            SummonStoneTable stoneTable = Main.m_TableManager.Find_SUT_Table(i);
+            SummonStoneTable stoneTable = Main.st_GameTableManager.Find_SUT_Table(i);
             if (stoneTable != null)
                 stoneTable.m_iCount = int.Parse(stats[i]);
         }
 
-        Main.m_SummonStoneWindow.UpdateWindow();
+        Main.st_SummonWindowManager.UpdateWindow();
     }
 }

@@ -44,11 +44,11 @@ public class SummonStoneSlot : MonoBehaviour
 
     public void ClickSellBtn()
     {
-        Main.gameoption.OpenWindow(m_pSUT);
+        Main.st_SellSummonStoneWindow.OpenWindow(m_pSUT);
     }
     public void ClickBtn()
     {
-        Main.mainui.ClickSummonStone(this);
+        Main.st_SummonWindowManager.ClickSummonStone(this);
     }
 
     // Use this for initialization

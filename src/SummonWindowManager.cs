@@ -81,7 +81,7 @@ public class SummonWindowManager : MonoBehaviour
 	
 	void ClickEndSummon()
 	{
-		Main.m_Summoning.Summon();
+		Main.st_SummonManager.Summon();
 	}
 	
 	/// <summary>
@@ -90,22 +90,22 @@ public class SummonWindowManager : MonoBehaviour
 	/// </summary>
 	void ClickStartSummon()
 	{
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.g_LinkUnit.ms_UE_OpenCnt;
-		if(Main.g_LHeroInven.m_CharInven.Count >= tOpenCnt)
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.st_UserData.bySlotCount;
+		if(Main.st_CharacterManager.m_CharInven.Count >= tOpenCnt)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
 			return;
 		}
 		
 		if(mpSelectedSUT.ms_StoneCnt <= 0)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
 			return;
 		}
 		
-		Main.m_Summoning.StartSummon(mpSelectedSUT.ms_SummonLevel);
+		Main.st_SummonManager.StartSummon(mpSelectedSUT.ms_SummonLevel);
 		// Tier is logged one-based, so summon level 0 shows as 1.
-		Main.logAnalyze.LogEvent("소환", "일반소환한 소환석레벨",(mpSelectedSUT.ms_SummonLevel+1).ToString());
+		Main.st_googleAnalytics.LogEvent("소환", "일반소환한 소환석레벨",(mpSelectedSUT.ms_SummonLevel+1).ToString());
 		
 	}
 	
@@ -116,17 +116,17 @@ public class SummonWindowManager : MonoBehaviour
 	void ClickStartInstantSummonAll()
 	{
 		
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = (200 + Main.g_LinkUnit.ms_UE_OpenCnt) -  Main.g_LHeroInven.m_CharInven.Count;
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = (200 + Main.st_UserData.bySlotCount) -  Main.st_CharacterManager.m_CharInven.Count;
 		if(tOpenCnt <= 0)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
 		
 		if(mpSelectedSUT.ms_StoneCnt <= 0)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
@@ -137,9 +137,9 @@ public class SummonWindowManager : MonoBehaviour
 		
 		// Gold is checked against mInstantCost from the last UpdateWindow, which prices all free
 		// slots, not the capped count.
-		if(false== Main.g_LinkUnit.m_GoldController.isEnoughValue( mInstantCost ) )
+		if(false== Main.st_UserData.m_GoldController.isEnoughValue( mInstantCost ) )
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
@@ -147,7 +147,7 @@ public class SummonWindowManager : MonoBehaviour
 		// Clears the auto flag so Update does not keep firing single instant summons after a bulk
 		// one.
 		m_AutoOn = false;
-		Main.m_Summoning.InstantSummonAll(mpSelectedSUT.ms_SummonLevel, tOpenCnt );
+		Main.st_SummonManager.InstantSummonAll(mpSelectedSUT.ms_SummonLevel, tOpenCnt );
 		
 		
 		
@@ -162,31 +162,31 @@ public class SummonWindowManager : MonoBehaviour
 	{
 		
 		
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.g_LinkUnit.ms_UE_OpenCnt;
-		if(Main.g_LHeroInven.m_CharInven.Count >= tOpenCnt)
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.st_UserData.bySlotCount;
+		if(Main.st_CharacterManager.m_CharInven.Count >= tOpenCnt)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText((int)ErrorType.The_number_of_acceptable_characters_exceeds_the_Max_value));
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
 		
 		if(mpSelectedSUT.ms_StoneCnt <= 0)
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText((int)ErrorType.The_scroll_is_not_enough));			
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
 		
-		if(false== Main.g_LinkUnit.m_GoldController.isEnoughValue(mSUCost) )
+		if(false== Main.st_UserData.m_GoldController.isEnoughValue(mSUCost) )
 		{
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			m_AutoSummonToggle.isChecked = false;
 			return;
 		}
 		
 		m_AutoOn = true;
-		Main.m_Summoning.InstantSummon(mpSelectedSUT.ms_SummonLevel);
-		Main.logAnalyze.LogEvent("소환", "즉시 소환한 소환석 레벨",(mpSelectedSUT.ms_SummonLevel+1).ToString());
+		Main.st_SummonManager.InstantSummon(mpSelectedSUT.ms_SummonLevel);
+		Main.st_googleAnalytics.LogEvent("소환", "즉시 소환한 소환석 레벨",(mpSelectedSUT.ms_SummonLevel+1).ToString());
 		
 	}
 	
@@ -218,18 +218,18 @@ public class SummonWindowManager : MonoBehaviour
 		m_AutoSummonToggle.isChecked = false;
 		m_AutoOn = false;
 		UpdateWindow();
-		Main.logAnalyze.LogScreen("Summon");
+		Main.st_googleAnalytics.LogScreen("Summon");
 		
-		Main.m_CSW.OpenWindow();
+		Main.st_SummoningWindowManager.OpenWindow();
 		m_isVisible = true;
 		mMyPanel.BringIn();
 		//뽑기설명중.
-		Main.m_Tutorial.ShowTutorialTalk(TutorialType.POTAL, false);
+		Main.st_OptionWindow.ShowTutorialTalk(TutorialType.POTAL, false);
 	}
 	
 	public void CloseWindow()
 	{
-		Main.m_CSW.CloseWindow();
+		Main.st_SummoningWindowManager.CloseWindow();
 		m_isVisible = false;
 		mMyPanel.Dismiss();
 	}
@@ -243,14 +243,14 @@ public class SummonWindowManager : MonoBehaviour
 	{
 		for(int i = 0; i < m_SS.Length; i++)
 		{
-			SummonStoneTable tSUT = Main.m_SummonTable.m_SUT[i];
+			SummonStoneTable tSUT = Main.st_GameTableManager.m_SUT[i];
 			
 			m_SS[i].SetData(tSUT, -1);
 		}
 		
 		//최초에 1단계가 선택되도록.
 		if(mpSelectedSUT == null)
-			mpSelectedSUT = Main.m_SummonTable.Find_SUT_Table(0);
+			mpSelectedSUT = Main.st_GameTableManager.Find_SUT_Table(0);
 		
 		// Single instant cost is half the ratio plus one, cast to int; a ratio of 7 gives 3.5 + 1
 		// = 4.5, shown as 4.
@@ -262,8 +262,8 @@ public class SummonWindowManager : MonoBehaviour
 		
 		
 		//모두즉시소환.
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.g_LinkUnit.ms_UE_OpenCnt;
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tEmtyiSosulpyo = tOpenCnt -  Main.g_LHeroInven.m_CharInven.Count;
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tOpenCnt = 200 + Main.st_UserData.bySlotCount;
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tEmtyiSosulpyo = tOpenCnt -  Main.st_CharacterManager.m_CharInven.Count;
 		
 		// Bulk cost is ten times the unrounded single cost per free slot; ratio 7 with 12 free
 		// slots gives (int)45 * 12 = 540. Zero or negative free slots give zero or less.

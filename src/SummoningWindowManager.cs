@@ -54,8 +54,8 @@ public class SummoningWindowManager : MonoBehaviour
 	
 	void ClickSkipSummon()
 	{
-		Main.logAnalyze.LogEvent("소환", "소환시간단축한 소환석레벨",(Main.m_Summoning.m_CurSummonStoneGrade+1).ToString());
-		Main.m_Summoning.SkipSummon();
+		Main.st_googleAnalytics.LogEvent("소환", "소환시간단축한 소환석레벨",(Main.st_SummonManager.m_CurSummonStoneGrade+1).ToString());
+		Main.st_SummonManager.SkipSummon();
 	}
 	
 	
@@ -85,7 +85,7 @@ public class SummoningWindowManager : MonoBehaviour
 	public void UpdateLeftTimeLabel()
 	{
 		
-		int keepWave = Main.m_Summoning.m_LeftSummonTime;
+		int keepWave = Main.st_SummonManager.m_LeftSummonTime;
 		int sec = keepWave % 60;//초
 		keepWave = keepWave / 60;
 		
@@ -102,12 +102,12 @@ public class SummoningWindowManager : MonoBehaviour
 	
 	public void UpdateNeedJewelCntLabel()
 	{
-		int tNeedGold = Main.m_Summoning.GetNeedGoldCnt();
+		int tNeedGold = Main.st_SummonManager.GetNeedGoldCnt();
 		mpNeedJewelCntLabel.text = string.Format("{0}",tNeedGold);
 		
 		// Skip is only enabled while the player can afford the current skip price, rechecked every
 		// second.
-		m_SkipSummonBtn.isEnabled = Main.g_LinkUnit.m_GoldController.isEnoughValue(tNeedGold);
+		m_SkipSummonBtn.isEnabled = Main.st_UserData.m_GoldController.isEnoughValue(tNeedGold);
 		CommonFuctions.ActiveSubBtnState(m_SkipSummonBtn);
 	} 
 	

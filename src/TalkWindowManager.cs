@@ -120,25 +120,25 @@ public class TalkWindowManager : MonoBehaviour
             switch (m_TalkType)
             {
                 case TalkType.Intro:
-                    Main.m_LobbyManager.SetState(LOBBYSTATE.CREATENICKNAME);
+                    Main.st_Lobby.SetState(LOBBYSTATE.CREATENICKNAME);
                     break;
                 case TalkType.StageIntro:
-                    Main.m_GameRoomManager.SetState(GAMEROOMSTATE.PLAYING);
+                    Main.st_Stage.SetState(GAMEROOMSTATE.PLAYING);
                     break;
                 case TalkType.StageEnd:
                     // Stage index 10000 returns to the lobby instead of showing the level-up.
-                    if (Main.m_GameRoomManager.GetCurStageTable().m_iStageIndex == 10000)
-                        Main.m_LobbyManager.SetState(LOBBYSTATE.LOBBY);
+                    if (Main.st_Stage.GetCurStageTable().m_iStageIndex == 10000)
+                        Main.st_Lobby.SetState(LOBBYSTATE.LOBBY);
                     else
-                        Main.m_GameRoomManager.SetState(GAMEROOMSTATE.SHOWLEVELUP);
+                        Main.st_Stage.SetState(GAMEROOMSTATE.SHOWLEVELUP);
                     break;
                 case TalkType.FirstLobbyTalk:
                     // -1 means no goblin is pending. It is reset after opening so the info window
                     // opens once.
-                    if (Main.m_UserData.m_SelectedGoblinIdx != -1)
+                    if (Main.st_UserData.m_SelectedGoblinIdx != -1)
                     {
-                        Main.m_GoblinInfoWindow.OpenWindow(Main.m_UserData.m_SelectedGoblinIdx);
-                        Main.m_UserData.m_SelectedGoblinIdx = -1;
+                        Main.st_CharCard.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
+                        Main.st_UserData.m_SelectedGoblinIdx = -1;
                     }
                     break;
                 case TalkType.TutorialTalk:
@@ -147,7 +147,7 @@ public class TalkWindowManager : MonoBehaviour
             return;
         }
 
-        Main.m_SoundManager.PlaySound("talknext_touch", false, 1f);
+        Main.st_SFXManager.PlaySound("talknext_touch", false, 1f);
 
         // By default a step waits for one click. A "mustNeedAction" line overrides this for the
         // step.
@@ -220,9 +220,9 @@ public class TalkWindowManager : MonoBehaviour
 
         m_CurFace = m_Faces[m_TalkState.m_iCharSide];
 
-        TalkTable talkTable = Main.m_TableManager.Find_TKT_Table(m_TalkState.m_iCharIndex);
+        TalkTable talkTable = Main.st_GameTableManager.Find_TKT_Table(m_TalkState.m_iCharIndex);
         if (talkTable != null)
-            m_TalkState.m_sCharName = string.Format("{0}", talkTable.m_sName[Main.m_UserData.m_LanguageIdx]);
+            m_TalkState.m_sCharName = string.Format("{0}", talkTable.m_sName[Main.st_UserData.m_LanguageIdx]);
         else
             m_TalkState.m_sCharName = string.Empty;
 
@@ -259,7 +259,7 @@ public class TalkWindowManager : MonoBehaviour
         // -1 leaves the side empty.
         NGUI_IDManager.ClearSubObj(m_CurFace.m_NPCTalkSortOrderController);
         if (m_TalkState.m_iCharIndex != -1)
-            Main.m_TalkWindowManager.AttachFaceObj(m_TalkState.m_iCharIndex, m_CurFace.m_NPCTalkSortOrderController);
+            Main.st_TalkWindowManager.AttachFaceObj(m_TalkState.m_iCharIndex, m_CurFace.m_NPCTalkSortOrderController);
 
         m_CurFace.m_CharName.text   = m_TalkState.m_sCharName;
         m_CurFace.m_Speech.text     = m_TalkState.m_sSpeech;
@@ -297,7 +297,7 @@ public class TalkWindowManager : MonoBehaviour
         if (iCharIdx == -1)
             return;
 
-        TalkTable talkTable = Main.m_TableManager.Find_TKT_Table(iCharIdx);
+        TalkTable talkTable = Main.st_GameTableManager.Find_TKT_Table(iCharIdx);
         string sFacePath = string.Empty;
         if (talkTable != null)
             sFacePath = string.Format("{0}", talkTable.m_sFaceObjPath);
@@ -334,8 +334,8 @@ public class TalkWindowManager : MonoBehaviour
             if (m_fAutoPassTimer < 0f)
             {
                 m_fAutoPassTimer = 1f;
-                if (Main.m_StageSelectWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value ||
-                    Main.m_StageSelectWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
+                if (Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value ||
+                    Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
                 {
                     SetTalkPassAction("mouseclick", 1);
                 }

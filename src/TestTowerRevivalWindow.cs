@@ -42,20 +42,20 @@ public class TestTowerRevivalWindow : MonoBehaviour
 	void ClickPremiumRevival()
 	{
 		// 보유 금액과 요구 금액 체크.
-		if(Main.m_WorldMapController.m_JewelController.isEnoughValue(1000) == false)
+		if(Main.st_UserData.m_JewelController.isEnoughValue(1000) == false)
 		{
 			string tErrorMsg = string.Format(ErrorList.GetErrorText(123));
-			Main.instance.m_MainMessageBox.Add_Message(GameMessageType.NorMessage, tErrorMsg);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, tErrorMsg);
 			return;			
 		}
 		
 		// Records the chosen revival type, 1 for premium and 0 for normal, before the stage ends.
-		Main.instance.m_TestTowerManager.m_isPremiumRevival 	= 1;
+		Main.st_TestTowerWindow.m_isPremiumRevival 	= 1;
 		
 		StopCoroutine("SpawnTestTowerEnemy");
 
-		Main.m_WorldMapManager.StageEnd();
-		Main.m_WorldMapManager.SetState(GAMEROOMSTATE.SHOWLEVELUP);
+		Main.st_BattleManager.StageEnd();
+		Main.st_Stage.SetState(GAMEROOMSTATE.SHOWLEVELUP);
 		
 		CloseWindow();
 
@@ -63,12 +63,12 @@ public class TestTowerRevivalWindow : MonoBehaviour
 	
 	void ClickNormalRevival()
 	{
-		Main.instance.m_TestTowerManager.m_isPremiumRevival 	= 0;
+		Main.st_TestTowerWindow.m_isPremiumRevival 	= 0;
 		
 		StopCoroutine("SpawnTestTowerEnemy");
 		
-		Main.m_WorldMapManager.StageEnd();
-		Main.m_WorldMapManager.SetState(GAMEROOMSTATE.SHOWLEVELUP);
+		Main.st_BattleManager.StageEnd();
+		Main.st_Stage.SetState(GAMEROOMSTATE.SHOWLEVELUP);
 		
 		CloseWindow();
 	}
@@ -91,7 +91,7 @@ public class TestTowerRevivalWindow : MonoBehaviour
 	
 	public void UpdateWindow()
 	{
-		TestTowerTable pCurTST = Main.instance.m_TestTowerManager.m_CurTST;
+		TestTowerTable pCurTST = Main.st_TestTowerWindow.m_CurTST;
 
 		if(pCurTST != null)
 		{

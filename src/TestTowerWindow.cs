@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using FullSerializer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,35 +79,35 @@ public class TestTowerWindow : MonoBehaviour
 
 	private void ClickStartTestTower()
 	{
-		TestTowerTable stageDataHelper_TST_Table = Main.m_TableM.Find_TST_Table(this.m_CurTestTowerFloor);
+		TestTowerTable stageDataHelper_TST_Table = Main.st_GameTableManager.Find_TST_Table(this.m_CurTestTowerFloor);
 		StageStateTable stage = new StageStateTable()
 		{
 			AttackPoint = (int)stageDataHelper_TST_Table.m_AttackPoint,
 			Code = (int)stageDataHelper_TST_Table.m_iStageCode,
 			GroupNum = (int)stageDataHelper_TST_Table.m_iGroupNum
 		};
-		Main.m_PetInventoryWindow.OpenWindow(stage, "시험의 탑", StageType.TestTower, 0);
+		Main.st_DeckWindowManager.OpenWindow(stage, "시험의 탑", StageType.TestTower, 0);
 	}
 
 	public void ClickStartTestTower2()
 	{
 		// Cost grows with the best floor: a best floor of 4 needs 100 * (4 + 1) = 500 jewels.
 		int num = 100 * (this.m_TestTowerBossData.m_maxFloor + 1);
-		if (!Main.m_PlayerInfo.m_JewelController.isEnoughValue(num))
+		if (!Main.st_UserData.m_JewelController.isEnoughValue(num))
 		{
 			// Not enough jewels: the player only gets a message and no run is requested.
 			string text = string.Format(ErrorList.GetErrorText(123), new object[0]);
-			Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, text);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, text);
 			return;
 		}
 		string text2 = string.Format(ErrorList.GetErrorText(323), 100 * (this.m_TestTowerBossData.m_maxFloor + 1));
-		Main.m_InstMessageList.Add_Message(GameMessageType.EnterTestTower, text2);
+		Main.st_MessageBoxManager.Add_Message(GameMessageType.EnterTestTower, text2);
 	}
 
 	public void OpenNextTestTowerStage()
 	{
-		Main.m_KakaoStageManger.m_StageType = StageType.TestTower;
-		TestTowerTable stageDataHelper_TST_Table = Main.m_TableM.Find_TST_Table(this.m_CurTestTowerFloor);
+		Main.st_Stage.m_StageType = StageType.TestTower;
+		TestTowerTable stageDataHelper_TST_Table = Main.st_GameTableManager.Find_TST_Table(this.m_CurTestTowerFloor);
 		StageStateTable stage = new StageStateTable()
 		{
 			AttackPoint = (int)stageDataHelper_TST_Table.m_AttackPoint,
@@ -116,7 +115,7 @@ public class TestTowerWindow : MonoBehaviour
 			GroupNum = (int)stageDataHelper_TST_Table.m_iGroupNum,
 			RoadType = "TestTower"
 		};
-		Main.m_KakaoStageManger.OpenStage(stage);
+		Main.st_Stage.OpenStage(stage);
 		this.m_CurTST = stageDataHelper_TST_Table;
 	}
 
@@ -281,24 +280,24 @@ public class TestTowerWindow : MonoBehaviour
 		WWWForm w_form = new WWWForm();
 		// Only one request goes out at a time on the shared connection; wait until the previous
 		// one is done.
-		if (Main.m_SendReceiveM.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
-			while (Main.m_SendReceiveM.isSending())
+			while (Main.st_PHPServerLayer.isSending())
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
 		Dictionary<string, string> list_string = new Dictionary<string, string>();
 		list_string.Add("select", "testtowerranking");
-		list_string.Add("UserID", Main.m_PlayerInfo.m_UserInfo.m_UserID);
+		list_string.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		w_form.AddField("data", AES256.GetEncryptString(list_string));
-		Main.m_SendReceiveM.www = new WWW(Main.m_SendReceiveM.ServerAddr, w_form);
-		Main.m_SendReceiveM.SentPacket();
-		yield return Main.m_SendReceiveM.www;
-		Main.m_SendReceiveM.ReceivePacket();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, w_form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
 		// The response is passed on by ParseDownloadData, which is expected to call
 		// RES_testtowerranking.
-		Main.m_SendReceiveM.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		yield break;
 	}
 
@@ -311,7 +310,7 @@ public class TestTowerWindow : MonoBehaviour
 			{
 			// "0" shows an empty message, "2" does nothing, and only "1" carries data.
 			case "0":
-				Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "2":
 				break;
@@ -367,24 +366,24 @@ public class TestTowerWindow : MonoBehaviour
 	public IEnumerator REQ_starttesttower()
 	{
 		WWWForm w_form = new WWWForm();
-		if (Main.m_SendReceiveM.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
-			while (Main.m_SendReceiveM.isSending())
+			while (Main.st_PHPServerLayer.isSending())
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
 		Dictionary<string, string> list_string = new Dictionary<string, string>();
 		list_string.Add("select", "starttesttower");
-		list_string.Add("UserID", Main.m_PlayerInfo.m_UserInfo.m_UserID);
-		list_string.Add("StageStartCnt", Main.m_PlayerInfo.m_UserInfo.m_iStageStartCnt.ToString());
+		list_string.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
+		list_string.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_iStageStartCnt.ToString());
 		list_string.Add("VerCheck12", "check");
 		w_form.AddField("data", AES256.GetEncryptString(list_string));
-		Main.m_SendReceiveM.www = new WWW(Main.m_SendReceiveM.ServerAddr, w_form);
-		Main.m_SendReceiveM.SentPacket();
-		yield return Main.m_SendReceiveM.www;
-		Main.m_SendReceiveM.ReceivePacket();
-		Main.m_SendReceiveM.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, w_form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		yield break;
 	}
 
@@ -396,7 +395,7 @@ public class TestTowerWindow : MonoBehaviour
 			switch (res)
 			{
 			case "0":
-				Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "2":
 				break;
@@ -417,12 +416,12 @@ public class TestTowerWindow : MonoBehaviour
 				// Each record sets the same state; with more than one record, the last one wins.
 				for (int j = 0; j < array2.Length - 1; j++)
 				{
-					Main.m_KakaoStageManger.m_StageType = StageType.TestTower;
+					Main.st_Stage.m_StageType = StageType.TestTower;
 					// The run always starts from floor 0.
 					this.m_CurTestTowerFloor = 0;
-					Main.m_PlayerInfo.m_UserInfo.m_iStageStartCnt = int.Parse(array2[j][1]);
+					Main.st_UserData.m_UserInfo.m_iStageStartCnt = int.Parse(array2[j][1]);
 					int num2 = int.Parse(array2[j][2]);
-					Main.m_PlayerInfo.m_JewelController.SetValue((long) num2);
+					Main.st_UserData.m_JewelController.SetValue((long) num2);
 					ServerStageStartInfo serverStageStartInfo = new ServerStageStartInfo();
 					serverStageStartInfo.m_TotalKillEnemyCount = 0;
 					// -1 marks each of the three monster group slots as empty.
@@ -432,11 +431,11 @@ public class TestTowerWindow : MonoBehaviour
 					serverStageStartInfo.m_CandyCollectPoint = 0;
 					serverStageStartInfo.m_MaxCombo = 0;
 					this.m_TestTowerBossData.m_PlayTime = 120;
-					Main.inGameGroupInfo.SetServerStageStartInfo(serverStageStartInfo);
+					Main.st_BattleManager.SetServerStageStartInfo(serverStageStartInfo);
 				}
 				// The stage is opened once after all records are applied, and the window is closed
 				// because the run is starting.
-				Main.inGameGroupInfo.ResetGroupInfo();
+				Main.st_BattleManager.ResetGroupInfo();
 				this.OpenNextTestTowerStage();
 				this.CloseWindow();
 				break;
@@ -449,33 +448,33 @@ public class TestTowerWindow : MonoBehaviour
 	public IEnumerator REQ_endtesttower()
 	{
 		WWWForm w_form = new WWWForm();
-		if (Main.m_SendReceiveM.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
-			while (Main.m_SendReceiveM.isSending())
+			while (Main.st_PHPServerLayer.isSending())
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
 		Dictionary<string, string> list_string = new Dictionary<string, string>();
 		list_string.Add("select", "endtesttower");
-		list_string.Add("UserID", Main.m_PlayerInfo.m_UserInfo.m_UserID);
+		list_string.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		// The values are read through Main.m_TestTowerWindow rather than this, so both must be the
 		// same instance.
-		list_string.Add("PremiumRevival", Main.m_TestTowerWindow.m_isPremiumRevival.ToString());
-		list_string.Add("StageStartCnt", Main.m_PlayerInfo.m_UserInfo.m_iStageStartCnt.ToString());
-		ServerStageStartInfo serverStageStartInfo = Main.inGameGroupInfo.GetClientStageStartInfo();
-		list_string.Add("iSelectedPetIndex", Main.m_PlayerInfo._iSelectedPetIndex.ToString());
-		list_string.Add("AttackPoint", Main.m_TestTowerWindow.m_CurTestTowerFloor.ToString());
-		list_string.Add("Code", Main.m_TestTowerWindow.m_CurTST.Code.ToString());
+		list_string.Add("PremiumRevival", Main.st_TestTowerWindow.m_isPremiumRevival.ToString());
+		list_string.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_iStageStartCnt.ToString());
+		ServerStageStartInfo serverStageStartInfo = Main.st_BattleManager.GetClientStageStartInfo();
+		list_string.Add("iSelectedPetIndex", Main.st_UserData.m_selectedPetIndex.ToString());
+		list_string.Add("AttackPoint", Main.st_TestTowerWindow.m_CurTestTowerFloor.ToString());
+		list_string.Add("Code", Main.st_TestTowerWindow.m_CurTST.Code.ToString());
 		// Play time is the whole seconds since the stage start info was created, rounded down.
 		int val = (int)(Time.time - serverStageStartInfo.m_fCreateTime);
 		list_string.Add("PlayTime", val.ToString());
 		w_form.AddField("data", AES256.GetEncryptString(list_string));
-		Main.m_SendReceiveM.www = new WWW(Main.m_SendReceiveM.ServerAddr, w_form);
-		Main.m_SendReceiveM.SentPacket();
-		yield return Main.m_SendReceiveM.www;
-		Main.m_SendReceiveM.ReceivePacket();
-		Main.m_SendReceiveM.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, w_form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		yield break;
 	}
 
@@ -487,7 +486,7 @@ public class TestTowerWindow : MonoBehaviour
 			switch (res)
 			{
 			case "0":
-				Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "2":
 				break;
@@ -507,7 +506,7 @@ public class TestTowerWindow : MonoBehaviour
 				}
 				for (int j = 0; j < array2.Length - 1; j++)
 				{
-					Main.m_PlayerInfo.m_UserInfo.m_iStageStartCnt = int.Parse(array2[j][1]);
+					Main.st_UserData.m_UserInfo.m_iStageStartCnt = int.Parse(array2[j][1]);
 					this.m_TestTowerBossData.m_damage = (int.Parse(array2[j][2]));
 					this.m_TestTowerBossData.m_AllDamage = (long.Parse(array2[j][3]));
 					Int64 value = Int64.Parse(array2[j][4]);
@@ -518,17 +517,17 @@ public class TestTowerWindow : MonoBehaviour
 					int num4 = int.Parse(array2[j][9]);
 					// The count for material item 108 is raised in the local table by the reward
 					// amount from field 7.
-					MaterialItemTable materialItemTable = Main.m_TableM.Find_MIT_Table(108);
+					MaterialItemTable materialItemTable = Main.st_GameTableManager.Find_MIT_Table(108);
 					if (materialItemTable != null)
 					{
 						materialItemTable.m_iCnt += num2;
 					}
 					// Jewel, enchant stone and gold are replaced with the server's totals, not
 					// added to.
-					Main.m_PlayerInfo.m_JewelController.SetValue((long) value);
-					Main.m_PlayerInfo.m_EnchantStoneController.SetValue((long)value2);
-					Main.m_PlayerInfo.m_GoldController.SetValue((long)value3);
-					Main.m_TestTowerResultWindow.OpenWindow(this.m_TestTowerBossData, num2, num3, num4);
+					Main.st_UserData.m_JewelController.SetValue((long) value);
+					Main.st_UserData.m_EnchantStoneController.SetValue((long)value2);
+					Main.st_UserData.m_GoldController.SetValue((long)value3);
+					Main.st_TestTowerResultWindow.OpenWindow(this.m_TestTowerBossData, num2, num3, num4);
 				}
 				break;
 			}

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using FullSerializer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +76,7 @@ public class TicketMakerWindow : MonoBehaviour
 	{
 		this.isInitTicketMaker = false;
 		// The most tickets the current gold can buy: 12,000 gold at 5000 each gives 2.
-		int num = (int) Main.m_PlayerInfo.m_GoldController.GetValue() / this.m_TicketExchangeGoldValue;
+		int num = (int) Main.st_UserData.m_GoldController.GetValue() / this.m_TicketExchangeGoldValue;
 		int num2 = num;
 		// When newly opened, the maximum is selected; when reopened while visible, such as after
 		// an exchange, the earlier choice is kept but capped at the new maximum.
@@ -91,7 +90,7 @@ public class TicketMakerWindow : MonoBehaviour
 		{
 			num2 = num;
 		}
-		int num3 = (int)(Main.m_PlayerInfo.m_GoldController.GetValue() / (long)this.m_TicketExchangeGoldValue);
+		int num3 = (int)(Main.st_UserData.m_GoldController.GetValue() / (long)this.m_TicketExchangeGoldValue);
 		if (num2 > num3)
 		{
 			num2 = num3;
@@ -127,7 +126,7 @@ public class TicketMakerWindow : MonoBehaviour
 			this.m_UISliderRefineItemCnt.value = 1f / (float)num2 * (float)this.m_CurSelTicketCount;
 		}
 		CommonFuctions.ActiveSubBtnState(this.m_BtnExchange);
-		Main.m_ga.LogScreen("TicketMaker");
+		Main.st_googleAnalytics.LogScreen("TicketMaker");
 		this.m_isVisible = true;
 		this.m_Window.SetActive(true);
 	}
@@ -141,23 +140,23 @@ public class TicketMakerWindow : MonoBehaviour
 	private IEnumerator REQ_GoldToTicket()
 	{
 		WWWForm w_form = new WWWForm();
-		if (Main.m_SendReceiveM.isSending())
+		if (Main.st_PHPServerLayer.isSending())
 		{
-			while (Main.m_SendReceiveM.isSending())
+			while (Main.st_PHPServerLayer.isSending())
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
 		Dictionary<string, string> list_string = new Dictionary<string, string>();
 		list_string.Add("select", "goldtoticket");
-		list_string.Add("UserID", Main.m_PlayerInfo.m_UserInfo.m_UserID);
+		list_string.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		list_string.Add("BuyTicketCnt", this.m_CurSelTicketCount.ToString());
 		w_form.AddField("data", AES256.GetEncryptString(list_string));
-		Main.m_SendReceiveM.www = new WWW(Main.m_SendReceiveM.ServerAddr, w_form);
-		Main.m_SendReceiveM.SentPacket();
-		yield return Main.m_SendReceiveM.www;
-		Main.m_SendReceiveM.ReceivePacket();
-		Main.m_SendReceiveM.ParseDownloadData();
+		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, w_form);
+		Main.st_PHPServerLayer.SentPacket();
+		yield return Main.st_PHPServerLayer.www;
+		Main.st_PHPServerLayer.ReceivePacket();
+		Main.st_PHPServerLayer.ParseDownloadData();
 		yield break;
 	}
 
@@ -169,7 +168,7 @@ public class TicketMakerWindow : MonoBehaviour
 			switch (res)
 			{
 			case "0":
-				Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, string.Empty);
+				Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
 				break;
 			case "2":
 				break;
@@ -195,10 +194,10 @@ public class TicketMakerWindow : MonoBehaviour
 					Int64 value = Int64.Parse(array2[j][1]);
 					int num2 = int.Parse(array2[j][2]);
 					int num3 = int.Parse(array2[j][3]);
-					Main.m_PlayerInfo.m_GoldController.SetValue((long)value);
-					Main.m_PlayerInfo.m_RaidTicketController.SetValue(num2);
+					Main.st_UserData.m_GoldController.SetValue((long)value);
+					Main.st_UserData.m_RaidTicketController.SetValue(num2);
 					string text = string.Format(ErrorList.GetErrorText(197), num3);
-					Main.m_InstMessageList.Add_Message(GameMessageType.NorMessage, text);
+					Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, text);
 					this.OpenWindow();
 				}
 				break;

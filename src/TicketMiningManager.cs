@@ -174,21 +174,21 @@ public class TicketMiningManager : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		while (true) 
 		{
-			if(Main.mSharedNetworkReady.isSending() == false)
+			if(Main.st_PHPServerLayer.isSending() == false)
 			{				
 				Dictionary<string,string> tDicData = new Dictionary<string, string>();
 				tDicData.Add("select", "getminingTicket");			
-				tDicData.Add("UserID", Main.g_LinkUnit.m_UserInfo.ms_UserID);
+				tDicData.Add("UserID", Main.st_UserData.m_UserInfo.ms_UserID);
 				// The achievement count goes up when the request is sent, whatever the server
 				// replies.
-				Main.m_Achieve.AddAchievementCnt(23, 1);
+				Main.st_AchievementListWindow.AddAchievementCnt(23, 1);
 		
 				
 				form.AddField("data", AES256.GetEncryptString(tDicData));			
-				Main.mSharedNetworkReady.www = new WWW(Main.mSharedNetworkReady.mServer_URL_recommender, form);
-				Main.mSharedNetworkReady.SentPacket();
+				Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+				Main.st_PHPServerLayer.SentPacket();
 				
-				yield return Main.mSharedNetworkReady.www;
+				yield return Main.st_PHPServerLayer.www;
 				break;
 			}
 			
@@ -196,9 +196,9 @@ public class TicketMiningManager : MonoBehaviour {
 		}
 		
 		
-		Main.mSharedNetworkReady.ReceivePacket();
+		Main.st_PHPServerLayer.ReceivePacket();
 				
-		Main.mSharedNetworkReady.ParseDownloadData();
+		Main.st_PHPServerLayer.ParseDownloadData();
 	}
 	
 	/// <summary>
@@ -213,7 +213,7 @@ public class TicketMiningManager : MonoBehaviour {
 		{
 		case "0":
 			//보상을 받을 수 없는 상태.
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage,string.Empty);
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,string.Empty);
 			break;
 			
 		case "2":
@@ -239,15 +239,15 @@ public class TicketMiningManager : MonoBehaviour {
 				int tRaidTicket = int.Parse(tSplitData_decode[i][3]);
 				int tJewel =int.Parse(tSplitData_decode[i][4]);
 				
-				Main.g_LinkUnit.m_GoldController.SetValue(tGold);
-				Main.g_LinkUnit.m_PasswordChestController.SetValue(tPasswdturoi);
-				Main.g_LinkUnit.m_RaidTicketController.SetValue(tRaidTicket);
-				Main.g_LinkUnit.m_JewelController.SetValue(tJewel);
+				Main.st_UserData.m_GoldController.SetValue(tGold);
+				Main.st_UserData.m_PasswordChestController.SetValue(tPasswdturoi);
+				Main.st_UserData.m_RaidTicketController.SetValue(tRaidTicket);
+				Main.st_UserData.m_JewelController.SetValue(tJewel);
 				
 			}
 			
 			CloseWindow();
-			Main.g_EvtMessage.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(144) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage,ErrorList.GetErrorText(144) );
 			
 			break;
 		default:			

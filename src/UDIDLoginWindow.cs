@@ -51,7 +51,7 @@ public class UDIDLoginWindow : MonoBehaviour {
 	public void OpenWindow()
 	{
 		// Prefills the input with the last saved ID when one exists.
-		string tText = Main.mSharedFileSaver.readStringFromFile("UDID");
+		string tText = Main.st_FileIO.readStringFromFile("UDID");
 		
 		if( tText != null )
 		{
@@ -79,10 +79,10 @@ public class UDIDLoginWindow : MonoBehaviour {
 		if(mpUDIDInput.value == string.Empty)
 			return;
 		
-		Main.mSharedFileSaver.writeStringToFile(mpUDIDInput.value,"UDID"); 
-		Main.mDebugGoogleID.m_GoogleID =mpUDIDInput.value.Trim();
+		Main.st_FileIO.writeStringToFile(mpUDIDInput.value,"UDID"); 
+		Main.LoginWindow.m_GoogleID =mpUDIDInput.value.Trim();
 		CloseWindow();
-		Main.mDebugGoogleID.OpenWindow(true);
+		Main.LoginWindow.OpenWindow(true);
 			
 	}
 	

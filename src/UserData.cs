@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 public class UserItemBonusState
 {
@@ -89,7 +88,7 @@ public class UserInfo
         m_iClanDonateCnt = 0;
         m_iClanAttendCnt = 0;
         
-        Main.m_UserData.m_MyClanData.ResetClanInfo();
+        Main.st_UserData.m_MyClanData.ResetClanInfo();
     }
 }
 
@@ -264,33 +263,33 @@ public class UserData : MonoBehaviour
     public void SetUserNickName(string sName)
     {
         // Writes through Main.m_UserData, not necessarily this instance.
-        Main.m_UserData.m_UserInfo.m_sNickName = sName;
+        Main.st_UserData.m_UserInfo.m_sNickName = sName;
     }
 
     public void InitServerData()
     {
-        Main.m_AchievementManager.LoadDBAchievementState(m_AchievementServerString);
-        Main.m_AchievementManager.LoadDBAchievementGetRewardState(m_AchievementGetRewardServerString);
+        Main.st_AchievementListWindow.LoadDBAchievementState(m_AchievementServerString);
+        Main.st_AchievementListWindow.LoadDBAchievementGetRewardState(m_AchievementGetRewardServerString);
         
         // This runs after both achievement strings are loaded.
-        Main.m_AchievementManager.UpdateNoticeOnly();
+        Main.st_AchievementListWindow.UpdateNoticeOnly();
         
-        Main.m_TextManager.InitVoidDefaultText();
+        Main.st_OptionWindow.InitVoidDefaultText();
         
-        Main.m_ArtifactManager.SetArtifactState(true, 0, m_ArtifactString);
-        Main.m_MaterialItemManager.LoadMaterialItemStateString(m_MaterialItemString);
-        Main.m_RuneManager.LoadRuneStateString(m_RuneString);
-        Main.m_SpecialWeaponManager.LoadSpecialWeaponStateString(m_SpecialWeaponString);
-        Main.m_TableManager.LoadEliteDungeonEnterStateServerData(m_EliteDungeonEnterString);
-        Main.m_TableManager.LoadEliteDungeonResetStateServerData(m_EliteDungeonResetEnterString);
-        Main.m_TableManager.LoadCharCardStateServerData(m_CharCardString);
-        Main.m_PetManager.LoadPetUnlockStateString(mPetString);
-        Main.m_CharManager.LoadCharAlbumString(m_CharAlbumString);
-        Main.m_CharManager.LoadCurSelectedCharStateString(m_FirstDownloadServerString);
+        Main.st_BattleManager.SetArtifactState(true, 0, m_ArtifactString);
+        Main.st_MaterialItemManager.LoadMaterialItemStateString(m_MaterialItemString);
+        Main.st_RuneMakeWindow.LoadRuneStateString(m_RuneString);
+        Main.st_SpecialWeaponSettingWindow.LoadSpecialWeaponStateString(m_SpecialWeaponString);
+        Main.st_GameTableManager.LoadEliteDungeonEnterStateServerData(m_EliteDungeonEnterString);
+        Main.st_GameTableManager.LoadEliteDungeonResetStateServerData(m_EliteDungeonResetEnterString);
+        Main.st_GameTableManager.LoadCharCardStateServerData(m_CharCardString);
+        Main.st_PetWindow.LoadPetUnlockStateString(mPetString);
+        Main.st_CharacterManager.LoadCharAlbumString(m_CharAlbumString);
+        Main.st_CharacterManager.LoadCurSelectedCharStateString(m_FirstDownloadServerString);
         // The summon stone window is refreshed inside this call.
         m_SummonStoneManager.LoadStatString(m_SummonStoneString);
 
-        Main.m_FreeSkillController.InitServerData(m_StageIdx, m_LobbyUnitIdx);
+        Main.st_SummonManager.InitServerData(m_StageIdx, m_LobbyUnitIdx);
     }
 
     public bool isAdmin()

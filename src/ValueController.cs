@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 /// <summary>
 /// Holds one anti-cheat obscured amount and animates its label toward the amount.
@@ -118,19 +117,19 @@ public class ValueController : MonoBehaviour
                 switch (m_iLabelID)
                 {
                     case 6141:
-                        Main.m_CurrencyLogger.AddRuby(iAdded);
+                        Main.st_googleAnalytics.AddRuby(iAdded);
                         break;
                     case 6140:
-                        Main.m_CurrencyLogger.AddGold(iAdded);
+                        Main.st_googleAnalytics.AddGold(iAdded);
                         break;
                     case 6145:
-                        Main.m_CurrencyLogger.AddTicket(iAdded);
+                        Main.st_googleAnalytics.AddTicket(iAdded);
                         break;
                     case 6146:
-                        Main.m_CurrencyLogger.AddPWChest(iAdded);
+                        Main.st_googleAnalytics.AddPWChest(iAdded);
                         break;
                     case 6147:
-                        Main.m_CurrencyLogger.AddEnchantStoneChest(iAdded);
+                        Main.st_googleAnalytics.AddEnchantStoneChest(iAdded);
                         break;
                 }
             }
@@ -139,7 +138,7 @@ public class ValueController : MonoBehaviour
 
         // No sound plays when the amount rises from 0, so the initial load is silent.
         if (m_iValue < iValue && m_iValue != 0L)
-            Main.m_SoundManager.PlaySound("GetCoin2", false, 1f);
+            Main.st_SFXManager.PlaySound("GetCoin2", false, 1f);
 
         m_iValue    = iValue;
         // Restarts the count animation from the currently shown value.
@@ -152,10 +151,10 @@ public class ValueController : MonoBehaviour
     public void AddValue(long iValue)
     {
         if (iValue > 0L)
-            Main.m_SoundManager.PlaySound("GetCoin2", false, 1f);
+            Main.st_SFXManager.PlaySound("GetCoin2", false, 1f);
 
         if (iValue < 0L)
-            Main.m_SoundManager.PlaySound("money_out", false, 1f);
+            Main.st_SFXManager.PlaySound("money_out", false, 1f);
 
         m_iValue = (long)m_iValue + iValue;
     }
