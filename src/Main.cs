@@ -20,6 +20,19 @@ public class Main : MonoBehaviour
 	public static double dt_test_0 = 0.0;
 	public static DateTime dt_test_1;
 
+	// The server's clock (unix seconds), as the last getservertime answer gave it.
+	public static double m_CurrentServerTime = 0.0;
+	// The first ally group and the first enemy group of the battle.
+	public const int GROUP_0 = 0;
+	public const int GROUP_4 = 4;
+	// Set when the server reports a newer version than this build.
+	public static bool bha = false;
+
+	public static int GetLan()
+	{
+		return st_UserData.m_LanguageIdx;
+	}
+
 	/// <summary>
 	/// Each static st_ field is filled in Awake from the temp_ field beside it, which is set in the
 	/// Inspector. Any st_ handle is only valid after this Awake has run, and stays null if its
