@@ -77,4 +77,6 @@ public class AchievementListSlot : MonoBehaviour {
 
 		CommonFuctions.ActiveSubBtnState(m_RewardBtn);
 	}
+
+	public bool is_Visible { get { return m_isUse; } set { m_isUse = value; } }
 }

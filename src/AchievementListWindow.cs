@@ -181,7 +181,7 @@ public class AchievementListWindow : MonoBehaviour
         }
         else
         {
-            m_CountText.m_text = string.Format("{0}", m_NoticeCnt);
+            m_CountText.text = string.Format("{0}", m_NoticeCnt);
             m_CountBack.SetActive(true);
         }
     }

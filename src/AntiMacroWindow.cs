@@ -87,7 +87,7 @@ public class AntiMacroWindow : MonoBehaviour
         // button.
         int number = UnityEngine.Random.Range(0, 99);
         m_Answer = string.Format("{0:00}", number);
-        m_Text.m_text = m_Answer;
+        m_Text.text = m_Answer;
 
         // This gives indices 26 to 115, so m_CHT needs at least 116 entries.
         int shapeIndex = UnityEngine.Random.Range(26, 116);

@@ -76,4 +76,5 @@ public class AzitBattleRegClanListSlot : MonoBehaviour
         m_LeftHPLabel.text  = string.Format("{0:N0} / {1:N0}", (long)(clan_data.maxcastlehp - clan_data.curcastlehp), clan_data.maxcastlehp);    //! 점령 체력량 표기
     }
 
+    public bool m_bInUse { get { return aye; } set { aye = value; } }
 }

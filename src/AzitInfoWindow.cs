@@ -754,9 +754,9 @@ public class AzitInfoWindow : MonoBehaviour
 		_postDataDic.Add("StageStartCnt", Main.st_UserData.m_UserInfo.stageStartCnt.ToString());
 		_postDataDic.Add("ClanIndex", Main.st_UserData.m_UserInfo.clanIDX.ToString());
 
-		ServerStageStartInfo _startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();		
+		ServerStageStartInfo _startInfo = Main.st_BattleManager.GetClientStageStartInfo();		
 		_postDataDic.Add("AttackPoint", _startInfo.getCoin.ToString());
-		_postDataDic.Add("CurBossHP", StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP.ToString());
+		_postDataDic.Add("CurBossHP", Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP.ToString());
 		Main.st_googleAnalytics.LogEvent("아지트전레벨별 공격력", CommonFuctions.AnalyticsMyCharAverageALevelString(), "AttackStr = " + CommonFuctions.AnalyticsNearValue((long)_startInfo.getCoin, 10000), 0);
 		// The conquest achievement is counted when the end report is built, before the server has
 		// replied.
@@ -852,11 +852,11 @@ public class AzitInfoWindow : MonoBehaviour
 		{
 			// maxLimitHP is the boss HP as lowered by server reports, and oriMaxLimitHP is its
 			// starting value, so the window shows remaining against original HP.
-			m_pResultInfo.m_iBasePoint	= (long)(double)StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP;
-			m_pResultInfo.m_iCurPoint	= (long)(double)StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.oriMaxLimitHP;
+			m_pResultInfo.m_iBasePoint	= (long)(double)Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP;
+			m_pResultInfo.m_iCurPoint	= (long)(double)Main.st_BattleManager.m_AzitBattleBoss.m_cStat.oriMaxLimitHP;
 			m_pResultInfo.m_nOwnerIdx	= Main.st_UserData.m_MyClanData.townIDX;
 
-			ServerStageStartInfo	_startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();
+			ServerStageStartInfo	_startInfo = Main.st_BattleManager.GetClientStageStartInfo();
 			m_pResultInfo.m_nFirstGet	= 0;
 			m_pResultInfo.m_lGetCoin	= (long)_startInfo.getCoin;
 			
@@ -881,7 +881,7 @@ public class AzitInfoWindow : MonoBehaviour
 		_postDataDic.Add("ClanIndex", Main.st_UserData.m_MyClanData.captainUID.ToString());
 		_postDataDic.Add("LastMessageTime", m_timer2.ToString());
 		
-		ServerStageStartInfo _startInfo = StageManager.g_pStageManager.GetClientStageStartInfo();		
+		ServerStageStartInfo _startInfo = Main.st_BattleManager.GetClientStageStartInfo();		
 		_postDataDic.Add("reportAttackPoint", _startInfo.attackPoint_2.ToString());
 		
 		// The point that has been reported is cleared right after it is read, so each report
@@ -943,14 +943,14 @@ public class AzitInfoWindow : MonoBehaviour
 					}
 				}
 
-				if(StageManager.g_pStageManager.m_AzitBattleBoss != null)
+				if(Main.st_BattleManager.m_AzitBattleBoss != null)
 				{
 					// The boss HP is only ever lowered, never raised, so an older reply with
 					// higher HP cannot undo damage that has already been shown.
-					if((double)StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP >= _curHP)
+					if((double)Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP >= _curHP)
 					{
-						StageManager.g_pStageManager.m_AzitBattleBoss.m_cStat.maxLimitHP	= (double)_curHP;
-						StageManager.g_pStageManager.m_AzitBattleBoss.UpdateHPBarHeight();
+						Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP	= (double)_curHP;
+						Main.st_BattleManager.m_AzitBattleBoss.UpdateHPBarHeight();
 					}
 				}
 			}

@@ -408,7 +408,7 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 		{
 			m_scrollView.verticalScrollBar.value = 0f;
 		}
-		m_scrollView.UpdateScrollbars(setToStart: true);
+		m_scrollView.UpdateScrollbars(recalculateBounds: true);
 		m_scrollView.UpdatePosition();
 		if (m_scrollView.verticalScrollBar != null)
 		{

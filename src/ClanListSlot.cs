@@ -73,4 +73,9 @@ public class ClanListSlot : MonoBehaviour
 			m_JoinBtnRoot.SetActive( false );
 		}
 	}
+
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool m_Active;
 }

@@ -153,4 +153,9 @@ public class ClanMemberListSlot : MonoBehaviour
 			}
 		}
 	}
+
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool m_InUse;
 }

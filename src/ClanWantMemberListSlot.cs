@@ -109,4 +109,9 @@ public class ClanWantMemberListSlot : MonoBehaviour
 			}
 		}
 	}
+
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool isUsable;
 }

@@ -165,7 +165,7 @@ public class Clan_ClanMaster_Window : MonoBehaviour {
 		
 		// The grid is re-laid out and the scroll reset waits 0.1 seconds, giving the new rows a
 		// frame to take their size.
-		m_ListRoot.needInit = true;
+		m_ListRoot.repositionNow = true;
 		m_fWaitResetTime = 0.1f;
 	}
 		

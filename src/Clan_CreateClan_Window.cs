@@ -38,17 +38,17 @@ public class Clan_CreateClan_Window : MonoBehaviour {
 	
 	void ClickCreateClanBtn(){
 		// 유저 클랜의 이름이 전달되지 않은 경우
-		if( m_NameInput.ID_Txt == string.Empty )
+		if( m_NameInput.value == string.Empty )
 			return;
 		
 		// Names with bad words are rejected with a message before any request is sent.
-		if(CommonFuctions.isContainBadMent( m_NameInput.ID_Txt ))
+		if(CommonFuctions.isContainBadMent( m_NameInput.value ))
 		{
 			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(129) );				
 			return;
 		}
 		
-		StartCoroutine( REQ_createclan( m_NameInput.ID_Txt ) );
+		StartCoroutine( REQ_createclan( m_NameInput.value ) );
 	}
 	
 	IEnumerator REQ_createclan( string clanName )

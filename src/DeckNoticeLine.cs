@@ -13,6 +13,18 @@ public class DeckNoticeData
 	public int IsLiked;
 	public string CharSortInfo;
 	public string CharInfo;
+
+	public int mNoticeID { get { return NoticeID; } set { NoticeID = value; } }
+	public string mNoticeMain { get { return Message; } set { Message = value; } }
+	public int mRecomValue { get { return LikeCount; } set { LikeCount = value; } }
+	public long mWriteTime { get { return WriteTime; } set { WriteTime = value; } }
+	public string mWriter { get { return NickName; } set { NickName = value; } }
+	public int mRecomFlag { get { return IsLiked; } set { IsLiked = value; } }
+	public int mLevelValue { get { return BattleRating; } set { BattleRating = value; } }
+	public string mCharID { get { return CharSortInfo; } set { CharSortInfo = value; } }
+	public string CurSelectedChar { get { return CharSortInfo; } set { CharSortInfo = value; } }
+	public string mCharImg { get { return CharInfo; } set { CharInfo = value; } }
+	public string Char4Infos { get { return CharInfo; } set { CharInfo = value; } }
 }
 
 public class DeckNoticeLine : UIReuseScrollViewCell
@@ -132,4 +144,6 @@ public class DeckNoticeLine : UIReuseScrollViewCell
 	{
 		Main.st_DeckNoticeWindow.ClickRecom (this);
 	}
+
+	public DeckNoticeData mData { get { return m_pDATA; } set { m_pDATA = value; } }
 }

@@ -85,11 +85,11 @@ public class DeckNoticeWindow : MonoBehaviour
     {
         m_DeckNoticeDataList.Clear();
         m_grid_helpdeck.ClearItem(true);
-        if ( null != m_grid_helpdeck.CellItems )
+        if ( null != m_grid_helpdeck.CacheObjList )
         {
-            for ( int i = 0; i < m_grid_helpdeck.CellItems.Length; ++i )
+            for ( int i = 0; i < m_grid_helpdeck.CacheObjList.Length; ++i )
             {
-                m_grid_helpdeck.CellItems[ i ].gameObject.SetActive( false );
+                m_grid_helpdeck.CacheObjList[ i ].gameObject.SetActive( false );
             }
         }
         m_UpdateTimer = 0.25f;
@@ -267,7 +267,7 @@ public class DeckNoticeWindow : MonoBehaviour
             
             ItemCellData cellData =  new ItemCellData();
             cellData.m_goCellPrefab = m_grid_helpdeck.ItemPrefab;
-            cellData.m_Data = data;
+            cellData.m_pData = data;
             
             m_grid_helpdeck.AddItem( cellData, true );
         }

@@ -1317,16 +1317,16 @@ public class DeckWindowManager : MonoBehaviour
 
     void Clear()
     {
-        m_pHorizontalReuseGrid.m_pUIWrapContent.ResetPosition();
+        m_pHorizontalReuseGrid.CacheScrollView.ResetPosition();
         m_pHorizontalReuseGrid.ClearItem();
 
-        if (m_pHorizontalReuseGrid.m_pDataSlotCardList != null)
+        if (m_pHorizontalReuseGrid.CacheObjList != null)
         {
-            for (int i = 0; i < m_pHorizontalReuseGrid.m_pDataSlotCardList.Length; i++)
+            for (int i = 0; i < m_pHorizontalReuseGrid.CacheObjList.Length; i++)
             {
-                if (m_pHorizontalReuseGrid.m_pDataSlotCardList[i].gameObject != null)
+                if (m_pHorizontalReuseGrid.CacheObjList[i].gameObject != null)
                 {
-                    m_pHorizontalReuseGrid.m_pDataSlotCardList[i].gameObject.SetActive(false);
+                    m_pHorizontalReuseGrid.CacheObjList[i].gameObject.SetActive(false);
                 }
             }
         }
@@ -1454,7 +1454,7 @@ public class DeckWindowManager : MonoBehaviour
         {
             CharInvenData charData = filterList[i];
             ItemCellData cell = new ItemCellData();
-            cell.thisScrollView = m_pHorizontalReuseGrid.my_UIReuseScrollView;
+            cell.m_goCellPrefab = m_pHorizontalReuseGrid.ItemPrefab;
 
             cell.CharCard = charData;
             cell.m_charSlotOpenType = InnCharListSlotOpenType.DeckCharList;

@@ -91,7 +91,7 @@ public class DressMakingWindow : MonoBehaviour
 			return;
 		}
 
-		StartCoroutine(NetworkWork.REQ_MakingItem(SelectDressTable, 1));
+		StartCoroutine(Main.st_EquipWindow.REQ_MakingItem(SelectDressTable, 1));
 	}
 
 	void ClickSetDress()

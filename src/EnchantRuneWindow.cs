@@ -59,13 +59,13 @@ public class EnchantRuneWindow : MonoBehaviour
 			return;
 		}
 //--------------------------------------------		
-		if ((long)TempDataSaver.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
+		if ((long)Main.st_UserData.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
 		{
 			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
 			return;
 		}
 //--------------------------------------------		
-		if ((long)TempDataSaver.m_JewelController.m_iValue >= m_NeedJewel)
+		if ((long)Main.st_UserData.m_JewelController.m_iValue >= m_NeedJewel)
 			StartCoroutine("REQ_EnchantRune");
 		else
 		{
@@ -92,7 +92,7 @@ public class EnchantRuneWindow : MonoBehaviour
 			int m_iSuccessPercent  = (int)pERT.iSuccessPercent;
 			
 			m_RuneInfo.SetData(rune_info);		
-			m_CurEnchant.text = string.Format(rune_info.szName[TempDataSaver.sel_country_group]);
+			m_CurEnchant.text = string.Format(rune_info.szName[Main.st_UserData.m_LanguageIdx]);
 			m_CurValue.text = string.Format("{0:F2}", rune_info.fValue);
 			m_NextValue.text = string.Format("{0:F2}", next_rnt.fValue);
 			m_SuccessPercent.text    = string.Format("성공확률 {0}%",  m_iSuccessPercent);
@@ -158,7 +158,7 @@ public class EnchantRuneWindow : MonoBehaviour
 			
 			Dictionary<string, string> postArguments = new Dictionary<string, string>();
 			postArguments.Add("select",    "enchantrune");
-			postArguments.Add("UserID",    TempDataSaver.m_UserInfo.strID);
+			postArguments.Add("UserID",    Main.st_UserData.m_UserInfo.strID);
 			postArguments.Add("TargetCharUniqueIndex",    m_TargetCharInvenData.iUniqueIndex.ToString());
 			postArguments.Add("EnchantRuneSlotIndex", m_iCurrentSlotIndex.ToString());
 			
@@ -220,7 +220,7 @@ public class EnchantRuneWindow : MonoBehaviour
 							if (resultFlag == 1)
 							{
 								Main.st_CommonRewardWindow.OpenRuneRewardWindow("강화성공!!.", resultRuneIndex);
-								CharInvenData chartTempDta = TempDataSaver.instance.FindInvenChar(resultCharIndex);
+								CharInvenData chartTempDta = Main.st_CharacterManager.FindInvenChar(resultCharIndex);
 								if (chartTempDta != null)
 									Main.st_GameTableManager.DotSplit2(ref chartTempDta.m_Runes, resultEnchantRunes);
 							}
@@ -231,13 +231,13 @@ public class EnchantRuneWindow : MonoBehaviour
 
 							// Gem and stone totals are taken from the server on both success and
 							// failure.
-							TempDataSaver.m_JewelController.SetValue(resultGem);
-							TempDataSaver.m_EnchantStoneController.SetValue(resultEnchantStone);
+							Main.st_UserData.m_JewelController.SetValue(resultGem);
+							Main.st_UserData.m_EnchantStoneController.SetValue(resultEnchantStone);
 
-							((CharDetailWindow2)CharDetailWindow2.instance).OpenWindow(((CharDetailWindow2)CharDetailWindow2.instance).m_TargetCharInvenData);
+							Main.st_RuneSettingWindow.OpenWindow(Main.st_RuneSettingWindow.m_TargetCharInvenData);
 							// Reopening the detail and enhance windows reloads the rune from the
 							// updated slot, so the costs and values shown match the new level.
-							Main.st_EnchantRuneWindow.OpenWindow(((CharDetailWindow2)CharDetailWindow2.instance).m_TargetCharInvenData, Main.st_EnchantRuneWindow.m_LastOpenRuneExplainSlot);
+							Main.st_EnchantRuneWindow.OpenWindow(Main.st_RuneSettingWindow.m_TargetCharInvenData, Main.st_EnchantRuneWindow.m_LastOpenRuneExplainSlot);
 							UpdateWindow();
 						}
 					break;
@@ -306,13 +306,13 @@ public class EnchantWeaponWindow : MonoBehaviour
 			return;
 		}
 		//--------------------------------------------		
-		if ((long)TempDataSaver.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
+		if ((long)Main.st_UserData.m_EnchantStoneController.m_iValue < m_NeedEnchantStone)
 		{
 			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage , "강화석이 부족합니다.");
 			return;
 		}
 		//--------------------------------------------		
-		if ((long)TempDataSaver.m_JewelController.m_iValue >= m_NeedJewel)
+		if ((long)Main.st_UserData.m_JewelController.m_iValue >= m_NeedJewel)
 			StartCoroutine("REQ_EnchantWeapon");
 		else
 		{
@@ -398,7 +398,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 			
 			Dictionary<string, string> postArguments = new Dictionary<string, string>();
 			postArguments.Add("select",    "enchantweapon");
-			postArguments.Add("UserID",    TempDataSaver.m_UserInfo.strID);
+			postArguments.Add("UserID",    Main.st_UserData.m_UserInfo.strID);
 			postArguments.Add("TargetCharUniqueIndex",    m_TargetCharInvenData.iUniqueIndex.ToString());
 			
 			form.AddField("data",   AES256.GetEncryptString(postArguments));
@@ -446,7 +446,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 							if (resultFlag == 1)
 							{
 								Main.st_CommonRewardWindow.OpenWeaponRewardWindow("강화성공!!.", resultSpell);
-								CharInvenData chartTempDta = TempDataSaver.instance.FindInvenChar(resultCharIndex);
+								CharInvenData chartTempDta = Main.st_CharacterManager.FindInvenChar(resultCharIndex);
 								if (chartTempDta != null)
 									chartTempDta.iEnchant = resultSpell;
 							}
@@ -456,11 +456,11 @@ public class EnchantWeaponWindow : MonoBehaviour
 							}
 
 							// Totals from the server replace the local ones whatever the outcome.
-							TempDataSaver.m_JewelController.SetValue(resultGem);
-							TempDataSaver.m_EnchantStoneController.SetValue(resultEnchantStone);
+							Main.st_UserData.m_JewelController.SetValue(resultGem);
+							Main.st_UserData.m_EnchantStoneController.SetValue(resultEnchantStone);
 
-							((CharDetailWindow)CharDetailWindow.instance).OpenWindow(((CharDetailWindow)CharDetailWindow.instance).m_TargetCharInvenData);
-							Main.st_EnchantWeaponWindow.OpenWindow(((CharDetailWindow)CharDetailWindow.instance).m_TargetCharInvenData);
+							Main.st_SpecialWeaponSettingWindow.OpenWindow(Main.st_SpecialWeaponSettingWindow.m_TargetCharInvenData);
+							Main.st_EnchantWeaponWindow.OpenWindow(Main.st_SpecialWeaponSettingWindow.m_TargetCharInvenData);
 						}
 					break;
 				}

@@ -70,4 +70,9 @@ public class EquipAlbumSlot : MonoBehaviour
 
 		UpdateWindow();
 	}
+
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool m_bOpen;
 }

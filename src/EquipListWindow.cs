@@ -53,7 +53,7 @@ public class EquipListWindow : MonoBehaviour
 
 	public void CloseWindow()
 	{
-		EquipListInfoWindow.instance.CloseWindow();
+		Main.st_EquipAlbumInfoWindow.CloseWindow();
 		m_MainWindow.Dismiss();
 		m_isVisible = false;
 	}

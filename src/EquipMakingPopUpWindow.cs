@@ -40,7 +40,7 @@ public class EquipMakingPopUpWindow : MonoBehaviour
 			return;
 		}
 
-		StartCoroutine(NetworkWork.REQ_MakingItem(equipItemSlot.m_pMIX, 1));
+		StartCoroutine(Main.st_EquipWindow.REQ_MakingItem(equipItemSlot.m_pMIX, 1));
 
 		// Closes right after starting the request; the result is handled elsewhere.
 		CloseWindow();

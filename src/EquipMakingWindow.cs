@@ -76,7 +76,7 @@ public class EquipMakingWindow : MonoBehaviour
 				return;
 			}
 
-			StartCoroutine(NetworkWork.REQ_MakingItem(SelectEquipTable, 1));
+			StartCoroutine(Main.st_EquipWindow.REQ_MakingItem(SelectEquipTable, 1));
 		}
 	}
 

@@ -195,4 +195,11 @@ public class FriendListSlot : MonoBehaviour
         Main.st_ClanMessageWindow.OpenWindow(m_FriendData);
 	}
 
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool m_bUse;
+
+	public bool bInst { get { return m_bUse; } set { m_bUse = value; } }
+	public bool m_isOpen { get { return m_bUse; } set { m_bUse = value; } }
 }

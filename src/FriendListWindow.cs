@@ -271,13 +271,13 @@ public class FriendListWindow : MonoBehaviour
 		#endregion	
 
 		//rebuild ui panel
-		m_ListTable.m_bReposition = true;
+		m_ListTable.repositionNow = true;
 		
 		// Update will force the panel refresh about 0.1 s from now, after the grid has had time to
 		// reposition.
 		m_panelResetDelay = 0.1f;
 		
-		m_titleFriendNum.m_str = string.Format( "{0} / {1}", Main.st_FriendManager.m_FriendList.Count, Main.st_FriendManager.m_ServerFriendMaxCnt );
+		m_titleFriendNum.text = string.Format( "{0} / {1}", Main.st_FriendManager.m_FriendList.Count, Main.st_FriendManager.m_ServerFriendMaxCnt );
 	}
 	
 	
@@ -297,20 +297,20 @@ public class FriendListWindow : MonoBehaviour
 			
 			
 			//ui 강제 갱신
-			m_ListPanel.m_nChangeCnt = 0.999f;
-			m_ListPanel.m_nChangeCnt = 1f;
+			m_ListPanel.alpha = 0.999f;
+			m_ListPanel.alpha = 1f;
 			
 			
 			
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0.01f;
+				m_ListScrollView.verticalScrollBar.value = 0.01f;
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0f;
+				m_ListScrollView.verticalScrollBar.value = 0f;
 			m_ListScrollView.UpdateScrollbars(true);			
 			m_ListScrollView.UpdatePosition();
 			
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0f;
+				m_ListScrollView.verticalScrollBar.value = 0f;
 		}
 	}
 

@@ -120,20 +120,20 @@ public class Heron : MonoBehaviour {
     #region None Skill Text
 
     void ShowSkillText(SkillTable skill) {
-        if(skill.ࡌ.a == 0) return; // 하트 0 0 0 이면 이스킬에는 텍스트를 띄우지 않는다.
+        if(skill.BODY_COPY_COLOR.a == 0) return; // 하트 0 0 0 이면 이스킬에는 텍스트를 띄우지 않는다.
 
-        // ࢁ 1 always shows the fixed warning instead of the skill's text.
-        if(m_CharData.ࡹ.ࢁ == 1) // 몬스터
-            m_SkillTextLabel.ࡅ	= "WARNING!!";
+        // Kind 1 always shows the fixed warning instead of the skill's text.
+        if(m_CharData.charTable.Kind == 1) // 몬스터
+            m_SkillTextLabel.text	= "WARNING!!";
         else
-            m_SkillTextLabel.ࡅ	= skill.ࡂ[Main.st_UserData.m_LanguageIdx];
+            m_SkillTextLabel.text	= skill.SKILL_NAME[Main.st_UserData.m_LanguageIdx];
 
-		m_SkillTextLabel.fxv    = skill.ࡌ;
-		m_SkillTextLabel.fxw    = skill.ࠔ;
+		m_SkillTextLabel.color    = skill.BODY_COPY_COLOR;
+		m_SkillTextLabel.effectColor    = skill.BODY_CHANGE_COLOR;
 
 		m_SkillTextPanel.gameObject.transform.localScale = new Vector3(1f, 0f, 1f);
 		m_SkillTextPanel.gameObject.SetActive(true);
-		m_SkillTextPanel.ࢠ = 1.0f;
+		m_SkillTextPanel.alpha = 1.0f;
 
 		// Grows the panel from zero height in 0.1 s, then starts the fade after 1 s.
 		LeanTween.scaleY(m_SkillTextPanel.gameObject, 1.0f, 0.1f).setEase(LeanTweenType.easeInQuart).setLoopClamp().setRepeat(1);
@@ -144,7 +144,7 @@ public class Heron : MonoBehaviour {
 		// Fades alpha 1 to 0 over 0.25 s and only then hides the panel, so it can be reshown
 		// cleanly.
 		LeanTween.value(gameObject, 1f, 0f, 0.25f).setOnUpdate((float value)=>{
-			m_SkillTextPanel.ࢠ = value;
+			m_SkillTextPanel.alpha = value;
 		}).setEase(LeanTweenType.easeInSine).setOnComplete(()=> {
 			m_SkillTextPanel.gameObject.SetActive(false);
 		});
@@ -156,36 +156,36 @@ public class Heron : MonoBehaviour {
 
     public void UpdateHPBarHeight() {
             Vector3 pos      = m_HPBarRoot.transform.localPosition;
-            pos.y    = m_CharData.ࡹ.ࢎ + 50;
+            pos.y    = m_CharData.charTable.HPBarHeight + 50;
             m_HPBarRoot.transform.localPosition = pos;
 
-            // ࡰ must be non-zero, or the slider gets NaN.
-            m_HPBar.ࡘ           = (float)(m_StateValue.ࠇ / m_StateValue.ࡰ);
+            // MaxHP must be non-zero, or the slider gets NaN.
+            m_HPBar.value           = (float)(m_StateValue.HP / m_StateValue.MaxHP);
 
-            m_CurHPLabel.ࡅ = string.Format("{0:N0}", m_StateValue.ࠇ);
-            if(m_isAlly) m_LevelLabel.ࡌ = Color.white;
-            else m_LevelLabel.ࡌ = CommonFuctions.GetLevelDiffEnemyLevelColor(m_StateValue.ࡕ);
+            m_CurHPLabel.text = string.Format("{0:N0}", m_StateValue.HP);
+            if(m_isAlly) m_LevelLabel.color = Color.white;
+            else m_LevelLabel.color = CommonFuctions.GetLevelDiffEnemyLevelColor(m_StateValue.Level);
 
             if(m_ElementsTypeSprite != null)
             {
                     // Values 0–4 map to ui_attribute_1 to ui_attribute_5. Any other value leaves
                     // the previous sprite.
-                    switch(m_CharData.ࡹ.ࡪ)
+                    switch(m_CharData.charTable.Element)
                     {
                     case 0:
-                        m_ElementsTypeSprite.fyv  = "ui_attribute_1";
+                        m_ElementsTypeSprite.spriteName  = "ui_attribute_1";
                         break;
                     case 1:
-                        m_ElementsTypeSprite.fyv = "ui_attribute_2";
+                        m_ElementsTypeSprite.spriteName = "ui_attribute_2";
                         break;
                     case 2:
-                        m_ElementsTypeSprite.fyv = "ui_attribute_3";
+                        m_ElementsTypeSprite.spriteName = "ui_attribute_3";
                         break;
                     case 3:
-                        m_ElementsTypeSprite.fyv = "ui_attribute_4";
+                        m_ElementsTypeSprite.spriteName = "ui_attribute_4";
                         break;
                     case 4:
-                        m_ElementsTypeSprite.fyv = "ui_attribute_5";
+                        m_ElementsTypeSprite.spriteName = "ui_attribute_5";
                         break;
                     }
             }
@@ -264,7 +264,7 @@ public class Heron : MonoBehaviour {
         m_UseSkillOn        = false;
         m_SkillBugWaitTime  = 999999.0f;
         m_fAttackInterval   = 1.0f;
-        m_SkillTextPanel.ࢠ        = 0f;
+        m_SkillTextPanel.alpha        = 0f;
     }
 
     public void Disable() {
@@ -293,8 +293,8 @@ public class Heron : MonoBehaviour {
         NGUI_IDManager.ClearSubObj(m_CharSpriteRoot);
 
         GameObject charObj = null;
-        if(m_CharData.ࡌ != null) charObj = (GameObject)Instantiate(Resources.Load(m_CharData.ࡌ.ࢺ));  // 복장 바꾸기
-        else charObj = (GameObject)Instantiate(Resources.Load(m_CharData.ࡹ.ࠑ)); // 복장이 없다면 기본 모습으로.
+        if(m_CharData.CostumeTable != null) charObj = (GameObject)Instantiate(Resources.Load(m_CharData.CostumeTable.m_PrefabName));  // 복장 바꾸기
+        else charObj = (GameObject)Instantiate(Resources.Load(m_CharData.charTable.CharPrefabPath)); // 복장이 없다면 기본 모습으로.
 
         Main.st_CharacterManager.SetWeaponImg(charObj, m_CharData);
 
@@ -344,9 +344,9 @@ public class Heron : MonoBehaviour {
 
 		if(Main.st_Stage.m_StageType == StageType.Raid) {
 			// Raid bosses are drawn at 1.5x. Elsewhere the root keeps 1x.
-			if(m_StateValue.ࣄ) m_Transform.localScale = new Vector3(1.5f, 1.5f, 1f);
+			if(m_StateValue.IsBoss) m_Transform.localScale = new Vector3(1.5f, 1.5f, 1f);
         } else {
-			if(m_StateValue.ࣄ) m_Transform.localScale = new Vector3(1f, 1f, 1f);
+			if(m_StateValue.IsBoss) m_Transform.localScale = new Vector3(1f, 1f, 1f);
         }
     }
 
@@ -363,11 +363,11 @@ public class Heron : MonoBehaviour {
             // which must stay below 10.
             s_PosLineCounts[lineIndex]++;
             if(m_isAlly) {
-                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.ࣁ + 1) {
+                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.m_iCurAllyGroup + 1) {
                     s_PosLineCounts[lineIndex] = 0;
                 }
             } else {
-                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.ࢮ + 1) {
+                if(s_PosLineCounts[lineIndex] >= Main.st_BattleManager.m_iCurEnemyGroup + 1) {
                     s_PosLineCounts[lineIndex] = 0;
                 }
             }
@@ -427,10 +427,10 @@ public class Heron : MonoBehaviour {
             m_SkillTextLabel.transform.localEulerAngles	    = new Vector3(0f, 0.0f, 0.0f);
             m_SkillTextLabel.transform.localPosition        = new Vector3(-5, 37, 0);
             m_HPBarRoot.transform.localEulerAngles          = new Vector3(0f, 0.0f, 0.0f);
-            m_HPBarBg.ࡌ                                    = new Color32(226, 58, 75, 255);
-            m_HPBarForeground.ࡌ                            = new Color32(146, 225, 80, 255);
+            m_HPBarBg.color                                    = new Color32(226, 58, 75, 255);
+            m_HPBarForeground.color                            = new Color32(146, 225, 80, 255);
 
-            m_LevelLabel.ࡅ	     = string.Format("{0}", m_StateValue.ࡕ);
+            m_LevelLabel.text	     = string.Format("{0}", m_StateValue.Level);
         } else {
             switch(m_ArmyType)
             {
@@ -468,10 +468,10 @@ public class Heron : MonoBehaviour {
             // The enemy root is turned -180 on Y in Init, and this 180 turn keeps the bar facing
             // the screen.
             m_HPBarRoot.transform.localEulerAngles  = new Vector3(0f, 180.0f, 0.0f);
-            m_HPBarBg.ࡌ                            = new Color32(226, 58, 75, 255);
-            m_HPBarForeground.ࡌ                    = new Color32(255, 215, 14, 255);
+            m_HPBarBg.color                            = new Color32(226, 58, 75, 255);
+            m_HPBarForeground.color                    = new Color32(255, 215, 14, 255);
 
-            m_LevelLabel.ࡅ	     = string.Format("{0}", m_StateValue.ࡕ);
+            m_LevelLabel.text	     = string.Format("{0}", m_StateValue.Level);
         }
     }
 
@@ -481,14 +481,14 @@ public class Heron : MonoBehaviour {
         m_isAlly    = isAlly;
         m_iGroup    = group;
 
-        m_ArmyType   = (ArmyType)m_CharData.ࡹ.blx;
-        m_SkillIDs      = m_CharData.ࡹ.ࢲ;
+        m_ArmyType   = (ArmyType)m_CharData.charTable.blx;
+        m_SkillIDs      = m_CharData.charTable.SkillIds;
 
-        // Must come before the ࣄ checks and UpdateHPBarHeight, which read the state it fills.
+        // Must come before the IsBoss checks and UpdateHPBarHeight, which read the state it fills.
         m_StateValue.SetDefaultState(m_CharData, isAlly, group, isSpecial);
 
         // Registers the boss for its stage type and zeroes the chat timer before reporting damage.
-        if(m_StateValue.ࣄ)
+        if(m_StateValue.IsBoss)
         {
             if(Main.st_Stage.m_StageType == StageType.Azit|| Main.st_Stage.m_StageType == StageType.TestAzit)
             {
@@ -499,21 +499,21 @@ public class Heron : MonoBehaviour {
         }
         
 
-        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.ServerBattle)
+        if(m_StateValue.IsBoss && Main.st_Stage.m_StageType == StageType.ServerBattle)
         {
             Main.st_BattleManager.m_ServerBattleBoss = this;
             Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
             Main.st_Stage.ReportServerBattleDamage();
         }
 
-        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.Server5WinBattle)
+        if(m_StateValue.IsBoss && Main.st_Stage.m_StageType == StageType.Server5WinBattle)
         {
             Main.st_BattleManager.m_Server5WinBattleBoss = this;
             Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
             Main.st_Stage.ReportServer5WinBattleDamage();
         }
 
-        if(m_StateValue.ࣄ && Main.st_Stage.m_StageType == StageType.PrivateAzit)
+        if(m_StateValue.IsBoss && Main.st_Stage.m_StageType == StageType.PrivateAzit)
         {
             Main.st_BattleManager.m_PrivateAzitBattleBoss = this;
             Main.st_Stage.m_ChatUpdateLeftTime = 0.0f;
@@ -563,20 +563,20 @@ public class Heron : MonoBehaviour {
 	}
 
     public void AddHP(double value) {
-        // The value is clamped to ࡰ, so healing never exceeds it.
-        m_StateValue.ࠇ += value;
+        // The value is clamped to MaxHP, so healing never exceeds it.
+        m_StateValue.HP += value;
 
-        if(m_StateValue.ࠇ > m_StateValue.ࡰ) {
-            m_StateValue.ࠇ = m_StateValue.ࡰ;
+        if(m_StateValue.HP > m_StateValue.MaxHP) {
+            m_StateValue.HP = m_StateValue.MaxHP;
         }
 
-        if(!m_isAlly && m_CharData.ࡹ.ࢁ == 1 && value < 0) {
+        if(!m_isAlly && m_CharData.charTable.Kind == 1 && value < 0) {
             // The int cast drops the fraction. value is negative here.
             Main.st_BattleManager.AddRaidTotalAttackValue((int)value);
         }
 
         // 부활 처리...
-        if(m_StateValue.ࠇ <= 0) {  // 죽었다면 룬 검사해서...
+        if(m_StateValue.HP <= 0) {  // 죽었다면 룬 검사해서...
 
             int revivalPercent = 0;
 
@@ -590,12 +590,12 @@ public class Heron : MonoBehaviour {
                     if(buffType == RuneBuffArrayType.RevivalPercent) {
                         // All five rune slots plus the special weapon add up. For example, 10 + 5
                         // gives a 15-in-100 roll.
-                        revivalPercent         += (int)rune.ࡧ;
+                        revivalPercent         += (int)rune.Value;
                     }
                 }
             }
 
-            SpecialWeaponTable specialWeapon        = Main.st_GameTableManager.Find_SWT_Table(m_CharData.ࡸ);
+            SpecialWeaponTable specialWeapon        = Main.st_GameTableManager.Find_SWT_Table(m_CharData.SpecialWeaponId);
             if(specialWeapon != null) {
                 RuneBuffArrayType buffType     = (RuneBuffArrayType)specialWeapon.bks;
 
@@ -607,8 +607,8 @@ public class Heron : MonoBehaviour {
             int rand = Random.Range(0, 100);
 
             if(rand < revivalPercent) {
-                // The revived value is 10% of ࡰ. This can repeat every time it reaches 0 or less.
-                m_StateValue.ࠇ = m_StateValue.ࡰ * 0.10f;
+                // The revived value is 10% of MaxHP. This can repeat every time it reaches 0 or less.
+                m_StateValue.HP = m_StateValue.MaxHP * 0.10f;
 
                 if(m_isAlly && m_iGroup == 0) {
                     string msg = string.Format("룬에 의해서 HP 10%로 부활합니다.");
@@ -617,8 +617,8 @@ public class Heron : MonoBehaviour {
             }
         }
 
-        if(m_StateValue.ࠇ <= 0) {
-            m_StateValue.ࠇ              = 0;
+        if(m_StateValue.HP <= 0) {
+            m_StateValue.HP              = 0;
             m_isDead               = true;
 
             SetState(HeronState.Die);
@@ -629,22 +629,22 @@ public class Heron : MonoBehaviour {
                 Main.st_AchievementListWindow.AddAchievementCnt(9, 1);
             }
 
-            if(m_StateValue.ࠚ.ࡹ.ࢁ == 1) {
-                if(m_StateValue.ࣄ)
+            if(m_StateValue.CharData.charTable.Kind == 1) {
+                if(m_StateValue.IsBoss)
                     Main.st_AchievementListWindow.AddAchievementCnt(4, 1);
                 else
                     Main.st_AchievementListWindow.AddAchievementCnt(3, 1);
             }
 
-            if(!m_isAlly && m_CharData.ࡹ.ࢁ == 1) {
+            if(!m_isAlly && m_CharData.charTable.Kind == 1) {
                 m_HitEffectPack.PlayEffect("Coin");
                 Main.st_BattleManager.KillMonster(this);
             }
         }
 
-        m_HPBar.ࡘ       = (float)(m_StateValue.ࠇ / m_StateValue.ࡰ);
+        m_HPBar.value       = (float)(m_StateValue.HP / m_StateValue.MaxHP);
 
-        m_CurHPLabel.ࡅ = string.Format("{0:N0}", m_StateValue.ࠇ);
+        m_CurHPLabel.text = string.Format("{0:N0}", m_StateValue.HP);
     }
 
 	public void AddDamage(AttackData attackData, Heron attacker, int iReflect = -1) { // iReflect 패시브가 반사로 들어간 데미지인가?
@@ -652,15 +652,15 @@ public class Heron : MonoBehaviour {
 
 		if(m_isDead) return;
 
-		if(attackData.btw && attackData.ࢃ != null && attackData.ࢃ.m_isAlly && attackData.ࡻ.ࠇ != SearchTargetType.WeekAlly) {
+		if(attackData.btw && attackData.Attacker != null && attackData.Attacker.m_isAlly && attackData.Skill.SEARCH_TYPE != SearchTargetType.WeekAlly) {
 			Main.st_BattleMapManager.ShockCamera(5.0f);
 		}
 
         // 속성 데미지 변동 처리...
-        switch(attackData.ࢃ.m_CharData.ࡹ.ࡪ)
+        switch(attackData.Attacker.m_CharData.charTable.Element)
         {
             case 0:
-                switch(m_CharData.ࡹ.ࡪ)
+                switch(m_CharData.charTable.Element)
                 {
                     case 0:
                         ductvalue *= 1.0f;
@@ -680,7 +680,7 @@ public class Heron : MonoBehaviour {
                 }
                 break;
             case 1:
-                switch(m_CharData.ࡹ.ࡪ)
+                switch(m_CharData.charTable.Element)
                 {
                     case 0:
                          ductvalue *= 0.5; 
@@ -700,7 +700,7 @@ public class Heron : MonoBehaviour {
                 }
                 break;
             case 2:
-                switch(m_CharData.ࡹ.ࡪ)
+                switch(m_CharData.charTable.Element)
                 {
                     case 0:
                         ductvalue *= 2.0f; 
@@ -720,7 +720,7 @@ public class Heron : MonoBehaviour {
                 }
                 break;
             case 3:
-                switch(m_CharData.ࡹ.ࡪ)
+                switch(m_CharData.charTable.Element)
                 {
                     case 0:
                         ductvalue *= 1.25; 
@@ -740,7 +740,7 @@ public class Heron : MonoBehaviour {
                 }
                 break;
             case 4:
-                switch(m_CharData.ࡹ.ࡪ)
+                switch(m_CharData.charTable.Element)
                 {
                     case 0:
                         ductvalue *= 1.0f; 
@@ -766,8 +766,8 @@ public class Heron : MonoBehaviour {
 			ductvalue = (double)attackData.btx;
 		}
 		// 힐일때...
-		if(attackData.ࢃ.m_isAlly == m_isAlly) {
-			if(attackData.ࢃ.m_iGroup == m_iGroup) {
+		if(attackData.Attacker.m_isAlly == m_isAlly) {
+			if(attackData.Attacker.m_iGroup == m_iGroup) {
                 for(int ifx = 0; ifx < 4; ifx++) {
                     int index = m_iGroup * 4 + ifx;
                     CharInvenData charData = null;
@@ -775,10 +775,10 @@ public class Heron : MonoBehaviour {
                     else charData  = Main.st_BattleManager.m_EnemyCharsList[index];
                     if(charData  != null)
                     {
-                            PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.ࡊ);
+                            PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.PassiveId);
                             for(int i = 0; i < 2; i++) {
                                     if(passive != null) {
-                                            PassiveArrayType passiveType = (PassiveArrayType)passive.ࠚ[i];
+                                            PassiveArrayType passiveType = (PassiveArrayType)passive.Types[i];
 
                                             // Each matching passive compounds on the running
                                             // value. For example, 100 with two 10% passives gives
@@ -794,13 +794,13 @@ public class Heron : MonoBehaviour {
 			}
 		} else {
 			// just normal attack 에 5%의 확률로 상대에게 잠을 재웁니다.
-			if(attackData.ࢃ != null && attackData.ࢃ.m_CharData.ࡹ.ࢁ == 0 && attackData.ࢃ.m_ArmyType == ArmyType.Archer && attackData.btw == false) { // normal attack이라...
+			if(attackData.Attacker != null && attackData.Attacker.m_CharData.charTable.Kind == 0 && attackData.Attacker.m_ArmyType == ArmyType.Archer && attackData.btw == false) { // normal attack이라...
 				int sleepRand = Random.Range(0, 100);
 
 				if(sleepRand < 5) {
 					m_StunTime = 1.0f;
 
-					if(attackData.ࢃ.m_isAlly) {
+					if(attackData.Attacker.m_isAlly) {
 						SetAnimation("idle", true);
 						m_isAttcking = false;
 						m_HitEffectPack.PlayEffect("2D_Status_Sleep_01");
@@ -812,10 +812,10 @@ public class Heron : MonoBehaviour {
 			}
 
 			// 속도감소, 캐릭터 스턴, 패시브가 적용 될수 있다!.
-			PassiveTable attackerPassive = Main.st_GameTableManager.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
+			PassiveTable attackerPassive = Main.st_GameTableManager.Find_PSV_Table(attackData.Attacker.m_CharData.PassiveId);
             for(int i = 0; i < 2; i++) {
                 if(attackerPassive != null) {
-                    PassiveArrayType passiveType = (PassiveArrayType)attackerPassive.ࠚ[i];
+                    PassiveArrayType passiveType = (PassiveArrayType)attackerPassive.Types[i];
 
                     // Rolled on every hit from this attacker, crit or not, as a float in 0–100
                     // against bph[i].
@@ -825,13 +825,13 @@ public class Heron : MonoBehaviour {
                         if(stunRand < attackerPassive.bph[i]) {
                             m_StunTime = 1.0f;
 
-                            if(attackData.ࢃ.m_isAlly) {
+                            if(attackData.Attacker.m_isAlly) {
                                 SetAnimation("idle", true);
                                 m_isAttcking = false;
                                 m_HitEffectPack.PlayEffect("2D_Status_Sleep_01");
 
                                 string msg = string.Format("{0}", attackerPassive.bpj[Main.st_UserData.m_LanguageIdx]);
-                                Main.st_DamageNumManager.CreateDamageNumETC(msg, attackData.ࢃ);
+                                Main.st_DamageNumManager.CreateDamageNumETC(msg, attackData.Attacker);
                             }
                         }
                     }
@@ -840,10 +840,10 @@ public class Heron : MonoBehaviour {
 
 			// 보스 스킬 시전시 탭을 하면 캔슬시킨다.
             if(Main.st_Stage.m_StageType == StageType.InfinityDungeon) {
-                if(attackData.btv == AttackType.Skill && m_CharData.ࡹ.ࢁ == 1) {
+                if(attackData.btv == AttackType.Skill && m_CharData.charTable.Kind == 1) {
                     // With no fourth skill, any Skill hit just clears m_isAttcking. Otherwise a
                     // cancel needs the fourth skill to be the current one.
-                    if(m_CharData.ࡹ.ࢲ[3] != -1) {
+                    if(m_CharData.charTable.SkillIds[3] != -1) {
                         if(m_iCurSkillIndex == 3) {
                             m_isAttcking            = false;
                             m_iCurSkillIndex                     = -1;
@@ -851,8 +851,8 @@ public class Heron : MonoBehaviour {
                             m_HitEffectPack.PlayEffect("bossSkillCancel");
 
                             string msg = string.Format("보스 스킬을 캔슬 시켰습니다.");
-                            if(attackData.ࢿ != null)
-                                attackData.ࢿ.m_CancelSkill = true;
+                            if(attackData.Target != null)
+                                attackData.Target.m_CancelSkill = true;
                             Main.st_RewardTextManager.AddRewardText(msg);
                         }
                     } else {
@@ -860,10 +860,10 @@ public class Heron : MonoBehaviour {
                     }
                 }
             } else {
-                if(attackData.btv == AttackType.Skill && m_CharData.ࡹ.ࢁ == 1) {
-                    // Outside InfinityDungeon a cancel needs ࣄ, and a non-ࣄ monster hit by a Skill
+                if(attackData.btv == AttackType.Skill && m_CharData.charTable.Kind == 1) {
+                    // Outside InfinityDungeon a cancel needs IsBoss, and a non-boss monster hit by a Skill
                     // only drops m_isAttcking.
-                    if(m_StateValue.ࣄ) {
+                    if(m_StateValue.IsBoss) {
                         if(m_iCurSkillIndex == 3) {
                             m_isAttcking        = false;
                             m_iCurSkillIndex                 = -1;
@@ -871,8 +871,8 @@ public class Heron : MonoBehaviour {
                             m_HitEffectPack.PlayEffect("bossSkillCancel");
 
                             string msg = string.Format("보스 스킬을 캔슬 시켰습니다.");
-                            if(attackData.ࢿ != null)
-                                attackData.ࢿ.m_CancelSkill = true;
+                            if(attackData.Target != null)
+                                attackData.Target.m_CancelSkill = true;
                             Main.st_RewardTextManager.AddRewardText(msg);
                         }
                     } else {
@@ -881,10 +881,10 @@ public class Heron : MonoBehaviour {
                 }
             }
 
-            if(attackData.ࢃ != null) {
+            if(attackData.Attacker != null) {
                 // Credited to the attacker after the element multiplier but before reduction,
                 // reflection, ignore or god mode, so it can exceed the health actually removed.
-                attackData.ࢃ.m_StateValue.ࡔ              += (int)ductvalue;
+                attackData.Attacker.m_StateValue.SkillTime              += (int)ductvalue;
             }
 
             // 룬 효과 처리...
@@ -900,25 +900,25 @@ public class Heron : MonoBehaviour {
                             // Counted only when iReflect is 0, the value the reflection call below
                             // passes. With the default -1 this adds nothing.
                             if(iReflect == 0)
-                                ignoreDamagePercent      += (int)rune.ࡧ;
+                                ignoreDamagePercent      += (int)rune.Value;
                             break;
 
                         case RuneBuffArrayType.DamageReturnPercent:
-                            returnDamagePercent      += (int)rune.ࡧ;
+                            returnDamagePercent      += (int)rune.Value;
                             break;
 
                         case RuneBuffArrayType.CriticalDefence:
-                            criDefenceCnt      += (int)rune.ࡧ;
+                            criDefenceCnt      += (int)rune.Value;
                             break;
 
                         case RuneBuffArrayType.ReduceDamage:
-                            reduceDamagePercent      += (int)rune.ࡧ;
+                            reduceDamagePercent      += (int)rune.Value;
                             break;
                     }
                 }
             }
 
-            SpecialWeaponTable specialWeapon = Main.st_GameTableManager.Find_SWT_Table(m_CharData.ࡸ);
+            SpecialWeaponTable specialWeapon = Main.st_GameTableManager.Find_SWT_Table(m_CharData.SpecialWeaponId);
             if(specialWeapon != null) {
                 switch((RuneBuffArrayType)specialWeapon.bks) {
                     case RuneBuffArrayType.IgnoreDamage:
@@ -941,10 +941,10 @@ public class Heron : MonoBehaviour {
             }
             
 
-            PassiveTable myPassive = Main.st_GameTableManager.Find_PSV_Table(m_CharData.ࡊ);
+            PassiveTable myPassive = Main.st_GameTableManager.Find_PSV_Table(m_CharData.PassiveId);
             for(int i = 0; i < 2; i++) {
                 if(myPassive != null) {
-                    switch((PassiveArrayType)myPassive.ࠚ[i]) {
+                    switch((PassiveArrayType)myPassive.Types[i]) {
                         case PassiveArrayType.DamageReturnPercent:
                             returnDamagePercent      += (int)(float)myPassive.bph[i];
                             break;
@@ -966,13 +966,13 @@ public class Heron : MonoBehaviour {
             PetTable petTable = Main.st_GameTableManager.Find_PET_Table(petID);
             if(petTable != null) {
                 for(int ifx = 0; ifx < 3; ifx++) {
-                    switch((PetPassiveArrayType)petTable.ࢭ[ifx]) {
+                    switch((PetPassiveArrayType)petTable.PassiveTypes[ifx]) {
                         case PetPassiveArrayType.CriticalDefence:
-                            criDefenceCnt      += (int)petTable.ࢳ[ifx];
+                            criDefenceCnt      += (int)petTable.PassiveValues[ifx];
                             break;
                         
                         case PetPassiveArrayType.DamageReturnPercent:
-                            returnDamagePercent      += (int)petTable.ࢳ[ifx];
+                            returnDamagePercent      += (int)petTable.PassiveValues[ifx];
                             break;
                     }
                 }
@@ -986,10 +986,10 @@ public class Heron : MonoBehaviour {
                 else charData  = Main.st_BattleManager.m_EnemyCharsList[index];
                 if(charData  != null)
                 {
-                        PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.ࡊ);
+                        PassiveTable passive = Main.st_GameTableManager.Find_PSV_Table(charData.PassiveId);
                         for(int i = 0; i < 2; i++) {
                                 if(passive != null) {
-                                        PassiveArrayType passiveType = (PassiveArrayType)passive.ࠚ[i];
+                                        PassiveArrayType passiveType = (PassiveArrayType)passive.Types[i];
 
                                         if(passiveType == PassiveArrayType.ReduceAllyDamage) reduceDamagePercent += (float)passive.bph[i];
                                 }
@@ -999,24 +999,24 @@ public class Heron : MonoBehaviour {
         
             float gotMP = 0;
             float hitBackForce = 0;
-            if(attackData.ࢃ != null) {
+            if(attackData.Attacker != null) {
                 for(int ifx = 0; ifx < 5; ifx++) {
-                    RuneTable attackerRune = Main.st_GameTableManager.Find_RNT_Table(attackData.ࢃ.m_CharData.bhd[ifx]);
+                    RuneTable attackerRune = Main.st_GameTableManager.Find_RNT_Table(attackData.Attacker.m_CharData.bhd[ifx]);
                     if(attackerRune != null) {
                         switch((RuneBuffArrayType)attackerRune.bob) {
                             case RuneBuffArrayType.SkillHitBackForce:
                                 if(iReflect == 0)
-                                    hitBackForce   += (float)attackerRune.ࡧ;
+                                    hitBackForce   += (float)attackerRune.Value;
                                 break;
 
                             case RuneBuffArrayType.GetEnemeyMP:
-                                gotMP               += (float)attackerRune.ࡧ;
+                                gotMP               += (float)attackerRune.Value;
                                 break;
                         }
                     }
                 }
 
-                SpecialWeaponTable attackerWeapon = Main.st_GameTableManager.Find_SWT_Table(attackData.ࢃ.m_CharData.ࡸ);
+                SpecialWeaponTable attackerWeapon = Main.st_GameTableManager.Find_SWT_Table(attackData.Attacker.m_CharData.SpecialWeaponId);
                 if(attackerWeapon != null) {
                     switch((RuneBuffArrayType)attackerWeapon.bks) {
                         case RuneBuffArrayType.SkillHitBackForce:
@@ -1030,10 +1030,10 @@ public class Heron : MonoBehaviour {
                     }
                 }
 
-                attackerPassive  = Main.st_GameTableManager.Find_PSV_Table(attackData.ࢃ.m_CharData.ࡊ);
+                attackerPassive  = Main.st_GameTableManager.Find_PSV_Table(attackData.Attacker.m_CharData.PassiveId);
                 for(int i = 0; i < 2; i++) {
                     if(attackerPassive != null) {
-                        switch((PassiveArrayType)attackerPassive.ࠚ[i]) {
+                        switch((PassiveArrayType)attackerPassive.Types[i]) {
                             case PassiveArrayType.SkillCriGetEnemyMP:
                                 // This passive subtracts, so it can cancel rune MP theft or turn
                                 // it into a transfer the other way.
@@ -1044,9 +1044,9 @@ public class Heron : MonoBehaviour {
                 }
 
                 if(gotMP != 0) {
-                    if(attackData.ࢃ != null) {
+                    if(attackData.Attacker != null) {
                         // MP moves from this fighter's side and group to the attacker's.
-                        Main.st_BattleMPManager.AddMP(attackData.ࢃ.m_isAlly, attackData.ࢃ.m_iGroup, gotMP);
+                        Main.st_BattleMPManager.AddMP(attackData.Attacker.m_isAlly, attackData.Attacker.m_iGroup, gotMP);
                     }
 
                     Main.st_BattleMPManager.AddMP(m_isAlly, m_iGroup, -gotMP);
@@ -1067,21 +1067,21 @@ public class Heron : MonoBehaviour {
                     
                 }
 
-                if(attackData.ࢃ != null && attackData.ࢿ != null) {
+                if(attackData.Attacker != null && attackData.Target != null) {
 					AttackData reflectData    = new AttackData();
-					// The reflected hit uses ࡒ before reduction, can never crit, uses skill table
-					// 1, and swaps ࢃ and ࢿ.
-					reflectData.ࡒ   = attackData.ࡒ;
-					reflectData.btx = reflectData.ࡒ;
+					// The reflected hit uses Damage before reduction, can never crit, uses skill table
+					// 1, and swaps Attacker and Target.
+					reflectData.Damage   = attackData.Damage;
+					reflectData.btx = reflectData.Damage;
 					reflectData.bty     = attackData.bty;
-					reflectData.ࢡ                = false;
-					reflectData.ࡻ                 = Main.st_GameTableManager.Find_SKT_Table(1);
-					reflectData.ࢃ                 = attackData.ࢿ;
-					reflectData.ࢿ                 = attackData.ࢃ;
+					reflectData.IsCritical                = false;
+					reflectData.Skill                 = Main.st_GameTableManager.Find_SKT_Table(1);
+					reflectData.Attacker                 = attackData.Target;
+					reflectData.Target                 = attackData.Attacker;
 
 					// The receiver rolls its own return chance on this call, so one hit can bounce
 					// back and forth until a roll fails.
-					attackData.ࢿ.AddDamage(reflectData, reflectData.ࢿ, 0);
+					attackData.Target.AddDamage(reflectData, reflectData.Target, 0);
 
 					string msg = string.Format("데미지 반사!!");
 					Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
@@ -1089,10 +1089,10 @@ public class Heron : MonoBehaviour {
 			}
 
 			// m_iCriDefenceCnt counts uses across the whole life, up to the summed limit, and only
-			// Enable resets it. The replacement is ࡒ, taken before reduction.
-			if(attackData.ࢡ == true && m_iCriDefenceCnt < criDefenceCnt) {
+			// Enable resets it. The replacement is Damage, taken before reduction.
+			if(attackData.IsCritical == true && m_iCriDefenceCnt < criDefenceCnt) {
 				m_iCriDefenceCnt++;
-				if(ductvalue > 0) ductvalue = attackData.ࡒ;
+				if(ductvalue > 0) ductvalue = attackData.Damage;
 
 				string msg = string.Format("크리티컬 방어!!");
 				Main.st_DamageNumManager.CreateDamageNumETC(msg, this);
@@ -1127,7 +1127,7 @@ public class Heron : MonoBehaviour {
 
 			if(Main.st_Stage.m_StageType == StageType.Raid) {
 				// In Raid only crits flash. Elsewhere every hit that gets through flashes.
-				if(attackData.ࢡ) {
+				if(attackData.IsCritical) {
 					StartCoroutine(FlashSprites(m_Renderers, 5, 0.05f)); // 색 바꾸기.
 				}
 			} else {
@@ -1142,7 +1142,7 @@ public class Heron : MonoBehaviour {
             float targetX = 0;
 
 			if(attacker.m_isAlly) {
-                float force = attackData.ࡻ.ࠓ + hitBackForce;
+                float force = attackData.Skill.HitBackForce + hitBackForce;
 
                 if(Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) {
                     force = 1;
@@ -1151,9 +1151,9 @@ public class Heron : MonoBehaviour {
 				targetX = m_Transform.localPosition.x - force;
 				LeanTween.moveLocalX(gameObject, targetX, 0.25f).setEase(LeanTweenType.linear).setLoopClamp().setRepeat(1).setOnComplete(HitMoveEndEvent);
 			} else {
-				float force = attackData.ࡻ.ࠓ + hitBackForce;
+				float force = attackData.Skill.HitBackForce + hitBackForce;
 				if(Main.st_Stage.m_StageType == StageType.LogBridge || Main.st_Stage.m_StageType == StageType.PVP) {
-                } else if(!m_StateValue.ࣄ) {
+                } else if(!m_StateValue.IsBoss) {
                     // Outside PVP and LogBridge, non-boss targets hit by an enemy are pushed four
                     // times as far.
                     force *= 4;
@@ -1175,22 +1175,22 @@ public class Heron : MonoBehaviour {
 
 				targetX   = m_Transform.localPosition.x + force;
 
-				// The duration uses the force before any multiplier or override. For example, ࠓ +
+				// The duration uses the force before any multiplier or override. For example, HitBackForce +
 				// hitBackForce = 30 gives 0.15 + 0.25 = 0.4 s.
-				LeanTween.moveLocalX(gameObject, targetX, 0.15f + (attackData.ࡻ.ࠓ + hitBackForce) / 30f * 0.25f).setEase(LeanTweenType.easeOutQuart).setLoopClamp().setRepeat(1).setOnComplete(HitMoveEndEvent);
+				LeanTween.moveLocalX(gameObject, targetX, 0.15f + (attackData.Skill.HitBackForce + hitBackForce) / 30f * 0.25f).setEase(LeanTweenType.easeOutQuart).setLoopClamp().setRepeat(1).setOnComplete(HitMoveEndEvent);
 			}
 
 		}
 
         // 타격이펙트...
         if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
-            m_HitEffectPack.PlayEffect(attackData.ࡻ.ࢢ);
+            m_HitEffectPack.PlayEffect(attackData.Skill.ADD_TARGET_EFFECT);
         }
         
         if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ShowNormalDamage)) {
             Main.st_DamageNumManager.CreateDamageNum(attackData, ductvalue, attacker);
         } else if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.ShowCriDamage)) {
-		    if(attackData.ࢡ) {
+		    if(attackData.IsCritical) {
                 Main.st_DamageNumManager.CreateDamageNum(attackData, ductvalue, attacker);
             }
         }
@@ -1297,58 +1297,58 @@ public class Heron : MonoBehaviour {
 
         if(skillIndex == 3) {
             attack.btv            = AttackType.Skill;
-            // The skill hit is ࢷ * ࡄ / (ࡎ + buc), and a normal hit is ࢷ / ࡎ. For example, ࢷ = 100
-            // and ࡎ = 2 give 50. ࡎ must not be 0.
-            attack.ࡒ             = (float)m_StateValue.ࢷ * (float)m_StateValue.ࡄ / (skill.ࡎ + m_StateValue.buc);
+            // The skill hit is Attack * SkillAttackMultiple / (AttackCount + buc), and a normal hit is Attack / AttackCount. For example, Attack = 100
+            // and AttackCount = 2 give 50. AttackCount must not be 0.
+            attack.Damage             = (float)m_StateValue.Attack * (float)m_StateValue.SkillAttackMultiple / (skill.AttackCount + m_StateValue.buc);
         } else {
             attack.btv            = AttackType.Normal;
-            attack.ࡒ             = (float)m_StateValue.ࢷ / skill.ࡎ;
+            attack.Damage             = (float)m_StateValue.Attack / skill.AttackCount;
         }
 
-        attack.bty         = m_StateValue.ࡳ;
+        attack.bty         = m_StateValue.CriticalPercent;
 
-        attack.ࢃ             = this;
-        attack.ࢿ         = target;
-        attack.ࡻ            = skill;
+        attack.Attacker             = this;
+        attack.Target         = target;
+        attack.Skill            = skill;
 
         return attack;
     }
 
     void ProcessSkillAttackPassive(AttackData skillAttack) {
-        PassiveTable passive     = Main.st_GameTableManager.Find_PSV_Table(m_CharData.ࡊ);
+        PassiveTable passive     = Main.st_GameTableManager.Find_PSV_Table(m_CharData.PassiveId);
 
         for(int i = 0; i < 2; i++) {
 
             if(passive != null) {
-                switch((PassiveArrayType)passive.ࠚ[i]) {
+                switch((PassiveArrayType)passive.Types[i]) {
                     case PassiveArrayType.Skill1:
                     case PassiveArrayType.Skill2:
                     case PassiveArrayType.Skill3:
 
-                        if(skillAttack.ࢡ == true) {
+                        if(skillAttack.IsCritical == true) {
                             float rand      = Random.Range(0.0f, 100.0f);
 
                             if(rand < (float)passive.bph[i]) {
                                 AttackData attack    = new AttackData();
-                                attack.ࡒ             = skillAttack.ࡒ;
-                                attack.btx           = skillAttack.ࡒ;
+                                attack.Damage             = skillAttack.Damage;
+                                attack.btx           = skillAttack.Damage;
                                 attack.bty              = skillAttack.bty;
-                                attack.ࢡ                     = false;
+                                attack.IsCritical                     = false;
 
                                 // Only codes 11, 13 and 22 choose a skill table for the extra
                                 // shot.
-                                if(passive.ࠚ[i] == 11)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(78); // 불화살
-                                if(passive.ࠚ[i] == 13)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(79); // 버서커 화살
-                                if(passive.ࠚ[i] == 22)     attack.ࡻ = Main.st_GameTableManager.Find_SKT_Table(80); // 파이어 볼
+                                if(passive.Types[i] == 11)     attack.Skill = Main.st_GameTableManager.Find_SKT_Table(78); // 불화살
+                                if(passive.Types[i] == 13)     attack.Skill = Main.st_GameTableManager.Find_SKT_Table(79); // 버서커 화살
+                                if(passive.Types[i] == 22)     attack.Skill = Main.st_GameTableManager.Find_SKT_Table(80); // 파이어 볼
 
-                                attack.ࢃ = skillAttack.ࢃ;
-                                attack.ࢿ = skillAttack.ࢿ;
+                                attack.Attacker = skillAttack.Attacker;
+                                attack.Target = skillAttack.Target;
 
                                 Main.st_ArrowManager.CreateArrow(attack); // 패시브 스킬 발사...
 
                                 // 강한 공격 문구 띄우기.
                                 string msg = string.Format("{0}", passive.bpj[Main.st_UserData.m_LanguageIdx]);
-                                Main.st_DamageNumManager.CreateDamageNumETC(msg, skillAttack.ࢃ);
+                                Main.st_DamageNumManager.CreateDamageNumETC(msg, skillAttack.Attacker);
                             }
                         }
                         
@@ -1374,7 +1374,7 @@ public class Heron : MonoBehaviour {
 
                     case PassiveArrayType.SkillCriAddMP:
 
-                        if(skillAttack.ࢡ == true) {
+                        if(skillAttack.IsCritical == true) {
                             Main.st_BattleMPManager.AddMP(m_isAlly, m_iGroup, (float)passive.bph[i]);
                         }
                         break;
@@ -1395,11 +1395,11 @@ public class Heron : MonoBehaviour {
 
             // 타격이펙트...
             if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
-                m_HitEffectPack.PlayEffect(m_AttackData.ࡻ.bme);
+                m_HitEffectPack.PlayEffect(m_AttackData.Skill.bme);
             }
 
 			if(m_AttackData.btw == true) {
-				if(m_AttackData.ࢃ.m_StateValue.ࣄ) {
+				if(m_AttackData.Attacker.m_StateValue.IsBoss) {
 					Main.st_BattleMapManager.ShockCamera(20.0f);
 				}
 			}
@@ -1560,8 +1560,8 @@ public class Heron : MonoBehaviour {
 
                 bool canAttack = true;
                 if((m_isAttcking == false && m_fAttackInterval < 0.0f) || m_UseSkillOn) {
-                    // For example, ࣃ = 1.5 with a 1.5 speed buff gives one attack per second.
-                    m_fAttackInterval = m_StateValue.ࣃ / Main.st_BattleManager.GetArtifactAttackSpeedBuff(this);
+                    // For example, AttackSpeed = 1.5 with a 1.5 speed buff gives one attack per second.
+                    m_fAttackInterval = m_StateValue.AttackSpeed / Main.st_BattleManager.GetArtifactAttackSpeedBuff(this);
 
                     int  skillIndex = GetSkillArrayIndex();
 					m_iCurSkillIndex = skillIndex;
@@ -1576,13 +1576,13 @@ public class Heron : MonoBehaviour {
                     if(skill != null) {
 						Heron target;
 						if(m_iCurSkillIndex == 3)
-							target = Main.st_BattleManager.SerchTarget(skill.ࠇ, this, true);
+							target = Main.st_BattleManager.SerchTarget(skill.SEARCH_TYPE, this, true);
 						else
-							target = Main.st_BattleManager.SerchTarget(skill.ࠇ, this, false);
+							target = Main.st_BattleManager.SerchTarget(skill.SEARCH_TYPE, this, false);
 
                         // Skills with target type None may go ahead with a null target, which
                         // CreateAttackData stores as is.
-                        if(skill.ࠇ != SearchTargetType.None && target == null) { // 나에게 영향을 주는 스킬이 아닌데 타겟이 없다면, 아무것도 체크 안한다.
+                        if(skill.SEARCH_TYPE != SearchTargetType.None && target == null) { // 나에게 영향을 주는 스킬이 아닌데 타겟이 없다면, 아무것도 체크 안한다.
                             canAttack = false;
                         }
 
@@ -1614,7 +1614,7 @@ public class Heron : MonoBehaviour {
                             }
 
                             // PVE 인트로 화살 스킬 1회 발동...
-                            if(m_StateValue.ࣄ && Main.st_Stage.GetCurStageTable().biw == 10000) {
+                            if(m_StateValue.IsBoss && Main.st_Stage.GetCurStageTable().biw == 10000) {
                                 if(m_isFirstIntroSkill == true) {
                                     m_isFirstIntroSkill = false;
                                     Main.st_StageWindowManager.ShowIntroTip(1);
@@ -1625,12 +1625,12 @@ public class Heron : MonoBehaviour {
                             m_isAttcking = true;
 
                             // 공격체가 화살인데, 
-                            if(m_StateValue.ࠚ.ࡹ.ࢁ == 0 && skillIndex == 3 && m_AttackData != null) {
+                            if(m_StateValue.CharData.charTable.Kind == 0 && skillIndex == 3 && m_AttackData != null) {
                                 Main.st_ArrowManager.CreateArrow(m_AttackData);
 
                                 // 타격이펙트...
                                 if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
-                                    m_HitEffectPack.PlayEffect(m_AttackData.ࡻ.bme);
+                                    m_HitEffectPack.PlayEffect(m_AttackData.Skill.bme);
                                 }
 
                                 m_AttackData = null;

@@ -1082,7 +1082,7 @@ public class INNWindowManager : MonoBehaviour
 			CharInvenData CurData = TempCharInven[i];
 			
 			ItemCellData idata = new ItemCellData();
-			idata.m_ItemReuseGrid = m_pCharReuseGrid.m_ItemOwner;
+			idata.m_goCellPrefab = m_pCharReuseGrid.ItemPrefab;
 			idata.m_ItemCharData = CurData;
 			idata.m_OpenType = InnCharListSlotOpenType.Inven;
 			m_pCharReuseGrid.AddItem(idata, true);

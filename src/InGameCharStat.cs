@@ -70,7 +70,7 @@ public class InGameCharStat : MonoBehaviour
 
         m_ExpBar.value = Main.st_CharacterManager.GetExpGauge((int)m_FinalExp);
 
-        if (Main.st_Stage.m_StageType == EnterStageType.Stage)
+        if (Main.st_Stage.m_StageType == StageType.Normal)
         {
             m_ExpBar.gameObject.SetActive(true);
         }

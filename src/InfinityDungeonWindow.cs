@@ -15,6 +15,16 @@ public class InfinityDungeonBossData
 	public long m_TotalDmg;
 	public int m_StageId;
 	public int m_BossHp;
+
+	/// <summary>
+	/// Bosses beaten in the current run, and the gold the run earned.
+	/// </summary>
+	public int iBossCount;
+	public long total_gold;
+
+	public int m_iDBID { get { return m_StageId; } set { m_StageId = value; } }
+	public int Level { get { return m_StageId; } set { m_StageId = value; } }
+	public int boss_kill_counter { get { return iBossCount; } set { iBossCount = value; } }
 }
 
 #region InfinityDungeonWindow
@@ -199,9 +209,9 @@ public class InfinityDungeonWindow : MonoBehaviour
 	
 	public void UpdateWindow()
 	{	
-		m_titleDamageNum.m_str = "-";
-		m_titleTotalDamageNum.m_str = "-";
-		m_titleMonsterScreenshotNum.m_str = string.Format("{0}",m_InfinityDungeonBossData.m_StageId);
+		m_titleDamageNum.text = "-";
+		m_titleTotalDamageNum.text = "-";
+		m_titleMonsterScreenshotNum.text = string.Format("{0}",m_InfinityDungeonBossData.m_StageId);
 
 		// Clear time of 16 or less uses the simpler text 290. Above 16, the value is divided by
 		// boss HP and turned into a percentage with 1 added, for example 50/200 gives 26, which is
@@ -211,23 +221,23 @@ public class InfinityDungeonWindow : MonoBehaviour
 			int rate = (int)( (float)((int)m_InfinityDungeonBossData.m_ClearTime/(float)m_InfinityDungeonBossData.m_BossHp) *100f + 1f);
 			if(rate>=0 && rate <= 20)
 			{
-				m_titleDamageNum.m_str = string.Format(ErrorList.GetErrorText(287),m_InfinityDungeonBossData.m_ClearTime,rate);
+				m_titleDamageNum.text = string.Format(ErrorList.GetErrorText(287),m_InfinityDungeonBossData.m_ClearTime,rate);
 			}
 			if(rate>=21 && rate <= 60)
 			{
-				m_titleDamageNum.m_str = string.Format(ErrorList.GetErrorText(288),m_InfinityDungeonBossData.m_ClearTime,rate);
+				m_titleDamageNum.text = string.Format(ErrorList.GetErrorText(288),m_InfinityDungeonBossData.m_ClearTime,rate);
 			}
 			if(rate>=61 && rate <= 100)
 			{
-				m_titleDamageNum.m_str = string.Format(ErrorList.GetErrorText(289),m_InfinityDungeonBossData.m_ClearTime,rate);
+				m_titleDamageNum.text = string.Format(ErrorList.GetErrorText(289),m_InfinityDungeonBossData.m_ClearTime,rate);
 			}
 		}
 		else
 		{
-			m_titleDamageNum.m_str = string.Format(ErrorList.GetErrorText(290),m_InfinityDungeonBossData.m_ClearTime);
+			m_titleDamageNum.text = string.Format(ErrorList.GetErrorText(290),m_InfinityDungeonBossData.m_ClearTime);
 		}
 
-		m_titleTotalDamageNum.m_str = string.Format("{0:N0}",m_InfinityDungeonBossData.m_TotalDmg);
+		m_titleTotalDamageNum.text = string.Format("{0:N0}",m_InfinityDungeonBossData.m_TotalDmg);
 
 		
 		//clear list
@@ -252,7 +262,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		}
 		
 		//rebuild ui panel
-		m_ListTable.m_bReposition = true;
+		m_ListTable.repositionNow = true;
 		
 		
 		// Waits 1 s, longer than the friends screen, before forcing the panel and scrollbar
@@ -273,20 +283,20 @@ public class InfinityDungeonWindow : MonoBehaviour
 			
 			
 			//ui 강제 갱신
-			m_ListPanel.m_nChangeCnt = 0.999f;
-			m_ListPanel.m_nChangeCnt = 1f;
+			m_ListPanel.alpha = 0.999f;
+			m_ListPanel.alpha = 1f;
 			
 			
 			
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0.01f;
+				m_ListScrollView.verticalScrollBar.value = 0.01f;
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0f;
+				m_ListScrollView.verticalScrollBar.value = 0f;
 			m_ListScrollView.UpdateScrollbars(true);			
 			m_ListScrollView.UpdatePosition();
 			
 			if( m_ListScrollView.verticalScrollBar != null )
-				m_ListScrollView.verticalScrollBar.m_fValue = 0f;
+				m_ListScrollView.verticalScrollBar.value = 0f;
 		}
 	}
 

@@ -198,7 +198,7 @@ public class IngameSkillSlot : MonoBehaviour
         if (m_delta > 0.0f)
             return;
 
-        if (Main.st_Stage.m_StageType == EnterStageType.Stage)
+        if (Main.st_Stage.m_StageType == StageType.Normal)
         {
             m_delta = 1.5f;
         }

@@ -25,6 +25,8 @@ public enum InnCharListSlotOpenType
 	DefaultGradeUpList,
 
 	DeckRecom
+	, InnSelectedCharSlot
+	, OtherUserMasterChar
 }
 
 /// <summary>
@@ -502,4 +504,23 @@ public class InnCharListSlot : UIReuseScrollViewCell
 		m_charInvenData = invenData;
 		UpdateWindow();
 	}
+
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public	bool	m_InUse;
+
+	public bool isLoad { get { return m_InUse; } set { m_InUse = value; } }
+	public bool isOperate { get { return m_InUse; } set { m_InUse = value; } }
+	public bool m_Enable { get { return m_InUse; } set { m_InUse = value; } }
+	public bool m_bActive { get { return m_InUse; } set { m_InUse = value; } }
+	public bool m_bUse { get { return m_InUse; } set { m_InUse = value; } }
+	public bool m_bValue { get { return m_InUse; } set { m_InUse = value; } }
+	public bool m_isUsed { get { return m_InUse; } set { m_InUse = value; } }
+	public bool useObj { get { return m_InUse; } set { m_InUse = value; } }
+	public int m_Index { get { return m_CharSlotSortNo; } set { m_CharSlotSortNo = value; } }
+	public int m_SlotNumber { get { return m_CharSlotSortNo; } set { m_CharSlotSortNo = value; } }
+	public int m_nID { get { return m_CharSlotSortNo; } set { m_CharSlotSortNo = value; } }
+	public int slotIndex { get { return m_CharSlotSortNo; } set { m_CharSlotSortNo = value; } }
+	public GameObject m_FocusSprite { get { return m_FocusObj; } set { m_FocusObj = value; } }
 }

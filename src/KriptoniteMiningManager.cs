@@ -29,9 +29,9 @@ public class KriptoniteMiningManager : MonoBehaviour
 		}
 		this.isInitialized = true;
 		this.miningCountLabel = NGUI_IDManager.FindInID<UILabel>(0x11F9);
-		this.miningCountLabel.ࡅ = "0";
+		this.miningCountLabel.text = "0";
 		this.leftTimeLabel = NGUI_IDManager.FindInID<UILabel>(0x11FA);
-		this.leftTimeLabel.ࡅ = "00:00";
+		this.leftTimeLabel.text = "00:00";
 		NGUI_IDManager.SetButtonEvent(0x11FB, base.gameObject, "ClickGetKriptonite");
 	}
 
@@ -63,7 +63,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 			{
 				this.minedCount = 48;
 			}
-			this.miningCountLabel.ࡅ = string.Format("{0}", this.minedCount);
+			this.miningCountLabel.text = string.Format("{0}", this.minedCount);
 			this.UpdateLeftTimeLabel();
 		}
 	}
@@ -87,7 +87,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 		num = num2 / 60;
 		int num3 = num2 % 60;
 		num %= 60;
-		this.leftTimeLabel.ࡅ = string.Format("{0:00} : {1:00}", num, num3);
+		this.leftTimeLabel.text = string.Format("{0:00} : {1:00}", num, num3);
 	}
 
 	private IEnumerator REQ_GetMiningKriptonite()
@@ -101,7 +101,7 @@ public class KriptoniteMiningManager : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		data.Add("select", "getminingkriptonite");
-		data.Add("UserID", Main.st_UserData.m_UserInfo.ࡡ);
+		data.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		// The request fields go out encrypted as a single "data" field.
 		form.AddField("data", AES256.GetEncryptString(data));
 		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);

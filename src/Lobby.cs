@@ -34,7 +34,7 @@ public class Lobby : MonoBehaviour
 
 	public void ClickLogin()
 	{
-		this.eventState.ࡦ = true;
+		this.eventState.m_isLoginClicked = true;
 	}
 
 	private void LogOut()
@@ -76,11 +76,11 @@ public class Lobby : MonoBehaviour
 					Main.st_LobbyBGWindow.OpenWindow();
 					// The login click flag is cleared on entry so only a click made in this state
 					// starts login.
-					this.eventState.ࡦ = false;
+					this.eventState.m_isLoginClicked = false;
 					Main.st_googleAnalytics.LogScreen("Login");
 					break;
 				}
-				if (!this.eventState.ࡦ)
+				if (!this.eventState.m_isLoginClicked)
 				{
 					break;
 				}
@@ -92,13 +92,13 @@ public class Lobby : MonoBehaviour
 				if (Main.st_PHPServerLayer.ParseDownloadData() == "1")
 				{
 					Main.st_GameTableManager.LoadGameTable();
-					if (Main.st_UserData.m_MaintenanceStruct.ࢶ == 1)
+					if (Main.st_UserData.m_MaintenanceStruct.mnMaintenance == 1)
 					{
 						string maintenanceText = Main.st_UserData.m_MaintenanceStruct.bsb[Main.st_UserData.m_LanguageIdx];
 						Main.st_MessageBoxManager.Add_Message(GameMessageType.ExitApp, maintenanceText);
 					}
 					// A version number above 7 from the server triggers the update prompt.
-					if (7f < float.Parse(Main.st_UserData.m_MaintenanceStruct.ࢹ))
+					if (7f < float.Parse(Main.st_UserData.m_MaintenanceStruct.mnVersion))
 					{
 						string updateText = ErrorList.GetErrorText(203);
 						Main.st_MessageBoxManager.Add_Message(GameMessageType.UpdateApp, updateText);
@@ -107,12 +107,12 @@ public class Lobby : MonoBehaviour
 					Main.st_OptionWindow.InitVoidDefaultText();
 					bool isNewUser = false;
 					// An empty nickname marks a new user, sent to the intro instead of the lobby.
-					if (Main.st_UserData.m_UserInfo.ࠉ == string.Empty)
+					if (Main.st_UserData.m_UserInfo.m_sNickName == string.Empty)
 					{
 						isNewUser = true;
 					}
 					// Clan info is only requested when the clan value is not -1.
-					if (Main.st_UserData.m_UserInfo.ࡣ != -1)
+					if (Main.st_UserData.m_UserInfo.m_iClanIdx != -1)
 					{
 						yield return base.StartCoroutine(Main.st_Clan_MyClanInfo_Window.REQ_myclaninfo());
 					}
@@ -133,7 +133,7 @@ public class Lobby : MonoBehaviour
 				}
 				else
 				{
-					this.eventState.ࡦ = false;
+					this.eventState.m_isLoginClicked = false;
 					Main.LoginWindow.OpenWindow(false);
 				}
 				break;
@@ -145,7 +145,7 @@ public class Lobby : MonoBehaviour
 					Main.st_LobbyBGWindow.CloseWindow();
 					Main.LoginWindow.CloseWindow();
 					StageStateTable introTable = Main.st_GameTableManager.Find_SST_Table(9999);
-					Main.st_TalkWindowManager.OpenWindow(TalkType.Intro, introTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
+					Main.st_TalkWindowManager.OpenWindow(TalkType.Intro, introTable.StageStartDialog[Main.st_UserData.m_LanguageIdx]);
 				}
 				break;
 			case LOBBYSTATE.CREATENICKNAME:
@@ -153,7 +153,7 @@ public class Lobby : MonoBehaviour
 				{
 					this.isStateEntered = true;
 					// The nickname flow and first stage run only when no nickname exists yet.
-					if (Main.st_UserData.m_UserInfo.ࠉ == string.Empty)
+					if (Main.st_UserData.m_UserInfo.m_sNickName == string.Empty)
 					{
 						this.m_FirstLogin = true;
 						Main.st_CreateNickName.OpenWindow();
@@ -192,7 +192,7 @@ public class Lobby : MonoBehaviour
 					{
 						this.m_FirstLogin = false;
 						StageStateTable lobbyTalkTable = Main.st_GameTableManager.Find_SST_Table(10001);
-						Main.st_TalkWindowManager.OpenWindow(TalkType.FirstLobbyTalk, lobbyTalkTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
+						Main.st_TalkWindowManager.OpenWindow(TalkType.FirstLobbyTalk, lobbyTalkTable.StageStartDialog[Main.st_UserData.m_LanguageIdx]);
 					}
 					else if (Main.st_UserData.m_SelectedGoblinIdx != -1)
 					{

@@ -72,4 +72,9 @@ public class LobbyBGWindow : MonoBehaviour
 		}
 		
 	}
+
+	/// <summary>
+	/// Shown while the loading title is up (OpenWindow until CloseWindow).
+	/// </summary>
+	public bool m_isVisible { get { return m_loadingTitle != null && m_loadingTitle.activeSelf; } }
 }

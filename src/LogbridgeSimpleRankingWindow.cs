@@ -10,6 +10,19 @@ public class SimpleRankingData
 	public string userName;
 	public string clubName;
 	public long score;
+
+	/// <summary>
+	/// The ranked player's account key, and a level some lists show.
+	/// </summary>
+	public string m_UserID;
+	public string m_Level;
+
+	public int m_rank { get { return rank; } set { rank = value; } }
+	public int m_currentRank { get { return rank; } set { rank = value; } }
+	public string m_Name { get { return userName; } set { userName = value; } }
+	public string m_UserNick { get { return userName; } set { userName = value; } }
+	public long m_damage { get { return score; } set { score = value; } }
+	public long m_TotalDmg { get { return score; } set { score = value; } }
 };
 
 //------------

@@ -1,4 +1,3 @@
-using IgaworksUnityAOS;
 using UnityEngine;
 
 using UnityEngine.SocialPlatforms;

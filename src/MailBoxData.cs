@@ -22,4 +22,25 @@ public class MailBoxData {
 				
 	public MailBoxData() {
 	}
+
+	/// <summary>
+	/// Mail list record: kind ("Mail", "WinPvP", "RaidReward", ...), text, reward index and
+	/// count, the index the server keys the mail by, and the value the kind's message shows.
+	/// </summary>
+	public string MailBoxType;
+	public string Text;
+	public int CustomIndex;
+	public int CustomCnt;
+	public int MailUniqueIndex;
+	public string sMailBoxValue;
+
+	public string mailID { get { return MailBoxSeqNumber; } set { MailBoxSeqNumber = value; } }
+	public string DateTime { get { return SendDate; } set { SendDate = value; } }
+	public string m_Date { get { return SendDate; } set { SendDate = value; } }
+	public string m_SenderNIckName { get { return SendUserNickName; } set { SendUserNickName = value; } }
+	public string m_SubType { get { return MailBoxType; } set { MailBoxType = value; } }
+	public string MailBoxText { get { return Text; } set { Text = value; } }
+	public int m_PrizeCnt { get { return CustomCnt; } set { CustomCnt = value; } }
+	public int GoldItem { get { return CustomCnt; } set { CustomCnt = value; } }
+	public string m_Param { get { return sMailBoxValue; } set { sMailBoxValue = value; } }
 }

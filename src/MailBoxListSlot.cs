@@ -147,4 +147,6 @@ public class MailBoxListSlot : MonoBehaviour{
 		m_Data = Data;
 		UpdateWindow();
 	}
+
+    public bool m_isActive { get { return bAC; } set { bAC = value; } }
 }

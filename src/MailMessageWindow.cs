@@ -42,9 +42,9 @@ public class MailMessageWindow : MonoBehaviour {
 
     public void OpenWindow(MailBoxData tem)
     {
-        m_Title.m_text = string.Format("{0}", tem.Title);
-        m_Text.m_text = string.Format("{0}", tem.Text);
-        m_Button.m_text = string.Format("{0}", tem.GoldItem);
+        m_Title.text = string.Format("{0}", tem.Title);
+        m_Text.text = string.Format("{0}", tem.Text);
+        m_Button.text = string.Format("{0}", tem.GoldItem);
         m_Data = tem;
         m_Win.SetActive(true);
         m_isVisible = true;

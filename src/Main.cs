@@ -492,7 +492,7 @@ public class Main : MonoBehaviour
 			{
 				st_TipWindow.CloseWindow();
 			}
-			else if(st_TicketMakerWindow.m_isOpen == true)
+			else if(st_TicketMakerWindow.m_isVisible == true)
 			{
 				st_TicketMakerWindow.CloseWindow();
 			}
@@ -511,13 +511,13 @@ public class Main : MonoBehaviour
 					st_ShopWindow.CloseWindow();
 				}
 			}
-			else if(st_RuneMakeWindow.m_isVisible == true)
+			else if(st_RuneMakeWindow.m_bOpen == true)
 			{
-				if(st_ExtractRuneWindow.m_isVisible == true)
+				if(st_ExtractRuneWindow.m_IsVisible == true)
 				{
 					st_ExtractRuneWindow.CloseWindow();
 				}
-				else if(st_RuneResultWindow.m_isVisible == true)
+				else if(st_RuneResultWindow.isClickShow == true)
 				{
 					st_RuneResultWindow.CloseWindow();
 				}
@@ -530,11 +530,11 @@ public class Main : MonoBehaviour
 			{
 				st_CharNoticeWindow.CloseWindow();
 			}
-			else if(st_EnchantRuneWindow.m_isVisible == true)
+			else if(st_EnchantRuneWindow.m_OpenWindow == true)
 			{
 				st_EnchantRuneWindow.CloseWindow();
 			}
-			else if(st_RuneSettingWindow.m_isVisible == true)
+			else if(st_RuneSettingWindow.isOpen == true)
 			{
 				st_RuneSettingWindow.CloseWindow();
 			}
@@ -554,7 +554,7 @@ public class Main : MonoBehaviour
 			{
 				st_CharCardWindow.CloseWindow();
 			}
-			else if(st_SellSummonStoneWindow.m_isClose == true)
+			else if(st_SellSummonStoneWindow.m_bActivWindow == true)
 			{
 				st_SellSummonStoneWindow.CloseWindow();
 			}
@@ -570,7 +570,7 @@ public class Main : MonoBehaviour
 			{
 				st_CharListWindow.CloseWindow();
 			}
-			else if(st_EquipMakingPopUpWindow.m_isPopUp == true)
+			else if(st_EquipMakingPopUpWindow.m_isVisible == true)
 			{
 				st_EquipMakingPopUpWindow.CloseWindow();
 			}
@@ -578,7 +578,7 @@ public class Main : MonoBehaviour
 			{
 				st_RefiningResultWindow.CloseWindow();
 			}
-			else if(st_SellMaterialWindow.m_isOpen == true)
+			else if(st_SellMaterialWindow.m_bActivWindow == true)
 			{
 				st_SellMaterialWindow.CloseWindow();
 			}
@@ -590,7 +590,7 @@ public class Main : MonoBehaviour
 			{
 				st_LevelBonusWindow.CloseWindow();
 			}
-			else if(st_EquipAlbumInfoWindow.m_isPopUp == true)
+			else if(st_EquipAlbumInfoWindow.m_isVisible == true)
 			{
 				st_EquipAlbumInfoWindow.CloseWindow();
 			}
@@ -610,11 +610,11 @@ public class Main : MonoBehaviour
 			{
 				st_OptionWindow.CloseWindow();
 			}
-			else if(st_PetExpRuneWindow.m_isPopUp == true)
+			else if(st_PetExpRuneWindow.m_isVisible == true)
 			{
 				st_PetExpRuneWindow.CloseWindow();
 			}
-			else if(st_PetWindow.m_isOpen == true)
+			else if(st_PetWindow.m_isVisible == true)
 			{
 				st_PetWindow.CloseWindow();
 			}
@@ -777,7 +777,7 @@ public class Main : MonoBehaviour
 					st_PauseWindow.CloseWindow();
 				}
 			}
-			else if(st_SeedListWindow.m_isOpen == true)
+			else if(st_SeedListWindow.m_bActivShpWindow == true)
 			{
 				st_SeedListWindow.CloseWindow();
 			}
@@ -789,15 +789,15 @@ public class Main : MonoBehaviour
 			{
 				st_TicketMiningManager.CloseWindow();
 			}
-			else if(st_CharEnchantWindow.m_isInfoWindow == true)
+			else if(st_CharEnchantWindow.m_isVisible == true)
 			{
 				st_CharEnchantWindow.CloseWindow();
 			}
-			else if(st_CharUpGradeWindow.m_isVisible == true)
+			else if(st_CharUpGradeWindow.m_isOpen == true)
 			{
 				st_CharUpGradeWindow.CloseWindow();
 			}
-			else if(st_SellCharWindow.m_isOpen == true)
+			else if(st_SellCharWindow.m_isVisible == true)
 			{
 				st_SellCharWindow.CloseWindow();
 			}
@@ -805,11 +805,11 @@ public class Main : MonoBehaviour
 			{
 				st_EnchantOptionWindow.CloseWindow();
 			}
-			else if(st_EnchantWeaponWindow.m_isInfo == true)
+			else if(st_EnchantWeaponWindow.m_OpenWindow == true)
 			{
 				st_EnchantWeaponWindow.CloseWindow();
 			}
-			else if(st_SpecialWeaponSettingWindow.m_isVisible == true)
+			else if(st_SpecialWeaponSettingWindow.bOpenWindow == true)
 			{
 				st_SpecialWeaponSettingWindow.CloseWindow();
 			}

@@ -91,4 +91,6 @@ public class MakingItemSlot : MonoBehaviour{
 
     }
 	#endregion
+
+	public bool m_isActive { get { return bAC; } set { bAC = value; } }
 }

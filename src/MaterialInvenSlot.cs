@@ -136,4 +136,12 @@ public class MaterialInvenSlot : MonoBehaviour {
         m_pMIT = item;
 		UpdateWindow();
     }
+
+    /// <summary>
+    /// Set while the slot is taken from its window's pool.
+    /// </summary>
+    public bool m_bUse;
+
+    public bool m_bUsing { get { return m_bUse; } set { m_bUse = value; } }
+    public bool m_useFlag { get { return m_bUse; } set { m_bUse = value; } }
 }

@@ -83,4 +83,13 @@ public class MaterialItemManager : MonoBehaviour
 		}
 		this.UpdateTotalMITCnt();
 	}
+
+	/// <summary>
+	/// Keeps the total in step when items of one table row are gained; the caller has already
+	/// added them to the row's own count.
+	/// </summary>
+	public void AddMITItem(int index, int count)
+	{
+		this.totalMITCount += count;
+	}
 }

@@ -117,4 +117,47 @@ public static class NGUI_IDManager
 
         return null;
     }
+
+    /// <summary>
+    /// NGUI widget ids of the azit info window (passed straight to FindInID / SetButtonEvent).
+    /// </summary>
+    public static class UIID
+    {
+        public const int Azit_WindowPanel = 15600;
+        public const int Azit_List_ScrollPanel = 15601;
+        public const int Azit_List_ScrollViewGrid = 15602;
+        public const int Azit_AzitBattleRegClanListSlot = 15603;
+        public const int Azit_CloseBtn = 15604;
+        public const int Azit_AzitImg = 15605;
+        public const int Azit_AzitTitle = 15606;
+        public const int Azit_AzitAttackPoint = 15607;
+        public const int Azit_AzitItem = 15608;
+        public const int Azit_Legion = 15609;
+        public const int Azit_LegionLeader = 15610;
+        public const int Azit_AttackBtn = 15611;
+        public const int Azit_TestAttackBtn = 15612;
+        public const int Azit_RegBtn = 15613;
+        public const int Azit_RegPrice = 15614;
+        public const int Azit_AttackPrice = 15615;
+        public const int Azit_AzitBattleState = 15616;
+        public const int Azit_ConquerTime = 15617;
+        public const int Azit_UpdateBtn = 15618;
+        public const int Azit_PlayerHP = 15619;
+        public const int Azit_PlayerAP = 15620;
+        public const int Azit_PlayerRecoveryHP = 15621;
+    }
+
+    /// <summary>
+    /// NGUI widget ids of the special weapon setting window.
+    /// </summary>
+    public enum enUIID
+    {
+        SpecialSetting = 15650,
+        SpecialSetting_CloseBtn = 15651,
+        SpecialSetting_ScollView = 15652,
+        SpecialSetting_Grid = 15653,
+        SpecialSetting_WeaponSlot = 15654,
+        SpecialSetting_Before_Char = 15655,
+        SpecialSetting_Before_WeaponSlot = 15656
+    }
 }

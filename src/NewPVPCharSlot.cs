@@ -50,7 +50,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 
 	public void ClickMessageEdit()
 	{
-		NewPVPMessagePopup.instance.OpenWindow((int)m_iSlotIndex);
+		Main.st_ChangePvPMessageWindow.OpenWindow((int)m_iSlotIndex);
 	}
 
 
@@ -88,7 +88,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 		m_LevelRange.text = string.Format("{0} [FF6783]{1}Ruby[-]",ErrorList.GetErrorText(306+(int)m_iSlotIndex),hourCount);
 
 
-		if( NewPVPPopup.instance.m_FindMyID()  )
+		if( Main.st_PvPWindow.m_FindMyID()  )
 		{
 			m_ChangeBtn.gameObject.SetActive(false);
 		}
@@ -112,7 +112,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 
 	public void ClickChar()
 	{
-		CharInfoPopup.instance.OpenWindow( m_pCharInvenData, false, false );
+		Main.st_CharCardWindow.OpenWindow( m_pCharInvenData, false, false );
 	}
 
     void ClickBattleBtn()
@@ -122,8 +122,8 @@ public class NewPVPCharSlot : MonoBehaviour {
         
        stateTable.stageSubID = 15;
 
-       MonsterBattlePop.instance.m_pNewPVPCharSlot = this;
-       MonsterBattlePop.instance.OpenWindow(stateTable, "점령전", StageType.PVP, 0); 
+       Main.st_DeckWindowManager.m_pNewPVPCharSlot = this;
+       Main.st_DeckWindowManager.OpenWindow(stateTable, "점령전", StageType.PVP, 0); 
         
     }
 

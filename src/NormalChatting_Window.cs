@@ -289,7 +289,7 @@ public class NormalChatting_Window : MonoBehaviour
 				continue;
 			}
 			ItemCellData itemCellData = new ItemCellData();
-			itemCellData.Slot = this.m_Grid.GridIndex;
+			itemCellData.m_goCellPrefab = this.m_Grid.ItemPrefab;
 			itemCellData.BField = data;
 			this.m_Grid.AddItem(itemCellData, true);
 		}

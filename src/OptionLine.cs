@@ -13,7 +13,7 @@ public class OptionLine : MonoBehaviour
 
 	private void Start()
 	{
-		EventDelegate.Add(this.m_UseTimingSlider.edi, new EventDelegate.Callback(this.OnValueChanged));
+		EventDelegate.Add(this.m_UseTimingSlider.onChange, new EventDelegate.Callback(this.OnValueChanged));
 	}
 
 	private void Update()
@@ -23,12 +23,12 @@ public class OptionLine : MonoBehaviour
 	public void ClickCheck()
 	{
 		// The toggle has already changed when this runs, so its new state decides on or off.
-		if (this.m_OnOffToggle.fud)
+		if (this.m_OnOffToggle.value)
 		{
 			this.SetIntValue(1);
 			// Turning on Google login starts sign-in only when not already authenticated; the
 			// result is ignored.
-			if (this.m_OptionTypeIndex == OptionTypeIndex.GoogleLogin && !PlayGamesPlatform.ࢣ.IsAuthenticated())
+			if (this.m_OptionTypeIndex == OptionTypeIndex.GoogleLogin && !PlayGamesPlatform.Instance.IsAuthenticated())
 			{
 				Social.localUser.Authenticate(delegate(bool success)
 				{
@@ -40,16 +40,16 @@ public class OptionLine : MonoBehaviour
 		{
 			this.SetIntValue(0);
 			// Turning it off signs out only an authenticated session.
-			if (this.m_OptionTypeIndex == OptionTypeIndex.GoogleLogin && PlayGamesPlatform.ࢣ.IsAuthenticated())
+			if (this.m_OptionTypeIndex == OptionTypeIndex.GoogleLogin && PlayGamesPlatform.Instance.IsAuthenticated())
 			{
-				PlayGamesPlatform.ࢣ.SignOut();
+				PlayGamesPlatform.Instance.SignOut();
 			}
 		}
 	}
 
 	public void OnValueChanged()
 	{
-		MonoBehaviour.print(this.m_UseTimingSlider.ࡘ);
+		MonoBehaviour.print(this.m_UseTimingSlider.value);
 	}
 
 	public void SetIntValue(int value)
@@ -58,16 +58,16 @@ public class OptionLine : MonoBehaviour
 		if (value == 1)
 		{
 			this.m_isEnable = true;
-			this.m_OnOffToggle.fud = true;
+			this.m_OnOffToggle.value = true;
 			return;
 		}
 		this.m_isEnable = false;
-		this.m_OnOffToggle.fud = false;
+		this.m_OnOffToggle.value = false;
 	}
 
 	public string GetIntValue()
 	{
-		if (this.m_OnOffToggle.fud)
+		if (this.m_OnOffToggle.value)
 		{
 			return "1";
 		}

@@ -56,7 +56,7 @@ public class OptionWindow : MonoBehaviour
 		{
 			// Tutorial talk tables start at 10002, one per tutorial type.
 			StageStateTable stageStateTable = Main.st_GameTableManager.Find_SST_Table(10002 + (int)type);
-			Main.st_TalkWindowManager.OpenWindow(TalkType.TutorialTalk, stageStateTable.ࢂ[Main.st_UserData.m_LanguageIdx]);
+			Main.st_TalkWindowManager.OpenWindow(TalkType.TutorialTalk, stageStateTable.StageStartDialog[Main.st_UserData.m_LanguageIdx]);
 			this.tutorialCleared[(int)type] = true;
 			Main.st_FileIO.writeStringToFile(this.GetTutorialString(), "Tutorial");
 		}
@@ -128,11 +128,11 @@ public class OptionWindow : MonoBehaviour
 			// Saved entries beyond the toggle count overflow the array.
 			if (int.Parse(array[i]) == 1)
 			{
-				Main.st_StageWindowManager.m_AutoToggles[i].fud = true;
+				Main.st_StageWindowManager.m_AutoToggles[i].value = true;
 			}
 			else
 			{
-				Main.st_StageWindowManager.m_AutoToggles[i].fud = false;
+				Main.st_StageWindowManager.m_AutoToggles[i].value = false;
 			}
 		}
 	}
@@ -142,7 +142,7 @@ public class OptionWindow : MonoBehaviour
 		string text = string.Empty;
 		for (int i = 0; i < Main.st_StageWindowManager.m_AutoToggles.Length; i++)
 		{
-			if (Main.st_StageWindowManager.m_AutoToggles[i].fud)
+			if (Main.st_StageWindowManager.m_AutoToggles[i].value)
 			{
 				text += "1";
 			}
@@ -268,10 +268,10 @@ public class OptionWindow : MonoBehaviour
 
 	private void UpdateWindow()
 	{
-		this.m_RecommndCodeLabel.ࡅ = string.Format(ErrorList.GetErrorText(254), Main.st_UserData.m_UserInfo.ࠓ);
-		this.m_UDIDCodeLabel.ࡅ = string.Format("UDID : {0}", Main.st_UserData.m_UserInfo.bqw);
+		this.m_RecommndCodeLabel.text = string.Format(ErrorList.GetErrorText(254), Main.st_UserData.m_UserInfo.m_sRecommendCode);
+		this.m_UDIDCodeLabel.text = string.Format("UDID : {0}", Main.st_UserData.m_UserInfo.bqw);
 		// Line 4 mirrors the live sign-in state rather than the saved value.
-		if (PlayGamesPlatform.ࢣ.IsAuthenticated())
+		if (PlayGamesPlatform.Instance.IsAuthenticated())
 		{
 			this.optionLines[4].SetIntValue(1);
 			return;
@@ -282,4 +282,10 @@ public class OptionWindow : MonoBehaviour
 	public void InitVoidDefaultText()
 	{
 	}
+
+	/// <summary>
+	/// BeforeChar animates its stats only once this window (and the option and tutorial state it
+	/// loads) is set up.
+	/// </summary>
+	public bool IsTutorial { get { return this.isInitialized; } }
 }

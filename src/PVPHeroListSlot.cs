@@ -42,7 +42,7 @@ public class PVPHeroListSlot : MonoBehaviour {
 			m_FriendNameLabel.color = new Color32( 255,255,255,255 );
 		}
 		
-		CharTable ct = TableManager.instance.Find_CHT_Table( m_FriendData.deckMasterCharID );
+		CharTable ct = Main.st_GameTableManager.Find_CHT_Table( m_FriendData.deckMasterCharID );
 		
 		// An unknown deckMasterCharID clears the character slot instead of leaving the previous
 		// row's character.

@@ -26,10 +26,15 @@ public class PasswordChestPalySlot : MonoBehaviour {
         for (int i = 0; i < 4; i++)
         {
             m_PasswordChestPalySlotNumbers[i].Init( Int32.Parse(splits[i]) ,Int32.Parse(splits[i+4]) );
-            PasswordChestController.instance.m_PasswardChestPlayingbtns[i].SetLastState(Int32.Parse(splits[i]), Int32.Parse(splits[i + 4]));
+            Main.st_PWChestPlayWindow.m_PasswardChestPlayingbtns[i].SetLastState(Int32.Parse(splits[i]), Int32.Parse(splits[i + 4]));
         }
 
-        m_CurMaxCntLabel.text = string.Format("{0} / {1}", a_iTryCnt, PasswordChestController.instance.m_MaxTryCnt);
+        m_CurMaxCntLabel.text = string.Format("{0} / {1}", a_iTryCnt, Main.st_PWChestPlayWindow.m_MaxTryCnt);
 
     }
+
+    /// <summary>
+    /// Set while the slot is taken from its window's pool.
+    /// </summary>
+    public bool m_bUse;
 }

@@ -47,4 +47,9 @@ public class PetListSlot : MonoBehaviour
         m_pPET = _pet;
         UpdateWindow();
     }
+
+    /// <summary>
+    /// Set while the slot is taken from its window's pool.
+    /// </summary>
+    public bool m_bIsVisible;
 }

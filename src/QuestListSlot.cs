@@ -25,17 +25,17 @@ public class QuestListSlot : MonoBehaviour {
     public void ClickGetRewardBtn()
     {
 		if (m_pDayQuestTable.RewardState != 0) {
-			GameMsgPopup.instance.Add_Message (GameMessageType.NorMessage, ErrorList.GetErrorText (113));
+			Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, ErrorList.GetErrorText (113));
 			return;
 		}
 
 		if( m_pDayQuestTable.QuestCompleteCnt > m_pDayQuestTable.QuestCurCnt )
 		{	
-			GameMsgPopup.instance.Add_Message (GameMessageType.NorMessage, "완료되지 않았습니다." );
+			Main.st_MessageBoxManager.Add_Message (GameMessageType.NorMessage, "완료되지 않았습니다." );
 			return;
 		}
 
-        QuestPopup.instance.ClickGetRewardBtn(m_pDayQuestTable);
+        Main.st_QuestWindow.ClickGetRewardBtn(m_pDayQuestTable);
     }
 
 
@@ -100,4 +100,8 @@ public class QuestListSlot : MonoBehaviour {
         UpdateWindow();
     }
 
+	/// <summary>
+	/// Set while the slot is taken from its window's pool.
+	/// </summary>
+	public bool m_isFlag;
 }

@@ -26,7 +26,7 @@ public class RaidFriendListSlot : MonoBehaviour {
     /// </summary>
     void ClickCheckBtn()
     {
-        FriendRaidPopup.instance.ClickCheckbtn(this);
+        Main.st_RaidFriendListWindow.ClickCheckbtn(this);
     }
 
     public void SetData(FriendData _FriendData)
@@ -99,10 +99,10 @@ public class RaidFriendListSlot : MonoBehaviour {
 					charInvenData.CharCostume = (ObscuredInt)(int.Parse (friendCharInfo [19]));
 				}
 		
-				charInvenData.m_CHT_Table  = TableManager.instance.Find_CHT_Table ((int)charInvenData.u_iCharTableID);
+				charInvenData.m_CHT_Table  = Main.st_GameTableManager.Find_CHT_Table ((int)charInvenData.u_iCharTableID);
 				// The slot position comes from the friend's deckGrid. Indices outside 0–3 are
 				// dropped, and a later entry with the same index overwrites an earlier one.
-				int deckIndex = CharDeckController.instance.GetSelectCurCharSortIndex((int)charInvenData.invenNo, _FriendData.deckGrid);
+				int deckIndex = Main.st_BattleManager.GetSelectCurCharSortIndex((int)charInvenData.invenNo, _FriendData.deckGrid);
                 if (deckIndex >= 0 && deckIndex < 4)
                 {
                     m_FriendMasterCharSlot[deckIndex].SetData(charInvenData);
@@ -120,4 +120,9 @@ public class RaidFriendListSlot : MonoBehaviour {
         // friend's selection.
         m_CheckBox.value = false;
     }
+
+    /// <summary>
+    /// Set while the slot is taken from its window's pool.
+    /// </summary>
+    public bool m_useFlag;
 }

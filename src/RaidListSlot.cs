@@ -20,21 +20,21 @@ public class RaidListSlot : MonoBehaviour {
     {  
         if (m_pRBT.bossState != 0)
         {
-			GameMsgPopup.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 115 ) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 115 ) );
 			return;
         }
 
         // This is set before the ticket check, so the popup keeps this boss even when that check
         // fails.
-        RaidPopup.instance.m_pRaidBossTable = m_pRBT;
+        Main.st_DeckWindowManager.m_pRaidBossTable = m_pRBT;
 
-		if( !Main.st_UserData.m_RaidTicketController.isEnoughValue( RaidPopup.instance.m_pRaidBossTable.Price) )
+		if( !Main.st_UserData.m_RaidTicketController.isEnoughValue( Main.st_DeckWindowManager.m_pRaidBossTable.Price) )
 		{
-			GameMsgPopup.instance.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 128 ) );
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText( 128 ) );
 			return;
 		}
 
-        FriendPopup.instance.ClickOpenFriendListWindow(RaidPopup.instance.m_pRaidBossTable);
+        Main.st_DefenseTownWindow.ClickOpenFriendListWindow(Main.st_DeckWindowManager.m_pRaidBossTable);
     }
 
     public void SetData(RaidBossTable _pRBT)
@@ -66,4 +66,9 @@ public class RaidListSlot : MonoBehaviour {
 		}
 
 	}
+
+    /// <summary>
+    /// Set while the slot is taken from its window's pool.
+    /// </summary>
+    public bool m_isUsed;
 }

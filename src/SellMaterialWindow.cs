@@ -220,4 +220,6 @@ public class SellMaterialWindow : MonoBehaviour
 		}
 		return result;
 	}
+
+	public int m_BasePrice { get { return iAlsoSellValue; } set { iAlsoSellValue = value; } }
 }

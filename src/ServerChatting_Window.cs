@@ -358,7 +358,7 @@ public class ServerChatting_Window : MonoBehaviour
             ChatData cd = m_ChatList[i];
             if (cd == null) continue;
             ItemCellData temp = new ItemCellData();
-            temp.ReuseGrid = uireGrid.m_ReuseGrid;
+            temp.m_goCellPrefab = uireGrid.ItemPrefab;
             temp.aObj = cd;
             uireGrid.AddItem(temp, true);
         }

@@ -13,4 +13,6 @@ public class StageClearData
 	public bool bNewStageOpen;
 	public int[] ArrItemTableID = new int[3];
 	public int[] ArrItemCnt = new int[3];
+
+	public long m_dead_gold { get { return gold; } set { gold = value; } }
 }

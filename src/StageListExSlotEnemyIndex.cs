@@ -6,4 +6,6 @@ using UnityEngine;
 public class StageListExSlotEnemyIndex
 {
 	public int uniqueIndex;
+
+	public int m_iEnemyIndex { get { return uniqueIndex; } set { uniqueIndex = value; } }
 };

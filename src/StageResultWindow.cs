@@ -365,8 +365,8 @@ public class StageResultWindow : MonoBehaviour
 		CommonFuctions.ActiveSubBtnState(this.m_NextBtn);
 		// Auto-repeat starts on the next LeanTween update, not inside OpenWindow.
 		LeanTween.delayedCall(base.gameObject, 0f, new Action(this.ProgressAuto));
-		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = 0f;
-		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = 0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = 0f;
+		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = 0f;
 		
 		// Summon stone table index is STAGE / 10, capped at 4: stage 25 gives 2.
 		int _FindIdx = Main.st_Stage.GetCurStageTable().STAGE / 10;
@@ -402,11 +402,11 @@ public class StageResultWindow : MonoBehaviour
 		{
 			if (Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value)
 			{
-				Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.mProgress = val;
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoRepeatProgress.value = val;
 			}
 			else if (Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value)
 			{
-				Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.mProgress = val;
+				Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoRepeatProgress.value = val;
 			}
 		})).setEase(LeanTweenType.easeInSine).setOnComplete(delegate()
 		{
@@ -440,4 +440,9 @@ public class StageResultWindow : MonoBehaviour
 	}
 	
 	private int ClearWinKind;
+
+	/// <summary>
+	/// The first obtained-item slot, the one the battle fills with the slot 0 drop.
+	/// </summary>
+	public ItemSlot m_ResultObtainItemSlots { get { return this.m_ItemSlot[0]; } set { this.m_ItemSlot[0] = value; } }
 }

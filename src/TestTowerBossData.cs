@@ -13,4 +13,14 @@ public class TestTowerBossData
 	public long BossMaxHp;
 	public int BossSpeed;
 	public int BossSkillIndex;
+
+	/// <summary>
+	/// The player's tower record: best floor, best total, last run's damage and the best run's
+	/// damage; and the time a run lasts (seconds).
+	/// </summary>
+	public int m_maxFloor;
+	public long m_AllDamage;
+	public int m_damage;
+	public int m_maxdamage;
+	public int m_PlayTime;
 }

@@ -90,6 +90,124 @@ public class UserInfo
         
         Main.st_UserData.m_MyClanData.ResetClanInfo();
     }
+
+    /// <summary>
+    /// The account key every request sends as "UserID"; the login fills it.
+    /// </summary>
+    public string                    m_UserID;
+    public string                    m_sRecommendCode;
+    /// <summary>
+    /// The stage-start counter the server checks on each start/end request and answers anew.
+    /// </summary>
+    public int                       m_iStageStartCnt;
+    /// <summary>
+    /// Highest normal stage index cleared, highest elite stage cleared, and the one of the two
+    /// the world map shows now (the lobby copies it in before opening the map).
+    /// </summary>
+    public int                       m_ClearStepNum;
+    public int                       eliteNormalHighStep;
+    public int                       userChapter;
+    public int                       lastClearStepNum;
+    public int                       tempClearStepNum;
+    /// <summary>
+    /// The leader hero: its table id and its inventory unique id.
+    /// </summary>
+    public int                       recentlyLeaderCharID;
+    public int                       SelectedCharInven_UID;
+    public int                       MyUnitingCnt;
+    public int                       m_TitleID;
+    public int                       m_AccessoryItemID;
+    public string                    m_GuildUnion;
+    public int                       DayDungeonCount;
+    public int                       m_nMasterCardIndex;
+    public float                     m_LimitWeight;
+    public int                       m_UserSlot;
+    /// <summary>
+    /// Read on another player's row of the azit battle list.
+    /// </summary>
+    public string                    ClanMasterName;
+    public int                       ImgNum;
+
+    public string UserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string userID { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_UserId { get { return m_UserID; } set { m_UserID = value; } }
+    public string USERID { get { return m_UserID; } set { m_UserID = value; } }
+    public string UserCode { get { return m_UserID; } set { m_UserID = value; } }
+    public string ForceGamekey { get { return m_UserID; } set { m_UserID = value; } }
+    public string GUID { get { return m_UserID; } set { m_UserID = value; } }
+    public string ID { get { return m_UserID; } set { m_UserID = value; } }
+    public string deviceUID { get { return m_UserID; } set { m_UserID = value; } }
+    public string iUserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_AccessToken { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_nUserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_strUserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_szUserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_szUserKey { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_szWToken { get { return m_UserID; } set { m_UserID = value; } }
+    public string ms_UserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string strUserID { get { return m_UserID; } set { m_UserID = value; } }
+    public string userId { get { return m_UserID; } set { m_UserID = value; } }
+    public string user_id { get { return m_UserID; } set { m_UserID = value; } }
+    public string userid { get { return m_UserID; } set { m_UserID = value; } }
+    public string m_UserNumber { get { return m_UserID; } set { m_UserID = value; } }
+    public string UserIndex { get { return m_UserID; } set { m_UserID = value; } }
+    public string UID { get { return m_UserID; } set { m_UserID = value; } }
+    public string strID { get { return m_UserID; } set { m_UserID = value; } }
+    public int m_UserIndex { get { return m_iUserIdx; } set { m_iUserIdx = value; } }
+    public string Nick { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string NickName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string nickname { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_Nick { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_NickName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_Name { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_UserName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_UserNickName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_szNickName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string strNickName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public string m_sCharacterName { get { return m_sNickName; } set { m_sNickName = value; } }
+    public int ClanID { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int ClanIndex { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int clanIDX { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int iClan { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int m_ClanIndex { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int m_nClanNo { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int m_nGuildIndex { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int myClanIdx { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public int m_iPropertyEnergy { get { return m_iClanIdx; } set { m_iClanIdx = value; } }
+    public string ClanName { get { return m_sClanName; } set { m_sClanName = value; } }
+    public string m_ClanName { get { return m_sClanName; } set { m_sClanName = value; } }
+    public string m_guildname { get { return m_sClanName; } set { m_sClanName = value; } }
+    public string clan_nickname { get { return m_sClanName; } set { m_sClanName = value; } }
+    public int clanLevel { get { return Main.st_UserData.m_MyClanData.m_ClanLevel; } set { Main.st_UserData.m_MyClanData.m_ClanLevel = value; } }
+    public long BattleRating { get { return m_iBattlePower; } set { m_iBattlePower = value; } }
+    public long CurBattleRating { get { return m_iBattlePower; } set { m_iBattlePower = value; } }
+    public long curBattleRating { get { return m_iBattlePower; } set { m_iBattlePower = value; } }
+    public long m_lBattleRating { get { return m_iBattlePower; } set { m_iBattlePower = value; } }
+    public int m_nRebirthPoint { get { return (int)m_iBattlePower; } set { m_iBattlePower = value; } }
+    public int level { get { return m_iUserLevel; } set { m_iUserLevel = value; } }
+    public int userLevel { get { return m_iUserLevel; } set { m_iUserLevel = value; } }
+    public long exp { get { return m_ExpCurCnt; } set { m_ExpCurCnt = value; } }
+    public long TotalExp { get { return m_ExpCurCnt; } set { m_ExpCurCnt = value; } }
+    public int iGold { get { return m_iNowGold; } set { m_iNowGold = value; } }
+    public int UserPower { get { return m_iNowGold; } set { m_iNowGold = value; } }
+    public int iStageStartCounter { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
+    public int m_StageStartCnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
+    public int m_nStageStartCnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
+    public int stageStartCnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
+    public int stage_start_cnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
+    public int userPreChapter { get { return m_ClearStepNum; } set { m_ClearStepNum = value; } }
+    public int iClearStage { get { return m_ClearStepNum; } set { m_ClearStepNum = value; } }
+    public int Stage_idx { get { return m_ClearStepNum; } set { m_ClearStepNum = value; } }
+    public int grade_step { get { return m_ClearStepNum; } set { m_ClearStepNum = value; } }
+    public int m_iLastStage { get { return m_ClearStepNum; } set { m_ClearStepNum = value; } }
+    public int userEliteChapter { get { return eliteNormalHighStep; } set { eliteNormalHighStep = value; } }
+    public int m_MaxClearStage { get { return userChapter; } set { userChapter = value; } }
+    public int SelectStage { get { return userChapter; } set { userChapter = value; } }
+    public int Selected_CHT_ID { get { return recentlyLeaderCharID; } set { recentlyLeaderCharID = value; } }
+    public int m_PlayerWinCnt { get { return m_iTotalPvPWin; } set { m_iTotalPvPWin = value; } }
+    public int m_PlayerLoseCnt { get { return m_iTotalPvP - m_iTotalPvPWin; } set { m_iTotalPvP = m_iTotalPvPWin + value; } }
+    public long CastleHP { get { return m_iHP; } set { m_iHP = value; } }
+    public long MaxCastleHP { get { return m_iOHP; } set { m_iOHP = value; } }
 }
 
 public class ClanData
@@ -137,6 +255,99 @@ public class ClanData
         m_CautionArenaMaster= -1;
         m_MyRejoinLeftDay= -1;
     }
+
+    public string m_ClanMasterUserID;
+    public int m_ClanSecurityCode;
+    public string m_AzitName;
+    public int m_ClanRequireGoldMedal, m_ClanLegacyValue, m_ClanDayMemberCountValue, m_ClanPoint, m_Medal;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredLong m_ClanGold;
+    /// <summary>
+    /// The azit the clan holds, -1 for none.
+    /// </summary>
+    public int m_AzitTableIndex= -1;
+    /// <summary>
+    /// Clan list rows: creation time (unix seconds), type, mark image, ruby needed to join, and
+    /// the master's last connection (unix seconds).
+    /// </summary>
+    public int m_nCreateDate, m_nClanType;
+    public string m_strIMGName;
+    public int needRubyCnt;
+    public long MasterLastConnectTime;
+    /// <summary>
+    /// Castle HP left and at full, on the rows of the azit battle lists.
+    /// </summary>
+    public long m_CurHP, m_MaxHP;
+    public int grade, currentreadychal;
+    public int m_nIndex, m_nMarkType, m_nMarkColor, m_nServerNumber, m_nServerIndex, m_UserIndex;
+    /// <summary>
+    /// Where the clan is registered to attack, one pair per battle kind: the battle's unique
+    /// index and the azit (-1 while not registered). The 5-win battle pair comes with its map
+    /// status (m_AzitBattleValue, m_AzitBattleSubValue).
+    /// </summary>
+    public int UniqueIndex= -1, AzitIndex= -1;
+    public int m_nUniqueIndex= -1, m_nCurAzitIndex= -1;
+    public int m_AzitBattleValue= -1, m_AzitBattleSubValue= -1;
+    public int m_UniqueIndex= -1, m_CurGuildAzitNum= -1;
+
+    public int ClanID { get { return m_ClanIdx; } set { m_ClanIdx = value; } }
+    public int m_ClanIndex { get { return m_ClanIdx; } set { m_ClanIdx = value; } }
+    public int m_nClanID { get { return m_ClanIdx; } set { m_ClanIdx = value; } }
+    public int m_nGuildIndex { get { return m_ClanIdx; } set { m_ClanIdx = value; } }
+    public int captainUID { get { return m_ClanIdx; } set { m_ClanIdx = value; } }
+    public string ClanName { get { return m_ClanName; } set { m_ClanName = value; } }
+    public string name { get { return m_ClanName; } set { m_ClanName = value; } }
+    public string Title { get { return m_ClanName; } set { m_ClanName = value; } }
+    public string m_strClanName { get { return m_ClanName; } set { m_ClanName = value; } }
+    public string m_szGuildName { get { return m_ClanName; } set { m_ClanName = value; } }
+    public string MasterName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string Nick { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string MasterNickName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string m_LeaderName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string m_strCreateUserName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string m_szManagerName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string OwnerName { get { return m_ClanMasterName; } set { m_ClanMasterName = value; } }
+    public string MasterID { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public string MasterUserID { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public string m_LeaderUserID { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public string m_strCreateUserID { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public string m_szManagerUserKey { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public string clanOwnerUID { get { return m_ClanMasterUserID; } set { m_ClanMasterUserID = value; } }
+    public int m_nCreateUserId { get { int id; int.TryParse(m_ClanMasterUserID, out id); return id; } set { m_ClanMasterUserID = value.ToString(); } }
+    public int ClanLevel { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int clanLevel { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int clanlvl { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int Level { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int m_ClanLegacyLevel { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int MemberCount { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
+    public int membercount { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
+    public int memberCnt { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
+    public int m_ClanMemberCountValue { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
+    public int m_nCurMemberCount { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
+    public string m_ClanNotice { get { return m_Notice; } set { m_Notice = value; } }
+    public int SecurityCode { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
+    public int ClanIndex_security { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
+    public int clanSecurityCode { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
+    public int m_nSecurityCode { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
+    public int AzitBattleSeason { get { return m_CurSeasonIdx; } set { m_CurSeasonIdx = value; } }
+    public int CreateDate { get { return m_nCreateDate; } set { m_nCreateDate = value; } }
+    public int AzitID { get { return m_AzitTableIndex; } set { m_AzitTableIndex = value; } }
+    public long m_Score { get { return m_TotalArenaPoint; } set { m_TotalArenaPoint = value; } }
+    public int m_RankingIndex { get { return m_ArenaRank; } set { m_ArenaRank = value; } }
+    public int m_ClanRank { get { return m_ArenaRank; } set { m_ArenaRank = value; } }
+    public long leftHP { get { return m_CurHP; } set { m_CurHP = value; } }
+    public long curcastlehp { get { return m_CurHP; } set { m_CurHP = value; } }
+    public long m_LeftCastleSiegeHP { get { return m_CurHP; } set { m_CurHP = value; } }
+    public long nMaxHp { get { return m_MaxHP; } set { m_MaxHP = value; } }
+    public long maxcastlehp { get { return m_MaxHP; } set { m_MaxHP = value; } }
+    public long m_MaxCastleSiegeHP { get { return m_MaxHP; } set { m_MaxHP = value; } }
+    public int m_ServerNo { get { return m_nServerIndex; } set { m_nServerIndex = value; } }
+    public int clanIDX { get { return UniqueIndex; } set { UniqueIndex = value; } }
+    public int UniqNo { get { return UniqueIndex; } set { UniqueIndex = value; } }
+    public int townIDX { get { return AzitIndex; } set { AzitIndex = value; } }
+    public int m_ClanUniqueIndex { get { return m_AzitBattleValue; } set { m_AzitBattleValue = value; } }
+    public int m_Server5WinUniqueIndex { get { return m_AzitBattleValue; } set { m_AzitBattleValue = value; } }
+    public int m_ClanZoneIndex { get { return m_AzitBattleSubValue; } set { m_AzitBattleSubValue = value; } }
+    public int m_CurServer5WinMapNum { get { return m_AzitBattleSubValue; } set { m_AzitBattleSubValue = value; } }
 }
 
 public class MaintenanceStruct
@@ -147,6 +358,14 @@ public class MaintenanceStruct
     /// Holds up to three image strings.
     /// </summary>
     public string             [] mnImages = new string[3];
+    /// <summary>
+    /// The version number the server announces; above 7 the lobby asks for an update.
+    /// </summary>
+    public string             mnVersion;
+    /// <summary>
+    /// The maintenance text, one per language (indexed by m_LanguageIdx).
+    /// </summary>
+    public string             [] bsb;
 }
 
 /// <summary>
@@ -298,4 +517,41 @@ public class UserData : MonoBehaviour
         return m_UserInfo.m_bVIP;
     }
 
+    /// <summary>
+    /// The server chosen at login (0..4).
+    /// </summary>
+    public int                        m_ServerIndex;
+    /// <summary>
+    /// The pet taken into battle, a PetTable index; -1 for none.
+    /// </summary>
+    public int                        m_selectedPetIndex = -1;
+    /// <summary>
+    /// Hero slots bought beyond the base 200.
+    /// </summary>
+    public int                        bySlotCount;
+    public float                      m_PetExp;
+    /// <summary>
+    /// Day of the week (0..6) whose day dungeon is open.
+    /// </summary>
+    public int                        curWeekIndex;
+    /// <summary>
+    /// Day dungeon boss scaling: the base multipliers, the clear count the server reports at each
+    /// start, and the multipliers it gives (base + clears, base + clears / 2) with the boss damage.
+    /// </summary>
+    public int                        dayDungeonDClearCnt;
+    public float                      dayDungeonHp = 1f;
+    public float                      dayDungeonNeedHp = 1f;
+    public float                      bossHp = 1f;
+    public float                      bossNeedHp = 1f;
+    public float                      bossDmg = 1f;
+    public int                        m_CurRaidLevel;
+    public string                     m_MakingInfo;
+    public int                        m_nFaceBookRubyState;
+
+    public string m_UserID { get { return m_UserInfo.m_UserID; } set { m_UserInfo.m_UserID = value; } }
+    public int m_UserIndex { get { return m_UserInfo.m_iUserIdx; } set { m_UserInfo.m_iUserIdx = value; } }
+    public string m_NickName { get { return m_UserInfo.m_sNickName; } set { m_UserInfo.m_sNickName = value; } }
+    public int myClanIndex { get { return m_UserInfo.m_iClanIdx; } set { m_UserInfo.m_iClanIdx = value; } }
+    public int StageStartCounter { get { return m_UserInfo.m_iStageStartCnt; } set { m_UserInfo.m_iStageStartCnt = value; } }
+    public long m_iRecoveryHP { get { return m_UserInfo.m_iHP; } set { m_UserInfo.m_iHP = value; } }
 }

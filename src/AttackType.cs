@@ -1,0 +1,8 @@
+/// <summary>
+/// Normal attack or skill hit.
+/// </summary>
+public enum AttackType
+{
+	Normal,
+	Skill
+}

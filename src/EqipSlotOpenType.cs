@@ -1,0 +1,11 @@
+/// <summary>
+/// Where an equipment slot is shown.
+/// </summary>
+public enum EqipSlotOpenType
+{
+	EquipSlot,
+	EquipExplain,
+	EquipUpgradeWindow,
+	EquipAlbum,
+	EquipMakeCommonRewardWindow
+}

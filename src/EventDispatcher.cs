@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base component of the scene singletons (SAC_Singleton).
+/// </summary>
+public class EventDispatcher : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Hero list sort order.
+/// </summary>
+public enum INNWindowManagerSortingType
+{
+	Level,
+	Grade
+}

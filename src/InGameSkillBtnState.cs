@@ -1,0 +1,10 @@
+/// <summary>
+/// State of an in-battle skill button.
+/// </summary>
+public enum InGameSkillBtnState
+{
+	NONE,
+	RESTORE,
+	RESTORECOMPLETE,
+	ENABLE
+}

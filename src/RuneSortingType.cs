@@ -1,0 +1,8 @@
+/// <summary>
+/// Rune list sort order.
+/// </summary>
+public enum RuneSortingType
+{
+	HighLevel,
+	LowLevel
+}

@@ -1,0 +1,41 @@
+/// <summary>
+/// NGUI widget ids of the equipment and extract windows, one list per window.
+/// </summary>
+public static class UIID
+{
+	public enum EquipWindow
+	{
+		CLOSE_BUTTON = 15100,
+		SORT_BUTTON0 = 15101,
+		SORT_BUTTON1 = 15102,
+		SORT_BUTTON2 = 15103,
+		SORT_BUTTON3 = 15104,
+		SORT_BUTTON4 = 15105,
+		LABEL_MESSAGE = 15106
+	}
+
+	public enum ExtractRuneWindow
+	{
+		RUNE_EXPALIN_LABEL_SLOT = 15120,
+		ENCHANT_TEXT_LABEL = 15121,
+		ITEM_COUNT_LABEL = 15122,
+		ITEM_COUNT_SLIDER = 15123,
+		GOLD_TEXT_LABEL = 15124,
+		STONE_BONUS_TEXT_LABEL = 15125,
+		EXCUTE_BTN = 15126,
+		CLOSE_BTN = 15127
+	}
+
+	public enum ExtractWeaponWindow
+	{
+		WEAPON_EXPALIN_LABEL_SLOT = 15140,
+		ENCHANT_TEXT_LABEL = 15141,
+		ITEM_COUNT_LABEL = 15142,
+		ITEM_COUNT_SLIDER = 15143,
+		GOLD_TEXT_LABEL = 15144,
+		STONE_BONUS_TEXT_LABEL = 15145,
+		EXCUTE_BTN = 15146,
+		CLOSE_BTN = 15147,
+		MY_WEAPON_ENCHANT_UP_TEXT_LABEL = 15148
+	}
+}

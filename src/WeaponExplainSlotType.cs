@@ -1,0 +1,8 @@
+/// <summary>
+/// Which list a special weapon explain slot belongs to.
+/// </summary>
+public enum WeaponExplainSlotType
+{
+	Setting,
+	SettingList
+}

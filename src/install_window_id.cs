@@ -1,0 +1,25 @@
+/// <summary>
+/// NGUI widget ids of the hero upgrade window and the nickname window.
+/// IM_UPGRADE_RESOURCE_CHAR_START is the first of the upgrade resource slots (room up to +9).
+/// </summary>
+public enum install_window_id
+{
+	WD_CHAR_UPGRADE = 15400,
+	BT_CLOSE = 15401,
+	IM_RUBY_UPGRADE = 15402,
+	BT_UPGRADE = 15403,
+	BT_INN_SORT_GRADE = 15404,
+	BT_INN_SORT_LV = 15405,
+	IM_INN_BEFORE = 15406,
+	IM_RESOURCE_INN_BEFORE = 15407,
+	IM_SCROLLBAR = 15408,
+	IM_UPGRADE_RESOURCE_CHAR_START = 15410,	// 15410..15419
+	LA_ENCHANT_COST_TEXT = 15420,
+	LA_UPGRADE_USE_RUBY_TEXT = 15421,
+	OB_CHAR_SLOT = 15422,
+	PA_GRID = 15423,
+	WD_SET_USER_NICKNAME = 15430,
+	IP_NICKNAME = 15431,
+	IP_NICKNAME_SIM = 15432,
+	BT_SETTING_NICKNAME_OK = 15433
+}
