@@ -129,4 +129,18 @@ public class ArtifactState
         }
         IsGeneralHpLow = false;
     }
+
+    /// <summary>
+    /// Guard: while the princess Guard skill is on, this side's heroes take no damage.
+    /// </summary>
+    public bool m_bGodMode = false;
+    /// <summary>
+    /// Percent damage bonus of the princess TwoAttack skill (damage is multiplied by value / 100 + 1);
+    /// turning the skill off puts 1 back.
+    /// </summary>
+    public ObscuredFloat m_fDamageMultiple = 1.0f;
+
+    // Other names of the buff arrays.
+    public ObscuredFloat[] ArrBuff { get { return RealBuff; } set { RealBuff = value; } }
+    public ObscuredFloat[] ArrBuffDefault { get { return OriginBuff; } set { OriginBuff = value; } }
 }

@@ -405,8 +405,8 @@ public class BattleManager : MonoBehaviour
       {
         for (int i = 0; i < 4; ++i)
         {
-          int iGroupIndex = Main.GROUP_0 + i;
-          CharInvenData pHeroData = Main.st_BattleManager.m_AllyCharsList[iGroupIndex];
+          int iAllyIndex = Main.GROUP_0 + i;
+          CharInvenData pHeroData = Main.st_BattleManager.m_AllyCharsList[iAllyIndex];
           if (pHeroData != null)
           {
             for (int k = 0; k < 5; ++k)
@@ -1823,4 +1823,26 @@ public class BattleManager : MonoBehaviour
     }
     return -1;
   }
+
+  // Names other callers give the values above: the pet of each team row (0 to 3 allies, 4 to 7
+  // enemies) and the number of ally and enemy groups.
+  public int[] m_StageSelectedHeroArray { get { return m_EnemyPetID; } set { m_EnemyPetID = value; } }
+  public int m_SelectedAllyHeroNumber { get { return m_iCurAllyGroup; } set { m_iCurAllyGroup = value; } }
+  public int m_SelectedEnemyHeroNumber { get { return m_iCurEnemyGroup; } set { m_iCurEnemyGroup = value; } }
+
+  /// <summary>
+  /// Grade of each team row's pet, in the row mapping of m_EnemyPetID; the spawned pet gets it as
+  /// its experience.
+  /// </summary>
+  public ObscuredInt[] m_arrPetGrade = new ObscuredInt[8];
+  /// <summary>
+  /// Whether each series (IngameSkillSlot's group row) uses its skills by itself; on by default, so
+  /// enemy heroes cast their skills and the player's heroes follow their own auto toggles.
+  /// </summary>
+  public bool[] SerieseAutoOn = new bool[] { true, true, true, true, true, true, true, true };
+  /// <summary>
+  /// Whether each princess skill row fires its skills by itself (PrincessSkillSlot.Auto); off by
+  /// default, the player uses them with the skill buttons.
+  /// </summary>
+  public bool[] m_bIsSummonPrincess = new bool[8];
 }

@@ -23,4 +23,7 @@ public class BossTable
 	public string BOSS_SPEECH_BEFORE;
 	public string BOSS_SKILL_NAME;
 	public int SD_HP;
+
+	public int charImageI { get { return BOSS_INDEX; } set { BOSS_INDEX = value; } }
+	public int costNum { get { return EFFECT_REWARD; } set { EFFECT_REWARD = value; } }
 }

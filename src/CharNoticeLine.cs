@@ -60,7 +60,7 @@ public class CharNoticeLine : UIReuseScrollViewCell
 	
 	private void ClickLikeBtn()
 	{
-		Main.st_DeckNoticeWindow.ClickRecom(this);
+		Main.st_CharNoticeWindow.ClickRecom(this);
 	}
 	
 }

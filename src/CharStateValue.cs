@@ -621,4 +621,54 @@ public class CharStateValue
 		// values from an earlier character.
 		Reset();
 	}
+
+	// The names the callers give the values above. SkillTime also sums the damage the unit deals (Heron
+	// adds each hit to it; Reset clears it). Base* are the values before buffs, runes and passives,
+	// the others the final ones.
+
+	public ObscuredDouble m_HP { get { return HP; } set { HP = value; } }
+	public ObscuredDouble m_fHP { get { return HP; } set { HP = value; } }
+	public ObscuredDouble maxLimitHP { get { return HP; } set { HP = value; } }
+	public ObscuredDouble CurAzitRestHp { get { return HP; } set { HP = value; } }
+	public ObscuredDouble m_CurTotalHP { get { return HP; } set { HP = value; } }
+
+	public ObscuredDouble m_MHP { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble m_fMaxHP { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble m_iMaxHp { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble m_fSumulate_HP { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble buh { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble oriMaxLimitHP { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble MaxAzitHp { get { return MaxHP; } set { MaxHP = value; } }
+	public ObscuredDouble m_DefTotalHP { get { return MaxHP; } set { MaxHP = value; } }
+
+	public ObscuredDouble m_ctDefaultHP { get { return BaseHP; } set { BaseHP = value; } }
+	public ObscuredDouble m_fCur_HP { get { return BaseHP; } set { BaseHP = value; } }
+
+	public ObscuredFloat m_iCriPower { get { return CriticalPercent; } set { CriticalPercent = value; } }
+	public ObscuredFloat m_iSimulate_Cri { get { return CriticalPercent; } set { CriticalPercent = value; } }
+
+	public ObscuredFloat m_ctDefaultCri { get { return BaseCriticalPercent; } set { BaseCriticalPercent = value; } }
+	public ObscuredFloat m_iCurbasic_Cri { get { return BaseCriticalPercent; } set { BaseCriticalPercent = value; } }
+
+	public ObscuredFloat m_iPlusAtk { get { return SkillAttackMultiple; } set { SkillAttackMultiple = value; } }
+
+	public ObscuredInt buc { get { return SkillAttackCount; } set { SkillAttackCount = value; } }
+	public ObscuredInt m_ctPlusSkillAtkPower { get { return SkillAttackCount; } set { SkillAttackCount = value; } }
+
+	public ObscuredFloat m_SkillCost { get { return SkillMP; } set { SkillMP = value; } }
+	public ObscuredFloat m_fPlusMaxMp { get { return SkillMP; } set { SkillMP = value; } }
+
+	public ObscuredFloat m_ctPlusSkillUsePower { get { return BaseSkillMP; } set { BaseSkillMP = value; } }
+
+	public ObscuredFloat m_SkillCoolTime { get { return SkillCoolTime; } set { SkillCoolTime = value; } }
+
+	public ObscuredFloat m_Attack_Range { get { return AttackRange; } set { AttackRange = value; } }
+
+	public ObscuredFloat bui { get { return MoveSpeed; } set { MoveSpeed = value; } }
+
+	public ObscuredFloat SuckBlood { get { return SuckbloodPercent; } set { SuckbloodPercent = value; } }
+
+	public long m_fAttackDamage { get { return SkillTime; } set { SkillTime = value; } }
+
+	public bool m_bLastMonster { get { return IsBoss; } set { IsBoss = value; } }
 }

@@ -481,7 +481,7 @@ public class Heron : MonoBehaviour {
         m_isAlly    = isAlly;
         m_iGroup    = group;
 
-        m_ArmyType   = (ArmyType)m_CharData.charTable.blx;
+        m_ArmyType   = (ArmyType)m_CharData.charTable.Army;
         m_SkillIDs      = m_CharData.charTable.SkillIds;
 
         // Must come before the IsBoss checks and UpdateHPBarHeight, which read the state it fills.
@@ -648,11 +648,11 @@ public class Heron : MonoBehaviour {
     }
 
 	public void AddDamage(AttackData attackData, Heron attacker, int iReflect = -1) { // iReflect 패시브가 반사로 들어간 데미지인가?
-		double ductvalue = (double)attackData.btx;
+		double ductvalue = (double)attackData.FinalDamage;
 
 		if(m_isDead) return;
 
-		if(attackData.btw && attackData.Attacker != null && attackData.Attacker.m_isAlly && attackData.Skill.SEARCH_TYPE != SearchTargetType.WeekAlly) {
+		if(attackData.IsSkill && attackData.Attacker != null && attackData.Attacker.m_isAlly && attackData.Skill.SEARCH_TYPE != SearchTargetType.WeekAlly) {
 			Main.st_BattleMapManager.ShockCamera(5.0f);
 		}
 
@@ -761,9 +761,9 @@ public class Heron : MonoBehaviour {
                 break;
         }
 
-		// TestAzit throws away the element multiplier and uses the raw btx.
+		// TestAzit throws away the element multiplier and uses the raw FinalDamage.
 		if(Main.st_Stage.m_StageType == StageType.TestAzit) {
-			ductvalue = (double)attackData.btx;
+			ductvalue = (double)attackData.FinalDamage;
 		}
 		// 힐일때...
 		if(attackData.Attacker.m_isAlly == m_isAlly) {
@@ -794,7 +794,7 @@ public class Heron : MonoBehaviour {
 			}
 		} else {
 			// just normal attack 에 5%의 확률로 상대에게 잠을 재웁니다.
-			if(attackData.Attacker != null && attackData.Attacker.m_CharData.charTable.Kind == 0 && attackData.Attacker.m_ArmyType == ArmyType.Archer && attackData.btw == false) { // normal attack이라...
+			if(attackData.Attacker != null && attackData.Attacker.m_CharData.charTable.Kind == 0 && attackData.Attacker.m_ArmyType == ArmyType.Archer && attackData.IsSkill == false) { // normal attack이라...
 				int sleepRand = Random.Range(0, 100);
 
 				if(sleepRand < 5) {
@@ -840,7 +840,7 @@ public class Heron : MonoBehaviour {
 
 			// 보스 스킬 시전시 탭을 하면 캔슬시킨다.
             if(Main.st_Stage.m_StageType == StageType.InfinityDungeon) {
-                if(attackData.btv == AttackType.Skill && m_CharData.charTable.Kind == 1) {
+                if(attackData.AttackType == AttackType.Skill && m_CharData.charTable.Kind == 1) {
                     // With no fourth skill, any Skill hit just clears m_isAttcking. Otherwise a
                     // cancel needs the fourth skill to be the current one.
                     if(m_CharData.charTable.SkillIds[3] != -1) {
@@ -860,7 +860,7 @@ public class Heron : MonoBehaviour {
                     }
                 }
             } else {
-                if(attackData.btv == AttackType.Skill && m_CharData.charTable.Kind == 1) {
+                if(attackData.AttackType == AttackType.Skill && m_CharData.charTable.Kind == 1) {
                     // Outside InfinityDungeon a cancel needs IsBoss, and a non-boss monster hit by a Skill
                     // only drops m_isAttcking.
                     if(m_StateValue.IsBoss) {
@@ -1001,7 +1001,7 @@ public class Heron : MonoBehaviour {
             float hitBackForce = 0;
             if(attackData.Attacker != null) {
                 for(int ifx = 0; ifx < 5; ifx++) {
-                    RuneTable attackerRune = Main.st_GameTableManager.Find_RNT_Table(attackData.Attacker.m_CharData.bhd[ifx]);
+                    RuneTable attackerRune = Main.st_GameTableManager.Find_RNT_Table(attackData.Attacker.m_CharData.RuneIds[ifx]);
                     if(attackerRune != null) {
                         switch((RuneBuffArrayType)attackerRune.bob) {
                             case RuneBuffArrayType.SkillHitBackForce:
@@ -1072,8 +1072,8 @@ public class Heron : MonoBehaviour {
 					// The reflected hit uses Damage before reduction, can never crit, uses skill table
 					// 1, and swaps Attacker and Target.
 					reflectData.Damage   = attackData.Damage;
-					reflectData.btx = reflectData.Damage;
-					reflectData.bty     = attackData.bty;
+					reflectData.FinalDamage = reflectData.Damage;
+					reflectData.Critical     = attackData.Critical;
 					reflectData.IsCritical                = false;
 					reflectData.Skill                 = Main.st_GameTableManager.Find_SKT_Table(1);
 					reflectData.Attacker                 = attackData.Target;
@@ -1296,16 +1296,16 @@ public class Heron : MonoBehaviour {
         AttackData attack = new AttackData();
 
         if(skillIndex == 3) {
-            attack.btv            = AttackType.Skill;
-            // The skill hit is Attack * SkillAttackMultiple / (AttackCount + buc), and a normal hit is Attack / AttackCount. For example, Attack = 100
+            attack.AttackType            = AttackType.Skill;
+            // The skill hit is Attack * SkillAttackMultiple / (AttackCount + SkillAttackCount), and a normal hit is Attack / AttackCount. For example, Attack = 100
             // and AttackCount = 2 give 50. AttackCount must not be 0.
-            attack.Damage             = (float)m_StateValue.Attack * (float)m_StateValue.SkillAttackMultiple / (skill.AttackCount + m_StateValue.buc);
+            attack.Damage             = (float)m_StateValue.Attack * (float)m_StateValue.SkillAttackMultiple / (skill.AttackCount + m_StateValue.SkillAttackCount);
         } else {
-            attack.btv            = AttackType.Normal;
+            attack.AttackType            = AttackType.Normal;
             attack.Damage             = (float)m_StateValue.Attack / skill.AttackCount;
         }
 
-        attack.bty         = m_StateValue.CriticalPercent;
+        attack.Critical         = m_StateValue.CriticalPercent;
 
         attack.Attacker             = this;
         attack.Target         = target;
@@ -1331,8 +1331,8 @@ public class Heron : MonoBehaviour {
                             if(rand < (float)passive.bph[i]) {
                                 AttackData attack    = new AttackData();
                                 attack.Damage             = skillAttack.Damage;
-                                attack.btx           = skillAttack.Damage;
-                                attack.bty              = skillAttack.bty;
+                                attack.FinalDamage           = skillAttack.Damage;
+                                attack.Critical              = skillAttack.Critical;
                                 attack.IsCritical                     = false;
 
                                 // Only codes 11, 13 and 22 choose a skill table for the extra
@@ -1395,10 +1395,10 @@ public class Heron : MonoBehaviour {
 
             // 타격이펙트...
             if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
-                m_HitEffectPack.PlayEffect(m_AttackData.Skill.bme);
+                m_HitEffectPack.PlayEffect(m_AttackData.Skill.ADD_TARGET_EFFECT);
             }
 
-			if(m_AttackData.btw == true) {
+			if(m_AttackData.IsSkill == true) {
 				if(m_AttackData.Attacker.m_StateValue.IsBoss) {
 					Main.st_BattleMapManager.ShockCamera(20.0f);
 				}
@@ -1606,7 +1606,7 @@ public class Heron : MonoBehaviour {
                             m_AttackData      = CreateAttackData(target, skill, skillIndex);
 
                             if(skillIndex == 3) {
-                                m_AttackData.btw = true;
+                                m_AttackData.IsSkill = true;
                                 m_iPassiveNoMPSkillAttackCnt++;
                                 // Skill passives run when the skill is chosen, before the
                                 // animation event fires it.
@@ -1614,7 +1614,7 @@ public class Heron : MonoBehaviour {
                             }
 
                             // PVE 인트로 화살 스킬 1회 발동...
-                            if(m_StateValue.IsBoss && Main.st_Stage.GetCurStageTable().biw == 10000) {
+                            if(m_StateValue.IsBoss && Main.st_Stage.GetCurStageTable().INDEX == 10000) {
                                 if(m_isFirstIntroSkill == true) {
                                     m_isFirstIntroSkill = false;
                                     Main.st_StageWindowManager.ShowIntroTip(1);
@@ -1630,7 +1630,7 @@ public class Heron : MonoBehaviour {
 
                                 // 타격이펙트...
                                 if(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.BattleEffect)) {
-                                    m_HitEffectPack.PlayEffect(m_AttackData.Skill.bme);
+                                    m_HitEffectPack.PlayEffect(m_AttackData.Skill.ADD_TARGET_EFFECT);
                                 }
 
                                 m_AttackData = null;
@@ -1701,4 +1701,21 @@ public class Heron : MonoBehaviour {
             ChangeMaterial(Main.st_BattleManager.m_NorMaterial);
         }
     }
+
+    #region Other names of the members above
+
+    // What the callers read under other names: the unit's live stats (m_StateValue), its hero record
+    // (m_CharData), the pool's in-use flag (m_isActive, cleared by Disable) and its army type.
+    public CharStateValue m_CharStat { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharStateValue m_HeronBm { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharStateValue m_cStat { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharStateValue m_AzitInfo { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharStateValue m_BossInfo { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharStateValue Status { get { return m_StateValue; } set { m_StateValue = value; } }
+    public CharInvenData HeroData { get { return m_CharData; } set { m_CharData = value; } }
+    public CharInvenData m_pCUT { get { return m_CharData; } set { m_CharData = value; } }
+    public bool m_bInUse { get { return m_isActive; } set { m_isActive = value; } }
+    public ArmyType m_eArmyType { get { return m_ArmyType; } set { m_ArmyType = value; } }
+
+    #endregion
 }

@@ -502,7 +502,7 @@ public class Main : MonoBehaviour
 			}
 			else if(st_ShopWindow.m_isVisible == true)
 			{
-				if(st_ShopWindow.m_ShopBuyPopUpWindow.isShow == true)
+				if(st_ShopWindow.m_ShopBuyPopUpWindow.firstBuying == true)
 				{
 					st_ShopWindow.m_ShopBuyPopUpWindow.CloseWindow();
 				}
@@ -862,7 +862,7 @@ public class Main : MonoBehaviour
 			}
 			else if(st_MakingWindow.m_isVisible == true)
 			{
-				if(st_MakingWindow.m_MakingPopUpWindow.isShow == true)
+				if(st_MakingWindow.m_MakingPopUpWindow.m_isVisible == true)
 				{
 					st_MakingWindow.m_MakingPopUpWindow.CloseWindow();
 				}

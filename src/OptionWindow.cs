@@ -269,7 +269,7 @@ public class OptionWindow : MonoBehaviour
 	private void UpdateWindow()
 	{
 		this.m_RecommndCodeLabel.text = string.Format(ErrorList.GetErrorText(254), Main.st_UserData.m_UserInfo.m_sRecommendCode);
-		this.m_UDIDCodeLabel.text = string.Format("UDID : {0}", Main.st_UserData.m_UserInfo.bqw);
+		this.m_UDIDCodeLabel.text = string.Format("UDID : {0}", Main.st_UserData.m_UserInfo.m_UserID);
 		// Line 4 mirrors the live sign-in state rather than the saved value.
 		if (PlayGamesPlatform.Instance.IsAuthenticated())
 		{

@@ -226,7 +226,9 @@ public class PHPServerLayer : MonoBehaviour
 	/// summon grade (-1 none), summon start time, then the state strings UserData.InitServerData
 	/// hands on: achievements, achievement rewards, hero album, selected heroes, summon stones,
 	/// materials, artifacts, runes, special weapons, elite entries, elite resets, hero cards,
-	/// pets, and the recommend code. Record 1: the maintenance text per language.
+	/// pets, the recommend code; then the leader hero's unique index and hero index, user level and
+	/// exp, the day dungeon's weekday (0..6) and the battle rating. Record 1: the maintenance text
+	/// per language.
 	/// </summary>
 	public string RES_login(string code, string value)
 	{
@@ -277,6 +279,13 @@ public class PHPServerLayer : MonoBehaviour
 		user.m_CharCardString = r[c++];
 		user.mPetString = r[c++];
 		user.m_UserInfo.m_sRecommendCode = r[c++];
+		user.m_UserInfo.SelectedCharInven_UID = int.Parse(r[c++]);
+		user.m_UserInfo.recentlyLeaderCharID = int.Parse(r[c++]);
+		user.m_UserInfo.m_iUserLevel = int.Parse(r[c++]);
+		user.m_UserInfo.m_ExpCurCnt = long.Parse(r[c++]);
+		user.curWeekIndex = int.Parse(r[c++]);
+		user.m_UserInfo.m_iBattlePower = long.Parse(r[c++]);
+		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;
 	}

@@ -94,6 +94,12 @@ public class PetExpRuneWindow : MonoBehaviour
         gainPetExpLabel.text = string.Format("{0:F1}", gainPetExp);
     }
 
+    // A rune kept as a material item opens with the rune of the same index.
+    public void OpenWindow(MaterialItemTable runeItem)
+    {
+        OpenWindow(Main.st_GameTableManager.Find_RNT_Table(runeItem.INDEX));
+    }
+
     public void OpenWindow(RuneTable runeTable)
     {
         selectedRune = runeTable;

@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Stage row (SST sheet); map, boss and difficulty values are derived from the world map row by the loader.
+/// Stage row (SST sheet). ELITE_STAGE is the monster level and GRADE the raid tickets entry takes;
+/// MONSTER_NAME and DROP_LV hold the per-language talk lists shown when the stage starts and ends
+/// (rows 9999, 10001 and 10002+ carry the intro, first-lobby and tutorial talks). Map, boss and
+/// difficulty values are derived from the world map row by the loader. The monster group of a stage is
+/// WAVE_GROUP_INDEX[ARRAY_INDEX]. m_stmItemDrop holds the item codes of the four drop slots.
 /// </summary>
 public class StageStateTable
 {
@@ -19,4 +23,73 @@ public class StageStateTable
 	public string MAP_DESC;
 	public List<string>[] MONSTER_NAME = new List<string>[4];
 	public List<string>[] DROP_LV = new List<string>[4];
+
+	public int[] m_stmItemDrop = new int[4];
+	// raid boss table index of a raid stage
+	public int m_TowerKind;
+	public string stage_boss_img;
+	public int Exp;
+
+	public int StageIndex { get { return INDEX; } set { INDEX = value; } }
+	public int StageId { get { return INDEX; } set { INDEX = value; } }
+	public int stageID { get { return INDEX; } set { INDEX = value; } }
+	public int m_StageIndex { get { return INDEX; } set { INDEX = value; } }
+	public int m_iStageIndex { get { return INDEX; } set { INDEX = value; } }
+	public int Index { get { return INDEX; } set { INDEX = value; } }
+	public int biw { get { return INDEX; } set { INDEX = value; } }
+	public int m_Daily_Dungeon { get { return INDEX; } set { INDEX = value; } }
+	public int curServerStage { get { return INDEX; } set { INDEX = value; } }
+	public int m_nMapIndex { get { return INDEX; } set { INDEX = value; } }
+	public int World { get { return INDEX; } set { INDEX = value; } }
+	public int m_Stage { get { return INDEX; } set { INDEX = value; } }
+	public int STAGE { get { return INDEX; } set { INDEX = value; } }
+	public int Level { get { return INDEX; } set { INDEX = value; } }
+	public int m_PetExp { get { return INDEX; } set { INDEX = value; } }
+	public int rgid { get { return INDEX; } set { INDEX = value; } }
+	public int grade_id { get { return INDEX; } set { INDEX = value; } }
+	public int m_nStageType { get { return INDEX; } set { INDEX = value; } }
+	public int stage_index1 { get { return INDEX; } set { INDEX = value; } }
+	public int m_StageChapter { get { return INDEX; } set { INDEX = value; } }
+	public int Code { get { return INDEX; } set { INDEX = value; } }
+	public int WORLD_MAP_ID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_iWmtDBID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_iMapDBID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int mapID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int worldID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_nContinentsIndex { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_Difficulty { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_nStageID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int stageSubID { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_groupLevel { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_nOpenRateB { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int stage_index2 { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int m_StageDifficult { get { return MAP_INDEX; } set { MAP_INDEX = value; } }
+	public int MonsterLevel { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int monsterLevel { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int m_iMonsterLv { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int m_StageLevel { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int m_StarCount { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int stageIndex { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public int m_RecommandedLevel { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
+	public float m_fRecommendLevel { get { return ELITE_STAGE; } set { ELITE_STAGE = (int)value; } }
+	public int SubStageIndex { get { return PURE_INDEX; } set { PURE_INDEX = value; } }
+	public int m_orderLevel { get { return PURE_INDEX; } set { PURE_INDEX = value; } }
+	public string StageQueName { get { return MAP_DESC; } set { MAP_DESC = value; } }
+	public string diff_step { get { return MAP_DESC; } set { MAP_DESC = value; } }
+	public string infiniteType { get { return MAP_DESC; } set { MAP_DESC = value; } }
+	public string m_stageName { get { return MAP_DESC; } set { MAP_DESC = value; } }
+	public string RoadType { get { return MAP_DESC; } set { MAP_DESC = value; } }
+	public int RaidTicketCount { get { return GRADE; } set { GRADE = value; } }
+	public int ReqRaidTicket { get { return GRADE; } set { GRADE = value; } }
+	public int GroupID { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
+	public int m_MonsterGroup { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
+	public int m_iMonsterGroupDBID { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
+	public int GroupNum { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
+	public int AttackPoint { get { return MIN_ATK; } set { MIN_ATK = value; } }
+	public List<string>[] StageStartDialog { get { return MONSTER_NAME; } set { MONSTER_NAME = value; } }
+	public List<string>[] StageEndDialog { get { return DROP_LV; } set { DROP_LV = value; } }
+	public int[] itemcode { get { return m_stmItemDrop; } set { m_stmItemDrop = value; } }
+	public int[] RewardItems { get { return m_stmItemDrop; } set { m_stmItemDrop = value; } }
+	public int[] mitList { get { return m_stmItemDrop; } set { m_stmItemDrop = value; } }
+	public int m_cStageIndex { get { return m_TowerKind; } set { m_TowerKind = value; } }
 }

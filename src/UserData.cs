@@ -188,8 +188,9 @@ public class UserInfo
     public int userLevel { get { return m_iUserLevel; } set { m_iUserLevel = value; } }
     public long exp { get { return m_ExpCurCnt; } set { m_ExpCurCnt = value; } }
     public long TotalExp { get { return m_ExpCurCnt; } set { m_ExpCurCnt = value; } }
-    public int iGold { get { return m_iNowGold; } set { m_iNowGold = value; } }
-    public int UserPower { get { return m_iNowGold; } set { m_iNowGold = value; } }
+    // Gold is kept by the gold counter (UserData.m_GoldController), not in m_iNowGold.
+    public long iGold { get { return Main.st_UserData.m_GoldController.m_iValue; } set { Main.st_UserData.m_GoldController.SetValue(value); } }
+    public long UserPower { get { return Main.st_UserData.m_GoldController.m_iValue; } set { Main.st_UserData.m_GoldController.SetValue(value); } }
     public int iStageStartCounter { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
     public int m_StageStartCnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }
     public int m_nStageStartCnt { get { return m_iStageStartCnt; } set { m_iStageStartCnt = value; } }

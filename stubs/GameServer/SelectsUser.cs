@@ -9,9 +9,9 @@ public sealed partial class GameServer
 	/// <summary>A hero in a user's inventory.</summary>
 	sealed class Hero
 	{
-		public int Uid, Char, Grade = 1, Exp, SkillPt, Lock, Store, Passive = -1, Weapon = -1, WeaponLv;
-		public int[] Runes = { -1, -2, -2, -2, -2 };   // rune index, -1 free slot, -2 locked slot
-		public string Buffs = "", BuffValues = "";
+		public int Uid, Char, Grade = 1, Exp, SkillPt, State, Passive = -1, Weapon = -1, WeaponLv;   // State: 0, 1 locked, 2 storehouse
+		public int[] Runes = { -1, -1, -1, -1, -1 };   // rune index, -1 free slot
+		public string Buffs = "-1,-1,-1,-1", BuffValues = "0,0,0,0";
 		public long Created = Now();
 	}
 
@@ -19,11 +19,13 @@ public sealed partial class GameServer
 	{
 		public string Id, Nick = "", Recommend;
 		public int Index, Lang, Server, ClanIdx = -1;
-		public long Gold = 100000, Jewel = 1000, Medal, Krypton, Ticket = 10, PwChest = 3, EStone = 20;
-		public int StartCnt, ClearStep, EliteStep, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, NextUid = 1, DayDungeonCnt;
+		public long Gold = 3000000, Jewel = 1000, Medal, Krypton, Ticket = 10, PwChest = 3, EStone = 20;
+		public int StartCnt, ClearStep, EliteStep, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, NextUid = 1, DayDungeonCnt, DeckIndex, PvpWin, PvpLose;
+		public long BattleRating;
 		public float PetExp;
 		public int SummonGrade = -1; public long SummonTime;
-		public string SelectedChars = "", Deck = "", PetDeck = "", AutoState = "", AchvState = "";
+		public string SelectedChars = "", PetDeck = "", AutoState = "", AchvState = "";
+		public readonly Dictionary<int, string> Decks = new Dictionary<int, string>();
 		public readonly List<Hero> Heroes = new List<Hero>();
 		public readonly HashSet<int> Album = new HashSet<int>(), LevelBonus = new HashSet<int>(), QuestDone = new HashSet<int>();
 		public readonly Dictionary<int, int> Mat = new Dictionary<int, int>(), Rune = new Dictionary<int, int>(), Weapon = new Dictionary<int, int>(),
@@ -47,13 +49,13 @@ public sealed partial class GameServer
 
 	User UserByIndex(int index) { return m_Users.Values.FirstOrDefault(u => u.Index == index); }
 
-	/// <summary>Hero table indices a summon can give: CHT rows whose kind column is 0 (heroes), else every row; a small list without tables.</summary>
+	/// <summary>Hero table indices a summon can give: CHT rows of kind 0 (heroes); a small list without tables.</summary>
 	List<int> HeroPool()
 	{
 		List<int> heroes = m_Tables.Rows("CHT").Where(r => Tables.Int(r, HeroKindColumn, 0) == 0).Select(r => Tables.Int(r, 0, -1)).Where(i => i >= 0).ToList();
 		return heroes.Count > 0 ? heroes : new List<int> { 0, 1, 2, 3, 4 };
 	}
-	const int HeroKindColumn = 99;   // set when the hero table has a kind column
+	const int HeroKindColumn = 2;   // CHT BODY_INDEX: 0 hero, 1 monster
 
 	Hero AddHero(User u, int charIndex, int grade)
 	{
@@ -87,18 +89,24 @@ public sealed partial class GameServer
 			{
 				u = new User { Id = id, Index = m_Users.Count + 1, Lang = Math.Max(0, q.I("LanguageIndex")) };
 				u.Recommend = "R" + u.Index.ToString("D6", Inv);
-				AddHero(u, HeroPool()[0], 1);
+				u.Costume = m_Tables.Indices("MIX").DefaultIfEmpty(0).First();
+				Hero first = AddHero(u, HeroPool()[0], 1);
+				u.SelectedChars = first.Uid + ",-1,-1,-1";
+				u.Decks[0] = u.SelectedChars;
 				u.Stone[0] = 1;
 				m_Users[id] = u;
 			}
 			u.Server = q.I("ServerIndex");
 			q.U = u;
+			Hero leader = u.Find(u.SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? v : -1).FirstOrDefault()) ?? u.Heroes.FirstOrDefault();
 			string user = Rec(u.Id, u.Nick, u.ClanIdx, ClanName(u), u.Lang, 0, "1.0", u.Gold, u.Jewel, u.Medal, u.Krypton, u.Ticket, u.PwChest, u.EStone,
 				u.StartCnt, u.ClearStep, u.EliteStep, u.Index, u.Slots, u.MasterCard, u.PetExp, u.Pet, Now(), u.SummonGrade, u.SummonTime,
-				u.AchvState, PerRow("ACV", i => u.Count(u.AchvReward, i)), PerRow("CHT", i => u.Album.Contains(i) ? 1 : 0), u.SelectedChars, Stones(u),
+				u.AchvState, PerRow("ACV", i => u.Count(u.AchvReward, i)), Csv(u.Album), u.SelectedChars, Stones(u),
 				PerRow("MIT", i => u.Count(u.Mat, i)), PerRow("MIX", i => u.Count(u.Made, i)), PerRow("RNT", i => u.Count(u.Rune, i)),
 				PerRow("SWT", i => u.Count(u.Weapon, i)), PerRow("WMT", i => u.Count(u.EliteEnter, i)), PerRow("WMT", i => u.Count(u.EliteReset, i)),
-				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend);
+				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend,
+				leader == null ? -1 : leader.Uid, leader == null ? -1 : leader.Char, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
+				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating);
 			return "1\n" + user + Rec("", "", "");
 		});
 		Register("createnickname", q =>
@@ -138,15 +146,18 @@ public sealed partial class GameServer
 		Register("changeselectedchar", q =>
 		{
 			q.U.SelectedChars = Clean(q["ChangeSelectedCharString"]);
-			if (q.Has("Deck")) q.U.Deck = Clean(q["Deck"]);
+			if (q.Has("CurSelectedDeckIndex")) q.U.DeckIndex = q.I("CurSelectedDeckIndex");
+			if (q.Has("Deck")) q.U.Decks[q.U.DeckIndex] = Clean(q["Deck"]);
 			if (q.Has("PetDeck")) q.U.PetDeck = Clean(q["PetDeck"]);
 			if (q.Has("iSelectedPetIndex")) q.U.Pet = q.I("iSelectedPetIndex");
+			if (q.Has("CurBattleRating")) q.U.BattleRating = q.L("CurBattleRating");
 			return Ok("", q.U.SelectedChars);
 		});
 		Register("setselectedchar", m_Selects["changeselectedchar"]);
 
 		// Heroes
-		Register("getcharinven", q => Recs("1", q.U.Heroes.Select(HeroRecord)));
+		Register("getcharinven", q => Recs("1", new[] { Rec(q.U.DeckIndex, string.Concat(q.U.Decks.Select(d => d.Key + "," + d.Value + "|")), q.U.Costume) }
+			.Concat(q.U.Heroes.Select(h => Rec(h.Uid, h.Char, h.Exp, h.Grade, h.Buffs, h.BuffValues, Csv(h.Runes), h.Weapon, h.Passive, -1, h.WeaponLv, h.State, h.SkillPt)))));
 		Register("sellchar", q =>
 		{
 			List<Hero> sold = Resources(q.U, q["ResourceCharUniqueIndex"]);
@@ -207,9 +218,9 @@ public sealed partial class GameServer
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
 			List<Hero> res = Resources(q.U, q["ResourceCharUniqueIndex"]);
 			if (target == null || res == null || res.Contains(target)) return Code("2");
-			// The next hero of the same group (CHT column 1) with the next rarity (column 5).
+			// The hero of the same base character (CHT IDENTITY, column 4) with the next default grade (RARITY, column 5).
 			string[] row = m_Tables.Rows("CHT").FirstOrDefault(r => Tables.Int(r, 0) == target.Char);
-			string[] next = row == null ? null : m_Tables.Rows("CHT").FirstOrDefault(r => Tables.Int(r, 1) == Tables.Int(row, 1) && Tables.Int(r, 5) == Tables.Int(row, 5) + 1);
+			string[] next = row == null ? null : m_Tables.Rows("CHT").FirstOrDefault(r => Tables.Int(r, 4) == Tables.Int(row, 4) && Tables.Int(r, 5) == Tables.Int(row, 5) + 1);
 			long price = 50000;
 			if (next == null || q.U.Gold < price) return Code("2");
 			q.U.Gold -= price;
@@ -227,8 +238,9 @@ public sealed partial class GameServer
 			q.U.Slots++;
 			return Ok("", q.U.Gold, q.U.Slots);
 		});
-		Register("setcharlock", q => HeroFlag(q, "UniqueIndex", h => h.Lock = q.I("isLock"), h => h.Lock));
-		Register("setcharstore", q => HeroFlag(q, "UniqueIndex", h => h.Store = q.I("isLock"), h => h.Store));
+		// Lock (isLock 1 locked, 0 free) and storehouse (isLock 2 in, 1 back to the inn) share the hero's state.
+		Register("setcharlock", q => HeroState(q, q.I("isLock")));
+		Register("setcharstore", q => HeroState(q, q.I("isLock") == 2 ? 2 : 0));
 		Register("skilllevelup", q =>
 		{
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
@@ -289,7 +301,8 @@ public sealed partial class GameServer
 		});
 		Register("summon", q =>
 		{
-			if (q.U.SummonGrade == -1 || Now() - q.U.SummonTime < SummonSeconds(q.U.SummonGrade)) return Code("2");
+			// The summon time is the stone's (SUT) and the game counts it down; the server only needs a summon running.
+			if (q.U.SummonGrade == -1) return Code("2");
 			Hero h = SummonHero(q.U, q.U.SummonGrade);
 			q.U.SummonGrade = -1;
 			return Ok("", h.Char, h.Uid, h.Grade);
@@ -325,12 +338,12 @@ public sealed partial class GameServer
 		});
 	}
 
-	string HeroFlag(Req q, string key, Action<Hero> set, Func<Hero, int> get)
+	string HeroState(Req q, int state)
 	{
-		Hero h = q.U.Find(q.I(key));
+		Hero h = q.U.Find(q.I("UniqueIndex"));
 		if (h == null) return "0\n";
-		set(h);
-		return Ok("", h.Uid, get(h));
+		h.State = state;
+		return Ok("", h.Uid, q["isLock"]);
 	}
 
 	string EnchantOption(Req q, bool ruby)
@@ -344,8 +357,8 @@ public sealed partial class GameServer
 		// Up to four buffs (BUF rows), each with a value of 1 to 10 percent.
 		List<int> buffs = m_Tables.Indices("BUF");
 		int n = Rand(1, 5);
-		h.Buffs = Csv(Enumerable.Range(0, n).Select(_ => buffs.Count > 0 ? buffs[Rand(0, buffs.Count)] : Rand(0, 10)));
-		h.BuffValues = Csv(Enumerable.Range(0, n).Select(_ => Rand(1, 11)));
+		h.Buffs = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? -1 : buffs.Count > 0 ? buffs[Rand(0, buffs.Count)] : Rand(0, 10)));
+		h.BuffValues = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? 0 : Rand(1, 11)));
 		return Ok("", h.Uid, h.Buffs, h.BuffValues, ruby ? q.U.Jewel : q.U.Gold);
 	}
 
@@ -356,7 +369,7 @@ public sealed partial class GameServer
 		foreach (string s in list.Split(',').Where(s => s.Length > 0))
 		{
 			Hero h = int.TryParse(s, out int uid) ? u.Find(uid) : null;
-			if (h == null || h.Lock != 0 || heroes.Contains(h)) return null;
+			if (h == null || h.State == 1 || heroes.Contains(h)) return null;
 			heroes.Add(h);
 		}
 		return heroes;
@@ -376,9 +389,9 @@ public sealed partial class GameServer
 	/// <summary>Pet levels, one per pet category (0 = locked).</summary>
 	static string PetString(User u) { return Csv(Enumerable.Range(0, 14).Select(i => u.Count(u.PetLevel, i))); }
 
-	/// <summary>One hero of getcharinven: uid, char index, grade, exp, skill points, lock, store, passive, weapon, weapon level, runes, buffs, buff values, creation time.</summary>
-	static string HeroRecord(Hero h)
+	/// <summary>A hero as other players see it (friends, deck notices): CharacterManager.GetChar4Infos's layout.</summary>
+	static string HeroInfo(Hero h)
 	{
-		return Rec(h.Uid, h.Char, h.Grade, h.Exp, h.SkillPt, h.Lock, h.Store, h.Passive, h.Weapon, h.WeaponLv, Csv(h.Runes), h.Buffs, h.BuffValues, h.Created);
+		return h.Uid + "," + h.Char + "," + h.Exp + "," + h.Grade + "," + h.Buffs + "," + h.BuffValues + "," + Csv(h.Runes) + "," + h.Weapon + "," + h.Passive + ",-1|";
 	}
 }

@@ -166,6 +166,7 @@ namespace UnityEngine
 		public void Play(string stateName) { m_state = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { m_state = stateName; }
 		public void Play(int stateNameHash, int layer, float normalizedTime) { m_state = stateNameHash.ToString(); }
+		public void CrossFade(string stateName, float transitionDuration) { m_state = stateName; }
 	}
 
 	public class AudioSource : Behaviour

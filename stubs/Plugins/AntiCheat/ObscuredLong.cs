@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	[Serializable]
-	public struct ObscuredLong : IEquatable<ObscuredLong>
+	public struct ObscuredLong : IEquatable<ObscuredLong>, IFormattable
 	{
 		long m_value;
 
@@ -52,6 +52,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override string ToString()
 		{
 			return m_value.ToString();
+		}
+
+		// Formats like the value itself ("{0:N0}" and the like).
+		public string ToString(string format, IFormatProvider provider)
+		{
+			return m_value.ToString(format, provider);
 		}
 	}
 }

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// One digit of a password: each click turns it to the next number, 9 back to 0.
+/// </summary>
+public class PasswardChestPlayingbtn : MonoBehaviour
+{
+	/// <summary>
+	/// The digit's place in the password, and the number it shows.
+	/// </summary>
+	public int m_Index;
+	public int m_CurNum = 0;
+
+	public UILabel m_NumLabel;
+
+	public void SetLastState(int index, int num)
+	{
+		m_Index = index;
+		m_CurNum = num;
+		m_NumLabel.text = m_CurNum.ToString();
+	}
+
+	void OnClick()
+	{
+		m_CurNum = (m_CurNum + 1) % 10;
+		m_NumLabel.text = m_CurNum.ToString();
+	}
+}

@@ -1,0 +1,396 @@
+// Stand-in for the PHP game server: stages, day dungeon, raid, test tower, infinity dungeon, log
+// bridge, and the azit sieges (guild azit, server battle, five-win battle).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public sealed partial class GameServer
+{
+	/// <summary>A fight in progress: what startstage/start... gave, checked at its end.</summary>
+	sealed class Fight { public int Stage, Coin, Exp; public string Kind = ""; }
+
+	/// <summary>One attacker registered on an azit: a clan (guild azit, server battle) or a user (five-win battle).</summary>
+	sealed class Entry { public int Who, Server; public string Name, Leader; public long Hp, MaxHp; }
+	sealed class Siege { public int Owner = -1, OwnerServer = -1; public string OwnerName = ""; public readonly List<Entry> Entries = new List<Entry>(); }
+
+	sealed class Record { public int Floor, ClearTime; public long TotalDamage, LastDamage; }
+	sealed class Bridge { public List<string> Rivals = new List<string>(); public int[] Dead = new int[5]; public int Attacks = 5, Gold; public long Start = Now(); }
+
+	readonly Dictionary<User, Fight> m_Fights = new Dictionary<User, Fight>();
+	readonly Dictionary<string, Siege> m_Sieges = new Dictionary<string, Siege>();   // "kind:azit"
+	readonly Dictionary<User, Record> m_Tower = new Dictionary<User, Record>(), m_Infinity = new Dictionary<User, Record>();
+	readonly Dictionary<User, Bridge> m_Bridges = new Dictionary<User, Bridge>();
+	readonly Dictionary<User, HashSet<int>> m_RaidClear = new Dictionary<User, HashSet<int>>();
+	readonly Dictionary<User, List<string>> m_RaidFriends = new Dictionary<User, List<string>>();
+	sealed class Seat { public string Holder, Message = ""; public long Since; }
+	readonly Seat[] m_Seats = Enumerable.Range(0, 5).Select(_ => new Seat()).ToArray();
+	readonly Dictionary<User, long> m_NextAttack = new Dictionary<User, long>();
+
+	/// <summary>Starts a fight: a new stage start count the end request must bring back.</summary>
+	Fight StartFight(User u, string kind, int stage)
+	{
+		u.StartCnt++;
+		return m_Fights[u] = new Fight { Kind = kind, Stage = stage, Coin = 100 + 10 * Math.Max(0, stage % 1000), Exp = 50 + 5 * Math.Max(0, stage % 1000) };
+	}
+
+	/// <summary>Ends the fight of that kind when the request brings the right start count; null otherwise.</summary>
+	Fight EndFight(Req q, string kind)
+	{
+		if (!m_Fights.TryGetValue(q.U, out Fight f) || f.Kind != kind || q.I("StageStartCnt") != q.U.StartCnt) return null;
+		m_Fights.Remove(q.U);
+		return f;
+	}
+
+	static string Time(long unix) { return DateTimeOffset.FromUnixTimeSeconds(unix).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss", Inv); }
+
+	Siege SiegeOf(string kind, int azit) { string key = kind + ":" + azit; if (!m_Sieges.TryGetValue(key, out Siege s)) m_Sieges[key] = s = new Siege(); return s; }
+	IEnumerable<KeyValuePair<int, Siege>> Sieges(string kind) { return m_Sieges.Where(p => p.Key.StartsWith(kind + ":")).Select(p => new KeyValuePair<int, Siege>(int.Parse(p.Key.Substring(kind.Length + 1)), p.Value)); }
+
+	/// <summary>
+	/// The siege kind of an azit request: guild azit (no ServerIndex), five-win battle (UserIndex, no clan) or server
+	/// battle (ClanIndex); the azit info of both server battles carries neither, so it follows the user's last map.
+	/// </summary>
+	string SiegeKind(Req q)
+	{
+		string kind = !q.Has("ServerIndex") ? "guild" : q.Has("UserIndex") && !q.Has("ClanIndex") ? "5win" : q.Has("ClanIndex") ? "server" : X(q.U).LastSiege;
+		return X(q.U).LastSiege = kind;
+	}
+	int Attacker(Req q, string kind) { return kind == "5win" ? q.U.Index : q.U.ClanIdx; }
+
+	void RegisterBattle()
+	{
+		Register("startstage", q =>
+		{
+			if (q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			Fight f = StartFight(q.U, "stage", q.I("StageIndex"));
+			// The stage, the item drops of the four drop slots, the coin and exp a clear gives.
+			string drops = Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3)));
+			return Ok("", q.U.StartCnt, f.Stage, drops, f.Coin, f.Exp, q.U.Ticket, 0);
+		});
+		Register("stageclear", q =>
+		{
+			Fight f = EndFight(q, "stage");
+			if (f == null || q.I("StageIndex") != f.Stage) return Code("2");
+			int before = q.U.ClearStep;
+			bool clear = q.I("isClear") == 1, elite = q.I("isEliteDungeon") == 1, eliteNormal = q.I("isEliteNormalDungeon") == 1;
+			q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
+			// Drop slots 2 and 3 are materials 88+stage/10 (at most 97) and the rune stone (stages 560-699).
+			List<int> drops = q.Ints("ItemDropCnt");
+			int[] codes = { -1, -1, Math.Min(97, f.Stage / 10 + 88), f.Stage >= 560 && f.Stage <= 699 ? RuneStone : -1 };
+			for (int i = 0; i < drops.Count && i < 4; i++) if (codes[i] >= 0) q.U.Add(q.U.Mat, codes[i], Math.Min(drops[i], 5));
+			if (clear && Rand(0, 3) == 0) q.U.Add(q.U.Stone, 0, 1);
+			if (clear && eliteNormal) q.U.EliteStep = Math.Max(q.U.EliteStep, f.Stage);
+			else if (clear) q.U.ClearStep = Math.Max(q.U.ClearStep, f.Stage);
+			if (clear && elite) q.U.Add(q.U.EliteEnter, f.Stage / 10, 1);
+			return Ok("", q.U.Gold, before, eliteNormal ? q.U.EliteStep : q.U.ClearStep, Stones(q.U), 0, -1, 0, 0, 0, clear && Rand(0, 10) == 0 ? 5 : 0, -1, clear && elite ? 1 : 0);
+		});
+		Register("resetelitedungeon", q =>
+		{
+			int wmt = q.I("WMTIndex");
+			if (q.U.Jewel < 50) return "0\n";
+			q.U.Jewel -= 50;
+			q.U.EliteEnter[wmt] = 0;
+			q.U.Add(q.U.EliteReset, wmt, 1);
+			return Ok("", wmt);
+		});
+
+		// Day dungeon: one raid ticket an entry.
+		Register("startdaydungeon", q =>
+		{
+			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			q.U.Ticket--;
+			Fight f = StartFight(q.U, "day", q.I("StageIndex"));
+			return Ok("", q.U.StartCnt, f.Stage, Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3))), f.Coin, f.Exp, q.U.Ticket, q.U.DayDungeonCnt, 1f + q.U.DayDungeonCnt / 2f, 0);
+		});
+		Register("daydungeonclear", q =>
+		{
+			Fight f = EndFight(q, "day");
+			if (f == null) return Code("2");
+			if (q.I("isClear") == 1) { q.U.Gold += f.Coin; q.U.DayDungeonCnt++; q.U.Add(q.U.Stone, 0, 1); }
+			return Ok("", q.U.Gold, q.U.DayDungeonCnt, "", Stones(q.U), 0);
+		});
+
+		// Raid: the bosses cleared (RBT positions) and the friends used.
+		Register("raidinfo", q => Ok("", Csv(Raid(q.U, m_RaidFriends)), RaidState(q.U)));
+		Register("startraid", q =>
+		{
+			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			q.U.Ticket--;
+			StartFight(q.U, "raid", q.I("RaidBossIndex"));
+			List<string> used = Raid(q.U, m_RaidFriends);
+			used.AddRange(q["UsedFriendList"].Split(',').Where(s => s.Length > 1 && !used.Contains(s)));
+			return Ok("", q.U.StartCnt, Csv(used), q.U.Ticket);
+		});
+		Register("endraid", q =>
+		{
+			Fight f = EndFight(q, "raid");
+			if (f == null) return Code("2");
+			bool win = q.I("isWin") == 1;
+			int jewel = 0;
+			if (win) { q.U.Gold += 10000; jewel = Raid(q.U, m_RaidClear).Add(f.Stage) ? 50 : 0; q.U.Jewel += jewel; }
+			return Ok("", q.U.StartCnt, q.U.Gold, RaidState(q.U), jewel, -1);
+		});
+		Register("resetraid", q =>
+		{
+			if (q.U.Jewel < 100) return "0\n";
+			q.U.Jewel -= 100;
+			Raid(q.U, m_RaidClear).Clear();
+			Raid(q.U, m_RaidFriends).Clear();
+			return Ok("", q.U.Jewel);
+		});
+
+		// Test tower: 10 jewels an entry; the floor reached is the score.
+		Register("starttesttower", q =>
+		{
+			if (q.U.Jewel < 10 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			q.U.Jewel -= 10;
+			StartFight(q.U, "tower", 0);
+			return Ok("", q.U.StartCnt, q.U.Jewel);
+		});
+		Register("endtesttower", q =>
+		{
+			if (EndFight(q, "tower") == null) return Code("2");
+			int floor = Math.Max(0, q.I("AttackPoint"));
+			Record r = Best(m_Tower, q.U);
+			r.LastDamage = floor;
+			r.TotalDamage += floor;
+			r.Floor = Math.Max(r.Floor, floor);
+			int stones = 5 * floor, estones = floor, gold = 1000 * floor;
+			q.U.Add(q.U.Mat, RuneStone, stones);
+			q.U.EStone += estones;
+			q.U.Gold += gold;
+			return Ok("", q.U.StartCnt, floor, r.TotalDamage, q.U.Jewel, q.U.EStone, q.U.Gold, stones, estones, gold);
+		});
+		Register("testtowerranking", q =>
+		{
+			Record mine = Best(m_Tower, q.U);
+			return Recs("1", new[] { Rec(mine.Floor, mine.TotalDamage, mine.LastDamage, mine.Floor) }
+				.Concat(m_Tower.OrderByDescending(p => p.Value.Floor).Take(20).Select(p => Rec(p.Key.Nick, 1 + p.Key.ClearStep / 10, p.Value.Floor))));
+		});
+
+		// Infinity dungeon: one raid ticket an entry; total damage ranks.
+		Register("startinfinitydungeon", q =>
+		{
+			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("1");
+			q.U.Ticket--;
+			StartFight(q.U, "infinity", 0);
+			return Code("2", "", q.U.StartCnt, q.U.Ticket);
+		});
+		Register("endinfinitydungeon", q =>
+		{
+			if (EndFight(q, "infinity") == null) return Code("1");
+			Record r = Best(m_Infinity, q.U);
+			r.TotalDamage += Math.Max(0, q.L("AttackPoint"));
+			r.ClearTime = q.I("PlayTime");
+			return Code("2", "", q.U.StartCnt, r.ClearTime, r.TotalDamage);
+		});
+		Register("infinitydungeonranking", q =>
+		{
+			Record mine = Best(m_Infinity, q.U);
+			return Recs("2", new[] { Rec(0, mine.TotalDamage, mine.ClearTime, 1000000) }
+				.Concat(m_Infinity.OrderByDescending(p => p.Value.TotalDamage).Take(20).Select(p => Rec(p.Key.Id, p.Key.Nick, p.Value.TotalDamage))));
+		});
+
+		// Log bridge: five rivals (other players' leaders) a week; each attack may down one.
+		Register("getlogbridgeinfo", q =>
+		{
+			Bridge b = BridgeOf(q.U);
+			List<User> rivals = b.Rivals.Select(Named).ToList();
+			return Recs("2", new[] { Rec((float)(Now() - b.Start), Csv(b.Rivals.Concat(Enumerable.Repeat("-", 5)).Take(5)), Csv(b.Dead), b.Attacks, b.Gold, 0, 0) }
+				.Concat(rivals.Where(u => u != null).Select(u =>
+				{
+					Hero h = u.Heroes.FirstOrDefault();
+					return Rec(u.Id, u.Nick, ClanOf(u) == null ? 0 : ClanOf(u).LegacyLevel, ClanName(u), 0, h == null ? -1 : h.Uid, h == null ? -1 : h.Char, u.Heroes.Count);
+				})));
+		});
+		Register("resetlogbridgeattackcnt", q =>
+		{
+			if (q.U.Jewel < 50) return Code("1");
+			q.U.Jewel -= 50;
+			BridgeOf(q.U).Attacks = 5;
+			return Code("2", "", q.U.Jewel, 5);
+		});
+		Register("getlogbridgereward", q =>
+		{
+			Bridge b = BridgeOf(q.U);
+			if (b.Gold <= 0) return Code("1");
+			q.U.Gold += b.Gold;
+			b.Gold = 0;
+			return Code("2", "", q.U.Gold, 0, 0);
+		});
+		Register("startlogbridge", q =>
+		{
+			Bridge b = BridgeOf(q.U);
+			int slot = q.I("EnemySlotIndex");
+			User rival = slot >= 0 && slot < b.Rivals.Count && b.Rivals[slot] == q["EnemyUserID"] ? Named(q["EnemyUserID"]) : null;
+			if (rival == null || b.Dead[slot] == 1 || b.Attacks <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("1");
+			b.Attacks--;
+			StartFight(q.U, "bridge", slot);
+			return "2\n" + Rec("", q.U.StartCnt, b.Attacks).TrimEnd('&') + "`" + PlayerRecord(rival);
+		});
+		Register("endlogbridge", q =>
+		{
+			Fight f = EndFight(q, "bridge");
+			if (f == null) return Code("1");
+			Bridge b = BridgeOf(q.U);
+			bool win = q.I("isWin") == 1;
+			if (win) { b.Dead[f.Stage] = 1; b.Gold += 5000; }
+			return Code("2", "", q.U.StartCnt, win ? 1 : 0, q.I("MyDistance"), 0, Csv(b.Dead), b.Attacks, b.Gold);
+		});
+		Register("logbridgeranking", q => Recs("1", m_Bridges.OrderByDescending(p => p.Value.Dead.Sum()).Take(20).Select(p => Rec(p.Key.Nick, ClanName(p.Key), p.Value.Dead.Sum()))));
+
+		// PvP: five seats; beating a seat's holder takes the seat. An attack waits five minutes after the last.
+		Register("getpvpinfo", q => Recs("1", new[] { Rec(NextAttack(q.U)) }.Concat(m_Seats.Select((seat, i) => new { seat, i, u = seat.Holder == null ? null : Named(seat.Holder) })
+			.Where(x => x.u != null).Select(x => Rec(x.i, x.seat.Since, x.seat.Message).TrimEnd('&') + "`" + PlayerRecord(x.u)))));
+		Register("startpvp", q =>
+		{
+			int seat = q.I("SeatIndex");
+			if (seat < 0 || seat >= m_Seats.Length || q.I("StageStartCnt") != q.U.StartCnt) return "0\n";
+			if (NextAttack(q.U) > Now()) return Code("2");
+			if ((m_Seats[seat].Holder ?? "") != q["TargetUserID"]) return Code("3");
+			StartFight(q.U, "pvp", seat);
+			m_NextAttack[q.U] = Now() + 300;
+			return Ok("", q.U.StartCnt, NextAttack(q.U));
+		});
+		Register("endpvp", q =>
+		{
+			Fight f = EndFight(q, "pvp");
+			if (f == null) return "0\n";
+			bool win = q.I("isWin") == 1;
+			long gold = win ? 1000 : Math.Min(500, q.U.Gold);
+			q.U.Gold += win ? gold : -gold;
+			if (win) { q.U.PvpWin++; m_Seats[f.Stage].Holder = q.U.Id; m_Seats[f.Stage].Since = Now(); m_Seats[f.Stage].Message = q.U.Nick; }
+			else q.U.PvpLose++;
+			return Ok("", q.U.StartCnt, win ? 1 : 0, gold, q.U.Gold);
+		});
+		Register("resetpvpattacktime", q =>
+		{
+			if (q.U.Jewel < 100) return Code("2");
+			q.U.Jewel -= 100;
+			m_NextAttack[q.U] = Now();
+			return Ok("", q.U.Jewel, Now());
+		});
+
+		// Azit sieges. Registration costs gold (guild) or is paid in jewels afterwards (server battles);
+		// a registered attacker fights the azit's keeper until its HP is gone, then holds the azit.
+		Register("getazittableinfo", q =>
+		{
+			string kind = SiegeKind(q);
+			long now = Now();
+			string head = kind == "guild" ? Rec(0, q.U.ClanIdx, Time(now), Time(now + 3600), 0, 0)
+				: kind == "server" ? Rec(0, q.U.ClanIdx, Time(now), Time(now + 3600))
+				: Rec(0, q.U.Index, Time(now), Time(now + 3600), -1, -1, -1);
+			return Recs("1", new[] { head }.Concat(Sieges(kind).Select(p => kind == "guild" ? Rec(p.Key, p.Value.Owner, p.Value.OwnerName)
+				: kind == "server" ? Rec(p.Key, p.Value.Owner == q.U.ClanIdx && q.U.ClanIdx != -1 ? 1 : 0, 0, "0")
+				: Rec(p.Key, 0, p.Value.Owner == -1 ? 0 : 1, p.Value.OwnerName))));
+		});
+		Register("getazitinfo", q =>
+		{
+			string kind = SiegeKind(q);
+			int azit = q.I("AzitIndex");
+			Siege s = SiegeOf(kind, azit);
+			long now = Now();
+			string head = kind == "guild" ? Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerName, s.Entries.Count, s.OwnerName)
+				: kind == "server" ? Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerServer, s.OwnerName, s.Entries.Count, "")
+				: Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerServer, "", 1, "");
+			return Recs("1", new[] { head }.Concat(s.Entries.Select((e, i) => kind == "guild" ? Rec(e.Who, e.Name, e.Leader, i, azit, 1, e.Hp, e.MaxHp, 1)
+				: kind == "server" ? Rec(i, e.Who, e.Name, e.Leader, 0, 0, 1, e.Hp, e.MaxHp, e.Server, e.Server)
+				: Rec(e.Who, -1, e.Name, e.Hp, e.MaxHp, e.Server))));
+		});
+		Register("regazitattack", q =>
+		{
+			string kind = SiegeKind(q);
+			int who = Attacker(q, kind);
+			if (who == -1) return Code("2");
+			if (Sieges(kind).Any(p => p.Value.Entries.Any(e => e.Who == who))) return Code("3");
+			if (kind == "guild") { if (q.U.Gold < 10000) return Code("4"); q.U.Gold -= 10000; }
+			int azit = q.I("AttackAzitIndex");
+			SiegeOf(kind, azit).Entries.Add(new Entry { Who = who, Name = kind == "5win" ? q.U.Nick : ClanName(q.U), Leader = q.U.Nick, Hp = 1000000L * (azit + 1), MaxHp = 1000000L * (azit + 1), Server = q.U.Server });
+			return Ok("", q.U.Gold);
+		});
+		Register("startazit", q =>
+		{
+			string kind = SiegeKind(q);
+			int azit = q.I("AttackAzitIndex");
+			if (kind != "5win" && q.I("ClanIndex") != q.U.ClanIdx) return Code("4");
+			Entry e = SiegeOf(kind, azit).Entries.FirstOrDefault(x => x.Who == Attacker(q, kind));
+			if (e == null) return Code(SiegeOf(kind, azit).Owner != -1 ? "3" : "2");
+			if (q.I("StageStartCnt") != q.U.StartCnt) return Code("5");
+			if (kind == "guild") { if (q.U.Gold < 1000) return Code("6"); q.U.Gold -= 1000; }
+			StartFight(q.U, "azit:" + kind + ":" + azit, azit);
+			return kind == "guild" ? Ok("", q.U.StartCnt, q.U.Gold, e.Hp) : Ok("", e.Hp);
+		});
+		Register("reportreducehp", q =>
+		{
+			Fight f = m_Fights.TryGetValue(q.U, out Fight x) && x.Kind.StartsWith("azit:" + SiegeKind(q) + ":") ? x : null;
+			Entry e = f == null ? null : SiegeOf(SiegeKind(q), f.Stage).Entries.FirstOrDefault(y => y.Who == Attacker(q, SiegeKind(q)));
+			if (e == null) return "0\n";
+			e.Hp = Math.Max(0, e.Hp - Math.Max(0, q.L("reportAttackPoint")));
+			return Ok("", e.Hp, e.Hp == 0 ? 1 : 0);
+		});
+		Register("endazit", q =>
+		{
+			string kind = SiegeKind(q);
+			// On a refusal the guild azit window counts its stage start on, as a finished fight does.
+			if (kind == "guild") q.U.StartCnt++;
+			Fight f = m_Fights.TryGetValue(q.U, out Fight x) && x.Kind.StartsWith("azit:" + kind + ":") ? x : null;
+			if (f == null) return Code("2");
+			if (q.I("StageStartCnt") != q.U.StartCnt - (kind == "guild" ? 1 : 0)) return Code("3");
+			m_Fights.Remove(q.U);
+			Siege s = SiegeOf(kind, f.Stage);
+			Entry e = s.Entries.FirstOrDefault(y => y.Who == Attacker(q, kind));
+			if (e == null) return Code("5");
+			long point = Math.Max(0, q.L("AttackPoint"));
+			e.Hp = Math.Max(0, Math.Min(e.Hp - point, q.Has("CurBossHP") ? q.L("CurBossHP") : e.Hp));
+			bool won = e.Hp == 0;
+			if (won) { s.Owner = e.Who; s.OwnerName = e.Name; s.OwnerServer = e.Server; s.Entries.Remove(e); }
+			long coin = won ? 10000 : point / 100;
+			q.U.Gold += coin;
+			return kind == "guild" ? Ok(f.Stage, q.U.StartCnt, (double)point, point, s.Owner, won ? 1 : 0, coin)
+				: kind == "server" ? Ok("", (double)e.Hp, point, won ? 1 : 0, won ? 1 : 0, point / 10)
+				: Ok("", (double)point, point, 1, won ? 1 : 0, coin);
+		});
+		// The server battles' second channel: registration fee, rewards, end.
+		Register("comsumeserverbattleregruby", q => Fee(q));
+		Register("comsumeserver5winbattleregruby", q => Fee(q));
+		Register("getserverbattlereward", q => { q.U.Jewel += 10; return Ok("", q.U.Jewel); });
+		Register("getserver5winbattlereward", q => { q.U.Jewel += 10; return Ok("", q.U.Jewel); });
+		Register("endserverbattle", q => Ok("", q.L("AttackPoint")));
+		Register("getserverbattleserverreward", q => ServerReward(q, "server"));
+		Register("getserver5winbattleserverreward", q => ServerReward(q, "5win"));
+	}
+
+	long NextAttack(User u) { return m_NextAttack.TryGetValue(u, out long t) ? t : 0; }
+
+	string Fee(Req q)
+	{
+		if (q.U.Jewel < 100) return "0\n";
+		q.U.Jewel -= 100;
+		return Ok("", q.U.Jewel);
+	}
+
+	/// <summary>The jewel reward of a server that holds an azit, once per battle.</summary>
+	string ServerReward(Req q, string kind)
+	{
+		int azit = q.Has("AttackAzitIndex") ? q.I("AttackAzitIndex") : q.I("AzitBattleUniqueIndex");
+		Siege s = SiegeOf(kind, azit);
+		if (s.OwnerServer != q.U.Server || !X(q.U).Once.Add(kind + "-reward:" + azit + ":" + s.OwnerName)) return "0\n";
+		q.U.Jewel += 100;
+		return Code("1", "jewel", q.U.Jewel);
+	}
+
+	List<string> Raid(User u, Dictionary<User, List<string>> d) { if (!d.TryGetValue(u, out List<string> l)) d[u] = l = new List<string>(); return l; }
+	HashSet<int> Raid(User u, Dictionary<User, HashSet<int>> d) { if (!d.TryGetValue(u, out HashSet<int> s)) d[u] = s = new HashSet<int>(); return s; }
+	string RaidState(User u) { HashSet<int> cleared = Raid(u, m_RaidClear); return PerRow("RBT", i => cleared.Contains(i) ? 1 : 0); }
+	Record Best(Dictionary<User, Record> d, User u) { if (!d.TryGetValue(u, out Record r)) d[u] = r = new Record(); return r; }
+
+	Bridge BridgeOf(User u)
+	{
+		if (!m_Bridges.TryGetValue(u, out Bridge b) || b.Start < Now() - 7 * 86400)
+		{
+			m_Bridges[u] = b = new Bridge();
+			b.Rivals = m_Users.Values.Where(o => o != u && o.Heroes.Count > 0).OrderBy(_ => Rand(0, 1000)).Take(5).Select(o => o.Id).ToList();
+		}
+		return b;
+	}
+}
