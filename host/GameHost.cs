@@ -56,6 +56,15 @@ public sealed class GameHost : IDisposable
 		Main.temp_PHPServerBattle.m_ServerURL = ServerUrl;
 		Main.temp_PHPServer5WinBattle.m_ServerURL = ServerUrl;
 
+		// The battle's units are made at run time: the scene holds none, so no unit placeholder stays.
+		foreach (FieldInfo field in typeof(BattleManager).GetFields())
+		{
+			if (field.FieldType == typeof(Heron) && field.GetValue(Main.temp_BattleManager) != null)
+			{
+				UnityEngine.Object.Destroy(((Heron)field.GetValue(Main.temp_BattleManager)).gameObject);
+				field.SetValue(Main.temp_BattleManager, null);
+			}
+		}
 		UILabel.onTextChanged = ShowLabel;
 		mainObject.SetActive(true);
 		Settle();

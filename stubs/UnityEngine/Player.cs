@@ -298,29 +298,41 @@ namespace UnityEngine.StandIn
 				if (!s_inspectorFields.TryGetValue(c.GetType(), out fields))
 				{
 					fields = Array.FindAll(c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public),
-						f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)));
+						f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsRef(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType));
 					s_inspectorFields[c.GetType()] = fields;
 				}
+				// Except on the host's own root objects, a GameObject or game script field stands for a prefab: an asset, not in the scene.
+				bool prefab = c.m_rank > 0 || c.transform.m_parent != null;
 				foreach (FieldInfo f in fields)
 				{
-					if (f.GetValue(c) != null) continue;
-					Type ft = f.FieldType;
-					Object value = null;
-					if (ft == typeof(GameObject)) value = Child(c, f.Name);
-					else if ((value = SceneInstance(ft)) == null)
+					if (!f.FieldType.IsArray)
 					{
-						if (ft == typeof(Transform)) value = Child(c, f.Name).transform;
-						else if (CanAdd(ft) && !OnChain(c, ft))
-						{
-							Component n = Create(Child(c, f.Name), ft, c.m_rank >= 0 ? c.m_rank + 1 : -1, c);
-							made.Add(n);
-							queue.Enqueue(n);
-							value = n;
-						}
+						if (f.GetValue(c) == null) f.SetValue(c, Make(c, f.FieldType, f.Name, prefab, made, queue));
+						continue;
 					}
-					if (value != null) f.SetValue(c, value);
+					// An array sized in the code gets its empty slots filled, as the Inspector would have them.
+					Array items = (Array)f.GetValue(c);
+					for (int i = 0; items != null && i < items.Length; ++i)
+						if (items.GetValue(i) == null) items.SetValue(Make(c, f.FieldType.GetElementType(), f.Name + i, prefab, made, queue), i);
 				}
 			}
+		}
+
+		static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+
+		static Object Make(Component c, Type ft, string name, bool prefab, List<Component> made, Queue<Component> queue)
+		{
+			if (ft == typeof(GameObject)) return prefab ? new GameObject(name, true) { m_placeholder = true } : Child(c, name);
+			Object value = SceneInstance(ft);
+			if (value != null) return value;
+			if (ft == typeof(Transform)) return Child(c, name).transform;
+			if (!CanAdd(ft) || OnChain(c, ft)) return null;
+			GameObject holder = prefab && ft.Assembly.GetName().Name == "Assembly-CSharp"
+				? new GameObject(name, true) { m_placeholder = true } : Child(c, name);
+			Component n = Create(holder, ft, c.m_rank >= 0 ? c.m_rank + 1 : -1, c);
+			made.Add(n);
+			queue.Enqueue(n);
+			return n;
 		}
 
 		static GameObject Child(Component owner, string name)
