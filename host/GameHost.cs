@@ -13,6 +13,8 @@ public sealed class GameHost : IDisposable
 	public const int WidgetIdCount = 20000;
 
 	readonly Action<string> m_Print;
+	// What changed on screen since the last print, in order: each label once, with its latest text.
+	readonly List<UILabel> m_Changed = new List<UILabel>();
 	GameServer m_Server;
 	bool m_MessageShown;
 
@@ -65,7 +67,7 @@ public sealed class GameHost : IDisposable
 				field.SetValue(Main.temp_BattleManager, null);
 			}
 		}
-		UILabel.onTextChanged = ShowLabel;
+		UILabel.onTextChanged = OnLabelChanged;
 		mainObject.SetActive(true);
 		Settle();
 	}
@@ -125,6 +127,7 @@ public sealed class GameHost : IDisposable
 	{
 		for (int i = 0; i < count; ++i)
 			Frame();
+		Show();
 	}
 
 	/// <summary>Runs frames until no answer is awaited and a second of game time has passed quietly.</summary>
@@ -138,6 +141,7 @@ public sealed class GameHost : IDisposable
 			if (Player.PendingDownloads > 0)
 				System.Threading.Thread.Sleep(1);
 		}
+		Show();
 	}
 
 	void Frame()
@@ -148,15 +152,28 @@ public sealed class GameHost : IDisposable
 		Player.Exceptions.Clear();
 		bool shown = Main.st_MessageBoxManager != null && Main.st_MessageBoxManager.isShow;
 		if (shown && !m_MessageShown)
+		{
+			Show();
 			m_Print("message: " + NGUI_IDManager.FindInID<UILabel>(ID.LABEL_YES_NO_MSG).text);
+		}
 		m_MessageShown = shown;
 	}
 
-	void ShowLabel(UILabel label)
+	void Show()
 	{
-		NGUI_ID[] ids = label.GetComponents<NGUI_ID>();
-		string where = ids.Length > 0 ? ids[0].m_ID.ToString() : label.gameObject.name;
-		m_Print("label " + where + ": " + label.text);
+		foreach (UILabel label in m_Changed)
+		{
+			NGUI_ID[] ids = label.GetComponents<NGUI_ID>();
+			string where = ids.Length > 0 ? ids[0].m_ID.ToString() : label.gameObject.name;
+			m_Print("label " + where + ": " + label.text);
+		}
+		m_Changed.Clear();
+	}
+
+	void OnLabelChanged(UILabel label)
+	{
+		if (!m_Changed.Contains(label))
+			m_Changed.Add(label);
 	}
 
 	public void Dispose()

@@ -652,7 +652,6 @@ public class CharStateValue
 
 	public ObscuredFloat m_iPlusAtk { get { return SkillAttackMultiple; } set { SkillAttackMultiple = value; } }
 
-	public ObscuredInt buc { get { return SkillAttackCount; } set { SkillAttackCount = value; } }
 	public ObscuredInt m_ctPlusSkillAtkPower { get { return SkillAttackCount; } set { SkillAttackCount = value; } }
 
 	public ObscuredFloat m_SkillCost { get { return SkillMP; } set { SkillMP = value; } }

@@ -26,9 +26,6 @@ public class CharacterManager : MonoBehaviour
 	// Unique indexes of every deck's heroes, at deckIndex * 4 + slot; -1 marks an empty slot.
 	public ObscuredInt[] m_CurDeckCharUniqueIndex20 = new ObscuredInt[MAX_DECK_CNT * DECK_CHAR_CNT];
 
-	// CHAR_INDEX of every hero the player has ever owned.
-	public List<int> m_CharAlbum = new List<int>();
-
 	// MIX index of the costume the princess wears.
 	public int dbPrincessCustume = -1;
 
@@ -163,11 +160,15 @@ public class CharacterManager : MonoBehaviour
 	#endregion
 
 	#region Album
+	/// <summary>
+	/// Marks the hero's table row as collected (CharTable.mainCharacter, read by the collection).
+	/// </summary>
 	public void UpdateCharAlbum(int charIndex)
 	{
-		if (!m_CharAlbum.Contains(charIndex))
+		CharTable table = Main.st_GameTableManager.Find_CHT_Table(charIndex);
+		if (table != null)
 		{
-			m_CharAlbum.Add(charIndex);
+			table.mainCharacter = 1;
 		}
 	}
 
@@ -176,7 +177,6 @@ public class CharacterManager : MonoBehaviour
 	/// </summary>
 	public void LoadCharAlbumString(string albumString)
 	{
-		m_CharAlbum.Clear();
 		if (string.IsNullOrEmpty(albumString))
 		{
 			return;
@@ -374,7 +374,7 @@ public class CharacterManager : MonoBehaviour
 			{
 				text += "," + (int)data.RuneIds[j];
 			}
-			text += string.Format(",{0},{1},{2}|", (int)data.SpecialWeaponId, (int)data.PassiveId, (int)data.costumeId);
+			text += string.Format(",{0},{1},{2}|", (int)data.SpecialWeaponId, (int)data.costumeId, (int)data.PassiveId);
 		}
 		return text;
 	}
@@ -655,8 +655,8 @@ public class CharacterManager : MonoBehaviour
 	/// select=getcharinven UserID. "1": record 0 is [0] current deck index, [1] the saved decks
 	/// ("deckIndex,u0,u1,u2,u3|" each), [2] the princess costume MIX index; every later record is
 	/// one hero: [0] unique index [1] CHAR_INDEX [2] exp [3] grade [4] buff types (4, comma list)
-	/// [5] buff values (4) [6] rune ids (5) [7] special weapon id [8] passive id [9] costume id
-	/// [10] enhance [11] lock/store state [12] skill level. The answer ends with '&'.
+	/// [5] buff values (4) [6] rune ids (5, -2 locked, -1 empty) [7] special weapon id [8] passive id
+	/// [9] costume id [10] not read [11] lock/store state [12] skill level. The answer ends with '&'.
 	/// </summary>
 	public string RES_GetCharInven(string code, string value)
 	{
@@ -711,7 +711,6 @@ public class CharacterManager : MonoBehaviour
 		data.SpecialWeaponId = int.Parse(field[7]);
 		data.PassiveId = int.Parse(field[8]);
 		data.costumeId = int.Parse(field[9]);
-		data.Enhance = int.Parse(field[10]);
 		data.byState = int.Parse(field[11]);
 		data.m_iSkillLevel = int.Parse(field[12]);
 		return data;

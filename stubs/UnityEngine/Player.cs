@@ -301,6 +301,15 @@ namespace UnityEngine.StandIn
 						f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsRef(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType));
 					s_inspectorFields[c.GetType()] = fields;
 				}
+				// Like a scene object read back, its serialized strings, arrays and lists are empty, never null.
+				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				{
+					if (f.IsInitOnly || f.GetValue(c) != null) continue;
+					Type t = f.FieldType;
+					if (t == typeof(string)) f.SetValue(c, string.Empty);
+					else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				}
 				// Except on the host's own root objects, a GameObject or game script field stands for a prefab: an asset, not in the scene.
 				bool prefab = c.m_rank > 0 || c.transform.m_parent != null;
 				foreach (FieldInfo f in fields)
