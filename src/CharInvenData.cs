@@ -13,7 +13,7 @@ public class CharInvenData
     public ObscuredInt[] equipLevels = new ObscuredInt[] { 0, 0, 0, 0 };
     public ObscuredInt charIndex;
     public ObscuredInt petId = -1;
-    public ObscuredInt level;
+    public ObscuredInt level { get { return exp; } set { exp = value; } }
     public ObscuredInt exp;
     /// <summary>
     /// Skill slots start at -2, distinct from the -1 used for empty equipment and pet.

@@ -39,6 +39,20 @@ public abstract class GameTest : IDisposable
 		Host.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
 	}
 
+	/// <summary>A new commander who has played the first stage and stands in the lobby, its first talk read.</summary>
+	protected void EnterLobby(string nickname)
+	{
+		CreateCommander(nickname);
+		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
+		{
+			Host.Frames(60);
+			Host.Command("tap");
+		}
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+		for (int i = 0; i < 5; ++i)
+			Host.Command("tap");
+	}
+
 	public void Dispose()
 	{
 		Host.Dispose();

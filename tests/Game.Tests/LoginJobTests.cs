@@ -26,4 +26,13 @@ public class LoginJobTests : GameTest
 		Assert.Equal(string.Empty, Main.st_UserData.m_UserInfo.m_sNickName);
 		Assert.Equal(LOBBYSTATE.CREATENICKNAME, Main.st_Lobby.GetState());
 	}
+
+	[Fact]
+	public void TheFirstStageEndsInTheLobby()
+	{
+		EnterLobby("Hero2");
+
+		Assert.Equal(GAMEROOMSTATE.NONE, Main.st_Stage.m_RoomState);
+		Assert.NotEmpty(Main.st_CharacterManager.m_CharInven);
+	}
 }
