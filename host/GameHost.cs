@@ -20,6 +20,8 @@ public sealed class GameHost : IDisposable
 
 	public Main Main { get; private set; }
 	public string ServerUrl { get; private set; }
+	/// <summary>The in-process stand-in server (null when GAME_SERVER_URL names another).</summary>
+	public GameServer Server { get { return m_Server; } }
 
 	public GameHost(Action<string> print)
 	{
@@ -29,6 +31,7 @@ public sealed class GameHost : IDisposable
 	public void Start()
 	{
 		Player.Reset();
+		SetUnitClips();
 		typeof(NGUI_IDManager).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		NGUI_IDManager.items.Clear();
 
@@ -57,6 +60,9 @@ public sealed class GameHost : IDisposable
 		layer.m_ServerURL = ServerUrl;
 		Main.temp_PHPServerBattle.m_ServerURL = ServerUrl;
 		Main.temp_PHPServer5WinBattle.m_ServerURL = ServerUrl;
+		// Inspector values of the scene: the minutes a krypton and a ticket mining round take (the stand-in server's pace).
+		Main.temp_KriptoniteMiningManager.m_DefaultMiningTimeMin = 10;
+		Main.temp_TicketMiningManager.m_DefaultMiningTimeMin = 60;
 
 		// The battle's units are made at run time: the scene holds none, so no unit placeholder stays.
 		foreach (FieldInfo field in typeof(BattleManager).GetFields())
@@ -70,6 +76,32 @@ public sealed class GameHost : IDisposable
 		UILabel.onTextChanged = OnLabelChanged;
 		mainObject.SetActive(true);
 		Settle();
+	}
+
+	/// <summary>
+	/// The battle units' models are placeholders, so their clips are given here: idle and run loop; an attack
+	/// (attack1-3, skill) hits halfway (AttackEvent) and ends with its clip (AttackEndEvent), which is what
+	/// Heron waits for; die stays on its last frame.
+	/// </summary>
+	static void SetUnitClips()
+	{
+		Player.PlaceholderClips.Clear();
+		Player.PlaceholderClips["idle"] = new Clip { Length = 1f, Loop = true };
+		Player.PlaceholderClips["run"] = new Clip { Length = 0.5f, Loop = true };
+		foreach (string attack in new[] { "attack1", "attack2", "attack3", "skill" })
+		{
+			float length = attack == "skill" ? 1f : 0.5f;
+			Player.PlaceholderClips[attack] = new Clip
+			{
+				Length = length,
+				Events = new[]
+				{
+					new AnimationEvent { time = length / 2f, functionName = "AttackEvent" },
+					new AnimationEvent { time = length, functionName = "AttackEndEvent" },
+				},
+			};
+		}
+		Player.PlaceholderClips["die"] = new Clip { Length = 1f };
 	}
 
 	/// <summary>One typed command; false when the player quits.</summary>

@@ -283,14 +283,14 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A normal stage uses its world map's deck (as StageResultWindow saves it); every other stage
-	/// type has its own deck.
+	/// A normal stage uses the deck of the world map of the stage the deck window opens for (as
+	/// StageResultWindow saves it); every other stage type has its own deck.
 	/// </summary>
 	public void LoadDeckStageTypeAndSubType(StageType stageType, int subType)
 	{
 		if (stageType == StageType.Normal)
 		{
-			LoadDeckSetting(WORLD_MAP_DECK_START + Main.st_Stage.GetCurStageTable().WORLD_MAP_ID);
+			LoadDeckSetting(WORLD_MAP_DECK_START + Main.st_DeckWindowManager.m_OpenedSST.WORLD_MAP_ID);
 		}
 		else
 		{

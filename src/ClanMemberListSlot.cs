@@ -97,7 +97,7 @@ public class ClanMemberListSlot : MonoBehaviour
 		for( int i=0; i < 4; i++ ) {
 			m_FriendMasterCharSlot[i].SetData( null );
 		}
-		// CharInfo holds '|'-separated heroes, each a comma list: index, ID, level, exp, then
+		// CharInfo holds '|'-separated heroes, each a comma list: unique index, ID, exp, grade, then
 		// optional blocks of 8 attack/defense stats, 5 bonus stats, awaken, transcend and skin.
 		string[] snameStr = m_MemberData.CharInfo.Split( '|' );
 		for( int i=0; i <snameStr.Length; i++ ) {
@@ -105,10 +105,10 @@ public class ClanMemberListSlot : MonoBehaviour
 			if( snameStr[i].Length <= 1 ) continue;
 			string[] cinfo = snameStr[i].Split( ',');
 			CharInvenData charInvenData =new CharInvenData();
-			charInvenData.CharIndex	 = int.Parse(cinfo[0]);
+			charInvenData.UniqueIndex	 = int.Parse(cinfo[0]);
 			charInvenData.CharID	= int.Parse(cinfo[1]);
 			charInvenData.Level = int.Parse(cinfo[2]);
-			charInvenData.Exp = int.Parse(cinfo[3]);
+			charInvenData.Grade = int.Parse(cinfo[3]);
 
 			// Each optional block is read only when the entry is long enough, so shorter entries
 			// keep the defaults for the later fields.
@@ -147,7 +147,7 @@ public class ClanMemberListSlot : MonoBehaviour
 
 			// The slot position comes from the member's sort order; heroes that map outside 0..3
 			// are not shown.
-			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_MemberData.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.UniqueIndex, m_MemberData.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_FriendMasterCharSlot[resultIndex].SetData(charInvenData);
 			}

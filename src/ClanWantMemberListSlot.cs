@@ -63,10 +63,10 @@ public class ClanWantMemberListSlot : MonoBehaviour
 			if( snameStr[i].Length <= 1 ) continue;
 			string[] cinfo = snameStr[i].Split( ',');
 			CharInvenData charInvenData =new CharInvenData();
-			charInvenData.CharIndex	 = int.Parse(cinfo[0]);
+			charInvenData.UniqueIndex	 = int.Parse(cinfo[0]);
 			charInvenData.CharID	= int.Parse(cinfo[1]);
 			charInvenData.Level = int.Parse(cinfo[2]);
-			charInvenData.Exp = int.Parse(cinfo[3]);
+			charInvenData.Grade = int.Parse(cinfo[3]);
 
 			// Optional fields are read only when present, so older, shorter entries still parse.
 			if( cinfo.Length >4 ) {
@@ -103,7 +103,7 @@ public class ClanWantMemberListSlot : MonoBehaviour
 			charInvenData.CharTable = Main.st_GameTableManager.Find_CHT_Table (charInvenData.CharID);
 
 			// Placement follows the applicant's sort order; indexes outside 0..3 are dropped.
-			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_WantMemberData.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.UniqueIndex, m_WantMemberData.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_FriendMasterCharSlot[resultIndex].SetData(charInvenData);
 			}

@@ -91,10 +91,10 @@ public class DeckNoticeLine : UIReuseScrollViewCell
 			if( snameStr[i].Length <= 1 ) continue;
 			string[] cinfo = snameStr[i].Split( ',');
 			CharInvenData charInvenData =new CharInvenData();
-			charInvenData.CharIndex	 = int.Parse(cinfo[0]);
+			charInvenData.UniqueIndex	 = int.Parse(cinfo[0]);
 			charInvenData.CharID	= int.Parse(cinfo[1]);
 			charInvenData.Level = int.Parse(cinfo[2]);
-			charInvenData.Exp = int.Parse(cinfo[3]);
+			charInvenData.Grade = int.Parse(cinfo[3]);
 
 			// Optional stat blocks are parsed only when the entry is long enough to hold them.
 			if( cinfo.Length >4 ) {
@@ -132,7 +132,7 @@ public class DeckNoticeLine : UIReuseScrollViewCell
 
 			// Slots follow the poster's sort order; placed slots are set to the deck
 			// recommendation open type.
-			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.CharIndex, m_pDATA.CharSortInfo);
+			int resultIndex = Main.st_BattleManager.GetSelectCurCharSortIndex(charInvenData.UniqueIndex, m_pDATA.CharSortInfo);
 			if( resultIndex >= 0 && resultIndex < 4 ) {
 				m_CharSlot[resultIndex].SetData(charInvenData);
 				m_CharSlot[resultIndex].SetOpenType (InnCharListSlotOpenType.DeckRecom);

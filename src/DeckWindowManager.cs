@@ -100,6 +100,11 @@ public class DeckWindowManager : MonoBehaviour
             m_HeroCharSlot[i].m_CharSlotIndex = i;
             m_HeroCharSlot[i].SetOpenType(InnCharListSlotOpenType.SelectedCharSlot);
         }
+        // A click on a hero slot takes its hero out of the deck (LobbyCharSlot.ClickChar).
+        for (int i = 0; i < 4; i++)
+        {
+            NGUI_IDManager.SetButtonEvent(14511 + i, m_HeroCharSlot[i].gameObject, "ClickChar");
+        }
         // Enemy slots use IDs 14515 to 14518, next to the hero slots at 14511 to 14514.
         for (int i = 0; i < 4; i++)
         {
@@ -1759,4 +1764,7 @@ public class DeckWindowManager : MonoBehaviour
 
         UpdateAllySlot();
     }
+
+    // The stage the window was opened for (its deck is loaded before the stage opens).
+    public StageStateTable m_OpenedSST { get { return m_pCurStageStateTable; } }
 }

@@ -212,6 +212,7 @@ public class FriendListWindow : MonoBehaviour
 		myInfo.m_Nick = Main.st_UserData.m_UserInfo.m_Nick;
 		
 		myInfo.m_Chars = Main.st_CharacterManager.GetChar4Infos();
+		myInfo.deck_sort_no = Main.st_CharacterManager.GetCurSelectedCharString();
 		
 		myInfo.m_TitleID = Main.st_UserData.m_UserInfo.m_TitleID;
 		

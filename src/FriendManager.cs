@@ -39,10 +39,13 @@ public class FriendManager : MonoBehaviour
 
 	/// <summary>
 	/// How long ago a player last connected, from unix seconds: minutes under an hour, then hours,
-	/// then days.
+	/// then days; empty when the record carries no time (0, as the search results' 21 fields).
 	/// </summary>
 	public string GetLastConnectTimeString(long lastConnectTime)
 	{
+		if (lastConnectTime <= 0)
+			return string.Empty;
+
 		long elapsed = (long)Main.m_CurrentServerTime - lastConnectTime;
 		if (elapsed < 0)
 			elapsed = 0;
@@ -110,7 +113,7 @@ public class FriendManager : MonoBehaviour
 	/// <summary>
 	/// The four heroes of a player's deck, in deck order (null where a place is empty): CharInfo
 	/// holds the heroes ("uniqueIndex,charIndex,exp,grade,4 buff types,4 buff values,5 runes,
-	/// special weapon,passive,costume|" each) and CharSortInfo their places.
+	/// special weapon,costume,passive|" each) and CharSortInfo their places.
 	/// </summary>
 	public CharInvenData[] GetDeckChars(FriendData data)
 	{
@@ -143,8 +146,8 @@ public class FriendManager : MonoBehaviour
 					cid.RuneIds[j] = int.Parse(f[12 + j]);
 				}
 				cid.SpecialWeaponId = int.Parse(f[17]);
-				cid.PassiveId = int.Parse(f[18]);
-				cid.costumeId = int.Parse(f[19]);
+				cid.costumeId = int.Parse(f[18]);
+				cid.PassiveId = int.Parse(f[19]);
 			}
 
 			int place = i;

@@ -2212,6 +2212,7 @@ public partial class GameTableManager : MonoBehaviour
 				Table[Row].NEED_NUM[j]  = cells[i][index++];
 			
 			Table[Row].ACQUISITION = int.Parse( cells[i][index++] );
+			Table[Row].m_SummonSecond = int.Parse( cells[i][index++] );
 		}
 		
 		return Table;

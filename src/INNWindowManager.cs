@@ -1499,12 +1499,12 @@ public class INNWindowManager : MonoBehaviour
 					data.byState = a_isStore;
 				}
 				
-				// State 2 moves the hero to the multi-form window's list and state 1 to the
+				// State 2 takes the hero out of the inn's list and state 1 out of the
 				// storehouse list. Each window is refreshed and marked as if sorted.
 				if ( a_isStore == 2 )
 				{
-					Main.st_DeckWindowManager.UpdateCharList();
-					Main.st_DeckWindowManager.m_ClickSortBtn = true;
+					Main.st_INNWindowManager.UpdateCharList();
+					Main.st_INNWindowManager.m_ClickSortBtn = true;
 				}
 				if ( a_isStore == 1 )
 				{

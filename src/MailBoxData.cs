@@ -24,7 +24,8 @@ public class MailBoxData {
 	}
 
 	/// <summary>
-	/// Mail list record: kind ("Mail", "WinPvP", "RaidReward", ...), text, reward index and
+	/// Mail list record: sender nickname (mailID; "Admin" for the game's own mails), date text,
+	/// kind ("Mail", "WinPvP", "RaidReward", ...), text, reward index and
 	/// count, the index the server keys the mail by, and the value the kind's message shows.
 	/// </summary>
 	public string MailBoxType;
@@ -34,7 +35,7 @@ public class MailBoxData {
 	public int MailUniqueIndex;
 	public string sMailBoxValue;
 
-	public string mailID { get { return MailBoxSeqNumber; } set { MailBoxSeqNumber = value; } }
+	public string mailID { get { return SendUserNickName; } set { SendUserNickName = value; } }
 	public string DateTime { get { return SendDate; } set { SendDate = value; } }
 	public string m_Date { get { return SendDate; } set { SendDate = value; } }
 	public string m_SenderNIckName { get { return SendUserNickName; } set { SendUserNickName = value; } }

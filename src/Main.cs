@@ -461,6 +461,8 @@ public class Main : MonoBehaviour
 		TimeSpan ts = DateTime.Now - dt_test_1;
 		
 		double dt_test_gg = ts.TotalSeconds;
+		// The server clock runs on between getservertime answers (the summon, PvP and azit countdowns read it).
+		m_CurrentServerTime += dt_test_gg;
 
 		
 		// This accumulates elapsed seconds across frames. dt_test_1 is reset right after, so each

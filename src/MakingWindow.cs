@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -499,5 +500,67 @@ public class MakingWindow : MonoBehaviour
                 }
                 break;
         }
+    }
+
+    /// <summary>
+    /// The popup's making button: makes the chosen recipe m_MakingCnt times. Like the other
+    /// makers, a short balance shows error 125 and sends nothing.
+    /// </summary>
+    IEnumerator REQ_MakingItem()
+    {
+        MaterialMixTable _MatMixTable = m_MakingPopUpWindow.m_MIXObj;
+        int nCnt = m_MakingPopUpWindow.m_MakingCnt;
+        if (_MatMixTable == null || nCnt <= 0)
+            yield break;
+
+        if (!Main.st_UserData.m_GoldController.isEnoughValue(_MatMixTable.m_Price * nCnt))
+        {
+            Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+            yield break;
+        }
+
+        while (Main.st_PHPServerLayer.isSending())
+            yield return new WaitForSeconds(0.1f);
+
+        WWWForm form = new WWWForm();
+        Dictionary<string, string> postArgs = new Dictionary<string, string>();
+        postArgs.Add("select", "makingitem");
+        postArgs.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
+        postArgs.Add("MIXIndex", _MatMixTable.MIXIndex.ToString());
+        postArgs.Add("MakingCnt", nCnt.ToString());
+        form.AddField("data", AES256.GetEncryptString(postArgs));
+
+        Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
+        Main.st_PHPServerLayer.SentPacket();
+        yield return Main.st_PHPServerLayer.www;
+        Main.st_PHPServerLayer.ReceivePacket();
+        Main.st_PHPServerLayer.ParseDownloadData();
+    }
+
+    /// <summary>
+    /// "2" made: record [1] the gold left; the materials spent and what was made are applied
+    /// here (ProcessingItemCnts) and the popup closes. "1" nothing was made, "0" an error.
+    /// </summary>
+    public string RES_MakingItem(string code, string value)
+    {
+        switch (code)
+        {
+            case "0":
+                Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+                break;
+            case "2":
+                string[] records = value.Split('&');
+                for (int i = 0; i < records.Length - 1; ++i)
+                {
+                    string[] fields = records[i].Split('`');
+                    Main.st_UserData.m_GoldController.SetValue(long.Parse(fields[1]));
+                    ProcessingItemCnts();
+                    Main.st_MaterialItemManager.UpdateTotalMITCnt();
+                    m_MakingPopUpWindow.CloseWindow();
+                    UpdateWindow();
+                }
+                break;
+        }
+        return code;
     }
 }

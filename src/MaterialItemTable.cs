@@ -37,7 +37,7 @@ public class MaterialItemTable
 	public int iCnt { get { return m_iCount; } set { m_iCount = value; } }
 	public int m_Cnt { get { return m_iCount; } set { m_iCount = value; } }
 	public int m_iCnt { get { return m_iCount; } set { m_iCount = value; } }
-	public int m_iRefineCnt { get { return m_iCount; } set { m_iCount = value; } }
+	public int m_iRefineCnt { get { return m_cMaterialCnt; } set { m_cMaterialCnt = value; } }
 	public int m_Value { get { return m_iCount; } set { m_iCount = value; } }
 	public int Table_Cnt { get { return m_iCount; } set { m_iCount = value; } }
 	public int unit { get { return m_iCount; } set { m_iCount = value; } }

@@ -227,7 +227,9 @@ public class PHPServerLayer : MonoBehaviour
 	/// hands on: achievements, achievement rewards, hero album, selected heroes, summon stones,
 	/// materials, artifacts, runes, special weapons, elite entries, elite resets, hero cards,
 	/// pets, the recommend code; then the leader hero's unique index and hero index, user level and
-	/// exp, the day dungeon's weekday (0..6) and the battle rating. Record 1: the maintenance text
+	/// exp, the day dungeon's weekday (0..6), the battle rating, the material drop percent of each
+	/// grade (MaterialItemManager, comma list), the material inventory level, and the seconds mined since the
+	/// last krypton and ticket collections (the mining managers count on from them). Record 1: the maintenance text
 	/// per language.
 	/// </summary>
 	public string RES_login(string code, string value)
@@ -285,6 +287,12 @@ public class PHPServerLayer : MonoBehaviour
 		user.m_UserInfo.m_ExpCurCnt = long.Parse(r[c++]);
 		user.curWeekIndex = int.Parse(r[c++]);
 		user.m_UserInfo.m_iBattlePower = long.Parse(r[c++]);
+		Main.st_MaterialItemManager.SetServerDropPercentString(r[c++]);
+		Main.st_MaterialItemManager.SetMaterialInvenLevel(int.Parse(r[c++]));
+		Main.st_KriptoniteMiningManager.m_MiningTime = double.Parse(r[c++], inv);
+		Main.st_KriptoniteMiningManager.m_LastCheckTime = DateTime.Now;
+		Main.st_TicketMiningManager.m_MiningTime = double.Parse(r[c++], inv);
+		Main.st_TicketMiningManager.m_LastCheckTime = DateTime.Now;
 		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;

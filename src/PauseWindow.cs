@@ -18,7 +18,6 @@ public class PauseWindow : MonoBehaviour
 
 		m_MyPanelManager = NGUI_IDManager.FindInID<NGUI_MyPanelManager>(17320);
 		NGUI_IDManager.SetButtonEvent(17321, gameObject, "CloseWindow");
-		NGUI_IDManager.SetButtonEvent(17322, gameObject, "ClickGiveUpBtn");
 	}
 
 	public void OpenWindow()
@@ -38,16 +37,5 @@ public class PauseWindow : MonoBehaviour
 
 		m_MyPanelManager.Dismiss();
 		m_isVisible = false;
-	}
-
-	void ClickGiveUpBtn()
-	{
-		CloseWindow();
-
-		if (Main.st_Stage.GetState() == GAMEROOMSTATE.PLAYING)
-		{
-			Main.st_BattleManager.m_ClientStageStartInfo.state = 0;
-			Main.st_Stage.SetState(GAMEROOMSTATE.GAMEOVER);
-		}
 	}
 }

@@ -186,6 +186,8 @@ public class StageResultWindow : MonoBehaviour
 				Main.st_UserData.m_UserInfo.m_ClearStepNum = int.Parse(token_secondary[idx][3]);
 			}
 			Main.st_UserData.m_UserInfo.lastClearStepNum = int.Parse(token_secondary[idx][3]);
+			// The stage list of the mode played opens up to the new step.
+			Main.st_UserData.m_UserInfo.userChapter = Main.st_UserData.m_UserInfo.lastClearStepNum;
 			string data2 = token_secondary[idx][4];
 			Main.st_UserData.m_SummonStoneManager.LoadStatString(data2);
 			ServerStageStartInfo _info = Main.st_BattleManager.GetClientStageStartInfo();

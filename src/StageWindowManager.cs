@@ -133,6 +133,16 @@ public class StageWindowManager : MonoBehaviour
 		{
 			m_AllyPrincessSkillSlots[i] = NGUI_IDManager.FindInID<PrincessSkillSlot>(16640 + i);
 		}
+
+		// The player presses the allies' hero and princess skill buttons; the enemies' only show.
+		for (int i = 0; i < MAX_CHAR_SLOT; i++)
+		{
+			NGUI_IDManager.SetButtonEvent(16560 + i, m_AllySkillSlots[i].gameObject, "ClickBtn");
+		}
+		for (int i = 0; i < m_AllyPrincessSkillSlots.Length; i++)
+		{
+			NGUI_IDManager.SetButtonEvent(16640 + i, m_AllyPrincessSkillSlots[i].gameObject, "ClickBtn");
+		}
 		for (int i = 0; i < m_EnemyPrincessSkillSlots.Length; i++)
 		{
 			m_EnemyPrincessSkillSlots[i] = NGUI_IDManager.FindInID<PrincessSkillSlot>(16660 + i);

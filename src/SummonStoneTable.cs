@@ -1,7 +1,7 @@
 /// <summary>
 /// Summon stone row (SUT sheet), one stone level (CHAR_INDEX 0-4): NEED_NAME is the per-language name,
-/// NEED_NUM the per-language description and ACQUISITION the summon cost ratio. m_iCount is the user's
-/// count (from the server).
+/// NEED_NUM the per-language description, ACQUISITION the summon cost ratio and SUMMON_SECOND
+/// (m_SummonSecond) the seconds a summon takes. m_iCount is the user's count (from the server).
 /// </summary>
 public class SummonStoneTable
 {

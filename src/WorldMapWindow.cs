@@ -17,9 +17,10 @@ public class WorldMapWindow : MonoBehaviour
 	public GameObject m_EliteEffectObj;
 	public GameObject m_OtherDungeonBtnRoot;
 
-	GameObject m_IconRoot;
-	GameObject m_IconTemplate;
-	List<MapIcon> m_Icons = new List<MapIcon>();
+	// One icon a region, placed on the map: region n is widget 18500 + n (stages stop at 699).
+	const int ICON_ID = 18500;
+	const int MAX_MAP = 70;
+	MapIcon[] m_Icons = new MapIcon[MAX_MAP];
 
 	MapIcon m_Selected = null;
 
@@ -37,9 +38,11 @@ public class WorldMapWindow : MonoBehaviour
 		m_OtherDungeonBtnRoot = NGUI_IDManager.FindInID<Transform>(17254).gameObject;
 		m_EliteEffectObj.SetActive(false);
 
-		m_IconRoot = NGUI_IDManager.FindInID<Transform>(17255).gameObject;
-		m_IconTemplate = NGUI_IDManager.FindInID<Transform>(17299).gameObject;
-		m_IconTemplate.SetActive(false);
+		for (int i = 0; i < MAX_MAP; i++)
+		{
+			m_Icons[i] = NGUI_IDManager.FindInID<MapIcon>(ICON_ID + i);
+			NGUI_IDManager.SetButtonEvent(ICON_ID + i, m_Icons[i].gameObject, "ClickBtn");
+		}
 	}
 
 	public void OpenWindow()
@@ -52,37 +55,16 @@ public class WorldMapWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One icon per world map row, made from the hidden template the first time and reused after.
+	/// Shows the icon of each world map row and hides the icons of regions the table lacks.
 	/// </summary>
 	void UpdateWindow()
 	{
-		WorldMapTable[] rows = Main.st_GameTableManager.m_WMT;
-		int cnt = 0;
-		for (int i = 0; i < rows.Length; i++)
+		for (int i = 0; i < MAX_MAP; i++)
 		{
-			if (rows[i] == null)
-				continue;
-
-			if (cnt >= m_Icons.Count)
-			{
-				GameObject obj = NGUITools.AddChild(m_IconRoot, m_IconTemplate);
-				MapIcon newIcon = obj.GetComponent<MapIcon>();
-				if (newIcon == null)
-				{
-					Destroy(obj);
-					return;
-				}
-				m_Icons.Add(newIcon);
-			}
-
-			m_Icons[cnt].gameObject.SetActive(true);
-			m_Icons[cnt].SetData(rows[i]);
-			cnt++;
-		}
-
-		for (int i = cnt; i < m_Icons.Count; i++)
-		{
-			m_Icons[i].gameObject.SetActive(false);
+			WorldMapTable row = Main.st_GameTableManager.Find_WMT_Table(i);
+			m_Icons[i].gameObject.SetActive(row != null);
+			if (row != null)
+				m_Icons[i].SetData(row);
 		}
 	}
 

@@ -170,33 +170,52 @@ public sealed partial class GameServer : IDisposable
 	}
 
 	//----------------------------------------------------------------------------
-	// Game tables the answers need: the rows of Resources/GameTable/<NAME>.csv ('|'-separated, a header row).
+	// Game tables the answers need: the rows of Resources/GameTable/<NAME>.csv ('|'-separated, a header row
+	// naming the columns). A row's key is its first column (the level for LVB, whose first column is its type).
+
+	sealed class Row
+	{
+		readonly string[] m_Cells;
+		readonly string[] m_Header;
+		public Row(string[] header, string[] cells) { m_Header = header; m_Cells = cells; }
+		public int Int(string column, int fallback = -1)
+		{
+			int c = Array.IndexOf(m_Header, column);
+			return c >= 0 && c < m_Cells.Length && int.TryParse(m_Cells[c], NumberStyles.Integer, Inv, out int v) ? v : fallback;
+		}
+		public string Str(string column)
+		{
+			int c = Array.IndexOf(m_Header, column);
+			return c >= 0 && c < m_Cells.Length ? m_Cells[c] : "";
+		}
+		public int Key { get { return Int(m_Header[0] == "MODE_INDEX" ? "STAGE_INDEX" : m_Header[0]); } }
+	}
 
 	sealed class Tables
 	{
 		readonly string m_Folder;
-		readonly Dictionary<string, List<string[]>> m_Rows = new Dictionary<string, List<string[]>>();
+		readonly Dictionary<string, List<Row>> m_Rows = new Dictionary<string, List<Row>>();
 		public Tables(string folder) { m_Folder = folder; }
 
-		public List<string[]> Rows(string name)
+		public List<Row> Rows(string name)
 		{
-			if (m_Rows.TryGetValue(name, out List<string[]> rows)) return rows;
-			rows = new List<string[]>();
+			if (m_Rows.TryGetValue(name, out List<Row> rows)) return rows;
+			rows = new List<Row>();
 			string path = m_Folder == null ? null : Path.Combine(m_Folder, name + ".csv");
 			if (path != null && File.Exists(path))
 			{
 				string[] lines = File.ReadAllText(path).Replace("\r\n", "\n").Split('\n');
-				for (int i = 1; i < lines.Length - 1; i++) rows.Add(lines[i].Split('|'));
+				string[] header = lines[0].Split('|');
+				for (int i = 1; i < lines.Length - 1; i++) rows.Add(new Row(header, lines[i].Split('|')));
 			}
 			return m_Rows[name] = rows;
 		}
 
 		/// <summary>Number of rows (the positional state strings have one entry per row).</summary>
 		public int Count(string name) { return Rows(name).Count; }
-		/// <summary>The int in a column, fallback when missing or not a number.</summary>
-		public static int Int(string[] row, int col, int fallback = 0) { return col < row.Length && int.TryParse(row[col], NumberStyles.Integer, Inv, out int v) ? v : fallback; }
-		/// <summary>Row position of the row whose first column is index, -1 if none.</summary>
-		public int Pos(string name, int index) { return Rows(name).FindIndex(r => Int(r, 0, int.MinValue) == index); }
-		public List<int> Indices(string name) { return Rows(name).Select(r => Int(r, 0, -1)).Where(i => i >= 0).ToList(); }
+		public Row Find(string name, int key) { return Rows(name).FirstOrDefault(r => r.Key == key); }
+		public List<int> Keys(string name) { return Rows(name).Select(r => r.Key).Where(k => k >= 0).ToList(); }
+		/// <summary>Whether a key names no row of a table the server has (without the table anything goes).</summary>
+		public bool Unknown(string name, int key) { return Count(name) > 0 && Find(name, key) == null; }
 	}
 }

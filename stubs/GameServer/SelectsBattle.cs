@@ -74,9 +74,17 @@ public sealed partial class GameServer
 			int before = q.U.ClearStep;
 			bool clear = q.I("isClear") == 1, elite = q.I("isEliteDungeon") == 1, eliteNormal = q.I("isEliteNormalDungeon") == 1;
 			q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
-			// Drop slots 2 and 3 are materials 88+stage/10 (at most 97) and the rune stone (stages 560-699).
+			// The selected heroes get the exp (a lost stage: what was won before the loss), up to their grade's top.
+			int exp = clear ? f.Exp : Math.Min(f.Exp, Math.Max(0, q.I("ExpValue")));
+			foreach (string uid in q.U.SelectedChars.Split(','))
+			{
+				Hero h = int.TryParse(uid, out int v) ? q.U.Find(v) : null;
+				if (h != null) h.Exp = Math.Min(h.Exp + exp, GradeMaxExp(h.Grade));
+			}
+			// The drop slots' materials as the result window books them: the stage's item codes (0 in the stage table),
+			// 88+stage/10 (at most 97) and the rune stone (stages 560-699).
 			List<int> drops = q.Ints("ItemDropCnt");
-			int[] codes = { -1, -1, Math.Min(97, f.Stage / 10 + 88), f.Stage >= 560 && f.Stage <= 699 ? RuneStone : -1 };
+			int[] codes = { 0, 0, Math.Min(97, f.Stage / 10 + 88), f.Stage >= 560 && f.Stage <= 699 ? RuneStone : -1 };
 			for (int i = 0; i < drops.Count && i < 4; i++) if (codes[i] >= 0) q.U.Add(q.U.Mat, codes[i], Math.Min(drops[i], 5));
 			if (clear && Rand(0, 3) == 0) q.U.Add(q.U.Stone, 0, 1);
 			if (clear && eliteNormal) q.U.EliteStep = Math.Max(q.U.EliteStep, f.Stage);
@@ -155,11 +163,12 @@ public sealed partial class GameServer
 			r.LastDamage = floor;
 			r.TotalDamage += floor;
 			r.Floor = Math.Max(r.Floor, floor);
-			int stones = 5 * floor, estones = floor, gold = 1000 * floor;
+			// Rune fragments, jewels and enchant stones by the floor reached.
+			int stones = 5 * floor, jewels = floor, estones = floor;
 			q.U.Add(q.U.Mat, RuneStone, stones);
+			q.U.Jewel += jewels;
 			q.U.EStone += estones;
-			q.U.Gold += gold;
-			return Ok("", q.U.StartCnt, floor, r.TotalDamage, q.U.Jewel, q.U.EStone, q.U.Gold, stones, estones, gold);
+			return Ok("", q.U.StartCnt, floor, r.TotalDamage, q.U.Jewel, q.U.EStone, q.U.Gold, stones, jewels, estones);
 		});
 		Register("testtowerranking", q =>
 		{
@@ -239,8 +248,8 @@ public sealed partial class GameServer
 		});
 		Register("logbridgeranking", q => Recs("1", m_Bridges.OrderByDescending(p => p.Value.Dead.Sum()).Take(20).Select(p => Rec(p.Key.Nick, ClanName(p.Key), p.Value.Dead.Sum()))));
 
-		// PvP: five seats; beating a seat's holder takes the seat. An attack waits five minutes after the last.
-		Register("getpvpinfo", q => Recs("1", new[] { Rec(NextAttack(q.U)) }.Concat(m_Seats.Select((seat, i) => new { seat, i, u = seat.Holder == null ? null : Named(seat.Holder) })
+		// PvP: five seats, first held by stand-in guards; beating a seat's holder takes the seat. An attack waits five minutes after the last.
+		Register("getpvpinfo", q => Recs("1", new[] { Rec(NextAttack(q.U)) }.Concat(Seats().Select((seat, i) => new { seat, i, u = seat.Holder == null ? null : Named(seat.Holder) })
 			.Where(x => x.u != null).Select(x => Rec(x.i, x.seat.Since, x.seat.Message).TrimEnd('&') + "`" + PlayerRecord(x.u)))));
 		Register("startpvp", q =>
 		{
@@ -259,7 +268,7 @@ public sealed partial class GameServer
 			bool win = q.I("isWin") == 1;
 			long gold = win ? 1000 : Math.Min(500, q.U.Gold);
 			q.U.Gold += win ? gold : -gold;
-			if (win) { q.U.PvpWin++; m_Seats[f.Stage].Holder = q.U.Id; m_Seats[f.Stage].Since = Now(); m_Seats[f.Stage].Message = q.U.Nick; }
+			if (win) { q.U.PvpWin++; m_Seats[f.Stage].Holder = q.U.Id; m_Seats[f.Stage].Since = Now(); m_Seats[f.Stage].Message = ""; }
 			else q.U.PvpLose++;
 			return Ok("", q.U.StartCnt, win ? 1 : 0, gold, q.U.Gold);
 		});
@@ -267,8 +276,49 @@ public sealed partial class GameServer
 		{
 			if (q.U.Jewel < 100) return Code("2");
 			q.U.Jewel -= 100;
-			m_NextAttack[q.U] = Now();
-			return Ok("", q.U.Jewel, Now());
+			m_NextAttack[q.U] = 0;
+			return Ok("", q.U.Jewel, 0);
+		});
+		Register("changepvpmessage", q =>
+		{
+			int seat = q.I("SeatIndex");
+			if (seat < 0 || seat >= m_Seats.Length) return "0\n";
+			if (m_Seats[seat].Holder != q.U.Id) return Code("2");
+			m_Seats[seat].Message = Clean(q["Message"]);
+			return Code("1", seat, m_Seats[seat].Message);
+		});
+
+		// Private azit: a clan attacks a private azit (PAZ index) until its keeper's HP is gone.
+		Register("startprivateazit", q =>
+		{
+			if (q.U.ClanIdx == -1) return Code("2");
+			if (q.I("ClanIndex") != q.U.ClanIdx && q.I("ClanIndex") != -1) return Code("4");
+			int azit = q.I("AttackAzitIndex");
+			if (azit < 0 || m_Tables.Unknown("PAZ", azit)) return Code("3");
+			Entry e = PrivateAzit(q.U, azit);
+			if (e.Hp == 0) return Code("3");
+			if (q.I("StageStartCnt") != q.U.StartCnt) return Code("5");
+			if (q.U.Gold < 1000) return Code("6");
+			q.U.Gold -= 1000;
+			StartFight(q.U, "private", azit);
+			return Ok("", q.U.StartCnt, q.U.Gold, e.Hp);
+		});
+		Register("reportprivateazitreducehp", q =>
+		{
+			if (!m_Fights.TryGetValue(q.U, out Fight f) || f.Kind != "private" || q.U.ClanIdx == -1) return "0\n";
+			Entry e = PrivateAzit(q.U, f.Stage);
+			e.Hp = Math.Max(0, e.Hp - Math.Max(0, q.L("reportAttackPoint")));
+			return Ok("", e.Hp, e.Hp == 0 ? 1 : 0, Now());
+		});
+		Register("endprivateazit", q =>
+		{
+			if (!m_Fights.TryGetValue(q.U, out Fight f) || f.Kind != "private") return Code("2");
+			if (q.U.ClanIdx == -1 || q.I("ClanIndex") != q.U.ClanIdx) return Code("4");
+			if (EndFight(q, "private") == null) return Code("3");
+			Entry e = PrivateAzit(q.U, f.Stage);
+			e.Hp = Math.Max(0, Math.Min(e.Hp - Math.Max(0, q.L("AttackPoint")), q.Has("CurBossHP") ? q.L("CurBossHP") : e.Hp));
+			if (e.Hp == 0) SiegeOf("private:" + q.U.ClanIdx, f.Stage).Owner = q.U.ClanIdx;
+			return Ok("", q.U.StartCnt, (double)e.Hp, e.Hp == 0 ? 1 : 0);
 		});
 
 		// Azit sieges. Registration costs gold (guild) or is paid in jewels afterwards (server battles);
@@ -361,6 +411,29 @@ public sealed partial class GameServer
 	}
 
 	long NextAttack(User u) { return m_NextAttack.TryGetValue(u, out long t) ? t : 0; }
+
+	Entry PrivateAzit(User u, int azit)
+	{
+		Siege s = SiegeOf("private:" + u.ClanIdx, azit);
+		if (s.Entries.Count == 0) s.Entries.Add(new Entry { Who = u.ClanIdx, Hp = 1000000L * (azit + 1), MaxHp = 1000000L * (azit + 1) });
+		return s.Entries[0];
+	}
+
+	/// <summary>The PvP seats; an empty seat gets a stand-in guard (a user of this server with one hero) to beat.</summary>
+	Seat[] Seats()
+	{
+		for (int i = 0; i < m_Seats.Length; i++)
+		{
+			if (m_Seats[i].Holder != null) continue;
+			User guard = new User { Id = "seat-guard-" + i, Nick = "Guard" + (i + 1), Index = m_Users.Count + 1 };
+			Hero hero = AddHero(guard, HeroPool()[i % HeroPool().Count], 1 + i);
+			guard.SelectedChars = hero.Uid + ",-1,-1,-1";
+			m_Users[guard.Id] = guard;
+			m_Seats[i].Holder = guard.Id;
+			m_Seats[i].Since = Now();
+		}
+		return m_Seats;
+	}
 
 	string Fee(Req q)
 	{

@@ -7,8 +7,9 @@ using System.Linq;
 public sealed partial class GameServer
 {
 	const int RuneStone = 108;   // the material that rune making takes and rune extraction gives
+	const int ForestStone = 88;  // the first stone stages drop
 
-	sealed class Mail { public int Id; public long Time; public string Text = "", Type = "Mail", Value = ""; public int Kind, Amount; }
+	sealed class Mail { public int Id; public long Time; public string Text = "", Type = "Mail", Value = "", From = "Admin"; public int Kind, Amount; }
 	sealed class Plot { public int Plant, Gold, Minutes; public long Start; }
 	sealed class Extra
 	{
@@ -23,47 +24,87 @@ public sealed partial class GameServer
 	readonly Dictionary<User, Extra> m_Extra = new Dictionary<User, Extra>();
 	int m_NextMail = 1;
 
-	Extra X(User u) { if (!m_Extra.TryGetValue(u, out Extra x)) m_Extra[u] = x = new Extra(); return x; }
+	Extra X(User u) { if (!m_Extra.TryGetValue(u, out Extra x)) { m_Extra[u] = x = new Extra(); x.MinedKrypton = x.MinedTicket = Clock(); } return x; }
 
-	/// <summary>Puts a mail in a user's box; kind: 0 jewel, 1 medal, 2 gold, 3 raid ticket.</summary>
-	void SendMail(User to, string type, string text, int kind, int amount, string value = "")
+	/// <summary>Puts a mail in a user's box; kind: 0 jewel, 1 medal, 2 gold, 3 raid ticket; from: the sender's nickname ("Admin": the game).</summary>
+	void SendMail(User to, string type, string text, int kind, int amount, string value = "", string from = "Admin")
 	{
-		X(to).Mails.Add(new Mail { Id = m_NextMail++, Time = Now(), Type = type, Text = Clean(text), Kind = kind, Amount = amount, Value = Clean(value) });
+		X(to).Mails.Add(new Mail { Id = m_NextMail++, Time = Now(), Type = type, Text = Clean(text), Kind = kind, Amount = amount, Value = Clean(value), From = Clean(from) });
 	}
 
-	List<int> RuneIndices() { List<int> r = m_Tables.Indices("RNT"); return r.Count > 0 ? r : Enumerable.Range(0, 10).ToList(); }
+	List<int> RuneIndices() { List<int> r = m_Tables.Keys("RNT"); return r.Count > 0 ? r : Enumerable.Range(0, 10).ToList(); }
+	/// <summary>The runes making gives: the RNT rows of level 0.</summary>
+	List<int> NewRunes() { List<int> r = m_Tables.Rows("RNT").Where(x => x.Int("LEVEL", 0) == 0).Select(x => x.Key).ToList(); return r.Count > 0 ? r : RuneIndices(); }
+	/// <summary>A rune's class 1-3 (RNT RUNE_TYPE; the game reads 4 as 2 and 10 as 3).</summary>
+	static int RuneType(Row rune) { int t = rune == null ? 1 : rune.Int("RUNE_TYPE", 1); return t == 4 ? 2 : t == 10 ? 3 : t; }
+	static List<int> Numbers(string list) { return list.Split(',').Where(x => int.TryParse(x, out _)).Select(int.Parse).ToList(); }
+
+	// The clock of what grows with time (the farm, the mines): real time plus what PassTime added.
+	long m_ClockOffset;
+	long Clock() { return Now() + m_ClockOffset; }
+	/// <summary>Moves the clock of the farm and the mines forward, as if that much time had passed.</summary>
+	public void PassTime(TimeSpan span) { lock (m_Lock) m_ClockOffset += (long)span.TotalSeconds; }
+	// A krypton is mined every KryptonMinutes, a ticket mining round takes TicketMinutes (the mining managers'
+	// m_DefaultMiningTimeMin in the scene).
+	const int KryptonMinutes = 10, TicketMinutes = 60;
+	/// <summary>Seconds mined since a collection, as the mining managers count them (never 0, which stops their count).</summary>
+	double MiningSeconds(long since) { return Math.Max(0.01, Clock() - since); }
+
+	// The drop percent of each material grade (1-11) and the material inventory level, sent at login
+	// (MaterialItemManager); a material sells for 100 / percent * 10 gold (SellMaterialWindow's base price).
+	static readonly int[] GradeDropPercents = { 50, 30, 20, 10, 5, 4, 3, 2, 1, 1, 1 };
+	const int MaterialInvenLevel = 3;
+	int MaterialGrade(int mit) { Row row = m_Tables.Find("MIT", mit); return row == null ? 1 : Math.Min(11, Math.Max(1, row.Int("GRADE", 1))); }
+	int SellPrice(int mit) { return (int)(100f / GradeDropPercents[MaterialGrade(mit) - 1] * 10); }
+
+	/// <summary>What a new user starts with besides gold and jewels: three of each seed, ten forest stones and thirty rune stones.</summary>
+	void GiveStarterMaterials(User u)
+	{
+		foreach (Row plant in m_Tables.Rows("FAT")) u.Mat[plant.Int("RESULT_ITEM_INDEX")] = 3;
+		u.Mat[ForestStone] = 10;
+		u.Mat[RuneStone] = 30;
+	}
+
+	// The gold of a password chest by its tries (PasswordChestWindowManager sends 6 down to 2).
+	static readonly Dictionary<int, int> PasswordChestGold = new Dictionary<int, int> { { 6, 50000 }, { 5, 100000 }, { 4, 1500000 }, { 3, 5000000 }, { 2, 10000000 } };
 
 	void RegisterItems()
 	{
 		Register("makingitem", q =>
 		{
+			// A MIX row takes its materials (NEED_MATERIAL_INDEX/COUNT) and MIX_PRICE gold per piece; a summon stone piece
+			// (MIX_CATEGORY_ID 2) adds to the stone of BODY_ACTION, a medal (4) to the medals, the rest to the made items.
 			int mix = q.I("MIXIndex"), count = Math.Max(1, q.I("MakingCnt"));
-			string[] row = m_Tables.Rows("MIX").FirstOrDefault(r => Tables.Int(r, 0, -1) == mix);
-			long price = (row == null ? 10000 : Tables.Int(row, 3, 10000)) * (long)count;
-			if ((row == null && m_Tables.Count("MIX") > 0) || q.U.Gold < price) return Code("1");
+			Row row = m_Tables.Find("MIX", mix);
+			long price = (row == null ? 10000 : row.Int("MIX_PRICE", 10000)) * (long)count;
+			List<int> needs = row == null ? new List<int>() : Numbers(row.Str("NEED_MATERIAL_INDEX")), needCnts = row == null ? new List<int>() : Numbers(row.Str("NEED_MATERIAL_COUNT"));
+			if (m_Tables.Unknown("MIX", mix) || q.U.Gold < price || needs.Where((m, i) => i >= needCnts.Count || q.U.Count(q.U.Mat, m) < needCnts[i] * count).Any()) return Code("1");
 			q.U.Gold -= price;
-			q.U.Add(q.U.Made, mix, count);
+			for (int i = 0; i < needs.Count; i++) q.U.Add(q.U.Mat, needs[i], -needCnts[i] * count);
+			int category = row == null ? 0 : row.Int("MIX_CATEGORY_ID", 0);
+			if (category == 2) q.U.Add(q.U.Stone, row.Int("BODY_ACTION", 0), count);
+			else if (category == 4) q.U.Medal += count;
+			else q.U.Add(q.U.Made, mix, count);
 			return Code("2", "", q.U.Gold, PerRow("MIX", i => q.U.Count(q.U.Made, i)));
 		});
 		Register("sellmaterial", q =>
 		{
-			int mit = q.I("MITIndex"), count = q.I("sellcnt");
-			if (count <= 0 || q.U.Count(q.U.Mat, mit) < count) return Code("1");
+			int mit = q.I("MITIndex"), count = q.I("sellcnt"), before = q.U.Count(q.U.Mat, mit);
+			if (count <= 0 || before < count) return Code("1");
 			q.U.Add(q.U.Mat, mit, -count);
-			q.U.Gold += 100L * count;
-			return Code("2", "", count, q.U.Count(q.U.Mat, mit), q.U.Gold, 0);
+			q.U.Gold += (long)SellPrice(mit) * count;
+			return Code("2", "", q.U.Count(q.U.Mat, mit), before, q.U.Gold, 0);
 		});
 		Register("refining", q =>
 		{
-			// Refining turns a material into jewels, one each, for 1000 gold times the material's grade (MIT column 1).
+			// Refining turns a material into jewels, one each, for 1000 gold times the material's grade (MIT GRADE).
 			int mit = q.I("MITIndex"), count = q.I("UseKryptoniteCnt");
-			string[] row = m_Tables.Rows("MIT").FirstOrDefault(r => Tables.Int(r, 0, -1) == mit);
-			long price = 1000L * (row == null ? 1 : Math.Max(1, Tables.Int(row, 1, 1))) * count;
+			long price = 1000L * MaterialGrade(mit) * count;
 			if (count <= 0 || q.U.Count(q.U.Mat, mit) < count || q.U.Gold < price) return Code("2");
 			q.U.Add(q.U.Mat, mit, -count);
 			q.U.Gold -= price;
 			q.U.Jewel += count;
-			return Ok("", count, PerRow("MIT", i => 0), price, q.U.Jewel, q.U.Gold);
+			return Ok("", count, PerRow("MIT", i => 0), count, q.U.Jewel, q.U.Gold);
 		});
 		Register("sellsummonstone", q =>
 		{
@@ -110,11 +151,13 @@ public sealed partial class GameServer
 		});
 		Register("removerune", q =>
 		{
+			// Taking a rune out costs 50, 500 or 1500 jewels by its class (RNT RUNE_TYPE 1-3), as MessageBoxManager asks.
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
 			int slot = q.I("RemoveSlotIndex");
-			long price = 10L * Math.Max(1, q.I("RuneGrade"));
-			if (h == null || slot < 0 || slot >= h.Runes.Length || h.Runes[slot] < 0 || q.U.Jewel < price) return Code("2");
-			int rune = h.Runes[slot];
+			if (h == null || slot < 0 || slot >= h.Runes.Length || h.Runes[slot] < 0) return Code("2");
+			int rune = h.Runes[slot], type = RuneType(m_Tables.Find("RNT", rune));
+			long price = type == 1 ? 50 : type == 2 ? 500 : type == 3 ? 1500 : 0;
+			if (q.U.Jewel < price) return Code("2");
 			q.U.Jewel -= price;
 			q.U.Add(q.U.Rune, rune, 1);
 			h.Runes[slot] = -1;
@@ -132,25 +175,39 @@ public sealed partial class GameServer
 		});
 		Register("enchantrune", q =>
 		{
-			// 10 enchant stones a try; half of the tries raise the rune to the next rune row.
+			// The REP row of the rune's class (TYPE = RUNE_TYPE - 1) and next LEVEL costs GOLD_PER enchant stones and
+			// ORI_RUNE_PER jewels; FAILRURE_PER percent of the tries turn the rune into the RNT row of the same effect and
+			// class one level up.
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
 			int slot = q.I("EnchantRuneSlotIndex");
-			if (h == null || slot < 0 || slot >= h.Runes.Length || h.Runes[slot] < 0 || q.U.EStone < 10) return Code("2");
-			q.U.EStone -= 10;
-			List<int> runes = RuneIndices();
-			int next = runes.IndexOf(h.Runes[slot]) + 1;
-			bool ok = next > 0 && next < runes.Count && Rand(0, 2) == 0;
-			if (ok) h.Runes[slot] = runes[next];
+			Row rune = h == null || slot < 0 || slot >= h.Runes.Length || h.Runes[slot] < 0 ? null : m_Tables.Find("RNT", h.Runes[slot]);
+			if (rune == null) return Code("2");
+			int type = RuneType(rune), level = rune.Int("LEVEL", 0);
+			Row rep = m_Tables.Rows("REP").FirstOrDefault(r => r.Int("TYPE") == type - 1 && r.Int("LEVEL") == level + 1);
+			Row next = m_Tables.Rows("RNT").FirstOrDefault(r => r.Int("RUNE_EFFECT_INDEX") == rune.Int("RUNE_EFFECT_INDEX") && RuneType(r) == type && r.Int("LEVEL") == level + 1);
+			if (rep == null || next == null || q.U.EStone < rep.Int("GOLD_PER", 0) || q.U.Jewel < rep.Int("ORI_RUNE_PER", 0)) return Code("2");
+			q.U.EStone -= rep.Int("GOLD_PER", 0);
+			q.U.Jewel -= rep.Int("ORI_RUNE_PER", 0);
+			bool ok = Rand(0, 100) < rep.Int("FAILRURE_PER", 0);
+			if (ok) h.Runes[slot] = next.Key;
 			return Ok("", h.Uid, Csv(h.Runes), q.U.Jewel, q.U.EStone, ok ? 1 : 0, h.Runes[slot]);
 		});
 		Register("enchantweapon", q =>
 		{
+			// A hero holds its special weapon as the SWT row of the weapon's level. The WEP row of the next level costs
+			// WS_GOLD enchant stones and NEED_COUNT jewels; WS_PROB percent of the tries move to the SWT row of the same
+			// TYPE one level up.
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
-			if (h == null || h.Weapon < 0 || q.U.EStone < 10) return "0\n";
-			q.U.EStone -= 10;
-			bool ok = Rand(0, 2) == 0;
-			if (ok) h.WeaponLv++;
-			return Ok("", h.Uid, h.WeaponLv, q.U.Jewel, q.U.EStone, ok ? 1 : 0);
+			Row weapon = h == null || h.Weapon < 0 ? null : m_Tables.Find("SWT", h.Weapon);
+			int level = weapon == null ? 0 : weapon.Int("LEVEL", 0);
+			Row wep = m_Tables.Rows("WEP").FirstOrDefault(r => r.Int("WS_CLASS") == 0 && r.Int("LEVEL") == level + 1);
+			Row next = weapon == null ? null : m_Tables.Rows("SWT").FirstOrDefault(r => r.Int("TYPE") == weapon.Int("TYPE") && r.Int("LEVEL") == level + 1);
+			if (wep == null || next == null || q.U.EStone < wep.Int("WS_GOLD", 0) || q.U.Jewel < wep.Int("NEED_COUNT", 0)) return "0\n";
+			q.U.EStone -= wep.Int("WS_GOLD", 0);
+			q.U.Jewel -= wep.Int("NEED_COUNT", 0);
+			bool ok = Rand(0, 100) < wep.Int("WS_PROB", 0);
+			if (ok) h.Weapon = next.Key;
+			return Ok("", h.Uid, h.Weapon, q.U.Jewel, q.U.EStone, ok ? 1 : 0);
 		});
 		Register("settingspecialweapon", q =>
 		{
@@ -163,9 +220,10 @@ public sealed partial class GameServer
 		});
 		Register("removespecialweapon", q =>
 		{
+			// 1500 jewels, as MessageBoxManager asks.
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
-			if (h == null || h.Weapon < 0 || q.U.Jewel < 50) return Code("2");
-			q.U.Jewel -= 50;
+			if (h == null || h.Weapon < 0 || q.U.Jewel < 1500) return Code("2");
+			q.U.Jewel -= 1500;
 			int weapon = h.Weapon;
 			q.U.Add(q.U.Weapon, weapon, 1);
 			h.Weapon = -1;
@@ -174,13 +232,15 @@ public sealed partial class GameServer
 		});
 		Register("extractweapon", q =>
 		{
+			// 100,000,000 gold a weapon, which gives 1 to 100 enchant stones.
 			int weapon = q.I("SpecialWeaponIndex"), count = q.I("extractcnt");
 			long price = 100000000L * count;
 			if (count <= 0 || q.U.Count(q.U.Weapon, weapon) < count || q.U.Gold < price) return Code("1");
 			q.U.Add(q.U.Weapon, weapon, -count);
 			q.U.Gold -= price;
-			q.U.EStone += 100 * count;
-			return Code("2", "", weapon, q.U.Count(q.U.Weapon, weapon), q.U.Gold, 100 * count, q.U.EStone);
+			int got = Enumerable.Range(0, count).Sum(_ => Rand(1, 101));
+			q.U.EStone += got;
+			return Code("2", "", weapon, q.U.Count(q.U.Weapon, weapon), q.U.Gold, got, q.U.EStone);
 		});
 
 		// Pets: the level of each category (0 locked).
@@ -203,45 +263,53 @@ public sealed partial class GameServer
 			return Ok("", pet, q.U.Jewel, ok ? 1 : 0, q.U.Count(q.U.PetLevel, pet));
 		});
 
-		// Farm: 16 plots. A plant (FAT row: index, -, minutes to grow, seed material) takes one seed and is ripe after its minutes.
-		Register("getfarminfo", q => Recs("1", X(q.U).Farm.Select(p => Rec("", p.Key, p.Value.Plant, p.Value.Gold, (double)(Now() - p.Value.Start)))));
+		// Farm: 16 plots. A plant (FAT row: CATEGORY minutes to grow, RESULT_ITEM_INDEX its seed) takes one seed and is ripe
+		// after its minutes on the server's clock.
+		Register("getfarminfo", q => Recs("1", X(q.U).Farm.Select(p => Rec("", p.Key, p.Value.Plant, p.Value.Gold, (double)(Clock() - p.Value.Start)))));
 		Register("setplant", q =>
 		{
+			// The plot's gold is half what the seed list shows (grade * minutes * 100 + the seed's sale price * 10): the plot
+			// shows twice its gold, and the harvest gives twice.
 			int plot = q.I("FarmArrayIndex"), plant = q.I("SetPlantIndex");
-			string[] row = m_Tables.Rows("FAT").FirstOrDefault(r => Tables.Int(r, 0, -1) == plant);
-			int seed = row == null ? -1 : Tables.Int(row, 3, -1);
-			if (plot < 0 || plot >= 16 || X(q.U).Farm.ContainsKey(plot) || (m_Tables.Count("FAT") > 0 && (row == null || q.U.Count(q.U.Mat, seed) <= 0))) return Code("2");
+			Row row = m_Tables.Find("FAT", plant);
+			int seed = row == null ? -1 : row.Int("RESULT_ITEM_INDEX");
+			if (plot < 0 || plot >= 16 || X(q.U).Farm.ContainsKey(plot) || m_Tables.Unknown("FAT", plant) || (row != null && q.U.Count(q.U.Mat, seed) <= 0)) return Code("2");
 			if (row != null) q.U.Add(q.U.Mat, seed, -1);
-			int minutes = row == null ? 1 : Tables.Int(row, 2, 1);
-			Plot p = X(q.U).Farm[plot] = new Plot { Plant = plant, Start = Now(), Gold = 50 * Math.Max(1, minutes), Minutes = minutes };
+			int minutes = row == null ? 1 : row.Int("CATEGORY", 1);
+			int gold = (MaterialGrade(seed) * minutes * 100 + SellPrice(seed) * 10) / 2;
+			Plot p = X(q.U).Farm[plot] = new Plot { Plant = plant, Start = Clock(), Gold = gold, Minutes = minutes };
 			return Ok("", plot, p.Plant, p.Gold);
 		});
 		Register("cancelplant", q => X(q.U).Farm.Remove(q.I("FarmArrayIndex")) ? Ok("", q.I("FarmArrayIndex")) : Code("2"));
 		Register("getcompleteplantreward", q =>
 		{
 			int plot = q.I("FarmArrayIndex");
-			if (!X(q.U).Farm.TryGetValue(plot, out Plot p) || Now() - p.Start < p.Minutes * 60L) return Code("2");
+			if (!X(q.U).Farm.TryGetValue(plot, out Plot p) || Clock() - p.Start < p.Minutes * 60L) return Code("2");
 			X(q.U).Farm.Remove(plot);
 			q.U.Gold += p.Gold * 2;
 			return Ok("", plot, q.U.Gold);
 		});
 
-		// Mining: krypton and tickets accumulate with time since the last collection.
+		// Mining: krypton and tickets accumulate with time since the last collection, on the server's clock.
 		Register("getminingkriptonite", q =>
 		{
-			long minutes = (Now() - X(q.U).MinedKrypton) / 60;
-			if (minutes <= 0) return Code("2");
-			X(q.U).MinedKrypton = Now();
-			q.U.Krypton += minutes;
-			return Ok("", (double)Now(), q.U.Krypton, minutes);
+			// The mined krypton (one per KryptonMinutes, 48 at most) is collected; the time toward the next one stays.
+			Extra x = X(q.U);
+			long mined = Math.Min(48, (Clock() - x.MinedKrypton) / (KryptonMinutes * 60));
+			if (mined <= 0) return Code("2");
+			x.MinedKrypton = Math.Max(x.MinedKrypton + mined * KryptonMinutes * 60, Clock() - KryptonMinutes * 60 + 1);
+			q.U.Krypton += mined;
+			return Ok("", MiningSeconds(x.MinedKrypton), q.U.Krypton, mined);
 		});
 		Register("getminingTicket", q =>
 		{
-			long hours = (Now() - X(q.U).MinedTicket) / 3600;
-			if (hours <= 0) return Code("2");
-			X(q.U).MinedTicket = Now();
-			q.U.Ticket += hours;
-			q.U.PwChest += hours / 4;
+			// Each full TicketMinutes since the last collection gives a raid ticket and a password chest key.
+			Extra x = X(q.U);
+			long rounds = (Clock() - x.MinedTicket) / (TicketMinutes * 60);
+			if (rounds <= 0) return Code("2");
+			x.MinedTicket = Clock();
+			q.U.Ticket += rounds;
+			q.U.PwChest += rounds;
 			return Ok("", q.U.Gold, q.U.PwChest, q.U.Ticket, q.U.Jewel);
 		});
 		Register("goldtoticket", q =>
@@ -265,34 +333,34 @@ public sealed partial class GameServer
 		// Password chest: a secret of four digits; each try is marked 2 (right place), 1 (elsewhere), 0 (absent).
 		Register("startpasswordchest", q =>
 		{
-			if (q.U.PwChest <= 0) return Code("2");
+			int tries = q.I("MaxTryCnt");
+			if (q.U.PwChest <= 0 || !PasswordChestGold.ContainsKey(tries)) return Code("2");
 			q.U.PwChest--;
 			Extra x = X(q.U);
 			x.Secret = Enumerable.Range(0, 4).Select(_ => Rand(0, 10)).ToArray();
 			x.Tries = 0;
-			x.MaxTries = Math.Max(1, q.I("MaxTryCnt"));
+			x.MaxTries = tries;
 			x.ChestOpen = true;
-			return Ok("", q.U.PwChest, x.Tries, x.MaxTries);
+			return Ok("", q.U.PwChest, x.MaxTries - x.Tries, x.MaxTries);
 		});
 		Register("trypasswordchest", q =>
 		{
+			// The gold of the chest (by its tries, as PasswordChestWindowManager shows) is sent by mail when the password is found.
 			Extra x = X(q.U);
 			List<int> guess = q.Ints("ClientPassword");
 			if (!x.ChestOpen || guess.Count != 4 || x.Tries >= x.MaxTries) return Code("2");
 			x.Tries++;
 			int[] marks = guess.Select((g, i) => g == x.Secret[i] ? 2 : (x.Secret.Contains(g) ? 1 : 0)).ToArray();
 			bool hit = marks.All(m => m == 2);
-			int reward = 10 * (x.MaxTries - x.Tries + 1);
-			if (hit)
-			{
-				x.ChestOpen = false;
-				SendMail(q.U, "PasswordChestReward", "PasswordChest", 0, reward);
-			}
-			return Ok("", x.MaxTries - x.Tries, Csv(guess.Concat(marks)), hit ? 1 : 0, reward);
+			int reward = PasswordChestGold[x.MaxTries];
+			if (hit || x.Tries >= x.MaxTries) x.ChestOpen = false;
+			if (hit) SendMail(q.U, "PasswordChestReward", "PasswordChest", 2, reward);
+			return Ok("", hit ? 0 : x.MaxTries - x.Tries, Csv(guess.Concat(marks)), hit ? 1 : 0, reward);
 		});
 
 		// Mail
-		Register("getmaillist", q => Recs("1", X(q.U).Mails.Select(m => Rec(m.Id, m.Time, m.Text, m.Type, m.Kind, m.Amount, m.Id, m.Value))));
+		// [0] the sender's nickname, [1] the date the mail box shows.
+		Register("getmaillist", q => Recs("1", X(q.U).Mails.Select(m => Rec(m.From, DateTimeOffset.FromUnixTimeSeconds(m.Time).ToLocalTime().ToString("yyyy-MM-dd HH:mm", Inv), m.Text, m.Type, m.Kind, m.Amount, m.Id, m.Value))));
 		Register("getmailboxreward", q =>
 		{
 			List<int> ids = q["MailUniqueIndexArray"].Split(',').Where(s => int.TryParse(s, out _)).Select(int.Parse).ToList();
@@ -309,15 +377,15 @@ public sealed partial class GameServer
 			return Ok("", q.U.Jewel, q.U.Medal, q.U.Gold, q.U.Ticket, Csv(mails.Select(m => m.Id)));
 		});
 
-		// Day quests (DQT rows: index, category, need count, reward count): the reward is jewels.
+		// Day quests (DQT rows): the reward is REWARD_CNT jewels.
 		Register("getdayqueststate", q => Ok("", PerRow("DQT", i => X(q.U).QuestCount.TryGetValue(i, out int c) ? c : 0), PerRow("DQT", i => q.U.QuestDone.Contains(i) ? 1 : 0)));
 		Register("getquestreward", q =>
 		{
 			int index = q.I("DayQuestIndex");
-			string[] row = m_Tables.Rows("DQT").FirstOrDefault(r => Tables.Int(r, 0, -1) == index);
-			if (q.U.QuestDone.Contains(index) || (row == null && m_Tables.Count("DQT") > 0)) return Code("1");
+			Row row = m_Tables.Find("DQT", index);
+			if (q.U.QuestDone.Contains(index) || m_Tables.Unknown("DQT", index)) return Code("1");
 			q.U.QuestDone.Add(index);
-			q.U.Jewel += row == null ? 10 : Tables.Int(row, 3, 10);
+			q.U.Jewel += row == null ? 10 : row.Int("REWARD_CNT", 10);
 			return Code("2", "", q.U.Jewel, q.U.Medal, q.U.Gold, q.U.Ticket, q.U.EStone, PerRow("DQT", i => q.U.QuestDone.Contains(i) ? 1 : 0));
 		});
 		Register("geteventruby", q =>
@@ -335,7 +403,7 @@ public sealed partial class GameServer
 		if (count <= 0 || (premium ? q.U.Jewel < 50L * count : (q.U.Gold < 1000000L * count || q.U.Count(q.U.Mat, RuneStone) < 10 * count))) return Code("2");
 		if (premium) q.U.Jewel -= 50L * count;
 		else { q.U.Gold -= 1000000L * count; q.U.Add(q.U.Mat, RuneStone, -10 * count); }
-		List<int> pool = RuneIndices();
+		List<int> pool = NewRunes();
 		List<int> made = Enumerable.Range(0, count).Select(_ => pool[Rand(0, pool.Count)]).ToList();
 		foreach (int r in made) q.U.Add(q.U.Rune, r, 1);
 		long money = premium ? q.U.Jewel : q.U.Gold;

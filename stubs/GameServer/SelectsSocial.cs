@@ -13,9 +13,10 @@ public sealed partial class GameServer
 		public long Created = Now(), Gold;
 		public readonly List<string> Members = new List<string>(), Want = new List<string>();
 		public readonly HashSet<string> Rewarded = new HashSet<string>();
+		public readonly Dictionary<string, long> Joined = new Dictionary<string, long>();   // member -> join time
 	}
 	sealed class Line { public long Time; public string User, Text; public int Channel; }
-	sealed class Notice { public int Id, Level; public long Time; public string Text, Writer, Char, Img; public readonly HashSet<string> Recom = new HashSet<string>(); }
+	sealed class Notice { public int Id, Rating, Type, Char; public long Time; public string Text, Writer, Deck, Img; public readonly HashSet<string> Recom = new HashSet<string>(); }
 
 	readonly List<Clan> m_Clans = new List<Clan>();
 	readonly List<Line> m_NormalChat = new List<Line>(), m_ServerChat = new List<Line>();
@@ -23,6 +24,7 @@ public sealed partial class GameServer
 	readonly Dictionary<string, HashSet<string>> m_Friends = new Dictionary<string, HashSet<string>>(), m_FriendAsks = new Dictionary<string, HashSet<string>>(), m_Bans = new Dictionary<string, HashSet<string>>();
 	readonly List<Notice> m_Notices = new List<Notice>();
 	const int MaxFriends = 30;
+	long m_LastChatTime;
 
 	Clan ClanOf(User u) { return m_Clans.FirstOrDefault(c => c.Idx == u.ClanIdx); }
 	string ClanName(User u) { Clan c = ClanOf(u); return c == null ? "" : c.Name; }
@@ -36,6 +38,7 @@ public sealed partial class GameServer
 	{
 		foreach (Clan other in m_Clans) other.Want.Remove(u.Id);
 		c.Members.Add(u.Id);
+		c.Joined[u.Id] = Now();
 		u.ClanIdx = c.Idx;
 	}
 
@@ -59,11 +62,12 @@ public sealed partial class GameServer
 		return Rec(o.Id, o.Nick, 1 + o.ClearStep / 10, leader == null ? -1 : leader.Char, 0f, o.PvpWin, o.PvpLose, o.BattleRating, 5, leader == null ? -1 : leader.Uid,
 			leader == null ? -1 : leader.Weapon, 0, (int)Math.Min(o.Jewel, int.MaxValue), (int)Math.Min(o.Gold, int.MaxValue),
 			o.SelectedChars, string.Concat(team.Select(HeroInfo)), 100, 100, 0f, leader == null ? "" : Csv(leader.Runes), leader == null ? "" : leader.Buffs,
-			"", o.LastSeen, clan == null ? "" : clan.Name, clan == null ? 0 : clan.LegacyLevel, o.BattleRating, 1 + o.ClearStep / 10, o.ClearStep,
-			"", 0, 0, 0, 0, 0, PerRow("MIX", i => o.Count(o.Made, i)), o.Pet, 100000f);
+			o.Message, o.LastSeen, clan == null ? "" : clan.Name, clan == null ? 0 : clan.LegacyLevel, o.BattleRating, 1 + o.ClearStep / 10, o.ClearStep,
+			clan != null && clan.Joined.TryGetValue(o.Id, out long joined) ? DateTimeOffset.FromUnixTimeSeconds(joined).ToString("yyyy-MM-dd", Inv) : "",
+			0, 0, 0, 0, 0, PerRow("MIX", i => o.Count(o.Made, i)), o.Pet, 100000f);
 	}
 
-	/// <summary>The chat lines of a list a user sees: the last day's, the newest 30, without users the requester banned.</summary>
+	/// <summary>The chat lines of a list a user sees: the last day's, the newest 30 (newest first), without users the requester banned.</summary>
 	IEnumerable<Line> Visible(Req q, IEnumerable<Line> lines)
 	{
 		HashSet<string> banned = Set(m_Bans, q.U.Id);
@@ -74,7 +78,10 @@ public sealed partial class GameServer
 	{
 		string text = Clean(q["Message"]);
 		if (text.Length == 0) return "0\n";
-		lines.Add(new Line { Time = Now(), User = q.U.Id, Text = text, Channel = q.I("Channel") });
+		// Each line's time (unix seconds) is later than every earlier line's, so a reader's LastMessageTime
+		// (the newest time it has seen) never skips or repeats a line said in the same second.
+		m_LastChatTime = Math.Max(Now(), m_LastChatTime + 1);
+		lines.Add(new Line { Time = m_LastChatTime, User = q.U.Id, Text = text, Channel = q.I("Channel") });
 		if (lines.Count > 500) lines.RemoveAt(0);
 		return Ok("", select);
 	}
@@ -211,11 +218,13 @@ public sealed partial class GameServer
 		// Chats: the normal and the server chat by channel, the clan chat by clan.
 		Register("addnormalchat", q => Say(q, m_NormalChat, "addnormalchat"));
 		Register("addserverchat", q => Say(q, m_ServerChat, "addserverchat"));
-		Register("getnormalchat", q => Recs("1", Visible(q, m_NormalChat.Where(l => l.Channel == q.I("Channel"))).Select(ChatRecord)));
-		Register("getserverchat", q => Recs("1", Visible(q, m_ServerChat.Where(l => l.Channel == q.I("Channel"))).Select(ChatRecord)));
-		Register("getnormalchat2", q => Recs("1", m_NormalChat.Where(l => l.Channel == q.I("Channel") && l.Time > q.L("LastMessageTime") && l.User != q.U.Id).Select(ChatRecord)));
+		// The chat windows append each answer to their list: only the lines after LastMessageTime.
+		Register("getnormalchat", q => Recs("1", Visible(q, m_NormalChat.Where(l => l.Channel == q.I("Channel") && l.Time > q.L("LastMessageTime"))).Select(ChatRecord)));
+		Register("getserverchat", q => Recs("1", Visible(q, m_ServerChat.Where(l => l.Channel == q.I("Channel") && l.Time > q.L("LastMessageTime"))).Select(ChatRecord)));
+		Register("getnormalchat2", q => Recs("1", Visible(q, m_NormalChat.Where(l => l.Channel == q.I("Channel") && l.Time > q.L("LastMessageTime") && l.User != q.U.Id)).Select(ChatRecord)));
 		Register("addclanchat", q => ClanOf(q.U) == null ? "0\n" : Say(q, Chat(q.U.ClanIdx), "addclanchat"));
-		Register("getclanchat", q => ClanOf(q.U) == null ? "0\n" : Recs("1", Visible(q, Chat(q.U.ClanIdx)).Reverse().Select(l => Rec(0, l.Time, l.Text))));
+		// The clan chat window appends each answer to its list: only the lines after LastMessageTime.
+		Register("getclanchat", q => ClanOf(q.U) == null ? "0\n" : Recs("1", Visible(q, Chat(q.U.ClanIdx).Where(l => l.Time > q.L("LastMessageTime"))).Reverse().Select(l => Rec(0, l.Time, l.Text))));
 		Register("getclanchat2", q => ClanOf(q.U) == null ? "0\n" : Recs("1", Chat(q.U.ClanIdx).Where(l => l.Time > q.L("LastMessageTime") && l.User != q.U.Id).Select(l => Rec(q.U.ClanIdx, l.Time, l.Text))));
 		Register("banchat", q =>
 		{
@@ -232,7 +241,7 @@ public sealed partial class GameServer
 			int jewel = Math.Max(0, q.I("PresentJewelCnt"));
 			if (to == null || q.U.Jewel < jewel) return "0\n";
 			q.U.Jewel -= jewel;
-			SendMail(to, "Mail", q.U.Nick + ": " + q["Message"], 0, jewel, q.U.Id);
+			SendMail(to, "Mail", q["Message"], 0, jewel, q.U.Id, q.U.Nick);
 			return Ok("", q.U.Jewel);
 		});
 
@@ -284,21 +293,24 @@ public sealed partial class GameServer
 		{
 			string text = Clean(q["Message"]);
 			if (text.Length == 0) return "0\n";
-			m_Notices.Add(new Notice { Id = m_Notices.Count + 1, Time = Now(), Text = text, Writer = q.U.Nick, Level = 1 + q.U.ClearStep / 10,
-				Char = Clean(q["CurSelectedChar"]), Img = Clean(q["Char4Infos"]) });
+			m_Notices.Add(new Notice { Id = m_Notices.Count + 1, Time = Now(), Text = text, Writer = q.U.Nick, Rating = q.I("BattleRating"),
+				Type = q.I("NoticeType"), Char = q.I("CharIndex"), Deck = Clean(q["CurSelectedChar"]), Img = Clean(q["Char4Infos"]) });
 			return Ok("", m_Notices.Count);
 		});
 		Register("getdecknotice", q =>
 		{
-			IEnumerable<Notice> sorted = q.I("SortType") == 1 ? m_Notices.OrderByDescending(n => n.Recom.Count) : m_Notices.OrderByDescending(n => n.Time);
+			// The board (NoticeType 0) and each hero's notes (NoticeType 1, CharIndex) keep their own notices.
+			IEnumerable<Notice> board = m_Notices.Where(n => n.Type == q.I("NoticeType") && n.Char == q.I("CharIndex"));
+			// SortType 0 (DeckNoticeWindow's like button, and the hero notes): most liked first; 1: newest first.
+			IEnumerable<Notice> sorted = q.I("SortType") == 0 ? board.OrderByDescending(n => n.Recom.Count).ThenByDescending(n => n.Time) : board.OrderByDescending(n => n.Time);
 			return Recs("1", sorted.Skip(Math.Max(0, q.I("LineCnt"))).Take(10)
-				.Select(n => Rec(n.Id, n.Text, n.Recom.Count, n.Time, n.Writer, n.Recom.Contains(q.U.Id) ? 1 : 0, n.Level, n.Char, n.Img)));
+				.Select(n => Rec(n.Id, n.Text, n.Recom.Count, n.Time, n.Writer, n.Recom.Contains(q.U.Id) ? 1 : 0, n.Rating, n.Deck, n.Img)));
 		});
 		Register("decknoticerecom", q =>
 		{
 			Notice n = m_Notices.FirstOrDefault(x => x.Id == q.I("NoticeID"));
 			if (n == null || !n.Recom.Add(q.U.Id)) return "0\n";
-			return Ok("", 1);
+			return Ok("", 1, n.Recom.Count);
 		});
 	}
 

@@ -10,7 +10,7 @@ public sealed partial class GameServer
 	sealed class Hero
 	{
 		public int Uid, Char, Grade = 1, Exp, SkillPt, State, Passive = -1, Weapon = -1, WeaponLv;   // State: 0, 1 locked, 2 storehouse
-		public int[] Runes = { -1, -1, -1, -1, -1 };   // rune index, -1 free slot
+		public int[] Runes = { -1, -1, -2, -2, -2 };   // rune index, -1 free socket, -2 locked socket
 		public string Buffs = "-1,-1,-1,-1", BuffValues = "0,0,0,0";
 		public long Created = Now();
 	}
@@ -20,11 +20,11 @@ public sealed partial class GameServer
 		public string Id, Nick = "", Recommend;
 		public int Index, Lang, Server, ClanIdx = -1;
 		public long Gold = 3000000, Jewel = 1000, Medal, Krypton, Ticket = 10, PwChest = 3, EStone = 20;
-		public int StartCnt, ClearStep, EliteStep, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, NextUid = 1, DayDungeonCnt, DeckIndex, PvpWin, PvpLose;
+		public int StartCnt, ClearStep = -1, EliteStep = -1, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, NextUid = 1, DayDungeonCnt, DeckIndex, PvpWin, PvpLose;
 		public long BattleRating;
 		public float PetExp;
 		public int SummonGrade = -1; public long SummonTime;
-		public string SelectedChars = "", PetDeck = "", AutoState = "", AchvState = "";
+		public string SelectedChars = "", PetDeck = "", AutoState = "", AchvState = "", Message = "";
 		public readonly Dictionary<int, string> Decks = new Dictionary<int, string>();
 		public readonly List<Hero> Heroes = new List<Hero>();
 		public readonly HashSet<int> Album = new HashSet<int>(), LevelBonus = new HashSet<int>(), QuestDone = new HashSet<int>();
@@ -52,10 +52,9 @@ public sealed partial class GameServer
 	/// <summary>Hero table indices a summon can give: CHT rows of kind 0 (heroes); a small list without tables.</summary>
 	List<int> HeroPool()
 	{
-		List<int> heroes = m_Tables.Rows("CHT").Where(r => Tables.Int(r, HeroKindColumn, 0) == 0).Select(r => Tables.Int(r, 0, -1)).Where(i => i >= 0).ToList();
+		List<int> heroes = m_Tables.Rows("CHT").Where(r => r.Int("BODY_INDEX") == 0 && r.Key >= 0).Select(r => r.Key).ToList();
 		return heroes.Count > 0 ? heroes : new List<int> { 0, 1, 2, 3, 4 };
 	}
-	const int HeroKindColumn = 2;   // CHT BODY_INDEX: 0 hero, 1 monster
 
 	Hero AddHero(User u, int charIndex, int grade)
 	{
@@ -69,14 +68,14 @@ public sealed partial class GameServer
 	/// <summary>Summon stones, one count per stone tier (SUT index).</summary>
 	string Stones(User u)
 	{
-		int n = Math.Max(BlackFeather + 1, m_Tables.Indices("SUT").DefaultIfEmpty(0).Max() + 1);
+		int n = Math.Max(BlackFeather + 1, m_Tables.Keys("SUT").DefaultIfEmpty(0).Max() + 1);
 		return Csv(Enumerable.Range(0, n).Select(i => u.Count(u.Stone, i)));
 	}
 
 	/// <summary>A positional state string: one count per table row, by the row's first-column index; empty without the table.</summary>
 	string PerRow(string table, Func<int, int> count)
 	{
-		return Csv(m_Tables.Rows(table).Select(r => count(Tables.Int(r, 0, -1))));
+		return Csv(m_Tables.Rows(table).Select(r => count(r.Key)));
 	}
 
 	void RegisterUser()
@@ -89,11 +88,12 @@ public sealed partial class GameServer
 			{
 				u = new User { Id = id, Index = m_Users.Count + 1, Lang = Math.Max(0, q.I("LanguageIndex")) };
 				u.Recommend = "R" + u.Index.ToString("D6", Inv);
-				u.Costume = m_Tables.Indices("MIX").DefaultIfEmpty(0).First();
+				u.Costume = m_Tables.Keys("MIX").DefaultIfEmpty(0).First();
 				Hero first = AddHero(u, HeroPool()[0], 1);
 				u.SelectedChars = first.Uid + ",-1,-1,-1";
 				u.Decks[0] = u.SelectedChars;
 				u.Stone[0] = 1;
+				GiveStarterMaterials(u);
 				m_Users[id] = u;
 			}
 			u.Server = q.I("ServerIndex");
@@ -106,7 +106,8 @@ public sealed partial class GameServer
 				PerRow("SWT", i => u.Count(u.Weapon, i)), PerRow("WMT", i => u.Count(u.EliteEnter, i)), PerRow("WMT", i => u.Count(u.EliteReset, i)),
 				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend,
 				leader == null ? -1 : leader.Uid, leader == null ? -1 : leader.Char, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
-				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating);
+				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating,
+				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket));
 			return "1\n" + user + Rec("", "", "");
 		});
 		Register("createnickname", q =>
@@ -120,7 +121,8 @@ public sealed partial class GameServer
 		});
 		Register("changenickname", q =>
 		{
-			const int price = 100;
+			// The fee ChangeNickName.ClickOK checks the jewels for.
+			const int price = 1000;
 			string nick = q["NickName"].Trim();
 			if (nick.Length == 0 || nick != Clean(nick) || m_Users.Values.Any(x => x.Nick == nick)) return Code("2");
 			if (q.U.Jewel < price) return "0\n";
@@ -131,12 +133,13 @@ public sealed partial class GameServer
 		Register("changelanguage", q => { q.U.Lang = q.I("LanguageIndex"); return Ok("", q.U.Lang); });
 		Register("getservertime", q => Ok("", Now()));
 		Register("changegiftboxtoggle", q => { q.U.GiftToggle = q.I("GiftBoxToggle"); return Ok("", q.U.GiftToggle); });
+		Register("changefriendmessage", q => { q.U.Message = Clean(q["Message"]); return Code("1", q.U.Message); });
 		Register("changeautostate", q => { q.U.AutoState = Clean(q["AutoState"]); return Ok("", q.U.AutoState); });
 		Register("summitAchive", q => { q.U.AchvState = Clean(q["NewAchievementState"]); return Ok("1"); });
 		Register("getachievementreward", q =>
 		{
 			int index = q.I("ACVIndex");
-			if (m_Tables.Count("ACV") > 0 && m_Tables.Pos("ACV", index) < 0) return "0\n";
+			if (m_Tables.Unknown("ACV", index)) return "0\n";
 			q.U.Add(q.U.AchvReward, index, 1);
 			q.U.Gold += 1000L * q.U.Count(q.U.AchvReward, index);
 			return Ok("", q.U.Gold, 1);
@@ -160,56 +163,66 @@ public sealed partial class GameServer
 			.Concat(q.U.Heroes.Select(h => Rec(h.Uid, h.Char, h.Exp, h.Grade, h.Buffs, h.BuffValues, Csv(h.Runes), h.Weapon, h.Passive, -1, h.WeaponLv, h.State, h.SkillPt)))));
 		Register("sellchar", q =>
 		{
+			// A hero sells for (NEED_GOLD of its grade's LVT row + exp / 4) ^ 1.5, as SellCharWindow prices it.
 			List<Hero> sold = Resources(q.U, q["ResourceCharUniqueIndex"]);
 			if (sold == null || sold.Count == 0) return Code("2");
+			long gain = sold.Sum(h => (long)(float)Math.Pow((float)LevelRow(ResourceRow(h.Grade), "NEED_GOLD") + h.Exp * 0.25f, 1.5f));
 			foreach (Hero h in sold) q.U.Heroes.Remove(h);
-			q.U.Gold += Math.Max(0, q.L("GoldValue"));
-			return Ok("", q.U.Gold, sold.Count);
+			q.U.Gold += gain;
+			return Ok("", q.U.Gold, gain);
 		});
 		Register("enchantchar", q =>
 		{
+			// As CharEnchantWindow previews it: each resource gives the MAX_EXP of its grade's LVT row plus half its exp, the
+			// price is the exp given (ten times from grade 9), and the hero stops at its grade's top level.
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
 			List<Hero> res = Resources(q.U, q["ResourceCharUniqueIndex"]);
-			if (target == null || res == null || res.Count == 0 || res.Contains(target)) return Code("2");
-			// Each resource gives 100 per grade plus half its own exp; the price is the exp gained (ten times from grade 9).
-			int gain = res.Sum(h => 100 * h.Grade + h.Exp / 2);
-			long price = target.Grade >= 9 ? gain * 10L : gain;
+			if (target == null || res == null || res.Count == 0 || res.Contains(target) || IsMaxLevel(target)) return Code("2");
+			float gain = 0f;
+			foreach (Hero h in res) gain += LevelRow(ResourceRow(h.Grade), "MAX_EXP") + h.Exp * 0.5f;
+			long price = (int)gain * (target.Grade >= 9 ? 10L : 1L);
 			if (q.U.Gold < price) return Code("2");
 			q.U.Gold -= price;
 			foreach (Hero h in res) q.U.Heroes.Remove(h);
-			target.Exp += gain;
+			target.Exp = Math.Min(target.Exp + (int)gain, GradeMaxExp(target.Grade));
 			return Ok("", target.Uid, target.Exp, q.U.Gold, 1.0f, FreeSlots(q.U), HeroSlots(q.U), 0);
 		});
 		Register("enchantcharblackfeather", q =>
 		{
+			// One black feather (summon stone tier 10) gives 300 exp for 3,000 gold (ten times from grade 9), as
+			// CharCardInfoSlot.ClickEnchantBlackFeatherBtn prices it; the hero stops at its grade's top level.
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
 			int count = q.I("NeedBlackFeatherCnt");
-			// One black feather (summon stone tier 10) per level up: 300 exp, 3000 gold (ten times from grade 9).
-			long price = count * 3000L * (target != null && target.Grade >= 9 ? 10 : 1);
-			if (target == null || count <= 0 || q.U.Count(q.U.Stone, BlackFeather) < count || q.U.Gold < price) return Code("2");
+			if (target == null || count <= 0 || IsMaxLevel(target)) return Code("2");
+			long price = count * 3000L * (target.Grade >= 9 ? 10 : 1);
+			if (q.U.Count(q.U.Stone, BlackFeather) < count || q.U.Gold < price) return Code("2");
 			q.U.Add(q.U.Stone, BlackFeather, -count);
 			q.U.Gold -= price;
-			target.Exp += 300 * count;
+			target.Exp = Math.Min(target.Exp + 300 * count, GradeMaxExp(target.Grade));
 			return Ok("", target.Uid, target.Exp, q.U.Gold, FreeSlots(q.U), Stones(q.U));
 		});
 		Register("upgradechar", q =>
 		{
+			// As CharUpGradeWindow offers it: a hero at its grade's top level takes one resource hero of the same grade, also at
+			// its top level, for the NEED_GOLD of LVT row grade * 10 (ten times from grade 8); grade 10 is the last.
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
 			List<Hero> res = Resources(q.U, q["ResourceCharUniqueIndex"]);
-			long price = 10000L * (target == null ? 0 : target.Grade);
-			// A grade up takes as many resource heroes of the same grade as the grade.
-			if (target == null || res == null || res.Contains(target) || res.Count < target.Grade || res.Any(h => h.Grade != target.Grade) || q.U.Gold < price) return Code("2");
+			if (target == null || target.Grade >= 10 || !IsMaxLevel(target) || res == null || res.Count != 1 || res[0] == target
+				|| res[0].Grade != target.Grade || !IsMaxLevel(res[0])) return Code("2");
+			long price = LevelRow(target.Grade * 10, "NEED_GOLD") * (target.Grade >= 8 ? 10L : 1L);
+			if (q.U.Gold < price) return Code("2");
 			q.U.Gold -= price;
-			foreach (Hero h in res) q.U.Heroes.Remove(h);
+			q.U.Heroes.Remove(res[0]);
 			target.Grade++;
 			return Ok("", target.Uid, target.Grade, q.U.Gold);
 		});
 		Register("rubyupgradechar", q =>
 		{
+			// The jewel price of the grade reached, as CharUpGradeWindow shows it; only a hero at its grade's top level.
+			long[] price = { 0, 0, 50, 100, 200, 600, 1200, 2400, 5000, 9000, 18000 };
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
-			long price = 100L * (target == null ? 0 : target.Grade);
-			if (target == null || q.U.Jewel < price) return Code("2");
-			q.U.Jewel -= price;
+			if (target == null || target.Grade >= 10 || !IsMaxLevel(target) || q.U.Jewel < price[target.Grade + 1]) return Code("2");
+			q.U.Jewel -= price[target.Grade + 1];
 			target.Grade++;
 			return Ok("", target.Uid, target.Grade, q.U.Jewel);
 		});
@@ -217,15 +230,15 @@ public sealed partial class GameServer
 		{
 			Hero target = q.U.Find(q.I("TargetCharUniqueIndex"));
 			List<Hero> res = Resources(q.U, q["ResourceCharUniqueIndex"]);
-			if (target == null || res == null || res.Contains(target)) return Code("2");
-			// The hero of the same base character (CHT IDENTITY, column 4) with the next default grade (RARITY, column 5).
-			string[] row = m_Tables.Rows("CHT").FirstOrDefault(r => Tables.Int(r, 0) == target.Char);
-			string[] next = row == null ? null : m_Tables.Rows("CHT").FirstOrDefault(r => Tables.Int(r, 4) == Tables.Int(row, 4) && Tables.Int(r, 5) == Tables.Int(row, 5) + 1);
-			long price = 50000;
+			if (target == null || res == null || res.Count != 1 || res.Contains(target)) return Code("2");
+			// The hero of the same base character (CHT IDENTITY) with the next default grade (RARITY).
+			Row row = m_Tables.Find("CHT", target.Char);
+			Row next = row == null ? null : m_Tables.Rows("CHT").FirstOrDefault(r => r.Int("IDENTITY") == row.Int("IDENTITY") && r.Int("RARITY") == row.Int("RARITY") + 1);
+			long price = 100000000;   // CharDefaultGradeUpWindow's price
 			if (next == null || q.U.Gold < price) return Code("2");
 			q.U.Gold -= price;
 			foreach (Hero h in res) q.U.Heroes.Remove(h);
-			target.Char = Tables.Int(next, 0);
+			target.Char = next.Key;
 			q.U.Album.Add(target.Char);
 			return Ok("", target.Uid, target.Char, q.U.Gold, target.Grade);
 		});
@@ -238,16 +251,21 @@ public sealed partial class GameServer
 			q.U.Slots++;
 			return Ok("", q.U.Gold, q.U.Slots);
 		});
-		// Lock (isLock 1 locked, 0 free) and storehouse (isLock 2 in, 1 back to the inn) share the hero's state.
-		Register("setcharlock", q => HeroState(q, q.I("isLock")));
-		Register("setcharstore", q => HeroState(q, q.I("isLock") == 2 ? 2 : 0));
+		// Lock (isLock 1 locked, 0 free) and storehouse (isLock 2 in, 1 back to the inn, locked) share the hero's state, as the
+		// client keeps it in CharInvenData.byState.
+		Register("setcharlock", q => HeroState(q, 0, 1));
+		Register("setcharstore", q => HeroState(q, 1, 2));
 		Register("skilllevelup", q =>
 		{
+			// LevelUpValue skill levels for the NEED_GOLD of their SLU rows (SK_LEVEL from the hero's skill level up), as
+			// SkillLevelUpSlot prices them; none past the sheet's last level.
 			Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
-			long price = Math.Max(0, q.L("NeedPrice"));
-			if (h == null || q.U.Gold < price) return "0\n";
+			int n = q.I("LevelUpValue");
+			if (h == null || n <= 0 || h.SkillPt + n > m_Tables.Keys("SLU").DefaultIfEmpty(-1).Max() + 1) return "0\n";
+			long price = m_Tables.Rows("SLU").Where(r => r.Key >= h.SkillPt && r.Key < h.SkillPt + n).Sum(r => (long)r.Int("NEED_GOLD", 0));
+			if (q.U.Gold < price) return "0\n";
 			q.U.Gold -= price;
-			h.SkillPt += Math.Max(1, q.I("LevelUpValue"));
+			h.SkillPt += n;
 			return Ok("", h.Uid, h.SkillPt, q.U.Gold);
 		});
 		Register("passiveopen", q =>
@@ -256,7 +274,7 @@ public sealed partial class GameServer
 			const int price = 100;
 			if (h == null || h.Passive != -1 || q.U.Jewel < price) return "0\n";
 			q.U.Jewel -= price;
-			List<int> passives = m_Tables.Indices("PSV");
+			List<int> passives = m_Tables.Keys("PSV");
 			h.Passive = passives.Count > 0 ? passives[Rand(0, passives.Count)] : 0;
 			return Ok("", h.Uid, h.Passive, q.U.Jewel);
 		});
@@ -280,20 +298,23 @@ public sealed partial class GameServer
 		Register("enchantoptionchar", q => EnchantOption(q, false));
 		Register("rubyenchantoptionchar", q => EnchantOption(q, true));
 
-		// Summons: a running summon (grade, start time) ends in a random hero of that grade.
+		// Summons. A summon stone tier (an SUT row other than the black feather: tiers 0-4) gives a hero of grade tier + 1. A
+		// normal summon arrives after the stone's SUMMON_SECOND (skipping costs half the seconds left plus one, in gold, as
+		// SummonManager.GetNeedGoldCnt); an instant one costs ACQUISITION / 2 + 1 gold, ten times that each in a summon-all,
+		// as SummonWindowManager prices them. The special summon (SpecialSummonWindow, grade 5) takes no stone: 100 jewels
+		// for a hero of grade 4 to 6. The hero roster holds HeroSlots heroes.
 		Register("startsummon", q =>
 		{
-			int grade = q.I("SummonGrade");
-			if (q.U.SummonGrade != -1 || q.U.Count(q.U.Stone, grade) <= 0) return Code("2");
-			q.U.Add(q.U.Stone, grade, -1);
-			q.U.SummonGrade = grade;
+			int tier = q.I("SummonGrade");
+			if (!IsStone(tier) || q.U.SummonGrade != -1 || RosterFull(q.U, 1) || q.U.Count(q.U.Stone, tier) <= 0) return Code("2");
+			q.U.Add(q.U.Stone, tier, -1);
+			q.U.SummonGrade = tier;
 			q.U.SummonTime = Now();
-			return Ok("", q.U.SummonTime, grade, Stones(q.U));
+			return Ok("", q.U.SummonTime, tier, Stones(q.U));
 		});
 		Register("skipsummon", q =>
 		{
-			long left = Math.Max(0, SummonSeconds(q.U.SummonGrade) - (Now() - q.U.SummonTime));
-			long price = left / 2 + 1;
+			long price = SummonLeft(q.U) / 2 + 1;
 			if (q.U.SummonGrade == -1 || q.U.Gold < price) return Code("2");
 			q.U.Gold -= price;
 			q.U.SummonTime = 0;
@@ -301,49 +322,62 @@ public sealed partial class GameServer
 		});
 		Register("summon", q =>
 		{
-			// The summon time is the stone's (SUT) and the game counts it down; the server only needs a summon running.
-			if (q.U.SummonGrade == -1) return Code("2");
-			Hero h = SummonHero(q.U, q.U.SummonGrade);
+			if (q.U.SummonGrade == -1 || SummonLeft(q.U) > 0) return Code("2");
+			Hero h = SummonHero(q.U, q.U.SummonGrade + 1);
 			q.U.SummonGrade = -1;
+			q.U.SummonTime = 0;
 			return Ok("", h.Char, h.Uid, h.Grade);
 		});
 		Register("instantsummon", q =>
 		{
-			int grade = q.I("SummonGrade");
-			long price = 10L * (grade + 1);
-			if (q.U.Count(q.U.Stone, grade) <= 0 || q.U.Jewel < price) return Code("2");
-			q.U.Add(q.U.Stone, grade, -1);
-			q.U.Jewel -= price;
-			Hero h = SummonHero(q.U, grade);
+			int tier = q.I("SummonGrade");
+			Hero h;
+			if (IsStone(tier))
+			{
+				if (RosterFull(q.U, 1) || q.U.Count(q.U.Stone, tier) <= 0 || q.U.Gold < InstantPrice(tier)) return Code("2");
+				q.U.Add(q.U.Stone, tier, -1);
+				q.U.Gold -= InstantPrice(tier);
+				h = SummonHero(q.U, tier + 1);
+			}
+			else
+			{
+				if (tier != SpecialSummon || RosterFull(q.U, 1) || q.U.Jewel < SpecialSummonPrice) return Code("2");
+				q.U.Jewel -= SpecialSummonPrice;
+				h = SummonHero(q.U, Rand(4, 7));
+			}
 			return Ok("", h.Char, h.Uid, h.Grade, q.U.Gold, Stones(q.U), q.U.Jewel);
 		});
 		Register("instantsummonall", q =>
 		{
-			int grade = q.I("SummonGrade"), count = q.I("SummonCnt");
-			long price = 10L * (grade + 1) * count;
-			if (count <= 0 || q.U.Count(q.U.Stone, grade) < count || q.U.Jewel < price) return Code("2");
-			q.U.Add(q.U.Stone, grade, -count);
-			q.U.Jewel -= price;
-			List<Hero> got = Enumerable.Range(0, count).Select(_ => SummonHero(q.U, grade)).ToList();
+			int tier = q.I("SummonGrade"), count = q.I("SummonCnt");
+			long price = InstantPrice(tier) * 10L * count;
+			if (!IsStone(tier) || count <= 0 || RosterFull(q.U, count) || q.U.Count(q.U.Stone, tier) < count || q.U.Gold < price) return Code("2");
+			q.U.Add(q.U.Stone, tier, -count);
+			q.U.Gold -= price;
+			List<Hero> got = Enumerable.Range(0, count).Select(_ => SummonHero(q.U, tier + 1)).ToList();
 			return Recs("1", new[] { Rec("", q.U.Jewel, q.U.Gold, Stones(q.U)) }.Concat(got.Select(h => Rec(h.Char, h.Uid, h.Grade))));
 		});
 		Register("getlevelbonus", q =>
 		{
-			int index = q.I("LVBIndex");
-			int pos = m_Tables.Pos("LVB", index);
-			if (q.U.LevelBonus.Contains(index) || (m_Tables.Count("LVB") > 0 && pos < 0)) return Code("2");
-			q.U.LevelBonus.Add(index);
-			q.U.Jewel += 10 * (pos + 2);
-			return Ok("", -1, 0, 0, q.U.Jewel, PerRow("LVB", i => q.U.LevelBonus.Contains(i) ? 1 : 0));
+			// LVB rows by level: MODE_INDEX 0 gives GOLD rubies, 1-3 a ticket bundle, here a hero of that grade.
+			int level = q.I("LVBIndex");
+			Row row = m_Tables.Find("LVB", level);
+			if (q.U.LevelBonus.Contains(level) || m_Tables.Unknown("LVB", level)) return Code("2");
+			q.U.LevelBonus.Add(level);
+			int type = row == null ? 0 : row.Int("MODE_INDEX", 0);
+			Hero h = type == 0 ? null : SummonHero(q.U, type - 1);
+			if (type == 0) q.U.Jewel += row == null ? 10 : row.Int("GOLD", 10);
+			return Ok("", h == null ? -1 : h.Char, 0, 0, q.U.Jewel, PerRow("LVB", i => q.U.LevelBonus.Contains(i) ? 1 : 0));
 		});
 	}
 
-	string HeroState(Req q, int state)
+	string HeroState(Req q, int min, int max)
 	{
 		Hero h = q.U.Find(q.I("UniqueIndex"));
-		if (h == null) return "0\n";
+		int state = q.I("isLock");
+		if (h == null || state < min || state > max) return "0\n";
 		h.State = state;
-		return Ok("", h.Uid, q["isLock"]);
+		return Ok("", h.Uid, h.State);
 	}
 
 	string EnchantOption(Req q, bool ruby)
@@ -355,21 +389,21 @@ public sealed partial class GameServer
 		if (ruby) q.U.Jewel -= price; else q.U.Gold -= price;
 		foreach (Hero r in res) q.U.Heroes.Remove(r);
 		// Up to four buffs (BUF rows), each with a value of 1 to 10 percent.
-		List<int> buffs = m_Tables.Indices("BUF");
+		List<int> buffs = m_Tables.Keys("BUF");
 		int n = Rand(1, 5);
 		h.Buffs = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? -1 : buffs.Count > 0 ? buffs[Rand(0, buffs.Count)] : Rand(0, 10)));
 		h.BuffValues = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? 0 : Rand(1, 11)));
 		return Ok("", h.Uid, h.Buffs, h.BuffValues, ruby ? q.U.Jewel : q.U.Gold);
 	}
 
-	/// <summary>The heroes of a ','-list of unique indices; null if one is not the user's or locked.</summary>
+	/// <summary>The heroes of a ','-list of unique indices; null if one is not the user's, locked, in the storehouse or selected for battle.</summary>
 	static List<Hero> Resources(User u, string list)
 	{
 		List<Hero> heroes = new List<Hero>();
 		foreach (string s in list.Split(',').Where(s => s.Length > 0))
 		{
 			Hero h = int.TryParse(s, out int uid) ? u.Find(uid) : null;
-			if (h == null || h.State == 1 || heroes.Contains(h)) return null;
+			if (h == null || h.State != 0 || heroes.Contains(h) || u.SelectedChars.Split(',').Contains(s)) return null;
 			heroes.Add(h);
 		}
 		return heroes;
@@ -378,13 +412,52 @@ public sealed partial class GameServer
 	static int HeroSlots(User u) { return 200 + u.Slots; }
 	static int FreeSlots(User u) { return HeroSlots(u) - u.Heroes.Count; }
 	const int BlackFeather = 10;
-	static long SummonSeconds(int grade) { return 60L * (grade + 1); }
+	const int SpecialSummon = 5, SpecialSummonPrice = 100;
+	bool IsStone(int tier) { return tier >= 0 && tier != BlackFeather && (m_Tables.Count("SUT") == 0 ? tier < 5 : m_Tables.Find("SUT", tier) != null); }
+	int StoneValue(int tier, string column) { Row r = m_Tables.Find("SUT", tier); return r == null ? 0 : r.Int(column, 0); }
+	long InstantPrice(int tier) { return StoneValue(tier, "ACQUISITION") / 2 + 1; }
+	long SummonLeft(User u) { return u.SummonGrade == -1 ? 0 : Math.Max(0, StoneValue(u.SummonGrade, "SUMMON_SECOND") - (Now() - u.SummonTime)); }
+	static bool RosterFull(User u, int adding) { return u.Heroes.Count + adding > HeroSlots(u); }
 
+	/// <summary>A new hero of the grade: one of the heroes (CHT kind 0 of the four classes) whose default grade is no higher.</summary>
 	Hero SummonHero(User u, int grade)
 	{
-		List<int> pool = HeroPool();
-		return AddHero(u, pool[Rand(0, pool.Count)], grade + 1);
+		List<int> pool = m_Tables.Rows("CHT").Where(r => r.Int("BODY_INDEX") == 0 && r.Int("GROUP") <= 3 && r.Int("RARITY") <= grade).Select(r => r.Key).ToList();
+		if (pool.Count == 0) pool = HeroPool();
+		return AddHero(u, pool[Rand(0, pool.Count)], grade);
 	}
+
+	// Hero levels as CharacterManager reads the LVT sheet: a level starts once the MAX_EXP of every lower row is reached,
+	// and a grade's top level is grade * 10.
+	int LevelOf(int exp)
+	{
+		int level = 1, start = 0;
+		foreach (Row r in m_Tables.Rows("LVT"))
+		{
+			if (exp < start) break;
+			level = r.Key;
+			start += r.Int("MAX_EXP", 0);
+		}
+		return level;
+	}
+
+	/// <summary>The exp at which the grade's top level starts (CharacterManager.GetThisGardeMaxExp).</summary>
+	int GradeMaxExp(int grade)
+	{
+		int start = 0, result = 0;
+		foreach (Row r in m_Tables.Rows("LVT"))
+		{
+			result = start;
+			if (r.Key >= grade * 10) break;
+			start += r.Int("MAX_EXP", 0);
+		}
+		return result;
+	}
+
+	bool IsMaxLevel(Hero h) { return LevelOf(h.Exp) >= h.Grade * 10; }
+	int LevelRow(int level, string column) { Row r = m_Tables.Find("LVT", level); return r == null ? 0 : r.Int(column, 0); }
+	/// <summary>The LVT row a resource hero of the grade is valued by (CharEnchantWindow, SellCharWindow): (grade - 1) * 10 + 1, row 5 for grade 1.</summary>
+	static int ResourceRow(int grade) { int row = (grade - 1) * 10 + 1; return row == 1 ? 5 : row; }
 
 	/// <summary>Pet levels, one per pet category (0 = locked).</summary>
 	static string PetString(User u) { return Csv(Enumerable.Range(0, 14).Select(i => u.Count(u.PetLevel, i))); }
@@ -392,6 +465,6 @@ public sealed partial class GameServer
 	/// <summary>A hero as other players see it (friends, deck notices): CharacterManager.GetChar4Infos's layout.</summary>
 	static string HeroInfo(Hero h)
 	{
-		return h.Uid + "," + h.Char + "," + h.Exp + "," + h.Grade + "," + h.Buffs + "," + h.BuffValues + "," + Csv(h.Runes) + "," + h.Weapon + "," + h.Passive + ",-1|";
+		return h.Uid + "," + h.Char + "," + h.Exp + "," + h.Grade + "," + h.Buffs + "," + h.BuffValues + "," + Csv(h.Runes) + "," + h.Weapon + ",-1," + h.Passive + "|";
 	}
 }

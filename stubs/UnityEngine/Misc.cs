@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Screen, QualitySettings, Debug, LayerMask, Social, and the plain components (Camera, Renderer, ...).
+// Stand-in for the Unity engine: Application, Screen, QualitySettings, Debug, LayerMask, Social, and the plain components (Camera, Renderer, Animator, ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,14 +159,60 @@ namespace UnityEngine
 		public void Stop() { }
 	}
 
+	// Plays one state at a time (layer 0). A placeholder model has no controller asset: its states are the
+	// clips the host gives (Player.PlaceholderClips), matched by name. After the scripts' Update and
+	// coroutines the state's time moves on by deltaTime * speed, and each animation event whose time is
+	// passed is sent to the object (SendMessage); a looping clip starts over, another one stays at its end.
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
 		internal string m_state;
-		public void Play(string stateName) { m_state = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { m_state = stateName; }
-		public void Play(int stateNameHash, int layer, float normalizedTime) { m_state = stateNameHash.ToString(); }
-		public void CrossFade(string stateName, float transitionDuration) { m_state = stateName; }
+		internal float m_time;
+		internal bool m_started;	// the state's time 0 has been passed (its events at 0 have been sent)
+		internal int m_plays;		// counts Play calls: an event that plays another state ends the tick
+
+		public void Play(string stateName) { if (stateName != m_state) Play(stateName, 0, 0f); }
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			Clip clip = Player.FindClip(stateName);
+			m_state = stateName;
+			m_time = clip == null ? 0f : normalizedTime * clip.Length;
+			m_started = false;
+			m_plays++;
+		}
+		public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash.ToString(), layer, normalizedTime); }
+		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, 0, 0f); }
+
+		internal void Tick(float delta)
+		{
+			Clip clip = Player.FindClip(m_state);
+			if (clip == null || clip.Length <= 0f) return;
+			int plays = m_plays;
+			float to = m_time + delta * speed;
+			while (true)
+			{
+				float from = m_time, end = Math.Min(to, clip.Length);
+				bool first = !m_started;
+				m_started = true;
+				m_time = end;
+				foreach (AnimationEvent e in clip.Events)
+				{
+					if ((e.time > from || (first && e.time == from)) && e.time <= end)
+						gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+					if (m_destroyed || plays != m_plays || !gameObject.activeInHierarchy) return;
+				}
+				if (!clip.Loop || to < clip.Length) return;
+				to -= clip.Length;
+				m_time = 0f;
+				m_started = false;
+			}
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName = string.Empty;
 	}
 
 	public class AudioSource : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Object (names, Unity's null rule for destroyed objects, Destroy, Instantiate, FindObjectOfType).
+// Stand-in for the Unity engine: UnityEngine.Object (names, Unity's null rule for destroyed objects, Destroy, Instantiate, FindObjectOfType, FindObjectsOfType).
 using System;
 using UnityEngine.StandIn;
 
@@ -49,6 +49,19 @@ namespace UnityEngine
 					if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
 			}
 			return null;
+		}
+
+		// Every live component of the given type on active scene objects.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			System.Collections.Generic.List<Object> found = new System.Collections.Generic.List<Object>();
+			foreach (GameObject go in Player.s_objects)
+			{
+				if (go.m_destroyed || !go.activeInHierarchy) continue;
+				foreach (Component c in go.m_components)
+					if (!c.m_destroyed && type.IsInstanceOfType(c)) found.Add(c);
+			}
+			return found.ToArray();
 		}
 
 		internal Object ShallowCopy()

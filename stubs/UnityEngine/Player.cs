@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (frames, script lifecycle, messages, destroys, Instantiate, placeholders), driven by the host.
+// Stand-in for the Unity engine: the player loop (frames, script lifecycle, messages, animation, destroys, Instantiate, placeholders), driven by the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,14 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine.StandIn
 {
+	// One animation clip of a placeholder model: its length in seconds, whether it loops, its events in time order.
+	public sealed class Clip
+	{
+		public float Length;
+		public bool Loop;
+		public AnimationEvent[] Events = new AnimationEvent[0];
+	}
+
 	public static class Player
 	{
 		// ---- the host's API ----
@@ -27,7 +35,11 @@ namespace UnityEngine.StandIn
 		public static IList<Exception> Exceptions { get { return s_exceptions; } }
 		public static int PendingDownloads { get { return s_downloads.Count; } }
 
-		// One frame: time step, input, callbacks due, Start, FixedUpdate, Update, coroutines, LateUpdate,
+		// The animation clips a placeholder model's Animator plays, by state name (the model's controller asset
+		// is not here). The host gives them; Reset keeps them.
+		public static readonly Dictionary<string, Clip> PlaceholderClips = new Dictionary<string, Clip>();
+
+		// One frame: time step, input, callbacks due, Start, FixedUpdate, Update, coroutines, animators, LateUpdate,
 		// end-of-frame coroutines, OnApplicationQuit after Quit, then the destroys.
 		public static void RunFrame()
 		{
@@ -60,6 +72,8 @@ namespace UnityEngine.StandIn
 			foreach (MonoBehaviour mb in all)
 				if (Live(mb) && mb.m_started) Call(mb, "Update", null, false);
 			Coroutines.Resume(false);
+			foreach (Animator a in s_animators.ToArray())
+				if (!a.m_destroyed && a.m_enabled && a.m_gameObject.activeInHierarchy) a.Tick(Time.deltaTime);
 			foreach (MonoBehaviour mb in s_updaters.ToArray())
 				if (Live(mb) && mb.m_started) Call(mb, "LateUpdate", null, false);
 			s_inEndOfFrame = true;
@@ -85,6 +99,7 @@ namespace UnityEngine.StandIn
 			}
 			s_objects.Clear();
 			s_updaters.Clear();
+			s_animators.Clear();
 			s_destroy.Clear();
 			s_candidates.Clear();
 			s_candidateCache.Clear();
@@ -112,6 +127,7 @@ namespace UnityEngine.StandIn
 		internal static bool s_inEndOfFrame;
 		static readonly List<Exception> s_exceptions = new List<Exception>();
 		static readonly List<MonoBehaviour> s_updaters = new List<MonoBehaviour>();
+		static readonly List<Animator> s_animators = new List<Animator>();
 		static readonly List<Object> s_destroy = new List<Object>();
 		static readonly List<Component> s_candidates = new List<Component>();
 		static readonly Dictionary<Type, Component> s_candidateCache = new Dictionary<Type, Component>();
@@ -249,6 +265,12 @@ namespace UnityEngine.StandIn
 			else if (mb.m_enableCalled) { mb.m_enableCalled = false; Call(mb, "OnDisable", null, false); }
 		}
 
+		internal static Clip FindClip(string state)
+		{
+			Clip clip;
+			return state != null && PlaceholderClips.TryGetValue(state, out clip) ? clip : null;
+		}
+
 		// ---- components and placeholders ----
 
 		internal static bool CanAdd(Type type)
@@ -269,6 +291,7 @@ namespace UnityEngine.StandIn
 			if (mb != null && (Methods(type, "Start") != null || Methods(type, "Update") != null
 				|| Methods(type, "LateUpdate") != null || Methods(type, "FixedUpdate") != null))
 				s_updaters.Add(mb);
+			if (c is Animator) s_animators.Add((Animator)c);
 			return c;
 		}
 
@@ -392,6 +415,7 @@ namespace UnityEngine.StandIn
 			}
 			s_objects.RemoveAll(go => go.m_destroyed);
 			s_updaters.RemoveAll(mb => mb.m_destroyed);
+			s_animators.RemoveAll(a => a.m_destroyed);
 		}
 
 		static void DestroyNow(Object o)

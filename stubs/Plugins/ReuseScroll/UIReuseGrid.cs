@@ -1,6 +1,8 @@
 // Stand-in for the NGUI reuse-scroll add-on: a grid that keeps a list of row data and fills row objects
 // made from ItemPrefab with it (one row object per data item here, since nothing is drawn).
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public class UIReuseGrid : MonoBehaviour
@@ -60,6 +62,7 @@ public class UIReuseGrid : MonoBehaviour
 	{
 		while (mCells.Count <= i && i < mDatas.Count && ItemPrefab != null)
 		{
+			GiveRowScript();
 			mCells.Add(NGUITools.AddChild(gameObject, ItemPrefab));
 		}
 		if (i >= mCells.Count || mCells[i] == null) return;
@@ -72,5 +75,28 @@ public class UIReuseGrid : MonoBehaviour
 		go.SetActive(true);
 		UIReuseScrollViewCell[] cells = go.GetComponentsInChildren<UIReuseScrollViewCell>(true);
 		if (cells.Length > 0) cells[0].UpdateData(mDatas[i]);
+	}
+
+	// The scene's ItemPrefab carries its row script. A placeholder prefab carries none: it gets the row script that
+	// the script holding this grid names beside it (a field of a UIReuseScrollViewCell type, or an array or list of one).
+	void GiveRowScript()
+	{
+		if (ItemPrefab.GetComponentsInChildren<UIReuseScrollViewCell>(true).Length > 0) return;
+		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		foreach (UnityEngine.Object owner in FindObjectsOfType(typeof(MonoBehaviour)))
+		{
+			FieldInfo[] fields = owner.GetType().GetFields(all);
+			if (!Array.Exists(fields, delegate(FieldInfo f) { return f.FieldType == typeof(UIReuseGrid) && ReferenceEquals(f.GetValue(owner), this); }))
+				continue;
+			foreach (FieldInfo f in fields)
+			{
+				Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+				if (typeof(UIReuseScrollViewCell).IsAssignableFrom(t) && !t.IsAbstract)
+				{
+					ItemPrefab.AddComponent(t);
+					return;
+				}
+			}
+		}
 	}
 }

@@ -1,0 +1,301 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The farm, runes, materials and making, tickets and mining, the password chest and the shop, played from the
+/// lobby. A new commander starts with 3,000,000 gold, 1,000 rubies, 3 carrot seeds, 10 forest stones, 30 rune
+/// fragments, 10 raid tickets and 3 password chest keys.
+/// </summary>
+public class EconomyJobTests : GameTest
+{
+	const int CarrotSeed = 20, ForestStone = 88, RuneFragment = 108;
+
+	static long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
+	static long Rubies { get { return Main.st_UserData.m_JewelController.GetValue(); } }
+	static int Held(int mit) { return Main.st_GameTableManager.Find_MIT_Table(mit).m_iCount; }
+	static int RunesHeld { get { return Main.st_GameTableManager.m_RNT.Sum(r => r.m_iHoldCount); } }
+
+	/// <summary>A click on a list slot or plot: its prefab's button sends the message to it.</summary>
+	void ClickOn(Component target, string message)
+	{
+		target.SendMessage(message);
+		Host.Settle();
+	}
+
+	/// <summary>Whether the player was shown the text since Seen held mark lines.</summary>
+	bool ToldSince(int mark, string text)
+	{
+		return Seen.Skip(mark).Any(line => line.Contains(text));
+	}
+
+	static T Slot<T>(int gridId, Func<T, bool> which) where T : Component
+	{
+		return NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().First(which);
+	}
+
+	/// <summary>Drags a count slider to the step that the windows read as count (step k reads as k + 1).</summary>
+	static void SlideTo(UISlider slider, int count)
+	{
+		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
+	}
+
+	void ChooseCarrotSeed()
+	{
+		Host.Click(2504);
+		ClickOn(Slot<MaterialInvenSlot>(3406, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
+	}
+
+	/// <summary>Time passes for the server and for the game's own clock reference of what grows.</summary>
+	void PassTime(TimeSpan span, ref DateTime lastCheck)
+	{
+		Host.Server.PassTime(span);
+		lastCheck -= span;
+		Host.Frames(40);
+	}
+
+	[Fact]
+	public void APlantRipensOnTheServersClockAndIsHarvestedForGold()
+	{
+		EnterLobby("Farmer");
+		long gold = Gold;
+		Host.Click(6182);
+		ChooseCarrotSeed();
+		FarmSlot plot = NGUI_IDManager.FindInID<FarmSlot>(2510);
+
+		ClickOn(plot, "ClickSetPlantBtn");
+		Assert.Equal(2, Held(CarrotSeed));
+		Assert.Equal(0, plot.m_pCurFarmTable.INDEX);
+
+		ClickOn(plot, "ClickCompleteBtn");
+		Assert.Equal(gold, Gold);
+		Assert.NotNull(plot.m_pCurFarmTable);
+
+		PassTime(TimeSpan.FromMinutes(30), ref plot.m_LastCheckTime);
+		Assert.True(plot.m_CompleteBtnObj.activeSelf);
+		Assert.Equal("3200", plot.m_RewardGoldCntLabel.text);
+
+		ClickOn(plot, "ClickCompleteBtn");
+		Assert.Equal(gold + 3200, Gold);
+		Assert.Null(plot.m_pCurFarmTable);
+	}
+
+	[Fact]
+	public void PlantingNeedsAChosenSeedAndAStoppedPlantIsGone()
+	{
+		EnterLobby("Gardener");
+		Host.Click(6182);
+		FarmSlot plot = NGUI_IDManager.FindInID<FarmSlot>(2511);
+		int mark = Seen.Count;
+
+		ClickOn(plot, "ClickSetPlantBtn");
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(163)));
+		Assert.Null(plot.m_pCurFarmTable);
+
+		ChooseCarrotSeed();
+		ClickOn(plot, "ClickSetPlantBtn");
+		Assert.NotNull(plot.m_pCurFarmTable);
+		ClickOn(plot, "CancelBtn");
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Null(plot.m_pCurFarmTable);
+		Assert.Equal(2, Held(CarrotSeed));
+
+		PassTime(TimeSpan.FromMinutes(30), ref plot.m_LastCheckTime);
+		long gold = Gold;
+		ClickOn(plot, "ClickCompleteBtn");
+		Assert.Equal(gold, Gold);
+	}
+
+	[Fact]
+	public void RunesAreMadeFromFragmentsAndGoldOrFromRubies()
+	{
+		EnterLobby("Runesmith");
+		Host.Click(6191);
+		UISlider count = NGUI_IDManager.FindInID<UISlider>((int)NGUI_UIIDType.RuneMakeMakeCntSlider);
+
+		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
+		Assert.Equal(2000000, Gold);
+		Assert.Equal(20, Held(RuneFragment));
+		Assert.Equal(1, RunesHeld);
+
+		SlideTo(count, 2);
+		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>((int)NGUI_UIIDType.RuneMakeMakeCntLabel).text);
+		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
+		Assert.Equal(0, Gold);
+		Assert.Equal(0, Held(RuneFragment));
+		Assert.Equal(3, RunesHeld);
+		Assert.True(Main.st_RuneResultWindow.isClickShow);
+
+		Host.Click((int)NGUI_UIIDType.RuneMakePremiumButton);
+		Assert.Equal(900, Rubies);
+		Assert.Equal(5, RunesHeld);
+
+		int mark = Seen.Count;
+		SlideTo(count, 1);
+		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(205)));
+		Assert.Equal(5, RunesHeld);
+	}
+
+	[Fact]
+	public void ExtractingARuneGivesFragmentsForGoldAndMakingWantsTheGold()
+	{
+		EnterLobby("Breaker");
+		Host.Click(6191);
+		Host.Click((int)NGUI_UIIDType.RuneMakePremiumButton);
+		Assert.Equal(950, Rubies);
+
+		ClickOn(Slot<RuneExplainSlot>((int)NGUI_UIIDType.RuneMakeSlotGrid, s => s.m_pRuneTable != null), "OnClick");
+		Host.Click((int)UIID.ExtractRuneWindow.EXCUTE_BTN);
+		Assert.Equal(2000000, Gold);
+		Assert.Equal(31, Held(RuneFragment));
+		Assert.Equal(0, RunesHeld);
+
+		UISlider count = NGUI_IDManager.FindInID<UISlider>((int)NGUI_UIIDType.RuneMakeMakeCntSlider);
+		SlideTo(count, 3);
+		int mark = Seen.Count;
+		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(125)));
+		Assert.Equal(2000000, Gold);
+		Assert.Equal(31, Held(RuneFragment));
+		Assert.Equal(0, RunesHeld);
+	}
+
+	[Fact]
+	public void MaterialsAreRefinedIntoRubiesAndSoldForGold()
+	{
+		EnterLobby("Trader");
+		Host.Click(6115);
+		Assert.Equal("43 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
+
+		ClickOn(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == ForestStone), "ClickBtn");
+		Assert.True(Main.st_RefiningWindow.m_isVisible);
+		Assert.Equal("10,000", NGUI_IDManager.FindInID<UILabel>(3507).text);
+		Host.Click(3508);
+		Assert.Equal(0, Held(ForestStone));
+		Assert.Equal(2990000, Gold);
+		Assert.Equal(1010, Rubies);
+		Assert.True(Main.st_RefiningResultWindow.m_isVisible);
+
+		ClickOn(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
+		Assert.Equal("60", NGUI_IDManager.FindInID<UILabel>(3607).text);
+		Host.Click(3608);
+		Assert.Equal(0, Held(CarrotSeed));
+		Assert.Equal(2990060, Gold);
+		Assert.False(Main.st_SellMaterialWindow.m_bActivWindow);
+		Assert.Equal("30 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
+	}
+
+	[Fact]
+	public void TheMakingRoomTurnsStonesIntoSummonStonesWhileTheyLast()
+	{
+		EnterLobby("Maker");
+		int stones = Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt;
+		Host.Click(6104);
+		MakingItemSlot recipe = Slot<MakingItemSlot>(2707, s => s.m_pMIX.INDEX == 10);
+
+		ClickOn(recipe, "ClickBtn");
+		NGUI_IDManager.FindInID<UISlider>(2713).value = 1f;
+		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(2712).text);
+		Host.Click(2714);
+		Assert.Equal(0, Held(ForestStone));
+		Assert.Equal(2980000, Gold);
+		Assert.Equal(stones + 2, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
+		Assert.False(Main.st_MakingWindow.m_MakingPopUpWindow.m_isVisible);
+
+		ClickOn(recipe, "ClickBtn");
+		Assert.False(NGUI_IDManager.FindInID<UIButton>(2714).isEnabled);
+		Host.Click(2714);
+		Assert.Equal(2980000, Gold);
+		Assert.Equal(stones + 2, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
+	}
+
+	[Fact]
+	public void GoldBuysRaidTicketsAndTheMinesYieldOnTheServersClock()
+	{
+		EnterLobby("Miner");
+		long tickets = Main.st_UserData.m_RaidTicketController.GetValue();
+		// The lobby's ticket button opens the ticket maker (a scene button, no widget id).
+		Main.st_TicketMakerWindow.OpenWindow();
+		UISlider count = NGUI_IDManager.FindInID<UISlider>(6605);
+		SlideTo(count, 2);
+		int mark = Seen.Count;
+		Host.Click(6608);
+		Assert.Equal(2990000, Gold);
+		Assert.Equal(tickets + 2, Main.st_UserData.m_RaidTicketController.GetValue());
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(197), 2)));
+
+		Host.Click(15345);
+		Host.Click(15346);
+		Assert.Equal(tickets + 2, Main.st_UserData.m_RaidTicketController.GetValue());
+		mark = Seen.Count;
+		Host.Click(4603);
+		Assert.Equal(0, Main.st_UserData.m_KryptonController.GetValue());
+
+		Host.Server.PassTime(TimeSpan.FromHours(1));
+		Main.st_TicketMiningManager.m_LastCheckTime -= TimeSpan.FromHours(1);
+		Main.st_KriptoniteMiningManager.m_LastCheckTime -= TimeSpan.FromHours(1);
+		Host.Frames(40);
+		Assert.Equal("6", NGUI_IDManager.FindInID<UILabel>(4601).text);
+		Host.Click(15346);
+		Assert.Equal(tickets + 3, Main.st_UserData.m_RaidTicketController.GetValue());
+		Assert.Equal(4, Main.st_UserData.m_PasswordChestController.GetValue());
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(144)));
+		Host.Click(4603);
+		Assert.Equal(6, Main.st_UserData.m_KryptonController.GetValue());
+		Host.Frames(40);
+		Assert.Equal("0", NGUI_IDManager.FindInID<UILabel>(4601).text);
+	}
+
+	[Fact]
+	public void APasswordChestTakesAKeyAndCountsDownItsTries()
+	{
+		EnterLobby("Locksmith");
+		PWChestPlayWindow play = Main.st_PWChestPlayWindow;
+		for (int key = 3; key > 0; --key)
+		{
+			Host.Click(6118);
+			Host.Click(ID.PasswordChest_T_3_Btn);
+			Host.Click(ID.PasswordChest_Start_Btn);
+			Assert.Equal(key - 1, Main.st_UserData.m_PasswordChestController.GetValue());
+			Assert.True(play.m_isVisible);
+			Assert.Equal(2, play.m_LeftTryCnt);
+
+			Host.Click(4312);
+			Assert.Equal(1, play.m_LeftTryCnt);
+			int mark = Seen.Count;
+			NGUI_IDManager.FindInID<PasswardChestPlayingbtn>(4304).SendMessage("OnClick");
+			Host.Click(4312);
+			Assert.Equal(0, play.m_LeftTryCnt);
+			Assert.True(ToldSince(mark, ErrorList.GetErrorText(190)));
+			Assert.False(NGUI_IDManager.FindInID<UIButton>(4312).isEnabled);
+			Host.Click(4314);
+		}
+
+		int last = Seen.Count;
+		Host.Click(6118);
+		Host.Click(ID.PasswordChest_Start_Btn);
+		Assert.True(ToldSince(last, ErrorList.GetErrorText(139)));
+		Assert.False(play.m_isVisible);
+		Assert.Equal(0, Main.st_UserData.m_PasswordChestController.GetValue());
+	}
+
+	[Fact]
+	public void TheShopNeverGrantsAPaidItem()
+	{
+		EnterLobby("Shopper");
+		long gold = Gold, rubies = Rubies;
+		Host.Click(6108);
+		ClickOn(Slot<BuyGoldSlot>(17302, s => s.m_pSHT != null), "ClickBtn");
+		Assert.True(Main.st_ShopWindow.m_ShopBuyPopUpWindow.firstBuying);
+
+		int mark = Seen.Count;
+		Host.Click(17303);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(115)));
+		Assert.False(Main.st_ShopWindow.m_ShopBuyPopUpWindow.firstBuying);
+		Host.Frames(60);
+		Assert.Equal(gold, Gold);
+		Assert.Equal(rubies, Rubies);
+	}
+}

@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FriendsJobTests : GameTest
+{
+	const int FriendsBtn = 6106;
+	const int FriendGrid = 2206, SearchBtnOfFriends = 2202, RequestsBtnOfFriends = 2203;
+	const int SearchInput = 2402, SearchBtn = 2404, SearchGrid = 2406;
+	const int RequestGrid = 2302, RequestsClose = 2303, RequestsCount = 2304, DeclineAllBtn = 2305;
+
+	GameHost m_Other;
+
+	GameHost Now { get { return m_Other ?? Host; } }
+
+	/// <summary>Starts the game again on a fresh device against the same stand-in server.</summary>
+	void Restart()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		m_Other = new GameHost(Seen.Add);
+		m_Other.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+	}
+
+	/// <summary>Another player: logs in with a typed device id (the UDID login), names the commander and plays into the lobby.</summary>
+	void EnterLobbyAs(string udid, string nickname)
+	{
+		Restart();
+		Now.Click(1043);
+		Now.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
+		Now.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
+		Now.Click(1021);
+		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
+			Now.Command("tap");
+		Now.Type((int)install_window_id.IP_NICKNAME, nickname);
+		Now.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
+		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
+		{
+			Now.Frames(60);
+			Now.Command("tap");
+		}
+		for (int i = 0; i < 5; ++i)
+			Now.Command("tap");
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+	}
+
+	/// <summary>The first player (this machine's guest) comes back to the lobby.</summary>
+	void BackAsGuest()
+	{
+		Restart();
+		LogInAsGuest();
+		for (int i = 0; i < 20 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
+			Now.Command("tap");
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+	}
+
+	/// <summary>The rows a list shows: the active slots under its grid.</summary>
+	static List<FriendListSlot> Rows(int gridId)
+	{
+		Transform grid = NGUI_IDManager.FindInID<UIGrid>(gridId).transform;
+		List<FriendListSlot> rows = new List<FriendListSlot>();
+		for (int i = 0; i < grid.childCount; ++i)
+		{
+			FriendListSlot slot = grid.GetChild(i).GetComponent<FriendListSlot>();
+			if (slot != null && slot.gameObject.activeSelf)
+				rows.Add(slot);
+		}
+		return rows;
+	}
+
+	static string[] Names(int gridId)
+	{
+		return Rows(gridId).Select(r => r.m_FriendNameLabel.text).ToArray();
+	}
+
+	/// <summary>A button on a list row (the row's prefab sends it to its FriendListSlot).</summary>
+	void ClickRow(int gridId, string nick, string button)
+	{
+		Rows(gridId).Single(r => r.m_FriendNameLabel.text == nick).SendMessage(button);
+		Now.Settle();
+	}
+
+	static string[] FriendIds()
+	{
+		return Main.st_FriendManager.m_FriendList.Select(f => f.UserID).ToArray();
+	}
+
+	[Fact]
+	public void APlayerAsksAnotherAcceptsAndTheFriendshipIsRemovedOnBothSides()
+	{
+		EnterLobby("Alice");
+		string alice = Main.st_UserData.m_UserInfo.m_UserID;
+		EnterLobbyAs("bob-device", "Bob");
+		int bobHero = Main.st_CharacterManager.GetCharacter(0).charIndex;
+
+		// Bob leaves a message on his own row, finds Alice and asks her.
+		Now.Click(FriendsBtn);
+		Assert.True(Main.st_FriendListWindow.m_isVisible);
+		Assert.Equal(new[] { "Bob" }, Names(FriendGrid));
+		ClickRow(FriendGrid, "Bob", "ClickMessageEdit");
+		Now.Type(17442, "hello there");
+		Now.Click(17443);
+		Assert.False(Main.st_ChangeFriendMessageWindow.m_isVisible);
+		Now.Click(SearchBtnOfFriends);
+		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
+		Now.Type(SearchInput, "ali");
+		Now.Click(SearchBtn);
+		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
+		ClickRow(SearchGrid, "Alice", "ClickRequestFriendBtn");
+		Assert.Empty(Names(SearchGrid));
+		Assert.Empty(Main.st_FriendManager.m_FriendList);
+
+		// Alice sees the request and accepts it.
+		BackAsGuest();
+		Now.Click(FriendsBtn);
+		Now.Click(RequestsBtnOfFriends);
+		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
+		Assert.Equal("1 / 50", NGUI_IDManager.FindInID<UILabel>(RequestsCount).text);
+		ClickRow(RequestGrid, "Bob", "ClickAddFriendBtn");
+		Assert.Empty(Names(RequestGrid));
+		Assert.Empty(Main.st_OtherFriendManager.m_OtherFriendList);
+		Now.Click(RequestsClose);
+
+		// Bob's row on Alice's list: his message and his leader in the first hero place.
+		Assert.Equal(new[] { "Alice", "Bob" }, Names(FriendGrid));
+		Assert.Equal("1 / 30", NGUI_IDManager.FindInID<UILabel>(2211).text);
+		FriendListSlot bobRow = Rows(FriendGrid)[1];
+		Assert.Equal("hello there", bobRow.m_MessageLabel.text);
+		Assert.False(bobRow.m_MessageEditObjRoot.activeSelf);
+		Assert.True(bobRow.m_FriendOutObjRoot.activeSelf);
+		Assert.Equal(bobHero, (int)bobRow.m_FriendMasterCharSlot[0].m_charInvenData.charIndex);
+		Assert.True(Rows(FriendGrid)[0].m_MessageEditObjRoot.activeSelf);
+
+		// Bob has Alice too; he removes her after confirming.
+		EnterLobbyAs("bob-device", "Bob");
+		Now.Click(FriendsBtn);
+		Assert.Equal(new[] { alice }, FriendIds());
+		Assert.Equal(new[] { "Bob", "Alice" }, Names(FriendGrid));
+		ClickRow(FriendGrid, "Alice", "ClickAbandonBtn");
+		Assert.Equal(new[] { alice }, FriendIds());
+		Now.Click(ID.BTN_YES_NO_YES);
+		Assert.Empty(Main.st_FriendManager.m_FriendList);
+		Assert.Equal(new[] { "Bob" }, Names(FriendGrid));
+
+		BackAsGuest();
+		Now.Click(FriendsBtn);
+		Assert.Empty(Main.st_FriendManager.m_FriendList);
+	}
+
+	[Fact]
+	public void TheSearchLeavesOutFriendsAndAsksOnlyOnce()
+	{
+		EnterLobby("Alice");
+		EnterLobbyAs("carol-device", "Carol");
+		EnterLobbyAs("bob-device", "Bob");
+		Now.Click(FriendsBtn);
+		Now.Click(SearchBtnOfFriends);
+		Assert.Equal(new[] { "Alice", "Carol" }, Names(SearchGrid).OrderBy(n => n).ToArray());
+
+		// An empty name sends nothing; a name nobody has empties the list.
+		Now.Type(SearchInput, string.Empty);
+		Now.Click(SearchBtn);
+		Assert.Equal(2, Names(SearchGrid).Length);
+		Now.Type(SearchInput, "zed");
+		Now.Click(SearchBtn);
+		Assert.Empty(Names(SearchGrid));
+
+		// Asking Carol twice: her requests hold Bob once.
+		Now.Type(SearchInput, "carol");
+		Now.Click(SearchBtn);
+		ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
+		Now.Type(SearchInput, "carol");
+		Now.Click(SearchBtn);
+		ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
+
+		EnterLobbyAs("carol-device", "Carol");
+		Now.Click(FriendsBtn);
+		Now.Click(RequestsBtnOfFriends);
+		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
+		ClickRow(RequestGrid, "Bob", "ClickAddFriendBtn");
+		Now.Click(RequestsClose);
+
+		// A friend is neither recommended nor found by name.
+		Now.Click(SearchBtnOfFriends);
+		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
+		Now.Type(SearchInput, "bob");
+		Now.Click(SearchBtn);
+		Assert.Empty(Names(SearchGrid));
+	}
+
+	[Fact]
+	public void DecliningAllRequestsEmptiesThemAndNeedsOne()
+	{
+		EnterLobby("Alice");
+		Now.Click(FriendsBtn);
+		Now.Click(RequestsBtnOfFriends);
+		Seen.Clear();
+		Now.Click(DeclineAllBtn);
+		Assert.Contains("label 16500: " + ErrorList.GetErrorText(187), Seen);
+
+		EnterLobbyAs("bob-device", "Bob");
+		Now.Click(FriendsBtn);
+		Now.Click(SearchBtnOfFriends);
+		ClickRow(SearchGrid, "Alice", "ClickRequestFriendBtn");
+
+		BackAsGuest();
+		Now.Click(FriendsBtn);
+		Now.Click(RequestsBtnOfFriends);
+		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
+		Now.Click(DeclineAllBtn);
+		Assert.Empty(Names(RequestGrid));
+		Assert.Equal("0 / 50", NGUI_IDManager.FindInID<UILabel>(RequestsCount).text);
+		Assert.Empty(Main.st_FriendManager.m_FriendList);
+
+		// Declined for good: the server no longer holds the request.
+		BackAsGuest();
+		Now.Click(FriendsBtn);
+		Now.Click(RequestsBtnOfFriends);
+		Assert.Empty(Main.st_OtherFriendManager.m_OtherFriendList);
+	}
+
+	/// <summary>The notes of the first hero in the lobby: its card, then the card's notes button.</summary>
+	void OpenHeroNotes()
+	{
+		NGUI_IDManager.FindInID<LobbyCharSlot>(6170).SendMessage("ClickShowInfo");
+		Now.Settle();
+		NGUI_IDManager.FindInID<CharCardInfoSlot>(9401).SendMessage("ClickCharNoticeBtn");
+		Now.Settle();
+		Assert.True(Main.st_CharNoticeWindow.m_isVisible);
+	}
+
+	static List<GameObject> Cells(int gridId)
+	{
+		return NGUI_IDManager.FindInID<UIReuseGrid>(gridId).CacheObjList.Where(g => g.activeSelf).ToList();
+	}
+
+	[Fact]
+	public void HeroNotesAreKeptPerHeroAndLikedOncePerPlayer()
+	{
+		EnterLobby("Alice");
+		OpenHeroNotes();
+		Now.Type(17424, string.Empty);
+		Now.Click(17425);
+		Assert.Empty(Main.st_CharNoticeWindow.m_CharNoticeDataList);
+		Now.Type(17424, "tanks well");
+		Now.Click(17425);
+		CharNoticeLine note = Cells(17423).Single().GetComponent<CharNoticeLine>();
+		Assert.Equal("tanks well", note.NickNameLabel.text);
+		Assert.Equal("BR. " + Main.st_UserData.m_UserInfo.m_iBattlePower.ToString("N0"), note.BraveLabel.text);
+		Now.Click(17421);
+
+		// The deck board keeps its own notes, and posting a deck there takes a level 100 leader.
+		Now.Click(6103);
+		Now.Click(9841);
+		Assert.True(Main.st_DeckNoticeWindow.m_isVisible);
+		Assert.Empty(Main.st_DeckNoticeWindow.m_DeckNoticeDataList);
+		Now.Click(13704);
+		Now.Click(9842);
+		Seen.Clear();
+		Now.Type(13805, "my deck");
+		Now.Click(13806);
+		Assert.Contains("label 16500: 100렙만 가능", Seen);
+		Now.Click(9841);
+		Assert.Empty(Main.st_DeckNoticeWindow.m_DeckNoticeDataList);
+
+		// Bob's first hero is the same hero: he sees Alice's note and likes it once.
+		EnterLobbyAs("bob-device", "Bob");
+		OpenHeroNotes();
+		note = Cells(17423).Single().GetComponent<CharNoticeLine>();
+		Assert.Equal("tanks well", note.NickNameLabel.text);
+		Assert.Equal("0", note.HaveLabel.text);
+		note.SendMessage("ClickLikeBtn");
+		Now.Settle();
+		Assert.Equal("1", note.HaveLabel.text);
+		Assert.Equal(1, note.m_Data.m_bFavorite);
+		note.SendMessage("ClickLikeBtn");
+		Now.Settle();
+		Now.Click(17421);
+		OpenHeroNotes();
+		Assert.Equal(1, Main.st_CharNoticeWindow.m_CharNoticeDataList.Single().m_iFavoriteCount);
+	}
+}

@@ -1,0 +1,353 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HeroJobTests : GameTest
+{
+	const int Portal = 6101, Inn = 6103, SpecialSummon = 6188;
+	const int InnGrid = 9806, InnSellHero = 9826;
+	const int EnchantGrid = 2906, EnchantPrice = 2933, EnchantGo = 2934;
+	const int SellGrid = 1506, SellPrice = 1533, SellGo = 1534;
+
+	static long Gold { get { return Main.st_UserData.m_GoldController.m_iValue; } }
+	static long Jewel { get { return Main.st_UserData.m_JewelController.m_iValue; } }
+	static int Stones(int tier) { return Main.st_GameTableManager.Find_SUT_Table(tier).m_iCount; }
+	static CharInvenData Hero(int uid) { return Main.st_CharacterManager.FindInvenChar(uid); }
+	static int HeroCount { get { return Main.st_CharacterManager.m_CharInven.Count; } }
+	static CharCardInfoSlot Card { get { return Main.st_INNWindowManager.m_CharCardInfoSlot; } }
+	static int Label(int id) { return int.Parse(NGUI_IDManager.FindInID<UILabel>(id).text.Replace(",", "")); }
+
+	/// <summary>What a prefab's own button sends: a message to the script on that object (hero cards, the card's buttons).</summary>
+	void Press(Component target, string message)
+	{
+		target.gameObject.SendMessage(message, null, SendMessageOptions.RequireReceiver);
+		Host.Settle();
+	}
+
+	/// <summary>The shown hero rows of a window's list (the children of its grid), by unique index.</summary>
+	static InnCharListSlot[] Rows(int gridId)
+	{
+		return NGUI_IDManager.FindInID<Transform>(gridId).GetComponentsInChildren<InnCharListSlot>()
+			.Where(s => s.m_charInvenData != null).ToArray();
+	}
+
+	static int[] RowUids(int gridId) { return Rows(gridId).Select(s => (int)s.m_charInvenData.uniqueIndex).OrderBy(u => u).ToArray(); }
+
+	/// <summary>Taps the hero's card in a window's list.</summary>
+	void Pick(int gridId, int uid)
+	{
+		Press(Rows(gridId).First(s => (int)s.m_charInvenData.uniqueIndex == uid), "ClickChar");
+	}
+
+	/// <summary>The new heroes since the given count, newest last.</summary>
+	static CharInvenData[] NewHeroes(int before) { return Main.st_CharacterManager.m_CharInven.Skip(before).ToArray(); }
+
+	/// <summary>Spends the new commander's one summon stone on an instant summon; the new hero's unique index.</summary>
+	int InstantSummonFromTheStone()
+	{
+		int before = HeroCount;
+		Host.Click(Portal);
+		Host.Click((int)UI_OBJ_LIST.SUMMON_INSTANT_BUTTON);
+		Host.Click((int)UI_OBJ_LIST.SUMMON_CLOSE_BUTTON);
+		return (int)NewHeroes(before).Single().uniqueIndex;
+	}
+
+	/// <summary>Special summons (100 jewels each) and unlocks the heroes the auto lock locked; their unique indexes.</summary>
+	int[] SpecialSummons(int count)
+	{
+		int before = HeroCount;
+		Host.Click(SpecialSummon);
+		for (int i = 0; i < count; ++i)
+			Host.Click(1803);
+		Host.Click(1801);
+		int[] uids = NewHeroes(before).Select(h => (int)h.uniqueIndex).ToArray();
+		Host.Click(Inn);
+		foreach (int uid in uids.Where(u => (int)Hero(u).byState == 1))
+		{
+			Pick(InnGrid, uid);
+			Card.m_LockToggle.value = false;
+			Press(Card, "ClickLockBtn");
+		}
+		Host.Click(9802);
+		return uids;
+	}
+
+	/// <summary>From the inn: the target's card, its enchant window, the resources tapped, then the enchant button.</summary>
+	void Enchant(int target, params int[] resources)
+	{
+		Host.Click(Inn);
+		Pick(InnGrid, target);
+		Press(Card, "ClickEnchantBtn");
+		foreach (int uid in resources)
+			Pick(EnchantGrid, uid);
+		Host.Click(EnchantGo);
+	}
+
+	[Fact]
+	public void AStoneSummonArrivesWhenSkippedForGold()
+	{
+		EnterLobby("Summoner");
+		long gold = Gold;
+		int heroes = HeroCount;
+
+		Host.Click(Portal);
+		Assert.True(Main.st_SummonWindowManager.m_isVisible);
+		Host.Click((int)UI_OBJ_LIST.BUTTON_START_SUMMON);
+
+		Assert.Equal(SummonState.Summoning, Main.st_SummonManager.m_SummonState);
+		Assert.Equal(0, Stones(0));
+		Assert.InRange(Main.st_SummonManager.m_LeftSummonTime, 590, 600);
+
+		// The arrive button before the time is up: the server keeps the summon going.
+		Host.Click(6111);
+		Assert.Equal(heroes, HeroCount);
+		Assert.Equal(SummonState.Summoning, Main.st_SummonManager.m_SummonState);
+
+		Host.Click((int)UI_OBJ_LIST.MNG_SUMMON_SKIP_BUTTON);
+
+		Assert.InRange(gold - Gold, 296, 301);   // half the seconds left, plus one
+		Assert.Equal(heroes + 1, HeroCount);
+		CharInvenData hero = NewHeroes(heroes).Single();
+		Assert.Equal(1, (int)hero.grade);
+		Assert.Equal(0, (int)hero.exp);
+		Assert.Equal(SummonState.None, Main.st_SummonManager.m_SummonState);
+		Assert.True(Main.st_CharCardWindow.m_isVisible);
+	}
+
+	[Fact]
+	public void InstantSummonsSpendGoldAndAStoneAndNeedOne()
+	{
+		EnterLobby("Instant");
+		long gold = Gold;
+		int heroes = HeroCount;
+		Host.Click(Portal);
+
+		// One stone, so summon-all summons one hero at ten times the instant price (Wood Feather: 2 / 2 + 1 = 2).
+		Host.Click((int)UI_OBJ_LIST.SUMMON_INSTANT_ALL);
+
+		Assert.Equal(20, gold - Gold);
+		Assert.Equal(0, Stones(0));
+		Assert.True(Main.st_SummonAllResultWindow.m_isVisible);
+		CharInvenData hero = Assert.Single(Main.st_SummonAllResultWindow.m_SummonCharList);
+		Assert.Same(hero, NewHeroes(heroes).Single());
+
+		// No stone left: every summon button says so (a passing note) and nothing is spent.
+		gold = Gold;
+		foreach (int button in new[] { (int)UI_OBJ_LIST.SUMMON_INSTANT_BUTTON, (int)UI_OBJ_LIST.BUTTON_START_SUMMON, (int)UI_OBJ_LIST.SUMMON_INSTANT_ALL })
+		{
+			Seen.Clear();
+			Host.Click(button);
+			Assert.Contains(ErrorList.GetErrorText(122), string.Join("\n", Seen));
+		}
+		Assert.Equal(gold, Gold);
+		Assert.Equal(heroes + 1, HeroCount);
+		Assert.Equal(SummonState.None, Main.st_SummonManager.m_SummonState);
+	}
+
+	[Fact]
+	public void SpecialSummonsCostJewelsUntilTheyRunOut()
+	{
+		EnterLobby("Special");
+		Assert.Equal(1000, Jewel);
+		int heroes = HeroCount;
+
+		Host.Click(SpecialSummon);
+		for (int i = 0; i < 10; ++i)
+			Host.Click(1803);
+
+		Assert.Equal(0, Jewel);
+		CharInvenData[] got = NewHeroes(heroes);
+		Assert.Equal(10, got.Length);
+		Assert.All(got, h => Assert.InRange((int)h.grade, 4, 6));
+		// The auto lock option locks every hero of grade 5 and up.
+		Assert.All(got, h => Assert.Equal((int)h.grade >= 5 ? 1 : 0, (int)h.byState));
+
+		Seen.Clear();
+		Host.Click(1803);
+		Assert.Contains(ErrorList.GetErrorText(123), string.Join("\n", Seen));
+		Assert.Equal(heroes + 10, HeroCount);
+	}
+
+	[Fact]
+	public void EnchantingFeedsAResourceHeroForGold()
+	{
+		EnterLobby("Enchanter");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int resource = InstantSummonFromTheStone();
+		long gold = Gold;
+
+		Host.Click(Inn);
+		Pick(InnGrid, leader);
+		Press(Card, "ClickEnchantBtn");
+		Assert.True(Main.st_CharEnchantWindow.m_isVisible);
+		Assert.Equal(new[] { resource }, RowUids(EnchantGrid));   // the leader fights, so only the new hero is offered
+		Pick(EnchantGrid, resource);
+		Assert.Empty(RowUids(EnchantGrid));
+		Assert.Equal(300, Label(EnchantPrice));   // a grade 1 hero gives level 5's exp (LVT) and costs as much gold
+
+		Host.Click(EnchantGo);
+
+		Assert.Equal(300, (int)Hero(leader).exp);
+		Assert.Equal(3, Main.st_CharacterManager.GetLevel((int)Hero(leader).exp));
+		Assert.Equal(300, gold - Gold);
+		Assert.Null(Hero(resource));
+		Assert.True(Main.st_CharCardWindow.m_isVisible);
+	}
+
+	[Fact]
+	public void EnchantStopsAtTheGradesTopLevelWhereRubiesRaiseTheGrade()
+	{
+		EnterLobby("Topper");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int[] resources = SpecialSummons(2);
+		long gold = Gold;
+
+		Enchant(leader, resources);
+		Host.Click(2902);
+
+		// Two heroes of grade 4-6 give more than grade 1's 2,700 exp; the price is all they give.
+		Assert.Equal(2700, (int)Hero(leader).exp);
+		Assert.True(gold - Gold > 2700);
+		Assert.True(Main.st_CharacterManager.isMaxLevel(Hero(leader)));
+
+		Host.Click(Inn);
+		Pick(InnGrid, leader);
+		Seen.Clear();
+		Press(Card, "ClickEnchantBtn");
+		Assert.Contains(ErrorList.GetErrorText(102), string.Join("\n", Seen));
+		Assert.False(Main.st_CharEnchantWindow.m_isVisible);
+
+		long jewel = Jewel;
+		Press(Card, "ClickUpgradeBtn");
+		Assert.True(Main.st_CharUpGradeWindow.m_isOpen);
+		Assert.Equal(50, Label((int)install_window_id.LA_UPGRADE_USE_RUBY_TEXT));
+		Host.Click((int)install_window_id.IM_RUBY_UPGRADE);
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		Assert.Equal(2, (int)Hero(leader).grade);
+		Assert.Equal(50, jewel - Jewel);
+		Assert.False(Main.st_CharUpGradeWindow.m_isOpen);
+		Assert.False(Main.st_CharacterManager.isMaxLevel(Hero(leader)));
+	}
+
+	[Fact]
+	public void UpgradingTakesAMaxLevelHeroOfTheSameGradeAndGold()
+	{
+		EnterLobby("Upgrader");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int second = InstantSummonFromTheStone();
+		int[] resources = SpecialSummons(4);
+		Enchant(leader, resources[0], resources[1]);
+		Host.Click(2902);
+
+		// Only a hero of the same grade at its top level can be given.
+		Pick(InnGrid, leader);
+		Press(Card, "ClickUpgradeBtn");
+		Assert.True(Main.st_CharUpGradeWindow.m_isOpen);
+		Assert.Empty(RowUids((int)install_window_id.PA_GRID));
+		Host.Click((int)install_window_id.BT_CLOSE);
+
+		Enchant(second, resources[2], resources[3]);
+		Host.Click(2902);
+		Pick(InnGrid, leader);
+		Press(Card, "ClickUpgradeBtn");
+		Assert.Equal(new[] { second }, RowUids((int)install_window_id.PA_GRID));
+		Pick((int)install_window_id.PA_GRID, second);
+		Assert.Equal(1000, Label((int)install_window_id.LA_ENCHANT_COST_TEXT));   // NEED_GOLD of level 10 (LVT)
+		long gold = Gold;
+
+		Host.Click((int)install_window_id.BT_UPGRADE);
+
+		Assert.Equal(2, (int)Hero(leader).grade);
+		Assert.Equal(1000, gold - Gold);
+		Assert.Null(Hero(second));
+		Assert.False(Main.st_CharUpGradeWindow.m_isOpen);
+	}
+
+	[Fact]
+	public void SellingHeroesGivesGoldButNotForLockedOrFightingOnes()
+	{
+		EnterLobby("Seller");
+		int hero = InstantSummonFromTheStone();
+		Host.Click(Inn);
+		Pick(InnGrid, hero);
+		Card.m_LockToggle.value = true;
+		Press(Card, "ClickLockBtn");
+		Assert.Equal(1, (int)Hero(hero).byState);
+
+		Host.Click(InnSellHero);
+		Assert.True(Main.st_SellCharWindow.m_isVisible);
+		Assert.Empty(RowUids(SellGrid));   // the leader fights and the new hero is locked
+		Host.Click(1502);
+
+		Card.m_LockToggle.value = false;
+		Press(Card, "ClickLockBtn");
+		Assert.Equal(0, (int)Hero(hero).byState);
+		Host.Click(InnSellHero);
+		Pick(SellGrid, hero);
+		Assert.Equal(11180, Label(SellPrice));   // (NEED_GOLD of level 5 + exp / 4) ^ 1.5 = 500 ^ 1.5
+		long gold = Gold;
+		Seen.Clear();
+
+		Host.Click(SellGo);
+
+		Assert.Equal(11180, Gold - gold);
+		Assert.Null(Hero(hero));
+		Assert.Contains(string.Format(ErrorList.GetErrorText(140), 11180), string.Join("\n", Seen));
+		Assert.Empty(RowUids(SellGrid));
+	}
+
+	[Fact]
+	public void TheStorehouseTakesAHeroOutOfTheInnAndGivesItBackLocked()
+	{
+		EnterLobby("Keeper");
+		int hero = InstantSummonFromTheStone();
+		Host.Click(Inn);
+		Pick(InnGrid, hero);
+
+		Press(Card, "ClickGoStoreHouseBtn");
+
+		Assert.Equal(2, (int)Hero(hero).byState);
+		Assert.DoesNotContain(hero, RowUids(InnGrid));
+		Host.Click(9840);
+		Assert.True(Main.st_StoreHouseWindow.m_isVisible);
+		Assert.Equal(new[] { hero }, RowUids(11306));
+
+		Pick(11306, hero);
+		Press(NGUI_IDManager.FindInID<CharCardInfoSlot>(11309), "ClickGoInnBtn");
+
+		Assert.Equal(1, (int)Hero(hero).byState);
+		Assert.Empty(RowUids(11306));
+		Host.Click(11302);
+		Assert.Contains(hero, RowUids(InnGrid));
+	}
+
+	[Fact]
+	public void SkillLevelsCostTheirGoldUpToTheLastLevel()
+	{
+		EnterLobby("Skiller");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		Host.Click(Inn);
+		Pick(InnGrid, leader);
+		long gold = Gold;
+
+		Press(Card, "ClickSkillLevelUp1");
+		Assert.Equal(1, (int)Hero(leader).m_iSkillLevel);
+		Assert.Equal(1000, gold - Gold);   // SLU: level L costs (L + 1) * 1,000
+
+		Press(Card, "ClickSkillLevelUp10");
+		Assert.Equal(11, (int)Hero(leader).m_iSkillLevel);
+		Assert.Equal(1000 + 65000, gold - Gold);
+
+		// Nine levels are left in the sheet: the ten-level button buys those nine.
+		Press(Card, "ClickSkillLevelUp10");
+		Assert.Equal(20, (int)Hero(leader).m_iSkillLevel);
+		Assert.Equal(210000, gold - Gold);
+
+		Seen.Clear();
+		Press(Card, "ClickSkillLevelUp1");
+		Assert.Contains(ErrorList.GetErrorText(135), string.Join("\n", Seen));
+		Assert.Equal(20, (int)Hero(leader).m_iSkillLevel);
+		Assert.Equal(210000, gold - Gold);
+	}
+}
