@@ -23,7 +23,8 @@ public class InfinityDungeonBossData
 	public long total_gold;
 
 	public int m_iDBID { get { return m_StageId; } set { m_StageId = value; } }
-	public int Level { get { return m_StageId; } set { m_StageId = value; } }
+	// the bosses' level: RES_StartInfinityDungeon sets it (120, the level the team window shows) as a run starts
+	public int Level { get { return m_StageStartCnt; } set { m_StageStartCnt = value; } }
 	public int boss_kill_counter { get { return iBossCount; } set { iBossCount = value; } }
 }
 
@@ -481,6 +482,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 				info.m_PlayTime = 0;
 				
 				m_InfinityDungeonBossData.m_StageStartCnt = 120;
+				m_InfinityDungeonBossData.iBossCount = 0;
 				
 				Main.st_BattleManager.SetServerStageStartInfo(info);
 				

@@ -473,12 +473,27 @@ public class LobbyWindowManager : MonoBehaviour {
 		Main.st_ClanWindow.OpenWindow();
 	}
 	
+	/// <summary>
+	/// The PvP seats (button 6116).
+	/// </summary>
+	private void ClickPvP()
+	{
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_PvPWindow.OpenWindow();
+	}
+	
 	private void ClickPasswordChest()
 	{
 		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
 		Main.st_PasswordChestWindowManager.OpenWindow();
 	}
 	
+	
+	private void ClickDefenseTown()
+	{
+		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
+		Main.st_DefenseTownWindow.OpenWindow();
+	}
 	
 	private void ClickLogbridge()
 	{

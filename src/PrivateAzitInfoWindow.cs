@@ -185,7 +185,7 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 		postData.Add("AttackAzitIndex", m_pCurAZT != null ? m_pCurAZT.INDEX.ToString() : "-1");
 		postData.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_iClanIdx.ToString());
 		postData.Add("AttackPoint", startInfo.getCoin.ToString());
-		postData.Add("CurBossHP", Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP.ToString());
+		postData.Add("CurBossHP", Main.st_BattleManager.m_PrivateAzitBattleBoss.m_cStat.maxLimitHP.ToString());
 		yield return StartCoroutine(Send(postData, true));
 	}
 
@@ -294,12 +294,12 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 						}
 					}
 
-					if (Main.st_BattleManager.m_AzitBattleBoss != null)
+					if (Main.st_BattleManager.m_PrivateAzitBattleBoss != null)
 					{
-						if ((double)Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP >= curHP)
+						if ((double)Main.st_BattleManager.m_PrivateAzitBattleBoss.m_cStat.maxLimitHP >= curHP)
 						{
-							Main.st_BattleManager.m_AzitBattleBoss.m_cStat.maxLimitHP = (double)curHP;
-							Main.st_BattleManager.m_AzitBattleBoss.UpdateHPBarHeight();
+							Main.st_BattleManager.m_PrivateAzitBattleBoss.m_cStat.maxLimitHP = (double)curHP;
+							Main.st_BattleManager.m_PrivateAzitBattleBoss.UpdateHPBarHeight();
 						}
 					}
 				}

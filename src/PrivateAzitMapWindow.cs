@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The map of the clans' private azits (PrivateAzitIcon); choosing one opens its info window. It
 /// keeps the azit battle's state (0 registration, 1 battle) and the clan registered for it, which
-/// the icons show.
+/// the icons show. Icon n is widget 17582 + n, one per PAZ row.
 /// </summary>
 public class PrivateAzitMapWindow : MonoBehaviour
 {
@@ -16,6 +16,9 @@ public class PrivateAzitMapWindow : MonoBehaviour
 
 	PrivateAzitIcon m_Selected = null;
 
+	const int ICON_ID = 17582;
+	PrivateAzitIcon[] m_Icons = new PrivateAzitIcon[8];
+
 	public void InitGUI()
 	{
 		if (m_isInit)
@@ -24,6 +27,31 @@ public class PrivateAzitMapWindow : MonoBehaviour
 
 		m_MyPanelManager = NGUI_IDManager.FindInID<NGUI_MyPanelManager>(17580);
 		NGUI_IDManager.SetButtonEvent(17581, gameObject, "CloseWindow");
+
+		for (int i = 0; i < m_Icons.Length; i++)
+		{
+			m_Icons[i] = NGUI_IDManager.FindInID<PrivateAzitIcon>(ICON_ID + i);
+			NGUI_IDManager.SetButtonEvent(ICON_ID + i, m_Icons[i].gameObject, "ClickBtn");
+		}
+	}
+
+	/// <summary>
+	/// Shows one icon per PAZ row and hides the rest.
+	/// </summary>
+	public void OpenWindow()
+	{
+		for (int i = 0; i < m_Icons.Length; i++)
+		{
+			bool used = i < Main.st_GameTableManager.m_PAZ.Length && Main.st_GameTableManager.m_PAZ[i] != null;
+			m_Icons[i].gameObject.SetActive(used);
+			if (used)
+				m_Icons[i].SetData(Main.st_GameTableManager.m_PAZ[i]);
+		}
+
+		Main.st_googleAnalytics.LogScreen("AzitMap");
+		Main.st_LobbyWindowManager.ShowGoldPanel(false);
+		m_MyPanelManager.BringIn();
+		m_isVisible = true;
 	}
 
 	public void SetMapFocus(PrivateAzitIcon sel)
@@ -34,6 +62,7 @@ public class PrivateAzitMapWindow : MonoBehaviour
 
 	public void CloseWindow()
 	{
+		Main.st_LobbyWindowManager.ShowGoldPanel(true);
 		m_MyPanelManager.Dismiss();
 		m_isVisible = false;
 	}

@@ -29,16 +29,18 @@ public class StageStateTable
 	public int m_TowerKind;
 	public string stage_boss_img;
 	public int Exp;
+	// the stage id the server knows a special stage by (day dungeon 1001-1007, azit 1000); the table row keeps its INDEX
+	public int m_ServerStage;
 
 	public int StageIndex { get { return INDEX; } set { INDEX = value; } }
 	public int StageId { get { return INDEX; } set { INDEX = value; } }
-	public int stageID { get { return INDEX; } set { INDEX = value; } }
+	public int stageID { get { return m_ServerStage; } set { m_ServerStage = value; } }
 	public int m_StageIndex { get { return INDEX; } set { INDEX = value; } }
 	public int m_iStageIndex { get { return INDEX; } set { INDEX = value; } }
 	public int Index { get { return INDEX; } set { INDEX = value; } }
 	public int biw { get { return INDEX; } set { INDEX = value; } }
 	public int m_Daily_Dungeon { get { return INDEX; } set { INDEX = value; } }
-	public int curServerStage { get { return INDEX; } set { INDEX = value; } }
+	public int curServerStage { get { return m_ServerStage; } set { m_ServerStage = value; } }
 	public int m_nMapIndex { get { return INDEX; } set { INDEX = value; } }
 	public int World { get { return INDEX; } set { INDEX = value; } }
 	public int m_Stage { get { return INDEX; } set { INDEX = value; } }
@@ -85,7 +87,8 @@ public class StageStateTable
 	public int m_MonsterGroup { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
 	public int m_iMonsterGroupDBID { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
 	public int GroupNum { get { return WAVE_GROUP_INDEX[ARRAY_INDEX]; } set { WAVE_GROUP_INDEX[ARRAY_INDEX] = value; } }
-	public int AttackPoint { get { return MIN_ATK; } set { MIN_ATK = value; } }
+	// a test tower floor's monster level (TestTowerWindow gives it from the floor's row)
+	public int AttackPoint { get { return ELITE_STAGE; } set { ELITE_STAGE = value; } }
 	public List<string>[] StageStartDialog { get { return MONSTER_NAME; } set { MONSTER_NAME = value; } }
 	public List<string>[] StageEndDialog { get { return DROP_LV; } set { DROP_LV = value; } }
 	public int[] itemcode { get { return m_stmItemDrop; } set { m_stmItemDrop = value; } }

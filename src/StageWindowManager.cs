@@ -157,8 +157,13 @@ public class StageWindowManager : MonoBehaviour
 		UpdateBoostLabel();
 	}
 
+	/// <summary>
+	/// Opens the battle screen as a battle starts: every side's MP starts over (BattleMPManager.Reset,
+	/// from the deck and artifacts Stage has just set).
+	/// </summary>
 	public void OpenWindow()
 	{
+		Main.st_BattleMPManager.Reset();
 		m_MyPanel.BringIn();
 		m_isVisible = true;
 	}

@@ -10,14 +10,15 @@ public sealed partial class GameServer
 	sealed class Fight { public int Stage, Coin, Exp; public string Kind = ""; }
 
 	/// <summary>One attacker registered on an azit: a clan (guild azit, server battle) or a user (five-win battle).</summary>
-	sealed class Entry { public int Who, Server; public string Name, Leader; public long Hp, MaxHp; }
-	sealed class Siege { public int Owner = -1, OwnerServer = -1; public string OwnerName = ""; public readonly List<Entry> Entries = new List<Entry>(); }
+	sealed class Entry { public int Who, Server, Clan = -1, Members = 1; public string Name, Leader; public long Hp, MaxHp; }
+	sealed class Siege { public int Owner = -1, OwnerServer = -1; public long Taken; public string OwnerName = "", OwnerLeader = ""; public readonly List<Entry> Entries = new List<Entry>(); }
 
-	sealed class Record { public int Floor, ClearTime; public long TotalDamage, LastDamage; }
-	sealed class Bridge { public List<string> Rivals = new List<string>(); public int[] Dead = new int[5]; public int Attacks = 5, Gold; public long Start = Now(); }
+	sealed class Record { public int Floor; public long TotalDamage; }
+	sealed class Bridge { public List<string> Rivals = new List<string>(); public int[] Dead = new int[5]; public int Attacks = BridgeAttacks, Gold; public long Start; public bool Paid; }
 
 	readonly Dictionary<User, Fight> m_Fights = new Dictionary<User, Fight>();
 	readonly Dictionary<string, Siege> m_Sieges = new Dictionary<string, Siege>();   // "kind:azit"
+	long m_Takings;
 	readonly Dictionary<User, Record> m_Tower = new Dictionary<User, Record>(), m_Infinity = new Dictionary<User, Record>();
 	readonly Dictionary<User, Bridge> m_Bridges = new Dictionary<User, Bridge>();
 	readonly Dictionary<User, HashSet<int>> m_RaidClear = new Dictionary<User, HashSet<int>>();
@@ -26,10 +27,11 @@ public sealed partial class GameServer
 	readonly Seat[] m_Seats = Enumerable.Range(0, 5).Select(_ => new Seat()).ToArray();
 	readonly Dictionary<User, long> m_NextAttack = new Dictionary<User, long>();
 
-	/// <summary>Starts a fight: a new stage start count the end request must bring back.</summary>
-	Fight StartFight(User u, string kind, int stage)
+	/// <summary>Starts a fight: a new stage start count the end request must bring back (count: false for the
+	/// fights of the battle servers, which do not keep the user's start count).</summary>
+	Fight StartFight(User u, string kind, int stage, bool count = true)
 	{
-		u.StartCnt++;
+		if (count) u.StartCnt++;
 		return m_Fights[u] = new Fight { Kind = kind, Stage = stage, Coin = 100 + 10 * Math.Max(0, stage % 1000), Exp = 50 + 5 * Math.Max(0, stage % 1000) };
 	}
 
@@ -89,6 +91,7 @@ public sealed partial class GameServer
 			if (clear && Rand(0, 3) == 0) q.U.Add(q.U.Stone, 0, 1);
 			if (clear && eliteNormal) q.U.EliteStep = Math.Max(q.U.EliteStep, f.Stage);
 			else if (clear) q.U.ClearStep = Math.Max(q.U.ClearStep, f.Stage);
+			if (clear) CountDayQuests(q.U);
 			if (clear && elite) q.U.Add(q.U.EliteEnter, f.Stage / 10, 1);
 			return Ok("", q.U.Gold, before, eliteNormal ? q.U.EliteStep : q.U.ClearStep, Stones(q.U), 0, -1, 0, 0, 0, clear && Rand(0, 10) == 0 ? 5 : 0, -1, clear && elite ? 1 : 0);
 		});
@@ -102,11 +105,12 @@ public sealed partial class GameServer
 			return Ok("", wmt);
 		});
 
-		// Day dungeon: one raid ticket an entry.
+		// Day dungeon: 100 raid tickets an entry (DeckWindowManager's price). Its boss grows with the clears:
+		// [8] is the boss attack multiple.
 		Register("startdaydungeon", q =>
 		{
-			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
-			q.U.Ticket--;
+			if (q.U.Ticket < DayDungeonTickets || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			q.U.Ticket -= DayDungeonTickets;
 			Fight f = StartFight(q.U, "day", q.I("StageIndex"));
 			return Ok("", q.U.StartCnt, f.Stage, Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3))), f.Coin, f.Exp, q.U.Ticket, q.U.DayDungeonCnt, 1f + q.U.DayDungeonCnt / 2f, 0);
 		});
@@ -114,7 +118,21 @@ public sealed partial class GameServer
 		{
 			Fight f = EndFight(q, "day");
 			if (f == null) return Code("2");
-			if (q.I("isClear") == 1) { q.U.Gold += f.Coin; q.U.DayDungeonCnt++; q.U.Add(q.U.Stone, 0, 1); }
+			bool clear = q.I("isClear") == 1;
+			// As a stage: the coin and exp (a lost run: what was won before the loss), and the drop slots' materials as
+			// DayDungeonResultWindow books them (the stage's item codes, 0 in the table, and the top stone 97).
+			q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
+			int exp = clear ? f.Exp : Math.Min(f.Exp, Math.Max(0, q.I("ExpValue")));
+			foreach (string uid in q.U.SelectedChars.Split(','))
+			{
+				Hero h = int.TryParse(uid, out int v) ? q.U.Find(v) : null;
+				if (h != null) h.Exp = Math.Min(h.Exp + exp, GradeMaxExp(h.Grade));
+			}
+			List<int> drops = q.Ints("ItemDropCnt");
+			int[] codes = { 0, 0, 97 };
+			for (int i = 0; i < drops.Count && i < codes.Length; i++) q.U.Add(q.U.Mat, codes[i], Math.Min(drops[i], 5));
+			// A clear counts and gives the summon stone the result window shows (tier 4).
+			if (clear) { q.U.DayDungeonCnt++; q.U.Add(q.U.Stone, 4, 1); }
 			return Ok("", q.U.Gold, q.U.DayDungeonCnt, "", Stones(q.U), 0);
 		});
 
@@ -147,41 +165,53 @@ public sealed partial class GameServer
 			return Ok("", q.U.Jewel);
 		});
 
-		// Test tower: 10 jewels an entry; the floor reached is the score.
+		// Test tower: 100 jewels an entry for each floor of the best run (TestTowerWindow's price). A run climbs the TST
+		// floors; it ends when the player gives up (the revival window) or the last floor falls. Its score is the floors
+		// cleared; the floor it ends on (Code, a TST row) gives its rewards: rune fragments (CHALLENGE_ITEM_COUNT) and
+		// rubies (CLEAR_REWARD), and an enchant stone a floor cleared; the premium end costs 1,000 rubies and doubles them.
 		Register("starttesttower", q =>
 		{
-			if (q.U.Jewel < 10 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
-			q.U.Jewel -= 10;
+			int price = 100 * (Best(m_Tower, q.U).Floor + 1);
+			if (q.U.Jewel < price || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			q.U.Jewel -= price;
 			StartFight(q.U, "tower", 0);
 			return Ok("", q.U.StartCnt, q.U.Jewel);
 		});
 		Register("endtesttower", q =>
 		{
-			if (EndFight(q, "tower") == null) return Code("2");
-			int floor = Math.Max(0, q.I("AttackPoint"));
+			bool premium = q.I("PremiumRevival") == 1;
+			if ((premium && q.U.Jewel < 1000) || EndFight(q, "tower") == null) return Code("2");
+			int floor = Math.Max(0, Math.Min(q.I("AttackPoint"), Math.Max(1, m_Tables.Count("TST"))));
 			Record r = Best(m_Tower, q.U);
-			r.LastDamage = floor;
-			r.TotalDamage += floor;
 			r.Floor = Math.Max(r.Floor, floor);
-			// Rune fragments, jewels and enchant stones by the floor reached.
-			int stones = 5 * floor, jewels = floor, estones = floor;
+			r.TotalDamage += floor;
+			Row row = m_Tables.Find("TST", q.I("Code"));
+			int times = premium ? 2 : 1;
+			int stones = times * (row == null ? 0 : Math.Max(0, row.Int("CHALLENGE_ITEM_COUNT", 0)));
+			int jewels = times * (row == null ? 0 : Math.Max(0, row.Int("CLEAR_REWARD", 0)));
+			int estones = times * floor;
+			if (premium) q.U.Jewel -= 1000;
 			q.U.Add(q.U.Mat, RuneStone, stones);
 			q.U.Jewel += jewels;
 			q.U.EStone += estones;
-			return Ok("", q.U.StartCnt, floor, r.TotalDamage, q.U.Jewel, q.U.EStone, q.U.Gold, stones, jewels, estones);
+			return Ok("", q.U.StartCnt, RankOf(m_Tower, q.U, x => x.Floor), r.TotalDamage, q.U.Jewel, q.U.EStone, q.U.Gold, stones, jewels, estones);
 		});
+		// [0] best floor [1] floors climbed in all runs [2] the user's rank (0 unranked) [3] ranked players; then the
+		// players by best floor: name, level, best floor.
 		Register("testtowerranking", q =>
 		{
 			Record mine = Best(m_Tower, q.U);
-			return Recs("1", new[] { Rec(mine.Floor, mine.TotalDamage, mine.LastDamage, mine.Floor) }
-				.Concat(m_Tower.OrderByDescending(p => p.Value.Floor).Take(20).Select(p => Rec(p.Key.Nick, 1 + p.Key.ClearStep / 10, p.Value.Floor))));
+			List<KeyValuePair<User, Record>> ranked = Ranked(m_Tower, x => x.Floor);
+			return Recs("1", new[] { Rec(mine.Floor, mine.TotalDamage, RankOf(m_Tower, q.U, x => x.Floor), ranked.Count) }
+				.Concat(ranked.Take(20).Select(p => Rec(p.Key.Nick, 1 + p.Key.ClearStep / 10, p.Value.Floor))));
 		});
 
-		// Infinity dungeon: one raid ticket an entry; total damage ranks.
+		// Infinity dungeon: 100 raid tickets an entry for each boss step (DeckWindowManager's price; the step is the
+		// ranking's stage id, 0 here); the damage of all runs ranks.
 		Register("startinfinitydungeon", q =>
 		{
-			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("1");
-			q.U.Ticket--;
+			if (q.U.Ticket < InfinityTickets || q.I("StageStartCnt") != q.U.StartCnt) return Code("1");
+			q.U.Ticket -= InfinityTickets;
 			StartFight(q.U, "infinity", 0);
 			return Code("2", "", q.U.StartCnt, q.U.Ticket);
 		});
@@ -190,41 +220,45 @@ public sealed partial class GameServer
 			if (EndFight(q, "infinity") == null) return Code("1");
 			Record r = Best(m_Infinity, q.U);
 			r.TotalDamage += Math.Max(0, q.L("AttackPoint"));
-			r.ClearTime = q.I("PlayTime");
-			return Code("2", "", q.U.StartCnt, r.ClearTime, r.TotalDamage);
+			return Code("2", "", q.U.StartCnt, RankOf(m_Infinity, q.U, x => x.TotalDamage), r.TotalDamage);
 		});
+		// [0] boss step [1] the user's damage [2] its rank (0 unranked) [3] ranked players; then the players by damage.
 		Register("infinitydungeonranking", q =>
 		{
 			Record mine = Best(m_Infinity, q.U);
-			return Recs("2", new[] { Rec(0, mine.TotalDamage, mine.ClearTime, 1000000) }
-				.Concat(m_Infinity.OrderByDescending(p => p.Value.TotalDamage).Take(20).Select(p => Rec(p.Key.Id, p.Key.Nick, p.Value.TotalDamage))));
+			List<KeyValuePair<User, Record>> ranked = Ranked(m_Infinity, x => x.TotalDamage);
+			return Recs("2", new[] { Rec(0, mine.TotalDamage, RankOf(m_Infinity, q.U, x => x.TotalDamage), ranked.Count) }
+				.Concat(ranked.Take(20).Select(p => Rec(p.Key.Id, p.Key.Nick, p.Value.TotalDamage))));
 		});
 
-		// Log bridge: five rivals (other players' leaders) a week; each attack may down one.
+		// Log bridge: a challenge of an hour against five rivals (other players' leaders; stand-in rivals when there are
+		// fewer), seven attacks; each won attack downs a rival and adds 5,000 gold to the reward, which is paid once all
+		// five are down. No first-come rewards ([5] [6] 0).
 		Register("getlogbridgeinfo", q =>
 		{
 			Bridge b = BridgeOf(q.U);
 			List<User> rivals = b.Rivals.Select(Named).ToList();
-			return Recs("2", new[] { Rec((float)(Now() - b.Start), Csv(b.Rivals.Concat(Enumerable.Repeat("-", 5)).Take(5)), Csv(b.Dead), b.Attacks, b.Gold, 0, 0) }
+			return Recs("2", new[] { Rec((float)(Clock() - b.Start), Csv(b.Rivals), Csv(b.Dead), b.Attacks, b.Gold, 0, 0) }
 				.Concat(rivals.Where(u => u != null).Select(u =>
 				{
-					Hero h = u.Heroes.FirstOrDefault();
+					Hero h = Leader(u);
 					return Rec(u.Id, u.Nick, ClanOf(u) == null ? 0 : ClanOf(u).LegacyLevel, ClanName(u), 0, h == null ? -1 : h.Uid, h == null ? -1 : h.Char, u.Heroes.Count);
 				})));
 		});
+		// 100 rubies (LogbridgeWindow's price) give the seven attacks back.
 		Register("resetlogbridgeattackcnt", q =>
 		{
-			if (q.U.Jewel < 50) return Code("1");
-			q.U.Jewel -= 50;
-			BridgeOf(q.U).Attacks = 5;
-			return Code("2", "", q.U.Jewel, 5);
+			if (q.U.Jewel < 100) return Code("1");
+			q.U.Jewel -= 100;
+			BridgeOf(q.U).Attacks = BridgeAttacks;
+			return Code("2", "", q.U.Jewel, BridgeAttacks);
 		});
 		Register("getlogbridgereward", q =>
 		{
 			Bridge b = BridgeOf(q.U);
-			if (b.Gold <= 0) return Code("1");
+			if (b.Dead.Any(d => d == 0) || b.Paid) return Code("1");
 			q.U.Gold += b.Gold;
-			b.Gold = 0;
+			b.Paid = true;
 			return Code("2", "", q.U.Gold, 0, 0);
 		});
 		Register("startlogbridge", q =>
@@ -327,12 +361,19 @@ public sealed partial class GameServer
 		{
 			string kind = SiegeKind(q);
 			long now = Now();
-			string head = kind == "guild" ? Rec(0, q.U.ClanIdx, Time(now), Time(now + 3600), 0, 0)
-				: kind == "server" ? Rec(0, q.U.ClanIdx, Time(now), Time(now + 3600))
-				: Rec(0, q.U.Index, Time(now), Time(now + 3600), -1, -1, -1);
+			// Head: state 0 (registration and attacks open), the battle's number (always 1 here), its start and end;
+			// guild: the clan's points and rank; five-win: the server that took a zone last (-1 none), and the
+			// battle and zone the user is registered for (-1 -1 none).
+			KeyValuePair<int, Siege> mine = Sieges(kind).FirstOrDefault(p => p.Value.Entries.Any(e => e.Who == Attacker(q, kind)));
+			int lastWin = Sieges("5win").Where(p => p.Value.Owner != -1).Select(p => p.Value.OwnerServer).DefaultIfEmpty(-1).Last();
+			string head = kind == "guild" ? Rec(0, 1, Time(now), Time(now + 3600), 0, 0)
+				: kind == "server" ? Rec(0, 1, Time(now), Time(now + 3600))
+				: Rec(0, 1, Time(now), Time(now + 3600), lastWin, mine.Value == null ? -1 : 1, mine.Value == null ? -1 : mine.Key);
+			// Per azit: guild the owner clan and its name; server whether the user's clan holds it, reward state and
+			// jewels; five-win the owner's server (-1 none), the owner (-1 none) and its name.
 			return Recs("1", new[] { head }.Concat(Sieges(kind).Select(p => kind == "guild" ? Rec(p.Key, p.Value.Owner, p.Value.OwnerName)
-				: kind == "server" ? Rec(p.Key, p.Value.Owner == q.U.ClanIdx && q.U.ClanIdx != -1 ? 1 : 0, 0, "0")
-				: Rec(p.Key, 0, p.Value.Owner == -1 ? 0 : 1, p.Value.OwnerName))));
+				: kind == "server" ? Rec(p.Key, p.Value.Owner == q.U.ClanIdx && q.U.ClanIdx != -1 && p.Value.OwnerServer == q.U.Server ? 1 : 0, 0, "0")
+				: Rec(p.Key, p.Value.OwnerServer, p.Value.Owner, p.Value.OwnerName))));
 		});
 		Register("getazitinfo", q =>
 		{
@@ -340,12 +381,12 @@ public sealed partial class GameServer
 			int azit = q.I("AzitIndex");
 			Siege s = SiegeOf(kind, azit);
 			long now = Now();
-			string head = kind == "guild" ? Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerName, s.Entries.Count, s.OwnerName)
+			string head = kind == "guild" ? Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerName, s.Entries.Count, s.OwnerLeader)
 				: kind == "server" ? Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerServer, s.OwnerName, s.Entries.Count, "")
-				: Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerServer, "", 1, "");
+				: Rec(azit, 0, Time(now), Time(now + 3600), s.Owner, s.OwnerServer, m_Tables.Find("SFB", azit) == null ? "" : m_Tables.Find("SFB", azit).Str("ZONE_NAME"), 1, "");
 			return Recs("1", new[] { head }.Concat(s.Entries.Select((e, i) => kind == "guild" ? Rec(e.Who, e.Name, e.Leader, i, azit, 1, e.Hp, e.MaxHp, 1)
-				: kind == "server" ? Rec(i, e.Who, e.Name, e.Leader, 0, 0, 1, e.Hp, e.MaxHp, e.Server, e.Server)
-				: Rec(e.Who, -1, e.Name, e.Hp, e.MaxHp, e.Server))));
+				: kind == "server" ? Rec(i, e.Who, e.Name, e.Leader, 0, 0, e.Members, e.Hp, e.MaxHp, e.Server + 1, e.Server)
+				: Rec(e.Who, e.Clan, e.Name, e.Hp, e.MaxHp, e.Server))));
 		});
 		Register("regazitattack", q =>
 		{
@@ -353,9 +394,11 @@ public sealed partial class GameServer
 			int who = Attacker(q, kind);
 			if (who == -1) return Code("2");
 			if (Sieges(kind).Any(p => p.Value.Entries.Any(e => e.Who == who))) return Code("3");
-			if (kind == "guild") { if (q.U.Gold < 10000) return Code("4"); q.U.Gold -= 10000; }
 			int azit = q.I("AttackAzitIndex");
-			SiegeOf(kind, azit).Entries.Add(new Entry { Who = who, Name = kind == "5win" ? q.U.Nick : ClanName(q.U), Leader = q.U.Nick, Hp = 1000000L * (azit + 1), MaxHp = 1000000L * (azit + 1), Server = q.U.Server });
+			if (kind == "guild") { long price = AzitLevel(azit).Int("NEED_GOLD", 10000); if (q.U.Gold < price) return Code("4"); q.U.Gold -= price; }
+			Clan clan = ClanOf(q.U);
+			SiegeOf(kind, azit).Entries.Add(new Entry { Who = who, Name = kind == "5win" ? q.U.Nick : ClanName(q.U), Leader = q.U.Nick, Hp = 1000000L * (azit + 1), MaxHp = 1000000L * (azit + 1),
+				Server = q.U.Server, Clan = q.U.ClanIdx, Members = clan == null ? 1 : clan.Members.Count });
 			return Ok("", q.U.Gold);
 		});
 		Register("startazit", q =>
@@ -366,8 +409,8 @@ public sealed partial class GameServer
 			Entry e = SiegeOf(kind, azit).Entries.FirstOrDefault(x => x.Who == Attacker(q, kind));
 			if (e == null) return Code(SiegeOf(kind, azit).Owner != -1 ? "3" : "2");
 			if (q.I("StageStartCnt") != q.U.StartCnt) return Code("5");
-			if (kind == "guild") { if (q.U.Gold < 1000) return Code("6"); q.U.Gold -= 1000; }
-			StartFight(q.U, "azit:" + kind + ":" + azit, azit);
+			if (kind == "guild") { long price = AzitLevel(azit).Int("MAX_EXP", 100) * 10L; if (q.U.Gold < price) return Code("6"); q.U.Gold -= price; }
+			StartFight(q.U, "azit:" + kind + ":" + azit, azit, kind == "guild");
 			return kind == "guild" ? Ok("", q.U.StartCnt, q.U.Gold, e.Hp) : Ok("", e.Hp);
 		});
 		Register("reportreducehp", q =>
@@ -390,24 +433,54 @@ public sealed partial class GameServer
 			Siege s = SiegeOf(kind, f.Stage);
 			Entry e = s.Entries.FirstOrDefault(y => y.Who == Attacker(q, kind));
 			if (e == null) return Code("5");
+			// The damage of the whole fight; the boss HP the game saw at its end (what the reports left
+			// of it, less the last hits) may only lower what is left.
 			long point = Math.Max(0, q.L("AttackPoint"));
-			e.Hp = Math.Max(0, Math.Min(e.Hp - point, q.Has("CurBossHP") ? q.L("CurBossHP") : e.Hp));
+			e.Hp = Math.Max(0, Math.Min(e.Hp - point, q.Has("CurBossHP") ? (long)Math.Ceiling(q.F("CurBossHP")) : e.Hp));
 			bool won = e.Hp == 0;
-			if (won) { s.Owner = e.Who; s.OwnerName = e.Name; s.OwnerServer = e.Server; s.Entries.Remove(e); }
-			long coin = won ? 10000 : point / 100;
-			q.U.Gold += coin;
-			return kind == "guild" ? Ok(f.Stage, q.U.StartCnt, (double)point, point, s.Owner, won ? 1 : 0, coin)
-				: kind == "server" ? Ok("", (double)e.Hp, point, won ? 1 : 0, won ? 1 : 0, point / 10)
-				: Ok("", (double)point, point, 1, won ? 1 : 0, coin);
+			if (won) Conquer(kind, f.Stage, s, e);
+			// The result: the keeper's HP left and at full, whether the azit was taken, the damage done.
+			return kind == "guild" ? Ok(f.Stage, q.U.StartCnt, (double)e.Hp, e.MaxHp, s.Owner, won ? 1 : 0, point)
+				: kind == "server" ? Ok("", (double)e.Hp, e.MaxHp, won ? 1 : 0, won ? 1 : 0, point)
+				: Ok("", (double)e.Hp, e.MaxHp, 1, won ? 1 : 0, point);
 		});
 		// The server battles' second channel: registration fee, rewards, end.
-		Register("comsumeserverbattleregruby", q => Fee(q));
-		Register("comsumeserver5winbattleregruby", q => Fee(q));
-		Register("getserverbattlereward", q => { q.U.Jewel += 10; return Ok("", q.U.Jewel); });
-		Register("getserver5winbattlereward", q => { q.U.Jewel += 10; return Ok("", q.U.Jewel); });
+		// The registration fee the windows ask for: 300 jewels (server battle), 10 (five-win battle).
+		Register("comsumeserverbattleregruby", q => Fee(q, 300));
+		Register("comsumeserver5winbattleregruby", q => Fee(q, 10));
+		// The reward for taking an azit, once: a gold mail (the windows read nothing but the code).
+		Register("getserverbattlereward", q => TakerReward(q, "server", q.I("AttackAzitIndex"), q.U.ClanIdx));
+		Register("getserver5winbattlereward", q => TakerReward(q, "5win", q.I("AttackAzitIndex"), q.U.Index));
 		Register("endserverbattle", q => Ok("", q.L("AttackPoint")));
 		Register("getserverbattleserverreward", q => ServerReward(q, "server"));
 		Register("getserver5winbattleserverreward", q => ServerReward(q, "5win"));
+	}
+
+	const int DayDungeonTickets = 100, InfinityTickets = 100, BridgeAttacks = 7;
+
+	/// <summary>The LVT row of a guild azit's level (its prices: registration NEED_GOLD, an attack MAX_EXP x 10).</summary>
+	Row AzitLevel(int azit)
+	{
+		Row row = m_Tables.Find("AZT", azit);
+		return m_Tables.Find("LVT", row == null ? 1 : row.Int("NEED_PRINCESS_LEVEL", 1)) ?? new Row(new string[0], new string[0]);
+	}
+
+	/// <summary>
+	/// The attacker whose keeper fell takes the azit: the other attackers' registrations end. A clan that takes a
+	/// guild azit holds it (and no other) and each member gets the azit's reward (MAX_EXP x 3 gold) by mail.
+	/// </summary>
+	void Conquer(string kind, int azit, Siege s, Entry e)
+	{
+		s.Owner = e.Who; s.OwnerName = e.Name; s.OwnerLeader = e.Leader; s.OwnerServer = e.Server; s.Taken = ++m_Takings;
+		s.Entries.Clear();
+		if (kind != "guild") return;
+		Clan clan = m_Clans.FirstOrDefault(c => c.Idx == e.Who);
+		if (clan == null) return;
+		foreach (Clan other in m_Clans.Where(c => c.AzitIdx == azit)) other.AzitIdx = -1;
+		foreach (KeyValuePair<int, Siege> held in Sieges("guild").Where(p => p.Key != azit && p.Value.Owner == clan.Idx)) { held.Value.Owner = -1; held.Value.OwnerName = held.Value.OwnerLeader = ""; }
+		clan.AzitIdx = azit;
+		foreach (User member in clan.Members.Select(Named).Where(u => u != null))
+			SendMail(member, "AzitReward", "AzitReward", 2, AzitLevel(azit).Int("MAX_EXP", 100) * 3);
 	}
 
 	long NextAttack(User u) { return m_NextAttack.TryGetValue(u, out long t) ? t : 0; }
@@ -435,19 +508,34 @@ public sealed partial class GameServer
 		return m_Seats;
 	}
 
-	string Fee(Req q)
+	string Fee(Req q, int price)
 	{
-		if (q.U.Jewel < 100) return "0\n";
-		q.U.Jewel -= 100;
+		if (q.U.Jewel < price) return "0\n";
+		q.U.Jewel -= price;
 		return Ok("", q.U.Jewel);
 	}
 
-	/// <summary>The jewel reward of a server that holds an azit, once per battle.</summary>
+	/// <summary>The taker of an azit (who: the clan or, five-win, the user) gets 10000 gold by mail, once per taking.</summary>
+	string TakerReward(Req q, string kind, int azit, int who)
+	{
+		Siege s = SiegeOf(kind, azit);
+		if (who == -1 || s.Owner != who || s.OwnerServer != q.U.Server || !X(q.U).Once.Add(kind + "-taken:" + azit + ":" + s.Taken)) return "0\n";
+		SendMail(q.U, "AzitReward", "AzitReward", 2, 10000);
+		return Code("1");
+	}
+
+	/// <summary>
+	/// The jewels (100) for the players of a server that holds an azit, once per taking: the server battle names the
+	/// azit in OwnerServerIndex (ServerBattleMapWindow.ClickServerRewardBtn), the five-win battle the server that
+	/// won last, any zone it holds.
+	/// </summary>
 	string ServerReward(Req q, string kind)
 	{
-		int azit = q.Has("AttackAzitIndex") ? q.I("AttackAzitIndex") : q.I("AzitBattleUniqueIndex");
-		Siege s = SiegeOf(kind, azit);
-		if (s.OwnerServer != q.U.Server || !X(q.U).Once.Add(kind + "-reward:" + azit + ":" + s.OwnerName)) return "0\n";
+		KeyValuePair<int, Siege> held = kind == "server"
+			? Sieges(kind).FirstOrDefault(p => p.Key == q.I("OwnerServerIndex"))
+			: Sieges(kind).LastOrDefault(p => p.Value.Owner != -1 && p.Value.OwnerServer == q.I("OwnerServerIndex"));
+		Siege s = held.Value;
+		if (s == null || s.Owner == -1 || s.OwnerServer != q.U.Server || !X(q.U).Once.Add(kind + "-server:" + held.Key + ":" + s.Taken)) return "0\n";
 		q.U.Jewel += 100;
 		return Code("1", "jewel", q.U.Jewel);
 	}
@@ -456,14 +544,35 @@ public sealed partial class GameServer
 	HashSet<int> Raid(User u, Dictionary<User, HashSet<int>> d) { if (!d.TryGetValue(u, out HashSet<int> s)) d[u] = s = new HashSet<int>(); return s; }
 	string RaidState(User u) { HashSet<int> cleared = Raid(u, m_RaidClear); return PerRow("RBT", i => cleared.Contains(i) ? 1 : 0); }
 	Record Best(Dictionary<User, Record> d, User u) { if (!d.TryGetValue(u, out Record r)) d[u] = r = new Record(); return r; }
+	/// <summary>The players with a score, best first.</summary>
+	static List<KeyValuePair<User, Record>> Ranked(Dictionary<User, Record> d, Func<Record, long> score)
+	{
+		return d.Where(p => score(p.Value) > 0).OrderByDescending(p => score(p.Value)).ToList();
+	}
+	static int RankOf(Dictionary<User, Record> d, User u, Func<Record, long> score) { return Ranked(d, score).FindIndex(p => p.Key == u) + 1; }
 
 	Bridge BridgeOf(User u)
 	{
-		if (!m_Bridges.TryGetValue(u, out Bridge b) || b.Start < Now() - 7 * 86400)
+		if (!m_Bridges.TryGetValue(u, out Bridge b) || Clock() - b.Start >= 3600)
 		{
-			m_Bridges[u] = b = new Bridge();
-			b.Rivals = m_Users.Values.Where(o => o != u && o.Heroes.Count > 0).OrderBy(_ => Rand(0, 1000)).Take(5).Select(o => o.Id).ToList();
+			m_Bridges[u] = b = new Bridge { Start = Clock() };
+			b.Rivals = m_Users.Values.Where(o => o != u && o.Heroes.Count > 0 && !o.Id.StartsWith("bridge-rival-")).OrderBy(_ => Rand(0, 1000)).Take(5).Select(o => o.Id).ToList();
+			for (int i = 0; b.Rivals.Count < 5; i++) b.Rivals.Add(BridgeRival(i).Id);
 		}
 		return b;
 	}
+
+	/// <summary>A stand-in rival of the log bridge: a user of this server with one hero.</summary>
+	User BridgeRival(int i)
+	{
+		User rival = Named("bridge-rival-" + i);
+		if (rival != null) return rival;
+		rival = new User { Id = "bridge-rival-" + i, Nick = "Rival" + (i + 1), Index = m_Users.Count + 1 };
+		Hero hero = AddHero(rival, HeroPool()[i % HeroPool().Count], 1);
+		rival.SelectedChars = hero.Uid + ",-1,-1,-1";
+		m_Users[rival.Id] = rival;
+		return rival;
+	}
+
+	static Hero Leader(User u) { return u.SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? u.Find(v) : null).FirstOrDefault(h => h != null) ?? u.Heroes.FirstOrDefault(); }
 }

@@ -20,9 +20,26 @@ public sealed partial class GameServer
 		public long MinedKrypton = Now(), MinedTicket = Now();
 		public int[] Secret; public int Tries, MaxTries; public bool ChestOpen;
 		public Dictionary<int, int> QuestCount = new Dictionary<int, int>();
+		public string QuestDay = "";   // the UTC day QuestCount and User.QuestDone belong to
 	}
 	readonly Dictionary<User, Extra> m_Extra = new Dictionary<User, Extra>();
 	int m_NextMail = 1;
+
+	/// <summary>The user's day quest state, started afresh on a new (UTC) day.</summary>
+	Extra DayQuests(User u)
+	{
+		Extra x = X(u);
+		string today = DateTime.UtcNow.ToString("yyyyMMdd", Inv);
+		if (x.QuestDay != today) { x.QuestDay = today; x.QuestCount.Clear(); u.QuestDone.Clear(); }
+		return x;
+	}
+
+	/// <summary>A stage cleared: one more for every day quest.</summary>
+	void CountDayQuests(User u)
+	{
+		Extra x = DayQuests(u);
+		foreach (int i in m_Tables.Keys("DQT")) x.QuestCount[i] = (x.QuestCount.TryGetValue(i, out int c) ? c : 0) + 1;
+	}
 
 	Extra X(User u) { if (!m_Extra.TryGetValue(u, out Extra x)) { m_Extra[u] = x = new Extra(); x.MinedKrypton = x.MinedTicket = Clock(); } return x; }
 
@@ -377,15 +394,24 @@ public sealed partial class GameServer
 			return Ok("", q.U.Jewel, q.U.Medal, q.U.Gold, q.U.Ticket, Csv(mails.Select(m => m.Id)));
 		});
 
-		// Day quests (DQT rows): the reward is REWARD_CNT jewels.
-		Register("getdayqueststate", q => Ok("", PerRow("DQT", i => X(q.U).QuestCount.TryGetValue(i, out int c) ? c : 0), PerRow("DQT", i => q.U.QuestDone.Contains(i) ? 1 : 0)));
+		// Day quests (DQT rows): each counts the stages the user cleared today (CountDayQuests) up to NEED_COUNT; the
+		// reward is REWARD_CNT of RESULT_ITEM_INDEX (0 gold, 1 jewels, 2 enchant stones), once a day. "1": not claimable.
+		Register("getdayqueststate", q => Ok("", PerRow("DQT", i => DayQuests(q.U).QuestCount.TryGetValue(i, out int c) ? c : 0), PerRow("DQT", i => q.U.QuestDone.Contains(i) ? 1 : 0)));
 		Register("getquestreward", q =>
 		{
 			int index = q.I("DayQuestIndex");
 			Row row = m_Tables.Find("DQT", index);
 			if (q.U.QuestDone.Contains(index) || m_Tables.Unknown("DQT", index)) return Code("1");
+			int count = DayQuests(q.U).QuestCount.TryGetValue(index, out int c) ? c : 0;
+			if (row != null && count < row.Int("NEED_COUNT", 1)) return Code("1");
 			q.U.QuestDone.Add(index);
-			q.U.Jewel += row == null ? 10 : row.Int("REWARD_CNT", 10);
+			int amount = row == null ? 10 : row.Int("REWARD_CNT", 10);
+			switch (row == null ? 1 : row.Int("RESULT_ITEM_INDEX", 1))
+			{
+			case 0: q.U.Gold += amount; break;
+			case 2: q.U.EStone += amount; break;
+			default: q.U.Jewel += amount; break;
+			}
 			return Code("2", "", q.U.Jewel, q.U.Medal, q.U.Gold, q.U.Ticket, q.U.EStone, PerRow("DQT", i => q.U.QuestDone.Contains(i) ? 1 : 0));
 		});
 		Register("geteventruby", q =>

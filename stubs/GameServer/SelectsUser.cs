@@ -140,6 +140,13 @@ public sealed partial class GameServer
 		{
 			int index = q.I("ACVIndex");
 			if (m_Tables.Unknown("ACV", index)) return "0\n";
+			// A step is claimable once the count summitted for the row (AchvState, one count per ACV row) reaches
+			// the next multiple of the row's goal (ACV_GROUP_INDEX); "2" otherwise.
+			int pos = m_Tables.Rows("ACV").FindIndex(r => r.Key == index);
+			string[] counts = q.U.AchvState.Split(',');
+			int done = pos >= 0 && pos < counts.Length && int.TryParse(counts[pos], out int c) ? c : 0;
+			Row acv = m_Tables.Find("ACV", index);
+			if (acv != null && done < (q.U.Count(q.U.AchvReward, index) + 1) * Math.Max(1, acv.Int("ACV_GROUP_INDEX", 1))) return Code("2");
 			q.U.Add(q.U.AchvReward, index, 1);
 			q.U.Gold += 1000L * q.U.Count(q.U.AchvReward, index);
 			return Ok("", q.U.Gold, 1);

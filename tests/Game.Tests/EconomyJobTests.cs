@@ -35,9 +35,10 @@ public class EconomyJobTests : GameTest
 		return NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().First(which);
 	}
 
-	/// <summary>Drags a count slider to the step that the windows read as count (step k reads as k + 1).</summary>
+	/// <summary>Drags a count slider from its left end to the step that the windows read as count (step k reads as k + 1).</summary>
 	static void SlideTo(UISlider slider, int count)
 	{
+		slider.value = 0f;
 		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
 	}
 

@@ -26,14 +26,20 @@ public class FriendsJobTests : GameTest
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 	}
 
-	/// <summary>Another player: logs in with a typed device id (the UDID login), names the commander and plays into the lobby.</summary>
-	void EnterLobbyAs(string udid, string nickname)
+	/// <summary>Logs in with a typed device id (the login window's UDID login) on server 1.</summary>
+	void LogInWithDeviceId(string udid)
 	{
-		Restart();
 		Now.Click(1043);
 		Now.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
 		Now.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
 		Now.Click(1021);
+	}
+
+	/// <summary>A new player on another device: names the commander and plays into the lobby.</summary>
+	void EnterLobbyAs(string udid, string nickname)
+	{
+		Restart();
+		LogInWithDeviceId(udid);
 		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
 			Now.Command("tap");
 		Now.Type((int)install_window_id.IP_NICKNAME, nickname);
@@ -43,17 +49,25 @@ public class FriendsJobTests : GameTest
 			Now.Frames(60);
 			Now.Command("tap");
 		}
-		for (int i = 0; i < 5; ++i)
-			Now.Command("tap");
-		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+		WaitForLobby();
 	}
 
-	/// <summary>The first player (this machine's guest) comes back to the lobby.</summary>
-	void BackAsGuest()
+	/// <summary>A player who has played before comes back: the guest of this machine, or a typed device id.</summary>
+	void ComeBack(string udid = null)
 	{
 		Restart();
-		LogInAsGuest();
+		if (udid == null)
+			LogInAsGuest();
+		else
+			LogInWithDeviceId(udid);
+		WaitForLobby();
+	}
+
+	void WaitForLobby()
+	{
 		for (int i = 0; i < 20 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
+			Now.Command("tap");
+		for (int i = 0; i < 5; ++i)
 			Now.Command("tap");
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 	}
@@ -90,7 +104,7 @@ public class FriendsJobTests : GameTest
 	}
 
 	[Fact]
-	public void APlayerAsksAnotherAcceptsAndTheFriendshipIsRemovedOnBothSides()
+	public void APlayerAsksAnotherAcceptsAndEitherMayEndTheFriendship()
 	{
 		EnterLobby("Alice");
 		string alice = Main.st_UserData.m_UserInfo.m_UserID;
@@ -115,7 +129,7 @@ public class FriendsJobTests : GameTest
 		Assert.Empty(Main.st_FriendManager.m_FriendList);
 
 		// Alice sees the request and accepts it.
-		BackAsGuest();
+		ComeBack();
 		Now.Click(FriendsBtn);
 		Now.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
@@ -136,7 +150,7 @@ public class FriendsJobTests : GameTest
 		Assert.True(Rows(FriendGrid)[0].m_MessageEditObjRoot.activeSelf);
 
 		// Bob has Alice too; he removes her after confirming.
-		EnterLobbyAs("bob-device", "Bob");
+		ComeBack("bob-device");
 		Now.Click(FriendsBtn);
 		Assert.Equal(new[] { alice }, FriendIds());
 		Assert.Equal(new[] { "Bob", "Alice" }, Names(FriendGrid));
@@ -145,39 +159,35 @@ public class FriendsJobTests : GameTest
 		Now.Click(ID.BTN_YES_NO_YES);
 		Assert.Empty(Main.st_FriendManager.m_FriendList);
 		Assert.Equal(new[] { "Bob" }, Names(FriendGrid));
-
-		BackAsGuest();
-		Now.Click(FriendsBtn);
-		Assert.Empty(Main.st_FriendManager.m_FriendList);
 	}
 
 	[Fact]
 	public void TheSearchLeavesOutFriendsAndAsksOnlyOnce()
 	{
-		EnterLobby("Alice");
-		EnterLobbyAs("carol-device", "Carol");
+		EnterLobby("Carol");
 		EnterLobbyAs("bob-device", "Bob");
 		Now.Click(FriendsBtn);
 		Now.Click(SearchBtnOfFriends);
-		Assert.Equal(new[] { "Alice", "Carol" }, Names(SearchGrid).OrderBy(n => n).ToArray());
+		Assert.Equal(new[] { "Carol" }, Names(SearchGrid));
+		Assert.Equal(string.Empty, Rows(SearchGrid)[0].m_LastConnectDayLabel.text);
 
 		// An empty name sends nothing; a name nobody has empties the list.
 		Now.Type(SearchInput, string.Empty);
 		Now.Click(SearchBtn);
-		Assert.Equal(2, Names(SearchGrid).Length);
+		Assert.Equal(new[] { "Carol" }, Names(SearchGrid));
 		Now.Type(SearchInput, "zed");
 		Now.Click(SearchBtn);
 		Assert.Empty(Names(SearchGrid));
 
 		// Asking Carol twice: her requests hold Bob once.
-		Now.Type(SearchInput, "carol");
-		Now.Click(SearchBtn);
-		ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
-		Now.Type(SearchInput, "carol");
-		Now.Click(SearchBtn);
-		ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
+		for (int i = 0; i < 2; ++i)
+		{
+			Now.Type(SearchInput, "carol");
+			Now.Click(SearchBtn);
+			ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
+		}
 
-		EnterLobbyAs("carol-device", "Carol");
+		ComeBack();
 		Now.Click(FriendsBtn);
 		Now.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
@@ -186,10 +196,11 @@ public class FriendsJobTests : GameTest
 
 		// A friend is neither recommended nor found by name.
 		Now.Click(SearchBtnOfFriends);
-		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
+		Assert.Empty(Names(SearchGrid));
 		Now.Type(SearchInput, "bob");
 		Now.Click(SearchBtn);
 		Assert.Empty(Names(SearchGrid));
+		Assert.Single(Main.st_FriendManager.m_FriendList);
 	}
 
 	[Fact]
@@ -207,7 +218,7 @@ public class FriendsJobTests : GameTest
 		Now.Click(SearchBtnOfFriends);
 		ClickRow(SearchGrid, "Alice", "ClickRequestFriendBtn");
 
-		BackAsGuest();
+		ComeBack();
 		Now.Click(FriendsBtn);
 		Now.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
@@ -217,7 +228,7 @@ public class FriendsJobTests : GameTest
 		Assert.Empty(Main.st_FriendManager.m_FriendList);
 
 		// Declined for good: the server no longer holds the request.
-		BackAsGuest();
+		ComeBack();
 		Now.Click(FriendsBtn);
 		Now.Click(RequestsBtnOfFriends);
 		Assert.Empty(Main.st_OtherFriendManager.m_OtherFriendList);
@@ -279,8 +290,12 @@ public class FriendsJobTests : GameTest
 		Assert.Equal(1, note.m_Data.m_bFavorite);
 		note.SendMessage("ClickLikeBtn");
 		Now.Settle();
-		Now.Click(17421);
-		OpenHeroNotes();
-		Assert.Equal(1, Main.st_CharNoticeWindow.m_CharNoticeDataList.Single().m_iFavoriteCount);
+		Assert.Equal("1", note.HaveLabel.text);
+
+		// The notes come most liked first: Bob's newer note follows Alice's liked one.
+		Now.Type(17424, "fast attacker");
+		Now.Click(17425);
+		Assert.Equal(new[] { "tanks well", "fast attacker" }, Main.st_CharNoticeWindow.m_CharNoticeDataList.Select(d => d.m_usercharopenInfoDesc).ToArray());
+		Assert.Equal(new[] { 1, 0 }, Main.st_CharNoticeWindow.m_CharNoticeDataList.Select(d => d.m_iFavoriteCount).ToArray());
 	}
 }

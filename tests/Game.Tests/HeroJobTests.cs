@@ -178,6 +178,11 @@ public class HeroJobTests : GameTest
 
 		Host.Click(Inn);
 		Pick(InnGrid, leader);
+		Seen.Clear();
+		Press(Card, "ClickEnchantBlackFeatherBtn");
+		Assert.Contains(ErrorList.GetErrorText(317), string.Join("\n", Seen));   // no black feathers yet
+		Assert.Equal(gold, Gold);
+
 		Press(Card, "ClickEnchantBtn");
 		Assert.True(Main.st_CharEnchantWindow.m_isVisible);
 		Assert.Equal(new[] { resource }, RowUids(EnchantGrid));   // the leader fights, so only the new hero is offered

@@ -1,70 +1,123 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class QuestJobTests : GameTest
 {
-	readonly ITestOutputHelper m_Out;
-	public QuestJobTests(ITestOutputHelper o) { m_Out = o; }
-	void Dump(string what) { m_Out.WriteLine("--- " + what); foreach (string s in Seen) m_Out.WriteLine(s); Seen.Clear(); }
+	const int QuestBtn = 6107, DungeonBtn = 6109, FirstRegion = 18500, StageSlot = 9310, StartBtn = 14525, ExitBtn = 2082;
+	const int LevelBonusBtn = (int)GUIIDList.Lobby_LevelBonus_Button, FirstLevelReward = (int)GUIIDList.LevelBonusWindow_NewMission1_Button;
+	const int AchievementBadge = 7404;
 
-	[Fact]
-	public void ExploreNotes()
+	long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
+	long Jewel { get { return Main.st_UserData.m_JewelController.GetValue(); } }
+
+	/// <summary>Clears stage 0 from the lobby (world map, first region, deck, start) and comes back.</summary>
+	void ClearFirstStage()
 	{
-		EnterLobby("Alice");
+		Host.Click(DungeonBtn);
+		Host.Click(FirstRegion);
+		Host.Click(StageSlot);
+		Host.Click(StartBtn);
+		for (int i = 0; i < 60 && !Main.st_StageResultWindow.m_isVisible; ++i)
+		{
+			Host.Frames(60);
+			Host.Command("tap");
+		}
+		Host.Click(ExitBtn);
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+	}
+
+	static List<T> Rows<T>(int gridId) where T : Component
+	{
+		Transform grid = NGUI_IDManager.FindInID<UIGrid>(gridId).transform;
+		List<T> rows = new List<T>();
+		for (int i = 0; i < grid.childCount; ++i)
+		{
+			T row = grid.GetChild(i).GetComponent<T>();
+			if (row != null && row.gameObject.activeSelf)
+				rows.Add(row);
+		}
+		return rows;
+	}
+
+	static QuestListSlot QuestRow(int index)
+	{
+		DayQuestTable quest = Main.st_GameTableManager.m_DQT.Single(q => q.index == index);
+		return Rows<QuestListSlot>((int)ENUM_NGUI_ID.QUESTLIST_SCROLLVIEW_GRID).Single(r => r.m_TitleLabel.text.StartsWith(quest.ConditionDetail[Main.st_UserData.m_LanguageIdx]));
+	}
+
+	void Claim(Component row, string button)
+	{
 		Seen.Clear();
-		NGUI_IDManager.FindInID<LobbyCharSlot>(6170).SendMessage("ClickShowInfo");
+		row.SendMessage(button);
 		Host.Settle();
-		Dump("card");
-		NGUI_IDManager.FindInID<CharCardInfoSlot>(9401).SendMessage("ClickCharNoticeBtn");
-		Host.Settle();
-		Dump("notes");
-		Host.Type(17424, "great hero");
-		Host.Click(17425);
-		Dump("written");
-		UIReuseGrid grid = NGUI_IDManager.FindInID<UIReuseGrid>(17423);
-		m_Out.WriteLine("rows " + grid.CacheObjList.Count(g => g.activeSelf) + " data " + Main.st_CharNoticeWindow.m_CharNoticeDataList.Count);
-		CharNoticeLine line = grid.CacheObjList[0].GetComponent<CharNoticeLine>();
-		line.SendMessage("ClickLikeBtn");
-		Host.Settle();
-		Dump("liked");
-		line.SendMessage("ClickLikeBtn");
-		Host.Settle();
-		Dump("liked again");
-		Host.Click(17421);
-		Host.Click(6103);
-		Dump("inn");
-		Host.Click(9841);
-		Dump("board");
-		Host.Click(9842);
-		Host.Type(13805, "my deck");
-		Host.Click(13806);
-		Dump("post");
 	}
 
 	[Fact]
-	public void ExploreRewards()
+	public void AClearedStageCompletesTheDayQuestWhoseRewardIsTakenOnce()
 	{
-		EnterLobby("Alice");
-		foreach (AchievementTable t in Main.st_GameTableManager.m_ACV) m_Out.WriteLine("acv " + t.INDEX + " cur " + t.CurCnt + " rew " + t.RewardCnt);
-		m_Out.WriteLine("gold " + (long)Main.st_UserData.m_GoldController.GetValue() + " jewel " + (long)Main.st_UserData.m_JewelController.GetValue());
-		Seen.Clear();
+		EnterLobby("Questor");
+		Host.Click(QuestBtn);
+		Assert.True(Main.st_QuestWindow.m_isVisible);
+		long gold = Gold;
+		Claim(QuestRow(1), "ClickGetRewardBtn");
+		Assert.Contains("label 16500: 완료되지 않았습니다.", Seen);
+		Assert.Equal(gold, Gold);
+		Host.Click((int)ENUM_NGUI_ID.QUEST_WINDOW_CLOSE);
+
+		ClearFirstStage();
+		gold = Gold;
+		Host.Click(QuestBtn);
+		Assert.Equal("보상받기", QuestRow(1).m_QuestStateLabel.text);
+		Assert.Equal("진행중", QuestRow(2).m_QuestStateLabel.text);
+		Claim(QuestRow(1), "ClickGetRewardBtn");
+		Assert.Equal(gold + 1000, Gold);
+		Assert.Equal("완료", QuestRow(1).m_QuestStateLabel.text);
+		Assert.True(QuestRow(1).m_CompleteMaskObj.activeSelf);
+
+		Claim(QuestRow(1), "ClickGetRewardBtn");
+		Assert.Contains("label 16500: " + ErrorList.GetErrorText(113), Seen);
+		Assert.Equal(gold + 1000, Gold);
+		Claim(QuestRow(2), "ClickGetRewardBtn");
+		Assert.Equal(gold + 1000, Gold);
+	}
+
+	[Fact]
+	public void AchievementStepsAreClaimedOneAtATime()
+	{
+		// The first stage's four monsters make two steps of "defeat 2 monsters".
+		EnterLobby("Achiever");
+		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(AchievementBadge).text);
+		long gold = Gold;
+
+		// The list has no button in the scene's code: the lobby's achievement badge opens it.
 		Main.st_AchievementListWindow.OpenWindow();
 		Host.Settle();
-		Dump("achv");
-		Transform g = NGUI_IDManager.FindInID<UIGrid>(7402).transform;
-		m_Out.WriteLine("vis " + Main.st_AchievementListWindow.m_isVisible + " children " + g.childCount);
-		for (int i = 0; i < g.childCount; ++i) { var sl = g.GetChild(i).GetComponent<AchievementListSlot>(); m_Out.WriteLine(" slot " + (sl == null ? "null" : sl.m_AchievementNameLabel.text + " | " + sl.m_ProgressTextLabel.text + " | " + sl.m_RewardBtnLabel.text + " en " + sl.m_RewardBtn.isEnabled)); }
-		Host.Click(15554);
-		Dump("lvb");
-		NGUI_IDManager.FindInID<LevelRewardSlot>(15560).SendMessage("ClickGetBtn");
-		Host.Settle();
-		Dump("lvb click");
-		Host.Click(6107);
-		Dump("quest");
+		List<AchievementListSlot> rows = Rows<AchievementListSlot>(7402);
+		AchievementListSlot monsters = rows.Single(r => r.m_pACV.Index == 3);
+		Assert.True(monsters.m_RewardBtn.isEnabled);
+		Assert.False(rows.Single(r => r.m_pACV.Index == 4).m_RewardBtn.isEnabled);
+
+		Claim(monsters, "ClickRewardBtn");
+		Assert.Equal(1, monsters.m_pACV.RewardCnt);
+		Assert.True(monsters.m_RewardBtn.isEnabled);
+		Claim(monsters, "ClickRewardBtn");
+		Assert.Equal(2, monsters.m_pACV.RewardCnt);
+		Assert.False(monsters.m_RewardBtn.isEnabled);
+		Assert.True(Gold > gold);
+	}
+
+	[Fact]
+	public void ALevelBonusWaitsForTheLevel()
+	{
+		EnterLobby("Bonus");
+		long jewel = Jewel;
+		Host.Click(LevelBonusBtn);
+		Assert.True(Main.st_LevelBonusWindow.m_isVisible);
+		Claim(NGUI_IDManager.FindInID<LevelRewardSlot>(FirstLevelReward), "ClickGetBtn");
+		Assert.Contains("label 16500: " + ErrorList.GetErrorText(114), Seen);
+		Assert.Equal(jewel, Jewel);
+		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 	}
 }

@@ -1,0 +1,180 @@
+using UnityEngine;
+using Xunit;
+
+public class BattleJobTests : GameTest
+{
+	// Lobby: the dungeon button; the world map's first region; its stage slots; the deck window's
+	// first hero slot and start button; the stage result window's parts and exit button.
+	const int DungeonBtn = 6109, FirstRegion = 18500, StageSlot = 9310;
+	const int DeckHeroSlot = 14511, StartBtn = 14525;
+	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
+	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
+
+	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
+	void OpenDeck(int stage)
+	{
+		Host.Click(DungeonBtn);
+		Host.Click(FirstRegion);
+		Host.Click(StageSlot + stage);
+	}
+
+	/// <summary>Lets the battle run (tapping through talks) until the stage's result window shows.</summary>
+	void PlayToResult()
+	{
+		for (int i = 0; i < 60 && !Main.st_StageResultWindow.m_isVisible; ++i)
+		{
+			Host.Frames(60);
+			Host.Command("tap");
+		}
+		Assert.True(Main.st_StageResultWindow.m_isVisible);
+	}
+
+	void PlayUntilFighting()
+	{
+		for (int i = 0; i < 20 && Main.st_Stage.GetState() != GAMEROOMSTATE.PLAYING; ++i)
+			Host.Frames(30);
+		Assert.Equal(GAMEROOMSTATE.PLAYING, Main.st_Stage.GetState());
+	}
+
+	static bool Shown(int id)
+	{
+		return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void AClearedStageGivesGoldAndExpAndOpensTheNextStage()
+	{
+		EnterLobby("Hero1");
+		long gold = Main.st_UserData.m_GoldController.GetValue();
+		CharInvenData hero = Main.st_CharacterManager.m_MYChars[0];
+		int exp = (int)hero.exp;
+		Assert.Equal(-1, Main.st_UserData.m_UserInfo.m_ClearStepNum);
+
+		OpenDeck(0);
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(StartBtn);
+		Assert.Equal(LOBBYSTATE.STAGE, Main.st_Lobby.GetState());
+		Assert.Equal(0, Main.st_Stage.m_CurSST.INDEX);
+		PlayToResult();
+
+		Assert.True(Shown(ClearContent));
+		Assert.False(Shown(FailContent));
+		Host.Click(ExitBtn);
+
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+		Assert.False(Main.st_StageWindowManager.m_isVisible);
+		Assert.Equal(gold + 100, Main.st_UserData.m_GoldController.GetValue());
+		Assert.Equal(exp + 50, (int)hero.exp);
+		Assert.Equal(0, Main.st_UserData.m_UserInfo.m_ClearStepNum);
+
+		// Stage 1 is open now, stage 2 not yet.
+		OpenDeck(2);
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(StageSlot + 1);
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Assert.Equal(1, Main.st_DeckWindowManager.m_OpenedSST.INDEX);
+	}
+
+	[Fact]
+	public void ALostStageGivesNoProgress()
+	{
+		EnterLobby("Hero2");
+		long gold = Main.st_UserData.m_GoldController.GetValue();
+
+		// The only hero leaves the deck: the princess fights alone.
+		OpenDeck(0);
+		Host.Click(DeckHeroSlot);
+		Assert.Null(Main.st_CharacterManager.m_MYChars[0]);
+		Host.Click(StartBtn);
+		PlayToResult();
+
+		Assert.True(Shown(FailContent));
+		Assert.False(Shown(ClearContent));
+		Host.Click(ExitBtn);
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+		Assert.Equal(gold, Main.st_UserData.m_GoldController.GetValue());
+		Assert.Equal(-1, Main.st_UserData.m_UserInfo.m_ClearStepNum);
+		OpenDeck(1);
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+	}
+
+	[Fact]
+	public void TheNextStageButtonStartsTheFollowingStage()
+	{
+		EnterLobby("Hero3");
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayToResult();
+		int startCount = Main.st_UserData.m_UserInfo.m_iStageStartCnt;
+
+		Host.Click(NextStageBtn);
+
+		Assert.False(Main.st_StageResultWindow.m_isVisible);
+		Assert.Equal(1, Main.st_Stage.m_CurSST.INDEX);
+		PlayUntilFighting();
+		Assert.Equal(startCount + 1, Main.st_UserData.m_UserInfo.m_iStageStartCnt);
+	}
+
+	[Fact]
+	public void TheBackKeyPausesTheBattleAndResumesIt()
+	{
+		EnterLobby("Hero4");
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayUntilFighting();
+		Heron hero = Main.st_BattleManager.m_HeronGroup.Find(h => h.m_isActive && h.m_isAlly && h.m_CharData == Main.st_CharacterManager.m_MYChars[0]);
+		Host.Frames(60);
+
+		Host.Command("key escape");
+		Assert.True(Main.st_PauseWindow.m_isVisible);
+		Assert.Equal(0f, Time.timeScale);
+		Vector3 at = hero.transform.localPosition;
+		double hp = (double)hero.m_StateValue.HP;
+		Host.Frames(90);
+		Assert.Equal(at, hero.transform.localPosition);
+		Assert.Equal(hp, (double)hero.m_StateValue.HP);
+
+		Host.Command("key escape");
+		Assert.False(Main.st_PauseWindow.m_isVisible);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(GAMEROOMSTATE.PLAYING, Main.st_Stage.GetState());
+	}
+
+	[Fact]
+	public void TheSkillButtonSpendsManaOnlyWhenTheSkillIsReady()
+	{
+		EnterLobby("Hero5");
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayUntilFighting();
+		// Before the enemies come, the skill has no target and costs nothing.
+		Host.Click(FirstSkillBtn);
+		Assert.Equal(1f, Main.st_BattleMPManager.GetMyMPPercent());
+
+		for (int i = 0; i < 30 && Main.st_BattleManager.GetAliveCnt(false) == 0; ++i)
+			Host.Frames(15);
+		Host.Click(FirstSkillBtn);
+		float afterUse = Main.st_BattleMPManager.GetMyMPPercent();
+		Assert.True(afterUse < 1f);
+
+		// Pressed again while the skill runs or cools down: no second use.
+		Host.Click(FirstSkillBtn);
+		Assert.True(Main.st_BattleMPManager.GetMyMPPercent() >= afterUse);
+	}
+
+	[Fact]
+	public void TheAutoToggleLetsTheHeroUseItsSkillByItself()
+	{
+		EnterLobby("Hero6");
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayUntilFighting();
+		Host.Click(FirstAutoToggle);
+		Assert.True(Main.st_StageWindowManager.m_AutoToggles[0].value);
+
+		for (int i = 0; i < 40 && Main.st_BattleMPManager.GetMyMPPercent() == 1f; ++i)
+			Host.Frames(15);
+
+		Assert.True(Main.st_BattleMPManager.GetMyMPPercent() < 1f);
+	}
+}
