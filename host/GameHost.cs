@@ -75,6 +75,13 @@ public sealed class GameHost : IDisposable
 		}
 		UILabel.onTextChanged = OnLabelChanged;
 		mainObject.SetActive(true);
+		// Inspector values of the scene: each card of the card game turns itself over (its m_Root is its own object, the
+		// one CardGameCard.Reset turns back), not a prefab.
+		for (int i = 0; i < 3; ++i)
+		{
+			CardGameCard card = NGUI_IDManager.FindInID<CardGameCard>(10310 + i);
+			card.m_Root = card.gameObject;
+		}
 		Settle();
 	}
 

@@ -315,6 +315,7 @@ public class LogbridgeWindow : MonoBehaviour {
 					if(i == 0) {
 						// 도전 시간 세팅 
 						m_BridgeElapsedTime = float.Parse(splitResultArray[i][0]);
+						m_LastCheckTime = System.DateTime.Now;
 
 						// 적군 배치세팅 
 						MakeEnemySortIndex(splitResultArray[i][1]);

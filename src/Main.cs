@@ -568,6 +568,19 @@ public class Main : MonoBehaviour
 			{
 				st_SummonWindowManager.CloseWindow();
 			}
+			else if(st_CharListWindow.m_isVisible == true && st_EquipListWindow.m_isVisible == true)
+			{
+				// The equipment album opens over the hero album (its button is on CharListWindow), so it and its
+				// info popup close first.
+				if(st_EquipAlbumInfoWindow.m_isVisible == true)
+				{
+					st_EquipAlbumInfoWindow.CloseWindow();
+				}
+				else
+				{
+					st_EquipListWindow.CloseWindow();
+				}
+			}
 			else if(st_CharListWindow.m_isVisible == true)
 			{
 				st_CharListWindow.CloseWindow();

@@ -229,7 +229,8 @@ public class PHPServerLayer : MonoBehaviour
 	/// pets, the recommend code; then the leader hero's unique index and hero index, user level and
 	/// exp, the day dungeon's weekday (0..6), the battle rating, the material drop percent of each
 	/// grade (MaterialItemManager, comma list), the material inventory level, and the seconds mined since the
-	/// last krypton and ticket collections (the mining managers count on from them). Record 1: the maintenance text
+	/// last krypton and ticket collections (the mining managers count on from them), the auto play settings (AutoWindow's
+	/// state string, empty before the first save). Record 1: the maintenance text
 	/// per language.
 	/// </summary>
 	public string RES_login(string code, string value)
@@ -293,6 +294,9 @@ public class PHPServerLayer : MonoBehaviour
 		Main.st_KriptoniteMiningManager.m_LastCheckTime = DateTime.Now;
 		Main.st_TicketMiningManager.m_MiningTime = double.Parse(r[c++], inv);
 		Main.st_TicketMiningManager.m_LastCheckTime = DateTime.Now;
+		// The auto play settings the user last saved (AutoWindow); empty until the first save: the window's defaults.
+		string autoState = r[c++];
+		Main.st_AutoWindow.LoadServerSetting(autoState.Length > 0 ? autoState : Main.st_AutoWindow.GetCurStateString());
 		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;

@@ -16,10 +16,10 @@ public class RaidBossTable
 
 	public int clear_state;
 	public float Star;
-	// raid tickets an entry takes
-	public long Price;
-	// image per raid level
-	public string[] icon_resources;
+	// raid tickets an entry takes (startraid takes one)
+	public long Price = 1;
+	// image per raid level: the row's one boss image (DefenseTownWindow reads it at UserData.m_CurRaidLevel 0)
+	public string[] icon_resources { get { return new string[] { BOSS_NAME }; } }
 
 	public int boss_index { get { return INDEX; } set { INDEX = value; } }
 	public int m_cBossIndex { get { return INDEX; } set { INDEX = value; } }

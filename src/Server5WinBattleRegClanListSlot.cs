@@ -25,7 +25,7 @@ public class Server5WinBattleRegClanListSlot : MonoBehaviour
 		m_ClanData = clan_data;
 
 		m_RankingLabel.text = string.Format("{0}", rank + 1);
-		m_ServerLabel.text = string.Format("S{0}", clan_data.m_ServerNo);
+		m_ServerLabel.text = string.Format("S{0}", CommonFuctions.GetServerName(clan_data.m_ServerNo));
 		m_ClanNameLabel.text = string.Format("{0}", clan_data.m_ClanName);
 
 		// The player's own row is yellow.

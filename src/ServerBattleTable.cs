@@ -16,16 +16,12 @@ public class ServerBattleTable
 	public int ServerRewardState;
 	public string RewardJewel;
 	public int ServerIndex;
-	public string m_ClanName;
-	public int m_ClanLevel;
-	public string m_EnterableClanName;
-	public int m_EnterableServerIndex;
 	public int m_EntryClanCount;
 	public long m_InvestMoney;
 	public int m_nMarkID;
 	public int m_nOccupyPoint;
 	public int m_nOwnerGuildIndex;
-	public int m_nOwnerServer;
+	public int m_nOwnerServer = -1;
 	public string m_szOwnerGuildName;
 	public string m_szRank;
 
@@ -34,4 +30,9 @@ public class ServerBattleTable
 	public int AzitIndex { get { return ROW; } set { ROW = value; } }
 	public int m_nCastleLevel { get { return MAX_LEVEL; } set { MAX_LEVEL = value; } }
 	public string[] m_szCastleName { get { return UPGRADE_MATERIAL; } set { UPGRADE_MATERIAL = value; } }
+	// ServerBattleIcon's names: the castle's name (in the player's language) and level, and its owner.
+	public string m_ClanName { get { return UPGRADE_MATERIAL[Main.st_UserData.m_LanguageIdx]; } }
+	public int m_ClanLevel { get { return MAX_LEVEL; } set { MAX_LEVEL = value; } }
+	public string m_EnterableClanName { get { return m_szOwnerGuildName; } set { m_szOwnerGuildName = value; } }
+	public int m_EnterableServerIndex { get { return m_nOwnerServer; } set { m_nOwnerServer = value; } }
 }

@@ -546,7 +546,6 @@ public class UserData : MonoBehaviour
     public float                      bossNeedHp = 1f;
     public float                      bossDmg = 1f;
     public int                        m_CurRaidLevel;
-    public string                     m_MakingInfo;
     public int                        m_nFaceBookRubyState;
 
     public string m_UserID { get { return m_UserInfo.m_UserID; } set { m_UserInfo.m_UserID = value; } }
@@ -555,4 +554,6 @@ public class UserData : MonoBehaviour
     public int myClanIndex { get { return m_UserInfo.m_iClanIdx; } set { m_UserInfo.m_iClanIdx = value; } }
     public int StageStartCounter { get { return m_UserInfo.m_iStageStartCnt; } set { m_UserInfo.m_iStageStartCnt = value; } }
     public long m_iRecoveryHP { get { return m_UserInfo.m_iHP; } set { m_UserInfo.m_iHP = value; } }
+    // The made-items string EquipWindow gets back from makingitem is the artifact string the stages read.
+    public string m_MakingInfo { get { return m_ArtifactString; } set { m_ArtifactString = value; } }
 }

@@ -25,7 +25,7 @@ public sealed partial class GameServer : IDisposable
 	readonly object m_Lock = new object();
 	readonly Dictionary<string, Func<Req, string>> m_Selects = new Dictionary<string, Func<Req, string>>(StringComparer.OrdinalIgnoreCase);
 	readonly Tables m_Tables;
-	readonly Random m_Rand = new Random();
+	Random m_Rand = new Random();
 	HttpListener m_Listener;
 	Thread m_Thread;
 
@@ -38,6 +38,9 @@ public sealed partial class GameServer : IDisposable
 		RegisterSocial();
 		RegisterBattle();
 	}
+
+	/// <summary>The server's dice (summon pools, drops, the card game, enchant chances); a test may put loaded ones in.</summary>
+	public Random Random { get { lock (m_Lock) return m_Rand; } set { lock (m_Lock) m_Rand = value; } }
 
 	/// <summary>The address the game's layers post to, e.g. "http://127.0.0.1:PORT/".</summary>
 	public string Url { get; private set; }

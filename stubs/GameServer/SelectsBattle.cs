@@ -21,8 +21,8 @@ public sealed partial class GameServer
 	long m_Takings;
 	readonly Dictionary<User, Record> m_Tower = new Dictionary<User, Record>(), m_Infinity = new Dictionary<User, Record>();
 	readonly Dictionary<User, Bridge> m_Bridges = new Dictionary<User, Bridge>();
-	readonly Dictionary<User, HashSet<int>> m_RaidClear = new Dictionary<User, HashSet<int>>();
-	readonly Dictionary<User, List<string>> m_RaidFriends = new Dictionary<User, List<string>>();
+	sealed class RaidDay { public long Day; public readonly Dictionary<int, int> State = new Dictionary<int, int>(); public readonly List<string> Friends = new List<string>(); }
+	readonly Dictionary<User, RaidDay> m_Raids = new Dictionary<User, RaidDay>();
 	sealed class Seat { public string Holder, Message = ""; public long Since; }
 	readonly Seat[] m_Seats = Enumerable.Range(0, 5).Select(_ => new Seat()).ToArray();
 	readonly Dictionary<User, long> m_NextAttack = new Dictionary<User, long>();
@@ -93,7 +93,12 @@ public sealed partial class GameServer
 			else if (clear) q.U.ClearStep = Math.Max(q.U.ClearStep, f.Stage);
 			if (clear) CountDayQuests(q.U);
 			if (clear && elite) q.U.Add(q.U.EliteEnter, f.Stage / 10, 1);
-			return Ok("", q.U.Gold, before, eliteNormal ? q.U.EliteStep : q.U.ClearStep, Stones(q.U), 0, -1, 0, 0, 0, clear && Rand(0, 10) == 0 ? 5 : 0, -1, clear && elite ? 1 : 0);
+			// One clear in five finds a card piece of a hero ([11], its CHT index; the result window shows its card), one
+			// in ten offers the card game ([10] = 5).
+			bool cardGame = clear && Rand(0, 10) == 0;
+			int piece = clear && Rand(0, 5) == 0 ? HeroPool()[Rand(0, HeroPool().Count)] : -1;
+			if (piece >= 0) q.U.Add(q.U.CardPoint, piece, 1);
+			return Ok("", q.U.Gold, before, eliteNormal ? q.U.EliteStep : q.U.ClearStep, Stones(q.U), 0, -1, 0, 0, 0, cardGame ? 5 : 0, piece, clear && elite ? 1 : 0);
 		});
 		Register("resetelitedungeon", q =>
 		{
@@ -136,32 +141,37 @@ public sealed partial class GameServer
 			return Ok("", q.U.Gold, q.U.DayDungeonCnt, "", Stones(q.U), 0);
 		});
 
-		// Raid: the bosses cleared (RBT positions) and the friends used.
-		Register("raidinfo", q => Ok("", Csv(Raid(q.U, m_RaidFriends)), RaidState(q.U)));
+		// Raid: each boss (RBT row) may be fought once a day with up to three friends' teams, each friend once a day; a
+		// fight takes a raid ticket. The day's state per boss: 0 not fought, 1 beaten, 2 lost. A win gives the gold the
+		// raid list shows (twice the row's ADD_GOLD of (INDEX + 1) * 2) and 50 rubies. 1,000 rubies start the day afresh.
+		Register("raidinfo", q => Ok("", Csv(RaidOf(q.U).Friends), RaidState(q.U)));
 		Register("startraid", q =>
 		{
-			if (q.U.Ticket <= 0 || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
+			RaidDay day = RaidOf(q.U);
+			int boss = q.I("RaidBossIndex");
+			List<string> friends = q["UsedFriendList"].Split(',').Where(s => s.Length > 1).ToList();
+			if (q.U.Ticket < 1 || q.I("StageStartCnt") != q.U.StartCnt || m_Tables.Unknown("RBT", boss) || day.State.ContainsKey(boss)
+				|| friends.Count > 3 || friends.Any(f => day.Friends.Contains(f) || !Set(m_Friends, q.U.Id).Contains(f))) return Code("2");
 			q.U.Ticket--;
-			StartFight(q.U, "raid", q.I("RaidBossIndex"));
-			List<string> used = Raid(q.U, m_RaidFriends);
-			used.AddRange(q["UsedFriendList"].Split(',').Where(s => s.Length > 1 && !used.Contains(s)));
-			return Ok("", q.U.StartCnt, Csv(used), q.U.Ticket);
+			StartFight(q.U, "raid", boss);
+			day.Friends.AddRange(friends);
+			return Ok("", q.U.StartCnt, Csv(day.Friends), q.U.Ticket);
 		});
 		Register("endraid", q =>
 		{
 			Fight f = EndFight(q, "raid");
 			if (f == null) return Code("2");
 			bool win = q.I("isWin") == 1;
-			int jewel = 0;
-			if (win) { q.U.Gold += 10000; jewel = Raid(q.U, m_RaidClear).Add(f.Stage) ? 50 : 0; q.U.Jewel += jewel; }
+			int jewel = win ? 50 : 0;
+			RaidOf(q.U).State[f.Stage] = win ? 1 : 2;
+			if (win) { q.U.Gold += (f.Stage + 1) * 4; q.U.Jewel += jewel; }
 			return Ok("", q.U.StartCnt, q.U.Gold, RaidState(q.U), jewel, -1);
 		});
 		Register("resetraid", q =>
 		{
-			if (q.U.Jewel < 100) return "0\n";
-			q.U.Jewel -= 100;
-			Raid(q.U, m_RaidClear).Clear();
-			Raid(q.U, m_RaidFriends).Clear();
+			if (q.U.Jewel < 1000) return "0\n";
+			q.U.Jewel -= 1000;
+			m_Raids[q.U] = new RaidDay { Day = Clock() / 86400 };
 			return Ok("", q.U.Jewel);
 		});
 
@@ -350,7 +360,7 @@ public sealed partial class GameServer
 			if (q.U.ClanIdx == -1 || q.I("ClanIndex") != q.U.ClanIdx) return Code("4");
 			if (EndFight(q, "private") == null) return Code("3");
 			Entry e = PrivateAzit(q.U, f.Stage);
-			e.Hp = Math.Max(0, Math.Min(e.Hp - Math.Max(0, q.L("AttackPoint")), q.Has("CurBossHP") ? q.L("CurBossHP") : e.Hp));
+			e.Hp = Math.Max(0, Math.Min(e.Hp - Math.Max(0, q.L("AttackPoint")), q.Has("CurBossHP") ? (long)Math.Ceiling(q.F("CurBossHP")) : e.Hp));
 			if (e.Hp == 0) SiegeOf("private:" + q.U.ClanIdx, f.Stage).Owner = q.U.ClanIdx;
 			return Ok("", q.U.StartCnt, (double)e.Hp, e.Hp == 0 ? 1 : 0);
 		});
@@ -488,7 +498,9 @@ public sealed partial class GameServer
 	Entry PrivateAzit(User u, int azit)
 	{
 		Siege s = SiegeOf("private:" + u.ClanIdx, azit);
-		if (s.Entries.Count == 0) s.Entries.Add(new Entry { Who = u.ClanIdx, Hp = 1000000L * (azit + 1), MaxHp = 1000000L * (azit + 1) });
+		// The keeper's HP: the PAZ row's third column.
+		long hp = m_Tables.Find("PAZ", azit) == null ? 1000000L * (azit + 1) : m_Tables.Find("PAZ", azit).Int("FARM_UPGRADE_COUNT", 1000000);
+		if (s.Entries.Count == 0) s.Entries.Add(new Entry { Who = u.ClanIdx, Hp = hp, MaxHp = hp });
 		return s.Entries[0];
 	}
 
@@ -540,9 +552,13 @@ public sealed partial class GameServer
 		return Code("1", "jewel", q.U.Jewel);
 	}
 
-	List<string> Raid(User u, Dictionary<User, List<string>> d) { if (!d.TryGetValue(u, out List<string> l)) d[u] = l = new List<string>(); return l; }
-	HashSet<int> Raid(User u, Dictionary<User, HashSet<int>> d) { if (!d.TryGetValue(u, out HashSet<int> s)) d[u] = s = new HashSet<int>(); return s; }
-	string RaidState(User u) { HashSet<int> cleared = Raid(u, m_RaidClear); return PerRow("RBT", i => cleared.Contains(i) ? 1 : 0); }
+	/// <summary>The user's raid day (a new one each day of the server's clock).</summary>
+	RaidDay RaidOf(User u)
+	{
+		if (!m_Raids.TryGetValue(u, out RaidDay r) || r.Day != Clock() / 86400) m_Raids[u] = r = new RaidDay { Day = Clock() / 86400 };
+		return r;
+	}
+	string RaidState(User u) { RaidDay r = RaidOf(u); return PerRow("RBT", i => r.State.TryGetValue(i, out int s) ? s : 0); }
 	Record Best(Dictionary<User, Record> d, User u) { if (!d.TryGetValue(u, out Record r)) d[u] = r = new Record(); return r; }
 	/// <summary>The players with a score, best first.</summary>
 	static List<KeyValuePair<User, Record>> Ranked(Dictionary<User, Record> d, Func<Record, long> score)

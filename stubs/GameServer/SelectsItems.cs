@@ -90,17 +90,21 @@ public sealed partial class GameServer
 		Register("makingitem", q =>
 		{
 			// A MIX row takes its materials (NEED_MATERIAL_INDEX/COUNT) and MIX_PRICE gold per piece; a summon stone piece
-			// (MIX_CATEGORY_ID 2) adds to the stone of BODY_ACTION, a medal (4) to the medals, the rest to the made items.
+			// (MIX_CATEGORY_ID 2) adds to the stone of BODY_ACTION, a medal (6) to the medals, the rest to the made items.
+			// Equipment (4) and princess costumes (5) are made once each, tier by tier (MIX_SORT_INDEX) of their ARMOR_POS,
+			// as EquipMakingWindow and DressMakingWindow offer them.
 			int mix = q.I("MIXIndex"), count = Math.Max(1, q.I("MakingCnt"));
 			Row row = m_Tables.Find("MIX", mix);
+			int category = row == null ? 0 : row.Int("MIX_CATEGORY_ID", 0);
+			if (category == 4 || category == 5) count = 1;
 			long price = (row == null ? 10000 : row.Int("MIX_PRICE", 10000)) * (long)count;
 			List<int> needs = row == null ? new List<int>() : Numbers(row.Str("NEED_MATERIAL_INDEX")), needCnts = row == null ? new List<int>() : Numbers(row.Str("NEED_MATERIAL_COUNT"));
 			if (m_Tables.Unknown("MIX", mix) || q.U.Gold < price || needs.Where((m, i) => i >= needCnts.Count || q.U.Count(q.U.Mat, m) < needCnts[i] * count).Any()) return Code("1");
+			if ((category == 4 || category == 5) && (q.U.Count(q.U.Made, mix) > 0 || !HasTierBelow(q.U, row))) return Code("1");
 			q.U.Gold -= price;
 			for (int i = 0; i < needs.Count; i++) q.U.Add(q.U.Mat, needs[i], -needCnts[i] * count);
-			int category = row == null ? 0 : row.Int("MIX_CATEGORY_ID", 0);
 			if (category == 2) q.U.Add(q.U.Stone, row.Int("BODY_ACTION", 0), count);
-			else if (category == 4) q.U.Medal += count;
+			else if (category == 6) q.U.Medal += count;
 			else q.U.Add(q.U.Made, mix, count);
 			return Code("2", "", q.U.Gold, PerRow("MIX", i => q.U.Count(q.U.Made, i)));
 		});
@@ -150,10 +154,16 @@ public sealed partial class GameServer
 		});
 		Register("addpetexp", q =>
 		{
-			int rune = q.I("RuneIndex"), count = q.I("extractcnt"), grade = Math.Max(1, q.I("runegrade"));
-			if (count <= 0 || q.U.Count(q.U.Rune, rune) < count) return Code("2");
+			// Feeding runes to the pets costs grade^2 * 1,000,000 gold a rune and gives 0.1, 10 or 100 pet exp a rune of
+			// grade 1, 2 or 3 (RNT PROB_GRP), as PetExpRuneWindow shows.
+			int rune = q.I("RuneIndex"), count = q.I("extractcnt");
+			Row row = m_Tables.Find("RNT", rune);
+			int grade = row == null ? 1 : row.Int("PROB_GRP", 1);
+			long price = (long)grade * grade * 1000000L * count;
+			if (count <= 0 || q.U.Count(q.U.Rune, rune) < count || q.U.Gold < price) return Code("2");
 			q.U.Add(q.U.Rune, rune, -count);
-			q.U.PetExp += 10f * grade * count;
+			q.U.Gold -= price;
+			q.U.PetExp += (grade == 1 ? 0.1f : grade == 2 ? 10f : grade == 3 ? 100f : 0f) * count;
 			return Ok("", rune, q.U.Count(q.U.Rune, rune), q.U.Gold, q.U.PetExp);
 		});
 		Register("settingrune", q =>
@@ -263,18 +273,23 @@ public sealed partial class GameServer
 		// Pets: the level of each category (0 locked).
 		Register("unlockpet", q =>
 		{
+			// A pet category (PET PET_TYPE) is bought at level 1 for that row's NEED_DIA jewels once the pets' level
+			// (the PLT row the pet exp reached) is at its SKILL_CHANCE.
 			int pet = q.I("PetCategoryIndex");
-			long price = Math.Max(0, q.L("NeedRuby"));
-			if (q.U.Count(q.U.PetLevel, pet) > 0 || q.U.Jewel < price) return Code("2");
-			q.U.Jewel -= price;
+			Row row = PetRow(pet, 1);
+			if (row == null || q.U.Count(q.U.PetLevel, pet) > 0 || PetLevel(q.U.PetExp) < row.Int("SKILL_CHANCE", 0) || q.U.Jewel < row.Int("NEED_DIA", 0)) return Code("2");
+			q.U.Jewel -= row.Int("NEED_DIA", 0);
 			q.U.PetLevel[pet] = 1;
 			return Ok("", pet, q.U.Jewel);
 		});
 		Register("enchantpet", q =>
 		{
-			int pet = q.I("PetCategoryIndex");
-			if (q.U.Count(q.U.PetLevel, pet) <= 0 || q.U.Jewel < 100) return Code("2");
-			q.U.Jewel -= 100;
+			// Strengthening a bought pet costs the NEED_DIA of its current level's row and succeeds one time in two, up to
+			// the last level the table has (PetWindow shows 10).
+			int pet = q.I("PetCategoryIndex"), level = q.U.Count(q.U.PetLevel, pet);
+			Row row = PetRow(pet, level);
+			if (level <= 0 || row == null || PetRow(pet, level + 1) == null || q.U.Jewel < row.Int("NEED_DIA", 0)) return Code("2");
+			q.U.Jewel -= row.Int("NEED_DIA", 0);
 			bool ok = Rand(0, 2) == 0;
 			if (ok) q.U.Add(q.U.PetLevel, pet, 1);
 			return Ok("", pet, q.U.Jewel, ok ? 1 : 0, q.U.Count(q.U.PetLevel, pet));
@@ -339,10 +354,11 @@ public sealed partial class GameServer
 		});
 		Register("trycardgame", q =>
 		{
-			// One card of three wins 1,000,000 gold; the others lose the stake.
+			// One card of three (BattingNum 0-2 picks one) wins 1,000,000 gold; the others lose the stake.
 			long stake = q.L("BattingGold");
-			if (stake <= 0 || q.U.Gold < stake) return Code("2");
-			bool win = Rand(0, 3) == 0;
+			int card = q.I("BattingNum");
+			if (stake <= 0 || q.U.Gold < stake || card < 0 || card > 2) return Code("2");
+			bool win = Rand(0, 3) == card;
 			q.U.Gold += win ? 1000000 : -stake;
 			return Ok("", win ? 1 : 0, q.U.Gold, win ? 1000000 : stake);
 		});
@@ -416,13 +432,41 @@ public sealed partial class GameServer
 		});
 		Register("geteventruby", q =>
 		{
+			// The event's code (the one EventCodeWindow lets through) gives 100 jewels, once a user.
 			string code = Clean(q["Code"]).Trim();
-			if (code.Length == 0) return Code("0");
+			if (!EventCodes.Contains(code)) return Code("0");
 			if (!X(q.U).Once.Add("code:" + code)) return Code("4");
 			q.U.Jewel += 100;
 			return Ok("", q.U.Jewel);
 		});
 	}
+
+	/// <summary>The equipment or costume row one tier below (same category and ARMOR_POS); null for tier 0.</summary>
+	Row TierBelow(Row row)
+	{
+		return m_Tables.Rows("MIX").FirstOrDefault(r => r.Int("MIX_CATEGORY_ID") == row.Int("MIX_CATEGORY_ID") && r.Int("ARMOR_POS") == row.Int("ARMOR_POS")
+			&& r.Int("MIX_SORT_INDEX") == row.Int("MIX_SORT_INDEX") - 1);
+	}
+
+	/// <summary>Whether the user owns an equipment or costume row: made, or the first princess costume, which every princess wears.</summary>
+	bool OwnsMix(User u, Row row)
+	{
+		return u.Count(u.Made, row.Key) > 0 || (row.Int("MIX_CATEGORY_ID") == 5 && row.Int("MIX_SORT_INDEX") == 0);
+	}
+
+	/// <summary>Tier 0 can always be made; a higher tier only when the tier below is owned.</summary>
+	bool HasTierBelow(User u, Row row)
+	{
+		Row below = TierBelow(row);
+		return row.Int("MIX_SORT_INDEX") == 0 || (below != null && OwnsMix(u, below));
+	}
+
+	static readonly HashSet<string> EventCodes = new HashSet<string> { "lanvotix" };
+
+	Row PetRow(int category, int level) { return m_Tables.Rows("PET").FirstOrDefault(r => r.Int("PET_TYPE") == category && r.Int("PET_SUBTYPE") == level); }
+
+	/// <summary>The pets' level: the last PLT row whose NEED_EXP the pet exp reached (0 below the first).</summary>
+	int PetLevel(float exp) { return m_Tables.Rows("PLT").Where(r => exp >= r.Int("NEED_EXP")).Select(r => r.Key).DefaultIfEmpty(0).Last(); }
 
 	string MakeRunes(Req q, int count, bool premium)
 	{

@@ -107,7 +107,7 @@ public sealed partial class GameServer
 				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend,
 				leader == null ? -1 : leader.Uid, leader == null ? -1 : leader.Char, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
 				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating,
-				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket));
+				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket), u.AutoState);
 			return "1\n" + user + Rec("", "", "");
 		});
 		Register("createnickname", q =>
@@ -151,8 +151,21 @@ public sealed partial class GameServer
 			q.U.Gold += 1000L * q.U.Count(q.U.AchvReward, index);
 			return Ok("", q.U.Gold, 1);
 		});
-		Register("changeprincesscostum", q => { q.U.Costume = q.I("PrincessCostumIndex"); return Ok("", q.U.Costume); });
-		Register("setmasterchar", q => { q.U.MasterCard = q.I("CharIndex"); return Ok("", q.U.MasterCard); });
+		Register("changeprincesscostum", q =>
+		{
+			// Only a princess costume (MIX category 5) the user owns can be worn.
+			Row row = m_Tables.Find("MIX", q.I("PrincessCostumIndex"));
+			if (row == null || row.Int("MIX_CATEGORY_ID") != 5 || !OwnsMix(q.U, row)) return Code("2");
+			q.U.Costume = row.Key;
+			return Ok("", q.U.Costume);
+		});
+		Register("setmasterchar", q =>
+		{
+			// The master card is a hero of the user's album.
+			if (!q.U.Album.Contains(q.I("CharIndex"))) return "0\n";
+			q.U.MasterCard = q.I("CharIndex");
+			return Ok("", q.U.MasterCard);
+		});
 		Register("changeselectedchar", q =>
 		{
 			q.U.SelectedChars = Clean(q["ChangeSelectedCharString"]);
@@ -296,11 +309,13 @@ public sealed partial class GameServer
 		});
 		Register("getcardchar", q =>
 		{
+			// 80 card pieces of a hero give that hero (of its table grade, CHT RARITY); [2] is the new unique index.
 			int card = q.I("CardIndex");
-			if (q.U.Count(q.U.CardPoint, card) < 80) return Ok("", -1, -1, 0, q.U.Jewel);
+			Row row = m_Tables.Find("CHT", card);
+			if (m_Tables.Unknown("CHT", card) || q.U.Count(q.U.CardPoint, card) < 80 || RosterFull(q.U, 1)) return Ok("", -1, -1, 0, q.U.Jewel);
 			q.U.Add(q.U.CardPoint, card, -80);
-			Hero h = AddHero(q.U, card, q.I("CardGrade"));
-			return Ok("", h.Char, h.Char, h.Grade, q.U.Jewel);
+			Hero h = AddHero(q.U, card, row == null ? q.I("CardGrade") : row.Int("RARITY", 1));
+			return Ok("", h.Char, h.Uid, h.Grade, q.U.Jewel);
 		});
 		Register("enchantoptionchar", q => EnchantOption(q, false));
 		Register("rubyenchantoptionchar", q => EnchantOption(q, true));
@@ -389,19 +404,25 @@ public sealed partial class GameServer
 
 	string EnchantOption(Req q, bool ruby)
 	{
+		// As EnchantOptionWindow prices it: one resource hero and 1,000,000 gold, or 5,000 jewels without a resource.
 		Hero h = q.U.Find(q.I("TargetCharUniqueIndex"));
 		List<Hero> res = ruby ? new List<Hero>() : Resources(q.U, q["ResourceCharUniqueIndex"]);
-		long price = ruby ? 50 : 20000;
-		if (h == null || res == null || res.Contains(h) || (ruby ? q.U.Jewel : q.U.Gold) < price) return "0\n";
+		long price = ruby ? 5000 : 1000000;
+		if (h == null || res == null || res.Contains(h) || (!ruby && res.Count != 1) || (ruby ? q.U.Jewel : q.U.Gold) < price) return "0\n";
 		if (ruby) q.U.Jewel -= price; else q.U.Gold -= price;
 		foreach (Hero r in res) q.U.Heroes.Remove(r);
-		// Up to four buffs (BUF rows), each with a value of 1 to 10 percent.
-		List<int> buffs = m_Tables.Keys("BUF");
+		// Up to four buffs: the BUF rows (other than row 0) of the hero's class (REASON_INDEX = CHT GROUP), the options the
+		// window lists, each with a value of 1 to the row's EFFECT_VALUE (the top the hero cards rate a value against).
+		Row hero = m_Tables.Find("CHT", h.Char);
+		List<int> buffs = m_Tables.Rows("BUF").Where(r => r.Key > 0 && (hero == null || r.Int("REASON_INDEX") == hero.Int("GROUP"))).Select(r => r.Key).ToList();
 		int n = Rand(1, 5);
-		h.Buffs = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? -1 : buffs.Count > 0 ? buffs[Rand(0, buffs.Count)] : Rand(0, 10)));
-		h.BuffValues = Csv(Enumerable.Range(0, 4).Select(i => i >= n ? 0 : Rand(1, 11)));
+		int[] picked = Enumerable.Range(0, 4).Select(i => i >= n ? -1 : buffs.Count > 0 ? buffs[Rand(0, buffs.Count)] : Rand(0, 10)).ToArray();
+		h.Buffs = Csv(picked);
+		h.BuffValues = Csv(picked.Select(b => b < 0 ? 0 : Rand(1, Math.Max(1, BuffTop(b)) + 1)));
 		return Ok("", h.Uid, h.Buffs, h.BuffValues, ruby ? q.U.Jewel : q.U.Gold);
 	}
+
+	int BuffTop(int buff) { Row row = m_Tables.Find("BUF", buff); return row == null ? 10 : row.Int("EFFECT_VALUE", 10); }
 
 	/// <summary>The heroes of a ','-list of unique indices; null if one is not the user's, locked, in the storehouse or selected for battle.</summary>
 	static List<Hero> Resources(User u, string list)

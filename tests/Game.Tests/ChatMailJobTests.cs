@@ -36,6 +36,13 @@ public class ChatMailJobTests : GameTest
 		AsBob("createnickname", "NickName", "Bob");
 	}
 
+	/// <summary>Game time passes (frames), then the answers of the requests sent meanwhile come in.</summary>
+	void Wait(int frames)
+	{
+		Host.Frames(frames);
+		Host.Settle();
+	}
+
 	/// <summary>The texts of the rows a reuse grid shows.</summary>
 	static string[] Lines(int gridId)
 	{
@@ -72,13 +79,13 @@ public class ChatMailJobTests : GameTest
 		Assert.Equal(new[] { "Bob : hi all" }, Lines(ChatGrid));
 
 		Host.Type(ChatInput, "hello there");
-		Host.Frames(320);
+		Wait(320);
 		Assert.Equal(new[] { "Bob : hi all", "Chatty : hello there" }, Lines(ChatGrid));
 		Assert.Equal(string.Empty, NGUI_IDManager.FindInID<UIInput>(ChatInput).value);
 		Assert.Contains("Chatty : hello there", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
 
 		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : welcome");
-		Host.Frames(320);
+		Wait(320);
 		Assert.Equal(new[] { "Bob : hi all", "Chatty : hello there", "Bob : welcome" }, Lines(ChatGrid));
 	}
 
@@ -96,7 +103,7 @@ public class ChatMailJobTests : GameTest
 		Assert.Equal(ErrorList.GetErrorText(130), Shown());
 		Assert.Equal("hello", NGUI_IDManager.FindInID<UIInput>(ChatInput).value);
 
-		Host.Frames(320);
+		Wait(320);
 		Assert.Empty(Lines(ChatGrid));
 		Assert.Equal("1\n", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
 		Assert.Equal(9999, Main.st_UserData.m_UserInfo.iGold);
@@ -114,7 +121,7 @@ public class ChatMailJobTests : GameTest
 		Host.Type(ChatInput, "anyone here");
 		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : all");
 		AsBob("addnormalchat", "Channel", "3", "Message", "Bob : three");
-		Host.Frames(320);
+		Wait(320);
 		Assert.Equal(new[] { string.Format(ErrorList.GetErrorText(270), 3), string.Format(ErrorList.GetErrorText(272), 3, "Chatty", "anyone here"), "Bob : three" }, Lines(ChatGrid));
 		Assert.DoesNotContain("anyone here", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
 		Assert.Contains("anyone here", AsBob("getnormalchat", "Channel", "3", "LastMessageTime", "0"));
@@ -142,10 +149,10 @@ public class ChatMailJobTests : GameTest
 
 		// Bob's new lines reach neither the chat window nor the lobby's ticker.
 		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : more spam");
-		Host.Frames(1000);
-		Assert.False(Main.st_RealtimeChatting_Window.m_isVisible);
+		Wait(1000);
+		Assert.Equal(string.Empty, NGUI_IDManager.FindInID<ClanChatLine>(TickerLine).DataLabel.text);
 		Host.Click(LobbyChatBtn);
-		Host.Frames(320);
+		Wait(320);
 		Assert.Equal(new[] { "Bob : spam" }, Lines(ChatGrid));
 
 		// Banning him again is refused; a line of the game's own (a channel notice) cannot be banned.
@@ -169,11 +176,11 @@ public class ChatMailJobTests : GameTest
 		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : second");
 		RealtimeChatting_Window ticker = Main.st_RealtimeChatting_Window;
 		for (int i = 0; i < 40 && !ticker.m_isVisible; ++i)
-			Host.Frames(30);
+			Wait(30);
 		Assert.True(ticker.m_isVisible);
 		Assert.True(NGUI_IDManager.FindInID<Transform>(TickerRoot).gameObject.activeSelf);
 		Assert.Equal("Bob : second", NGUI_IDManager.FindInID<ClanChatLine>(TickerLine).DataLabel.text);
-		Host.Frames(100);
+		Wait(100);
 		Assert.False(ticker.m_isVisible);
 		Assert.False(NGUI_IDManager.FindInID<Transform>(TickerRoot).gameObject.activeSelf);
 	}

@@ -1,111 +1,373 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// The special stages entered from the lobby: the day dungeon, the infinity dungeon, the test tower, the raid
+/// (defense town) and the log bridge. A new commander has one level-1 hero, 1,000 rubies, 3,000,000 gold and
+/// 10 raid tickets; the day and infinity dungeons take 100 tickets a run, so the tests buy tickets first.
+/// </summary>
 public class DungeonJobTests : GameTest
 {
-	readonly ITestOutputHelper m_Out;
-	public DungeonJobTests(ITestOutputHelper o) { m_Out = o; }
+	const int DayDungeonBtn = 6190, InfinityBtn = 6189, DefenseTownBtn = 6113, LogbridgeBtn = 6117, FriendsBtn = 6106;
+	const int DeckStartBtn = 14525, BoostBtn = 16537;
 
-	void BuyTickets()
+	GameHost m_Other;
+
+	GameHost Now { get { return m_Other ?? Host; } }
+
+	static long Tickets { get { return Main.st_UserData.m_RaidTicketController.GetValue(); } }
+	static long Rubies { get { return Main.st_UserData.m_JewelController.GetValue(); } }
+	static long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
+
+	static bool Shown(int id)
+	{
+		return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf;
+	}
+
+	static string Label(int id)
+	{
+		return NGUI_IDManager.FindInID<UILabel>(id).text;
+	}
+
+	/// <summary>Whether the player was told the text since Seen held mark lines.</summary>
+	bool ToldSince(int mark, string text)
+	{
+		return Seen.Skip(mark).Any(line => line.Contains(text));
+	}
+
+	/// <summary>Buys raid tickets with gold at the ticket maker (its slider's step k reads as k + 1 tickets).</summary>
+	void BuyTickets(int count)
 	{
 		Main.st_TicketMakerWindow.OpenWindow();
-		Host.Click(6608);
-		m_Out.WriteLine("tickets " + Main.st_UserData.m_RaidTicketController.GetValue());
+		UISlider slider = NGUI_IDManager.FindInID<UISlider>(6605);
+		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
+		Now.Click(6608);
+		Main.st_TicketMakerWindow.CloseWindow();
 	}
 
-	void Run(Func<bool> done, string what, int n = 60)
+	/// <summary>Lets the battle run until the condition holds.</summary>
+	void PlayUntil(Func<bool> done, int seconds = 120)
 	{
-		for (int i = 0; i < n && !done(); ++i)
+		for (int i = 0; i < seconds / 2 && !done(); ++i)
+			Now.Frames(60);
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void ADayDungeonRunTakesAHundredTicketsAndItsLossIsBookedAsNoClear()
+	{
+		EnterLobby("Delver");
+		BuyTickets(100);
+		Assert.Equal(110, Tickets);
+		long gold = Gold;
+
+		Host.Click(DayDungeonBtn);
+		Assert.True(Main.st_DayDungeonWindow.m_isVisible);
+		Host.Click(7005);
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(DeckStartBtn);
+		Assert.Contains("message: " + string.Format(ErrorList.GetErrorText(179), 100), Seen);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(StageType.DayDungeon, Main.st_Stage.m_StageType);
+		Assert.Equal(8000 + Main.st_UserData.curWeekIndex, Main.st_Stage.GetCurStageTable().INDEX);
+		Assert.Equal(10, Tickets);
+
+		// The day's monsters are level 250: a new commander's hero falls, and the run is booked as lost.
+		PlayUntil(() => Main.st_DayDungeonResultWindow.m_isVisible);
+		Assert.True(Shown(9002));
+		Assert.False(Shown(9001));
+		Assert.Equal(0, Main.st_UserData.m_UserInfo.DayDungeonCount);
+		Assert.Equal(gold, Gold);
+		Host.Click(9036);
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+
+		// Ten tickets do not open another run.
+		int mark = Seen.Count;
+		Host.Click(DayDungeonBtn);
+		Host.Click(7005);
+		Host.Click(DeckStartBtn);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(181)));
+		Assert.False(Main.st_MessageBoxManager.isShow);
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+		Assert.Equal(10, Tickets);
+	}
+
+	[Fact]
+	public void AnInfinityDungeonRunEndsInDefeatAndItsDamageRanksThePlayer()
+	{
+		EnterLobby("Delver");
+		BuyTickets(100);
+		Host.Click(InfinityBtn);
+		Assert.True(Main.st_InfinityDungeonWindow.m_isVisible);
+		Assert.Equal("0", Label(8356));
+
+		Host.Click(8357);
+		Host.Click(DeckStartBtn);
+		Assert.Contains("message: " + string.Format(ErrorList.GetErrorText(182), 100), Seen);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(StageType.InfinityDungeon, Main.st_Stage.m_StageType);
+		Assert.Equal(10, Tickets);
+
+		// The bosses come one after another until the team falls; the damage dealt is the run's score.
+		PlayUntil(() => Main.st_InfinityDungeonResultWindow.m_isVisible);
+		long damage = Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.m_TotalDmg;
+		Assert.True(damage > 0);
+		Assert.Equal("1", Label(7552));
+
+		// Back at the dungeon: the player leads the ranking with that damage.
+		Host.Click(7551);
+		Assert.True(Main.st_InfinityDungeonWindow.m_isVisible);
+		Assert.Equal(damage.ToString("N0"), Label(8356));
+		Assert.Equal("1", Label(8355));
+		SimpleRankingSlot row = NGUI_IDManager.FindInID<UIGrid>(8352).GetComponentsInChildren<SimpleRankingSlot>().Single();
+		Assert.Equal("Delver", row.m_NameLabel.text);
+		Assert.Equal(damage.ToString("N0"), row.m_ScoreLabel.text);
+
+		// Ten tickets do not open another run.
+		int mark = Seen.Count;
+		Host.Click(8357);
+		Host.Click(DeckStartBtn);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(181)));
+		Assert.Equal(10, Tickets);
+	}
+
+	[Fact]
+	public void ATestTowerRunIsGivenUpAtTheRevivalWindowForTheFloorsReward()
+	{
+		EnterLobby("Delver");
+		int fragments = Main.st_GameTableManager.Find_MIT_Table(108).m_iCount;
+		// No lobby button opens the tower (only its result window does), so it is opened as the game would.
+		Main.st_TestTowerWindow.OpenWindow();
+		Host.Settle();
+		Assert.Equal("0", Label(13904));
+
+		Host.Click(13907);
+		Host.Click(DeckStartBtn);
+		Assert.Contains("message: " + string.Format(ErrorList.GetErrorText(323), 100), Seen);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(StageType.TestTower, Main.st_Stage.m_StageType);
+		Assert.Equal(900, Rubies);
+
+		// A fallen team does not end the run: the same floor starts again.
+		PlayUntil(() => Main.st_Stage.GetState() == GAMEROOMSTATE.GAMEOVER);
+		Host.Frames(60);
+		Assert.Equal(0, (int)Main.st_TestTowerWindow.m_CurTestTowerFloor);
+		Assert.NotEqual(GAMEROOMSTATE.SHOWLEVELUP, Main.st_Stage.GetState());
+
+		// The back key offers the end of the run with the floor's rewards; the premium end needs 1,000 rubies.
+		Host.Command("key escape");
+		Assert.True(Main.st_TestTowerRevivalWindow.m_isVisible);
+		Assert.Equal("5", Label(14202));
+		Assert.Equal("1", Label(14203));
+		int mark = Seen.Count;
+		Host.Click(14204);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(123)));
+		Assert.True(Main.st_TestTowerRevivalWindow.m_isVisible);
+		Assert.Equal(900, Rubies);
+
+		Host.Click(14206);
+		PlayUntil(() => Main.st_TestTowerResultWindow.m_isVisible, 10);
+		Assert.Equal("5", Label(17544));
+		Assert.Equal("1", Label(17545));
+		Assert.Equal(901, Rubies);
+		Assert.Equal(fragments + 5, Main.st_GameTableManager.Find_MIT_Table(108).m_iCount);
+		Host.Click(17541);
+		Assert.True(Main.st_TestTowerWindow.m_isVisible);
+	}
+
+	/// <summary>Starts the game again on a fresh device against the same stand-in server.</summary>
+	void Restart()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		m_Other = new GameHost(Seen.Add);
+		m_Other.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+	}
+
+	void WaitForLobby()
+	{
+		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
 		{
-			Host.Frames(60);
+			Now.Frames(60);
+			Now.Command("tap");
+		}
+		for (int i = 0; i < 5; ++i)
+			Now.Command("tap");
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+	}
+
+	/// <summary>Another player, on another device (the login window's device id login), plays into the lobby.</summary>
+	void EnterLobbyAs(string udid, string nickname)
+	{
+		Restart();
+		Now.Click(1043);
+		Now.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
+		Now.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
+		Now.Click(1021);
+		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
+			Now.Command("tap");
+		Now.Type((int)install_window_id.IP_NICKNAME, nickname);
+		Now.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
+		WaitForLobby();
+	}
+
+	void ClickRow<T>(int gridId, Func<T, bool> which, string message) where T : Component
+	{
+		NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().Single(which).SendMessage(message);
+		Now.Settle();
+	}
+
+	RaidListSlot RaidBoss(int index)
+	{
+		return NGUI_IDManager.FindInID<UIGrid>(7606).GetComponentsInChildren<RaidListSlot>().Single(s => s.m_pRBT.INDEX == index);
+	}
+
+	[Fact]
+	public void ARaidIsFoughtWithAFriendsTeamOnceADayUntilItIsReset()
+	{
+		// Ally asks the raider to be friends; the raider accepts.
+		EnterLobby("Raider");
+		EnterLobbyAs("ally-device", "Ally");
+		Now.Click(FriendsBtn);
+		Now.Click(2202);
+		ClickRow<FriendListSlot>(2406, r => r.m_FriendNameLabel.text == "Raider", "ClickRequestFriendBtn");
+		Restart();
+		LogInAsGuestOn(Now);
+		WaitForLobby();
+		Now.Click(FriendsBtn);
+		Now.Click(2203);
+		ClickRow<FriendListSlot>(2302, r => r.m_FriendNameLabel.text == "Ally", "ClickAddFriendBtn");
+		Now.Click(2303);
+		Main.st_FriendListWindow.CloseWindow();
+
+		// The raid list; the first boss with Ally's team.
+		Now.Click(DefenseTownBtn);
+		Assert.True(Main.st_DefenseTownWindow.m_isVisible);
+		for (int i = 0; i < 3; ++i)
+			Now.Command("tap");
+		Assert.Equal(2, Main.st_GameTableManager.m_RBT.Length);
+		Assert.Equal("Goblin Chief", RaidBoss(0).m_RaidBossNameLabel.text);
+		RaidBoss(0).SendMessage("ClickAttackBtn");
+		Now.Settle();
+		Assert.True(Main.st_RaidFriendListWindow.m_isVisible);
+		RaidFriendListSlot ally = NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>().Single();
+		Assert.Equal("Ally", ally.m_pFriendData.NickName);
+		ally.m_CheckBox.value = true;
+		ally.SendMessage("ClickCheckBtn");
+		Now.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Now.Click(DeckStartBtn);
+		Assert.Equal(StageType.Raid, Main.st_Stage.m_StageType);
+		Assert.Equal(9, Tickets);
+		Assert.Equal(2, Main.st_BattleManager.m_iCurAllyGroup);
+
+		PlayUntil(() => Main.st_RaidResultWindow.m_isVisible);
+		bool won = Main.st_BattleManager.GetClientStageStartInfo().m_IsWin == 1;
+		Assert.Equal(won ? 1 : 2, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
+		Assert.Equal(string.Format(ErrorList.GetErrorText(222), won ? 50 : 0), Label(17482));
+		Now.Click(17481);
+		Assert.True(Main.st_DefenseTownWindow.m_isVisible);
+
+		// The boss is not fought again today, and Ally's team is spent.
+		int mark = Seen.Count;
+		RaidBoss(0).SendMessage("ClickAttackBtn");
+		Now.Settle();
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(115)));
+		Assert.False(Main.st_RaidFriendListWindow.m_isVisible);
+		RaidBoss(1).SendMessage("ClickAttackBtn");
+		Now.Settle();
+		Assert.Empty(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
+		Main.st_RaidFriendListWindow.CloseWindow();
+
+		// A reset (1,000 rubies) opens every boss and every friend again; a second one finds too few rubies.
+		long rubies = Rubies;
+		mark = Seen.Count;
+		Now.Click(7607);
+		Now.Click(ID.BTN_YES_NO_YES);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
+		Assert.Equal(rubies - 1000, Rubies);
+		Assert.Equal(0, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
+		RaidBoss(0).SendMessage("ClickAttackBtn");
+		Now.Settle();
+		Assert.Single(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
+		Main.st_RaidFriendListWindow.CloseWindow();
+		mark = Seen.Count;
+		Now.Click(7607);
+		Now.Click(ID.BTN_YES_NO_YES);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(123)));
+		Assert.Equal(rubies - 1000, Rubies);
+	}
+
+	void LogInAsGuestOn(GameHost host)
+	{
+		host.Click(1042);
+		host.Click(1021);
+	}
+
+	/// <summary>The log bridge window's five rival places.</summary>
+	static LogBridgeCharSlot[] Rivals
+	{
+		get { return Enumerable.Range(0, 5).Select(i => NGUI_IDManager.FindInID<LogBridgeCharSlot>(7120 + i)).ToArray(); }
+	}
+
+	[Fact]
+	public void TheLogBridgeSetsFiveRivalsForAnHourWithSevenAttacks()
+	{
+		EnterLobby("Delver");
+		Host.Click(LogbridgeBtn);
+		Assert.True(Main.st_LogbridgeWindow.m_isVisible);
+		for (int i = 0; i < 3; ++i)
 			Host.Command("tap");
-			m_Out.WriteLine(what + " state " + Main.st_Stage.GetState() + " " + Main.st_Lobby.GetState() + " t=" + Main.st_UserData.m_RaidTicketController.GetValue());
-		}
-	}
+		Assert.Equal("7 / 7", Label(7104));
+		Assert.All(Rivals, r => Assert.NotNull(r.m_UserData));
+		Assert.Equal(5, Rivals.Select(r => r.m_UserData.m_UserID).Distinct().Count());
+		Assert.False(NGUI_IDManager.FindInID<UIButton>(7103).isEnabled);
 
-	void Dump() { foreach (string s in Seen) if (!s.StartsWith("label 9502") && !s.StartsWith("label 9511") && !s.StartsWith("label 15616") && !s.StartsWith("label 11") && !s.StartsWith("label 126") && !s.StartsWith("label 128") && !s.StartsWith("label 4602") && !s.StartsWith("label 15344")) m_Out.WriteLine(s); }
+		// The first rival: the team against its team until one side falls (at boost speed).
+		string rival = Rivals[0].m_UserData.m_UserID;
+		Rivals[0].SendMessage("ClickBattleBtn");
+		Host.Settle();
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(DeckStartBtn);
+		Assert.Equal(StageType.LogBridge, Main.st_Stage.m_StageType);
+		Host.Click(BoostBtn);
+		PlayUntil(() => Main.st_LogbridgeResultWindow.m_isVisible, 900);
+		bool won = Shown(7501);
+		Assert.Equal(won, !Shown(7502));
+		Host.Click(7509);
+		Assert.True(Main.st_LogbridgeWindow.m_isVisible);
+		Assert.Equal("6 / 7", Label(7104));
+		Assert.Equal(won, Rivals[0].m_isDie);
+		Assert.Equal(won ? "5000" : "0", Label(7106));
 
-	[Fact]
-	public void ExploreInfinity()
-	{
-		try
-		{
-			EnterLobby("Delver");
-			BuyTickets();
-			Seen.Add("=== infinity");
-			Host.Click(6189);
-			m_Out.WriteLine("inf visible " + Main.st_InfinityDungeonWindow.m_isVisible);
-			Host.Click(8357);
-			m_Out.WriteLine("deck visible " + Main.st_DeckWindowManager.m_isVisible);
-			Host.Click(14525);
-			Host.Click(15002);
-			Run(() => Main.st_InfinityDungeonResultWindow.m_isVisible, "inf");
-			m_Out.WriteLine("result " + Main.st_InfinityDungeonResultWindow.m_isVisible + " dmg " + Main.st_InfinityDungeonWindow.m_InfinityDungeonBossData.m_TotalDmg);
-		}
-		finally { Dump(); }
-	}
+		// Half an hour on, the player comes back: the challenge goes on where it was, its clock counting down.
+		Host.Server.PassTime(TimeSpan.FromMinutes(30));
+		Restart();
+		LogInAsGuestOn(Now);
+		WaitForLobby();
+		Now.Click(LogbridgeBtn);
+		Now.Frames(40);
+		Assert.Equal("6 / 7", Label(7104));
+		Assert.Equal(won, Rivals[0].m_isDie);
+		Assert.Equal(rival, Rivals[0].m_UserData.m_UserID);
+		Assert.Matches("^(29|30):[0-5][0-9]$", Label(7102));
 
-	[Fact]
-	public void ExploreTower()
-	{
-		try
-		{
-			EnterLobby("Delver");
-			Seen.Add("=== tower");
-			Main.st_TestTowerWindow.OpenWindow();
-			Host.Settle();
-			m_Out.WriteLine("tower visible " + Main.st_TestTowerWindow.m_isVisible + " jewels " + Main.st_UserData.m_JewelController.GetValue());
-			Host.Click(13907);
-			m_Out.WriteLine("deck visible " + Main.st_DeckWindowManager.m_isVisible);
-			Host.Click(14525);
-			Host.Click(15002);
-			Run(() => Main.st_Stage.GetState() == GAMEROOMSTATE.GAMEOVER, "tower");
-			Seen.Add("=== escape");
-			Host.Frames(200);
-			m_Out.WriteLine("floor " + Main.st_TestTowerWindow.m_CurTestTowerFloor + " state " + Main.st_Stage.GetState());
-			Host.Command("key escape");
-			m_Out.WriteLine("revival " + Main.st_TestTowerRevivalWindow.m_isVisible);
-			Host.Click(14206);
-			Run(() => Main.st_TestTowerResultWindow.m_isVisible, "towerend");
-			m_Out.WriteLine("result " + Main.st_TestTowerResultWindow.m_isVisible + " jewels " + Main.st_UserData.m_JewelController.GetValue());
-		}
-		finally { Dump(); }
-	}
-
-	[Fact]
-	public void ExploreBridge()
-	{
-		try
-		{
-			EnterLobby("Delver");
-			Seen.Add("=== bridge");
-			Host.Click(6117);
-			m_Out.WriteLine("bridge visible " + Main.st_LogbridgeWindow.m_isVisible);
-			for (int i = 0; i < 4; ++i) Host.Command("tap");
-			LogBridgeCharSlot slot = NGUI_IDManager.FindInID<LogBridgeCharSlot>(7120);
-			slot.SendMessage("ClickBattleBtn");
-			Host.Settle();
-			m_Out.WriteLine("deck visible " + Main.st_DeckWindowManager.m_isVisible);
-			Host.Click(14525);
-			Run(() => Main.st_LogbridgeResultWindow.m_isVisible, "bridge", 1000);
-			m_Out.WriteLine("result " + Main.st_LogbridgeResultWindow.m_isVisible);
-		}
-		finally { Dump(); }
-	}
-
-	[Fact]
-	public void ExploreRaid()
-	{
-		try
-		{
-			EnterLobby("Delver");
-			Seen.Add("=== raid");
-			Host.Click(6113);
-			m_Out.WriteLine("raid visible " + Main.st_DefenseTownWindow.m_isVisible);
-		}
-		finally { Dump(); }
+		// The hour is over: no more attacks, and the window's next visit brings five new rivals and seven attacks.
+		Host.Server.PassTime(TimeSpan.FromMinutes(30));
+		Main.st_LogbridgeWindow.m_BridgeElapsedTime += 30 * 60;
+		int mark = Seen.Count;
+		Rivals[1].SendMessage("ClickBattleBtn");
+		Now.Settle();
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(184)));
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+		Main.st_LogbridgeWindow.CloseWindow();
+		Now.Click(LogbridgeBtn);
+		Assert.Equal("7 / 7", Label(7104));
+		Assert.All(Rivals, r => Assert.False(r.m_isDie));
+		Assert.Equal("0", Label(7106));
 	}
 }
