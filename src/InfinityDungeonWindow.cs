@@ -482,6 +482,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 				info.m_PlayTime = 0;
 				
 				m_InfinityDungeonBossData.m_StageStartCnt = 120;
+				// the result window shows the bosses of this run only
 				m_InfinityDungeonBossData.iBossCount = 0;
 				
 				Main.st_BattleManager.SetServerStageStartInfo(info);

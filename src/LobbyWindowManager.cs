@@ -489,6 +489,9 @@ public class LobbyWindowManager : MonoBehaviour {
 	}
 	
 	
+	/// <summary>
+	/// The raid's defense town (button 6113).
+	/// </summary>
 	private void ClickDefenseTown()
 	{
 		Main.st_SFXManager.PlaySound("menu_open", false, 1f);
