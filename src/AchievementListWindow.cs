@@ -231,7 +231,7 @@ public class AchievementListWindow : MonoBehaviour
             
             if (rewardstate >= 1)
             {
-               // Adds to Main.AchievementWin's counter, not to this instance's field by name, and
+               // Adds to Main.st_AchievementListWindow's counter, not to this instance's field by name, and
                // that counter was reset above only if it is this instance.
                Main.st_AchievementListWindow.m_NoticeCnt += rewardstate;
             }

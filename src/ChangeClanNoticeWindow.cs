@@ -49,7 +49,7 @@ public class ChangeClanNoticeWindow : MonoBehaviour
 	IEnumerator REQ_changeclannotice(string _message)
 	{
 		WWWForm form = new WWWForm();
-		// Waits for any request already in flight, since the shared Main.web.www field holds one
+		// Waits for any request already in flight, since the shared Main.st_PHPServerLayer.www field holds one
 		// request at a time and a new one would replace it.
 		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);

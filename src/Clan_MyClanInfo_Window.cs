@@ -160,7 +160,7 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 	public IEnumerator REQ_myclaninfo()
 	{
 		// The coroutine waits in 0.1 s steps until the shared network object is idle, because all
-		// requests share Main.network.www and would overwrite each other.
+		// requests share Main.st_PHPServerLayer.www and would overwrite each other.
 		while(Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);

@@ -252,7 +252,7 @@ public class FarmWindow : MonoBehaviour
 
 	public IEnumerator REQ_getfarminfo()
 	{
-		// All requests share Main.Network.www, so each one waits until the previous send has
+		// All requests share Main.st_PHPServerLayer.www, so each one waits until the previous send has
 		// finished.
 		while(Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);

@@ -1150,7 +1150,7 @@ public partial class GameTableManager : MonoBehaviour
 			// excludes the upper bound.
 			cttTable[Row].TALK_INDEX = Random.Range(0, 3);
 			
-			// Rows are also appended to Main.GAME.m_pCTT. Loading this table a second time adds
+			// Rows are also appended to Main.st_CharTalkManager.m_pCTT. Loading this table a second time adds
 			// every row again.
 			Main.st_CharTalkManager.m_pCTT.Add( cttTable[Row] );
 		}

@@ -310,7 +310,7 @@ public class InfinityDungeonWindow : MonoBehaviour
 		
 		Dictionary<string, string> DataList;
 		
-		// All requests share Main.ins.www_Cs. Each one polls every 0.1 s until the previous
+		// All requests share Main.st_PHPServerLayer.www. Each one polls every 0.1 s until the previous
 		// request is done, so only one is in flight at a time.
 		while( Main.st_PHPServerLayer.isSending() )
 		{

@@ -671,7 +671,7 @@ public class LobbyWindowManager : MonoBehaviour {
 
 	/// <summary>
 	/// On "1", the server time is read from the second field of the first row into
-	/// Main.m_dungeonServerTime.
+	/// Main.m_CurrentServerTime.
 	/// </summary>
 	public string RES_GetServerTime (string Result, string ResultMSG)
 	{

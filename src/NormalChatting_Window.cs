@@ -128,7 +128,7 @@ public class NormalChatting_Window : MonoBehaviour
 	private IEnumerator REQ_addnormalchat(string message)
 	{
 		// Waits while the shared webHttp sender is busy, because the request is stored in the
-		// single Main.webHttp.www slot.
+		// single Main.st_PHPServerLayer.www slot.
 		while (Main.st_PHPServerLayer.isSending())
 		{
 			yield return new WaitForSeconds(0.1f);

@@ -123,7 +123,7 @@ public class PasswordChestWindowManager : MonoBehaviour {
 	
 	IEnumerator REQ_StartPasswordChest()
 	{
-		// Waits for any request in flight, since all requests share the single Main.Net.www slot.
+		// Waits for any request in flight, since all requests share the single Main.st_PHPServerLayer.www slot.
 		while( Main.st_PHPServerLayer.isSending() )
 			yield return new WaitForSeconds( 0.1f );
 		

@@ -69,7 +69,7 @@ public class RaidFriendListWindow : MonoBehaviour
 
 	/// <summary>
 	/// The limit is three friends; a fourth check is undone and an error message is shown. The
-	/// count is read from Main.RaidFriendList, which is expected to be this same window.
+	/// count is read from Main.st_RaidFriendListWindow, which is expected to be this same window.
 	/// </summary>
 	public void ClickCheckbtn (RaidFriendListSlot pItem)
 	{

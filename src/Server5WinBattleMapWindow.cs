@@ -205,7 +205,7 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 				temp_Result[i] = rows[i].Split(new char[] { '`' });
 			}
 
-			// The parsed status is stored on Main.gampTopTour, which the reward button checks.
+			// The parsed status is stored on Main.st_Server5WinBattleMapWindow, which the reward button checks.
 			Main.st_Server5WinBattleMapWindow.m_AzitBattleState = int.Parse(temp_Result[0][0]);
 			Main.st_Server5WinBattleMapWindow.m_AzitBattleUniqueIndex = int.Parse(temp_Result[0][1]);
 			Main.st_Server5WinBattleMapWindow.m_NextAzitBattleTime = CommonFuctions.strToTime(temp_Result[0][2]);

@@ -542,7 +542,7 @@ public class SummonManager : MonoBehaviour {	// 소환 전체를 맡는 매니�
 	private IEnumerator REQ_StartSummon(int grade)
 	{
 		// Each request waits in 0.1 s steps until the shared connection is free, because every
-		// request writes the same Main.m_pServNet.www field.
+		// request writes the same Main.st_PHPServerLayer.www field.
 		while (Main.st_PHPServerLayer.isSending())
 			yield return new WaitForSeconds(0.1f);
 

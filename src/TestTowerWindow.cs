@@ -458,7 +458,7 @@ public class TestTowerWindow : MonoBehaviour
 		Dictionary<string, string> list_string = new Dictionary<string, string>();
 		list_string.Add("select", "endtesttower");
 		list_string.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
-		// The values are read through Main.m_TestTowerWindow rather than this, so both must be the
+		// The values are read through Main.st_TestTowerWindow rather than this, so both must be the
 		// same instance.
 		list_string.Add("PremiumRevival", Main.st_TestTowerWindow.m_isPremiumRevival.ToString());
 		list_string.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_iStageStartCnt.ToString());

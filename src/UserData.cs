@@ -76,7 +76,7 @@ public class UserInfo
     
     
     /// <summary>
-    /// Clears this user's clan fields, and also the clan data on Main.m_UserData. -1 marks no clan.
+    /// Clears this user's clan fields, and also the clan data on Main.st_UserData. -1 marks no clan.
     /// </summary>
     public void ResetClanInfo()
     {
@@ -482,7 +482,7 @@ public class UserData : MonoBehaviour
 
     public void SetUserNickName(string sName)
     {
-        // Writes through Main.m_UserData, not necessarily this instance.
+        // Writes through Main.st_UserData, not necessarily this instance.
         Main.st_UserData.m_UserInfo.m_sNickName = sName;
     }
 
