@@ -89,22 +89,6 @@ public class CharNoticeWindow : MonoBehaviour
 		StartCoroutine(REQ_adddecknotice(m_WriteInput.value));
 	}
 
-	IEnumerator Send(Dictionary<string, string> postData)
-	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		Main.st_PHPServerLayer.SentPacket();
-		yield return Main.st_PHPServerLayer.www;
-
-		Main.st_PHPServerLayer.ReceivePacket();
-		Main.st_PHPServerLayer.ParseDownloadData();
-	}
-
 	IEnumerator REQ_getdecknotice()
 	{
 		Dictionary<string, string> postData = new Dictionary<string, string>();
@@ -115,7 +99,7 @@ public class CharNoticeWindow : MonoBehaviour
 		postData.Add("CharIndex", ((int)m_pCharInvenData.charIndex).ToString());
 		postData.Add("SortType", "0");
 		postData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -166,7 +150,7 @@ public class CharNoticeWindow : MonoBehaviour
 		postData.Add("CurSelectedChar", string.Empty);
 		postData.Add("Char4Infos", string.Empty);
 		postData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -195,7 +179,7 @@ public class CharNoticeWindow : MonoBehaviour
 		postData.Add("NoticeID", m_RecomLine.m_Data.m_seqnoCharopenInfo.ToString());
 		postData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 		postData.Add("UserIndex", Main.st_UserData.m_UserInfo.UserIndex);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>

@@ -633,22 +633,10 @@ public class CharacterManager : MonoBehaviour
 	#region Server
 	public IEnumerator REQ_GetCharInven()
 	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
 		Dictionary<string, string> postData = new Dictionary<string, string>();
 		postData.Add("select", "getcharinven");
 		postData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		Main.st_PHPServerLayer.SentPacket();
-
-		yield return Main.st_PHPServerLayer.www;
-
-		Main.st_PHPServerLayer.ReceivePacket();
-		Main.st_PHPServerLayer.ParseDownloadData();
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>

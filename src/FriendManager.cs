@@ -159,22 +159,6 @@ public class FriendManager : MonoBehaviour
 		return chars;
 	}
 
-	IEnumerator Send(Dictionary<string, string> postData)
-	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		Main.st_PHPServerLayer.SentPacket();
-		yield return Main.st_PHPServerLayer.www;
-
-		Main.st_PHPServerLayer.ReceivePacket();
-		Main.st_PHPServerLayer.ParseDownloadData();
-	}
-
 	Dictionary<string, string> NewRequest(string select)
 	{
 		Dictionary<string, string> postData = new Dictionary<string, string>();
@@ -199,7 +183,7 @@ public class FriendManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator GetFriendServerInfo()
 	{
-		yield return StartCoroutine(Send(NewRequest("getfriendlist")));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, NewRequest("getfriendlist")));
 	}
 
 	/// <summary>
@@ -255,7 +239,7 @@ public class FriendManager : MonoBehaviour
 	{
 		Dictionary<string, string> postData = NewRequest("addfriend");
 		postData.Add("FriendUserID", friendUserID);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -298,7 +282,7 @@ public class FriendManager : MonoBehaviour
 	{
 		Dictionary<string, string> postData = NewRequest("requestfriend");
 		postData.Add("FriendUserID", friendUserID);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -331,7 +315,7 @@ public class FriendManager : MonoBehaviour
 	{
 		Dictionary<string, string> postData = NewRequest("removefriend");
 		postData.Add("FriendUserID", friendUserID);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -369,7 +353,7 @@ public class FriendManager : MonoBehaviour
 		postData.Add("OtherUserID", userID);
 		postData.Add("FriendType", ((int)type).ToString());
 		postData.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_iClanIdx.ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>

@@ -46,22 +46,6 @@ public class LogBridgeManager : MonoBehaviour
 		Main.st_LogbridgeWindow.CloseWindow();
 	}
 
-	IEnumerator Send(Dictionary<string, string> postData)
-	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		Main.st_PHPServerLayer.SentPacket();
-		yield return Main.st_PHPServerLayer.www;
-
-		Main.st_PHPServerLayer.ReceivePacket();
-		Main.st_PHPServerLayer.ParseDownloadData();
-	}
-
 	Dictionary<string, string> NewBattleRequest(string select)
 	{
 		Dictionary<string, string> postData = new Dictionary<string, string>();
@@ -75,7 +59,7 @@ public class LogBridgeManager : MonoBehaviour
 
 	public IEnumerator REQ_startlogbridge()
 	{
-		yield return StartCoroutine(Send(NewBattleRequest("startlogbridge")));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, NewBattleRequest("startlogbridge")));
 	}
 
 	/// <summary>
@@ -121,7 +105,7 @@ public class LogBridgeManager : MonoBehaviour
 		Dictionary<string, string> postData = NewBattleRequest("endlogbridge");
 		postData.Add("isWin", ((int)Main.st_BattleManager.m_ClientStageStartInfo.state).ToString());
 		postData.Add("MyDistance", ((int)Main.st_BattleManager.m_fCurAllyFrontLine).ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>

@@ -190,7 +190,10 @@ public class PHPServerLayer : MonoBehaviour
 	//--------------------------------------------------------------------------------
 	// Requests of the layer itself
 
-	private IEnumerator Send(Dictionary<string, string> postData)
+	/// <summary>
+	/// Sends a request the usual way and hands its answer to sender's RES_ handler.
+	/// </summary>
+	public IEnumerator Send(MonoBehaviour sender, Dictionary<string, string> postData)
 	{
 		while (isSending())
 			yield return new WaitForSeconds(0.1f);
@@ -198,6 +201,7 @@ public class PHPServerLayer : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("data", AES256.GetEncryptString(postData));
 		www = new WWW(m_ServerURL, form);
+		m_Sender = sender.GetType();
 		SentPacket();
 		yield return www;
 		ReceivePacket();
@@ -215,7 +219,7 @@ public class PHPServerLayer : MonoBehaviour
 		postData.Add("UserID", Main.LoginWindow.m_GoogleID);
 		postData.Add("ServerIndex", Main.st_UserData.m_ServerIndex.ToString());
 		postData.Add("LanguageIndex", Main.st_UserData.m_LanguageIdx.ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Send(this, postData));
 	}
 
 	/// <summary>
@@ -312,7 +316,7 @@ public class PHPServerLayer : MonoBehaviour
 		postData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		postData.Add("NickName", nickName);
 		postData.Add("Simjeong", second);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Send(this, postData));
 	}
 
 	/// <summary>
@@ -334,7 +338,7 @@ public class PHPServerLayer : MonoBehaviour
 		postData.Add("isClear", clientInfo.isClear.ToString());
 		postData.Add("isEliteDungeon", Main.st_Stage.m_isEliteDungeon ? "1" : "0");
 		postData.Add("isEliteNormalDungeon", Main.st_Stage.m_isEliteNormalDungeon ? "1" : "0");
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Send(this, postData));
 	}
 
 	/// <summary>
@@ -346,6 +350,6 @@ public class PHPServerLayer : MonoBehaviour
 		postData.Add("select", "changelanguage");
 		postData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
 		postData.Add("LanguageIndex", Main.st_UserData.m_LanguageIdx.ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Send(this, postData));
 	}
 }

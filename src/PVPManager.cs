@@ -9,21 +9,6 @@ using System.Collections.Generic;
 /// </summary>
 public class PVPManager : MonoBehaviour
 {
-	IEnumerator Send(Dictionary<string, string> postData)
-	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		Main.st_PHPServerLayer.SentPacket();
-		yield return Main.st_PHPServerLayer.www;
-
-		Main.st_PHPServerLayer.ReceivePacket();
-		Main.st_PHPServerLayer.ParseDownloadData();
-	}
 
 	Dictionary<string, string> NewBattleRequest(string select)
 	{
@@ -39,7 +24,7 @@ public class PVPManager : MonoBehaviour
 
 	public IEnumerator REQ_StartPVP()
 	{
-		yield return StartCoroutine(Send(NewBattleRequest("startpvp")));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, NewBattleRequest("startpvp")));
 	}
 
 	/// <summary>
@@ -82,7 +67,7 @@ public class PVPManager : MonoBehaviour
 	{
 		Dictionary<string, string> postData = NewBattleRequest("endpvp");
 		postData.Add("isWin", ((int)Main.st_BattleManager.m_ClientStageStartInfo.state).ToString());
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -130,7 +115,7 @@ public class PVPManager : MonoBehaviour
 		Dictionary<string, string> postData = new Dictionary<string, string>();
 		postData.Add("select", "resetpvpattacktime");
 		postData.Add("UserID", Main.st_UserData.m_UserInfo.m_UserID);
-		yield return StartCoroutine(Send(postData));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>

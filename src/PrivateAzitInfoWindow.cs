@@ -75,30 +75,6 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 		return sst;
 	}
 
-	IEnumerator Send(Dictionary<string, string> postData, bool markSending)
-	{
-		while (Main.st_PHPServerLayer.isSending())
-			yield return new WaitForSeconds(0.1f);
-
-		WWWForm form = new WWWForm();
-		form.AddField("data", AES256.GetEncryptString(postData));
-
-		Main.st_PHPServerLayer.www = new WWW(Main.st_PHPServerLayer.m_ServerURL, form);
-		if (markSending)
-			Main.st_PHPServerLayer.SentPacket();
-		else
-			Main.st_PHPServerLayer.m_isSending = true;
-
-		yield return Main.st_PHPServerLayer.www;
-
-		if (markSending)
-			Main.st_PHPServerLayer.ReceivePacket();
-		else
-			Main.st_PHPServerLayer.m_isSending = false;
-
-		Main.st_PHPServerLayer.ParseDownloadData();
-	}
-
 	public IEnumerator REQ_startazit(int azitIndex, int clanIndex)
 	{
 		Dictionary<string, string> postData = new Dictionary<string, string>();
@@ -107,7 +83,7 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 		postData.Add("StageStartCnt", Main.st_UserData.m_UserInfo.m_iStageStartCnt.ToString());
 		postData.Add("AttackAzitIndex", azitIndex.ToString());
 		postData.Add("ClanIndex", clanIndex.ToString());
-		yield return StartCoroutine(Send(postData, true));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -186,7 +162,7 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 		postData.Add("ClanIndex", Main.st_UserData.m_UserInfo.m_iClanIdx.ToString());
 		postData.Add("AttackPoint", startInfo.getCoin.ToString());
 		postData.Add("CurBossHP", Main.st_BattleManager.m_PrivateAzitBattleBoss.m_cStat.maxLimitHP.ToString());
-		yield return StartCoroutine(Send(postData, true));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
@@ -260,7 +236,7 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 		startInfo.attackPoint_2_L = int.MaxValue;
 		startInfo.m_curTime = Time.time;
 
-		yield return StartCoroutine(Send(postData, false));
+		yield return StartCoroutine(Main.st_PHPServerLayer.Send(this, postData));
 	}
 
 	/// <summary>
