@@ -54,8 +54,7 @@ public class AzitJobTests : GameTest
 	/// <summary>Sends a message to a list row or icon as its own button does.</summary>
 	void Send(int widget, string method)
 	{
-		NGUI_IDManager.FindInID<Transform>(widget).gameObject.SendMessage(method, null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
+		Press(NGUI_IDManager.FindInID<Transform>(widget), method);
 	}
 
 	void MakeClan(string name)

@@ -36,34 +36,14 @@ public class ClanJobTests : GameTest
 		if (isNew)
 			m_Players[id] = dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
-		Host.Start();
+		Restart(false);
 		if (id.Length == 0)
-		{
 			LogInAsGuest();
-		}
 		else
-		{
-			Host.Click(1043);
-			Host.Type((int)UI_OBJ_LIST.UDID_INPUT, id);
-			Host.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
-			Host.Click(1021);
-		}
+			LogInWithDeviceId(id);
 		if (isNew)
-		{
-			for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
-				Host.Command("tap");
-			Host.Type((int)install_window_id.IP_NICKNAME, nickname);
-			Host.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
-		}
-		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
-		{
-			Host.Frames(60);
-			Host.Command("tap");
-		}
-		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
-		for (int i = 0; i < 5; ++i)
-			Host.Command("tap");
+			NameCommander(nickname);
+		WaitForLobby();
 		Seen.Clear();
 	}
 
@@ -73,13 +53,6 @@ public class ClanJobTests : GameTest
 		Host.Click(CreateButton);
 		Host.Type(CreateNameInput, name);
 		Host.Click(CreateOkButton);
-	}
-
-	/// <summary>Clicks a button of a list row: its message goes to the row's script.</summary>
-	void ClickRow(Component row, string method)
-	{
-		row.gameObject.SendMessage(method, null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
 	}
 
 	static T Row<T>(int gridId, Func<T, bool> match) where T : Component
@@ -94,14 +67,14 @@ public class ClanJobTests : GameTest
 		Host.Click(TabList);
 		Host.Type(SearchInput, clanName.Substring(0, 3));
 		Host.Click(SearchButton);
-		ClickRow(Row<ClanListSlot>(ClanListGrid, s => s.m_ClanNameLabel.text == clanName), "ClickRegClan");
+		Press(Row<ClanListSlot>(ClanListGrid, s => s.m_ClanNameLabel.text == clanName), "ClickRegClan");
 	}
 
 	void Accept(string nickname)
 	{
 		Host.Click(LobbyClanButton);
 		Host.Click(TabMaster);
-		ClickRow(Row<ClanWantMemberListSlot>(WantGrid, s => s.m_WantMemberNameLabel.text == nickname), "ClickJoinOK");
+		Press(Row<ClanWantMemberListSlot>(WantGrid, s => s.m_WantMemberNameLabel.text == nickname), "ClickJoinOK");
 	}
 
 	/// <summary>The guest "Master" makes the clan Lions, "Joiner" asks to join and the master accepts; ends as the master.</summary>
@@ -279,7 +252,7 @@ public class ClanJobTests : GameTest
 		Host.Click(LobbyClanButton);
 		Host.Click(TabMaster);
 		Assert.Equal(2, Main.st_Clan_ClanMaster_Window.m_WantJoinUserList.Count);
-		ClickRow(Row<ClanWantMemberListSlot>(WantGrid, s => s.m_WantMemberNameLabel.text == "Joiner"), "ClickJoinNo");
+		Press(Row<ClanWantMemberListSlot>(WantGrid, s => s.m_WantMemberNameLabel.text == "Joiner"), "ClickJoinNo");
 		Assert.Equal("Other", Assert.Single(Main.st_Clan_ClanMaster_Window.m_WantJoinUserList).NickName);
 
 		Host.Click(DeclineAllButton);
@@ -302,7 +275,7 @@ public class ClanJobTests : GameTest
 		Assert.NotEqual(-1, Main.st_UserData.m_UserInfo.m_ClanIndex);
 
 		Host.Click(TabMembers);
-		ClickRow(Row<ClanMemberListSlot>(MemberGrid, s => s.m_MemberNameLabel.text == "Joiner"), "ClickChangeMasterBtn");
+		Press(Row<ClanMemberListSlot>(MemberGrid, s => s.m_MemberNameLabel.text == "Joiner"), "ClickChangeMasterBtn");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(Said(string.Format(ErrorList.GetErrorText(300), "Joiner")));
 		Assert.Equal("Joiner", Main.st_UserData.m_MyClanData.m_LeaderName);
@@ -335,7 +308,7 @@ public class ClanJobTests : GameTest
 		Assert.False(master.OutMemberBtn.gameObject.activeSelf);
 		ClanMemberListSlot joiner = Row<ClanMemberListSlot>(MemberGrid, s => s.m_MemberNameLabel.text == "Joiner");
 		Assert.True(joiner.OutMemberBtn.gameObject.activeSelf);
-		ClickRow(joiner, "ClickOutMemberBtn");
+		Press(joiner, "ClickOutMemberBtn");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(Said(155));
 		Assert.Equal("Master", Assert.Single(Main.st_Clan_Member_Window.m_MemberList).NickName);

@@ -14,10 +14,6 @@ public class DungeonJobTests : GameTest
 	const int DayDungeonBtn = 6190, InfinityBtn = 6189, DefenseTownBtn = 6113, LogbridgeBtn = 6117, FriendsBtn = 6106;
 	const int DeckStartBtn = 14525, BoostBtn = 16537;
 
-	GameHost m_Other;
-
-	GameHost Now { get { return m_Other ?? Host; } }
-
 	static long Tickets { get { return Main.st_UserData.m_RaidTicketController.GetValue(); } }
 	static long Rubies { get { return Main.st_UserData.m_JewelController.GetValue(); } }
 	static long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
@@ -32,19 +28,13 @@ public class DungeonJobTests : GameTest
 		return NGUI_IDManager.FindInID<UILabel>(id).text;
 	}
 
-	/// <summary>Whether the player was told the text since Seen held mark lines.</summary>
-	bool ToldSince(int mark, string text)
-	{
-		return Seen.Skip(mark).Any(line => line.Contains(text));
-	}
-
 	/// <summary>Buys raid tickets with gold at the ticket maker (its slider's step k reads as k + 1 tickets).</summary>
 	void BuyTickets(int count)
 	{
 		Main.st_TicketMakerWindow.OpenWindow();
 		UISlider slider = NGUI_IDManager.FindInID<UISlider>(6605);
 		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
-		Now.Click(6608);
+		Host.Click(6608);
 		Main.st_TicketMakerWindow.CloseWindow();
 	}
 
@@ -52,7 +42,7 @@ public class DungeonJobTests : GameTest
 	void PlayUntil(Func<bool> done, int seconds = 120)
 	{
 		for (int i = 0; i < seconds / 2 && !done(); ++i)
-			Now.Frames(60);
+			Host.Frames(60);
 		Assert.True(done());
 	}
 
@@ -178,47 +168,18 @@ public class DungeonJobTests : GameTest
 		Assert.True(Main.st_TestTowerWindow.m_isVisible);
 	}
 
-	/// <summary>Starts the game again on a fresh device against the same stand-in server.</summary>
-	void Restart()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-		m_Other = new GameHost(Seen.Add);
-		m_Other.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-	}
-
-	void WaitForLobby()
-	{
-		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
-		{
-			Now.Frames(60);
-			Now.Command("tap");
-		}
-		for (int i = 0; i < 5; ++i)
-			Now.Command("tap");
-		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
-	}
-
 	/// <summary>Another player, on another device (the login window's device id login), plays into the lobby.</summary>
 	void EnterLobbyAs(string udid, string nickname)
 	{
-		Restart();
-		Now.Click(1043);
-		Now.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
-		Now.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
-		Now.Click(1021);
-		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
-			Now.Command("tap");
-		Now.Type((int)install_window_id.IP_NICKNAME, nickname);
-		Now.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
+		Restart(true);
+		LogInWithDeviceId(udid);
+		NameCommander(nickname);
 		WaitForLobby();
 	}
 
 	void ClickRow<T>(int gridId, Func<T, bool> which, string message) where T : Component
 	{
-		NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().Single(which).SendMessage(message);
-		Now.Settle();
+		Press(NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().Single(which), message);
 	}
 
 	RaidListSlot RaidBoss(int index)
@@ -232,35 +193,35 @@ public class DungeonJobTests : GameTest
 		// Ally asks the raider to be friends; the raider accepts.
 		EnterLobby("Raider");
 		EnterLobbyAs("ally-device", "Ally");
-		Now.Click(FriendsBtn);
-		Now.Click(2202);
+		Host.Click(FriendsBtn);
+		Host.Click(2202);
 		ClickRow<FriendListSlot>(2406, r => r.m_FriendNameLabel.text == "Raider", "ClickRequestFriendBtn");
-		Restart();
-		LogInAsGuestOn(Now);
+		Restart(true);
+		LogInAsGuest();
 		WaitForLobby();
-		Now.Click(FriendsBtn);
-		Now.Click(2203);
+		Host.Click(FriendsBtn);
+		Host.Click(2203);
 		ClickRow<FriendListSlot>(2302, r => r.m_FriendNameLabel.text == "Ally", "ClickAddFriendBtn");
-		Now.Click(2303);
+		Host.Click(2303);
 		Main.st_FriendListWindow.CloseWindow();
 
 		// The raid list; the first boss with Ally's team.
-		Now.Click(DefenseTownBtn);
+		Host.Click(DefenseTownBtn);
 		Assert.True(Main.st_DefenseTownWindow.m_isVisible);
 		for (int i = 0; i < 3; ++i)
-			Now.Command("tap");
+			Host.Command("tap");
 		Assert.Equal(2, Main.st_GameTableManager.m_RBT.Length);
 		Assert.Equal("Goblin Chief", RaidBoss(0).m_RaidBossNameLabel.text);
 		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.True(Main.st_RaidFriendListWindow.m_isVisible);
 		RaidFriendListSlot ally = NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>().Single();
 		Assert.Equal("Ally", ally.m_pFriendData.NickName);
 		ally.m_CheckBox.value = true;
 		ally.SendMessage("ClickCheckBtn");
-		Now.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
+		Host.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
 		Assert.True(Main.st_DeckWindowManager.m_isVisible);
-		Now.Click(DeckStartBtn);
+		Host.Click(DeckStartBtn);
 		Assert.Equal(StageType.Raid, Main.st_Stage.m_StageType);
 		Assert.Equal(9, Tickets);
 		Assert.Equal(2, Main.st_BattleManager.m_iCurAllyGroup);
@@ -269,43 +230,37 @@ public class DungeonJobTests : GameTest
 		bool won = Main.st_BattleManager.GetClientStageStartInfo().m_IsWin == 1;
 		Assert.Equal(won ? 1 : 2, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
 		Assert.Equal(string.Format(ErrorList.GetErrorText(222), won ? 50 : 0), Label(17482));
-		Now.Click(17481);
+		Host.Click(17481);
 		Assert.True(Main.st_DefenseTownWindow.m_isVisible);
 
 		// The boss is not fought again today, and Ally's team is spent.
 		int mark = Seen.Count;
 		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(115)));
 		Assert.False(Main.st_RaidFriendListWindow.m_isVisible);
 		RaidBoss(1).SendMessage("ClickAttackBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.Empty(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
 		Main.st_RaidFriendListWindow.CloseWindow();
 
 		// A reset (1,000 rubies) opens every boss and every friend again; a second one finds too few rubies.
 		long rubies = Rubies;
 		mark = Seen.Count;
-		Now.Click(7607);
-		Now.Click(ID.BTN_YES_NO_YES);
+		Host.Click(7607);
+		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
 		Assert.Equal(rubies - 1000, Rubies);
 		Assert.Equal(0, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
 		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.Single(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
 		Main.st_RaidFriendListWindow.CloseWindow();
 		mark = Seen.Count;
-		Now.Click(7607);
-		Now.Click(ID.BTN_YES_NO_YES);
+		Host.Click(7607);
+		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(123)));
 		Assert.Equal(rubies - 1000, Rubies);
-	}
-
-	void LogInAsGuestOn(GameHost host)
-	{
-		host.Click(1042);
-		host.Click(1021);
 	}
 
 	/// <summary>The log bridge window's five rival places.</summary>
@@ -346,11 +301,11 @@ public class DungeonJobTests : GameTest
 
 		// Half an hour on, the player comes back: the challenge goes on where it was, its clock counting down.
 		Host.Server.PassTime(TimeSpan.FromMinutes(30));
-		Restart();
-		LogInAsGuestOn(Now);
+		Restart(true);
+		LogInAsGuest();
 		WaitForLobby();
-		Now.Click(LogbridgeBtn);
-		Now.Frames(40);
+		Host.Click(LogbridgeBtn);
+		Host.Frames(40);
 		Assert.Equal("6 / 7", Label(7104));
 		Assert.Equal(won, Rivals[0].m_isDie);
 		Assert.Equal(rival, Rivals[0].m_UserData.m_UserID);
@@ -361,11 +316,11 @@ public class DungeonJobTests : GameTest
 		Main.st_LogbridgeWindow.m_BridgeElapsedTime += 30 * 60;
 		int mark = Seen.Count;
 		Rivals[1].SendMessage("ClickBattleBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(184)));
 		Assert.False(Main.st_DeckWindowManager.m_isVisible);
 		Main.st_LogbridgeWindow.CloseWindow();
-		Now.Click(LogbridgeBtn);
+		Host.Click(LogbridgeBtn);
 		Assert.Equal("7 / 7", Label(7104));
 		Assert.All(Rivals, r => Assert.False(r.m_isDie));
 		Assert.Equal("0", Label(7106));

@@ -17,19 +17,6 @@ public class EconomyJobTests : GameTest
 	static int Held(int mit) { return Main.st_GameTableManager.Find_MIT_Table(mit).m_iCount; }
 	static int RunesHeld { get { return Main.st_GameTableManager.m_RNT.Sum(r => r.m_iHoldCount); } }
 
-	/// <summary>A click on a list slot or plot: its prefab's button sends the message to it.</summary>
-	void ClickOn(Component target, string message)
-	{
-		target.SendMessage(message);
-		Host.Settle();
-	}
-
-	/// <summary>Whether the player was shown the text since Seen held mark lines.</summary>
-	bool ToldSince(int mark, string text)
-	{
-		return Seen.Skip(mark).Any(line => line.Contains(text));
-	}
-
 	static T Slot<T>(int gridId, Func<T, bool> which) where T : Component
 	{
 		return NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<T>().First(which);
@@ -45,7 +32,7 @@ public class EconomyJobTests : GameTest
 	void ChooseCarrotSeed()
 	{
 		Host.Click(2504);
-		ClickOn(Slot<MaterialInvenSlot>(3406, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
+		Press(Slot<MaterialInvenSlot>(3406, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
 	}
 
 	/// <summary>Time passes for the server and for the game's own clock reference of what grows.</summary>
@@ -65,11 +52,11 @@ public class EconomyJobTests : GameTest
 		ChooseCarrotSeed();
 		FarmSlot plot = NGUI_IDManager.FindInID<FarmSlot>(2510);
 
-		ClickOn(plot, "ClickSetPlantBtn");
+		Press(plot, "ClickSetPlantBtn");
 		Assert.Equal(2, Held(CarrotSeed));
 		Assert.Equal(0, plot.m_pCurFarmTable.INDEX);
 
-		ClickOn(plot, "ClickCompleteBtn");
+		Press(plot, "ClickCompleteBtn");
 		Assert.Equal(gold, Gold);
 		Assert.NotNull(plot.m_pCurFarmTable);
 
@@ -77,7 +64,7 @@ public class EconomyJobTests : GameTest
 		Assert.True(plot.m_CompleteBtnObj.activeSelf);
 		Assert.Equal("3200", plot.m_RewardGoldCntLabel.text);
 
-		ClickOn(plot, "ClickCompleteBtn");
+		Press(plot, "ClickCompleteBtn");
 		Assert.Equal(gold + 3200, Gold);
 		Assert.Null(plot.m_pCurFarmTable);
 	}
@@ -90,21 +77,21 @@ public class EconomyJobTests : GameTest
 		FarmSlot plot = NGUI_IDManager.FindInID<FarmSlot>(2511);
 		int mark = Seen.Count;
 
-		ClickOn(plot, "ClickSetPlantBtn");
+		Press(plot, "ClickSetPlantBtn");
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(163)));
 		Assert.Null(plot.m_pCurFarmTable);
 
 		ChooseCarrotSeed();
-		ClickOn(plot, "ClickSetPlantBtn");
+		Press(plot, "ClickSetPlantBtn");
 		Assert.NotNull(plot.m_pCurFarmTable);
-		ClickOn(plot, "CancelBtn");
+		Press(plot, "CancelBtn");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Null(plot.m_pCurFarmTable);
 		Assert.Equal(2, Held(CarrotSeed));
 
 		PassTime(TimeSpan.FromMinutes(30), ref plot.m_LastCheckTime);
 		long gold = Gold;
-		ClickOn(plot, "ClickCompleteBtn");
+		Press(plot, "ClickCompleteBtn");
 		Assert.Equal(gold, Gold);
 	}
 
@@ -147,7 +134,7 @@ public class EconomyJobTests : GameTest
 		Host.Click((int)NGUI_UIIDType.RuneMakePremiumButton);
 		Assert.Equal(950, Rubies);
 
-		ClickOn(Slot<RuneExplainSlot>((int)NGUI_UIIDType.RuneMakeSlotGrid, s => s.m_pRuneTable != null), "OnClick");
+		Press(Slot<RuneExplainSlot>((int)NGUI_UIIDType.RuneMakeSlotGrid, s => s.m_pRuneTable != null), "OnClick");
 		Host.Click((int)UIID.ExtractRuneWindow.EXCUTE_BTN);
 		Assert.Equal(2000000, Gold);
 		Assert.Equal(31, Held(RuneFragment));
@@ -170,7 +157,7 @@ public class EconomyJobTests : GameTest
 		Host.Click(6115);
 		Assert.Equal("43 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
 
-		ClickOn(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == ForestStone), "ClickBtn");
+		Press(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == ForestStone), "ClickBtn");
 		Assert.True(Main.st_RefiningWindow.m_isVisible);
 		Assert.Equal("10,000", NGUI_IDManager.FindInID<UILabel>(3507).text);
 		Host.Click(3508);
@@ -179,7 +166,7 @@ public class EconomyJobTests : GameTest
 		Assert.Equal(1010, Rubies);
 		Assert.True(Main.st_RefiningResultWindow.m_isVisible);
 
-		ClickOn(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
+		Press(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
 		Assert.Equal("60", NGUI_IDManager.FindInID<UILabel>(3607).text);
 		Host.Click(3608);
 		Assert.Equal(0, Held(CarrotSeed));
@@ -196,7 +183,7 @@ public class EconomyJobTests : GameTest
 		Host.Click(6104);
 		MakingItemSlot recipe = Slot<MakingItemSlot>(2707, s => s.m_pMIX.INDEX == 10);
 
-		ClickOn(recipe, "ClickBtn");
+		Press(recipe, "ClickBtn");
 		NGUI_IDManager.FindInID<UISlider>(2713).value = 1f;
 		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(2712).text);
 		Host.Click(2714);
@@ -205,7 +192,7 @@ public class EconomyJobTests : GameTest
 		Assert.Equal(stones + 2, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
 		Assert.False(Main.st_MakingWindow.m_MakingPopUpWindow.m_isVisible);
 
-		ClickOn(recipe, "ClickBtn");
+		Press(recipe, "ClickBtn");
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(2714).isEnabled);
 		Host.Click(2714);
 		Assert.Equal(2980000, Gold);
@@ -288,7 +275,7 @@ public class EconomyJobTests : GameTest
 		EnterLobby("Shopper");
 		long gold = Gold, rubies = Rubies;
 		Host.Click(6108);
-		ClickOn(Slot<BuyGoldSlot>(17302, s => s.m_pSHT != null), "ClickBtn");
+		Press(Slot<BuyGoldSlot>(17302, s => s.m_pSHT != null), "ClickBtn");
 		Assert.True(Main.st_ShopWindow.m_ShopBuyPopUpWindow.firstBuying);
 
 		int mark = Seen.Count;

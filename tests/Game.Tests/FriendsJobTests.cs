@@ -12,64 +12,24 @@ public class FriendsJobTests : GameTest
 	const int SearchInput = 2402, SearchBtn = 2404, SearchGrid = 2406;
 	const int RequestGrid = 2302, RequestsClose = 2303, RequestsCount = 2304, DeclineAllBtn = 2305;
 
-	GameHost m_Other;
-
-	GameHost Now { get { return m_Other ?? Host; } }
-
-	/// <summary>Starts the game again on a fresh device against the same stand-in server.</summary>
-	void Restart()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-		m_Other = new GameHost(Seen.Add);
-		m_Other.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-	}
-
-	/// <summary>Logs in with a typed device id (the login window's UDID login) on server 1.</summary>
-	void LogInWithDeviceId(string udid)
-	{
-		Now.Click(1043);
-		Now.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
-		Now.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
-		Now.Click(1021);
-	}
-
 	/// <summary>A new player on another device: names the commander and plays into the lobby.</summary>
 	void EnterLobbyAs(string udid, string nickname)
 	{
-		Restart();
+		Restart(true);
 		LogInWithDeviceId(udid);
-		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
-			Now.Command("tap");
-		Now.Type((int)install_window_id.IP_NICKNAME, nickname);
-		Now.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
-		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
-		{
-			Now.Frames(60);
-			Now.Command("tap");
-		}
+		NameCommander(nickname);
 		WaitForLobby();
 	}
 
 	/// <summary>A player who has played before comes back: the guest of this machine, or a typed device id.</summary>
 	void ComeBack(string udid = null)
 	{
-		Restart();
+		Restart(true);
 		if (udid == null)
 			LogInAsGuest();
 		else
 			LogInWithDeviceId(udid);
 		WaitForLobby();
-	}
-
-	void WaitForLobby()
-	{
-		for (int i = 0; i < 20 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
-			Now.Command("tap");
-		for (int i = 0; i < 5; ++i)
-			Now.Command("tap");
-		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 	}
 
 	/// <summary>The rows a list shows: the active slots under its grid.</summary>
@@ -94,8 +54,7 @@ public class FriendsJobTests : GameTest
 	/// <summary>A button on a list row (the row's prefab sends it to its FriendListSlot).</summary>
 	void ClickRow(int gridId, string nick, string button)
 	{
-		Rows(gridId).Single(r => r.m_FriendNameLabel.text == nick).SendMessage(button);
-		Now.Settle();
+		Press(Rows(gridId).Single(r => r.m_FriendNameLabel.text == nick), button);
 	}
 
 	static string[] FriendIds()
@@ -112,17 +71,17 @@ public class FriendsJobTests : GameTest
 		int bobHero = Main.st_CharacterManager.GetCharacter(0).charIndex;
 
 		// Bob leaves a message on his own row, finds Alice and asks her.
-		Now.Click(FriendsBtn);
+		Host.Click(FriendsBtn);
 		Assert.True(Main.st_FriendListWindow.m_isVisible);
 		Assert.Equal(new[] { "Bob" }, Names(FriendGrid));
 		ClickRow(FriendGrid, "Bob", "ClickMessageEdit");
-		Now.Type(17442, "hello there");
-		Now.Click(17443);
+		Host.Type(17442, "hello there");
+		Host.Click(17443);
 		Assert.False(Main.st_ChangeFriendMessageWindow.m_isVisible);
-		Now.Click(SearchBtnOfFriends);
+		Host.Click(SearchBtnOfFriends);
 		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
-		Now.Type(SearchInput, "ali");
-		Now.Click(SearchBtn);
+		Host.Type(SearchInput, "ali");
+		Host.Click(SearchBtn);
 		Assert.Equal(new[] { "Alice" }, Names(SearchGrid));
 		ClickRow(SearchGrid, "Alice", "ClickRequestFriendBtn");
 		Assert.Empty(Names(SearchGrid));
@@ -130,14 +89,14 @@ public class FriendsJobTests : GameTest
 
 		// Alice sees the request and accepts it.
 		ComeBack();
-		Now.Click(FriendsBtn);
-		Now.Click(RequestsBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
 		Assert.Equal("1 / 50", NGUI_IDManager.FindInID<UILabel>(RequestsCount).text);
 		ClickRow(RequestGrid, "Bob", "ClickAddFriendBtn");
 		Assert.Empty(Names(RequestGrid));
 		Assert.Empty(Main.st_OtherFriendManager.m_OtherFriendList);
-		Now.Click(RequestsClose);
+		Host.Click(RequestsClose);
 
 		// Bob's row on Alice's list: his message and his leader in the first hero place.
 		Assert.Equal(new[] { "Alice", "Bob" }, Names(FriendGrid));
@@ -151,12 +110,12 @@ public class FriendsJobTests : GameTest
 
 		// Bob has Alice too; he removes her after confirming.
 		ComeBack("bob-device");
-		Now.Click(FriendsBtn);
+		Host.Click(FriendsBtn);
 		Assert.Equal(new[] { alice }, FriendIds());
 		Assert.Equal(new[] { "Bob", "Alice" }, Names(FriendGrid));
 		ClickRow(FriendGrid, "Alice", "ClickAbandonBtn");
 		Assert.Equal(new[] { alice }, FriendIds());
-		Now.Click(ID.BTN_YES_NO_YES);
+		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Empty(Main.st_FriendManager.m_FriendList);
 		Assert.Equal(new[] { "Bob" }, Names(FriendGrid));
 	}
@@ -166,39 +125,39 @@ public class FriendsJobTests : GameTest
 	{
 		EnterLobby("Carol");
 		EnterLobbyAs("bob-device", "Bob");
-		Now.Click(FriendsBtn);
-		Now.Click(SearchBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(SearchBtnOfFriends);
 		Assert.Equal(new[] { "Carol" }, Names(SearchGrid));
 		Assert.Equal(string.Empty, Rows(SearchGrid)[0].m_LastConnectDayLabel.text);
 
 		// An empty name sends nothing; a name nobody has empties the list.
-		Now.Type(SearchInput, string.Empty);
-		Now.Click(SearchBtn);
+		Host.Type(SearchInput, string.Empty);
+		Host.Click(SearchBtn);
 		Assert.Equal(new[] { "Carol" }, Names(SearchGrid));
-		Now.Type(SearchInput, "zed");
-		Now.Click(SearchBtn);
+		Host.Type(SearchInput, "zed");
+		Host.Click(SearchBtn);
 		Assert.Empty(Names(SearchGrid));
 
 		// Asking Carol twice: her requests hold Bob once.
 		for (int i = 0; i < 2; ++i)
 		{
-			Now.Type(SearchInput, "carol");
-			Now.Click(SearchBtn);
+			Host.Type(SearchInput, "carol");
+			Host.Click(SearchBtn);
 			ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
 		}
 
 		ComeBack();
-		Now.Click(FriendsBtn);
-		Now.Click(RequestsBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
 		ClickRow(RequestGrid, "Bob", "ClickAddFriendBtn");
-		Now.Click(RequestsClose);
+		Host.Click(RequestsClose);
 
 		// A friend is neither recommended nor found by name.
-		Now.Click(SearchBtnOfFriends);
+		Host.Click(SearchBtnOfFriends);
 		Assert.Empty(Names(SearchGrid));
-		Now.Type(SearchInput, "bob");
-		Now.Click(SearchBtn);
+		Host.Type(SearchInput, "bob");
+		Host.Click(SearchBtn);
 		Assert.Empty(Names(SearchGrid));
 		Assert.Single(Main.st_FriendManager.m_FriendList);
 	}
@@ -207,30 +166,30 @@ public class FriendsJobTests : GameTest
 	public void DecliningAllRequestsEmptiesThemAndNeedsOne()
 	{
 		EnterLobby("Alice");
-		Now.Click(FriendsBtn);
-		Now.Click(RequestsBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
 		Seen.Clear();
-		Now.Click(DeclineAllBtn);
+		Host.Click(DeclineAllBtn);
 		Assert.Contains("label 16500: " + ErrorList.GetErrorText(187), Seen);
 
 		EnterLobbyAs("bob-device", "Bob");
-		Now.Click(FriendsBtn);
-		Now.Click(SearchBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(SearchBtnOfFriends);
 		ClickRow(SearchGrid, "Alice", "ClickRequestFriendBtn");
 
 		ComeBack();
-		Now.Click(FriendsBtn);
-		Now.Click(RequestsBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
 		Assert.Equal(new[] { "Bob" }, Names(RequestGrid));
-		Now.Click(DeclineAllBtn);
+		Host.Click(DeclineAllBtn);
 		Assert.Empty(Names(RequestGrid));
 		Assert.Equal("0 / 50", NGUI_IDManager.FindInID<UILabel>(RequestsCount).text);
 		Assert.Empty(Main.st_FriendManager.m_FriendList);
 
 		// Declined for good: the server no longer holds the request.
 		ComeBack();
-		Now.Click(FriendsBtn);
-		Now.Click(RequestsBtnOfFriends);
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
 		Assert.Empty(Main.st_OtherFriendManager.m_OtherFriendList);
 	}
 
@@ -238,9 +197,9 @@ public class FriendsJobTests : GameTest
 	void OpenHeroNotes()
 	{
 		NGUI_IDManager.FindInID<LobbyCharSlot>(6170).SendMessage("ClickShowInfo");
-		Now.Settle();
+		Host.Settle();
 		NGUI_IDManager.FindInID<CharCardInfoSlot>(9401).SendMessage("ClickCharNoticeBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.True(Main.st_CharNoticeWindow.m_isVisible);
 	}
 
@@ -254,28 +213,28 @@ public class FriendsJobTests : GameTest
 	{
 		EnterLobby("Alice");
 		OpenHeroNotes();
-		Now.Type(17424, string.Empty);
-		Now.Click(17425);
+		Host.Type(17424, string.Empty);
+		Host.Click(17425);
 		Assert.Empty(Main.st_CharNoticeWindow.m_CharNoticeDataList);
-		Now.Type(17424, "tanks well");
-		Now.Click(17425);
+		Host.Type(17424, "tanks well");
+		Host.Click(17425);
 		CharNoticeLine note = Cells(17423).Single().GetComponent<CharNoticeLine>();
 		Assert.Equal("tanks well", note.NickNameLabel.text);
 		Assert.Equal("BR. " + Main.st_UserData.m_UserInfo.m_iBattlePower.ToString("N0"), note.BraveLabel.text);
-		Now.Click(17421);
+		Host.Click(17421);
 
 		// The deck board keeps its own notes, and posting a deck there takes a level 100 leader.
-		Now.Click(6103);
-		Now.Click(9841);
+		Host.Click(6103);
+		Host.Click(9841);
 		Assert.True(Main.st_DeckNoticeWindow.m_isVisible);
 		Assert.Empty(Main.st_DeckNoticeWindow.m_DeckNoticeDataList);
-		Now.Click(13704);
-		Now.Click(9842);
+		Host.Click(13704);
+		Host.Click(9842);
 		Seen.Clear();
-		Now.Type(13805, "my deck");
-		Now.Click(13806);
+		Host.Type(13805, "my deck");
+		Host.Click(13806);
 		Assert.Contains("label 16500: 100렙만 가능", Seen);
-		Now.Click(9841);
+		Host.Click(9841);
 		Assert.Empty(Main.st_DeckNoticeWindow.m_DeckNoticeDataList);
 
 		// Bob's first hero is the same hero: he sees Alice's note and likes it once.
@@ -285,16 +244,16 @@ public class FriendsJobTests : GameTest
 		Assert.Equal("tanks well", note.NickNameLabel.text);
 		Assert.Equal("0", note.HaveLabel.text);
 		note.SendMessage("ClickLikeBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.Equal("1", note.HaveLabel.text);
 		Assert.Equal(1, note.m_Data.m_bFavorite);
 		note.SendMessage("ClickLikeBtn");
-		Now.Settle();
+		Host.Settle();
 		Assert.Equal("1", note.HaveLabel.text);
 
 		// The notes come most liked first: Bob's newer note follows Alice's liked one.
-		Now.Type(17424, "fast attacker");
-		Now.Click(17425);
+		Host.Type(17424, "fast attacker");
+		Host.Click(17425);
 		Assert.Equal(new[] { "tanks well", "fast attacker" }, Main.st_CharNoticeWindow.m_CharNoticeDataList.Select(d => d.m_usercharopenInfoDesc).ToArray());
 		Assert.Equal(new[] { 1, 0 }, Main.st_CharNoticeWindow.m_CharNoticeDataList.Select(d => d.m_iFavoriteCount).ToArray());
 	}

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,20 +31,34 @@ public abstract class GameTest : IDisposable
 		Host.Click(1021);
 	}
 
-	/// <summary>A new user: taps through the intro talk, names the commander and enters the first stage.</summary>
-	protected void CreateCommander(string nickname)
+	/// <summary>Logs in on server 1 with a typed device id (the login window's UDID login): another player.</summary>
+	protected void LogInWithDeviceId(string udid)
 	{
-		LogInAsGuest();
+		Host.Click(1043);
+		Host.Type((int)UI_OBJ_LIST.UDID_INPUT, udid);
+		Host.Click((int)UI_OBJ_LIST.UDID_OK_BUTTON);
+		Host.Click(1021);
+	}
+
+	/// <summary>A new user after logging in: taps through the intro talk, names the commander and enters the first stage.</summary>
+	protected void NameCommander(string nickname)
+	{
 		for (int i = 0; i < 20 && !Main.st_CreateNickName.m_isVisible; ++i)
 			Host.Command("tap");
 		Host.Type((int)install_window_id.IP_NICKNAME, nickname);
 		Host.Click((int)install_window_id.BT_SETTING_NICKNAME_OK);
 	}
 
-	/// <summary>A new commander who has played the first stage and stands in the lobby, its first talk read.</summary>
-	protected void EnterLobby(string nickname)
+	/// <summary>A new guest user: the intro, the commander's name and the first stage.</summary>
+	protected void CreateCommander(string nickname)
 	{
-		CreateCommander(nickname);
+		LogInAsGuest();
+		NameCommander(nickname);
+	}
+
+	/// <summary>Plays on (a stage, talks) until the lobby stands open, its talk read.</summary>
+	protected void WaitForLobby()
+	{
 		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
 		{
 			Host.Frames(60);
@@ -51,6 +67,38 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 		for (int i = 0; i < 5; ++i)
 			Host.Command("tap");
+	}
+
+	/// <summary>A new commander who has played the first stage and stands in the lobby, its first talk read.</summary>
+	protected void EnterLobby(string nickname)
+	{
+		CreateCommander(nickname);
+		WaitForLobby();
+	}
+
+	/// <summary>
+	/// Starts the game again against this test's stand-in server: on the same device, or on a new one (a data
+	/// folder of its own). The player still has to log in.
+	/// </summary>
+	protected void Restart(bool newDevice)
+	{
+		if (newDevice)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
+		Host.Start();
+	}
+
+	/// <summary>What a prefab's own button sends (list rows, cards, plots): a message to the script on that object.</summary>
+	protected void Press(Component target, string message)
+	{
+		target.gameObject.SendMessage(message, null, SendMessageOptions.RequireReceiver);
+		Host.Settle();
+	}
+
+	/// <summary>Whether the player was shown the text since Seen held mark lines.</summary>
+	protected bool ToldSince(int mark, string text)
+	{
+		return Seen.Skip(mark).Any(line => line.Contains(text));
 	}
 
 	public void Dispose()

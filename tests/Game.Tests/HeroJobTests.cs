@@ -17,13 +17,6 @@ public class HeroJobTests : GameTest
 	static CharCardInfoSlot Card { get { return Main.st_INNWindowManager.m_CharCardInfoSlot; } }
 	static int Label(int id) { return int.Parse(NGUI_IDManager.FindInID<UILabel>(id).text.Replace(",", "")); }
 
-	/// <summary>What a prefab's own button sends: a message to the script on that object (hero cards, the card's buttons).</summary>
-	void Press(Component target, string message)
-	{
-		target.gameObject.SendMessage(message, null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
-	}
-
 	/// <summary>The shown hero rows of a window's list (the children of its grid), by unique index.</summary>
 	static InnCharListSlot[] Rows(int gridId)
 	{

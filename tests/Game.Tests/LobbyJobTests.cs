@@ -29,37 +29,12 @@ public class LobbyJobTests : GameTest
 		public override double NextDouble() { return 0.0; }
 	}
 
-	/// <summary>What a prefab's own button sends: a message to the script on that object (list slots, cards).</summary>
-	void Press(Component target, string message)
+	/// <summary>The player leaves and starts the game again on the same device; the guest logs in and the lobby opens.</summary>
+	void ComeBack()
 	{
-		target.gameObject.SendMessage(message, null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
-	}
-
-	bool ToldSince(int mark, string text)
-	{
-		return Seen.Skip(mark).Any(line => line.Contains(text));
-	}
-
-	/// <summary>
-	/// The player leaves and starts the game again on the same device: a new scene against the same server, the guest
-	/// logs in and the lobby opens. The first game's host keeps the server; this one only plays.
-	/// </summary>
-	GameHost ComeBack()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Host.ServerUrl);
-		GameHost again = new GameHost(Seen.Add);
-		again.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		again.Click(1042);
-		again.Click(1021);
-		for (int i = 0; i < 40 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
-		{
-			again.Frames(30);
-			again.Command("tap");
-		}
-		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
-		return again;
+		Restart(false);
+		LogInAsGuest();
+		WaitForLobby();
 	}
 
 	/// <summary>The rune maker: runes made from fragments and 1,000,000 gold each; the window is closed again.</summary>
@@ -177,12 +152,12 @@ public class LobbyJobTests : GameTest
 		Assert.Equal(200, Rubies);
 		heroes += 8;
 
-		GameHost again = ComeBack();
+		ComeBack();
 		Assert.Equal(80, Main.st_GameTableManager.Find_CHT_Table(Squire).ch_CardPoint);
-		again.Click(Library);
+		Host.Click(Library);
 		AlbumCard(Squire).gameObject.SendMessage("ClickChar", null, SendMessageOptions.RequireReceiver);
-		again.Settle();
-		again.Click(9407);
+		Host.Settle();
+		Host.Click(9407);
 		Assert.Equal(0, Main.st_GameTableManager.Find_CHT_Table(Squire).ch_CardPoint);
 		Assert.Equal(heroes + 1, Main.st_CharacterManager.m_CharInven.Count);
 		CharInvenData traded = Main.st_CharacterManager.m_CharInven.Last();
@@ -192,7 +167,7 @@ public class LobbyJobTests : GameTest
 		Assert.Equal(Squire, Main.st_UserData.m_UserInfo.m_nMasterCardIndex);
 
 		// The pieces are spent on the server too.
-		again.Click(9407);
+		Host.Click(9407);
 		Assert.Equal(heroes + 1, Main.st_CharacterManager.m_CharInven.Count);
 	}
 
@@ -288,12 +263,12 @@ public class LobbyJobTests : GameTest
 		Assert.False(Shown(EventBtn));
 
 		// The button is back at the next start, but the code was used.
-		GameHost again = ComeBack();
+		ComeBack();
 		Assert.True(Shown(EventBtn));
-		again.Click(EventBtn);
-		again.Type(8271, "lanvotix");
+		Host.Click(EventBtn);
+		Host.Type(8271, "lanvotix");
 		mark = Seen.Count;
-		again.Click(8272);
+		Host.Click(8272);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(113)));
 		Assert.Equal(1100, Rubies);
 	}
@@ -344,9 +319,9 @@ public class LobbyJobTests : GameTest
 		Assert.True(Shown(6765));
 
 		// Made and worn for good.
-		GameHost again = ComeBack();
+		ComeBack();
 		Assert.Equal(82, Main.st_CharacterManager.dbPrincessCustume);
-		again.Click(Equip);
+		Host.Click(Equip);
 		Assert.Equal("Silk Dress", Text(6741));
 		Assert.Equal("착용중", Text(6766));
 	}
