@@ -321,13 +321,13 @@ namespace UnityEngine.StandIn
 				if (!s_inspectorFields.TryGetValue(c.GetType(), out fields))
 				{
 					fields = Array.FindAll(c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public),
-						f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsRef(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType));
+						f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false));
 					s_inspectorFields[c.GetType()] = fields;
 				}
 				// Like a scene object read back, its serialized strings, arrays and lists are empty, never null.
-				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				foreach (FieldInfo f in fields)
 				{
-					if (f.IsInitOnly || f.GetValue(c) != null) continue;
+					if (f.GetValue(c) != null) continue;
 					Type t = f.FieldType;
 					if (t == typeof(string)) f.SetValue(c, string.Empty);
 					else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
@@ -337,6 +337,7 @@ namespace UnityEngine.StandIn
 				bool prefab = c.m_rank > 0 || c.transform.m_parent != null;
 				foreach (FieldInfo f in fields)
 				{
+					if (!IsRef(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) continue;
 					if (!f.FieldType.IsArray)
 					{
 						if (f.GetValue(c) == null) f.SetValue(c, Make(c, f.FieldType, f.Name, prefab, made, queue));
