@@ -36,6 +36,18 @@ public sealed partial class GameServer
 	}
 
 	/// <summary>Ends the fight of that kind when the request brings the right start count; null otherwise.</summary>
+	/// <summary>
+	/// A run's coin to the player and its exp to the selected heroes, up to their grade's top; a lost run books
+	/// what was won before the loss.
+	/// </summary>
+	void BookRun(Req q, Fight f, bool clear)
+	{
+		q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
+		int exp = clear ? f.Exp : Math.Min(f.Exp, Math.Max(0, q.I("ExpValue")));
+		foreach (Hero h in q.U.Selected())
+			h.Exp = Math.Min(h.Exp + exp, GradeMaxExp(h.Grade));
+	}
+
 	Fight EndFight(Req q, string kind)
 	{
 		if (!m_Fights.TryGetValue(q.U, out Fight f) || f.Kind != kind || q.I("StageStartCnt") != q.U.StartCnt) return null;
@@ -75,14 +87,7 @@ public sealed partial class GameServer
 			if (f == null || q.I("StageIndex") != f.Stage) return Code("2");
 			int before = q.U.ClearStep;
 			bool clear = q.I("isClear") == 1, elite = q.I("isEliteDungeon") == 1, eliteNormal = q.I("isEliteNormalDungeon") == 1;
-			q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
-			// The selected heroes get the exp (a lost stage: what was won before the loss), up to their grade's top.
-			int exp = clear ? f.Exp : Math.Min(f.Exp, Math.Max(0, q.I("ExpValue")));
-			foreach (string uid in q.U.SelectedChars.Split(','))
-			{
-				Hero h = int.TryParse(uid, out int v) ? q.U.Find(v) : null;
-				if (h != null) h.Exp = Math.Min(h.Exp + exp, GradeMaxExp(h.Grade));
-			}
+			BookRun(q, f, clear);
 			// The drop slots' materials as the result window books them: the stage's item codes (0 in the stage table),
 			// 88+stage/10 (at most 97) and the rune stone (stages 560-699).
 			List<int> drops = q.Ints("ItemDropCnt");
@@ -124,15 +129,9 @@ public sealed partial class GameServer
 			Fight f = EndFight(q, "day");
 			if (f == null) return Code("2");
 			bool clear = q.I("isClear") == 1;
-			// As a stage: the coin and exp (a lost run: what was won before the loss), and the drop slots' materials as
-			// DayDungeonResultWindow books them (the stage's item codes, 0 in the table, and the top stone 97).
-			q.U.Gold += clear ? f.Coin : Math.Min(f.Coin, Math.Max(0, q.I("DropCoinCnt")));
-			int exp = clear ? f.Exp : Math.Min(f.Exp, Math.Max(0, q.I("ExpValue")));
-			foreach (string uid in q.U.SelectedChars.Split(','))
-			{
-				Hero h = int.TryParse(uid, out int v) ? q.U.Find(v) : null;
-				if (h != null) h.Exp = Math.Min(h.Exp + exp, GradeMaxExp(h.Grade));
-			}
+			// As a stage: the coin and exp, and the drop slots' materials as DayDungeonResultWindow books them (the
+			// stage's item codes, 0 in the table, and the top stone 97).
+			BookRun(q, f, clear);
 			List<int> drops = q.Ints("ItemDropCnt");
 			int[] codes = { 0, 0, 97 };
 			for (int i = 0; i < drops.Count && i < codes.Length; i++) q.U.Add(q.U.Mat, codes[i], Math.Min(drops[i], 5));
@@ -590,5 +589,5 @@ public sealed partial class GameServer
 		return rival;
 	}
 
-	static Hero Leader(User u) { return u.SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? u.Find(v) : null).FirstOrDefault(h => h != null) ?? u.Heroes.FirstOrDefault(); }
+	static Hero Leader(User u) { return u.Selected().FirstOrDefault() ?? u.Heroes.FirstOrDefault(); }
 }

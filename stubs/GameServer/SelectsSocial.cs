@@ -56,7 +56,7 @@ public sealed partial class GameServer
 	/// </summary>
 	string PlayerRecord(User o)
 	{
-		List<Hero> team = o.SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? o.Find(v) : null).Where(h => h != null).ToList();
+		List<Hero> team = o.Selected();
 		Hero leader = team.FirstOrDefault() ?? o.Heroes.FirstOrDefault();
 		Clan clan = ClanOf(o);
 		return Rec(o.Id, o.Nick, 1 + o.ClearStep / 10, leader == null ? -1 : leader.Char, 0f, o.PvpWin, o.PvpLose, o.BattleRating, 5, leader == null ? -1 : leader.Uid,

@@ -33,6 +33,8 @@ public sealed partial class GameServer
 			CardPoint = new Dictionary<int, int>(), PetLevel = new Dictionary<int, int>(), EliteEnter = new Dictionary<int, int>(), EliteReset = new Dictionary<int, int>();
 		public long LastSeen = Now();
 		public Hero Find(int uid) { return Heroes.FirstOrDefault(h => h.Uid == uid); }
+		/// <summary>The heroes of the line-up (SelectedChars), in their order.</summary>
+		public List<Hero> Selected() { return SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? Find(v) : null).Where(h => h != null).ToList(); }
 		public int Count(Dictionary<int, int> d, int key) { return d.TryGetValue(key, out int v) ? v : 0; }
 		public void Add(Dictionary<int, int> d, int key, int n) { d[key] = Count(d, key) + n; }
 	}
