@@ -14,9 +14,12 @@ public class EnemyDieDropItemManager : MonoBehaviour
 
 	public float m_ShowTime = 1.5f;
 
+	/// <summary>The widget id of the template sprite.</summary>
+	protected virtual int TemplateId { get { return 16502; } }
+
 	public void InitGUI()
 	{
-		m_DropItemTemplate = NGUI_IDManager.FindInID<UISprite>(16502);
+		m_DropItemTemplate = NGUI_IDManager.FindInID<UISprite>(TemplateId);
 		m_DropItemTemplate.gameObject.SetActive(false);
 	}
 
