@@ -41,6 +41,7 @@ public sealed class GameHost : IDisposable
 			m_Server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources", "GameTable"));
 			m_Server.Start();
 			ServerUrl = m_Server.Url;
+			m_Print("server: " + ServerUrl + " (a second start joins it with GAME_SERVER_URL)");
 		}
 
 		GameObject uiRoot = Player.CreatePlaceholder("UI Root (2D)");
@@ -119,6 +120,12 @@ public sealed class GameHost : IDisposable
 			return true;
 		switch (words[0])
 		{
+		case "press":
+			words = line.Trim().Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length < 3)
+				goto default;
+			Press(words[1], words[2], words.Length > 3 ? words[3] : null);
+			break;
 		case "click":
 			Click(int.Parse(words[1]));
 			break;
@@ -139,7 +146,7 @@ public sealed class GameHost : IDisposable
 		case "quit":
 			return false;
 		default:
-			m_Print("commands: click N | type N text | key escape | tap | wait N | quit");
+			m_Print("commands: click N | press <N | N/row | WindowType> Method [argument] | type N text | key escape | tap | wait N | quit");
 			break;
 		}
 		return !Player.QuitRequested;
@@ -153,13 +160,157 @@ public sealed class GameHost : IDisposable
 		Settle();
 	}
 
-	/// <summary>Types text into the input field with widget id N.</summary>
+	/// <summary>Types text into the input field with widget id N, or sets the slider with widget id N to a value from 0 to 1.</summary>
 	public void Type(int id, string text)
 	{
-		UIInput input = NGUI_IDManager.FindInID<UIInput>(id);
-		input.value = text;
-		input.Submit();
+		UISlider[] sliders = Widget(id).GetComponents<UISlider>();
+		if (sliders.Length > 0)
+			sliders[0].value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+		else
+		{
+			UIInput input = NGUI_IDManager.FindInID<UIInput>(id);
+			input.value = text;
+			input.Submit();
+		}
 		Settle();
+	}
+
+	/// <summary>
+	/// What a button with no widget id does in Unity (a prefab's row, card, plot, socket, seat or icon, or a
+	/// button of the scene that opened a window): sends the method, with its one argument where it takes one, to
+	/// the first scripts that have it on the object named, or below it. The object: a widget id N, the i-th
+	/// shown row "N/i" of the list with widget id N, or a window's type name (the scene's instance).
+	/// </summary>
+	public void Press(string where, string method, string argument)
+	{
+		GameObject target = Find(where, true);
+		Queue<GameObject> queue = new Queue<GameObject>();
+		if (target != null)
+			queue.Enqueue(target);
+		while (queue.Count > 0)
+		{
+			GameObject go = queue.Dequeue();
+			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+			{
+				MethodInfo found = Method(script.GetType(), method);
+				if (found == null)
+					continue;
+				ParameterInfo[] parameters = found.GetParameters();
+				object value = argument == null || parameters.Length == 0 ? null
+					: parameters[0].ParameterType.IsEnum ? Enum.Parse(parameters[0].ParameterType, argument, true)
+					: Convert.ChangeType(argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+				go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+				Settle();
+				return;
+			}
+			for (int i = 0; i < go.transform.childCount; ++i)
+				if (go.transform.GetChild(i).gameObject.activeInHierarchy)
+					queue.Enqueue(go.transform.GetChild(i).gameObject);
+		}
+		m_Print("press: " + (target == null ? "nothing is at " + where : where + " has no " + method));
+	}
+
+	static MethodInfo Method(Type type, string name)
+	{
+		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if (m.Name == name && m.GetParameters().Length <= 1)
+					return m;
+		return null;
+	}
+
+	static GameObject Widget(int id)
+	{
+		NGUI_ID found = NGUI_IDManager.items.Find(delegate(NGUI_ID entry) { return entry.m_ID == id; });
+		return found != null ? found.gameObject : null;
+	}
+
+	GameObject Find(string where, bool make)
+	{
+		int id, slash = where.IndexOf('/');
+		if (int.TryParse(slash < 0 ? where : where.Substring(0, slash), out id))
+		{
+			GameObject widget = Widget(id);
+			if (slash < 0 || widget == null)
+				return widget;
+			List<GameObject> rows = Rows(widget);
+			int row;
+			return int.TryParse(where.Substring(slash + 1), out row) && row >= 0 && row < rows.Count ? rows[row] : null;
+		}
+		// A window the scene held: Main's handle of that type, a live one, or else the scene's object for it.
+		Type type = typeof(Main).Assembly.GetType(where);
+		if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+			return null;
+		foreach (FieldInfo field in typeof(Main).GetFields(BindingFlags.Public | BindingFlags.Static))
+			if (field.FieldType == type && field.GetValue(null) != null)
+				return ((Component)field.GetValue(null)).gameObject;
+		UnityEngine.Object[] live = UnityEngine.Object.FindObjectsOfType(type);
+		if (live.Length > 0 || !make)
+			return live.Length > 0 ? ((Component)live[0]).gameObject : null;
+		return Player.CreatePlaceholder(where).AddComponent(type).gameObject;
+	}
+
+	/// <summary>The shown rows below a list's widget, in order: the first active objects that carry a game script.</summary>
+	static List<GameObject> Rows(GameObject widget)
+	{
+		List<GameObject> rows = new List<GameObject>();
+		CollectRows(widget.transform, rows);
+		return rows;
+	}
+
+	static void CollectRows(Transform parent, List<GameObject> rows)
+	{
+		for (int i = 0; i < parent.childCount; ++i)
+		{
+			GameObject child = parent.GetChild(i).gameObject;
+			if (!child.activeSelf)
+				continue;
+			if (Array.Exists(child.GetComponents<MonoBehaviour>(), delegate(MonoBehaviour m) { return m.GetType().Assembly == typeof(Main).Assembly; }))
+				rows.Add(child);
+			else
+				CollectRows(child.transform, rows);
+		}
+	}
+
+	/// <summary>How a player names an object: its widget id, its row "N/i", or its window's type name; null if none.</summary>
+	public string Where(GameObject go)
+	{
+		string place = Place(go);
+		if (place != null)
+			return place;
+		foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+			if (Find(script.GetType().Name, false) == go)
+				return script.GetType().Name;
+		return null;
+	}
+
+	/// <summary>An object's widget id, or its row "N/i" when it is in a row of a list; null if neither.</summary>
+	static string Place(GameObject go)
+	{
+		int id = WidgetId(go);
+		if (id >= 0)
+			return id.ToString();
+		for (Transform up = go.transform.parent; up != null; up = up.parent)
+		{
+			id = WidgetId(up.gameObject);
+			if (id < 0)
+				continue;
+			List<GameObject> rows = Rows(up.gameObject);
+			for (Transform t = go.transform; t != up; t = t.parent)
+				if (rows.Contains(t.gameObject))
+					return id + "/" + rows.IndexOf(t.gameObject);
+			break;
+		}
+		return null;
+	}
+
+	/// <summary>The widget id the scene gave the object, or -1 (a row copied from a widget keeps its NGUI_ID, not its place).</summary>
+	static int WidgetId(GameObject go)
+	{
+		foreach (NGUI_ID id in go.GetComponents<NGUI_ID>())
+			if (Widget(id.m_ID) == go)
+				return id.m_ID;
+		return -1;
 	}
 
 	public void Frames(int count)
@@ -202,8 +353,11 @@ public sealed class GameHost : IDisposable
 	{
 		foreach (UILabel label in m_Changed)
 		{
-			NGUI_ID[] ids = label.GetComponents<NGUI_ID>();
-			string where = ids.Length > 0 ? ids[0].m_ID.ToString() : label.gameObject.name;
+			if (label == null)
+				continue;
+			string where = Place(label.gameObject);
+			if (where == null || where.Contains("/"))
+				where = (where != null ? where + " " : "") + label.gameObject.name;
 			m_Print("label " + where + ": " + label.text);
 		}
 		m_Changed.Clear();

@@ -1,5 +1,5 @@
 // The start (the Unity player's part): `dotnet run --project host`, then typed commands, one a line:
-// click N, type N text, key escape, tap, wait N, quit.
+// click N, press <where> Method [argument], type N text, key escape, tap, wait N, quit.
 using System;
 
 public static class Program

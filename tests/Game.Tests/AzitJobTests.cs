@@ -47,8 +47,7 @@ public class AzitJobTests : GameTest
 	/// </summary>
 	void OpenMap(MonoBehaviour map)
 	{
-		map.gameObject.SendMessage("OpenWindow", null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
+		Press(map, "OpenWindow");
 	}
 
 	/// <summary>Sends a message to a list row or icon as its own button does.</summary>

@@ -76,6 +76,22 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
+	public void AHeroTakenOutOfTheTeamIsPutBackFromItsRowByItsPlace()
+	{
+		EnterLobby("Hero3");
+		CharInvenData hero = Main.st_CharacterManager.m_MYChars[0];
+		OpenDeck(0);
+		Assert.Contains("label 14506/0 m_CharNameLabel: Squire", Seen);
+
+		Host.Click(DeckHeroSlot);
+		Assert.Null(Main.st_CharacterManager.m_MYChars[0]);
+		Host.Command("press 14506/0 ClickChar");
+		Assert.Same(hero, Main.st_CharacterManager.m_MYChars[0]);
+		Host.Click(StartBtn);
+		Assert.Equal(LOBBYSTATE.STAGE, Main.st_Lobby.GetState());
+	}
+
+	[Fact]
 	public void ALostStageGivesNoProgress()
 	{
 		EnterLobby("Hero2");

@@ -53,9 +53,8 @@ public class ChatMailJobTests : GameTest
 	/// <summary>The ban button of the chat row showing this text (the row's prefab sends it to its ClanChatLine).</summary>
 	void Ban(int gridId, string text)
 	{
-		NGUI_IDManager.FindInID<UIReuseGrid>(gridId).CacheObjList.Single(o => o.activeSelf && o.GetComponent<ClanChatLine>().DataLabel.text == text)
-			.GetComponent<ClanChatLine>().SendMessage("ClickBanBtn");
-		Host.Settle();
+		Press(NGUI_IDManager.FindInID<UIReuseGrid>(gridId).CacheObjList.Single(o => o.activeSelf && o.GetComponent<ClanChatLine>().DataLabel.text == text)
+			.GetComponent<ClanChatLine>(), "ClickBanBtn");
 	}
 
 	/// <summary>The newest line of the notices shown over the screen.</summary>
@@ -225,7 +224,7 @@ public class ChatMailJobTests : GameTest
 		Assert.Equal(2, Main.st_MailBoxWindow.m_MailList.Count);
 		Assert.Equal(jewels, Jewels);
 
-		slots[0].SendMessage("ClickGetRewardBtn");
+		Press(slots[0], "ClickGetRewardBtn");
 		Assert.True(Main.st_MailMessageWindow.m_isVisible);
 		Assert.Equal("a gift", NGUI_IDManager.FindInID<UILabel>(3252).text);
 		Host.Click(MailRead);
@@ -249,7 +248,7 @@ public class ChatMailJobTests : GameTest
 		FriendListSlot bobRow = NGUI_IDManager.FindInID<UIGrid>(2206).GetComponentsInChildren<FriendListSlot>().Single(s => s.m_FriendNameLabel.text == "Bob");
 		long jewels = Jewels;
 
-		bobRow.SendMessage("ClickMessageBtn");
+		Press(bobRow, "ClickMessageBtn");
 		Assert.True(Main.st_ClanMessageWindow.m_isVisible);
 		Host.Type(LetterInput, "thanks");
 		Host.Type(LetterJewels, (jewels + 1).ToString());

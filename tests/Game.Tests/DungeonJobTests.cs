@@ -31,9 +31,9 @@ public class DungeonJobTests : GameTest
 	/// <summary>Buys raid tickets with gold at the ticket maker (its slider's step k reads as k + 1 tickets).</summary>
 	void BuyTickets(int count)
 	{
-		Main.st_TicketMakerWindow.OpenWindow();
+		Press(Main.st_TicketMakerWindow, "OpenWindow");
 		UISlider slider = NGUI_IDManager.FindInID<UISlider>(6605);
-		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
+		Host.Type(6605, ((count - 1) / (float)(slider.numberOfSteps - 1)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Host.Click(6608);
 		Main.st_TicketMakerWindow.CloseWindow();
 	}
@@ -129,9 +129,8 @@ public class DungeonJobTests : GameTest
 	{
 		EnterLobby("Delver");
 		int fragments = Main.st_GameTableManager.Find_MIT_Table(108).m_iCount;
-		// No lobby button opens the tower (only its result window does), so it is opened as the game would.
-		Main.st_TestTowerWindow.OpenWindow();
-		Host.Settle();
+		// No lobby button opens the tower (only its result window does): the scene's button did.
+		Host.Command("press TestTowerWindow OpenWindow");
 		Assert.Equal("0", Label(13904));
 
 		Host.Click(13907);
@@ -196,9 +195,7 @@ public class DungeonJobTests : GameTest
 		Host.Click(FriendsBtn);
 		Host.Click(2202);
 		ClickRow<FriendListSlot>(2406, r => r.m_FriendNameLabel.text == "Raider", "ClickRequestFriendBtn");
-		Restart(true);
-		LogInAsGuest();
-		WaitForLobby();
+		ComeBackAsGuest();
 		Host.Click(FriendsBtn);
 		Host.Click(2203);
 		ClickRow<FriendListSlot>(2302, r => r.m_FriendNameLabel.text == "Ally", "ClickAddFriendBtn");
@@ -212,13 +209,12 @@ public class DungeonJobTests : GameTest
 			Host.Command("tap");
 		Assert.Equal(2, Main.st_GameTableManager.m_RBT.Length);
 		Assert.Equal("Goblin Chief", RaidBoss(0).m_RaidBossNameLabel.text);
-		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Host.Settle();
+		Press(RaidBoss(0), "ClickAttackBtn");
 		Assert.True(Main.st_RaidFriendListWindow.m_isVisible);
 		RaidFriendListSlot ally = NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>().Single();
 		Assert.Equal("Ally", ally.m_pFriendData.NickName);
 		ally.m_CheckBox.value = true;
-		ally.SendMessage("ClickCheckBtn");
+		Press(ally, "ClickCheckBtn");
 		Host.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
 		Assert.True(Main.st_DeckWindowManager.m_isVisible);
 		Host.Click(DeckStartBtn);
@@ -235,12 +231,10 @@ public class DungeonJobTests : GameTest
 
 		// The boss is not fought again today, and Ally's team is spent.
 		int mark = Seen.Count;
-		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Host.Settle();
+		Press(RaidBoss(0), "ClickAttackBtn");
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(115)));
 		Assert.False(Main.st_RaidFriendListWindow.m_isVisible);
-		RaidBoss(1).SendMessage("ClickAttackBtn");
-		Host.Settle();
+		Press(RaidBoss(1), "ClickAttackBtn");
 		Assert.Empty(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
 		Main.st_RaidFriendListWindow.CloseWindow();
 
@@ -252,8 +246,7 @@ public class DungeonJobTests : GameTest
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
 		Assert.Equal(rubies - 1000, Rubies);
 		Assert.Equal(0, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
-		RaidBoss(0).SendMessage("ClickAttackBtn");
-		Host.Settle();
+		Press(RaidBoss(0), "ClickAttackBtn");
 		Assert.Single(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
 		Main.st_RaidFriendListWindow.CloseWindow();
 		mark = Seen.Count;
@@ -284,8 +277,7 @@ public class DungeonJobTests : GameTest
 
 		// The first rival: the team against its team until one side falls (at boost speed).
 		string rival = Rivals[0].m_UserData.m_UserID;
-		Rivals[0].SendMessage("ClickBattleBtn");
-		Host.Settle();
+		Press(Rivals[0], "ClickBattleBtn");
 		Assert.True(Main.st_DeckWindowManager.m_isVisible);
 		Host.Click(DeckStartBtn);
 		Assert.Equal(StageType.LogBridge, Main.st_Stage.m_StageType);
@@ -301,9 +293,7 @@ public class DungeonJobTests : GameTest
 
 		// Half an hour on, the player comes back: the challenge goes on where it was, its clock counting down.
 		Host.Server.PassTime(TimeSpan.FromMinutes(30));
-		Restart(true);
-		LogInAsGuest();
-		WaitForLobby();
+		ComeBackAsGuest();
 		Host.Click(LogbridgeBtn);
 		Host.Frames(40);
 		Assert.Equal("6 / 7", Label(7104));
@@ -315,8 +305,7 @@ public class DungeonJobTests : GameTest
 		Host.Server.PassTime(TimeSpan.FromMinutes(30));
 		Main.st_LogbridgeWindow.m_BridgeElapsedTime += 30 * 60;
 		int mark = Seen.Count;
-		Rivals[1].SendMessage("ClickBattleBtn");
-		Host.Settle();
+		Press(Rivals[1], "ClickBattleBtn");
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(184)));
 		Assert.False(Main.st_DeckWindowManager.m_isVisible);
 		Main.st_LogbridgeWindow.CloseWindow();

@@ -23,10 +23,11 @@ public class EconomyJobTests : GameTest
 	}
 
 	/// <summary>Drags a count slider from its left end to the step that the windows read as count (step k reads as k + 1).</summary>
-	static void SlideTo(UISlider slider, int count)
+	void SlideTo(UISlider slider, int count)
 	{
-		slider.value = 0f;
-		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
+		string where = Host.Where(slider.gameObject);
+		Host.Command("type " + where + " 0");
+		Host.Command("type " + where + " " + ((count - 1) / (float)(slider.numberOfSteps - 1)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	void ChooseCarrotSeed()
@@ -184,7 +185,7 @@ public class EconomyJobTests : GameTest
 		MakingItemSlot recipe = Slot<MakingItemSlot>(2707, s => s.m_pMIX.INDEX == 10);
 
 		Press(recipe, "ClickBtn");
-		NGUI_IDManager.FindInID<UISlider>(2713).value = 1f;
+		Host.Command("type 2713 1");
 		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(2712).text);
 		Host.Click(2714);
 		Assert.Equal(0, Held(ForestStone));
@@ -205,7 +206,7 @@ public class EconomyJobTests : GameTest
 		EnterLobby("Miner");
 		long tickets = Main.st_UserData.m_RaidTicketController.GetValue();
 		// The lobby's ticket button opens the ticket maker (a scene button, no widget id).
-		Main.st_TicketMakerWindow.OpenWindow();
+		Host.Command("press TicketMakerWindow OpenWindow");
 		UISlider count = NGUI_IDManager.FindInID<UISlider>(6605);
 		SlideTo(count, 2);
 		int mark = Seen.Count;
@@ -253,7 +254,7 @@ public class EconomyJobTests : GameTest
 			Host.Click(4312);
 			Assert.Equal(1, play.m_LeftTryCnt);
 			int mark = Seen.Count;
-			NGUI_IDManager.FindInID<PasswardChestPlayingbtn>(4304).SendMessage("OnClick");
+			Press(NGUI_IDManager.FindInID<PasswardChestPlayingbtn>(4304), "OnClick");
 			Host.Click(4312);
 			Assert.Equal(0, play.m_LeftTryCnt);
 			Assert.True(ToldSince(mark, ErrorList.GetErrorText(190)));

@@ -21,14 +21,16 @@ public class FriendsJobTests : GameTest
 		WaitForLobby();
 	}
 
-	/// <summary>A player who has played before comes back: the guest of this machine, or a typed device id.</summary>
+	/// <summary>A player who has played before comes back: the first device's guest, or a typed device id.</summary>
 	void ComeBack(string udid = null)
 	{
-		Restart(true);
 		if (udid == null)
-			LogInAsGuest();
-		else
-			LogInWithDeviceId(udid);
+		{
+			ComeBackAsGuest();
+			return;
+		}
+		Restart(true);
+		LogInWithDeviceId(udid);
 		WaitForLobby();
 	}
 
@@ -196,10 +198,8 @@ public class FriendsJobTests : GameTest
 	/// <summary>The notes of the first hero in the lobby: its card, then the card's notes button.</summary>
 	void OpenHeroNotes()
 	{
-		NGUI_IDManager.FindInID<LobbyCharSlot>(6170).SendMessage("ClickShowInfo");
-		Host.Settle();
-		NGUI_IDManager.FindInID<CharCardInfoSlot>(9401).SendMessage("ClickCharNoticeBtn");
-		Host.Settle();
+		Press(NGUI_IDManager.FindInID<LobbyCharSlot>(6170), "ClickShowInfo");
+		Press(NGUI_IDManager.FindInID<CharCardInfoSlot>(9401), "ClickCharNoticeBtn");
 		Assert.True(Main.st_CharNoticeWindow.m_isVisible);
 	}
 
@@ -243,12 +243,10 @@ public class FriendsJobTests : GameTest
 		note = Cells(17423).Single().GetComponent<CharNoticeLine>();
 		Assert.Equal("tanks well", note.NickNameLabel.text);
 		Assert.Equal("0", note.HaveLabel.text);
-		note.SendMessage("ClickLikeBtn");
-		Host.Settle();
+		Press(note, "ClickLikeBtn");
 		Assert.Equal("1", note.HaveLabel.text);
 		Assert.Equal(1, note.m_Data.m_bFavorite);
-		note.SendMessage("ClickLikeBtn");
-		Host.Settle();
+		Press(note, "ClickLikeBtn");
 		Assert.Equal("1", note.HaveLabel.text);
 
 		// The notes come most liked first: Bob's newer note follows Alice's liked one.

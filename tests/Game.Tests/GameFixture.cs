@@ -15,10 +15,12 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly List<string> Seen = new List<string>();
 	protected readonly GameHost Host;
+	// The data folder the test started with: the device whose guest is the test's first player.
+	readonly string m_FirstDevice = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_FirstDevice);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		Host = new GameHost(Seen.Add);
 		Host.Start();
@@ -88,11 +90,26 @@ public abstract class GameTest : IDisposable
 		Host.Start();
 	}
 
-	/// <summary>What a prefab's own button sends (list rows, cards, plots): a message to the script on that object.</summary>
+	/// <summary>The first player comes back: the game starts again on the first device, its guest logs in and plays into the lobby.</summary>
+	protected void ComeBackAsGuest()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_FirstDevice);
+		Restart(false);
+		LogInAsGuest();
+		WaitForLobby();
+	}
+
+	/// <summary>
+	/// What a prefab's own button sends (list rows, cards, plots), or a scene's button that opened a window:
+	/// the start's press command on the object, named as the player names it (widget id, row, window type).
+	/// </summary>
 	protected void Press(Component target, string message)
 	{
-		target.gameObject.SendMessage(message, null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
+		string where = Host.Where(target.gameObject);
+		Assert.NotNull(where);
+		int mark = Seen.Count;
+		Host.Command("press " + where + " " + message);
+		Assert.False(ToldSince(mark, "press: "), string.Join("\n", Seen.Skip(mark)));
 	}
 
 	/// <summary>Whether the player was shown the text since Seen held mark lines.</summary>

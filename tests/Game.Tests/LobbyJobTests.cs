@@ -155,8 +155,7 @@ public class LobbyJobTests : GameTest
 		ComeBack();
 		Assert.Equal(80, Main.st_GameTableManager.Find_CHT_Table(Squire).ch_CardPoint);
 		Host.Click(Library);
-		AlbumCard(Squire).gameObject.SendMessage("ClickChar", null, SendMessageOptions.RequireReceiver);
-		Host.Settle();
+		Press(AlbumCard(Squire), "ClickChar");
 		Host.Click(9407);
 		Assert.Equal(0, Main.st_GameTableManager.Find_CHT_Table(Squire).ch_CardPoint);
 		Assert.Equal(heroes + 1, Main.st_CharacterManager.m_CharInven.Count);

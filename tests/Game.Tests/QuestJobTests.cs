@@ -50,8 +50,7 @@ public class QuestJobTests : GameTest
 	void Claim(Component row, string button)
 	{
 		Seen.Clear();
-		row.SendMessage(button);
-		Host.Settle();
+		Press(row, button);
 	}
 
 	[Fact]
@@ -92,8 +91,7 @@ public class QuestJobTests : GameTest
 		long gold = Gold;
 
 		// The list has no button in the scene's code: the lobby's achievement badge opens it.
-		Main.st_AchievementListWindow.OpenWindow();
-		Host.Settle();
+		Host.Command("press AchievementListWindow OpenWindow");
 		List<AchievementListSlot> rows = Rows<AchievementListSlot>(7402);
 		AchievementListSlot monsters = rows.Single(r => r.m_pACV.Index == 3);
 		Assert.True(monsters.m_RewardBtn.isEnabled);

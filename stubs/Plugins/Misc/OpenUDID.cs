@@ -1,20 +1,17 @@
-// Stand-in for the OpenUDID plugin: a device id that stays the same on this machine for this user.
+// Stand-in for the OpenUDID plugin: one id per device, made once at random and kept in the game's data folder
+// (Application.persistentDataPath), so each data folder is a device of its own.
 using System;
-using System.Security.Cryptography;
-using System.Text;
+using System.IO;
+using UnityEngine;
 
 public class OpenUDID
 {
-	static string sUDID;
-
-	// 32 hex digits hashed from the machine and user names.
+	// 32 hex digits.
 	public static string GetUDID()
 	{
-		if (sUDID == null)
-		{
-			byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
-			sUDID = Convert.ToHexString(hash).ToLowerInvariant();
-		}
-		return sUDID;
+		string path = Path.Combine(Application.persistentDataPath, "OpenUDID");
+		if (!File.Exists(path))
+			File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+		return File.ReadAllText(path).Trim();
 	}
 }
