@@ -22,7 +22,7 @@ public class CharInvenData
     public ObscuredInt costumeId = -1;
     public ObscuredInt grade;
     public ObscuredInt star;
-    public ObscuredInt power;
+    public ObscuredInt power { get { return (int)Main.st_CharacterManager.GetBattlePoint(this); } }
     public ObscuredInt state;
     public CharTable charTable;
     public PetTable petTable;

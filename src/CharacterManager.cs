@@ -54,7 +54,7 @@ public class CharacterManager : MonoBehaviour
 
 	/// <summary>
 	/// Adds a hero the server gave; its table row is looked up when the caller has set only the
-	/// character index.
+	/// character index. The lobby shows the new hero count.
 	/// </summary>
 	public void AddInvenChar(CharInvenData data)
 	{
@@ -63,11 +63,12 @@ public class CharacterManager : MonoBehaviour
 			data.charTable = Main.st_GameTableManager.Find_CHT_Table((int)data.charIndex);
 		}
 		m_CharInven.Add(data);
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 	}
 
 	/// <summary>
 	/// Removes the heroes consumed as material, given as a comma list of unique indexes
-	/// ("12,34"); an empty string removes none.
+	/// ("12,34"); an empty string removes none. The lobby shows the new hero count.
 	/// </summary>
 	public void RemoveResourceChar(string uniqueIndexList)
 	{
@@ -84,6 +85,7 @@ public class CharacterManager : MonoBehaviour
 				m_CharInven.Remove(data);
 			}
 		}
+		Main.st_LobbyWindowManager.UpdateHeroCntLabel();
 	}
 
 	public void UpdateExpInvenChar(int uniqueIndex, int exp)
@@ -595,7 +597,7 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player's battle rating: the sum of the selected heroes' battle points.
+	/// The player's battle rating: the sum of the selected heroes' battle points, shown in the lobby.
 	/// </summary>
 	public void UpdateMyBattleRating()
 	{
@@ -608,6 +610,7 @@ public class CharacterManager : MonoBehaviour
 			}
 		}
 		Main.st_UserData.m_UserInfo.m_iBattlePower = rating;
+		Main.st_LobbyWindowManager.m_BattleRatingLabel.text = string.Format(ErrorList.GetErrorText(221), rating);
 	}
 	#endregion
 

@@ -213,6 +213,7 @@ public class FriendListWindow : MonoBehaviour
 		
 		myInfo.m_Chars = Main.st_CharacterManager.GetChar4Infos();
 		myInfo.deck_sort_no = Main.st_CharacterManager.GetCurSelectedCharString();
+		myInfo.BattleRating = Main.st_UserData.m_UserInfo.m_iBattlePower;
 		
 		myInfo.m_TitleID = Main.st_UserData.m_UserInfo.m_TitleID;
 		

@@ -66,7 +66,7 @@ public class NewPVPCharSlot : MonoBehaviour {
 			m_EditBtnObj.SetActive(false);
 		}
 		m_MessageLabel.text = string.Format("{0}",m_UserData.textMessage);
-        m_LevelLabel.text = string.Format("{0}", m_UserData.Level);
+        m_LevelLabel.text = string.Format("{0}", m_UserData.level);
         m_BattleRatingLabel.text = string.Format("BP.{0}", m_UserData.BattleRating);
         m_CharNameLabel.text = string.Format("{0}", m_UserData.deckMasterCharName);
         float fStarOffset = 4.5f;

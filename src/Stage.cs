@@ -1294,7 +1294,7 @@ public class Stage : MonoBehaviour
 						}
 
 						
-						Main.st_StageWindowManager.CloseWindow();
+						Main.st_PauseWindow.CloseWindow();
 						m_fLeftTimeInGame = 0;
 					}
 					else

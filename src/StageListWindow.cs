@@ -136,6 +136,7 @@ public class StageListWindow : MonoBehaviour
 	private float updateTime = 1000000000f;
 	public void UpdateList()
 	{
+		if(m_tWMT == null)	return;
 		int temp = 0;
 		
 		for(int i = 0 ; i < Main.st_GameTableManager.m_SST.Length ; i++)

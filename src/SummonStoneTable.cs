@@ -19,8 +19,8 @@ public class SummonStoneTable
 	public int ms_SummonLevel { get { return CHAR_INDEX; } set { CHAR_INDEX = value; } }
 	public string[] m_szName { get { return NEED_NAME; } set { NEED_NAME = value; } }
 	public string[] szName { get { return NEED_NAME; } set { NEED_NAME = value; } }
+	public string[] TextDesc { get { return NEED_NAME; } set { NEED_NAME = value; } }
 	public string[] m_Explain { get { return NEED_NUM; } set { NEED_NUM = value; } }
-	public string[] TextDesc { get { return NEED_NUM; } set { NEED_NUM = value; } }
 	public int ms_Ratio { get { return ACQUISITION; } set { ACQUISITION = value; } }
 	public int CurHaveCnt { get { return m_iCount; } set { m_iCount = value; } }
 	public int iStoneCNT { get { return m_iCount; } set { m_iCount = value; } }

@@ -243,6 +243,7 @@ public class TicketMiningManager : MonoBehaviour {
 				Main.st_UserData.m_PasswordChestController.SetValue(tPasswdturoi);
 				Main.st_UserData.m_RaidTicketController.SetValue(tRaidTicket);
 				Main.st_UserData.m_JewelController.SetValue(tJewel);
+				SetServerRewardCntString(tSplitData_decode[i][0]);
 				
 			}
 			

@@ -267,12 +267,11 @@ public class ClanData
     /// </summary>
     public int m_AzitTableIndex= -1;
     /// <summary>
-    /// Clan list rows: creation time (unix seconds), type, mark image, ruby needed to join, and
-    /// the master's last connection (unix seconds).
+    /// Clan list rows: creation time (unix seconds) and day (the text the row shows), and the
+    /// master's last connection (unix seconds).
     /// </summary>
-    public int m_nCreateDate, m_nClanType;
-    public string m_strIMGName;
-    public int needRubyCnt;
+    public int m_nCreateDate;
+    public string CreateDate;
     public long MasterLastConnectTime;
     /// <summary>
     /// Castle HP left and at full, on the rows of the azit battle lists.
@@ -319,6 +318,7 @@ public class ClanData
     public int clanlvl { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
     public int Level { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
     public int m_ClanLegacyLevel { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
+    public int m_nClanType { get { return m_ClanLevel; } set { m_ClanLevel = value; } }
     public int MemberCount { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
     public int membercount { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
     public int memberCnt { get { return m_CurMemberCnt; } set { m_CurMemberCnt = value; } }
@@ -330,7 +330,8 @@ public class ClanData
     public int clanSecurityCode { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
     public int m_nSecurityCode { get { return m_ClanSecurityCode; } set { m_ClanSecurityCode = value; } }
     public int AzitBattleSeason { get { return m_CurSeasonIdx; } set { m_CurSeasonIdx = value; } }
-    public int CreateDate { get { return m_nCreateDate; } set { m_nCreateDate = value; } }
+    public string m_strIMGName { get { return CreateDate; } set { CreateDate = value; } }
+    public int needRubyCnt { get { return (int)MasterLastConnectTime; } set { MasterLastConnectTime = value; } }
     public int AzitID { get { return m_AzitTableIndex; } set { m_AzitTableIndex = value; } }
     public long m_Score { get { return m_TotalArenaPoint; } set { m_TotalArenaPoint = value; } }
     public int m_RankingIndex { get { return m_ArenaRank; } set { m_ArenaRank = value; } }

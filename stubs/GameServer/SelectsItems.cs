@@ -335,14 +335,15 @@ public sealed partial class GameServer
 		});
 		Register("getminingTicket", q =>
 		{
-			// Each full TicketMinutes since the last collection gives a raid ticket and a password chest key.
+			// Each full TicketMinutes since the last collection gives a raid ticket and a password chest key; the
+			// first field counts what this collection gave, in the order of the totals that follow.
 			Extra x = X(q.U);
 			long rounds = (Clock() - x.MinedTicket) / (TicketMinutes * 60);
 			if (rounds <= 0) return Code("2");
 			x.MinedTicket = Clock();
 			q.U.Ticket += rounds;
 			q.U.PwChest += rounds;
-			return Ok("", q.U.Gold, q.U.PwChest, q.U.Ticket, q.U.Jewel);
+			return Ok(Csv(new[] { 0, rounds, rounds, 0 }), q.U.Gold, q.U.PwChest, q.U.Ticket, q.U.Jewel);
 		});
 		Register("goldtoticket", q =>
 		{

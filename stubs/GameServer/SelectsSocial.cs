@@ -9,7 +9,7 @@ public sealed partial class GameServer
 	sealed class Clan
 	{
 		public int Idx, LegacyLevel = 1, LegacyValue, AzitIdx = -1;
-		public string Name, Img = "0", Notice = "", Master;
+		public string Name, Notice = "", Master;
 		public long Created = Now(), Gold;
 		public readonly List<string> Members = new List<string>(), Want = new List<string>();
 		public readonly HashSet<string> Rewarded = new HashSet<string>();
@@ -45,7 +45,8 @@ public sealed partial class GameServer
 	static string ClanRecord(Clan c, Func<string, User> user)
 	{
 		User master = user(c.Master);
-		return Rec(c.Idx, c.Name, c.Img, 0, c.Members.Count, 0, c.Created, master == null ? "" : master.Nick, master == null ? 0 : master.Index);
+		return Rec(c.Idx, c.Name, DateTimeOffset.FromUnixTimeSeconds(c.Created).ToString("yyyy-MM-dd", Inv), c.LegacyLevel, c.Members.Count,
+			master == null ? 0 : master.LastSeen, c.Created, master == null ? "" : master.Nick, master == null ? 0 : master.Index);
 	}
 
 	/// <summary>

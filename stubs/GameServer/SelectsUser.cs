@@ -185,8 +185,9 @@ public sealed partial class GameServer
 			.Concat(q.U.Heroes.Select(h => Rec(h.Uid, h.Char, h.Exp, h.Grade, h.Buffs, h.BuffValues, Csv(h.Runes), h.Weapon, h.Passive, -1, h.WeaponLv, h.State, h.SkillPt)))));
 		Register("sellchar", q =>
 		{
-			// A hero sells for (NEED_GOLD of its grade's LVT row + exp / 4) ^ 1.5, as SellCharWindow prices it.
-			List<Hero> sold = Resources(q.U, q["ResourceCharUniqueIndex"]);
+			// A hero sells for (NEED_GOLD of its grade's LVT row + exp / 4) ^ 1.5, as SellCharWindow prices it. A locked
+			// hero is sold too: the summon's auto-sell lists heroes it also locks, and the game drops every listed hero.
+			List<Hero> sold = Resources(q.U, q["ResourceCharUniqueIndex"], 1);
 			if (sold == null || sold.Count == 0) return Code("2");
 			long gain = sold.Sum(h => (long)(float)Math.Pow((float)LevelRow(ResourceRow(h.Grade), "NEED_GOLD") + h.Exp * 0.25f, 1.5f));
 			foreach (Hero h in sold) q.U.Heroes.Remove(h);
@@ -426,14 +427,14 @@ public sealed partial class GameServer
 
 	int BuffTop(int buff) { Row row = m_Tables.Find("BUF", buff); return row == null ? 10 : row.Int("EFFECT_VALUE", 10); }
 
-	/// <summary>The heroes of a ','-list of unique indices; null if one is not the user's, locked, in the storehouse or selected for battle.</summary>
-	static List<Hero> Resources(User u, string list)
+	/// <summary>The heroes of a ','-list of unique indices; null if one is not the user's, locked (unless maxState is 1), in the storehouse or selected for battle.</summary>
+	static List<Hero> Resources(User u, string list, int maxState = 0)
 	{
 		List<Hero> heroes = new List<Hero>();
 		foreach (string s in list.Split(',').Where(s => s.Length > 0))
 		{
 			Hero h = int.TryParse(s, out int uid) ? u.Find(uid) : null;
-			if (h == null || h.State != 0 || heroes.Contains(h) || u.SelectedChars.Split(',').Contains(s)) return null;
+			if (h == null || h.State > maxState || heroes.Contains(h) || u.SelectedChars.Split(',').Contains(s)) return null;
 			heroes.Add(h);
 		}
 		return heroes;

@@ -383,6 +383,15 @@ public class AzitJobTests : GameTest
 	}
 
 	[Fact]
+	public void ASeatShowsItsHoldersLevel()
+	{
+		EnterLobby("Master");
+		Host.Click(LobbyPvPButton);
+		NewPVPCharSlot seat = NGUI_IDManager.FindInID<NewPVPCharSlot>(Seat0);
+		Assert.Equal("1", seat.m_LevelLabel.text);   // a guard of the stand-in server is a new player
+	}
+
+	[Fact]
 	public void BeatingASeatHolderTakesTheSeat()
 	{
 		EnterLobby("Master");

@@ -9,6 +9,7 @@ public class BattleJobTests : GameTest
 	const int DeckHeroSlot = 14511, StartBtn = 14525;
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
+	const int DungeonShortcut = 6183;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -76,6 +77,16 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
+	public void AStageFromTheLobbyShortcutSavesTheDeckOfItsRegionAtTheClear()
+	{
+		EnterLobby("Hero8");
+		Host.Click(DungeonShortcut);
+		Host.Click(ID.BTN_YES_NO_YES);
+		PlayToResult();
+		Assert.Equal(40 + Main.st_Stage.GetCurStageTable().WORLD_MAP_ID, Main.st_CharacterManager.m_CurSelectedDeckIndex);
+	}
+
+	[Fact]
 	public void ALostStageGivesNoProgress()
 	{
 		EnterLobby("Hero2");
@@ -138,6 +149,19 @@ public class BattleJobTests : GameTest
 		Assert.False(Main.st_PauseWindow.m_isVisible);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(GAMEROOMSTATE.PLAYING, Main.st_Stage.GetState());
+	}
+
+	[Fact]
+	public void TheBackKeyDoesNothingOnTheResult()
+	{
+		EnterLobby("Hero7");
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayToResult();
+		int mark = Seen.Count;
+		Host.Command("key escape");
+		Assert.False(ToldSince(mark, ErrorList.GetErrorText(101)));
+		Assert.True(Main.st_StageResultWindow.m_isVisible);
 	}
 
 	[Fact]

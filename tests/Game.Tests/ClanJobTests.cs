@@ -169,6 +169,19 @@ public class ClanJobTests : GameTest
 	}
 
 	[Fact]
+	public void TheClanListShowsTheClansLevelRoomMasterAndDay()
+	{
+		EnterLobby("Master");
+		CreateClan("Lions");
+		Host.Click(TabList);
+		ClanListSlot row = Row<ClanListSlot>(ClanListGrid, s => s.m_ClanNameLabel.text == "Lions");
+		Assert.Equal("Lv.1", row.m_ClanLevel.text);
+		Assert.Equal("1 / 5", row.m_MemberCntLabel.text);
+		Assert.Matches(@"^Master \(.+\)$", row.m_ClanMasterNameLabel.text);
+		Assert.Matches(@"^\d{4}-\d{2}-\d{2}$", row.m_ClanCreateDayLevel.text);
+	}
+
+	[Fact]
 	public void APlayerFindsTheClanAsksToJoinIsAcceptedAndChatsWithTheMaster()
 	{
 		EnterLobby("Master");

@@ -200,6 +200,18 @@ public class EconomyJobTests : GameTest
 	}
 
 	[Fact]
+	public void ASoldSummonStoneIsNamedInTheNotice()
+	{
+		EnterLobby("StoneSeller");
+		SummonStoneTable stone = Main.st_GameTableManager.Find_SUT_Table(0);
+		Host.Click(6101);
+		Press(NGUI_IDManager.FindInID<SummonStoneSlot>((int)UI_OBJ_LIST.SUMMON_STONE_SLOT), "ClickSellBtn");
+		int mark = Seen.Count;
+		Host.Click(1708);
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(295), stone.m_szName[Main.st_UserData.m_LanguageIdx], 1, 0)));
+	}
+
+	[Fact]
 	public void GoldBuysRaidTicketsAndTheMinesYieldOnTheServersClock()
 	{
 		EnterLobby("Miner");
@@ -230,6 +242,8 @@ public class EconomyJobTests : GameTest
 		Assert.Equal(tickets + 3, Main.st_UserData.m_RaidTicketController.GetValue());
 		Assert.Equal(4, Main.st_UserData.m_PasswordChestController.GetValue());
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(144)));
+		// What the round gave, in the answer's order: gold, chest keys, raid tickets, rubies.
+		Assert.Equal(new[] { "0", "1", "1", "0" }, Enumerable.Range(15350, 4).Select(id => NGUI_IDManager.FindInID<UILabel>(id).text));
 		Host.Click(4603);
 		Assert.Equal(6, Main.st_UserData.m_KryptonController.GetValue());
 		Host.Frames(40);

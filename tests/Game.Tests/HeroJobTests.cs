@@ -108,6 +108,14 @@ public class HeroJobTests : GameTest
 	}
 
 	[Fact]
+	public void TheLobbyCountsTheHeroOfAnInstantSummon()
+	{
+		EnterLobby("Counter");
+		InstantSummonFromTheStone();
+		Assert.Equal(string.Format("{0} / 200", HeroCount), NGUI_IDManager.FindInID<UILabel>(6142).text);
+	}
+
+	[Fact]
 	public void InstantSummonsSpendGoldAndAStoneAndNeedOne()
 	{
 		EnterLobby("Instant");
@@ -159,6 +167,23 @@ public class HeroJobTests : GameTest
 		Host.Click(1803);
 		Assert.Contains(ErrorList.GetErrorText(123), string.Join("\n", Seen));
 		Assert.Equal(heroes + 10, HeroCount);
+	}
+
+	[Fact]
+	public void AutoSellSellsTheSpecialSummonsItAlsoLocked()
+	{
+		EnterLobby("AutoSeller");
+		int heroes = HeroCount;
+		long gold = Gold;
+		Host.Click(SpecialSummon);
+		Host.Click(1807);   // auto-sell up to grade 6: every special summon
+		for (int i = 0; i < 10; ++i)
+			Host.Click(1803);
+
+		// The tenth hero makes the sale, the heroes of grade 5 and up (locked by the auto lock) with it.
+		Assert.Equal(heroes, HeroCount);
+		Assert.True(Gold > gold);
+		Assert.Empty(Main.st_SellCharWindow.m_ResourceCharList);
 	}
 
 	[Fact]
@@ -293,6 +318,24 @@ public class HeroJobTests : GameTest
 		Assert.Null(Hero(hero));
 		Assert.Contains(string.Format(ErrorList.GetErrorText(140), 11180), string.Join("\n", Seen));
 		Assert.Empty(RowUids(SellGrid));
+	}
+
+	[Fact]
+	public void TheHeroCardsBattlePointsShowInTheInnTheLobbyAndTheOwnFriendRow()
+	{
+		EnterLobby("Rated");
+		int uid = (int)Main.st_CharacterManager.m_MYChars[0].uniqueIndex;
+		Host.Click(Inn);
+		Pick(InnGrid, uid);
+		string bp = Card.m_BattlePointLabel.text;
+		Assert.NotEqual("0", bp);
+		Assert.Equal("BP " + bp, Rows(InnGrid).Single(s => (int)s.m_charInvenData.uniqueIndex == uid).m_BPLabel.text);
+		Assert.Equal(string.Format(ErrorList.GetErrorText(221), bp), NGUI_IDManager.FindInID<UILabel>(6156).text);
+		Host.Click(9802);
+		Host.Click(6106);   // the friend list's first row is the player's own
+		FriendListSlot own = NGUI_IDManager.FindInID<Transform>(2206).GetComponentsInChildren<FriendListSlot>().First();
+		Assert.Equal(string.Format(ErrorList.GetErrorText(221), bp), own.m_BattleRatingLabel.text);
+		Assert.Equal("BP " + bp, own.m_FriendMasterCharSlot[0].m_BPLabel.text);
 	}
 
 	[Fact]

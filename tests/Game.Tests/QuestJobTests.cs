@@ -7,7 +7,7 @@ public class QuestJobTests : GameTest
 {
 	const int QuestBtn = 6107, DungeonBtn = 6109, FirstRegion = 18500, StageSlot = 9310, StartBtn = 14525, ExitBtn = 2082;
 	const int LevelBonusBtn = (int)GUIIDList.Lobby_LevelBonus_Button, FirstLevelReward = (int)GUIIDList.LevelBonusWindow_NewMission1_Button;
-	const int AchievementBadge = 7404;
+	const int AchievementBadge = 7404, StoryQuestBtn = 6194;
 
 	long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
 	long Jewel { get { return Main.st_UserData.m_JewelController.GetValue(); } }
@@ -81,6 +81,22 @@ public class QuestJobTests : GameTest
 		Assert.Equal(gold + 1000, Gold);
 		Claim(QuestRow(2), "ClickGetRewardBtn");
 		Assert.Equal(gold + 1000, Gold);
+	}
+
+	[Fact]
+	public void TheStoryQuestAndTheDailyRewardShowTheirRows()
+	{
+		EnterLobby("Storyteller");
+		Host.Click(StoryQuestBtn);
+		Assert.Equal("1", NGUI_IDManager.FindInID<UILabel>(17402).text);
+		Assert.NotEqual(string.Empty, NGUI_IDManager.FindInID<UILabel>(17403).text);
+		Assert.NotEqual(string.Empty, NGUI_IDManager.FindInID<UILabel>(17404).text);
+
+		// No code opens the daily reward (the scene did): its ten days, gold up to a ruby day.
+		Main.st_DayRawardWindow.OpenWindow(3);
+		Host.Settle();
+		Assert.Equal("1000G", NGUI_IDManager.FindInID<DayRewardSlot>(4110).m_ItemNameLabel.text);
+		Assert.Equal("100", NGUI_IDManager.FindInID<DayRewardSlot>(4119).m_ItemNameLabel.text);
 	}
 
 	[Fact]
