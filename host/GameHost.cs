@@ -227,15 +227,24 @@ public sealed class GameHost : IDisposable
 
 	GameObject Find(string where, bool make)
 	{
-		int id, slash = where.IndexOf('/');
-		if (int.TryParse(slash < 0 ? where : where.Substring(0, slash), out id))
+		string[] path = where.Split('/');
+		int id;
+		if (int.TryParse(path[0], out id))
 		{
-			GameObject widget = Widget(id);
-			if (slash < 0 || widget == null)
-				return widget;
-			List<GameObject> rows = Rows(widget);
-			int row;
-			return int.TryParse(where.Substring(slash + 1), out row) && row >= 0 && row < rows.Count ? rows[row] : null;
+			// After the widget: a number is its i-th shown row, a name the object of that name below.
+			GameObject at = Widget(id);
+			for (int i = 1; i < path.Length && at != null; ++i)
+			{
+				int row;
+				if (int.TryParse(path[i], out row))
+				{
+					List<GameObject> rows = Rows(at);
+					at = row >= 0 && row < rows.Count ? rows[row] : null;
+				}
+				else
+					at = Named(at, path[i]);
+			}
+			return at;
 		}
 		// A window the scene held: Main's handle of that type, a live one, or else the scene's object for it.
 		Type type = typeof(Main).Assembly.GetType(where);
@@ -248,6 +257,27 @@ public sealed class GameHost : IDisposable
 		if (live.Length > 0 || !make)
 			return live.Length > 0 ? ((Component)live[0]).gameObject : null;
 		return Player.CreatePlaceholder(where).AddComponent(type).gameObject;
+	}
+
+	/// <summary>The first active object of that name below (breadth first).</summary>
+	static GameObject Named(GameObject parent, string name)
+	{
+		Queue<Transform> queue = new Queue<Transform>();
+		queue.Enqueue(parent.transform);
+		while (queue.Count > 0)
+		{
+			Transform t = queue.Dequeue();
+			for (int i = 0; i < t.childCount; ++i)
+			{
+				Transform child = t.GetChild(i);
+				if (!child.gameObject.activeSelf)
+					continue;
+				if (child.name == name)
+					return child.gameObject;
+				queue.Enqueue(child);
+			}
+		}
+		return null;
 	}
 
 	/// <summary>The shown rows below a list's widget, in order: the first active objects that carry a game script.</summary>
@@ -272,11 +302,19 @@ public sealed class GameHost : IDisposable
 		}
 	}
 
-	/// <summary>How a player names an object: its widget id, its row "N/i", or its window's type name; null if none.</summary>
+	/// <summary>
+	/// How a player names an object: its widget id or its row "N/i", with "/name" for an object of that name
+	/// below them; or its window's type name. Null if none of these names it.
+	/// </summary>
 	public string Where(GameObject go)
 	{
 		string place = Place(go);
-		if (place != null)
+		for (Transform up = go.transform.parent; place == null && up != null; up = up.parent)
+			if (WidgetId(up.gameObject) >= 0)
+				place = WidgetId(up.gameObject).ToString();
+		if (place != null && Find(place, false) != go)
+			place += "/" + go.name;
+		if (place != null && Find(place, false) == go)
 			return place;
 		foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			if (Find(script.GetType().Name, false) == go)

@@ -213,7 +213,7 @@ public class DungeonJobTests : GameTest
 		Assert.True(Main.st_RaidFriendListWindow.m_isVisible);
 		RaidFriendListSlot ally = NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>().Single();
 		Assert.Equal("Ally", ally.m_pFriendData.NickName);
-		ally.m_CheckBox.value = true;
+		Press(ally.m_CheckBox, "OnClick");
 		Press(ally, "ClickCheckBtn");
 		Host.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
 		Assert.True(Main.st_DeckWindowManager.m_isVisible);

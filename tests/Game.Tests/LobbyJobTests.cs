@@ -42,8 +42,8 @@ public class LobbyJobTests : GameTest
 	{
 		Host.Click(MakeRune);
 		UISlider slider = NGUI_IDManager.FindInID<UISlider>((int)NGUI_UIIDType.RuneMakeMakeCntSlider);
-		slider.value = 0f;
-		slider.value = (count - 1) / (float)(slider.numberOfSteps - 1);
+		Host.Type((int)NGUI_UIIDType.RuneMakeMakeCntSlider, "0");
+		Host.Type((int)NGUI_UIIDType.RuneMakeMakeCntSlider, ((count - 1) / (float)(slider.numberOfSteps - 1)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
 		Main.st_RuneMakeWindow.CloseWindow();
 	}
@@ -99,7 +99,7 @@ public class LobbyJobTests : GameTest
 		Assert.Equal(2, RunesHeld);
 		Assert.Equal(0f, Main.st_UserData.m_PetExp);
 
-		NGUI_IDManager.FindInID<UISlider>(12105).value = 0f;
+		Host.Type(12105, "0");
 		Assert.Equal("1,000,000", Text(12107));
 		Host.Click(12108);
 		Assert.Equal(0, Gold);
@@ -436,7 +436,7 @@ public class LobbyJobTests : GameTest
 		Host.Click(Option);
 		Assert.True(Main.st_OptionWindow.m_isVisible);
 		OptionLine bgm = NGUI_IDManager.FindInID<OptionLine>(5310);
-		bgm.m_OnOffToggle.value = false;
+		Press(bgm.m_OnOffToggle, "OnClick");
 		Press(bgm, "ClickCheck");
 		Host.Click(5301);
 		Assert.False(Main.st_OptionWindow.m_isVisible);
@@ -445,11 +445,11 @@ public class LobbyJobTests : GameTest
 		// Auto play: a saved change goes to the server and closes the window; an unsaved one is undone on closing.
 		Host.Click(4523);
 		Assert.True(Shown(4500));
-		Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value = true;
+		Press(Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle, "OnClick");
 		Host.Click(4510);
 		Assert.False(Shown(4500));
 		Host.Click(4523);
-		Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value = true;
+		Press(Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle, "OnClick");
 		Host.Click(4511);
 		Assert.False(Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value);
 		Assert.True(Main.st_AutoWindow.m_StageAutoRepeatSlot[0].m_AutoToggle.value);
