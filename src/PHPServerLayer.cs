@@ -234,7 +234,7 @@ public class PHPServerLayer : MonoBehaviour
 	/// exp, the day dungeon's weekday (0..6), the battle rating, the material drop percent of each
 	/// grade (MaterialItemManager, comma list), the material inventory level, and the seconds mined since the
 	/// last krypton and ticket collections (the mining managers count on from them), the auto play settings (AutoWindow's
-	/// state string, empty before the first save). Record 1: the maintenance text
+	/// state string, empty before the first save), the ruby gift box toggle (1 on). Record 1: the maintenance text
 	/// per language.
 	/// </summary>
 	public string RES_login(string code, string value)
@@ -301,6 +301,7 @@ public class PHPServerLayer : MonoBehaviour
 		// The auto play settings the user last saved (AutoWindow); empty until the first save: the window's defaults.
 		string autoState = r[c++];
 		Main.st_AutoWindow.LoadServerSetting(autoState.Length > 0 ? autoState : Main.st_AutoWindow.GetCurStateString());
+		Main.st_LobbyWindowManager.m_GiftGaugeOnOffToggle.value = r[c++] == "1";
 		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;

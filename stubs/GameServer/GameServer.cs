@@ -25,6 +25,9 @@ public sealed partial class GameServer : IDisposable
 	readonly object m_Lock = new object();
 	readonly Dictionary<string, Func<Req, string>> m_Selects = new Dictionary<string, Func<Req, string>>(StringComparer.OrdinalIgnoreCase);
 	readonly Tables m_Tables;
+	// The start's settings, read when the stand-in is made: the maintenance text the login announces (unset: none)
+	// and the server's version (unset: 7, the game's own; above it the game asks for an update).
+	readonly string m_Maintenance = Setting("GAME_SERVER_MAINTENANCE", ""), m_Version = Setting("GAME_SERVER_VERSION", "7");
 	Random m_Rand = new Random();
 	HttpListener m_Listener;
 	Thread m_Thread;
@@ -155,6 +158,7 @@ public sealed partial class GameServer : IDisposable
 	static string Csv<T>(IEnumerable<T> items) { return string.Join(",", items.Select(i => Fmt(i))); }
 	static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 	int Rand(int min, int max) { return m_Rand.Next(min, max); }
+	static string Setting(string name, string unset) { string v = Environment.GetEnvironmentVariable(name); return string.IsNullOrEmpty(v) ? unset : v; }
 
 	void Register(string select, Func<Req, string> handler) { m_Selects[select] = handler; }
 

@@ -77,9 +77,10 @@ public sealed partial class GameServer
 		{
 			if (q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
 			Fight f = StartFight(q.U, "stage", q.I("StageIndex"));
-			// The stage, the item drops of the four drop slots, the coin and exp a clear gives.
+			// The stage, the item drops of the four drop slots, the coin and exp a clear gives, and the gift box gauge:
+			// the stages and day dungeons the player started.
 			string drops = Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3)));
-			return Ok("", q.U.StartCnt, f.Stage, drops, f.Coin, f.Exp, q.U.Ticket, 0);
+			return Ok("", q.U.StartCnt, f.Stage, drops, f.Coin, f.Exp, q.U.Ticket, ++q.U.GiftGauge);
 		});
 		Register("stageclear", q =>
 		{
@@ -107,9 +108,10 @@ public sealed partial class GameServer
 		});
 		Register("resetelitedungeon", q =>
 		{
+			// As DeckWindowManager and MessageBoxManager ask: 1,000 rubies, five resets of a map.
 			int wmt = q.I("WMTIndex");
-			if (q.U.Jewel < 50) return "0\n";
-			q.U.Jewel -= 50;
+			if (q.U.Jewel < 1000 || q.U.Count(q.U.EliteReset, wmt) >= 5) return Code("2");
+			q.U.Jewel -= 1000;
 			q.U.EliteEnter[wmt] = 0;
 			q.U.Add(q.U.EliteReset, wmt, 1);
 			return Ok("", wmt);
@@ -122,7 +124,7 @@ public sealed partial class GameServer
 			if (q.U.Ticket < DayDungeonTickets || q.I("StageStartCnt") != q.U.StartCnt) return Code("2");
 			q.U.Ticket -= DayDungeonTickets;
 			Fight f = StartFight(q.U, "day", q.I("StageIndex"));
-			return Ok("", q.U.StartCnt, f.Stage, Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3))), f.Coin, f.Exp, q.U.Ticket, q.U.DayDungeonCnt, 1f + q.U.DayDungeonCnt / 2f, 0);
+			return Ok("", q.U.StartCnt, f.Stage, Csv(Enumerable.Range(0, 4).Select(_ => Rand(0, 3))), f.Coin, f.Exp, q.U.Ticket, q.U.DayDungeonCnt, 1f + q.U.DayDungeonCnt / 2f, ++q.U.GiftGauge);
 		});
 		Register("daydungeonclear", q =>
 		{
@@ -142,7 +144,8 @@ public sealed partial class GameServer
 
 		// Raid: each boss (RBT row) may be fought once a day with up to three friends' teams, each friend once a day; a
 		// fight takes a raid ticket. The day's state per boss: 0 not fought, 1 beaten, 2 lost. A win gives the gold the
-		// raid list shows (twice the row's ADD_GOLD of (INDEX + 1) * 2) and 50 rubies. 1,000 rubies start the day afresh.
+		// raid list shows (twice the row's ADD_GOLD of (INDEX + 1) * 2), 50 rubies and a special weapon: the raid's tables
+		// give no drop rate, so every win drops one new weapon (an SWT row of LEVEL 0). 1,000 rubies start the day afresh.
 		Register("raidinfo", q => Ok("", Csv(RaidOf(q.U).Friends), RaidState(q.U)));
 		Register("startraid", q =>
 		{
@@ -164,7 +167,10 @@ public sealed partial class GameServer
 			int jewel = win ? 50 : 0;
 			RaidOf(q.U).State[f.Stage] = win ? 1 : 2;
 			if (win) { q.U.Gold += (f.Stage + 1) * 4; q.U.Jewel += jewel; }
-			return Ok("", q.U.StartCnt, q.U.Gold, RaidState(q.U), jewel, -1);
+			List<int> weapons = m_Tables.Rows("SWT").Where(r => r.Int("LEVEL") == 0).Select(r => r.Key).ToList();
+			int weapon = win && weapons.Count > 0 ? weapons[Rand(0, weapons.Count)] : -1;
+			if (weapon >= 0) q.U.Add(q.U.Weapon, weapon, 1);
+			return Ok("", q.U.StartCnt, q.U.Gold, RaidState(q.U), jewel, weapon);
 		});
 		Register("resetraid", q =>
 		{
@@ -254,10 +260,10 @@ public sealed partial class GameServer
 					return Rec(u.Id, u.Nick, ClanOf(u) == null ? 0 : ClanOf(u).LegacyLevel, ClanName(u), 0, h == null ? -1 : h.Uid, h == null ? -1 : h.Char, u.Heroes.Count);
 				})));
 		});
-		// 100 rubies (LogbridgeWindow's price) give the seven attacks back.
+		// 100 rubies (LogbridgeWindow's price) give the seven attacks back once none is left (the window offers it then).
 		Register("resetlogbridgeattackcnt", q =>
 		{
-			if (q.U.Jewel < 100) return Code("1");
+			if (q.U.Jewel < 100 || BridgeOf(q.U).Attacks > 0) return Code("1");
 			q.U.Jewel -= 100;
 			BridgeOf(q.U).Attacks = BridgeAttacks;
 			return Code("2", "", q.U.Jewel, BridgeAttacks);
@@ -317,6 +323,8 @@ public sealed partial class GameServer
 		});
 		Register("resetpvpattacktime", q =>
 		{
+			// Only a wait can be ended (PvPWindow offers it while one runs).
+			if (NextAttack(q.U) <= Now()) return "0\n";
 			if (q.U.Jewel < 100) return Code("2");
 			q.U.Jewel -= 100;
 			m_NextAttack[q.U] = 0;

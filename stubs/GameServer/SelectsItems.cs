@@ -118,21 +118,29 @@ public sealed partial class GameServer
 		});
 		Register("refining", q =>
 		{
-			// Refining turns a material into jewels, one each, for 1000 gold times the material's grade (MIT GRADE).
+			// Refining turns a material into jewels, one each, for 1000 gold times the material's grade (MIT GRADE), and into
+			// the next grade of its kind (the MIT row of the same SORT and the next GRADE up): as many pieces as keep the worth
+			// the grades' drop percents give them (the sale price), e.g. ten of grade 1 (50%) make one of grade 5 (5%).
 			int mit = q.I("MITIndex"), count = q.I("UseKryptoniteCnt");
 			long price = 1000L * MaterialGrade(mit) * count;
 			if (count <= 0 || q.U.Count(q.U.Mat, mit) < count || q.U.Gold < price) return Code("2");
+			Row row = m_Tables.Find("MIT", mit);
+			Row next = row == null ? null : m_Tables.Rows("MIT").Where(r => r.Int("SORT") == row.Int("SORT") && MaterialGrade(r.Key) > MaterialGrade(mit))
+				.OrderBy(r => MaterialGrade(r.Key)).FirstOrDefault();
+			int made = next == null ? 0 : count * GradeDropPercents[MaterialGrade(next.Key) - 1] / GradeDropPercents[MaterialGrade(mit) - 1];
 			q.U.Add(q.U.Mat, mit, -count);
 			q.U.Gold -= price;
 			q.U.Jewel += count;
-			return Ok("", count, PerRow("MIT", i => 0), count, q.U.Jewel, q.U.Gold);
+			if (made > 0) q.U.Add(q.U.Mat, next.Key, made);
+			return Ok("", count, PerRow("MIT", i => made > 0 && i == next.Key ? made : 0), count, q.U.Jewel, q.U.Gold);
 		});
 		Register("sellsummonstone", q =>
 		{
+			// A stone sells for what SellSummonStoneWindow shows: 5, 10, 20, 30 or 40 gold by tier 0-4, 5 for the others.
 			int tier = q.I("SummonStoneIndex"), count = q.I("sellcnt");
 			if (count <= 0 || q.U.Count(q.U.Stone, tier) < count) return Code("1");
 			q.U.Add(q.U.Stone, tier, -count);
-			q.U.Gold += 1000L * (tier + 1) * count;
+			q.U.Gold += (tier >= 0 && tier < 5 ? new[] { 5, 10, 20, 30, 40 }[tier] : 5) * (long)count;
 			return Code("2", "", q.U.Gold, Stones(q.U), tier, count, q.U.Count(q.U.Stone, tier));
 		});
 
@@ -229,7 +237,7 @@ public sealed partial class GameServer
 			int level = weapon == null ? 0 : weapon.Int("LEVEL", 0);
 			Row wep = m_Tables.Rows("WEP").FirstOrDefault(r => r.Int("WS_CLASS") == 0 && r.Int("LEVEL") == level + 1);
 			Row next = weapon == null ? null : m_Tables.Rows("SWT").FirstOrDefault(r => r.Int("TYPE") == weapon.Int("TYPE") && r.Int("LEVEL") == level + 1);
-			if (wep == null || next == null || q.U.EStone < wep.Int("WS_GOLD", 0) || q.U.Jewel < wep.Int("NEED_COUNT", 0)) return "0\n";
+			if (wep == null || next == null || q.U.EStone < wep.Int("WS_GOLD", 0) || q.U.Jewel < wep.Int("NEED_COUNT", 0)) return Code("2");
 			q.U.EStone -= wep.Int("WS_GOLD", 0);
 			q.U.Jewel -= wep.Int("NEED_COUNT", 0);
 			bool ok = Rand(0, 100) < wep.Int("WS_PROB", 0);
@@ -387,7 +395,7 @@ public sealed partial class GameServer
 			bool hit = marks.All(m => m == 2);
 			int reward = PasswordChestGold[x.MaxTries];
 			if (hit || x.Tries >= x.MaxTries) x.ChestOpen = false;
-			if (hit) SendMail(q.U, "PasswordChestReward", "PasswordChest", 2, reward);
+			if (hit) SendMail(q.U, "PasswordChestReward", "PasswordChest", 2, reward, Fmt(reward));
 			return Ok("", hit ? 0 : x.MaxTries - x.Tries, Csv(guess.Concat(marks)), hit ? 1 : 0, reward);
 		});
 

@@ -20,7 +20,7 @@ public sealed partial class GameServer
 		public string Id, Nick = "", Recommend;
 		public int Index, Lang, Server, ClanIdx = -1;
 		public long Gold = 3000000, Jewel = 1000, Medal, Krypton, Ticket = 10, PwChest = 3, EStone = 20;
-		public int StartCnt, ClearStep = -1, EliteStep = -1, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, NextUid = 1, DayDungeonCnt, DeckIndex, PvpWin, PvpLose;
+		public int StartCnt, ClearStep = -1, EliteStep = -1, Slots, MasterCard = -1, Pet = -1, Costume, GiftToggle, GiftGauge, NextUid = 1, DayDungeonCnt, DeckIndex, PvpWin, PvpLose;
 		public long BattleRating;
 		public float PetExp;
 		public int SummonGrade = -1; public long SummonTime;
@@ -100,8 +100,8 @@ public sealed partial class GameServer
 			}
 			u.Server = q.I("ServerIndex");
 			q.U = u;
-			Hero leader = u.Find(u.SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? v : -1).FirstOrDefault()) ?? u.Heroes.FirstOrDefault();
-			string user = Rec(u.Id, u.Nick, u.ClanIdx, ClanName(u), u.Lang, 0, "1.0", u.Gold, u.Jewel, u.Medal, u.Krypton, u.Ticket, u.PwChest, u.EStone,
+			Hero leader = Leader(u);
+			string user = Rec(u.Id, u.Nick, u.ClanIdx, ClanName(u), u.Lang, m_Maintenance.Length > 0 ? 1 : 0, m_Version, u.Gold, u.Jewel, u.Medal, u.Krypton, u.Ticket, u.PwChest, u.EStone,
 				u.StartCnt, u.ClearStep, u.EliteStep, u.Index, u.Slots, u.MasterCard, u.PetExp, u.Pet, Now(), u.SummonGrade, u.SummonTime,
 				u.AchvState, PerRow("ACV", i => u.Count(u.AchvReward, i)), Csv(u.Album), u.SelectedChars, Stones(u),
 				PerRow("MIT", i => u.Count(u.Mat, i)), PerRow("MIX", i => u.Count(u.Made, i)), PerRow("RNT", i => u.Count(u.Rune, i)),
@@ -109,8 +109,9 @@ public sealed partial class GameServer
 				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend,
 				leader == null ? -1 : leader.Uid, leader == null ? -1 : leader.Char, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
 				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating,
-				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket), u.AutoState);
-			return "1\n" + user + Rec("", "", "");
+				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket), u.AutoState, u.GiftToggle);
+			// The maintenance text in each of the game's three languages.
+			return "1\n" + user + Rec(Clean(m_Maintenance), Clean(m_Maintenance), Clean(m_Maintenance));
 		});
 		Register("createnickname", q =>
 		{
@@ -383,10 +384,12 @@ public sealed partial class GameServer
 		});
 		Register("getlevelbonus", q =>
 		{
-			// LVB rows by level: MODE_INDEX 0 gives GOLD rubies, 1-3 a ticket bundle, here a hero of that grade.
+			// LVB rows by level: MODE_INDEX 0 gives GOLD rubies, 1-3 a ticket bundle, here a hero of that grade. The
+			// player's level is the leader's, as the login sends it (LevelRewardSlot reads it from that exp).
 			int level = q.I("LVBIndex");
 			Row row = m_Tables.Find("LVB", level);
-			if (q.U.LevelBonus.Contains(level) || m_Tables.Unknown("LVB", level)) return Code("2");
+			Hero leader = Leader(q.U);
+			if (q.U.LevelBonus.Contains(level) || m_Tables.Unknown("LVB", level) || LevelOf(leader == null ? 0 : leader.Exp) < level) return Code("2");
 			q.U.LevelBonus.Add(level);
 			int type = row == null ? 0 : row.Int("MODE_INDEX", 0);
 			Hero h = type == 0 ? null : SummonHero(q.U, type - 1);

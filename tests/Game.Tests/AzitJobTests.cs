@@ -408,6 +408,18 @@ public class AzitJobTests : GameTest
 	}
 
 	[Fact]
+	public void RubiesEndOnlyAWaitThatRuns()
+	{
+		// The window shows the reset while a wait runs; it is clicked as the start can.
+		EnterLobby("Master");
+		Host.Click(LobbyPvPButton);
+		Host.Click(ResetWaitBtn);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.True(Said(0));
+		Assert.Equal(1000, Jewel);
+	}
+
+	[Fact]
 	public void ALostFightCostsGoldAndTheNextAttackWaitsUnlessRubiesEndTheWait()
 	{
 		EnterLobby("Master");

@@ -116,6 +116,25 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
+	public void AnEliteMapResetCostsAThousandRubies()
+	{
+		// The reset button shows in the elite dungeon only, which no code of the game enters; it is clicked as the start can.
+		EnterLobby("Hero5");
+		OpenDeck(0);
+		int mark = Seen.Count;
+		Host.Click(14529);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
+		Assert.Equal(1, Main.st_GameTableManager.Find_WMT_Table(Main.st_DeckWindowManager.m_OpenedSST.m_iWmtDBID).m_iTodayResetCnt);
+
+		// The game keeps its rubies until the next login.
+		Restart(false);
+		LogInAsGuest();
+		WaitForLobby();
+		Assert.Equal(0, Main.st_UserData.m_JewelController.GetValue());
+	}
+
+	[Fact]
 	public void TheBackKeyPausesTheBattleAndResumesIt()
 	{
 		EnterLobby("Hero4");

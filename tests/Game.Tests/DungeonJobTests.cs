@@ -263,10 +263,73 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(rubies - 1000, Rubies);
 	}
 
+	[Fact]
+	public void AWonRaidDropsASpecialWeaponThatEnchantsUpToItsLastLevel()
+	{
+		// Loaded dice: the first new weapon of the table drops (the knight's blade) and an enchant succeeds.
+		EnterLobby("Smith");
+		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Click(DefenseTownBtn);
+		for (int i = 0; i < 3; ++i)
+			Host.Command("tap");
+		RaidBoss(0).SendMessage("ClickAttackBtn");
+		Host.Settle();
+		Host.Click((int)ENUM_NGUI_ID.RAID_START_BTN);
+		Host.Click(DeckStartBtn);
+		// The boss falls, as a stronger team would make it.
+		PlayUntil(() =>
+		{
+			foreach (Heron h in Main.st_BattleManager.m_HeronGroup.Where(h => h != null && !h.m_isAlly && !h.isDie()).ToList())
+				h.AddHP(-(double)h.m_cStat.maxLimitHP);
+			return Main.st_RaidResultWindow.m_isVisible;
+		});
+		Assert.True(Shown(17483));
+		Assert.Equal(1, Main.st_GameTableManager.Find_SWT_Table(0).count);
+		Host.Click(17481);
+
+		// The hero card offers the weapon from level 100, which a new commander's hero is not: the window is opened as
+		// the card would open it. The notices stay up for the rest of the test.
+		Main.st_RewardTextManager.m_ShowTime = 600f;
+		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
+		Main.st_SpecialWeaponSettingWindow.OpenWindow(squire);
+		Host.Settle();
+		Press(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse), "OnClick");
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(0, (int)squire.iEnchant);
+		string notice = string.Format(ErrorList.GetErrorText(256), "Blade");
+		Assert.Equal(notice, Label(16500));
+
+		// No code of the game opens the enchant window. The blade's +1 is its last level: a second enchant is refused.
+		Main.st_EnchantWeaponWindow.OpenWindow(squire);
+		Host.Click(12915);
+		Assert.Equal(1, (int)squire.iEnchant);
+		Assert.Equal(10, Main.st_UserData.m_EnchantStoneController.GetValue());
+		Host.Click(12915);
+		Assert.Equal(1, (int)squire.iEnchant);
+		Assert.Equal(10, Main.st_UserData.m_EnchantStoneController.GetValue());
+		Assert.Equal(notice, Label(16500));
+	}
+
 	/// <summary>The log bridge window's five rival places.</summary>
 	static LogBridgeCharSlot[] Rivals
 	{
 		get { return Enumerable.Range(0, 5).Select(i => NGUI_IDManager.FindInID<LogBridgeCharSlot>(7120 + i)).ToArray(); }
+	}
+
+	[Fact]
+	public void TheLogBridgesAttacksAreNotBoughtBackWhileSomeAreLeft()
+	{
+		// The window shows the reset once no attack is left; it is clicked as the start can.
+		EnterLobby("Delver");
+		Host.Click(LogbridgeBtn);
+		for (int i = 0; i < 3; ++i)
+			Host.Command("tap");
+		int mark = Seen.Count;
+		Host.Click(7105);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.False(ToldSince(mark, ErrorList.GetErrorText(186)));
+		Assert.Equal(1000, Rubies);
+		Assert.Equal("7 / 7", Label(7104));
 	}
 
 	[Fact]

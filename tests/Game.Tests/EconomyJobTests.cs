@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class EconomyJobTests : GameTest
 {
-	const int CarrotSeed = 20, ForestStone = 88, RuneFragment = 108;
+	const int CarrotSeed = 20, ForestStone = 88, StarStone = 97, RuneFragment = 108;
 
 	static long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
 	static long Rubies { get { return Main.st_UserData.m_JewelController.GetValue(); } }
@@ -165,6 +165,10 @@ public class EconomyJobTests : GameTest
 		Assert.Equal(2990000, Gold);
 		Assert.Equal(1010, Rubies);
 		Assert.True(Main.st_RefiningResultWindow.m_isVisible);
+		// Ten forest stones (grade 1) are worth one star stone (grade 5), the next grade of their kind.
+		Assert.Equal(1, Held(StarStone));
+		Assert.Equal(new[] { "Ruby 10", "Star Stone 1" }, NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.REFINERESULT_SCROLLVIEW_GRID)
+			.GetComponentsInChildren<MaterialInvenSlot>().Where(s => s.gameObject.activeSelf).Select(s => s.m_ItemNameLabel.text + " " + s.m_ItemCntLabel.text));
 
 		Press(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
 		Assert.Equal("60", NGUI_IDManager.FindInID<UILabel>(3607).text);
@@ -172,7 +176,19 @@ public class EconomyJobTests : GameTest
 		Assert.Equal(0, Held(CarrotSeed));
 		Assert.Equal(2990060, Gold);
 		Assert.False(Main.st_SellMaterialWindow.m_bActivWindow);
-		Assert.Equal("30 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
+		Assert.Equal("31 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
+	}
+
+	[Fact]
+	public void ASummonStoneSellsForTheGoldTheWindowShows()
+	{
+		EnterLobby("Seller");
+		Host.Click(6101);
+		Press(NGUI_IDManager.FindInID<SummonStoneSlot>((int)UI_OBJ_LIST.SUMMON_STONE_SLOT), "ClickSellBtn");
+		Assert.Equal("5", NGUI_IDManager.FindInID<UILabel>(1707).text);
+		Host.Click(1708);
+		Assert.Equal(3000005, Gold);
+		Assert.Equal(0, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
 	}
 
 	[Fact]
@@ -267,6 +283,22 @@ public class EconomyJobTests : GameTest
 		Assert.True(ToldSince(last, ErrorList.GetErrorText(139)));
 		Assert.False(play.m_isVisible);
 		Assert.Equal(0, Main.st_UserData.m_PasswordChestController.GetValue());
+	}
+
+	[Fact]
+	public void AFoundPasswordMailsTheChestsGold()
+	{
+		// Loaded dice: the secret is 0000, the digits the buttons start at.
+		EnterLobby("Finder");
+		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Click(6118);
+		Host.Click(ID.PasswordChest_T_3_Btn);
+		Host.Click(ID.PasswordChest_Start_Btn);
+		Host.Click(4312);
+		Host.Click(4314);
+		Host.Click(6114);
+		MailBoxListSlot mail = NGUI_IDManager.FindInID<UIGrid>(3206).GetComponentsInChildren<MailBoxListSlot>().Single();
+		Assert.Equal(string.Format(ErrorList.GetErrorText(229), 10000000), mail.m_MessageLabel.text);
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class LobbyJobTests : GameTest
 	static bool Shown(int id) { return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf; }
 
 	/// <summary>Dice that always roll their lowest: the first card of the card game wins, every chance comes up.</summary>
-	sealed class LowestRolls : System.Random
+	internal sealed class LowestRolls : System.Random
 	{
 		public override int Next(int minValue, int maxValue) { return minValue; }
 		public override int Next(int maxValue) { return 0; }
@@ -173,13 +173,19 @@ public class LobbyJobTests : GameTest
 
 	//==================================================================================================== the card game
 
-	/// <summary>From the lobby: the dungeon, the first region, stage n, start; the battle runs to the result window.</summary>
-	void PlayStage(int stage)
+	/// <summary>From the lobby: the dungeon, the first region, stage n, start.</summary>
+	void StartStage(int stage)
 	{
 		Host.Click(Dungeon);
 		Host.Click(18500);
 		Host.Click(9310 + stage);
 		Host.Click(14525);
+	}
+
+	/// <summary>Stage n from the lobby; the battle runs to the result window.</summary>
+	void PlayStage(int stage)
+	{
+		StartStage(stage);
 		PlayToResult();
 	}
 
@@ -426,6 +432,23 @@ public class LobbyJobTests : GameTest
 		}
 		Assert.True(Main.st_CharCardWindow.m_isVisible);
 		Assert.False(Main.st_EnchantOptionWindow.m_isVisible);
+	}
+
+	//==================================================================================================== the ruby gift box
+
+	[Fact]
+	public void TheGiftBoxGaugeCountsTheStagesStartedAndItsToggleIsKeptOnTheServer()
+	{
+		EnterLobby("Boxer");
+		Assert.False(NGUI_IDManager.FindInID<UIToggle>(6161).value);
+		Host.Click(6161);
+		StartStage(0);
+		Assert.Equal("3999/2000", Text(6160));
+
+		ComeBack();
+		Assert.True(NGUI_IDManager.FindInID<UIToggle>(6161).value);
+		StartStage(0);
+		Assert.Equal("3998/2000", Text(6160));
 	}
 
 	//==================================================================================================== options and auto play

@@ -119,5 +119,14 @@ public class QuestJobTests : GameTest
 		Assert.Contains("label 16500: " + ErrorList.GetErrorText(114), Seen);
 		Assert.Equal(jewel, Jewel);
 		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
+
+		// A game that counts a higher level (it reads the exp at login) sends the claim: the server counts the leader's.
+		Main.st_UserData.m_UserInfo.m_ExpCurCnt = 700;
+		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
+		Host.Click(LevelBonusBtn);
+		Claim(NGUI_IDManager.FindInID<LevelRewardSlot>(FirstLevelReward), "ClickGetBtn");
+		Assert.False(ToldSince(0, ErrorList.GetErrorText(114)));
+		Assert.Equal(jewel, Jewel);
+		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 	}
 }
