@@ -38,6 +38,8 @@ public sealed class GameHost : IDisposable
 		ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 		if (string.IsNullOrEmpty(ServerUrl))
 		{
+			if (m_Server != null)
+				m_Server.Dispose();
 			m_Server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources", "GameTable"));
 			m_Server.Start();
 			ServerUrl = m_Server.Url;
