@@ -537,5 +537,7 @@ public class LobbyJobTests : GameTest
 		Assert.False(Main.st_CharListWindow.m_isVisible);
 		Back();
 		Assert.True(Main.st_MessageBoxManager.isShow);
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.True(UnityEngine.StandIn.Player.QuitRequested);
 	}
 }
