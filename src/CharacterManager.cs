@@ -228,6 +228,8 @@ public class CharacterManager : MonoBehaviour
 			}
 		}
 		SetCharacter(slot, data, isUpdateDeck);
+		// The inn's party slots show the new line-up at once: its next pick reads them back.
+		Main.st_INNWindowManager.UpdateCharSlot();
 	}
 
 	public bool isExistSelectedChar(int uniqueIndex)
@@ -279,6 +281,11 @@ public class CharacterManager : MonoBehaviour
 		for (int i = 0; i < DECK_CHAR_CNT; i++)
 		{
 			m_MYChars[i] = FindInvenChar((int)m_CurDeckCharUniqueIndex20[start + i]);
+		}
+		// A deck chosen in the inn shows its line-up in the inn's party slots.
+		if (Main.st_INNWindowManager.m_isVisible)
+		{
+			Main.st_INNWindowManager.UpdateCharSlot();
 		}
 	}
 

@@ -5,7 +5,8 @@ using Xunit;
 public class HeroJobTests : GameTest
 {
 	const int Portal = 6101, Inn = 6103, SpecialSummon = 6188;
-	const int InnGrid = 9806, InnSellHero = 9826;
+	const int InnGrid = 9806, InnClose = 9802, InnPartySlot = 9810, InnSellHero = 9826, InnExpand = 9829;
+	const int InnDeckMode = 9856, InnFirstDeck = 9870, DeckGrid = 9891;
 	const int EnchantGrid = 2906, EnchantPrice = 2933, EnchantGo = 2934;
 	const int SellGrid = 1506, SellPrice = 1533, SellGo = 1534;
 
@@ -22,6 +23,17 @@ public class HeroJobTests : GameTest
 	{
 		return NGUI_IDManager.FindInID<Transform>(gridId).GetComponentsInChildren<InnCharListSlot>()
 			.Where(s => s.m_charInvenData != null).ToArray();
+	}
+
+	static LobbyCharSlot PartySlot(int i) { return NGUI_IDManager.FindInID<LobbyCharSlot>(InnPartySlot + i); }
+	static int SlotUid(int i) { return PartySlot(i).m_pCharInvenData == null ? -1 : (int)PartySlot(i).m_pCharInvenData.uniqueIndex; }
+
+	/// <summary>Dice that always roll their highest: a summon gives the table's last hero of the grade it rolls.</summary>
+	sealed class HighestRolls : System.Random
+	{
+		public override int Next(int minValue, int maxValue) { return System.Math.Max(minValue, maxValue - 1); }
+		public override int Next(int maxValue) { return System.Math.Max(0, maxValue - 1); }
+		public override double NextDouble() { return 0.999; }
 	}
 
 	static int[] RowUids(int gridId) { return Rows(gridId).Select(s => (int)s.m_charInvenData.uniqueIndex).OrderBy(u => u).ToArray(); }
@@ -318,6 +330,145 @@ public class HeroJobTests : GameTest
 		Assert.Empty(RowUids(11306));
 		Host.Click(11302);
 		Assert.Contains(hero, RowUids(InnGrid));
+	}
+
+	[Fact]
+	public void TheInnFiltersTheRosterByClassAndElementAndShowsTheHerosCard()
+	{
+		EnterLobby("Roster");
+		int squire = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		Host.Server.Random = new HighestRolls();
+		int acolyte = InstantSummonFromTheStone();   // the last grade 1 hero of the table: a healer of light
+		Host.Click(Inn);
+		Assert.Equal(new[] { squire, acolyte }, RowUids(InnGrid));
+
+		Host.Click(9824);   // healers
+		Assert.Equal(new[] { acolyte }, RowUids(InnGrid));
+		Host.Click(9821);   // knights
+		Assert.Equal(new[] { squire }, RowUids(InnGrid));
+		Host.Click(9820);
+		Host.Click(9854);   // light
+		Assert.Equal(new[] { acolyte }, RowUids(InnGrid));
+		Host.Click(9850);
+		Assert.Equal(new[] { squire, acolyte }, RowUids(InnGrid));
+
+		Pick(InnGrid, acolyte);
+		Assert.Equal("Acolyte", Card.m_NameLabel.text);
+		Assert.Equal("A young priestess who tends the wounded.", Card.m_CharStoryLabel.text);
+		Assert.Equal("card_job_healer", Card.m_ArmyTypeIcon.spriteName);
+		Assert.Equal("Lv. 1 [00FFFF][-]", Card.m_LevelLabel.text);
+		Assert.Equal("0/20", Card.m_CharCardCntLabel.text);
+		Assert.Equal("-", Card.m_PassiveNameLabel.text);
+	}
+
+	[Fact]
+	public void ThePartyIsArrangedInTheInnAndKeptWhenItCloses()
+	{
+		EnterLobby("Arranger");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int hero = InstantSummonFromTheStone();
+		Host.Click(Inn);
+
+		Pick(InnGrid, hero);
+		Assert.Equal("여기넣기", PartySlot(1).m_ChangeBtnLabel.text);   // put here
+		Press(PartySlot(1), "ClickChangeBtn");
+		Assert.Equal(new[] { leader, hero }, new[] { SlotUid(0), SlotUid(1) });
+
+		// The hero stays picked: now it is moved, and the leader takes its place.
+		Assert.Equal("여기로 이동", PartySlot(0).m_ChangeBtnLabel.text);   // move here
+		Assert.Equal("빼기", PartySlot(1).m_ChangeBtnLabel.text);   // remove
+		Press(PartySlot(0), "ClickChangeBtn");
+		Assert.Equal(new[] { hero, leader }, new[] { SlotUid(0), SlotUid(1) });
+
+		Host.Click(InnClose);
+		Assert.Same(Hero(hero), NGUI_IDManager.FindInID<LobbyCharSlot>(6170).m_pCharInvenData);   // the lobby's party
+		ComeBackAsGuest();
+		Assert.Equal(hero, (int)Main.st_CharacterManager.m_MYChars[0].uniqueIndex);
+		Assert.Equal(leader, (int)Main.st_CharacterManager.m_MYChars[1].uniqueIndex);
+	}
+
+	[Fact]
+	public void EachDeckPresetKeepsItsOwnLineUp()
+	{
+		EnterLobby("Decker");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int hero = InstantSummonFromTheStone();
+		Host.Click(Inn);
+
+		// Deck 1 starts from the party; the hero joins it.
+		Host.Click(InnDeckMode);
+		Pick(DeckGrid, hero);
+		Press(PartySlot(1), "ClickChangeBtn");
+		// Deck 2 starts from that line-up; the leader leaves it.
+		Host.Click(InnFirstDeck + 1);
+		Press(PartySlot(0), "ClickChar");
+		Press(PartySlot(0), "ClickChangeBtn");
+		Assert.Equal(new[] { -1, hero }, new[] { SlotUid(0), SlotUid(1) });
+
+		Host.Click(InnFirstDeck);
+		Assert.Equal(new[] { leader, hero }, new[] { SlotUid(0), SlotUid(1) });
+		Host.Click(InnClose);
+
+		ComeBackAsGuest();
+		Host.Click(Inn);
+		Host.Click(InnDeckMode);
+		Host.Click(InnFirstDeck + 1);
+		Assert.Equal(new[] { -1, hero }, new[] { SlotUid(0), SlotUid(1) });
+		Host.Click(InnFirstDeck);
+		Assert.Equal(new[] { leader, hero }, new[] { SlotUid(0), SlotUid(1) });
+	}
+
+	[Fact]
+	public void TheInnIsExpandedForGoldUntilTheGoldRunsShort()
+	{
+		EnterLobby("Builder");
+		long gold = Gold;
+		Host.Click(Inn);
+		int mark = Seen.Count;
+		Host.Click(InnExpand);
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(127), 100)));
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		Assert.Equal(100, gold - Gold);
+		Assert.Equal(1, (int)Main.st_UserData.bySlotCount);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(253)));
+		Assert.Equal("1 / 201", NGUI_IDManager.FindInID<UILabel>(6142).text);
+
+		// 1,000, 10,000, 100,000, 100,000 and 1,000,000 more; the next one, 10,000,000, is more than is left.
+		for (int i = 0; i < 5; ++i)
+		{
+			Host.Click(InnExpand);
+			Host.Click(ID.BTN_YES_NO_YES);
+		}
+		Assert.Equal(gold - 1211100, Gold);
+		mark = Seen.Count;
+		Host.Click(InnExpand);
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(126), 10000000)));
+		Assert.False(Main.st_MessageBoxManager.isShow);
+		Assert.Equal(6, (int)Main.st_UserData.bySlotCount);
+		Assert.Equal(gold - 1211100, Gold);
+	}
+
+	[Fact]
+	public void APassiveIsOpenedForAHundredJewelsFromDefaultGradeSix()
+	{
+		EnterLobby("Opener");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		Host.Server.Random = new HighestRolls();
+		int hero = SpecialSummons(1).Single();   // grade 6: the table's last hero, the Holy Knight of default grade 6
+		Host.Click(Inn);
+		Pick(InnGrid, leader);
+		Assert.False(Card.m_PassiveOpenBtnObj.activeSelf);
+		Pick(InnGrid, hero);
+		Assert.True(Card.m_PassiveOpenBtnObj.activeSelf);
+		long jewel = Jewel;
+
+		Press(Card, "ClickPassiveOpen");
+
+		Assert.Equal(100, jewel - Jewel);
+		Assert.Equal(1, (int)Hero(hero).PassiveId);   // the last PSV row
+		Assert.Equal("Keen Eye", Card.m_PassiveNameLabel.text);
+		Assert.False(Card.m_PassiveOpenBtnObj.activeSelf);
 	}
 
 	[Fact]
