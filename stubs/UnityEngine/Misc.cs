@@ -93,7 +93,7 @@ namespace UnityEngine
 		// No sign-in is ever granted: Authenticate answers false on the next frame.
 		sealed class LocalUser : ILocalUser
 		{
-			public void Authenticate(Action<bool> callback) { Player.s_later.Add(() => callback(false)); }
+			public void Authenticate(Action<bool> callback) { Player.SignInsAsked++; Player.s_later.Add(() => callback(false)); }
 			public string id { get { return ""; } }
 			public string userName { get { return ""; } }
 			public bool authenticated { get { return false; } }

@@ -31,6 +31,8 @@ namespace UnityEngine.StandIn
 
 		public static bool QuitRequested { get; internal set; }
 		public static IList<string> OpenedUrls { get { return s_openedUrls; } }
+		// The platform sign-ins the game asked for (none is granted).
+		public static int SignInsAsked { get; internal set; }
 		// Exceptions thrown by scripts (Unity logs them and goes on).
 		public static IList<Exception> Exceptions { get { return s_exceptions; } }
 		public static int PendingDownloads { get { return s_downloads.Count; } }
@@ -114,6 +116,7 @@ namespace UnityEngine.StandIn
 			Time.Reset();
 			Random.InitState(Random.DefaultSeed);
 			QuitRequested = s_quitSent = false;
+			SignInsAsked = 0;
 			s_fixedTime = 0f;
 		}
 

@@ -186,6 +186,24 @@ public class AzitJobTests : GameTest
 		Assert.Equal("AzitReward", mail.m_SubType);
 	}
 
+	[Fact]
+	public void ATestAttackFightsTheAzitsKeeperWithoutAClanOrGold()
+	{
+		EnterLobby("Tester");
+		long gold = Gold;
+		OpenMap(Main.st_AzitMapWindow);
+		Send(AzitIcon0, "ClickBtn");
+		Host.Click((int)NGUI_IDManager.UIID.Azit_TestAttackBtn);
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(StartBtn);
+
+		// The keeper of the first azit holds the test's HP; nothing is asked of the server.
+		Assert.Equal(StageType.TestAzit, Main.st_Stage.m_StageType);
+		Heron boss = WaitForBoss(() => Main.st_BattleManager.m_AzitBattleBoss);
+		Assert.Equal(3000000000.0, (double)boss.m_cStat.oriMaxLimitHP);
+		Assert.Equal(gold, Gold);
+	}
+
 	//--------------------------------------------------------------------------------------------
 	// Server battle
 
@@ -321,6 +339,31 @@ public class AzitJobTests : GameTest
 		Assert.True((long)Assert.Single(Main.st_Server5WinBattleInfoWindow.m_ClanList).m_CurHP < 1000000L);
 	}
 
+	[Fact]
+	public void TakingAFiveWinZoneRewardsThePlayersOfItsServerOnce()
+	{
+		EnterLobby("Master");
+		OpenMap(Main.st_Server5WinBattleMapWindow);
+		Send(FiveWinIcon0, "ClickBtn");
+		Host.Click(FiveWinRegBtn);
+		Host.Click(FiveWinDeckBtn);
+		Host.Click(StartBtn);
+		Heron boss = WaitForBoss(() => Main.st_BattleManager.m_Server5WinBattleBoss);
+		boss.AddHP(-(double)boss.m_cStat.maxLimitHP);
+		PlayUntil(() => Main.st_Server5WinBattleResultWindow.m_isVisible);
+		Host.Click(FiveWinResultOk);
+		Host.Click(12802);
+
+		// The map names the server that won last; its players take 100 rubies, once.
+		long jewel = Jewel;
+		OpenMap(Main.st_Server5WinBattleMapWindow);
+		Assert.Equal(CommonFuctions.GetServerName(Main.st_UserData.m_ServerIndex) + "서버 보상받기", NGUI_IDManager.FindInID<UILabel>(12605).text);
+		Host.Click(12603);
+		Assert.Equal(jewel + 100, Jewel);
+		Host.Click(12603);
+		Assert.Equal(jewel + 100, Jewel);
+	}
+
 	//--------------------------------------------------------------------------------------------
 	// Private azit
 
@@ -404,6 +447,30 @@ public class AzitJobTests : GameTest
 		Seen.Clear();
 		AttackSeat(1);
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
+	}
+
+	[Fact]
+	public void TheSeatHolderLeavesAMessageOnTheSeat()
+	{
+		EnterLobby("Master");
+		Host.Click(LobbyPvPButton);
+		AttackSeat(0);
+		Defeat(false);
+		NewPVPCharSlot seat = NGUI_IDManager.FindInID<NewPVPCharSlot>(Seat0);
+		Assert.True(seat.m_EditBtnObj.activeSelf);
+		Assert.False(NGUI_IDManager.FindInID<NewPVPCharSlot>(Seat0 + 1).m_EditBtnObj.activeSelf);
+
+		Send(Seat0, "ClickMessageEdit");
+		Assert.True(Main.st_ChangePvPMessageWindow.m_isVisible);
+		Host.Type(17462, "Come and take it");
+		Host.Click(17463);
+		Assert.False(Main.st_ChangePvPMessageWindow.m_isVisible);
+		Assert.Equal("Come and take it", seat.m_MessageLabel.text);
+
+		// The seat keeps it: the window opened again reads it from the server.
+		Host.Click(17201);
+		Host.Click(LobbyPvPButton);
+		Assert.Equal("Come and take it", seat.m_MessageLabel.text);
 	}
 
 	[Fact]

@@ -46,6 +46,18 @@ public class DungeonJobTests : GameTest
 		Assert.True(done());
 	}
 
+	/// <summary>Lets the battle run, every enemy falling as it comes (as a far stronger team would make it), until the condition holds.</summary>
+	void WinUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 200 && !done(); ++i)
+		{
+			Host.Frames(30);
+			foreach (Heron h in Main.st_BattleManager.m_HeronGroup.Where(h => h != null && h.m_isActive && !h.m_isAlly && !h.isDie()).ToList())
+				h.AddHP(-(double)h.m_cStat.maxLimitHP);
+		}
+		Assert.True(done());
+	}
+
 	[Fact]
 	public void ADayDungeonRunTakesAHundredTicketsAndItsLossIsBookedAsNoClear()
 	{
@@ -83,6 +95,27 @@ public class DungeonJobTests : GameTest
 		Assert.False(Main.st_MessageBoxManager.isShow);
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 		Assert.Equal(10, Tickets);
+	}
+
+	[Fact]
+	public void ADayDungeonRunThatClearsPaysGoldAndASummonStone()
+	{
+		EnterLobby("Delver");
+		BuyTickets(100);
+		long gold = Gold;
+		Host.Click(DayDungeonBtn);
+		Host.Click(7005);
+		Host.Click(DeckStartBtn);
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		WinUntil(() => Main.st_DayDungeonResultWindow.m_isVisible);
+		Assert.True(Shown(9001));
+		Assert.False(Shown(9002));
+		Assert.Equal(1, Main.st_UserData.m_UserInfo.DayDungeonCount);
+		Assert.True(Gold > gold);
+		Assert.Equal(1, Main.st_GameTableManager.Find_SUT_Table(4).m_iCount);
+		Host.Click(9036);
+		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 	}
 
 	[Fact]
@@ -165,6 +198,23 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(fragments + 5, Main.st_GameTableManager.Find_MIT_Table(108).m_iCount);
 		Host.Click(17541);
 		Assert.True(Main.st_TestTowerWindow.m_isVisible);
+	}
+
+	[Fact]
+	public void ATowerRunToTheTopFloorRanksThePlayer()
+	{
+		EnterLobby("Climber");
+		Host.Command("press TestTowerWindow OpenWindow");
+		Assert.Empty(NGUI_IDManager.FindInID<Transform>(13902).GetComponentsInChildren<TestTowerRankingSlot>());
+		Host.Click(13907);
+		Host.Click(DeckStartBtn);
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		WinUntil(() => Main.st_TestTowerResultWindow.m_isVisible);
+		Host.Click(17541);
+		Assert.Equal("5", Label(13904));
+		TestTowerRankingSlot row = NGUI_IDManager.FindInID<Transform>(13902).GetComponentsInChildren<TestTowerRankingSlot>().Single();
+		Assert.Equal("1 Climber 5", row.m_RankLabel.text + " " + row.m_NameLabel.text + " " + row.m_DamageLabel.text);
 	}
 
 	/// <summary>Another player, on another device (the login window's device id login), plays into the lobby.</summary>
@@ -313,5 +363,25 @@ public class DungeonJobTests : GameTest
 		Assert.Equal("7 / 7", Label(7104));
 		Assert.All(Rivals, r => Assert.False(r.m_isDie));
 		Assert.Equal("0", Label(7106));
+	}
+
+	[Fact]
+	public void TheLogBridgeRankingCountsTheRivalsBeatenWhenRefreshed()
+	{
+		EnterLobby("Delver");
+		Host.Click(LogbridgeBtn);
+		for (int i = 0; i < 3; ++i)
+			Host.Command("tap");
+		Assert.True(Main.st_LogbridgeSimpleRankingWindow.m_isVisible);
+		SimpleRankingSlot row = NGUI_IDManager.FindInID<UIGrid>((int)GUIIDList.LogbridgeRankingWindow_List2).GetComponentsInChildren<SimpleRankingSlot>().Single();
+		Assert.Equal("1 Delver 0", row.m_RankLabel.text + " " + row.m_NameLabel.text + " " + row.m_ScoreLabel.text);
+
+		Press(Rivals[0], "ClickBattleBtn");
+		Host.Click(DeckStartBtn);
+		WinUntil(() => Main.st_LogbridgeResultWindow.m_isVisible);
+		Host.Click(7509);
+		Assert.Equal("0", row.m_ScoreLabel.text);
+		Host.Click((int)GUIIDList.LogbridgeRankingWindow_ReflashButton);
+		Assert.Equal("1", row.m_ScoreLabel.text);
 	}
 }

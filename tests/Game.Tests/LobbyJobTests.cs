@@ -461,6 +461,55 @@ public class LobbyJobTests : GameTest
 		Assert.False(Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value);
 	}
 
+	//==================================================================================================== platform buttons and the ranking
+
+	[Fact]
+	public void ThePlatformAchievementsAndLeaderboardAskForASignInNeverGranted()
+	{
+		EnterLobby("Achiever");
+		Assert.False(Shown(6185));
+		Host.Click(6184);
+		Assert.True(Shown(6185));
+		Assert.Equal(130f, NGUI_IDManager.FindInID<Transform>(6186).localPosition.x);
+
+		int asked = UnityEngine.StandIn.Player.SignInsAsked;
+		Host.Click(6185);
+		Assert.Equal(asked + 1, UnityEngine.StandIn.Player.SignInsAsked);
+		// The leaderboard button is bound twice: one tap asks twice.
+		Host.Click(6186);
+		Assert.Equal(asked + 3, UnityEngine.StandIn.Player.SignInsAsked);
+		Host.Click(6184);
+		Assert.False(Shown(6185));
+		Assert.False(Shown(6186));
+	}
+
+	[Fact]
+	public void TheRankingListsThePlayerAndFriendsByTheStageCleared()
+	{
+		// A friend who has cleared the first stage asks the player.
+		EnterLobby("Climber");
+		Restart(true);
+		LogInWithDeviceId("walker-device");
+		NameCommander("Walker");
+		WaitForLobby();
+		PlayStage(0);
+		Host.Click(2082);
+		Host.Click(6106);
+		Host.Click(2202);
+		Press(NGUI_IDManager.FindInID<Transform>(2406).GetComponentsInChildren<FriendListSlot>().Single(r => r.m_FriendNameLabel.text == "Climber"), "ClickRequestFriendBtn");
+		ComeBackAsGuest();
+		Host.Click(6106);
+		Host.Click(2203);
+		Press(NGUI_IDManager.FindInID<Transform>(2302).GetComponentsInChildren<FriendListSlot>().Single(r => r.m_FriendNameLabel.text == "Walker"), "ClickAddFriendBtn");
+		Host.Click(2303);
+		Host.Click(2204);
+
+		Host.Click(6110);
+		Assert.True(Main.st_ScoreWindow.m_isVisible);
+		ScoreSlot[] rows = NGUI_IDManager.FindInID<Transform>(17343).GetComponentsInChildren<ScoreSlot>().Where(s => s.gameObject.activeSelf).ToArray();
+		Assert.Equal(new[] { "1 Walker 0", "2 Climber -1" }, rows.Select(r => r.m_RankNumLabel.text + " " + r.m_UserIDLabel.text + " " + r.m_FloorNumLabel.text));
+	}
+
 	//==================================================================================================== the back key
 
 	void Back()
