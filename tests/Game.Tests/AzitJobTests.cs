@@ -146,9 +146,9 @@ public class AzitJobTests : GameTest
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 
 		// A clan that did not register is turned away by the server, and nothing is spent.
-		Main.st_DeckWindowManager.CloseWindow();
-		Main.st_AzitInfoWindow.CloseWindow();
-		Main.st_AzitMapWindow.CloseWindow();
+		Host.Click(14502);
+		Host.Click(NGUI_IDManager.UIID.Azit_CloseBtn);
+		Host.Click(9501);
 		MakeClan("Wolves");
 		gold = Gold;
 		OpenMap(Main.st_AzitMapWindow);
@@ -240,7 +240,7 @@ public class AzitJobTests : GameTest
 
 		// The battle server keeps no count of the home server's stage starts: a normal stage still starts.
 		Assert.Equal(startCnt, Main.st_UserData.m_UserInfo.m_iStageStartCnt);
-		Main.st_ServerBattleInfoWindow.CloseWindow();
+		Host.Click(11402);
 		Host.Click(6109);
 		Host.Click(18500);
 		Host.Click(9310);
@@ -268,10 +268,10 @@ public class AzitJobTests : GameTest
 		Host.Click(ServerResultOk);
 		Assert.Equal("Lions", Main.st_ServerBattleInfoWindow.m_pCurAZT.m_szOwnerGuildName);
 		Assert.Equal(Main.st_UserData.m_ServerIndex, Main.st_ServerBattleInfoWindow.m_pCurAZT.m_nOwnerServer);
-		Main.st_ServerBattleInfoWindow.CloseWindow();
+		Host.Click(11402);
 		Host.Click(6114);
 		Assert.Equal("AzitReward", Assert.Single(Main.st_MailBoxWindow.m_MailList).m_SubType);
-		Main.st_MailBoxWindow.CloseWindow();
+		Host.Click(3204);
 
 		// The players of the server that holds it take 100 rubies from the map, once.
 		long jewel = Jewel;
@@ -319,7 +319,7 @@ public class AzitJobTests : GameTest
 		Host.Click(StartBtn);
 		Assert.True(Said("등록되지 않았습니다."));
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
-		Main.st_DeckWindowManager.CloseWindow();
+		Host.Click(14502);
 
 		Host.Click(FiveWinRegBtn);
 		Assert.True(Said(207));
@@ -512,7 +512,7 @@ public class AzitJobTests : GameTest
 		AttackSeat(0);
 		Assert.True(Said(174));
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
-		Main.st_DeckWindowManager.CloseWindow();
+		Host.Click(14502);
 
 		// 100 rubies end it, and the seat can be attacked again.
 		Host.Click(ResetWaitBtn);

@@ -35,7 +35,7 @@ public class DungeonJobTests : GameTest
 		UISlider slider = NGUI_IDManager.FindInID<UISlider>(6605);
 		Host.Type(6605, ((count - 1) / (float)(slider.numberOfSteps - 1)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Host.Click(6608);
-		Main.st_TicketMakerWindow.CloseWindow();
+		Host.Click(6609);
 	}
 
 	/// <summary>Lets the battle run until the condition holds.</summary>
@@ -250,7 +250,7 @@ public class DungeonJobTests : GameTest
 		Host.Click(2203);
 		ClickRow<FriendListSlot>(2302, r => r.m_FriendNameLabel.text == "Ally", "ClickAddFriendBtn");
 		Host.Click(2303);
-		Main.st_FriendListWindow.CloseWindow();
+		Host.Click(2204);
 
 		// The raid list; the first boss with Ally's team.
 		Host.Click(DefenseTownBtn);
@@ -286,7 +286,7 @@ public class DungeonJobTests : GameTest
 		Assert.False(Main.st_RaidFriendListWindow.m_isVisible);
 		Press(RaidBoss(1), "ClickAttackBtn");
 		Assert.Empty(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
-		Main.st_RaidFriendListWindow.CloseWindow();
+		Host.Click((int)ENUM_NGUI_ID.RAID_FRIEND_CLOSE_BTN);
 
 		// A reset (1,000 rubies) opens every boss and every friend again; a second one finds too few rubies.
 		long rubies = Rubies;
@@ -298,7 +298,7 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(0, Main.st_GameTableManager.Find_RBT_Table(0).bossState);
 		Press(RaidBoss(0), "ClickAttackBtn");
 		Assert.Single(NGUI_IDManager.FindInID<UIGrid>((int)ENUM_NGUI_ID.RAID_FRIEND_LIST_SCROLLVIEW_GRID).GetComponentsInChildren<RaidFriendListSlot>());
-		Main.st_RaidFriendListWindow.CloseWindow();
+		Host.Click((int)ENUM_NGUI_ID.RAID_FRIEND_CLOSE_BTN);
 		mark = Seen.Count;
 		Host.Click(7607);
 		Host.Click(ID.BTN_YES_NO_YES);
@@ -420,7 +420,7 @@ public class DungeonJobTests : GameTest
 		Press(Rivals[1], "ClickBattleBtn");
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(184)));
 		Assert.False(Main.st_DeckWindowManager.m_isVisible);
-		Main.st_LogbridgeWindow.CloseWindow();
+		Host.Click(7101);
 		Host.Click(LogbridgeBtn);
 		Assert.Equal("7 / 7", Label(7104));
 		Assert.All(Rivals, r => Assert.False(r.m_isDie));

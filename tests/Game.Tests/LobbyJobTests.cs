@@ -45,7 +45,7 @@ public class LobbyJobTests : GameTest
 		Host.Type((int)NGUI_UIIDType.RuneMakeMakeCntSlider, "0");
 		Host.Type((int)NGUI_UIIDType.RuneMakeMakeCntSlider, ((count - 1) / (float)(slider.numberOfSteps - 1)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
-		Main.st_RuneMakeWindow.CloseWindow();
+		Host.Click((int)NGUI_UIIDType.RuneMakeCloseButton);
 	}
 
 	//==================================================================================================== pets
