@@ -256,12 +256,12 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(rubies - 1000, Rubies);
 	}
 
-	[Fact]
-	public void AWonRaidDropsASpecialWeaponThatEnchantsUpToItsLastLevel()
+	/// <summary>
+	/// With the dice loaded (the first new weapon of the table drops: the knight's blade), the first raid boss falls and
+	/// drops its weapon; the weapon window opens for the commander's hero.
+	/// </summary>
+	void WinTheBladeInARaid()
 	{
-		// Loaded dice: the first new weapon of the table drops (the knight's blade) and an enchant succeeds.
-		EnterLobby("Smith");
-		Host.Server.Random = new LobbyJobTests.LowestRolls();
 		Host.Click(DefenseTownBtn);
 		for (int i = 0; i < 3; ++i)
 			Host.Command("tap");
@@ -282,9 +282,18 @@ public class DungeonJobTests : GameTest
 		// The hero card offers the weapon from level 100, which a new commander's hero is not: the window is opened as
 		// the card would open it. The notices stay up for the rest of the test.
 		Main.st_RewardTextManager.m_ShowTime = 600f;
-		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
-		Main.st_SpecialWeaponSettingWindow.OpenWindow(squire);
+		Main.st_SpecialWeaponSettingWindow.OpenWindow(Main.st_CharacterManager.m_CharInven.Single());
 		Host.Settle();
+	}
+
+	[Fact]
+	public void AWonRaidDropsASpecialWeaponThatEnchantsUpToItsLastLevel()
+	{
+		// Loaded dice: the blade drops and an enchant succeeds.
+		EnterLobby("Smith");
+		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		WinTheBladeInARaid();
+		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
 		Press(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse), "OnClick");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Equal(0, (int)squire.iEnchant);
@@ -300,6 +309,43 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(1, (int)squire.iEnchant);
 		Assert.Equal(10, Main.st_UserData.m_EnchantStoneController.GetValue());
 		Assert.Equal(notice, Label(16500));
+	}
+
+	[Fact]
+	public void ASpecialWeaponIsDismantledIntoEnchantStonesForAHundredMillionGold()
+	{
+		// A hundred million gold as a player finds it: seven hours of the ticket mine give seven more chest keys, and
+		// each of the ten chests (loaded dice: its password is 0000) mails ten million.
+		EnterLobby("Smith");
+		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Server.PassTime(TimeSpan.FromHours(7));
+		Host.Click(15345);
+		Host.Click(15346);
+		for (int i = 0; i < 10; ++i)
+		{
+			Host.Click(6118);
+			Host.Click(ID.PasswordChest_T_3_Btn);
+			Host.Click(ID.PasswordChest_Start_Btn);
+			Host.Click(4312);
+			Host.Click(4314);
+		}
+		Host.Click(6114);
+		Host.Click(3207);
+		Host.Click(3204);
+		WinTheBladeInARaid();
+		long gold = Gold;
+		Assert.True(gold > 100000000);
+
+		// No code of the game opens the dismantle window: the stored blade is given to it as its list would.
+		Main.st_ExtractWeaponWindow.OpenWindow(Main.st_GameTableManager.Find_SWT_Table(0));
+		Assert.Equal("100,000,000", Label(15144));
+		Host.Click(15146);
+		Assert.Equal(gold - 100000000, Gold);
+		Assert.Equal(21, Main.st_UserData.m_EnchantStoneController.GetValue());
+		Assert.Contains("강화석 1개", Label(16500));
+		Assert.Equal(0, Main.st_GameTableManager.Find_SWT_Table(0).count);
+		Assert.False(Main.st_ExtractWeaponWindow.m_IsVisible);
+		Assert.DoesNotContain(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>(), s => s.isUse);
 	}
 
 	/// <summary>The log bridge window's five rival places.</summary>

@@ -8,6 +8,7 @@ public class QuestJobTests : GameTest
 	const int QuestBtn = 6107, DungeonBtn = 6109, FirstRegion = 18500, StageSlot = 9310, StartBtn = 14525, ExitBtn = 2082;
 	const int LevelBonusBtn = (int)GUIIDList.Lobby_LevelBonus_Button, FirstLevelReward = (int)GUIIDList.LevelBonusWindow_NewMission1_Button;
 	const int AchievementBadge = 7404, StoryQuestBtn = 6194;
+	const int SpecialSummonBtn = 6188, InnBtn = 6103, InnGrid = 9806, EnchantGrid = 2906, EnchantGo = 2934;
 
 	long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
 	long Jewel { get { return Main.st_UserData.m_JewelController.GetValue(); } }
@@ -141,5 +142,26 @@ public class QuestJobTests : GameTest
 		Assert.False(ToldSince(0, ErrorList.GetErrorText(114)));
 		Assert.Equal(jewel, Jewel);
 		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
+		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
+
+		// Level 5 by playing: a special summon's hero (loaded dice: grade 4) fed to the leader gives it 1,600 exp.
+		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Click(SpecialSummonBtn);
+		Host.Click(1803);
+		Host.Click(1801);
+		CharInvenData leader = Main.st_CharacterManager.m_CharInven[0];
+		Host.Click(InnBtn);
+		Press(Rows<InnCharListSlot>(InnGrid).Single(r => r.m_charInvenData == leader), "ClickChar");
+		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickEnchantBtn");
+		Press(Rows<InnCharListSlot>(EnchantGrid).Single(r => r.m_charInvenData != null), "ClickChar");
+		Host.Click(EnchantGo);
+		Assert.Equal(7, Main.st_CharacterManager.GetLevel((int)leader.exp));
+
+		// The game reads the level from the leader's exp at login: on the next start the bonus is taken.
+		ComeBackAsGuest();
+		Host.Click(LevelBonusBtn);
+		Claim(NGUI_IDManager.FindInID<LevelRewardSlot>(FirstLevelReward), "ClickGetBtn");
+		Assert.Equal(jewel - 100 + 10, Jewel);
+		Assert.True(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 	}
 }
