@@ -75,6 +75,7 @@ public sealed class GameHost : IDisposable
 			}
 		}
 		UILabel.onTextChanged = OnLabelChanged;
+		ShareBunch.onShare = delegate(string text) { m_Print("share: " + text); };
 		mainObject.SetActive(true);
 		// Inspector values of the scene: each card of the card game turns itself over (its m_Root is its own object, the
 		// one CardGameCard.Reset turns back), not a prefab.
@@ -247,7 +248,10 @@ public sealed class GameHost : IDisposable
 		UnityEngine.Object[] live = UnityEngine.Object.FindObjectsOfType(type);
 		if (live.Length > 0 || !make)
 			return live.Length > 0 ? ((Component)live[0]).gameObject : null;
-		return Player.CreatePlaceholder(where).AddComponent(type).gameObject;
+		GameObject window = Player.CreatePlaceholder(where).AddComponent(type).gameObject;
+		// Main's start gave every object of the scene its InitGUI.
+		window.SendMessage("InitGUI", null, SendMessageOptions.DontRequireReceiver);
+		return window;
 	}
 
 	/// <summary>The shown rows below a list's widget, in order: the first active objects that carry a game script.</summary>
@@ -372,6 +376,7 @@ public sealed class GameHost : IDisposable
 	public void Dispose()
 	{
 		UILabel.onTextChanged = null;
+		ShareBunch.onShare = null;
 		if (m_Server != null)
 			m_Server.Dispose();
 	}

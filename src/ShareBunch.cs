@@ -1,12 +1,13 @@
-using UnityEngine;
-
 /// <summary>
-/// Hands a text to the device's share sheet. This build has no share sheet, so the text goes to
-/// the log, where the player's client reports it.
+/// Hands a text to the device's share sheet. This build has no share sheet: the text goes to
+/// onShare, which the start shows to the player.
 /// </summary>
 public class ShareBunch
 {
 	private static ShareBunch s_Instance;
+
+	/// <summary>What stands for the share sheet; null shares nothing.</summary>
+	public static System.Action<string> onShare;
 
 	public static ShareBunch GetInstance()
 	{
@@ -17,6 +18,7 @@ public class ShareBunch
 
 	public void ShareText(string text)
 	{
-		Debug.Log(string.Format("Share: {0}", text));
+		if (onShare != null)
+			onShare(text);
 	}
 }

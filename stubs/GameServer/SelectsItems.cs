@@ -56,10 +56,10 @@ public sealed partial class GameServer
 	static int RuneType(Row rune) { int t = rune == null ? 1 : rune.Int("RUNE_TYPE", 1); return t == 4 ? 2 : t == 10 ? 3 : t; }
 	static List<int> Numbers(string list) { return list.Split(',').Where(x => int.TryParse(x, out _)).Select(int.Parse).ToList(); }
 
-	// The clock of what grows with time (the farm, the mines): real time plus what PassTime added.
+	// The clock of what grows with time (the farm, the mines, a summon's wait): real time plus what PassTime added.
 	long m_ClockOffset;
 	long Clock() { return Now() + m_ClockOffset; }
-	/// <summary>Moves the clock of the farm and the mines forward, as if that much time had passed.</summary>
+	/// <summary>Moves the clock of the farm, the mines and the summons forward, as if that much time had passed.</summary>
 	public void PassTime(TimeSpan span) { lock (m_Lock) m_ClockOffset += (long)span.TotalSeconds; }
 	// A krypton is mined every KryptonMinutes, a ticket mining round takes TicketMinutes (the mining managers'
 	// m_DefaultMiningTimeMin in the scene).

@@ -333,7 +333,7 @@ public sealed partial class GameServer
 			if (!IsStone(tier) || q.U.SummonGrade != -1 || RosterFull(q.U, 1) || q.U.Count(q.U.Stone, tier) <= 0) return Code("2");
 			q.U.Add(q.U.Stone, tier, -1);
 			q.U.SummonGrade = tier;
-			q.U.SummonTime = Now();
+			q.U.SummonTime = Clock();
 			return Ok("", q.U.SummonTime, tier, Stones(q.U));
 		});
 		Register("skipsummon", q =>
@@ -446,7 +446,7 @@ public sealed partial class GameServer
 	bool IsStone(int tier) { return tier >= 0 && tier != BlackFeather && (m_Tables.Count("SUT") == 0 ? tier < 5 : m_Tables.Find("SUT", tier) != null); }
 	int StoneValue(int tier, string column) { Row r = m_Tables.Find("SUT", tier); return r == null ? 0 : r.Int(column, 0); }
 	long InstantPrice(int tier) { return StoneValue(tier, "ACQUISITION") / 2 + 1; }
-	long SummonLeft(User u) { return u.SummonGrade == -1 ? 0 : Math.Max(0, StoneValue(u.SummonGrade, "SUMMON_SECOND") - (Now() - u.SummonTime)); }
+	long SummonLeft(User u) { return u.SummonGrade == -1 ? 0 : Math.Max(0, StoneValue(u.SummonGrade, "SUMMON_SECOND") - (Clock() - u.SummonTime)); }
 	static bool RosterFull(User u, int adding) { return u.Heroes.Count + adding > HeroSlots(u); }
 
 	/// <summary>A new hero of the grade: one of the heroes (CHT kind 0 of the four classes) whose default grade is no higher.</summary>
@@ -482,6 +482,12 @@ public sealed partial class GameServer
 			start += r.Int("MAX_EXP", 0);
 		}
 		return result;
+	}
+
+	/// <summary>A test's own call in place of a long play: the user's hero stands at the top level of the grade (the game reads it at its next login).</summary>
+	public void RaiseHero(string userId, int uid, int grade)
+	{
+		lock (m_Lock) { Hero h = m_Users[userId].Find(uid); h.Grade = grade; h.Exp = GradeMaxExp(grade); }
 	}
 
 	bool IsMaxLevel(Hero h) { return LevelOf(h.Exp) >= h.Grade * 10; }

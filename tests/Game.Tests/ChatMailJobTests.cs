@@ -239,6 +239,37 @@ public class ChatMailJobTests : GameTest
 	}
 
 	[Fact]
+	public void APrizeMailIsTakenOnItsOwn()
+	{
+		EnterLobby("Lucky");
+		// The dice make the password chest's password 0000, the first guess.
+		Host.Server.Random = new LowestRolls();
+		Host.Click(6118);
+		Host.Click(ID.PasswordChest_T_3_Btn);
+		Host.Click(ID.PasswordChest_Start_Btn);
+		Host.Click(4312);
+		long gold = Main.st_UserData.m_GoldController.GetValue();
+
+		Host.Click(LobbyMailBtn);
+		MailBoxListSlot prize = NGUI_IDManager.FindInID<UIGrid>(MailGrid).GetComponentsInChildren<MailBoxListSlot>().Single();
+		Assert.Equal("10,000,000", prize.m_RewardCntLabel.text);
+		Press(prize, "ClickGetRewardBtn");
+		Assert.Equal(gold + 10000000, Main.st_UserData.m_GoldController.GetValue());
+		Assert.Empty(Main.st_MailBoxWindow.m_MailList);
+		Assert.False(NGUI_IDManager.FindInID<Transform>(3209).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheInviteButtonSharesAnInvitationInThePlayersName()
+	{
+		EnterLobby("Inviter");
+		Host.Click(LobbyFriendsBtn);
+		int mark = Seen.Count;
+		Host.Click(2209);
+		Assert.True(ToldSince(mark, "share: " + string.Format(ErrorList.GetErrorText(286), "Inviter")));
+	}
+
+	[Fact]
 	public void AMailToAFriendCarriesJewelsThePlayerHas()
 	{
 		BobSignsUp();

@@ -152,6 +152,57 @@ public class EconomyJobTests : GameTest
 	}
 
 	[Fact]
+	public void ALevelHundredHeroTakesARuneInAFreeSocketForItsEnchantAndRemovalAndOpensASocketForGold()
+	{
+		EnterLobby("Runecarver");
+		Host.Server.Random = new LowestRolls();
+		Host.Click(6191);
+		Host.Click((int)NGUI_UIIDType.RuneMakePremiumButton);
+		Host.Click((int)NGUI_UIIDType.RuneMakeCloseButton);
+		CharInvenData hero = Main.st_CharacterManager.m_CharInven.Single();
+		// Level 100 takes a long play: the store is given such a hero, which the game reads at its next login.
+		Host.Server.RaiseHero(Main.st_UserData.m_UserInfo.m_UserID, (int)hero.uniqueIndex, 10);
+		ComeBackAsGuest();
+		hero = Main.st_CharacterManager.m_CharInven.Single();
+		Host.Click(6103);
+		Press(NGUI_IDManager.FindInID<UIGrid>(9806).GetComponentsInChildren<InnCharListSlot>().Single(s => s.m_charInvenData == hero), "ClickChar");
+		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickRuneSettingBtn");
+		Assert.True(Main.st_RuneSettingWindow.isOpen);
+		RuneExplainSlot socket = NGUI_IDManager.FindInID<RuneExplainSlot>(10631);
+		string name = CommonFuctions.GetRuneFullName(Main.st_GameTableManager.Find_RNT_Table(0));
+
+		int mark = Seen.Count;
+		Press(Slot<RuneExplainSlot>(10606, s => s.m_pRuneTable != null), "OnClick");
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(256), name)));
+		Assert.Equal(new[] { 0, -1, -2, -2, -2 }, hero.m_RuneInfo.Select(r => (int)r).ToArray());
+		Assert.Equal(0, RunesHeld);
+		Assert.Equal(name, socket.m_NameLabel.text);
+
+		// Enchanting it (a chance of one in two, here the dice's) takes 5 enchant stones.
+		Press(socket, "ClickEnchantBtn");
+		Host.Click(13215);
+		Assert.Equal(1, (int)hero.m_RuneInfo[0]);
+		Assert.Equal(15, Main.st_UserData.m_EnchantStoneController.GetValue());
+		Assert.True(Main.st_CommonRewardWindow.m_isVisible);
+		Host.Click(3720);
+
+		mark = Seen.Count;
+		Press(socket, "OnClick");
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(900, Rubies);
+		Assert.Equal(-1, (int)hero.m_RuneInfo[0]);
+		Assert.Equal(1, Main.st_GameTableManager.Find_RNT_Table(1).m_iHoldCount);
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(257), "+1 " + name)));
+
+		Press(NGUI_IDManager.FindInID<RuneExplainSlot>(10633), "OnClick");
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(2800000, Gold);
+		Assert.Equal(new[] { -1, -1, -1, -2, -2 }, hero.m_RuneInfo.Select(r => (int)r).ToArray());
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(258)));
+	}
+
+	[Fact]
 	public void MaterialsAreRefinedIntoRubiesAndSoldForGold()
 	{
 		EnterLobby("Trader");

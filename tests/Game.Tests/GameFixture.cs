@@ -26,6 +26,14 @@ public abstract class GameTest : IDisposable
 		Host.Start();
 	}
 
+	/// <summary>Dice for the stand-in server that always roll their lowest: the first card of the card game wins, every chance comes up.</summary>
+	protected sealed class LowestRolls : System.Random
+	{
+		public override int Next(int minValue, int maxValue) { return minValue; }
+		public override int Next(int maxValue) { return 0; }
+		public override double NextDouble() { return 0.0; }
+	}
+
 	/// <summary>Logs in as a guest on server 1: LoginWindow's guest button, then the server button.</summary>
 	protected void LogInAsGuest()
 	{

@@ -108,6 +108,30 @@ public class HeroJobTests : GameTest
 	}
 
 	[Fact]
+	public void AStoneSummonIsClaimedFromTheLobbyWhenItsTimeIsUp()
+	{
+		EnterLobby("Waiter");
+		int heroes = HeroCount;
+		Host.Click(Portal);
+		Host.Click((int)UI_OBJ_LIST.BUTTON_START_SUMMON);
+		Host.Click((int)UI_OBJ_LIST.SUMMON_CLOSE_BUTTON);
+
+		// The wood feather's ten minutes pass, and one more, for the server and for the game's clock.
+		Host.Server.PassTime(System.TimeSpan.FromMinutes(11));
+		Main.m_CurrentServerTime += 660;
+		Host.Frames(10);
+		Assert.Equal(SummonState.SummonLeftTimeEnd, Main.st_SummonManager.m_SummonState);
+		Assert.True(NGUI_IDManager.FindInID<Transform>(6111).gameObject.activeSelf);
+
+		Host.Click(6111);
+		CharInvenData hero = NewHeroes(heroes).Single();
+		Assert.Equal(1, (int)hero.grade);
+		Assert.True(Main.st_CharCardWindow.m_isVisible);
+		Assert.Equal(SummonState.None, Main.st_SummonManager.m_SummonState);
+		Assert.False(NGUI_IDManager.FindInID<Transform>(6111).gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void InstantSummonsSpendGoldAndAStoneAndNeedOne()
 	{
 		EnterLobby("Instant");

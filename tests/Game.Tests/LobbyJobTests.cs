@@ -21,14 +21,6 @@ public class LobbyJobTests : GameTest
 	static string Text(int id) { return NGUI_IDManager.FindInID<UILabel>(id).text; }
 	static bool Shown(int id) { return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf; }
 
-	/// <summary>Dice that always roll their lowest: the first card of the card game wins, every chance comes up.</summary>
-	sealed class LowestRolls : System.Random
-	{
-		public override int Next(int minValue, int maxValue) { return minValue; }
-		public override int Next(int maxValue) { return 0; }
-		public override double NextDouble() { return 0.0; }
-	}
-
 	/// <summary>The player leaves and starts the game again on the same device; the guest logs in and the lobby opens.</summary>
 	void ComeBack()
 	{
@@ -107,6 +99,89 @@ public class LobbyJobTests : GameTest
 		Assert.Equal(0.1f, Main.st_UserData.m_PetExp, 3);
 		Assert.False(Main.st_PetExpRuneWindow.m_isVisible);
 		Assert.Equal("0/10", Text(ID.PetWindow_ExpValue_Lab));
+	}
+
+	/// <summary>A player on a device of their own: a new one names the commander; both play into the lobby.</summary>
+	void PlayOn(string udid, string newNickname = null)
+	{
+		Restart(true);
+		LogInWithDeviceId(udid);
+		if (newNickname != null)
+			NameCommander(newNickname);
+		WaitForLobby();
+	}
+
+	void PressFriend(int gridId, string nick, string button)
+	{
+		Press(NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<FriendListSlot>().Single(s => s.m_FriendNameLabel.text == nick), button);
+	}
+
+	[Fact]
+	public void AFriendsGiftOfRubiesPaysForAPetStrengtheningThatSucceeds()
+	{
+		// The pet costs the new commander's 1,000 rubies and strengthening it 1,000 more: a friend sends them.
+		PlayOn("giver-device", "Giver");
+		PlayOn("keeper-device", "Keeper");
+		Host.Click(6106);
+		Host.Click(2202);
+		PressFriend(2406, "Giver", "ClickRequestFriendBtn");
+		PlayOn("giver-device");
+		Host.Click(6106);
+		Host.Click(2203);
+		PressFriend(2302, "Keeper", "ClickAddFriendBtn");
+		Host.Click(2303);
+		PressFriend(2206, "Keeper", "ClickMessageBtn");
+		Host.Type(5632, "for your pet");
+		Host.Type(5633, "1000");
+		Host.Click(5634);
+		PlayOn("keeper-device");
+		Host.Click(6114);
+		Press(NGUI_IDManager.FindInID<UIGrid>(3206).GetComponentsInChildren<MailBoxListSlot>().Single(), "ClickGetRewardBtn");
+		Host.Click(3254);
+		Assert.Equal(2000, Rubies);
+
+		Host.Server.Random = new LowestRolls();
+		Host.Click(Pets);
+		Host.Click(ID.PetWindow_BuyPetBtn);
+		int mark = Seen.Count;
+		Host.Click(ID.PetWindow_EnchantBtn);
+		Assert.Equal(0, Rubies);
+		Assert.Equal(1, Main.st_GameTableManager.Find_PET_Table_Category(0, 2).m_isUnlock);
+		Assert.True(ToldSince(mark, "Slime 펫 강화에 성공하였습니다."));
+		Assert.Equal("+2 Slime", Text(ID.PetWindow_CurlvLabel));
+	}
+
+	[Fact]
+	public void ThePetListHasARowForEveryPet()
+	{
+		EnterLobby("Lister");
+		// The list has no button in the scene's code.
+		Host.Command("press PetListWindow OpenWindow");
+		PetListSlot[] rows = NGUI_IDManager.FindInID<UIGrid>(2606).GetComponentsInChildren<PetListSlot>().Where(s => s.gameObject.activeSelf).ToArray();
+		Assert.Equal(Main.st_GameTableManager.m_PET.Select(p => p.m_Index), rows.Select(r => r.m_pPET.m_Index));
+	}
+
+	[Fact]
+	public void TheBattlePetIsChosenInTheTeamWindowAndKept()
+	{
+		EnterLobby("Tamer");
+		Host.Click(Pets);
+		Host.Click(ID.PetWindow_BuyPetBtn);
+		Host.Click(ID.PetWindow_Close_Btn);
+		Host.Click(Dungeon);
+		Host.Click(18500);
+		Host.Click(9310);
+		Assert.Equal(-1, Main.st_UserData.m_selectedPetIndex);
+
+		Host.Click(14562);
+		Assert.Equal(1, Main.st_UserData.m_selectedPetIndex);
+		Host.Click(14561);
+		Assert.Equal(1, Main.st_UserData.m_selectedPetIndex);
+		Host.Click(14502);
+
+		ComeBack();
+		Assert.Equal(1, Main.st_UserData.m_selectedPetIndex);
+		Assert.Equal("Slime", Main.st_LobbyWindowManager.m_LobbyPetCostumInfo.m_NameLabel.text);
 	}
 
 	//==================================================================================================== the hero album
@@ -336,11 +411,14 @@ public class LobbyJobTests : GameTest
 		Assert.Equal("Knight Sword", Text(6722));
 		Assert.Equal("Lv.1", Text(6728));
 
-		// The first sword is made at once: 2 forest stones and 10,000 gold.
+		// The first sword is made at once: 2 forest stones and 10,000 gold; a pop-up names it.
 		Host.Click(6734);
 		Assert.Equal(2990000, Gold);
 		Assert.Equal(8, Held(ForestStone));
 		Assert.Equal(0, Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, ArmyType.Knight, 0).el_array_index);
+		Assert.Equal(string.Format(ErrorList.GetErrorText(276), "Knight Sword"), Text(3704));
+		Host.Click(3720);
+		Assert.False(Main.st_CommonRewardWindow.m_isVisible);
 
 		// The next one is an upgrade, asked in a popup: 4 stones and 20,000 gold.
 		Host.Click(6734);
