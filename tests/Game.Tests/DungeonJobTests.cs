@@ -341,7 +341,7 @@ public class DungeonJobTests : GameTest
 	{
 		// Loaded dice: the blade drops and an enchant succeeds.
 		EnterLobby("Smith");
-		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Server.Random = new LowestRolls();
 		WinTheBladeInARaid();
 		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
 		Press(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse), "OnClick");
@@ -367,7 +367,7 @@ public class DungeonJobTests : GameTest
 		// A hundred million gold as a player finds it: seven hours of the ticket mine give seven more chest keys, and
 		// each of the ten chests (loaded dice: its password is 0000) mails ten million.
 		EnterLobby("Smith");
-		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Server.Random = new LowestRolls();
 		Host.Server.PassTime(TimeSpan.FromHours(7));
 		Host.Click(15345);
 		Host.Click(15346);

@@ -145,7 +145,7 @@ public class QuestJobTests : GameTest
 		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
 
 		// Level 5 by playing: a special summon's hero (loaded dice: grade 4) fed to the leader gives it 1,600 exp.
-		Host.Server.Random = new LobbyJobTests.LowestRolls();
+		Host.Server.Random = new LowestRolls();
 		Host.Click(SpecialSummonBtn);
 		Host.Click(1803);
 		Host.Click(1801);
