@@ -428,6 +428,42 @@ public class DungeonJobTests : GameTest
 	}
 
 	[Fact]
+	public void TheAntiMacroCheckHoldsARivalsFightUntilItsCodeIsDialled()
+	{
+		// The check comes now and then when a rival is chosen (its code shown once, its picture one of the characters): the
+		// player closes the team window and chooses again until it comes.
+		EnterLobby("Delver");
+		Host.Click(LogbridgeBtn);
+		for (int i = 0; i < 3; ++i)
+			Host.Command("tap");
+		for (int i = 0; i < 300 && !Main.st_AntiMacroWindow.m_isVisible; ++i)
+		{
+			Press(Rivals[0], "ClickBattleBtn");
+			if (Main.st_DeckWindowManager.m_isVisible)
+				Host.Click(14502);
+		}
+		Assert.True(Main.st_AntiMacroWindow.m_isVisible);
+		Assert.Single(Seen, line => line.StartsWith("label 2052: "));
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+		Assert.StartsWith("chr_", NGUI_IDManager.FindInID<UISprite>(2053).spriteName);
+
+		// Its two dials turn from 0: a code one off stays asked, the code shown lets the player choose the rival again.
+		string code = Label(2052);
+		for (int i = 0; i < code[0] - '0'; ++i)
+			Host.Click(2060);
+		for (int i = 0; i < (code[1] - '0' + 1) % 10; ++i)
+			Host.Click(2061);
+		Host.Click(2064);
+		Assert.True(Main.st_AntiMacroWindow.m_isVisible);
+		for (int i = 0; i < 9; ++i)
+			Host.Click(2061);
+		Host.Click(2064);
+		Assert.False(Main.st_AntiMacroWindow.m_isVisible);
+		Press(Rivals[0], "ClickBattleBtn");
+		Assert.True(Main.st_DeckWindowManager.m_isVisible);
+	}
+
+	[Fact]
 	public void TheLogBridgeRankingCountsTheRivalsBeatenWhenRefreshed()
 	{
 		EnterLobby("Delver");
