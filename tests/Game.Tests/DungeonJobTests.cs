@@ -308,9 +308,10 @@ public class DungeonJobTests : GameTest
 
 	/// <summary>
 	/// With the dice loaded (the first new weapon of the table drops: the knight's blade), the first raid boss falls and
-	/// drops its weapon; the weapon window opens for the commander's hero.
+	/// drops its weapon; the weapon window opens from the card of the commander's hero, raised to level 100, and lists
+	/// the blade (returned).
 	/// </summary>
-	void WinTheBladeInARaid()
+	WeaponExplainSlot WinTheBladeInARaid()
 	{
 		Host.Click(DefenseTownBtn);
 		for (int i = 0; i < 3; ++i)
@@ -329,11 +330,11 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(1, Main.st_GameTableManager.Find_SWT_Table(0).count);
 		Host.Click(17481);
 
-		// The hero card offers the weapon from level 100, which a new commander's hero is not: the window is opened as
-		// the card would open it. The notices stay up for the rest of the test.
+		// The hero card offers the weapon from level 100. The notices stay up for the rest of the test.
+		RaiseToLevelHundred(Main.st_CharacterManager.m_CharInven.Single());
 		Main.st_RewardTextManager.m_ShowTime = 600f;
-		Main.st_SpecialWeaponSettingWindow.OpenWindow(Main.st_CharacterManager.m_CharInven.Single());
-		Host.Settle();
+		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickSetSpecialWeaponBtn");
+		return NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse);
 	}
 
 	[Fact]
@@ -342,9 +343,8 @@ public class DungeonJobTests : GameTest
 		// Loaded dice: the blade drops and an enchant succeeds.
 		EnterLobby("Smith");
 		Host.Server.Random = new LowestRolls();
-		WinTheBladeInARaid();
+		Press(WinTheBladeInARaid(), "OnClick");
 		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
-		Press(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse), "OnClick");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Equal(0, (int)squire.iEnchant);
 		string notice = string.Format(ErrorList.GetErrorText(256), "Blade");

@@ -159,13 +159,7 @@ public class EconomyJobTests : GameTest
 		Host.Click(6191);
 		Host.Click((int)NGUI_UIIDType.RuneMakePremiumButton);
 		Host.Click((int)NGUI_UIIDType.RuneMakeCloseButton);
-		CharInvenData hero = Main.st_CharacterManager.m_CharInven.Single();
-		// Level 100 takes a long play: the store is given such a hero, which the game reads at its next login.
-		Host.Server.RaiseHero(Main.st_UserData.m_UserInfo.m_UserID, (int)hero.uniqueIndex, 10);
-		ComeBackAsGuest();
-		hero = Main.st_CharacterManager.m_CharInven.Single();
-		Host.Click(6103);
-		Press(NGUI_IDManager.FindInID<UIGrid>(9806).GetComponentsInChildren<InnCharListSlot>().Single(s => s.m_charInvenData == hero), "ClickChar");
+		CharInvenData hero = RaiseToLevelHundred(Main.st_CharacterManager.m_CharInven.Single());
 		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickRuneSettingBtn");
 		Assert.True(Main.st_RuneSettingWindow.isOpen);
 		RuneExplainSlot socket = NGUI_IDManager.FindInID<RuneExplainSlot>(10631);

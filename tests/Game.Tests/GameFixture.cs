@@ -108,6 +108,20 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// Level 100 takes a long play: the store is given the hero at the top of grade 10, which the game reads as the
+	/// first player comes back; the inn shows its card. Returns the hero as the game now holds it.
+	/// </summary>
+	protected CharInvenData RaiseToLevelHundred(CharInvenData hero)
+	{
+		Host.Server.RaiseHero(Main.st_UserData.m_UserInfo.m_UserID, (int)hero.uniqueIndex, 10);
+		ComeBackAsGuest();
+		hero = Main.st_CharacterManager.FindInvenChar((int)hero.uniqueIndex);
+		Host.Click(6103);
+		Press(NGUI_IDManager.FindInID<UIGrid>(9806).GetComponentsInChildren<InnCharListSlot>().Single(s => s.m_charInvenData == hero), "ClickChar");
+		return hero;
+	}
+
+	/// <summary>
 	/// What a prefab's own button sends (list rows, cards, plots), or a scene's button that opened a window:
 	/// the start's press command on the object, named as the player names it (widget id, row, window type).
 	/// </summary>

@@ -475,17 +475,14 @@ public class LobbyJobTests : GameTest
 		CharInvenData resource = Main.st_CharacterManager.m_CharInven.Single(h => h != squire);
 		long gold = Gold;
 
-		// The inn card offers it from level 100.
+		// The inn card offers it at level 100 only.
 		Host.Click(Inn);
 		Press(Rows(9806).Single(s => s.m_charInvenData == squire), "ClickChar");
-		int mark = Seen.Count;
+		Assert.False(Main.st_INNWindowManager.m_CharCardInfoSlot.m_EnchantOptionBtn.gameObject.activeSelf);
+		squire = RaiseToLevelHundred(squire);
+		resource = Main.st_CharacterManager.m_CharInven.Single(h => h != squire);
+		Assert.True(Main.st_INNWindowManager.m_CharCardInfoSlot.m_EnchantOptionBtn.gameObject.activeSelf);
 		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickEnchantOptionBtn");
-		Assert.True(ToldSince(mark, ErrorList.GetErrorText(105)));
-		Assert.False(Main.st_EnchantOptionWindow.m_isVisible);
-
-		// A new commander has no such hero: the window is opened as the card would open it.
-		Main.st_EnchantOptionWindow.OpenWindow(squire);
-		Host.Settle();
 		Assert.Equal("1,000,000", Text(5233));
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(5234).isEnabled);
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(5237).isEnabled);
