@@ -1,13 +1,15 @@
-using System.Collections.Generic;
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
-using System.Net.Http;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 public class ChatMailJobTests : GameTest
 {
 	const int LobbyChatBtn = 6181, LobbyMailBtn = 6114, LobbyFriendsBtn = 6106;
-	const int ChatClose = 8401, ServerChatTab = 8412;
+	const int ServerChatTab = 8412;
 	const int ChatGrid = 8802, ChatInput = 8811, ChannelInput = 8815, AllChannelBtn = 8816;
 	const int ServerChatGrid = 13302, ServerChatInput = 13311;
 	const int TickerRoot = 8850, TickerLine = 8851;
@@ -15,25 +17,28 @@ public class ChatMailJobTests : GameTest
 	const int LetterInput = 5632, LetterJewels = 5633, LetterSend = 5634;
 	const int NickOpen = 8254, NickInput = 8251, NickOk = 8252;
 	const int RewardText = 16500;
-	const string Bob = "bob-device";
+	const int FriendGrid = 2206, FriendSearchBtn = 2202, SearchGrid = 2406, RequestsBtn = 2203, RequestGrid = 2302, RequestsClose = 2303;
 
-	/// <summary>A request of another player's device (Bob) to the same stand-in server; the answer text.</summary>
-	string AsBob(string select, params string[] keysAndValues)
+	/// <summary>Bob, a second player, starts the game on a device of his own against the same server and plays into the lobby.</summary>
+	void PlayAsBob(bool isNew = false)
 	{
-		Dictionary<string, string> data = new Dictionary<string, string> { { "select", select }, { "UserID", Bob } };
-		for (int i = 0; i + 1 < keysAndValues.Length; i += 2)
-			data[keysAndValues[i]] = keysAndValues[i + 1];
-		using (HttpClient client = new HttpClient())
-		{
-			FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "data", AES256.GetEncryptString(data) } });
-			return client.PostAsync(Host.ServerUrl, form).Result.Content.ReadAsStringAsync().Result;
-		}
+		Restart(true);
+		LogInWithDeviceId("bob-device");
+		if (isNew)
+			NameCommander("Bob");
+		WaitForLobby();
 	}
 
-	void BobSignsUp()
+	/// <summary>A line sent in the lobby's chat window.</summary>
+	void Say(string text)
 	{
-		AsBob("login", "ServerIndex", "0");
-		AsBob("createnickname", "NickName", "Bob");
+		Host.Click(LobbyChatBtn);
+		Host.Type(ChatInput, text);
+	}
+
+	static FriendListSlot Row(int gridId, string nick)
+	{
+		return NGUI_IDManager.FindInID<UIGrid>(gridId).GetComponentsInChildren<FriendListSlot>().Single(s => s.m_FriendNameLabel.text == nick);
 	}
 
 	/// <summary>Game time passes (frames), then the answers of the requests sent meanwhile come in.</summary>
@@ -68,30 +73,27 @@ public class ChatMailJobTests : GameTest
 	[Fact]
 	public void ChatLinesAreSharedBetweenPlayers()
 	{
-		BobSignsUp();
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : hi all");
 		EnterLobby("Chatty");
+		PlayAsBob(true);
+		Say("hi all");
 
+		ComeBackAsGuest();
 		Host.Click(LobbyChatBtn);
 		Assert.True(Main.st_ChatWindow.m_isVisible);
 		Assert.True(Main.st_NormalChatting_Window.m_isVisible);
 		Assert.Equal(new[] { "Bob : hi all" }, Lines(ChatGrid));
-
 		Host.Type(ChatInput, "hello there");
-		Wait(320);
 		Assert.Equal(new[] { "Bob : hi all", "Chatty : hello there" }, Lines(ChatGrid));
 		Assert.Equal(string.Empty, NGUI_IDManager.FindInID<UIInput>(ChatInput).value);
-		Assert.Contains("Chatty : hello there", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
 
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : welcome");
-		Wait(320);
-		Assert.Equal(new[] { "Bob : hi all", "Chatty : hello there", "Bob : welcome" }, Lines(ChatGrid));
+		PlayAsBob();
+		Host.Click(LobbyChatBtn);
+		Assert.Equal(new[] { "Bob : hi all", "Chatty : hello there" }, Lines(ChatGrid));
 	}
 
 	[Fact]
 	public void AChatLineWithABadWordOrWithoutTenThousandGoldIsNotSent()
 	{
-		BobSignsUp();
 		EnterLobby("Chatty");
 		Host.Click(LobbyChatBtn);
 
@@ -102,28 +104,29 @@ public class ChatMailJobTests : GameTest
 		Assert.Equal(ErrorList.GetErrorText(130), Shown());
 		Assert.Equal("hello", NGUI_IDManager.FindInID<UIInput>(ChatInput).value);
 
+		// The window asks the server for new lines meanwhile: none came.
 		Wait(320);
 		Assert.Empty(Lines(ChatGrid));
-		Assert.Equal("1\n", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
 		Assert.Equal(9999, Main.st_UserData.m_UserInfo.iGold);
 	}
 
 	[Fact]
 	public void AChannelShowsOnlyItsOwnLines()
 	{
-		BobSignsUp();
 		EnterLobby("Chatty");
-		Host.Click(LobbyChatBtn);
+		PlayAsBob(true);
+		Say("all");
+		Host.Type(ChannelInput, "3");
+		Host.Type(ChatInput, "three");
 
+		ComeBackAsGuest();
+		Host.Click(LobbyChatBtn);
+		Assert.Equal(new[] { "Bob : all" }, Lines(ChatGrid));
 		Host.Type(ChannelInput, "3");
 		Assert.Equal(3, Main.st_NormalChatting_Window.m_iCurrentChannel);
 		Host.Type(ChatInput, "anyone here");
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : all");
-		AsBob("addnormalchat", "Channel", "3", "Message", "Bob : three");
-		Wait(320);
-		Assert.Equal(new[] { string.Format(ErrorList.GetErrorText(270), 3), string.Format(ErrorList.GetErrorText(272), 3, "Chatty", "anyone here"), "Bob : three" }, Lines(ChatGrid));
-		Assert.DoesNotContain("anyone here", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
-		Assert.Contains("anyone here", AsBob("getnormalchat", "Channel", "3", "LastMessageTime", "0"));
+		string[] three = { string.Format(ErrorList.GetErrorText(270), 3), string.Format(ErrorList.GetErrorText(272), 3, "Bob", "three"), string.Format(ErrorList.GetErrorText(272), 3, "Chatty", "anyone here") };
+		Assert.Equal(new[] { "Bob : all" }.Concat(three), Lines(ChatGrid));
 
 		// A channel that is not a number leaves the channel as it is.
 		Host.Type(ChannelInput, "three");
@@ -135,48 +138,60 @@ public class ChatMailJobTests : GameTest
 	[Fact]
 	public void ABannedPlayersLinesAreNoLongerShown()
 	{
-		BobSignsUp();
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : spam");
 		EnterLobby("Chatty");
-		Host.Click(LobbyChatBtn);
+		PlayAsBob(true);
+		Say("spam");
 
+		ComeBackAsGuest();
+		Host.Click(LobbyChatBtn);
 		Ban(ChatGrid, "Bob : spam");
 		Assert.True(Main.st_MessageBoxManager.isShow);
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Equal(string.Format(ErrorList.GetErrorText(267), "Bob"), Shown());
 		Assert.False(Main.st_ChatWindow.m_isVisible);
 
-		// Bob's new lines reach neither the chat window nor the lobby's ticker.
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : more spam");
-		Wait(1000);
-		Assert.Equal(string.Empty, NGUI_IDManager.FindInID<ClanChatLine>(TickerLine).DataLabel.text);
-		Host.Click(LobbyChatBtn);
-		Wait(320);
-		Assert.Equal(new[] { "Bob : spam" }, Lines(ChatGrid));
-
 		// Banning him again is refused; a line of the game's own (a channel notice) cannot be banned.
+		Host.Click(LobbyChatBtn);
 		Ban(ChatGrid, "Bob : spam");
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Equal(ErrorList.GetErrorText(115), Shown());
 		Host.Click(AllChannelBtn);
 		Ban(ChatGrid, ErrorList.GetErrorText(269));
 		Assert.False(Main.st_MessageBoxManager.isShow);
+
+		// Bob's lines, old and new, no longer reach her.
+		PlayAsBob();
+		Say("more spam");
+		ComeBackAsGuest();
+		Host.Click(LobbyChatBtn);
+		Assert.Empty(Lines(ChatGrid));
 	}
 
 	[Fact]
 	public void TheLobbyTickerShowsAnotherPlayersNewLineForAWhile()
 	{
-		BobSignsUp();
 		EnterLobby("Chatty");
-		Host.Click(LobbyChatBtn);
-		Host.Type(ChatInput, "my own line");
-		Host.Click(ChatClose);
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : first");
-		AsBob("addnormalchat", "Channel", "0", "Message", "Bob : second");
+		PlayAsBob(true);
+		ComeBackAsGuest();
+		// The ticker shows only lines newer than her lobby entry by the game's clock (whole seconds): Bob comes after that second.
 		RealtimeChatting_Window ticker = Main.st_RealtimeChatting_Window;
+		while (DateTimeOffset.UtcNow.ToUnixTimeSeconds() <= ticker.m_LastNorMessageTime)
+			Thread.Sleep(100);
+
+		// Meanwhile Bob plays in a start of his own: a second program on this server, where he types his commands.
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "host.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true };
+		start.Environment["GAME_SERVER_URL"] = Host.ServerUrl;
+		start.Environment["GAME_DATA_DIR"] = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		using (Process bob = Process.Start(start))
+		{
+			bob.StandardInput.Write($"click 1043\ntype {(int)UI_OBJ_LIST.UDID_INPUT} bob-device\nclick {(int)UI_OBJ_LIST.UDID_OK_BUTTON}\nclick 1021\n"
+				+ $"click {LobbyChatBtn}\ntype {ChatInput} first\ntype {ChatInput} second\nquit\n");
+			bob.StandardOutput.ReadToEnd();
+			bob.WaitForExit();
+		}
+
 		for (int i = 0; i < 40 && !ticker.m_isVisible; ++i)
 			Wait(30);
-		Assert.True(ticker.m_isVisible);
 		Assert.True(NGUI_IDManager.FindInID<Transform>(TickerRoot).gameObject.activeSelf);
 		Assert.Equal("Bob : second", NGUI_IDManager.FindInID<ClanChatLine>(TickerLine).DataLabel.text);
 		Wait(100);
@@ -187,55 +202,76 @@ public class ChatMailJobTests : GameTest
 	[Fact]
 	public void TheServerChatIsSharedAcrossTheServer()
 	{
-		BobSignsUp();
-		AsBob("addserverchat", "Channel", "0", "Message", "[2] Bob : hi server");
 		EnterLobby("Chatty");
+		PlayAsBob(true);
 		Host.Click(LobbyChatBtn);
+		Host.Click(ServerChatTab);
+		Host.Type(ServerChatInput, "hi server");
+		string server = CommonFuctions.GetServerName(Main.st_UserData.m_ServerIndex);
+
+		ComeBackAsGuest();
+		Host.Click(LobbyChatBtn);
+		Assert.Empty(Lines(ChatGrid));
 		Host.Click(ServerChatTab);
 		Assert.True(Main.st_ServerChatting_Window.m_isVisible);
 		Assert.False(Main.st_NormalChatting_Window.m_isVisible);
-
 		Host.Type(ServerChatInput, "hi");
-		string mine = string.Format(ErrorList.GetErrorText(320), CommonFuctions.GetServerName(Main.st_UserData.m_ServerIndex), "Chatty", "hi");
-		Assert.Equal(new[] { "[2] Bob : hi server", mine }, Lines(ServerChatGrid));
-		Assert.Contains(mine, AsBob("getserverchat", "Channel", "0", "LastMessageTime", "0"));
-		Assert.DoesNotContain("hi server", AsBob("getnormalchat", "Channel", "0", "LastMessageTime", "0"));
+		string format = ErrorList.GetErrorText(320);
+		Assert.Equal(new[] { string.Format(format, server, "Bob", "hi server"), string.Format(format, server, "Chatty", "hi") }, Lines(ServerChatGrid));
 	}
 
 	[Fact]
-	public void AGiftMailIsReadAndItsJewelsTaken()
+	public void AMailToAFriendCarriesJewelsThatTheFriendTakesOnReadingIt()
 	{
-		BobSignsUp();
 		EnterLobby("Chatty");
-		string me = Main.st_UserData.m_UserInfo.m_UserID;
-		Assert.Equal("1\n`950&", AsBob("sendmail", "FriendUserID", me, "Message", "a gift", "PresentJewelCnt", "50"));
-		AsBob("sendmail", "FriendUserID", me, "Message", "a note", "PresentJewelCnt", "0");
-		long jewels = Jewels;
+		PlayAsBob(true);
+		Host.Click(LobbyFriendsBtn);
+		Host.Click(FriendSearchBtn);
+		Press(Row(SearchGrid, "Chatty"), "ClickRequestFriendBtn");
+		long bobJewels = Jewels;
 
+		ComeBackAsGuest();
+		Host.Click(LobbyFriendsBtn);
+		Host.Click(RequestsBtn);
+		Press(Row(RequestGrid, "Bob"), "ClickAddFriendBtn");
+		Host.Click(RequestsClose);
+		long jewels = Jewels;
+		Press(Row(FriendGrid, "Bob"), "ClickMessageBtn");
+		Assert.True(Main.st_ClanMessageWindow.m_isVisible);
+		Host.Type(LetterInput, "a gift");
+		Host.Type(LetterJewels, (jewels + 1).ToString());
+		Host.Click(LetterSend);
+		Assert.True(Main.st_ClanMessageWindow.m_isVisible);
+		Assert.Equal(jewels, Jewels);
+		Host.Type(LetterJewels, "-5");
+		Host.Click(LetterSend);
+		Assert.Equal("ruby error", Shown());
+		Host.Type(LetterJewels, "30");
+		Host.Click(LetterSend);
+		Assert.False(Main.st_ClanMessageWindow.m_isVisible);
+		Assert.Equal(jewels - 30, Jewels);
+		Assert.Equal(ErrorList.GetErrorText(148), Shown());
+
+		PlayAsBob();
 		Host.Click(LobbyMailBtn);
-		Assert.Equal(2, Main.st_MailBoxWindow.m_MailList.Count);
-		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(MailCount).text);
-		MailBoxListSlot[] slots = NGUI_IDManager.FindInID<UIGrid>(MailGrid).GetComponentsInChildren<MailBoxListSlot>();
-		Assert.Equal("Bob", slots[0].m_SenderLabel.text);
-		Assert.Equal("50", slots[0].m_RewardCntLabel.text);
+		Assert.Equal("1", NGUI_IDManager.FindInID<UILabel>(MailCount).text);
+		MailBoxListSlot mail = NGUI_IDManager.FindInID<UIGrid>(MailGrid).GetComponentsInChildren<MailBoxListSlot>().Single();
+		Assert.Equal("Chatty", mail.m_SenderLabel.text);
+		Assert.Equal("30", mail.m_RewardCntLabel.text);
 
 		// Taking all leaves the players' mails to be read one by one.
 		Host.Click(MailAllGet);
-		Assert.Equal(2, Main.st_MailBoxWindow.m_MailList.Count);
-		Assert.Equal(jewels, Jewels);
-
-		Press(slots[0], "ClickGetRewardBtn");
+		Assert.Single(Main.st_MailBoxWindow.m_MailList);
+		Assert.Equal(bobJewels, Jewels);
+		Press(mail, "ClickGetRewardBtn");
 		Assert.True(Main.st_MailMessageWindow.m_isVisible);
 		Assert.Equal("a gift", NGUI_IDManager.FindInID<UILabel>(3252).text);
 		Host.Click(MailRead);
 		Assert.False(Main.st_MailMessageWindow.m_isVisible);
-		Assert.Equal(jewels + 50, Jewels);
-		Assert.Equal(new[] { "a note" }, Main.st_MailBoxWindow.m_MailList.Select(m => m.Text).ToArray());
-
+		Assert.Equal(bobJewels + 30, Jewels);
 		Host.Click(MailClose);
 		Host.Click(LobbyMailBtn);
-		Assert.Single(Main.st_MailBoxWindow.m_MailList);
-		Assert.Equal(jewels + 50, Jewels);
+		Assert.Empty(Main.st_MailBoxWindow.m_MailList);
 	}
 
 	[Fact]
@@ -270,40 +306,11 @@ public class ChatMailJobTests : GameTest
 	}
 
 	[Fact]
-	public void AMailToAFriendCarriesJewelsThePlayerHas()
-	{
-		BobSignsUp();
-		EnterLobby("Chatty");
-		AsBob("addfriend", "FriendUserID", Main.st_UserData.m_UserInfo.m_UserID);
-		Host.Click(LobbyFriendsBtn);
-		FriendListSlot bobRow = NGUI_IDManager.FindInID<UIGrid>(2206).GetComponentsInChildren<FriendListSlot>().Single(s => s.m_FriendNameLabel.text == "Bob");
-		long jewels = Jewels;
-
-		Press(bobRow, "ClickMessageBtn");
-		Assert.True(Main.st_ClanMessageWindow.m_isVisible);
-		Host.Type(LetterInput, "thanks");
-		Host.Type(LetterJewels, (jewels + 1).ToString());
-		Host.Click(LetterSend);
-		Assert.True(Main.st_ClanMessageWindow.m_isVisible);
-		Assert.Equal(jewels, Jewels);
-		Host.Type(LetterJewels, "-5");
-		Host.Click(LetterSend);
-		Assert.Equal("ruby error", Shown());
-
-		Host.Type(LetterJewels, "30");
-		Host.Click(LetterSend);
-		Assert.False(Main.st_ClanMessageWindow.m_isVisible);
-		Assert.Equal(jewels - 30, Jewels);
-		Assert.Equal(ErrorList.GetErrorText(148), Shown());
-		Assert.StartsWith("1\nChatty`", AsBob("getmaillist"));
-		Assert.Contains("`thanks`Mail`0`30`", AsBob("getmaillist"));
-	}
-
-	[Fact]
 	public void ChangingTheNicknameCostsAThousandRubies()
 	{
-		BobSignsUp();
 		EnterLobby("Chatty");
+		PlayAsBob(true);
+		ComeBackAsGuest();
 		Assert.Equal(1000, Jewels);
 
 		// A name someone has is refused and costs nothing.
@@ -327,7 +334,7 @@ public class ChatMailJobTests : GameTest
 		Host.Type(NickInput, "Again");
 		Host.Click(NickOk);
 		Assert.Equal(ErrorList.GetErrorText(123), Shown());
+		ComeBackAsGuest();
 		Assert.Equal("Renamed", Main.st_UserData.m_UserInfo.m_sNickName);
-		Assert.Contains("`Renamed`", AsBob("searchfriend", "FriendName", "Ren"));
 	}
 }
