@@ -278,17 +278,15 @@ public class ChatMailJobTests : GameTest
 	public void APrizeMailIsTakenOnItsOwn()
 	{
 		EnterLobby("Lucky");
-		// The dice make the password chest's password 0000, the first guess.
+		// The dice make the password chest's password 0000, the first guess: the prize comes by mail, its gold named.
 		Host.Server.Random = new LowestRolls();
-		Host.Click(6118);
-		Host.Click(ID.PasswordChest_T_3_Btn);
-		Host.Click(ID.PasswordChest_Start_Btn);
-		Host.Click(4312);
+		OpenTheLowestPasswordChest();
 		long gold = Main.st_UserData.m_GoldController.GetValue();
 
 		Host.Click(LobbyMailBtn);
 		MailBoxListSlot prize = NGUI_IDManager.FindInID<UIGrid>(MailGrid).GetComponentsInChildren<MailBoxListSlot>().Single();
 		Assert.Equal("10,000,000", prize.m_RewardCntLabel.text);
+		Assert.Equal(string.Format(ErrorList.GetErrorText(229), 10000000), prize.m_MessageLabel.text);
 		Press(prize, "ClickGetRewardBtn");
 		Assert.Equal(gold + 10000000, Main.st_UserData.m_GoldController.GetValue());
 		Assert.Empty(Main.st_MailBoxWindow.m_MailList);

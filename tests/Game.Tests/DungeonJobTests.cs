@@ -373,10 +373,7 @@ public class DungeonJobTests : GameTest
 		Host.Click(15346);
 		for (int i = 0; i < 10; ++i)
 		{
-			Host.Click(6118);
-			Host.Click(ID.PasswordChest_T_3_Btn);
-			Host.Click(ID.PasswordChest_Start_Btn);
-			Host.Click(4312);
+			OpenTheLowestPasswordChest();
 			Host.Click(4314);
 		}
 		Host.Click(6114);

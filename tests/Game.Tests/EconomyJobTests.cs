@@ -346,22 +346,6 @@ public class EconomyJobTests : GameTest
 	}
 
 	[Fact]
-	public void AFoundPasswordMailsTheChestsGold()
-	{
-		// Loaded dice: the secret is 0000, the digits the buttons start at.
-		EnterLobby("Finder");
-		Host.Server.Random = new LowestRolls();
-		Host.Click(6118);
-		Host.Click(ID.PasswordChest_T_3_Btn);
-		Host.Click(ID.PasswordChest_Start_Btn);
-		Host.Click(4312);
-		Host.Click(4314);
-		Host.Click(6114);
-		MailBoxListSlot mail = NGUI_IDManager.FindInID<UIGrid>(3206).GetComponentsInChildren<MailBoxListSlot>().Single();
-		Assert.Equal(string.Format(ErrorList.GetErrorText(229), 10000000), mail.m_MessageLabel.text);
-	}
-
-	[Fact]
 	public void TheShopNeverGrantsAPaidItem()
 	{
 		EnterLobby("Shopper");

@@ -121,6 +121,15 @@ public abstract class GameTest : IDisposable
 		return hero;
 	}
 
+	/// <summary>Opens a 10,000,000 gold password chest with a key and guesses 0000: with LowestRolls on the server, the password.</summary>
+	protected void OpenTheLowestPasswordChest()
+	{
+		Host.Click(6118);
+		Host.Click(ID.PasswordChest_T_3_Btn);
+		Host.Click(ID.PasswordChest_Start_Btn);
+		Host.Click(4312);
+	}
+
 	/// <summary>
 	/// What a prefab's own button sends (list rows, cards, plots), or a scene's button that opened a window:
 	/// the start's press command on the object, named as the player names it (widget id, row, window type).
