@@ -486,6 +486,30 @@ public class HeroJobTests : GameTest
 	}
 
 	[Fact]
+	public void ALevelHundredCommanderPostsItsDeckThatAnotherPlayerSeesOnTheBoard()
+	{
+		EnterLobby("Poster");
+		CharInvenData leader = RaiseToLevelHundred(Main.st_CharacterManager.m_CharInven[0]);
+		Host.Click(9842);
+		Host.Type(13805, "follow my lead");
+		Host.Click(13806);
+		Assert.Contains("label 16500: 올렸습니다.", Seen);
+		Assert.False(Main.st_DeckMessageWindow.m_isVisible);
+
+		// Another player opens the board from the inn: the row shows the message, its writer and the deck.
+		Restart(true);
+		LogInWithDeviceId("reader-device");
+		NameCommander("Reader");
+		WaitForLobby();
+		Host.Click(Inn);
+		Host.Click(9841);
+		DeckNoticeLine row = NGUI_IDManager.FindInID<UIReuseGrid>(13702).CacheObjList.Single(g => g.activeSelf).GetComponent<DeckNoticeLine>();
+		Assert.Equal("follow my lead", row.m_MessageLabel.text);
+		Assert.Equal("Poster", row.m_NickNameLabel.text);
+		Assert.Equal((int)leader.charIndex, (int)row.m_CharSlot[0].m_charInvenData.charIndex);
+	}
+
+	[Fact]
 	public void TheInnIsExpandedForGoldUntilTheGoldRunsShort()
 	{
 		EnterLobby("Builder");

@@ -144,7 +144,7 @@ public class QuestJobTests : GameTest
 		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
 
-		// Level 5 by playing: a special summon's hero (loaded dice: grade 4) fed to the leader gives it 1,600 exp.
+		// Level 5 by playing: a special summon's hero (loaded dice: grade 4) fed to the leader takes it to grade 1's top level.
 		Host.Server.Random = new LowestRolls();
 		Host.Click(SpecialSummonBtn);
 		Host.Click(1803);
@@ -155,7 +155,7 @@ public class QuestJobTests : GameTest
 		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickEnchantBtn");
 		Press(Rows<InnCharListSlot>(EnchantGrid).Single(r => r.m_charInvenData != null), "ClickChar");
 		Host.Click(EnchantGo);
-		Assert.Equal(7, Main.st_CharacterManager.GetLevel((int)leader.exp));
+		Assert.Equal(10, Main.st_CharacterManager.GetLevel((int)leader.exp));
 
 		// The game reads the level from the leader's exp at login: on the next start the bonus is taken.
 		ComeBackAsGuest();
