@@ -328,7 +328,8 @@ public sealed partial class GameServer
 		// normal summon arrives after the stone's SUMMON_SECOND (skipping costs half the seconds left plus one, in gold, as
 		// SummonManager.GetNeedGoldCnt); an instant one costs ACQUISITION / 2 + 1 gold, ten times that each in a summon-all,
 		// as SummonWindowManager prices them. The special summon (SpecialSummonWindow, grade 5) takes no stone: 100 jewels
-		// for a hero of grade 4 to 6. The hero roster holds HeroSlots heroes.
+		// for a hero of grade 4 to 6, one grade 6 in four a grade 7 (the summon card's secret effect, CharCardWindow). The hero
+		// roster holds HeroSlots heroes.
 		Register("startsummon", q =>
 		{
 			int tier = q.I("SummonGrade");
@@ -369,7 +370,8 @@ public sealed partial class GameServer
 			{
 				if (tier != SpecialSummon || RosterFull(q.U, 1) || q.U.Jewel < SpecialSummonPrice) return Code("2");
 				q.U.Jewel -= SpecialSummonPrice;
-				h = SummonHero(q.U, Rand(4, 7));
+				int grade = Rand(4, 7);
+				h = SummonHero(q.U, grade == 6 && m_Rand.NextDouble() < 0.25 ? 7 : grade);
 			}
 			return Ok("", h.Char, h.Uid, h.Grade, q.U.Gold, Stones(q.U), q.U.Jewel);
 		});

@@ -29,11 +29,17 @@ public class HeroJobTests : GameTest
 	static int SlotUid(int i) { return PartySlot(i).m_pCharInvenData == null ? -1 : (int)PartySlot(i).m_pCharInvenData.uniqueIndex; }
 
 	/// <summary>Dice that always roll their highest: a summon gives the table's last hero of the grade it rolls.</summary>
-	sealed class HighestRolls : System.Random
+	class HighestRolls : System.Random
 	{
 		public override int Next(int minValue, int maxValue) { return System.Math.Max(minValue, maxValue - 1); }
 		public override int Next(int maxValue) { return System.Math.Max(0, maxValue - 1); }
 		public override double NextDouble() { return 0.999; }
+	}
+
+	/// <summary>Highest dice whose every chance comes up: a special summon gives grade 7, the table's last hero, the Paladin.</summary>
+	sealed class LuckyRolls : HighestRolls
+	{
+		public override double NextDouble() { return 0.0; }
 	}
 
 	static int[] RowUids(int gridId) { return Rows(gridId).Select(s => (int)s.m_charInvenData.uniqueIndex).OrderBy(u => u).ToArray(); }
@@ -171,7 +177,7 @@ public class HeroJobTests : GameTest
 		Assert.Equal(0, Jewel);
 		CharInvenData[] got = NewHeroes(heroes);
 		Assert.Equal(10, got.Length);
-		Assert.All(got, h => Assert.InRange((int)h.grade, 4, 6));
+		Assert.All(got, h => Assert.InRange((int)h.grade, 4, 7));
 		// The auto lock option locks every hero of grade 5 and up.
 		Assert.All(got, h => Assert.Equal((int)h.grade >= 5 ? 1 : 0, (int)h.byState));
 
@@ -187,6 +193,7 @@ public class HeroJobTests : GameTest
 		EnterLobby("AutoSeller");
 		int heroes = HeroCount;
 		long gold = Gold;
+		Host.Server.Random = new HighestRolls();   // grade 6 only
 		Host.Click(SpecialSummon);
 		Host.Click(1807);   // auto-sell up to grade 6: every special summon
 		for (int i = 0; i < 10; ++i)
@@ -512,6 +519,55 @@ public class HeroJobTests : GameTest
 		Assert.Equal(1, (int)Hero(hero).PassiveId);   // the last PSV row
 		Assert.Equal("Keen Eye", Card.m_PassiveNameLabel.text);
 		Assert.False(Card.m_PassiveOpenBtnObj.activeSelf);
+	}
+
+	[Fact]
+	public void AGradeSevenHerosPassiveIsResetForTenOfItsPieces()
+	{
+		EnterLobby("Resetter");
+		Host.Server.Random = new LuckyRolls();
+		int hero = SpecialSummons(2)[0];   // the second Paladin gives ten pieces, counted at the next start
+		ComeBackAsGuest();
+		Host.Click(Inn);
+		Pick(InnGrid, hero);
+		Press(Card, "ClickPassiveOpen");
+		Assert.True(Card.m_PassiveResetBtnObj.activeSelf);
+		Assert.Equal("10/10", Card.m_CharCardCntLabel.text);
+		int mark = Seen.Count;
+
+		Press(Card, "ClickResetPassiveBtn");
+		Assert.True(ToldSince(mark, "Paladin 의 패시브를 초기화 하시겠습니까?"));
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		Assert.Equal(-1, (int)Hero(hero).PassiveId);
+		Assert.Equal("0/10", Card.m_CharCardCntLabel.text);
+		Assert.False(Card.m_PassiveResetBtnObj.activeSelf);
+		Assert.True(Card.m_PassiveOpenBtnObj.activeSelf);
+	}
+
+	[Fact]
+	public void TheBaseGradeIsRaisedWithAHeroOfTheSameFamilyForMoreGoldThanANewPlayerHas()
+	{
+		EnterLobby("Raiser");
+		Host.Server.Random = new LuckyRolls();
+		int[] paladins = SpecialSummons(2);
+		Host.Click(Inn);
+		Pick(InnGrid, paladins[0]);
+		Press(Card, "ClickDefaultGradeUpBtn");
+		Assert.True(Main.st_CharDefaultGradeUpWindow.m_bOpenWindow);
+		Assert.Equal(new[] { paladins[1] }, RowUids(10506));
+
+		Pick(10506, paladins[1]);
+		Assert.Same(Hero(paladins[1]), NGUI_IDManager.FindInID<InnCharListSlot>(10540).m_charInvenData);
+		Assert.Equal("100,000,000", NGUI_IDManager.FindInID<UILabel>(10533).text);
+		long gold = Gold;
+
+		Host.Click(10534);   // the new player's 3,000,000 gold is too little: the button stays off
+
+		Assert.False(NGUI_IDManager.FindInID<UIButton>(10534).isEnabled);
+		Assert.Equal(gold, Gold);
+		Assert.Equal(159, (int)Hero(paladins[0]).charIndex);
+		Assert.NotNull(Hero(paladins[1]));
 	}
 
 	[Fact]
