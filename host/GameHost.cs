@@ -316,8 +316,11 @@ public sealed class GameHost : IDisposable
 	{
 		string place = Place(go);
 		for (Transform up = go.transform.parent; place == null && up != null; up = up.parent)
-			if (WidgetId(up.gameObject) >= 0)
-				place = WidgetId(up.gameObject).ToString();
+		{
+			int id = WidgetId(up.gameObject);
+			if (id >= 0)
+				place = id.ToString();
+		}
 		if (place != null && Find(place, false) != go)
 			place += "/" + go.name;
 		if (place != null && Find(place, false) == go)

@@ -37,11 +37,6 @@ public class BattleJobTests : GameTest
 		Assert.Equal(GAMEROOMSTATE.PLAYING, Main.st_Stage.GetState());
 	}
 
-	static bool Shown(int id)
-	{
-		return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf;
-	}
-
 	[Fact]
 	public void AClearedStageGivesGoldAndExpAndOpensTheNextStage()
 	{

@@ -18,11 +18,6 @@ public class DungeonJobTests : GameTest
 	static long Rubies { get { return Main.st_UserData.m_JewelController.GetValue(); } }
 	static long Gold { get { return Main.st_UserData.m_GoldController.GetValue(); } }
 
-	static bool Shown(int id)
-	{
-		return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf;
-	}
-
 	static string Label(int id)
 	{
 		return NGUI_IDManager.FindInID<UILabel>(id).text;

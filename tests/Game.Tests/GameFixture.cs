@@ -143,6 +143,12 @@ public abstract class GameTest : IDisposable
 		Assert.False(ToldSince(mark, "press: "), string.Join("\n", Seen.Skip(mark)));
 	}
 
+	/// <summary>Whether the object with widget id N is shown (active).</summary>
+	protected static bool Shown(int id)
+	{
+		return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf;
+	}
+
 	/// <summary>Whether the player was shown the text since Seen held mark lines.</summary>
 	protected bool ToldSince(int mark, string text)
 	{

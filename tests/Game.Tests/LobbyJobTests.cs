@@ -19,7 +19,6 @@ public class LobbyJobTests : GameTest
 	static int Held(int mit) { return Main.st_GameTableManager.Find_MIT_Table(mit).m_iCount; }
 	static int RunesHeld { get { return Main.st_GameTableManager.m_RNT.Sum(r => r.m_iHoldCount); } }
 	static string Text(int id) { return NGUI_IDManager.FindInID<UILabel>(id).text; }
-	static bool Shown(int id) { return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf; }
 
 	/// <summary>The player leaves and starts the game again on the same device; the guest logs in and the lobby opens.</summary>
 	void ComeBack()

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -43,8 +42,6 @@ public class LoginJobTests : GameTest
 		Assert.Contains("message: " + ErrorList.GetErrorText(203), Seen);
 		Assert.DoesNotContain("message: Closed until noon.", Seen);
 	}
-
-	static bool Shown(int id) { return NGUI_IDManager.FindInID<Transform>(id).gameObject.activeSelf; }
 
 	[Fact]
 	public void ThePlayServicesLoginIsRefusedAndTheDeviceLoginStaysOffered()
