@@ -359,21 +359,8 @@ public class DungeonJobTests : GameTest
 	[Fact]
 	public void ASpecialWeaponIsDismantledIntoEnchantStonesForAHundredMillionGold()
 	{
-		// A hundred million gold as a player finds it: seven hours of the ticket mine give seven more chest keys, and
-		// each of the ten chests (loaded dice: its password is 0000) mails ten million.
 		EnterLobby("Smith");
-		Host.Server.Random = new LowestRolls();
-		Host.Server.PassTime(TimeSpan.FromHours(7));
-		Host.Click(15345);
-		Host.Click(15346);
-		for (int i = 0; i < 10; ++i)
-		{
-			OpenTheLowestPasswordChest();
-			Host.Click(4314);
-		}
-		Host.Click(6114);
-		Host.Click(3207);
-		Host.Click(3204);
+		FindAHundredMillionGold();
 		WinTheBladeInARaid();
 		long gold = Gold;
 		Assert.True(gold > 100000000);

@@ -131,6 +131,26 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// A hundred million gold as a player finds it: seven hours of the ticket mine give seven more chest keys, and each
+	/// of the ten chests (loaded dice: its password is 0000) mails ten million, taken from the mailbox.
+	/// </summary>
+	protected void FindAHundredMillionGold()
+	{
+		Host.Server.Random = new LowestRolls();
+		Host.Server.PassTime(TimeSpan.FromHours(7));
+		Host.Click(15345);
+		Host.Click(15346);
+		for (int i = 0; i < 10; ++i)
+		{
+			OpenTheLowestPasswordChest();
+			Host.Click(4314);
+		}
+		Host.Click(6114);
+		Host.Click(3207);
+		Host.Click(3204);
+	}
+
+	/// <summary>
 	/// What a prefab's own button sends (list rows, cards, plots), or a scene's button that opened a window:
 	/// the start's press command on the object, named as the player names it (widget id, row, window type).
 	/// </summary>

@@ -593,29 +593,45 @@ public class HeroJobTests : GameTest
 		Assert.True(Card.m_PassiveOpenBtnObj.activeSelf);
 	}
 
+	/// <summary>From the inn: the target's base grade-up window, the duplicate tapped, then the raise button.</summary>
+	void RaiseBaseGrade(int target, int duplicate)
+	{
+		Host.Click(Inn);
+		Pick(InnGrid, target);
+		Press(Card, "ClickDefaultGradeUpBtn");
+		Assert.True(Main.st_CharDefaultGradeUpWindow.m_bOpenWindow);
+		Assert.Equal(new[] { duplicate }, RowUids(10506));
+		Pick(10506, duplicate);
+		Assert.Same(Hero(duplicate), NGUI_IDManager.FindInID<InnCharListSlot>(10540).m_charInvenData);
+		Assert.Equal("100,000,000", NGUI_IDManager.FindInID<UILabel>(10533).text);
+		Host.Click(10534);
+	}
+
 	[Fact]
-	public void TheBaseGradeIsRaisedWithAHeroOfTheSameFamilyForMoreGoldThanANewPlayerHas()
+	public void TheBaseGradeIsRaisedWithAHeroOfTheSameFamilyForAHundredMillionGold()
 	{
 		EnterLobby("Raiser");
 		Host.Server.Random = new LuckyRolls();
 		int[] paladins = SpecialSummons(2);
-		Host.Click(Inn);
-		Pick(InnGrid, paladins[0]);
-		Press(Card, "ClickDefaultGradeUpBtn");
-		Assert.True(Main.st_CharDefaultGradeUpWindow.m_bOpenWindow);
-		Assert.Equal(new[] { paladins[1] }, RowUids(10506));
-
-		Pick(10506, paladins[1]);
-		Assert.Same(Hero(paladins[1]), NGUI_IDManager.FindInID<InnCharListSlot>(10540).m_charInvenData);
-		Assert.Equal("100,000,000", NGUI_IDManager.FindInID<UILabel>(10533).text);
 		long gold = Gold;
 
-		Host.Click(10534);   // the new player's 3,000,000 gold is too little: the button stays off
+		RaiseBaseGrade(paladins[0], paladins[1]);   // the new player's 3,000,000 gold is too little: the button stays off
 
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(10534).isEnabled);
 		Assert.Equal(gold, Gold);
 		Assert.Equal(159, (int)Hero(paladins[0]).charIndex);
 		Assert.NotNull(Hero(paladins[1]));
+
+		Host.Click(10502);
+		Host.Click(InnClose);
+		FindAHundredMillionGold();
+		gold = Gold;
+		RaiseBaseGrade(paladins[0], paladins[1]);
+
+		Assert.Equal(100000000, gold - Gold);
+		Assert.Equal(160, (int)Hero(paladins[0]).charIndex);   // the Paladin's family at base grade 8
+		Assert.Null(Hero(paladins[1]));
+		Assert.False(Main.st_CharDefaultGradeUpWindow.m_bOpenWindow);
 	}
 
 	[Fact]
