@@ -1512,6 +1512,12 @@ public partial class GameTableManager : MonoBehaviour
 				
 				SST_Table[Row].DROP_LV[j] = StringParser(cells[i][index++]);
 			}
+			
+			// The materials of drop slots 0 and 1; BattleManager and the result windows set slots 2 and 3.
+			for( int j=0; j<2; ++j)
+			{
+				SST_Table[Row].m_stmItemDrop[j] = int.Parse( cells[i][index++]);
+			}
 		}
 		
 		return SST_Table;

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// MONSTER_NAME and DROP_LV hold the per-language talk lists shown when the stage starts and ends
 /// (rows 9999, 10001 and 10002+ carry the intro, first-lobby and tutorial talks). Map, boss and
 /// difficulty values are derived from the world map row by the loader. The monster group of a stage is
-/// WAVE_GROUP_INDEX[ARRAY_INDEX]. m_stmItemDrop holds the item codes of the four drop slots.
+/// WAVE_GROUP_INDEX[ARRAY_INDEX]. m_stmItemDrop holds the item codes of the four drop slots (0 and 1 from the
+/// sheet's ITEM_DROP columns).
 /// </summary>
 public class StageStateTable
 {

@@ -89,10 +89,12 @@ public sealed partial class GameServer
 			int before = q.U.ClearStep;
 			bool clear = q.I("isClear") == 1, elite = q.I("isEliteDungeon") == 1, eliteNormal = q.I("isEliteNormalDungeon") == 1;
 			BookRun(q, f, clear);
-			// The drop slots' materials as the result window books them: the stage's item codes (0 in the stage table),
-			// 88+stage/10 (at most 97) and the rune stone (stages 560-699).
+			// The drop slots' materials as the result window books them: the stage's item codes (its SST row's ITEM_DROP
+			// columns, 0 without them), 88+stage/10 (at most 97) and the rune stone (stages 560-699).
 			List<int> drops = q.Ints("ItemDropCnt");
-			int[] codes = { 0, 0, Math.Min(97, f.Stage / 10 + 88), f.Stage >= 560 && f.Stage <= 699 ? RuneStone : -1 };
+			Row stage = m_Tables.Find("SST", f.Stage);
+			int[] codes = { stage == null ? 0 : stage.Int("ITEM_DROP_0", 0), stage == null ? 0 : stage.Int("ITEM_DROP_1", 0),
+				Math.Min(97, f.Stage / 10 + 88), f.Stage >= 560 && f.Stage <= 699 ? RuneStone : -1 };
 			for (int i = 0; i < drops.Count && i < 4; i++) if (codes[i] >= 0) q.U.Add(q.U.Mat, codes[i], Math.Min(drops[i], 5));
 			if (clear && Rand(0, 3) == 0) q.U.Add(q.U.Stone, 0, 1);
 			if (clear && eliteNormal) q.U.EliteStep = Math.Max(q.U.EliteStep, f.Stage);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,7 @@ public class BattleJobTests : GameTest
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
 	const int DungeonShortcut = 6183;
+	const int MakingRoom = 6104, ForestStone = 88;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -154,6 +156,24 @@ public class BattleJobTests : GameTest
 		LogInAsGuest();
 		WaitForLobby();
 		Assert.Equal(0, Main.st_UserData.m_JewelController.GetValue());
+	}
+
+	[Fact]
+	public void AMaterialsShortcutEntersTheFirstStageThatDropsIt()
+	{
+		EnterLobby("Hero9");
+		Host.Click(MakingRoom);
+		Press(NGUI_IDManager.FindInID<UIGrid>(2707).GetComponentsInChildren<MakingItemSlot>().First(s => s.m_pMIX.INDEX == 10), "ClickBtn");
+		ItemSlot material = NGUI_IDManager.FindInID<ItemSlot>(2720);
+		Assert.Equal(ForestStone, material.m_pMIT.INDEX);
+
+		int mark = Seen.Count;
+		Press(material, "ClickMITShortCut");
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(112), 0, Main.st_GameTableManager.Find_SST_Table(0).MAP_DESC)));
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(0, Main.st_Stage.m_CurSST.INDEX);
+		PlayToResult();
+		Assert.Equal(ForestStone, NGUI_IDManager.FindInID<ItemSlot>(2020).m_pMIT.INDEX);
 	}
 
 	[Fact]
