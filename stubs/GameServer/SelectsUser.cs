@@ -496,6 +496,12 @@ public sealed partial class GameServer
 		lock (m_Lock) { Hero h = m_Users[userId].Find(uid); h.Grade = grade; h.Exp = GradeMaxExp(grade); }
 	}
 
+	/// <summary>A test's own call in place of a long play: the user has cleared the normal stages up to that one (the game reads it at its next login).</summary>
+	public void ClearStages(string userId, int stage)
+	{
+		lock (m_Lock) m_Users[userId].ClearStep = stage;
+	}
+
 	bool IsMaxLevel(Hero h) { return LevelOf(h.Exp) >= h.Grade * 10; }
 	int LevelRow(int level, string column) { Row r = m_Tables.Find("LVT", level); return r == null ? 0 : r.Int(column, 0); }
 	/// <summary>The LVT row a resource hero of the grade is valued by (CharEnchantWindow, SellCharWindow): (grade - 1) * 10 + 1, row 5 for grade 1.</summary>

@@ -11,7 +11,7 @@ public class BattleJobTests : GameTest
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
 	const int DungeonShortcut = 6183;
-	const int MakingRoom = 6104, ForestStone = 88;
+	const int EliteBtn = 6195, StageListBtn = 2031, MakingRoom = 6104, ForestStone = 88;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -140,21 +140,40 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
-	public void AnEliteMapResetCostsAThousandRubies()
+	public void TheEliteDungeonOpensWhenEveryNormalStageIsClearedAndItsResetCostsAThousandRubies()
 	{
-		// The reset button shows in the elite dungeon only, which no code of the game enters; it is clicked as the start can.
 		EnterLobby("Hero5");
-		OpenDeck(0);
 		int mark = Seen.Count;
+		Host.Click(EliteBtn);
+		Assert.True(ToldSince(mark, "일반 던전을 올 클리어 하셔야 입장 가능합니다."));
+		Assert.False(Main.st_WorldMapWindow.m_isVisible);
+
+		// Clearing the 700 normal stages is a long play: the store holds them cleared, read at the next login.
+		Host.Server.ClearStages(Main.st_UserData.m_UserInfo.m_UserID, 699);
+		ComeBackAsGuest();
+		Host.Click(EliteBtn);
+		Assert.True(Main.st_WorldMapWindow.m_isVisible);
+		// The elite chapter is a new one: its first stage is open, the second not yet.
+		Host.Click(FirstRegion);
+		Host.Click(StageSlot + 1);
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(StageSlot);
+		Host.Click(StartBtn);
+		PlayToResult();
+		Assert.Equal("[Easy] Green Forest-1 정예", NGUI_IDManager.FindInID<UILabel>(2015).text);
+
+		// The reset button shows only in the elite boss's team window after ten plays, which no code of the game enters; it is
+		// clicked as the start can.
+		Host.Click(StageListBtn);
+		Host.Click(StageSlot);
+		mark = Seen.Count;
 		Host.Click(14529);
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
-		Assert.Equal(1, Main.st_GameTableManager.Find_WMT_Table(Main.st_DeckWindowManager.m_OpenedSST.m_iWmtDBID).m_iTodayResetCnt);
+		Assert.Equal(1, Main.st_GameTableManager.Find_WMT_Table(0).m_iTodayResetCnt);
 
 		// The game keeps its rubies until the next login.
-		Restart(false);
-		LogInAsGuest();
-		WaitForLobby();
+		ComeBackAsGuest();
 		Assert.Equal(0, Main.st_UserData.m_JewelController.GetValue());
 	}
 
