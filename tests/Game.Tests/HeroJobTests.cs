@@ -4,7 +4,7 @@ using Xunit;
 
 public class HeroJobTests : GameTest
 {
-	const int Portal = 6101, Inn = 6103, SpecialSummon = 6188;
+	const int Portal = 6101, Inn = 6103, MakingRoom = 6104, SpecialSummon = 6188;
 	const int InnGrid = 9806, InnClose = 9802, InnPartySlot = 9810, InnSellHero = 9826, InnExpand = 9829;
 	const int InnDeckMode = 9856, InnFirstDeck = 9870, DeckGrid = 9891;
 	const int EnchantGrid = 2906, EnchantPrice = 2933, EnchantGo = 2934;
@@ -227,6 +227,32 @@ public class HeroJobTests : GameTest
 		Assert.Equal(heroes, HeroCount);
 		Assert.True(Gold > gold);
 		Assert.Empty(Main.st_SellCharWindow.m_ResourceCharList);
+	}
+
+	[Fact]
+	public void ABlackFeatherMadeInTheMakingRoomGivesAHeroThreeHundredExpForThreeThousandGold()
+	{
+		const int feather = (int)WEB_SUMMONTYPE.BLACK_FEATHER;
+		EnterLobby("Feathered");
+		int leader = (int)Main.st_CharacterManager.m_CharInven[0].uniqueIndex;
+		int exp = (int)Hero(leader).exp;
+		Host.Click(MakingRoom);
+		Press(NGUI_IDManager.FindInID<UIGrid>(2707).GetComponentsInChildren<MakingItemSlot>().First(s => s.m_pMIX.MakeResourceIndex == feather), "ClickBtn");
+		Host.Click(2714);
+		Assert.Equal(1, Stones(feather));
+		Host.Click(2702);
+		long gold = Gold;
+
+		Host.Click(Inn);
+		Pick(InnGrid, leader);
+		int mark = Seen.Count;
+		Press(Card, "ClickEnchantBlackFeatherBtn");
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(316), 300, 1, 3000)));
+		Host.Click(ID.BTN_YES_NO_YES);
+
+		Assert.Equal(exp + 300, (int)Hero(leader).exp);
+		Assert.Equal(gold - 3000, Gold);
+		Assert.Equal(0, Stones(feather));
 	}
 
 	[Fact]
