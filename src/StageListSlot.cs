@@ -36,6 +36,7 @@ public class StageListSlot : MonoBehaviour
 		if (m_pSST == null || isLocked())
 			return;
 
+		Main.st_Stage.SetEliteDungeon(false);
 		Main.st_DeckWindowManager.OpenWindow(m_pSST, Main.st_Stage.GetNormalStageName(m_pSST), StageType.Normal, 0);
 	}
 }

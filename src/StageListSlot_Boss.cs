@@ -28,6 +28,8 @@ public class StageListSlot_Boss : MonoBehaviour
 		if (m_pSST == null)
 			return;
 
+		// The boss of an elite region: its own mode (ten plays a day, the reset, the drop card).
+		Main.st_Stage.SetEliteDungeon(true);
 		Main.st_DeckWindowManager.OpenWindow(m_pSST, Main.st_Stage.GetNormalStageName(m_pSST), StageType.Normal, 0);
 	}
 }

@@ -496,10 +496,19 @@ public sealed partial class GameServer
 		lock (m_Lock) { Hero h = m_Users[userId].Find(uid); h.Grade = grade; h.Exp = GradeMaxExp(grade); }
 	}
 
-	/// <summary>A test's own call in place of a long play: the user has cleared the normal stages up to that one (the game reads it at its next login).</summary>
-	public void ClearStages(string userId, int stage)
+	/// <summary>
+	/// A test's own call in place of a long play: the user has cleared the normal stages up to that one, the elite stages
+	/// up to eliteStage, and has played the elite boss of eliteStage's region bossPlays times (read at the next login).
+	/// </summary>
+	public void ClearStages(string userId, int stage, int eliteStage = -1, int bossPlays = 0)
 	{
-		lock (m_Lock) m_Users[userId].ClearStep = stage;
+		lock (m_Lock)
+		{
+			User u = m_Users[userId];
+			u.ClearStep = stage;
+			u.EliteStep = eliteStage;
+			if (bossPlays > 0) u.EliteEnter[eliteStage / 10] = bossPlays;
+		}
 	}
 
 	bool IsMaxLevel(Hero h) { return LevelOf(h.Exp) >= h.Grade * 10; }

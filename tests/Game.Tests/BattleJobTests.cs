@@ -11,7 +11,7 @@ public class BattleJobTests : GameTest
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
 	const int DungeonShortcut = 6183;
-	const int EliteBtn = 6195, StageListBtn = 2031, MakingRoom = 6104, ForestStone = 88;
+	const int EliteBtn = 6195, MakingRoom = 6104, ForestStone = 88;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -162,10 +162,15 @@ public class BattleJobTests : GameTest
 		PlayToResult();
 		Assert.Equal("[Easy] Green Forest-1 정예", NGUI_IDManager.FindInID<UILabel>(2015).text);
 
-		// The reset button shows only in the elite boss's team window after ten plays, which no code of the game enters; it is
-		// clicked as the start can.
-		Host.Click(StageListBtn);
-		Host.Click(StageSlot);
+		// Ten plays of the region's boss (stage 10, open once the elite stages before it are cleared) are a long play too.
+		Host.Server.ClearStages(Main.st_UserData.m_UserInfo.m_UserID, 699, 8, 10);
+		ComeBackAsGuest();
+		Host.Click(EliteBtn);
+		Host.Click(FirstRegion);
+		Press(NGUI_IDManager.FindInID<StageListSlot_Boss>(9306), "OnClick");
+		Assert.Equal("전투시작 (10/10)", NGUI_IDManager.FindInID<UILabel>(14531).text);
+		Assert.True(Shown(14529));   // the reset, in place of the start button
+		Assert.False(Shown(StartBtn));
 		mark = Seen.Count;
 		Host.Click(14529);
 		Host.Click(ID.BTN_YES_NO_YES);
