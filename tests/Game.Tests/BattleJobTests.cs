@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,7 @@ public class BattleJobTests : GameTest
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
 	const int DungeonShortcut = 6183;
+	const int EliteBtn = 6195, MakingRoom = 6104, ForestStone = 88;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -138,22 +140,64 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
-	public void AnEliteMapResetCostsAThousandRubies()
+	public void TheEliteDungeonOpensWhenEveryNormalStageIsClearedAndItsResetCostsAThousandRubies()
 	{
-		// The reset button shows in the elite dungeon only, which no code of the game enters; it is clicked as the start can.
 		EnterLobby("Hero5");
-		OpenDeck(0);
 		int mark = Seen.Count;
+		Host.Click(EliteBtn);
+		Assert.True(ToldSince(mark, "일반 던전을 올 클리어 하셔야 입장 가능합니다."));
+		Assert.False(Main.st_WorldMapWindow.m_isVisible);
+
+		// Clearing the 700 normal stages is a long play: the store holds them cleared, read at the next login.
+		Host.Server.ClearStages(Main.st_UserData.m_UserInfo.m_UserID, 699);
+		ComeBackAsGuest();
+		Host.Click(EliteBtn);
+		Assert.True(Main.st_WorldMapWindow.m_isVisible);
+		// The elite chapter is a new one: its first stage is open, the second not yet.
+		Host.Click(FirstRegion);
+		Host.Click(StageSlot + 1);
+		Assert.False(Main.st_DeckWindowManager.m_isVisible);
+		Host.Click(StageSlot);
+		Host.Click(StartBtn);
+		PlayToResult();
+		Assert.Equal("[Easy] Green Forest-1 정예", NGUI_IDManager.FindInID<UILabel>(2015).text);
+
+		// Ten plays of the region's boss (stage 10, open once the elite stages before it are cleared) are a long play too.
+		Host.Server.ClearStages(Main.st_UserData.m_UserInfo.m_UserID, 699, 8, 10);
+		ComeBackAsGuest();
+		Host.Click(EliteBtn);
+		Host.Click(FirstRegion);
+		Press(NGUI_IDManager.FindInID<StageListSlot_Boss>(9306), "OnClick");
+		Assert.Equal("전투시작 (10/10)", NGUI_IDManager.FindInID<UILabel>(14531).text);
+		Assert.True(Shown(14529));   // the reset, in place of the start button
+		Assert.False(Shown(StartBtn));
+		mark = Seen.Count;
 		Host.Click(14529);
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(189)));
-		Assert.Equal(1, Main.st_GameTableManager.Find_WMT_Table(Main.st_DeckWindowManager.m_OpenedSST.m_iWmtDBID).m_iTodayResetCnt);
+		Assert.Equal(1, Main.st_GameTableManager.Find_WMT_Table(0).m_iTodayResetCnt);
 
 		// The game keeps its rubies until the next login.
-		Restart(false);
-		LogInAsGuest();
-		WaitForLobby();
+		ComeBackAsGuest();
 		Assert.Equal(0, Main.st_UserData.m_JewelController.GetValue());
+	}
+
+	[Fact]
+	public void AMaterialsShortcutEntersTheFirstStageThatDropsIt()
+	{
+		EnterLobby("Hero9");
+		Host.Click(MakingRoom);
+		Press(NGUI_IDManager.FindInID<UIGrid>(2707).GetComponentsInChildren<MakingItemSlot>().First(s => s.m_pMIX.INDEX == 10), "ClickBtn");
+		ItemSlot material = NGUI_IDManager.FindInID<ItemSlot>(2720);
+		Assert.Equal(ForestStone, material.m_pMIT.INDEX);
+
+		int mark = Seen.Count;
+		Press(material, "ClickMITShortCut");
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(112), 0, Main.st_GameTableManager.Find_SST_Table(0).MAP_DESC)));
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(0, Main.st_Stage.m_CurSST.INDEX);
+		PlayToResult();
+		Assert.Equal(ForestStone, NGUI_IDManager.FindInID<ItemSlot>(2020).m_pMIT.INDEX);
 	}
 
 	[Fact]
