@@ -15,6 +15,9 @@ public sealed class GameHost : IDisposable
 	readonly Action<string> m_Print;
 	// What changed on screen since the last print, in order: each label once, with its latest text.
 	readonly List<UILabel> m_Changed = new List<UILabel>();
+	// RewardTextManager's label: the short lines shown over the screen.
+	const int RewardTextId = 16500;
+	UILabel m_RewardText;
 	GameServer m_Server;
 	bool m_MessageShown;
 
@@ -79,6 +82,7 @@ public sealed class GameHost : IDisposable
 		UILabel.onTextChanged = OnLabelChanged;
 		ShareBunch.onShare = delegate(string text) { m_Print("share: " + text); };
 		mainObject.SetActive(true);
+		m_RewardText = NGUI_IDManager.FindInID<UILabel>(RewardTextId);
 		// Inspector values of the scene: each card of the card game turns itself over (its m_Root is its own object, the
 		// one CardGameCard.Reset turns back), not a prefab.
 		for (int i = 0; i < 3; ++i)
@@ -182,7 +186,8 @@ public sealed class GameHost : IDisposable
 	/// What a button with no widget id does in Unity (a prefab's row, card, plot, socket, seat or icon, or a
 	/// button of the scene that opened a window): sends the method, with its one argument where it takes one, to
 	/// the first scripts that have it on the object named, or below it. The object: a widget id N, the i-th
-	/// shown row "N/i" of the list with widget id N, or a window's type name (the scene's instance).
+	/// shown row "N/i" of the list with widget id N, or a window's type name (the scene's instance). Where the
+	/// method takes an object of the game (a hero, a weapon), the argument names an object too (see Argument).
 	/// </summary>
 	public void Press(string where, string method, string argument)
 	{
@@ -195,13 +200,16 @@ public sealed class GameHost : IDisposable
 			GameObject go = queue.Dequeue();
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
-				MethodInfo found = Method(script.GetType(), method);
+				MethodInfo found = Method(script.GetType(), method, argument != null);
 				if (found == null)
 					continue;
 				ParameterInfo[] parameters = found.GetParameters();
-				object value = argument == null || parameters.Length == 0 ? null
-					: parameters[0].ParameterType.IsEnum ? Enum.Parse(parameters[0].ParameterType, argument, true)
-					: Convert.ChangeType(argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+				object value = null;
+				if (parameters.Length > 0 && !Argument(parameters[0].ParameterType, argument, out value))
+				{
+					m_Print("press: " + method + " takes " + parameters[0].ParameterType.Name + (argument != null ? "; " + argument + " gives none" : ""));
+					return;
+				}
 				go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 				Settle();
 				return;
@@ -213,13 +221,46 @@ public sealed class GameHost : IDisposable
 		m_Print("press: " + (target == null ? "nothing is at " + where : where + " has no " + method));
 	}
 
-	static MethodInfo Method(Type type, string name)
+	/// <summary>
+	/// The typed argument as the method's parameter. For a class of the game it names a place (as for press), and the
+	/// value is the first field of that type on the scripts there: what the scene's button passed. False if none.
+	/// </summary>
+	bool Argument(Type type, string argument, out object value)
 	{
+		value = null;
+		if (type.IsClass && type.Assembly == typeof(Main).Assembly)
+		{
+			if (argument == null)
+				return false;
+			GameObject at = Find(argument, false);
+			foreach (MonoBehaviour script in at != null ? at.GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
+				foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (type.IsAssignableFrom(field.FieldType))
+						return (value = field.GetValue(script)) != null;
+			return false;
+		}
+		if (argument == null)
+			return true;
+		try
+		{
+			value = type.IsEnum ? Enum.Parse(type, argument, true) : Convert.ChangeType(argument, type, System.Globalization.CultureInfo.InvariantCulture);
+			return true;
+		}
+		catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+		{
+			return false;
+		}
+	}
+
+	/// <summary>The script's method of that name with at most one parameter; of two, the one that takes an argument as given (SendMessage's choice).</summary>
+	static MethodInfo Method(Type type, string name, bool withArgument)
+	{
+		MethodInfo found = null;
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				if (m.Name == name && m.GetParameters().Length <= 1)
-					return m;
-		return null;
+				if (m.Name == name && m.GetParameters().Length <= 1 && (found == null || found.GetParameters().Length == 1 != withArgument))
+					found = m;
+		return found;
 	}
 
 	static GameObject Widget(int id)
@@ -412,6 +453,13 @@ public sealed class GameHost : IDisposable
 
 	void OnLabelChanged(UILabel label)
 	{
+		// The reward text may come and fade within one command: it is printed as it changes.
+		if (label == m_RewardText)
+		{
+			Show();
+			m_Print("label " + RewardTextId + ": " + label.text);
+			return;
+		}
 		if (!m_Changed.Contains(label))
 			m_Changed.Add(label);
 	}

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal bool m_placeholder;	// stands for a scene object or prefab we have no data for
 		internal bool m_hostMade;	// made by the host (Player.CreatePlaceholder)
 		internal bool m_asset;		// a prefab from Resources.Load: not in the scene
+		internal bool m_instance;	// made by Instantiate: a prefab's instance in the scene
 		Transform m_transform;
 
 		public int layer;

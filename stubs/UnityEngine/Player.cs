@@ -337,33 +337,36 @@ namespace UnityEngine.StandIn
 					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
 				}
 				// Except on the host's own root objects, a GameObject or game script field stands for a prefab: an asset, not in the scene.
+				// On a prefab's instance a game script field is a part of the prefab: its child, which wakes with it.
 				bool prefab = c.m_rank > 0 || c.transform.m_parent != null;
+				bool part = false;
+				for (Transform t = c.transform; t != null && !part; t = t.m_parent) part = t.m_gameObject.m_instance;
 				foreach (FieldInfo f in fields)
 				{
 					if (!IsRef(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) continue;
 					if (!f.FieldType.IsArray)
 					{
-						if (f.GetValue(c) == null) f.SetValue(c, Make(c, f.FieldType, f.Name, prefab, made, queue));
+						if (f.GetValue(c) == null) f.SetValue(c, Make(c, f.FieldType, f.Name, prefab, part, made, queue));
 						continue;
 					}
 					// An array sized in the code gets its empty slots filled, as the Inspector would have them.
 					Array items = (Array)f.GetValue(c);
 					for (int i = 0; items != null && i < items.Length; ++i)
-						if (items.GetValue(i) == null) items.SetValue(Make(c, f.FieldType.GetElementType(), f.Name + i, prefab, made, queue), i);
+						if (items.GetValue(i) == null) items.SetValue(Make(c, f.FieldType.GetElementType(), f.Name + i, prefab, part, made, queue), i);
 				}
 			}
 		}
 
 		static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-		static Object Make(Component c, Type ft, string name, bool prefab, List<Component> made, Queue<Component> queue)
+		static Object Make(Component c, Type ft, string name, bool prefab, bool part, List<Component> made, Queue<Component> queue)
 		{
 			if (ft == typeof(GameObject)) return prefab ? new GameObject(name, true) { m_placeholder = true } : Child(c, name);
 			Object value = SceneInstance(ft);
 			if (value != null) return value;
 			if (ft == typeof(Transform)) return Child(c, name).transform;
 			if (!CanAdd(ft) || OnChain(c, ft)) return null;
-			GameObject holder = prefab && ft.Assembly.GetName().Name == "Assembly-CSharp"
+			GameObject holder = prefab && !part && ft.Assembly.GetName().Name == "Assembly-CSharp"
 				? new GameObject(name, true) { m_placeholder = true } : Child(c, name);
 			Component n = Create(holder, ft, c.m_rank >= 0 ? c.m_rank + 1 : -1, c);
 			made.Add(n);
@@ -485,7 +488,7 @@ namespace UnityEngine.StandIn
 
 		static GameObject CopyObject(GameObject src, GameObject parent, Dictionary<object, object> map, List<Component> sources)
 		{
-			GameObject go = new GameObject(src.name) { m_activeSelf = src.m_activeSelf, layer = src.layer, tag = src.tag, m_placeholder = src.m_placeholder };
+			GameObject go = new GameObject(src.name) { m_activeSelf = src.m_activeSelf, layer = src.layer, tag = src.tag, m_placeholder = src.m_placeholder, m_instance = true };
 			if (parent != null) go.transform.SetParentRaw(parent.transform);
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;

@@ -72,6 +72,24 @@ public class BattleJobTests : GameTest
 	}
 
 	[Fact]
+	public void WithSoundEffectsOffAStageStillClears()
+	{
+		// The option window's second line turns the sound effects off; each hit plays the hero's effect pack.
+		EnterLobby("Hero9");
+		Host.Click(6105);
+		OptionLine soundFx = NGUI_IDManager.FindInID<OptionLine>(5311);
+		Press(soundFx.m_OnOffToggle, "OnClick");
+		Press(soundFx, "ClickCheck");
+		Host.Click(5301);
+		Assert.False(Main.st_OptionWindow.GetOptionOnOffState(OptionTypeIndex.SoundFx));
+
+		OpenDeck(0);
+		Host.Click(StartBtn);
+		PlayToResult();
+		Assert.True(Shown(ClearContent));
+	}
+
+	[Fact]
 	public void AHeroTakenOutOfTheTeamIsPutBackFromItsRowByItsPlace()
 	{
 		EnterLobby("Hero3");

@@ -325,35 +325,44 @@ public class DungeonJobTests : GameTest
 		Assert.Equal(1, Main.st_GameTableManager.Find_SWT_Table(0).count);
 		Host.Click(17481);
 
-		// The hero card offers the weapon from level 100. The notices stay up for the rest of the test.
+		// The hero card offers the weapon from level 100.
 		RaiseToLevelHundred(Main.st_CharacterManager.m_CharInven.Single());
-		Main.st_RewardTextManager.m_ShowTime = 600f;
 		Press(Main.st_INNWindowManager.m_CharCardInfoSlot, "ClickSetSpecialWeaponBtn");
 		return NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>().Single(s => s.isUse);
 	}
 
 	[Fact]
-	public void AWonRaidDropsASpecialWeaponThatEnchantsUpToItsLastLevel()
+	public void AWonRaidDropsASpecialWeaponThatEnchantsUpToItsLastLevelAndComesOffOnlyForRubies()
 	{
 		// Loaded dice: the blade drops and an enchant succeeds.
 		EnterLobby("Smith");
 		Host.Server.Random = new LowestRolls();
 		Press(WinTheBladeInARaid(), "OnClick");
 		CharInvenData squire = Main.st_CharacterManager.m_CharInven.Single();
+		int mark = Seen.Count;
 		Host.Click(ID.BTN_YES_NO_YES);
 		Assert.Equal(0, (int)squire.iEnchant);
-		string notice = string.Format(ErrorList.GetErrorText(256), "Blade");
-		Assert.Equal(notice, Label(16500));
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(256), "Blade")));
 
-		// No code of the game opens the enchant window. The blade's +1 is its last level: a second enchant is refused.
-		Main.st_EnchantWeaponWindow.OpenWindow(squire);
+		// The scene's button opens the enchant window with the hero of the weapon window. The blade's +1 is its last
+		// level: a second enchant is refused.
+		Press(Main.st_EnchantWeaponWindow, "OpenWindow", Main.st_SpecialWeaponSettingWindow);
 		Host.Click(12915);
 		Assert.Equal(1, (int)squire.iEnchant);
 		Assert.Equal(10, Main.st_UserData.m_EnchantStoneController.GetValue());
 		Host.Click(12915);
 		Assert.Equal(1, (int)squire.iEnchant);
 		Assert.Equal(10, Main.st_UserData.m_EnchantStoneController.GetValue());
-		Assert.Equal(notice, Label(16500));
+
+		// Taking the weapon off costs 1,500 rubies: with the 1,050 of a new commander and the raid, it stays on.
+		Assert.Equal(1050, Rubies);
+		mark = Seen.Count;
+		Press(NGUI_IDManager.FindInID<WeaponExplainSlot>((int)NGUI_IDManager.enUIID.SpecialSetting_Before_WeaponSlot), "OnClick");
+		Assert.True(ToldSince(mark, "message: +1 Hero Blade"));
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(123)));
+		Assert.Equal(1, (int)squire.iEnchant);
+		Assert.Equal(1050, Rubies);
 	}
 
 	[Fact]
@@ -374,17 +383,18 @@ public class DungeonJobTests : GameTest
 		Host.Click(6114);
 		Host.Click(3207);
 		Host.Click(3204);
-		WinTheBladeInARaid();
+		WeaponExplainSlot blade = WinTheBladeInARaid();
 		long gold = Gold;
 		Assert.True(gold > 100000000);
 
-		// No code of the game opens the dismantle window: the stored blade is given to it as its list would.
-		Main.st_ExtractWeaponWindow.OpenWindow(Main.st_GameTableManager.Find_SWT_Table(0));
+		// The scene's button opens the dismantle window with the weapon of the list's row.
+		Press(Main.st_ExtractWeaponWindow, "OpenWindow", blade);
 		Assert.Equal("100,000,000", Label(15144));
+		int mark = Seen.Count;
 		Host.Click(15146);
 		Assert.Equal(gold - 100000000, Gold);
 		Assert.Equal(21, Main.st_UserData.m_EnchantStoneController.GetValue());
-		Assert.Contains("강화석 1개", Label(16500));
+		Assert.True(ToldSince(mark, "강화석 1개"));
 		Assert.Equal(0, Main.st_GameTableManager.Find_SWT_Table(0).count);
 		Assert.False(Main.st_ExtractWeaponWindow.m_IsVisible);
 		Assert.DoesNotContain(NGUI_IDManager.FindInID<UIGrid>((int)NGUI_IDManager.enUIID.SpecialSetting_Grid).GetComponentsInChildren<WeaponExplainSlot>(), s => s.isUse);

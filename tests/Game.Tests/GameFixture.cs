@@ -132,14 +132,15 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>
 	/// What a prefab's own button sends (list rows, cards, plots), or a scene's button that opened a window:
-	/// the start's press command on the object, named as the player names it (widget id, row, window type).
+	/// the start's press command on the object, named as the player names it (widget id, row, window type);
+	/// with the object whose value the scene's button passed along, named the same way.
 	/// </summary>
-	protected void Press(Component target, string message)
+	protected void Press(Component target, string message, Component argument = null)
 	{
 		string where = Host.Where(target.gameObject);
 		Assert.NotNull(where);
 		int mark = Seen.Count;
-		Host.Command("press " + where + " " + message);
+		Host.Command("press " + where + " " + message + (argument != null ? " " + Host.Where(argument.gameObject) : ""));
 		Assert.False(ToldSince(mark, "press: "), string.Join("\n", Seen.Skip(mark)));
 	}
 
