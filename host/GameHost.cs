@@ -86,6 +86,9 @@ public sealed class GameHost : IDisposable
 			CardGameCard card = NGUI_IDManager.FindInID<CardGameCard>(10310 + i);
 			card.m_Root = card.gameObject;
 		}
+		// Inspector values of the scene: the daily login reward's day stamps start hidden (DayRewardSlot only shows them).
+		for (int i = 0; i < 10; ++i)
+			NGUI_IDManager.FindInID<DayRewardSlot>(4110 + i).m_GetImageSprite.gameObject.SetActive(false);
 		Settle();
 	}
 

@@ -109,6 +109,7 @@ public class CharInvenData
     public ObscuredInt masterIdx { get { return charIndex; } set { charIndex = value; } }
     public ObscuredInt inven_id { get { return charIndex; } set { charIndex = value; } }
     public ObscuredInt m_Index { get { return charIndex; } set { charIndex = value; } }
+    public ObscuredInt m_SN { get { return charIndex; } set { charIndex = value; } }
 
     public ObscuredInt Exp { get { return exp; } set { exp = value; } }
     public ObscuredInt m_Exp { get { return exp; } set { exp = value; } }
@@ -145,7 +146,6 @@ public class CharInvenData
     public ObscuredInt m_nCharLevel { get { return grade; } set { grade = value; } }
     public ObscuredInt nLevel { get { return grade; } set { grade = value; } }
     public ObscuredInt ProtoNo { get { return grade; } set { grade = value; } }
-    public ObscuredInt m_SN { get { return grade; } set { grade = value; } }
 
     public ObscuredInt lv { get { return level; } set { level = value; } }
     public ObscuredInt CharLevel { get { return level; } set { level = value; } }

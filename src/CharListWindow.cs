@@ -146,6 +146,7 @@ public class CharListWindow : MonoBehaviour
 				pData.m_Index = cd.m_Index;
 				pData.m_Unique = 0;
 				pData.m_SN = cd.m_SN;
+				pData.m_iGrade = cd.m_iGrade;
 				pData.m_CurNumber = -1;
 				pData.m_pCharTable = cd;
 

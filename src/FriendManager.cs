@@ -293,8 +293,10 @@ public class FriendManager : MonoBehaviour
 		switch (code)
 		{
 		case "0":
-		case "2":
 			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, string.Empty);
+			break;
+		case "2":
+			Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(113));
 			break;
 		case "1":
 			{

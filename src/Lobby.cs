@@ -196,7 +196,7 @@ public class Lobby : MonoBehaviour
 					}
 					else if (Main.st_UserData.m_SelectedGoblinIdx != -1)
 					{
-						Main.st_CharCard.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
+						Main.st_DayRawardWindow.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
 						// Reset to -1 so the pending window opens only once.
 						Main.st_UserData.m_SelectedGoblinIdx = -1;
 					}

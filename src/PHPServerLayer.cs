@@ -226,15 +226,16 @@ public class PHPServerLayer : MonoBehaviour
 	/// Login answer, code 1, record 0: user id, nickname (empty for a new user), clan index
 	/// (-1 none), clan name, language index, maintenance flag, version, gold, jewel, medal,
 	/// krypton, raid ticket, password chest, enchant stone, stage start count, clear step, elite
-	/// clear step, user index, bought hero slots, master card, pet exp, selected pet, server time,
+	/// clear step, user index, bought hero slots, representative hero (its table index), pet exp, selected pet, server time,
 	/// summon grade (-1 none), summon start time, then the state strings UserData.InitServerData
 	/// hands on: achievements, achievement rewards, hero album, selected heroes, summon stones,
 	/// materials, artifacts, runes, special weapons, elite entries, elite resets, hero cards,
-	/// pets, the recommend code; then the leader hero's unique index and hero index, user level and
+	/// pets, the recommend code; then the leader hero's unique index, user level and
 	/// exp, the day dungeon's weekday (0..6), the battle rating, the material drop percent of each
 	/// grade (MaterialItemManager, comma list), the material inventory level, and the seconds mined since the
 	/// last krypton and ticket collections (the mining managers count on from them), the auto play settings (AutoWindow's
-	/// state string, empty before the first save), the ruby gift box toggle (1 on). Record 1: the maintenance text
+	/// state string, empty before the first save), the ruby gift box toggle (1 on), the day of the daily login run on the
+	/// day's first login (1 to the last DRT day; 0 on a later login), which the lobby shows once. Record 1: the maintenance text
 	/// per language.
 	/// </summary>
 	public string RES_login(string code, string value)
@@ -287,7 +288,6 @@ public class PHPServerLayer : MonoBehaviour
 		user.mPetString = r[c++];
 		user.m_UserInfo.m_sRecommendCode = r[c++];
 		user.m_UserInfo.SelectedCharInven_UID = int.Parse(r[c++]);
-		user.m_UserInfo.recentlyLeaderCharID = int.Parse(r[c++]);
 		user.m_UserInfo.m_iUserLevel = int.Parse(r[c++]);
 		user.m_UserInfo.m_ExpCurCnt = long.Parse(r[c++]);
 		user.curWeekIndex = int.Parse(r[c++]);
@@ -302,6 +302,9 @@ public class PHPServerLayer : MonoBehaviour
 		string autoState = r[c++];
 		Main.st_AutoWindow.LoadServerSetting(autoState.Length > 0 ? autoState : Main.st_AutoWindow.GetCurStateString());
 		Main.st_LobbyWindowManager.m_GiftGaugeOnOffToggle.value = r[c++] == "1";
+		int loginDay = int.Parse(r[c++]);
+		if (loginDay > 0)
+			user.m_SelectedGoblinIdx = loginDay;
 		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;

@@ -6,16 +6,17 @@ using UnityEngine;
 public class PasswardChestPlayingbtn : MonoBehaviour
 {
 	/// <summary>
-	/// The digit's place in the password, and the number it shows.
+	/// The number it shows.
 	/// </summary>
-	public int m_Index;
 	public int m_CurNum = 0;
 
 	public UILabel m_NumLabel;
 
-	public void SetLastState(int index, int num)
+	/// <summary>
+	/// A digit the player tried and its hint mark: the button keeps the digit.
+	/// </summary>
+	public void SetLastState(int num, int mark)
 	{
-		m_Index = index;
 		m_CurNum = num;
 		m_NumLabel.text = m_CurNum.ToString();
 	}

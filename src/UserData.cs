@@ -110,7 +110,8 @@ public class UserInfo
     public int                       lastClearStepNum;
     public int                       tempClearStepNum;
     /// <summary>
-    /// The leader hero: its table id and its inventory unique id.
+    /// The representative hero's table id (the lobby portrait, the ranking row; setmasterchar sets it) and the
+    /// line-up leader's inventory unique id.
     /// </summary>
     public int                       recentlyLeaderCharID;
     public int                       SelectedCharInven_UID;
@@ -119,7 +120,6 @@ public class UserInfo
     public int                       m_AccessoryItemID;
     public string                    m_GuildUnion;
     public int                       DayDungeonCount;
-    public int                       m_nMasterCardIndex;
     public float                     m_LimitWeight;
     public int                       m_UserSlot;
     /// <summary>
@@ -205,6 +205,7 @@ public class UserInfo
     public int m_MaxClearStage { get { return userChapter; } set { userChapter = value; } }
     public int SelectStage { get { return userChapter; } set { userChapter = value; } }
     public int Selected_CHT_ID { get { return recentlyLeaderCharID; } set { recentlyLeaderCharID = value; } }
+    public int m_nMasterCardIndex { get { return recentlyLeaderCharID; } set { recentlyLeaderCharID = value; } }
     public int m_PlayerWinCnt { get { return m_iTotalPvPWin; } set { m_iTotalPvPWin = value; } }
     public int m_PlayerLoseCnt { get { return m_iTotalPvP - m_iTotalPvPWin; } set { m_iTotalPvP = m_iTotalPvPWin + value; } }
     public long CastleHP { get { return m_iHP; } set { m_iHP = value; } }
@@ -407,6 +408,7 @@ public class UserData : MonoBehaviour
     public float                      m_InGameDefaultSkillBuffTime = 20.0f;
     public float                      m_InGameSkillBuffTime = 1.0f;
 
+    // The day of the daily login run that the lobby is still to show (DayRawardWindow; the login sets it), -1 none.
     public int                        m_SelectedGoblinIdx = -1;
     
     public int                        m_SelectedMonterIdx = -1;

@@ -32,6 +32,7 @@ public sealed partial class GameServer
 			Stone = new Dictionary<int, int>(), Made = new Dictionary<int, int>(), AchvReward = new Dictionary<int, int>(),
 			CardPoint = new Dictionary<int, int>(), PetLevel = new Dictionary<int, int>(), EliteEnter = new Dictionary<int, int>(), EliteReset = new Dictionary<int, int>();
 		public long LastSeen = Now();
+		public long LoginDay = -1; public int LoginRun;   // the clock's day of the last login, the day of the daily login run
 		public Hero Find(int uid) { return Heroes.FirstOrDefault(h => h.Uid == uid); }
 		/// <summary>The heroes of the line-up (SelectedChars), in their order.</summary>
 		public List<Hero> Selected() { return SelectedChars.Split(',').Select(x => int.TryParse(x, out int v) ? Find(v) : null).Where(h => h != null).ToList(); }
@@ -93,6 +94,7 @@ public sealed partial class GameServer
 				u.Costume = m_Tables.Keys("MIX").DefaultIfEmpty(0).First();
 				Hero first = AddHero(u, HeroPool()[0], 1);
 				u.SelectedChars = first.Uid + ",-1,-1,-1";
+				u.MasterCard = first.Char;   // the representative hero (lobby portrait, ranking row) until setmasterchar
 				u.Decks[0] = u.SelectedChars;
 				u.Stone[0] = 1;
 				GiveStarterMaterials(u);
@@ -100,6 +102,17 @@ public sealed partial class GameServer
 			}
 			u.Server = q.I("ServerIndex");
 			q.U = u;
+			// A day's first login (by the clock PassTime moves) is the next day of the daily login run, 1 to the last DRT day and
+			// again from 1, and adds that DRT row's reward (STAGE 0 gold, 1 rubies) to what the login sends; a later login sends 0.
+			int runDay = 0;
+			if (u.LoginDay != Clock() / 86400)
+			{
+				u.LoginDay = Clock() / 86400;
+				runDay = u.LoginRun = u.LoginRun % Math.Max(1, m_Tables.Keys("DRT").DefaultIfEmpty(0).Max()) + 1;
+				Row reward = m_Tables.Find("DRT", runDay);
+				if (reward != null && reward.Int("STAGE") == 1) u.Jewel += reward.Int("REWARD", 0);
+				else if (reward != null) u.Gold += reward.Int("REWARD", 0);
+			}
 			Hero leader = Leader(u);
 			string user = Rec(u.Id, u.Nick, u.ClanIdx, ClanName(u), u.Lang, m_Maintenance.Length > 0 ? 1 : 0, m_Version, u.Gold, u.Jewel, u.Medal, u.Krypton, u.Ticket, u.PwChest, u.EStone,
 				u.StartCnt, u.ClearStep, u.EliteStep, u.Index, u.Slots, u.MasterCard, u.PetExp, u.Pet, Now(), u.SummonGrade, u.SummonTime,
@@ -107,9 +120,9 @@ public sealed partial class GameServer
 				PerRow("MIT", i => u.Count(u.Mat, i)), PerRow("MIX", i => u.Count(u.Made, i)), PerRow("RNT", i => u.Count(u.Rune, i)),
 				PerRow("SWT", i => u.Count(u.Weapon, i)), PerRow("WMT", i => u.Count(u.EliteEnter, i)), PerRow("WMT", i => u.Count(u.EliteReset, i)),
 				PerRow("CHT", i => u.Count(u.CardPoint, i)), PetString(u), u.Recommend,
-				leader == null ? -1 : leader.Uid, leader == null ? -1 : leader.Char, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
+				leader == null ? -1 : leader.Uid, 1 + u.ClearStep / 10, leader == null ? 0 : leader.Exp,
 				(int)DateTime.UtcNow.DayOfWeek, u.BattleRating,
-				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket), u.AutoState, u.GiftToggle);
+				Csv(GradeDropPercents), MaterialInvenLevel, MiningSeconds(X(u).MinedKrypton), MiningSeconds(X(u).MinedTicket), u.AutoState, u.GiftToggle, runDay);
 			// The maintenance text in each of the game's three languages.
 			return "1\n" + user + Rec(Clean(m_Maintenance), Clean(m_Maintenance), Clean(m_Maintenance));
 		});

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The special stages entered from the lobby: the day dungeon, the infinity dungeon, the test tower, the raid
-/// (defense town) and the log bridge. A new commander has one level-1 hero, 1,000 rubies, 3,000,000 gold and
+/// (defense town) and the log bridge. A new commander has one level-1 hero, 1,000 rubies, 3,001,000 gold and
 /// 10 raid tickets; the day and infinity dungeons take 100 tickets a run, so the tests buy tickets first.
 /// </summary>
 public class DungeonJobTests : GameTest

@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The farm, runes, materials and making, tickets and mining, the password chest and the shop, played from the
-/// lobby. A new commander starts with 3,000,000 gold, 1,000 rubies, 3 carrot seeds, 10 forest stones, 30 rune
-/// fragments, 10 raid tickets and 3 password chest keys.
+/// lobby. A new commander starts with 3,001,000 gold (1,000 of them the first day's login reward), 1,000 rubies,
+/// 3 carrot seeds, 10 forest stones, 30 rune fragments, 10 raid tickets and 3 password chest keys.
 /// </summary>
 public class EconomyJobTests : GameTest
 {
@@ -104,14 +104,14 @@ public class EconomyJobTests : GameTest
 		UISlider count = NGUI_IDManager.FindInID<UISlider>((int)NGUI_UIIDType.RuneMakeMakeCntSlider);
 
 		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
-		Assert.Equal(2000000, Gold);
+		Assert.Equal(2001000, Gold);
 		Assert.Equal(20, Held(RuneFragment));
 		Assert.Equal(1, RunesHeld);
 
 		SlideTo(count, 2);
 		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>((int)NGUI_UIIDType.RuneMakeMakeCntLabel).text);
 		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
-		Assert.Equal(0, Gold);
+		Assert.Equal(1000, Gold);
 		Assert.Equal(0, Held(RuneFragment));
 		Assert.Equal(3, RunesHeld);
 		Assert.True(Main.st_RuneResultWindow.isClickShow);
@@ -137,7 +137,7 @@ public class EconomyJobTests : GameTest
 
 		Press(Slot<RuneExplainSlot>((int)NGUI_UIIDType.RuneMakeSlotGrid, s => s.m_pRuneTable != null), "OnClick");
 		Host.Click((int)UIID.ExtractRuneWindow.EXCUTE_BTN);
-		Assert.Equal(2000000, Gold);
+		Assert.Equal(2001000, Gold);
 		Assert.Equal(31, Held(RuneFragment));
 		Assert.Equal(0, RunesHeld);
 
@@ -146,7 +146,7 @@ public class EconomyJobTests : GameTest
 		int mark = Seen.Count;
 		Host.Click((int)NGUI_UIIDType.RuneMakeButton);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(125)));
-		Assert.Equal(2000000, Gold);
+		Assert.Equal(2001000, Gold);
 		Assert.Equal(31, Held(RuneFragment));
 		Assert.Equal(0, RunesHeld);
 	}
@@ -191,7 +191,7 @@ public class EconomyJobTests : GameTest
 
 		Press(NGUI_IDManager.FindInID<RuneExplainSlot>(10633), "OnClick");
 		Host.Click(ID.BTN_YES_NO_YES);
-		Assert.Equal(2800000, Gold);
+		Assert.Equal(2801000, Gold);
 		Assert.Equal(new[] { -1, -1, -1, -2, -2 }, hero.m_RuneInfo.Select(r => (int)r).ToArray());
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(258)));
 	}
@@ -208,7 +208,7 @@ public class EconomyJobTests : GameTest
 		Assert.Equal("10,000", NGUI_IDManager.FindInID<UILabel>(3507).text);
 		Host.Click(3508);
 		Assert.Equal(0, Held(ForestStone));
-		Assert.Equal(2990000, Gold);
+		Assert.Equal(2991000, Gold);
 		Assert.Equal(1010, Rubies);
 		Assert.True(Main.st_RefiningResultWindow.m_isVisible);
 		// Ten forest stones (grade 1) are worth one star stone (grade 5), the next grade of their kind.
@@ -220,7 +220,7 @@ public class EconomyJobTests : GameTest
 		Assert.Equal("60", NGUI_IDManager.FindInID<UILabel>(3607).text);
 		Host.Click(3608);
 		Assert.Equal(0, Held(CarrotSeed));
-		Assert.Equal(2990060, Gold);
+		Assert.Equal(2991060, Gold);
 		Assert.False(Main.st_SellMaterialWindow.m_bActivWindow);
 		Assert.Equal("31 / 300", NGUI_IDManager.FindInID<UILabel>(3308).text);
 	}
@@ -233,7 +233,7 @@ public class EconomyJobTests : GameTest
 		Press(NGUI_IDManager.FindInID<SummonStoneSlot>((int)UI_OBJ_LIST.SUMMON_STONE_SLOT), "ClickSellBtn");
 		Assert.Equal("5", NGUI_IDManager.FindInID<UILabel>(1707).text);
 		Host.Click(1708);
-		Assert.Equal(3000005, Gold);
+		Assert.Equal(3001005, Gold);
 		Assert.Equal(0, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
 	}
 
@@ -250,14 +250,14 @@ public class EconomyJobTests : GameTest
 		Assert.Equal("2", NGUI_IDManager.FindInID<UILabel>(2712).text);
 		Host.Click(2714);
 		Assert.Equal(0, Held(ForestStone));
-		Assert.Equal(2980000, Gold);
+		Assert.Equal(2981000, Gold);
 		Assert.Equal(stones + 2, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
 		Assert.False(Main.st_MakingWindow.m_MakingPopUpWindow.m_isVisible);
 
 		Press(recipe, "ClickBtn");
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(2714).isEnabled);
 		Host.Click(2714);
-		Assert.Equal(2980000, Gold);
+		Assert.Equal(2981000, Gold);
 		Assert.Equal(stones + 2, Main.st_GameTableManager.Find_SUT_Table(0).CurHaveCnt);
 	}
 
@@ -284,7 +284,7 @@ public class EconomyJobTests : GameTest
 		SlideTo(count, 2);
 		int mark = Seen.Count;
 		Host.Click(6608);
-		Assert.Equal(2990000, Gold);
+		Assert.Equal(2991000, Gold);
 		Assert.Equal(tickets + 2, Main.st_UserData.m_RaidTicketController.GetValue());
 		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(197), 2)));
 
@@ -312,6 +312,8 @@ public class EconomyJobTests : GameTest
 		Assert.Equal("0", NGUI_IDManager.FindInID<UILabel>(4601).text);
 	}
 
+	static string Digits() { return string.Concat(Enumerable.Range(4304, 4).Select(id => NGUI_IDManager.FindInID<PasswardChestPlayingbtn>(id).m_NumLabel.text)); }
+
 	[Fact]
 	public void APasswordChestTakesAKeyAndCountsDownItsTries()
 	{
@@ -328,9 +330,12 @@ public class EconomyJobTests : GameTest
 
 			Host.Click(4312);
 			Assert.Equal(1, play.m_LeftTryCnt);
+			// The digits start at 0123 and keep each guess: the first one turned on gives the second guess.
+			Assert.Equal("0123", Digits());
 			int mark = Seen.Count;
 			Press(NGUI_IDManager.FindInID<PasswardChestPlayingbtn>(4304), "OnClick");
 			Host.Click(4312);
+			Assert.Equal("1123", Digits());
 			Assert.Equal(0, play.m_LeftTryCnt);
 			Assert.True(ToldSince(mark, ErrorList.GetErrorText(190)));
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(4312).isEnabled);

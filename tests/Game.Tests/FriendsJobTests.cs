@@ -140,13 +140,16 @@ public class FriendsJobTests : GameTest
 		Host.Click(SearchBtn);
 		Assert.Empty(Names(SearchGrid));
 
-		// Asking Carol twice: her requests hold Bob once.
+		// Asking Carol twice: the second ask is refused with the game's text, and her requests hold Bob once.
+		int mark = 0;
 		for (int i = 0; i < 2; ++i)
 		{
+			mark = Seen.Count;
 			Host.Type(SearchInput, "carol");
 			Host.Click(SearchBtn);
 			ClickRow(SearchGrid, "Carol", "ClickRequestFriendBtn");
 		}
+		Assert.True(ToldSince(mark, ErrorList.GetErrorText(113)));
 
 		ComeBack();
 		Host.Click(FriendsBtn);

@@ -34,6 +34,14 @@ public abstract class GameTest : IDisposable
 		public override double NextDouble() { return 0.0; }
 	}
 
+	/// <summary>Dice that always roll their highest: a summon gives the table's last hero of the grade it rolls.</summary>
+	protected class HighestRolls : System.Random
+	{
+		public override int Next(int minValue, int maxValue) { return System.Math.Max(minValue, maxValue - 1); }
+		public override int Next(int maxValue) { return System.Math.Max(0, maxValue - 1); }
+		public override double NextDouble() { return 0.999; }
+	}
+
 	/// <summary>Logs in as a guest on server 1: LoginWindow's guest button, then the server button.</summary>
 	protected void LogInAsGuest()
 	{
@@ -66,7 +74,7 @@ public abstract class GameTest : IDisposable
 		NameCommander(nickname);
 	}
 
-	/// <summary>Plays on (a stage, talks) until the lobby stands open, its talk read.</summary>
+	/// <summary>Plays on (a stage, talks) until the lobby stands open, its talk read and the daily login reward (a day's first login) closed.</summary>
 	protected void WaitForLobby()
 	{
 		for (int i = 0; i < 100 && Main.st_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
@@ -77,6 +85,8 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(LOBBYSTATE.LOBBY, Main.st_Lobby.GetState());
 		for (int i = 0; i < 5; ++i)
 			Host.Command("tap");
+		if (Main.st_DayRawardWindow.m_isVisible)
+			Host.Click(4101);
 	}
 
 	/// <summary>A new commander who has played the first stage and stands in the lobby, its first talk read.</summary>
@@ -127,6 +137,10 @@ public abstract class GameTest : IDisposable
 		Host.Click(6118);
 		Host.Click(ID.PasswordChest_T_3_Btn);
 		Host.Click(ID.PasswordChest_Start_Btn);
+		// The digits start at 0123: each turns on to 0.
+		for (int digit = 1; digit < 4; ++digit)
+			for (int turn = digit; turn < 10; ++turn)
+				Host.Command("press " + (4304 + digit) + " OnClick");
 		Host.Click(4312);
 	}
 

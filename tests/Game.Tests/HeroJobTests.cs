@@ -28,14 +28,6 @@ public class HeroJobTests : GameTest
 	static LobbyCharSlot PartySlot(int i) { return NGUI_IDManager.FindInID<LobbyCharSlot>(InnPartySlot + i); }
 	static int SlotUid(int i) { return PartySlot(i).m_pCharInvenData == null ? -1 : (int)PartySlot(i).m_pCharInvenData.uniqueIndex; }
 
-	/// <summary>Dice that always roll their highest: a summon gives the table's last hero of the grade it rolls.</summary>
-	class HighestRolls : System.Random
-	{
-		public override int Next(int minValue, int maxValue) { return System.Math.Max(minValue, maxValue - 1); }
-		public override int Next(int maxValue) { return System.Math.Max(0, maxValue - 1); }
-		public override double NextDouble() { return 0.999; }
-	}
-
 	/// <summary>Highest dice whose every chance comes up: a special summon gives grade 7, the table's last hero, the Paladin.</summary>
 	sealed class LuckyRolls : HighestRolls
 	{

@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>
 /// The lobby's smaller jobs: pets, the hero album and card pieces, the card game, the event code, the princess
 /// costumes and the equipment, the enchant option, the options and auto settings, and the back key. A new commander
-/// starts with 3,000,000 gold, 1,000 rubies, one Squire, one summon stone, 10 forest stones and 30 rune fragments.
+/// starts with 3,001,000 gold (with the first day's login reward), 1,000 rubies, one Squire, one summon stone, 10 forest
+/// stones and 30 rune fragments.
 /// </summary>
 public class LobbyJobTests : GameTest
 {
@@ -53,7 +54,7 @@ public class LobbyJobTests : GameTest
 		EnterLobby("Petkeeper");
 		Host.Server.Random = new LowestRolls();
 		MakeRunes(2);
-		Assert.Equal(1000000, Gold);
+		Assert.Equal(1001000, Gold);
 		Assert.Equal(2, RunesHeld);
 
 		Host.Click(Pets);
@@ -93,7 +94,7 @@ public class LobbyJobTests : GameTest
 		Host.Type(12105, "0");
 		Assert.Equal("1,000,000", Text(12107));
 		Host.Click(12108);
-		Assert.Equal(0, Gold);
+		Assert.Equal(1000, Gold);
 		Assert.Equal(1, RunesHeld);
 		Assert.Equal(0.1f, Main.st_UserData.m_PetExp, 3);
 		Assert.False(Main.st_PetExpRuneWindow.m_isVisible);
@@ -191,11 +192,15 @@ public class LobbyJobTests : GameTest
 			.First(s => s.m_charInvenData != null && s.m_charInvenData.m_pCT.CHAR_INDEX == charIndex);
 	}
 
+	/// <summary>The hero of the lobby's portrait (the representative hero), by name.</summary>
+	static string Portrait { get { return NGUI_IDManager.FindInID<InnCharListSlot>(6151).m_CharNameLabel.text; } }
+
 	[Fact]
 	public void TheAlbumSetsTheMasterCardAndTradesEightyPiecesForTheHero()
 	{
 		EnterLobby("Collector");
-		const int Squire = 1;
+		const int Squire = 1, HolyKnight = 158;
+		Assert.Equal("Squire", Portrait);
 		int heroes = Main.st_CharacterManager.m_CharInven.Count;
 
 		// A hero not yet met shows a blank card that opens nothing.
@@ -222,11 +227,30 @@ public class LobbyJobTests : GameTest
 		Host.Click(SpecialSummon);
 		for (int i = 0; i < 8; ++i)
 			Host.Click(1803);
+		// The highest dice give a grade 6 Holy Knight, the album's table row 158.
+		Host.Server.Random = new HighestRolls();
+		Host.Click(1803);
 		Host.Click(1801);
-		Assert.Equal(200, Rubies);
-		heroes += 8;
+		Assert.Equal(100, Rubies);
+		heroes += 9;
+
+		// Its album card shows its own grade (no enchant mark) and level cap; made the representative hero, it is the
+		// lobby's portrait and the face of the player's ranking row, also after the next start.
+		Host.Click(Library);
+		Assert.Equal(string.Empty, AlbumCard(HolyKnight).m_EnchantLabel.text);
+		Press(AlbumCard(HolyKnight), "ClickChar");
+		Assert.Equal("/ 60", NGUI_IDManager.FindInID<CharCardInfoSlot>(9401).m_MaxLevelLabel.text);
+		Host.Click(9406);
+		Assert.Equal("Holy Knight", Portrait);
+		Host.Click(9402);
+		Host.Click(9103);
 
 		ComeBack();
+		Assert.Equal("Holy Knight", Portrait);
+		Host.Click(6110);
+		ScoreSlot mine = NGUI_IDManager.FindInID<Transform>(17343).GetComponentsInChildren<ScoreSlot>().Single(s => s.gameObject.activeSelf && s.m_UserIDLabel.text == "Collector");
+		Assert.Equal(Main.st_GameTableManager.Find_CHT_Table(HolyKnight).SpriteName, mine.m_FaceIcon.spriteName);
+		Host.Click(17341);
 		Assert.Equal(80, Main.st_GameTableManager.Find_CHT_Table(Squire).ch_CardPoint);
 		Host.Click(Library);
 		Press(AlbumCard(Squire), "ClickChar");
@@ -237,7 +261,7 @@ public class LobbyJobTests : GameTest
 		Assert.Equal(Squire, (int)traded.charIndex);
 		Assert.Single(Main.st_CharacterManager.m_CharInven, h => (int)h.uniqueIndex == (int)traded.uniqueIndex);
 		Assert.True(Main.st_CharCardWindow.m_isVisible);
-		Assert.Equal(Squire, Main.st_UserData.m_UserInfo.m_nMasterCardIndex);
+		Assert.Equal("Holy Knight", Portrait);
 
 		// The pieces are spent on the server too.
 		Host.Click(9407);
@@ -368,7 +392,7 @@ public class LobbyJobTests : GameTest
 		Assert.Equal("Silk Dress", Text(6741));
 		Assert.Equal("50,000", Text(6769));
 		Host.Click(6759);
-		Assert.Equal(2950000, Gold);
+		Assert.Equal(2951000, Gold);
 		Assert.Equal(5, Held(ForestStone));
 		Assert.Equal("Silk Dress", Text(6741));
 		Assert.True(Shown(6765));
@@ -385,7 +409,7 @@ public class LobbyJobTests : GameTest
 		Assert.Equal("Lace Dress", Text(6741));
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(6759).isEnabled);
 		Host.Click(6759);
-		Assert.Equal(2950000, Gold);
+		Assert.Equal(2951000, Gold);
 		Host.Click(6762);
 		Assert.False(Shown(6759));
 		Host.Click((int)UIID.EquipWindow.CLOSE_BUTTON);
@@ -418,7 +442,7 @@ public class LobbyJobTests : GameTest
 
 		// The first sword is made at once: 2 forest stones and 10,000 gold; a pop-up names it.
 		Host.Click(6734);
-		Assert.Equal(2990000, Gold);
+		Assert.Equal(2991000, Gold);
 		Assert.Equal(8, Held(ForestStone));
 		Assert.Equal(0, Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, ArmyType.Knight, 0).el_array_index);
 		Assert.Equal(string.Format(ErrorList.GetErrorText(276), "Knight Sword"), Text(3704));
@@ -430,7 +454,7 @@ public class LobbyJobTests : GameTest
 		Assert.True(Main.st_EquipMakingPopUpWindow.m_isVisible);
 		Assert.Equal("20,000", Text(6803));
 		Host.Click(6805);
-		Assert.Equal(2970000, Gold);
+		Assert.Equal(2971000, Gold);
 		Assert.Equal(4, Held(ForestStone));
 		Assert.Equal(1, Main.st_GameTableManager.Find_PartMaxMIX_Table(true, 0, ArmyType.Knight, 0).el_array_index);
 		Assert.Equal("- Knight attack +4", Text(6723));

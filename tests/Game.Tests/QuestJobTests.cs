@@ -83,8 +83,11 @@ public class QuestJobTests : GameTest
 		Assert.Equal(gold + 1000, Gold);
 	}
 
+	/// <summary>How many of the daily login reward's ten days are stamped (the days of the run so far).</summary>
+	static int StampedDays() { return Enumerable.Range(4110, 10).Count(id => NGUI_IDManager.FindInID<DayRewardSlot>(id).m_GetImageSprite.gameObject.activeSelf); }
+
 	[Fact]
-	public void TheStoryQuestAndTheDailyRewardShowTheirRows()
+	public void TheStoryQuestShowsItsRowAndADaysFirstLoginTheDailyReward()
 	{
 		EnterLobby("Storyteller");
 		Host.Click(StoryQuestBtn);
@@ -92,10 +95,22 @@ public class QuestJobTests : GameTest
 		Assert.NotEqual(string.Empty, NGUI_IDManager.FindInID<UILabel>(17403).text);
 		Assert.NotEqual(string.Empty, NGUI_IDManager.FindInID<UILabel>(17404).text);
 
-		// No code opens the daily reward (the scene did): its ten days, gold up to a ruby day.
-		Host.Command("press DayRawardWindow OpenWindow 3");
+		// The new commander's login was the run's first day: the first lobby showed its ten days (gold up to a ruby
+		// day) with day 1 stamped, and its 1,000 gold came with the login.
 		Assert.Equal("1000G", NGUI_IDManager.FindInID<DayRewardSlot>(4110).m_ItemNameLabel.text);
 		Assert.Equal("100", NGUI_IDManager.FindInID<DayRewardSlot>(4119).m_ItemNameLabel.text);
+		Assert.Equal(1, StampedDays());
+		long gold = Gold;
+		Assert.Equal(3000000 + 1000, gold);
+
+		// Another login the same day shows and pays nothing; a login the next day, day 2 and its 2,000 gold.
+		ComeBackAsGuest();
+		Assert.Equal(0, StampedDays());
+		Assert.Equal(gold, Gold);
+		Host.Server.PassTime(System.TimeSpan.FromDays(1));
+		ComeBackAsGuest();
+		Assert.Equal(2, StampedDays());
+		Assert.Equal(gold + 2000, Gold);
 	}
 
 	[Fact]
