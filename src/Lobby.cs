@@ -196,9 +196,15 @@ public class Lobby : MonoBehaviour
 					}
 					else if (Main.st_UserData.m_SelectedGoblinIdx != -1)
 					{
-						Main.st_DayRawardWindow.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
+						Main.st_CharCard.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
 						// Reset to -1 so the pending window opens only once.
 						Main.st_UserData.m_SelectedGoblinIdx = -1;
+					}
+					// The daily login reward of the day's first login, once.
+					if (Main.st_UserData.m_LoginRewardDay > 0)
+					{
+						Main.st_DayRawardWindow.OpenWindow(Main.st_UserData.m_LoginRewardDay);
+						Main.st_UserData.m_LoginRewardDay = 0;
 					}
 				}
 				break;

@@ -302,9 +302,7 @@ public class PHPServerLayer : MonoBehaviour
 		string autoState = r[c++];
 		Main.st_AutoWindow.LoadServerSetting(autoState.Length > 0 ? autoState : Main.st_AutoWindow.GetCurStateString());
 		Main.st_LobbyWindowManager.m_GiftGaugeOnOffToggle.value = r[c++] == "1";
-		int loginDay = int.Parse(r[c++]);
-		if (loginDay > 0)
-			user.m_SelectedGoblinIdx = loginDay;
+		user.m_LoginRewardDay = int.Parse(r[c++]);
 		user.m_UserInfo.userChapter = user.m_UserInfo.m_ClearStepNum;
 		user.m_MaintenanceStruct.bsb = records[1].Split('`');
 		return code;

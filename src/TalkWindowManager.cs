@@ -137,7 +137,7 @@ public class TalkWindowManager : MonoBehaviour
                     // opens once.
                     if (Main.st_UserData.m_SelectedGoblinIdx != -1)
                     {
-                        Main.st_DayRawardWindow.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
+                        Main.st_CharCard.OpenWindow(Main.st_UserData.m_SelectedGoblinIdx);
                         Main.st_UserData.m_SelectedGoblinIdx = -1;
                     }
                     break;

@@ -408,8 +408,9 @@ public class UserData : MonoBehaviour
     public float                      m_InGameDefaultSkillBuffTime = 20.0f;
     public float                      m_InGameSkillBuffTime = 1.0f;
 
-    // The day of the daily login run that the lobby is still to show (DayRawardWindow; the login sets it), -1 none.
     public int                        m_SelectedGoblinIdx = -1;
+    // The day of the daily login run that the lobby is still to show (DayRawardWindow; the login sets it), 0 none.
+    public int                        m_LoginRewardDay;
     
     public int                        m_SelectedMonterIdx = -1;
     public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat
