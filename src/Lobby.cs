@@ -200,6 +200,12 @@ public class Lobby : MonoBehaviour
 						// Reset to -1 so the pending window opens only once.
 						Main.st_UserData.m_SelectedGoblinIdx = -1;
 					}
+					// The daily login reward of the day's first login, once.
+					if (Main.st_UserData.m_LoginRewardDay > 0)
+					{
+						Main.st_DayRawardWindow.OpenWindow(Main.st_UserData.m_LoginRewardDay);
+						Main.st_UserData.m_LoginRewardDay = 0;
+					}
 				}
 				break;
 			case LOBBYSTATE.STAGE:
