@@ -137,6 +137,10 @@ public sealed partial class GameServer : IDisposable
 				return "0\n";
 			if (!q["select"].Equals("login", StringComparison.OrdinalIgnoreCase) && !FindUser(q))
 				return "0\n";
+			// The player's battle rating, kept from every request that carries it (stage and day dungeon clears, team
+			// changes: CurBattleRating; deck notices: BattleRating) for the rows other players see.
+			string rating = q.Has("CurBattleRating") ? "CurBattleRating" : "BattleRating";
+			if (q.U != null && q.Has(rating)) q.U.BattleRating = q.L(rating);
 			return handler(q);
 		}
 	}

@@ -19,6 +19,7 @@ public sealed partial class GameServer
 	readonly Dictionary<User, Fight> m_Fights = new Dictionary<User, Fight>();
 	readonly Dictionary<string, Siege> m_Sieges = new Dictionary<string, Siege>();   // "kind:azit"
 	long m_Takings;
+	readonly Dictionary<int, long> m_AzitScores = new Dictionary<int, long>();   // clan -> the damage of its guild azit attacks
 	readonly Dictionary<User, Record> m_Tower = new Dictionary<User, Record>(), m_Infinity = new Dictionary<User, Record>();
 	readonly Dictionary<User, Bridge> m_Bridges = new Dictionary<User, Bridge>();
 	sealed class RaidDay { public long Day; public readonly Dictionary<int, int> State = new Dictionary<int, int>(); public readonly List<string> Friends = new List<string>(); }
@@ -101,7 +102,7 @@ public sealed partial class GameServer
 			if (clear && elite) q.U.Add(q.U.EliteEnter, f.Stage / 10, 1);
 			// One clear in five finds a card piece of a hero ([11], its CHT index; the result window shows its card), one
 			// in ten offers the card game ([10] = 5).
-			bool cardGame = clear && Rand(0, 10) == 0;
+			bool cardGame = X(q.U).CardGame = clear && Rand(0, 10) == 0;
 			int piece = clear && Rand(0, 5) == 0 ? HeroPool()[Rand(0, HeroPool().Count)] : -1;
 			if (piece >= 0) q.U.Add(q.U.CardPoint, piece, 1);
 			return Ok("", q.U.Gold, before, eliteNormal ? q.U.EliteStep : q.U.ClearStep, Stones(q.U), 0, -1, 0, 0, 0, cardGame ? 5 : 0, piece, clear && elite ? 1 : 0);
@@ -379,11 +380,13 @@ public sealed partial class GameServer
 			string kind = SiegeKind(q);
 			long now = Now();
 			// Head: state 0 (registration and attacks open), the battle's number (always 1 here), its start and end;
-			// guild: the clan's points and rank; five-win: the server that took a zone last (-1 none), and the
-			// battle and zone the user is registered for (-1 -1 none).
+			// guild: the clan's points (the damage of its attacks) and its place among the clans that attacked (0
+			// none); five-win: the server that took a zone last (-1 none), and the battle and zone the user is
+			// registered for (-1 -1 none).
 			KeyValuePair<int, Siege> mine = Sieges(kind).FirstOrDefault(p => p.Value.Entries.Any(e => e.Who == Attacker(q, kind)));
 			int lastWin = Sieges("5win").Where(p => p.Value.Owner != -1).Select(p => p.Value.OwnerServer).DefaultIfEmpty(-1).Last();
-			string head = kind == "guild" ? Rec(0, 1, Time(now), Time(now + 3600), 0, 0)
+			long score = m_AzitScores.TryGetValue(q.U.ClanIdx, out long v) ? v : 0;
+			string head = kind == "guild" ? Rec(0, 1, Time(now), Time(now + 3600), (int)Math.Min(score, int.MaxValue), score > 0 ? 1 + m_AzitScores.Values.Count(x => x > score) : 0)
 				: kind == "server" ? Rec(0, 1, Time(now), Time(now + 3600))
 				: Rec(0, 1, Time(now), Time(now + 3600), lastWin, mine.Value == null ? -1 : 1, mine.Value == null ? -1 : mine.Key);
 			// Per azit: guild the owner clan and its name; server whether the user's clan holds it, reward state and
@@ -455,6 +458,7 @@ public sealed partial class GameServer
 			long point = Math.Max(0, q.L("AttackPoint"));
 			e.Hp = Math.Max(0, Math.Min(e.Hp - point, q.Has("CurBossHP") ? (long)Math.Ceiling(q.F("CurBossHP")) : e.Hp));
 			bool won = e.Hp == 0;
+			if (kind == "guild") m_AzitScores[e.Who] = (m_AzitScores.TryGetValue(e.Who, out long score) ? score : 0) + point;
 			if (won) Conquer(kind, f.Stage, s, e);
 			// The result: the keeper's HP left and at full, whether the azit was taken, the damage done.
 			return kind == "guild" ? Ok(f.Stage, q.U.StartCnt, (double)e.Hp, e.MaxHp, s.Owner, won ? 1 : 0, point)

@@ -19,6 +19,7 @@ public sealed partial class GameServer
 		public string LastSiege = "server";
 		public long MinedKrypton = Now(), MinedTicket = Now();
 		public int[] Secret; public int Tries, MaxTries; public bool ChestOpen;
+		public bool CardGame;   // the card game the last stage clear offered, not played yet
 		public Dictionary<int, int> QuestCount = new Dictionary<int, int>();
 		public string QuestDay = "";   // the UTC day QuestCount and User.QuestDone belong to
 	}
@@ -151,7 +152,11 @@ public sealed partial class GameServer
 		Register("makepremiumrunemulti", q => MakeRunes(q, q.I("MakeCnt"), true));
 		Register("extractrune", q =>
 		{
-			int rune = q.I("RuneIndex"), count = q.I("extractcnt"), grade = Math.Max(1, q.I("runegrade"));
+			// grade^2 * 1,000,000 gold a rune for grade^4 rune stones, as ExtractRuneWindow shows it: the grade of the rune's
+			// RNT row (PROB_GRP), not the one the request names.
+			int rune = q.I("RuneIndex"), count = q.I("extractcnt");
+			Row row = m_Tables.Find("RNT", rune);
+			int grade = row == null ? 1 : row.Int("PROB_GRP", 1);
 			long price = (long)grade * grade * 1000000L * count;
 			if (count <= 0 || q.U.Count(q.U.Rune, rune) < count || q.U.Gold < price) return Code("1");
 			q.U.Add(q.U.Rune, rune, -count);
@@ -363,10 +368,12 @@ public sealed partial class GameServer
 		});
 		Register("trycardgame", q =>
 		{
-			// One card of three (BattingNum 0-2 picks one) wins 1,000,000 gold; the others lose the stake.
+			// One card of three (BattingNum 0-2 picks one) wins 1,000,000 gold; the others lose the stake. Only the game
+			// the last stage clear offered, once.
 			long stake = q.L("BattingGold");
 			int card = q.I("BattingNum");
-			if (stake <= 0 || q.U.Gold < stake || card < 0 || card > 2) return Code("2");
+			if (!X(q.U).CardGame || stake <= 0 || q.U.Gold < stake || card < 0 || card > 2) return Code("2");
+			X(q.U).CardGame = false;
 			bool win = Rand(0, 3) == card;
 			q.U.Gold += win ? 1000000 : -stake;
 			return Ok("", win ? 1 : 0, q.U.Gold, win ? 1000000 : stake);

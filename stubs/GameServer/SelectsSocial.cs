@@ -34,9 +34,10 @@ public sealed partial class GameServer
 	/// <summary>The clan the request names, when the user is its master.</summary>
 	Clan MasterClan(Req q) { Clan c = ClanOf(q.U); return c != null && c.Idx == q.I("ClanIndex") && c.Master == q.U.Id ? c : null; }
 
+	/// <summary>The player joins the clan; the requests to other clans stay until their masters answer them (code 12).</summary>
 	void Join(User u, Clan c)
 	{
-		foreach (Clan other in m_Clans) other.Want.Remove(u.Id);
+		c.Want.Remove(u.Id);
 		c.Members.Add(u.Id);
 		c.Joined[u.Id] = Now();
 		u.ClanIdx = c.Idx;

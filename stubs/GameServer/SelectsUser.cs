@@ -124,9 +124,11 @@ public sealed partial class GameServer
 		});
 		Register("changenickname", q =>
 		{
-			// The fee ChangeNickName.ClickOK checks the jewels for.
+			// The fee ChangeNickName.ClickOK checks the jewels for. A name over 12 characters is refused as the first one is
+			// (createnickname's 6); the rename's handler has no code for it but the plain failure.
 			const int price = 1000;
 			string nick = q["NickName"].Trim();
+			if (nick.Length > 12) return "0\n";
 			if (nick.Length == 0 || nick != Clean(nick) || m_Users.Values.Any(x => x.Nick == nick)) return Code("2");
 			if (q.U.Jewel < price) return "0\n";
 			q.U.Jewel -= price;
@@ -176,7 +178,6 @@ public sealed partial class GameServer
 			if (q.Has("Deck")) q.U.Decks[q.U.DeckIndex] = Clean(q["Deck"]);
 			if (q.Has("PetDeck")) q.U.PetDeck = Clean(q["PetDeck"]);
 			if (q.Has("iSelectedPetIndex")) q.U.Pet = q.I("iSelectedPetIndex");
-			if (q.Has("CurBattleRating")) q.U.BattleRating = q.L("CurBattleRating");
 			return Ok("", q.U.SelectedChars);
 		});
 		Register("setselectedchar", m_Selects["changeselectedchar"]);

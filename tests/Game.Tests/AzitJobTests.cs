@@ -130,6 +130,28 @@ public class AzitJobTests : GameTest
 	}
 
 	[Fact]
+	public void TheAzitMapGivesTheClanTheScoreAndPlaceOfItsAttacks()
+	{
+		EnterLobby("Master");
+		MakeClan("Lions");
+		OpenMap(Main.st_AzitMapWindow);
+		Assert.Equal(0, Main.st_UserData.m_MyClanData.m_ClanRank);   // no attack yet, no place
+
+		Send(AzitIcon0, "ClickBtn");
+		Host.Click(AzitRegBtn);
+		Host.Click(AzitAttackBtn);
+		Host.Click(StartBtn);
+		PlayUntil(() => Main.st_AzitResultWindow.m_isVisible);
+		string damage = NGUI_IDManager.FindInID<UILabel>((int)UI_OBJ_LIST.AR_ENEMY_CNT_LABLE).text;
+		Assert.NotEqual("0", damage);
+		Host.Click(AzitResultOk);
+
+		OpenMap(Main.st_AzitMapWindow);
+		Assert.Equal(damage, Main.st_UserData.m_MyClanData.m_Score.ToString("N0"));
+		Assert.Equal(1, Main.st_UserData.m_MyClanData.m_ClanRank);
+	}
+
+	[Fact]
 	public void OnlyARegisteredClanMasterTakesPartInTheAzitBattle()
 	{
 		EnterLobby("Loner");

@@ -335,4 +335,20 @@ public class ChatMailJobTests : GameTest
 		ComeBackAsGuest();
 		Assert.Equal("Renamed", Main.st_UserData.m_UserInfo.m_sNickName);
 	}
+
+	[Fact]
+	public void ANewNicknameHasTheFirstOnesTwelveCharacters()
+	{
+		EnterLobby("Chatty");
+		Host.Click(NickOpen);
+		Host.Type(NickInput, "ThirteenChars");
+		Host.Click(NickOk);
+		Assert.Equal("fail", Shown());
+		Assert.Equal("Chatty", Main.st_UserData.m_UserInfo.m_sNickName);
+		Assert.Equal(1000, Jewels);
+
+		Host.Type(NickInput, "TwelveLetter");
+		Host.Click(NickOk);
+		Assert.Equal("TwelveLetter", Main.st_UserData.m_UserInfo.m_sNickName);
+	}
 }

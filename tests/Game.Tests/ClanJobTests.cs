@@ -252,6 +252,28 @@ public class ClanJobTests : GameTest
 	}
 
 	[Fact]
+	public void AnApplicantWhoJoinedAnotherClanSinceIsNotAccepted()
+	{
+		EnterLobby("Master");
+		CreateClan("Lions");
+		PlayAs("wolf-device", "Wolf");
+		CreateClan("Wolves");
+		PlayAs("joiner-device", "Joiner");
+		AskToJoin("Lions");
+		AskToJoin("Wolves");
+		PlayAs("wolf-device");
+		Accept("Joiner");
+
+		PlayAs(string.Empty);
+		Accept("Joiner");
+		Assert.True(Said(149));
+		Assert.Equal(1, Main.st_UserData.m_MyClanData.m_ClanMemberCountValue);
+		Host.Click(TabInfo);
+		Host.Click(TabMaster);
+		Assert.Empty(Main.st_Clan_ClanMaster_Window.m_WantJoinUserList);
+	}
+
+	[Fact]
 	public void TheMasterDeclinesOneRequestOrAll()
 	{
 		EnterLobby("Master");

@@ -203,6 +203,28 @@ public class FriendsJobTests : GameTest
 		Assert.True(Main.st_CharNoticeWindow.m_isVisible);
 	}
 
+	[Fact]
+	public void OthersSeeTheBattleRatingAHeroNoteSent()
+	{
+		// Alice has played no stage since the first: the note is the first request that carries her battle rating.
+		EnterLobby("Bob");
+		EnterLobbyAs("alice-device", "Alice");
+		OpenHeroNotes();
+		Host.Type(17424, "tanks well");
+		Host.Click(17425);
+		Host.Click(17421);
+		string rating = string.Format(ErrorList.GetErrorText(221), Main.st_UserData.m_UserInfo.m_iBattlePower);
+
+		// She asks Bob to be friends: her row in his requests shows it.
+		Host.Click(FriendsBtn);
+		Host.Click(SearchBtnOfFriends);
+		ClickRow(SearchGrid, "Bob", "ClickRequestFriendBtn");
+		ComeBack();
+		Host.Click(FriendsBtn);
+		Host.Click(RequestsBtnOfFriends);
+		Assert.Equal(rating, Rows(RequestGrid).Single().m_BattleRatingLabel.text);
+	}
+
 	static List<GameObject> Cells(int gridId)
 	{
 		return NGUI_IDManager.FindInID<UIReuseGrid>(gridId).CacheObjList.Where(g => g.activeSelf).ToList();

@@ -321,6 +321,28 @@ public class LobbyJobTests : GameTest
 		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(213), 1000000)));
 	}
 
+	[Fact]
+	public void TheCardGameIsPlayedOnceAnOffer()
+	{
+		EnterLobby("Gambler");
+		Host.Server.Random = new LowestRolls();
+		PlayStage(0);
+		Host.Click(14603);
+		Host.Click(2081);
+		Host.Type(10302, "100000");
+		PickCard(0);
+		long gold = Gold;
+		Host.Click(10301);
+
+		// The offer is taken: the card game's button is hidden, and a game started all the same wins nothing.
+		Assert.False(Main.st_StageResultWindow.m_CardGameRootObj.activeSelf);
+		Host.Click(2081);
+		Host.Type(10302, "100000");
+		PickCard(0);
+		Assert.Equal(gold, Gold);
+		Assert.Equal("ui_yabawi00", Card(0).m_CardImage.spriteName);
+	}
+
 	//==================================================================================================== the event code
 
 	[Fact]
