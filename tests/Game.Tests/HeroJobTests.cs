@@ -633,7 +633,7 @@ public class HeroJobTests : GameTest
 		int[] paladins = SpecialSummons(2);
 		long gold = Gold;
 
-		RaiseBaseGrade(paladins[0], paladins[1]);   // the new player's 3,000,000 gold is too little: the button stays off
+		RaiseBaseGrade(paladins[0], paladins[1]);   // the new player's 3,001,000 gold is too little: the button stays off
 
 		Assert.False(NGUI_IDManager.FindInID<UIButton>(10534).isEnabled);
 		Assert.Equal(gold, Gold);
