@@ -95,11 +95,14 @@ public class ChatMailJobTests : GameTest
 	public void AChatLineWithABadWordOrWithoutTenThousandGoldIsNotSent()
 	{
 		EnterLobby("Chatty");
+		// The ticket maker opens at as many raid tickets as the gold pays (600 for 3,001,000): 1,000 gold stays.
+		Host.Command("press TicketMakerWindow OpenWindow");
+		Host.Click(6608);
+		Host.Click(6609);
 		Host.Click(LobbyChatBtn);
 
 		Host.Type(ChatInput, "you b i t c h");
 		Assert.Equal(ErrorList.GetErrorText(129), Shown());
-		Main.st_UserData.m_GoldController.SetValue(9999);
 		Host.Type(ChatInput, "hello");
 		Assert.Equal(ErrorList.GetErrorText(130), Shown());
 		Assert.Equal("hello", NGUI_IDManager.FindInID<UIInput>(ChatInput).value);
@@ -107,7 +110,7 @@ public class ChatMailJobTests : GameTest
 		// The window asks the server for new lines meanwhile: none came.
 		Wait(320);
 		Assert.Empty(Lines(ChatGrid));
-		Assert.Equal(9999, Main.st_UserData.m_UserInfo.iGold);
+		Assert.Equal(1000, Main.st_UserData.m_UserInfo.iGold);
 	}
 
 	[Fact]

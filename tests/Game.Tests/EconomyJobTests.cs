@@ -218,6 +218,13 @@ public class EconomyJobTests : GameTest
 
 		Press(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
 		Assert.Equal("60", NGUI_IDManager.FindInID<UILabel>(3607).text);
+		SlideTo(NGUI_IDManager.FindInID<UISlider>(3605), 2);
+		Host.Click(3608);
+		Assert.Equal(1, Held(CarrotSeed));
+		Assert.Equal(2991040, Gold);
+		// The last one: the slider is hidden and the count is 1.
+		Press(Slot<MaterialInvenSlot>(3306, s => s.m_pMIT.INDEX == CarrotSeed), "ClickBtn");
+		Assert.Equal("20", NGUI_IDManager.FindInID<UILabel>(3607).text);
 		Host.Click(3608);
 		Assert.Equal(0, Held(CarrotSeed));
 		Assert.Equal(2991060, Gold);
@@ -280,8 +287,8 @@ public class EconomyJobTests : GameTest
 		long tickets = Main.st_UserData.m_RaidTicketController.GetValue();
 		// The lobby's ticket button opens the ticket maker (a scene button, no widget id).
 		Host.Command("press TicketMakerWindow OpenWindow");
-		UISlider count = NGUI_IDManager.FindInID<UISlider>(6605);
-		SlideTo(count, 2);
+		Assert.Equal(new[] { "600", "3,000,000" }, new[] { 6604, 6607 }.Select(id => NGUI_IDManager.FindInID<UILabel>(id).text));
+		SlideTo(NGUI_IDManager.FindInID<UISlider>(6605), 2);
 		int mark = Seen.Count;
 		Host.Click(6608);
 		Assert.Equal(2991000, Gold);

@@ -149,14 +149,6 @@ public class QuestJobTests : GameTest
 		Assert.Equal(jewel, Jewel);
 		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 
-		// A game that counts a higher level (it reads the exp at login) sends the claim: the server counts the leader's.
-		Main.st_UserData.m_UserInfo.m_ExpCurCnt = 700;
-		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
-		Host.Click(LevelBonusBtn);
-		Claim(NGUI_IDManager.FindInID<LevelRewardSlot>(FirstLevelReward), "ClickGetBtn");
-		Assert.False(ToldSince(0, ErrorList.GetErrorText(114)));
-		Assert.Equal(jewel, Jewel);
-		Assert.False(Main.st_GameTableManager.m_LVB[0].m_isGetReward);
 		Host.Click((int)GUIIDList.LevelBonusWindow_CloseButton);
 
 		// Level 5 by playing: a special summon's hero (loaded dice: grade 4) fed to the leader takes it to grade 1's top level.

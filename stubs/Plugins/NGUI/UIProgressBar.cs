@@ -1,10 +1,11 @@
-// Stand-in for NGUI's UIProgressBar: a 0..1 value (optionally in steps) that runs onChange when it changes.
+// Stand-in for NGUI's UIProgressBar: a 0..1 value (optionally in steps) that runs onChange when it starts and when
+// it changes while its object is active.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-	// Run after each change of value.
+	// Run when the bar starts, and after each change of value while it is active.
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	// 0 or 1: any value; more: the value snaps to that many evenly spaced steps.
@@ -23,7 +24,12 @@ public class UIProgressBar : MonoBehaviour
 		{
 			float before = this.value;
 			mValue = Mathf.Clamp01(value);
-			if (before != this.value) EventDelegate.Execute(onChange);
+			if (before != this.value && enabled && gameObject.activeInHierarchy) EventDelegate.Execute(onChange);
 		}
+	}
+
+	protected void Start()
+	{
+		EventDelegate.Execute(onChange);
 	}
 }
