@@ -11,7 +11,7 @@ public class BattleJobTests : GameTest
 	const int ClearContent = 2001, FailContent = 2002, ExitBtn = 2082, NextStageBtn = 2032;
 	const int FirstSkillBtn = 16560, FirstAutoToggle = 16521;
 	const int DungeonShortcut = 6183;
-	const int EliteBtn = 6195, MakingRoom = 6104, ForestStone = 88;
+	const int EliteBtn = 6195, MakingRoom = 6104, ForestStone = 88, CarrotSeed = 20;
 
 	/// <summary>From the lobby: the world map, the first region, the stage slot n: the deck window opens.</summary>
 	void OpenDeck(int stage)
@@ -216,6 +216,15 @@ public class BattleJobTests : GameTest
 		Assert.Equal(0, Main.st_Stage.m_CurSST.INDEX);
 		PlayToResult();
 		Assert.Equal(ForestStone, NGUI_IDManager.FindInID<ItemSlot>(2020).m_pMIT.INDEX);
+
+		// The stage's second drop, the carrot seed, is the first drop of stage 1: its shortcut offers that stage.
+		ItemSlot seed = NGUI_IDManager.FindInID<ItemSlot>(2021);
+		Assert.Equal(CarrotSeed, seed.m_pMIT.INDEX);
+		mark = Seen.Count;
+		Press(seed, "ClickMITShortCut");
+		Assert.True(ToldSince(mark, string.Format(ErrorList.GetErrorText(112), 1, Main.st_GameTableManager.Find_SST_Table(1).MAP_DESC)));
+		Host.Click(ID.BTN_YES_NO_YES);
+		Assert.Equal(1, Main.st_Stage.m_CurSST.INDEX);
 	}
 
 	[Fact]
