@@ -81,6 +81,7 @@ public sealed class GameHost : IDisposable
 		}
 		UILabel.onTextChanged = OnLabelChanged;
 		ShareBunch.onShare = delegate(string text) { m_Print("share: " + text); };
+		Player.onOpenURL = delegate(string url) { m_Print("url: " + url); };
 		mainObject.SetActive(true);
 		m_RewardText = NGUI_IDManager.FindInID<UILabel>(RewardTextId);
 		// Inspector values of the scene: each card of the card game turns itself over (its m_Root is its own object, the

@@ -23,8 +23,12 @@ namespace UnityEngine
 			}
 		}
 		public static int targetFrameRate = -1;
-		// Records the address for the host; opens nothing.
-		public static void OpenURL(string url) { Player.s_openedUrls.Add(url); }
+		// Records the address and hands it to the host (Player.onOpenURL); opens nothing.
+		public static void OpenURL(string url)
+		{
+			Player.s_openedUrls.Add(url);
+			if (Player.onOpenURL != null) Player.onOpenURL(url);
+		}
 		public static void Quit() { Player.QuitRequested = true; }
 	}
 

@@ -31,6 +31,8 @@ namespace UnityEngine.StandIn
 
 		public static bool QuitRequested { get; internal set; }
 		public static IList<string> OpenedUrls { get { return s_openedUrls; } }
+		// Told each address Application.OpenURL opens, as it opens (the host prints it).
+		public static Action<string> onOpenURL;
 		// The platform sign-ins the game asked for (none is granted).
 		public static int SignInsAsked { get; internal set; }
 		// Exceptions thrown by scripts (Unity logs them and goes on).

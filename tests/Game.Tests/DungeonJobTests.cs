@@ -463,6 +463,37 @@ public class DungeonJobTests : GameTest
 	}
 
 	[Fact]
+	public void TheLogBridgeRewardIsPaidOnceAllFiveRivalsAreDown()
+	{
+		// Each rival falls at once (as to a far stronger team); with four down the reward button asks nothing.
+		EnterLobby("Delver");
+		Host.Click(LogbridgeBtn);
+		for (int i = 0; i < 3; ++i)
+			Host.Command("tap");
+		UIButton reward = NGUI_IDManager.FindInID<UIButton>(7103);
+		for (int i = 0; i < 5; ++i)
+		{
+			if (i == 4)
+			{
+				long before = Gold;
+				Host.Click(7103);
+				Assert.Equal(before, Gold);
+				Assert.False(reward.isEnabled);
+			}
+			Press(Rivals[i], "ClickBattleBtn");
+			Host.Click(DeckStartBtn);
+			WinUntil(() => Main.st_LogbridgeResultWindow.m_isVisible);
+			Host.Click(7509);
+		}
+		Assert.Equal("25000", Label(7106));
+		Assert.True(reward.isEnabled);
+		long gold = Gold;
+		Host.Click(7103);
+		Assert.Equal(gold + 25000, Gold);
+		Assert.False(reward.isEnabled);
+	}
+
+	[Fact]
 	public void TheAntiMacroCheckHoldsARivalsFightUntilItsCodeIsDialled()
 	{
 		// The check comes now and then when a rival is chosen (its code shown once, its picture one of the characters): the

@@ -604,6 +604,23 @@ public class LobbyJobTests : GameTest
 		Assert.False(Main.st_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value);
 	}
 
+	[Fact]
+	public void TheOptionWindowOpensTheCommunityReviewAndDeveloperPages()
+	{
+		EnterLobby("Reader");
+		Host.Click(Option);
+		int mark = Seen.Count;
+		Host.Click(0x14CC);
+		Host.Click(0x14CD);
+		Host.Click(0x14CA);
+		Assert.Equal(new[]
+		{
+			"url: http://cafe.naver.com/herocollection.cafe",
+			"url: https://play.google.com/store/apps/details?id=com.lanvotix.herocollection",
+			"url: https://play.google.com/store/apps/developer?id=LanvoTix",
+		}, Seen.Skip(mark).Where(line => line.StartsWith("url: ")));
+	}
+
 	//==================================================================================================== platform buttons and the ranking
 
 	[Fact]

@@ -41,6 +41,10 @@ public class LoginJobTests : GameTest
 		LogInAsGuest();
 		Assert.Contains("message: " + ErrorList.GetErrorText(203), Seen);
 		Assert.DoesNotContain("message: Closed until noon.", Seen);
+		// Its OK opens the store page and closes the game.
+		Host.Click(ID.BTN_YES_ONLY_OK);
+		Assert.Contains("url: https://play.google.com/store/apps/details?id=com.lanvotix.herocollection", Seen);
+		Assert.True(Player.QuitRequested);
 	}
 
 	[Fact]
