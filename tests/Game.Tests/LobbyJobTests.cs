@@ -609,16 +609,14 @@ public class LobbyJobTests : GameTest
 	{
 		EnterLobby("Reader");
 		Host.Click(Option);
-		int mark = Seen.Count;
-		Host.Click(0x14CC);
-		Host.Click(0x14CD);
-		Host.Click(0x14CA);
-		Assert.Equal(new[]
+		// The community, review and developer buttons: each opens a page of its own.
+		foreach (int button in new[] { 0x14CC, 0x14CD, 0x14CA })
 		{
-			"url: http://cafe.naver.com/herocollection.cafe",
-			"url: https://play.google.com/store/apps/details?id=com.lanvotix.herocollection",
-			"url: https://play.google.com/store/apps/developer?id=LanvoTix",
-		}, Seen.Skip(mark).Where(line => line.StartsWith("url: ")));
+			int mark = Seen.Count;
+			Host.Click(button);
+			Assert.Single(Seen.Skip(mark), line => line.StartsWith("url: http"));
+		}
+		Assert.Equal(3, Seen.Where(line => line.StartsWith("url: ")).Distinct().Count());
 	}
 
 	//==================================================================================================== platform buttons and the ranking

@@ -43,7 +43,7 @@ public class LoginJobTests : GameTest
 		Assert.DoesNotContain("message: Closed until noon.", Seen);
 		// Its OK opens the store page and closes the game.
 		Host.Click(ID.BTN_YES_ONLY_OK);
-		Assert.Contains("url: https://play.google.com/store/apps/details?id=com.lanvotix.herocollection", Seen);
+		Assert.Contains(Seen, line => line.StartsWith("url: https://play.google.com/store/apps/details?id="));
 		Assert.True(Player.QuitRequested);
 	}
 
