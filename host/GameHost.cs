@@ -3,7 +3,6 @@
 // NGUI_ID per widget id), runs frames, takes typed commands and prints what a player would see.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -51,18 +50,19 @@ public sealed class GameHost : IDisposable
 		}
 
 		GameObject uiRoot = Player.CreatePlaceholder("UI Root (2D)");
+		Transform[] widgets = new Transform[WidgetIdCount];
 		for (int id = 0; id < WidgetIdCount; ++id)
 		{
 			GameObject widget = Player.CreatePlaceholder("Widget");
 			widget.transform.parent = uiRoot.transform;
 			widget.AddComponent<NGUI_ID>().m_ID = id;
+			widgets[id] = widget.transform;
 		}
 		// Inspector values of the scene: each count slider sits in its window (ticket maker, material and summon stone
 		// sale, refining, making, pet exp rune, rune and weapon extraction, rune making), which starts hidden: the
 		// slider so starts, running its onChange once, when the window first opens, as the windows count on.
 		int[,] sliders = { { 6605, 6600 }, { 3605, 3600 }, { 1705, 1700 }, { 3505, 3500 }, { 2713, 2710 }, { 12105, 12100 },
 			{ 15123, 15161 }, { 15143, 15162 }, { 15514, 15500 } };
-		Transform[] widgets = Enumerable.Range(0, WidgetIdCount).Select(i => uiRoot.transform.GetChild(i)).ToArray();
 		for (int i = 0; i < sliders.GetLength(0); ++i)
 		{
 			widgets[sliders[i, 0]].parent = widgets[sliders[i, 1]];
