@@ -249,9 +249,9 @@ public class Arrow : MonoBehaviour
                     prevPos = cachedTransform.localPosition;
 
 
-                    // Arrival uses a 10-unit radius. A step longer than that can overshoot and
-                    // keep the arrow moving past the target.
-                    if ((cachedTransform.localPosition - targetPos).magnitude < 10f)
+                    // Arrival uses a 10-unit radius, or a step that carries the arrow past the
+                    // target.
+                    if ((cachedTransform.localPosition - targetPos).magnitude < 10f || Vector3.Dot(targetPos - cachedTransform.localPosition, direction) <= 0f)
                     {
                         SetState(ArrowState.Arrive);
                     }
