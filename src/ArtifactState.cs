@@ -111,8 +111,8 @@ public class ArtifactState
 
             if (buff != null)
             {
-                // A buff that sums to exactly 1 is left out of the text.
-                if ((float)this.RealBuff[i] != 1f)
+                // A buff that sums to exactly 0 is left out of the text.
+                if ((float)this.RealBuff[i] != 0f)
                 {
                     BuffText += string.Format("-" + buff.Descriptions[Main.st_UserData.m_LanguageIdx], this.RealBuff[i]) + "\n";
                 }
