@@ -311,8 +311,8 @@ public class AutoWindow : MonoBehaviour
 	public void CloseWindow()
 	{
 		// Rolls unsaved toggle changes back to the server state before hiding; with no server
-		// state loaded yet, this passes null to LoadServerSetting.
-		if (this.GetCurStateString() != this.m_ServerSettingStateString)
+		// state loaded yet, the toggles are left as they are.
+		if (this.m_ServerSettingStateString != null && this.GetCurStateString() != this.m_ServerSettingStateString)
 		{
 			this.LoadServerSetting(this.m_ServerSettingStateString);
 		}
