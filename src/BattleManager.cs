@@ -784,6 +784,7 @@ public class BattleManager : MonoBehaviour
       else
       {
         iMonsterDefaultExpValue = (int)m_ServerStageStartInfo.m_iExp - iMonsterExpValue;
+        iMonsterExpValue = (int)m_ServerStageStartInfo.m_iExp;
       }
       iNew_value = iMonsterDefaultExpValue;
       if (_pDieHeron.m_CharStat.m_bLastMonster)
