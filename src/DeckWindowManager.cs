@@ -441,7 +441,7 @@ public class DeckWindowManager : MonoBehaviour
                 dayDungeonTicketNum = 100;
                 if (!Main.st_UserData.m_RaidTicketController.isEnoughValue(dayDungeonTicketNum))
                 {
-                    string errorText = string.Format(ErrorList.GetErrorText(181));
+                    string errorText = string.Format(ErrorList.GetErrorText(181), dayDungeonTicketNum);
                     Main.st_MessageBoxManager.Add_Message(GameMessageType.NorMessage, errorText);
                 }
                 else
