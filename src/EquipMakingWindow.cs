@@ -283,6 +283,8 @@ public class EquipMakingWindow : MonoBehaviour
 		}
 		else
 		{
+			isWatingtingOnlyEquip = false;
+			equipMakingBtn.isEnabled = false;
 			MakingNeedsObj.SetActive(false);
 		}
 
