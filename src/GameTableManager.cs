@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -1111,7 +1112,7 @@ public partial class GameTableManager : MonoBehaviour
 			sdtTable[Row].SDT_ID = int.Parse( cells[i][0]);
 			sdtTable[Row].SDT_NAME = cells[i][1];
 			sdtTable[Row].SDT_CATEGORY = int.Parse( cells[i][2]);
-			sdtTable[Row].SDT_VOL_OFFSET = float.Parse( cells[i][3]);
+			sdtTable[Row].SDT_VOL_OFFSET = float.Parse( cells[i][3], CultureInfo.InvariantCulture);
 		}
 		
 		return sdtTable;
@@ -1263,7 +1264,7 @@ public partial class GameTableManager : MonoBehaviour
 			int k = int.Parse( cells[i][index++] );
 			sktTable[Row].SEARCH_TYPE = (SearchTargetType)k;
 			
-			sktTable[Row].RESCAN_SEC = float.Parse( cells[i][index++] );
+			sktTable[Row].RESCAN_SEC = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 
 			int arrive = int.Parse( cells[i][index++] );
 			sktTable[Row].ARROW_ARRIVE = (ArrowArrivePosType)arrive;
@@ -1271,9 +1272,9 @@ public partial class GameTableManager : MonoBehaviour
 			sktTable[Row].ARROW_NUM = int.Parse( cells[i][index++] );
 			
 			sktTable[Row].ADD_HP_PER = int.Parse( cells[i][index++] );
-			sktTable[Row].ADD_PERM_ATK_PER = float.Parse( cells[i][index++] );
+			sktTable[Row].ADD_PERM_ATK_PER = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			sktTable[Row].ADD_ATK_COUNT = int.Parse( cells[i][index++] );
-			sktTable[Row].ADD_ATK_DELAY = float.Parse( cells[i][index++] );
+			sktTable[Row].ADD_ATK_DELAY = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			sktTable[Row].ADD_DURATION = int.Parse( cells[i][index++] );
 			sktTable[Row].ADD_CHAOS_CHANCE = int.Parse( cells[i][index++] );
 			sktTable[Row].ADD_DECREASE_HP = int.Parse( cells[i][index++] );
@@ -1739,13 +1740,13 @@ public partial class GameTableManager : MonoBehaviour
 			// than by index++.
 			Table[Row].BOSS_LOOK 			  = cells[i][ 8];
 			Table[Row].BOSS_ATTACK 			  = cells[i][10];
-		    Table[Row].BOSS_ATTACK_INTERVAL   = float.Parse( cells[i][11] );
-			Table[Row].BOSS_ATTACK_RANGE 	  = float.Parse(  cells[i][12] );
+		    Table[Row].BOSS_ATTACK_INTERVAL   = float.Parse( cells[i][11], CultureInfo.InvariantCulture );
+			Table[Row].BOSS_ATTACK_RANGE 	  = float.Parse(  cells[i][12], CultureInfo.InvariantCulture );
 			Table[Row].BOSS_ATTACK_DELAY      = int.Parse(cells[i][13] );
 			Table[Row].SPECIAL_SKILL          = cells[i][14];
-			Table[Row].EFFECT_PERIOD          = float.Parse( cells[i][15] );
-			Table[Row].EFFECT_DURATION        = float.Parse( cells[i][16] );
-			Table[Row].EFFECT_INTENSITY       = float.Parse( cells[i][17] );
+			Table[Row].EFFECT_PERIOD          = float.Parse( cells[i][15], CultureInfo.InvariantCulture );
+			Table[Row].EFFECT_DURATION        = float.Parse( cells[i][16], CultureInfo.InvariantCulture );
+			Table[Row].EFFECT_INTENSITY       = float.Parse( cells[i][17], CultureInfo.InvariantCulture );
 			Table[Row].EFFECT_IMAGE 	      = cells[i][18];
 			Table[Row].EFFECT_REWARD 		  = int.Parse( cells[i][19]);
 			Table[Row].BOSS_SPEECH_BEFORE 	  = cells[i][20 + Main.st_UserData.m_LanguageIdx];
@@ -2402,9 +2403,9 @@ public partial class GameTableManager : MonoBehaviour
 				string[] Splits2 = Splits1[i].Split( ',' );
 				
 				buffInfo.BUFF_INDEX = int.Parse(Splits2[0]);
-				// float.Parse uses the current culture, so the decimal separator in the sheet must
-				// match it. The same holds for every float column.
-				buffInfo.BUFF_VALUE = float.Parse(Splits2[1]);
+				// Sheet floats are parsed with the invariant culture, so the sheet uses '.' as the
+				// decimal separator. The same holds for every float column.
+				buffInfo.BUFF_VALUE = float.Parse(Splits2[1], CultureInfo.InvariantCulture);
 				
 				effect.Add( buffInfo );
 			}
@@ -2563,8 +2564,8 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].SKILL_INDEX = int.Parse( cells[i][index++] );
 			// LEVEL is stored as float. NEED_POINT is parsed as int first, so a decimal in that
 			// column throws.
-			Table[Row].LEVEL = float.Parse( cells[i][index++] );
-			Table[Row].VALUE = float.Parse( cells[i][index++] );
+			Table[Row].LEVEL = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
+			Table[Row].VALUE = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			Table[Row].NEED_POINT = (float)(int.Parse( cells[i][index++] ));
 			Table[Row].NEED_CHAR_NAME = cells[i][index++];
 			
@@ -2783,7 +2784,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].LEVEL = int.Parse( cells[i][index++] );
 			Table[Row].RUNE_EFFECT_INDEX = int.Parse( cells[i][index++] );
 			Table[Row].RUNE_EFFECT_NAME = int.Parse( cells[i][index++] );
-			Table[Row].RUNE_VALUE = float.Parse( cells[i][index++] );
+			Table[Row].RUNE_VALUE = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			
 			for( int j=0; j<4; ++j)
 			{
@@ -2830,7 +2831,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].SK_LEVEL = int.Parse( cells[i][index++] );
 			// Parsing through double accepts decimal or exponent notation in the sheet. The value
 			// is then truncated to long.
-			Table[Row].NEED_GOLD= (long)double.Parse( cells[i][index++] );
+			Table[Row].NEED_GOLD= (long)double.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 		}
 		
 		return Table;
@@ -2871,7 +2872,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].ATK = int.Parse( cells[i][index++] );
 			Table[Row].SK_ID = int.Parse( cells[i][index++] );
 			Table[Row].SK_LEVEL = int.Parse( cells[i][index++] );
-			Table[Row].SK_EFFECT = float.Parse( cells[i][index++] );
+			Table[Row].SK_EFFECT = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			Table[Row].SK_ANIMATION = cells[i][index++];
 			
 			for( int j=0; j<4; ++j)
@@ -2920,7 +2921,7 @@ public partial class GameTableManager : MonoBehaviour
 			for( int j=0; j<3; ++j)
 			{
 				Table[Row].EFFECT_TYPE[j] = int.Parse( cells[i][index++] );
-				Table[Row].EFFECT_VALUE[j] = float.Parse( cells[i][index++] );
+				Table[Row].EFFECT_VALUE[j] = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			}
 			
 			Table[Row].NEED_DIA = int.Parse( cells[i][index++] );
@@ -2975,7 +2976,7 @@ public partial class GameTableManager : MonoBehaviour
 			Table[Row].PL_LEVEL = int.Parse( cells[i][index++] );
 			Table[Row].NEED_EXP = int.Parse( cells[i][index++] );
 			Table[Row].NEED_GOLD = int.Parse( cells[i][index++] );
-			Table[Row].FARM_SEC = float.Parse( cells[i][index++] );
+			Table[Row].FARM_SEC = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 		}
 		
 		return Table;
@@ -3178,10 +3179,10 @@ public partial class GameTableManager : MonoBehaviour
 			
 			// The two passive values are stored as type/value pairs in alternating columns.
 			Table[Row].VALUE_1_TYPE[0] = int.Parse( cells[i][index++] );
-			Table[Row].VALUE_1[0] = float.Parse( cells[i][index++] );
+			Table[Row].VALUE_1[0] = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 
 			Table[Row].VALUE_1_TYPE[1] = int.Parse( cells[i][index++] );
-			Table[Row].VALUE_1[1] = float.Parse( cells[i][index++] );
+			Table[Row].VALUE_1[1] = float.Parse( cells[i][index++], CultureInfo.InvariantCulture );
 			
 			Table[Row].NEED_EXP_REWARD = int.Parse( cells[i][index++] );
 			
