@@ -108,6 +108,11 @@ public class InGameSkillBtn : MonoBehaviour
                 {
                     SetState(InGameSkillBtnState.RESTORECOMPLETE);
                 }
+                else
+                {
+                    m_fDelta -= Time.deltaTime;
+                    m_SkillRestoreGauge.value = Mathf.Clamp01(m_fDelta / m_fRestoreTime);
+                }
                 break;
             case InGameSkillBtnState.RESTORECOMPLETE:
                 if (m_isFirstInState)
