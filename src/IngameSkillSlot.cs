@@ -238,7 +238,7 @@ public class IngameSkillSlot : MonoBehaviour
                         }
                     }
                 }
-                break;
+                return;
         }
 
         // 적의 갯수를 체크해서 지정된 갯수보다 더 많으면 스킬을 사용한다...
@@ -246,8 +246,7 @@ public class IngameSkillSlot : MonoBehaviour
             int count = Main.st_BattleManager.GetMultiSkillTargetInEnemyCnt(m_pOwner, m_pSKT);
             if (count >= 1)
             {
-                // Both checks may call ClickBtn in one pass. After a successful use, the
-                // m_UseSkillOn guard turns away the second call.
+                // WeekAlly skills return above, so only other skills reach this call.
                 ClickBtn();
             }
         }
