@@ -112,8 +112,8 @@ public class InnCharListSlot : UIReuseScrollViewCell
 		if( m_OpenType == InnCharListSlotOpenType.Collection )
 		{
 			// In the collection a hero with neither mainCharacter nor crt_exp set shows as a blank
-			// card; m_charInvenData and m_pCT are read here before the null check that follows.
-			if( m_charInvenData.m_pCT.mainCharacter == 0 && m_charInvenData.m_pCT.crt_exp == 0 )
+			// card; missing hero data falls through to the null check that follows.
+			if( m_charInvenData != null && m_charInvenData.m_pCT != null && m_charInvenData.m_pCT.mainCharacter == 0 && m_charInvenData.m_pCT.crt_exp == 0 )
 			{
 				m_CharFullViewObj.SetActive(false);
 				m_NoCharObj.SetActive(true);
