@@ -78,12 +78,11 @@ public class MailBoxWindow : MonoBehaviour {
             if (m_MailList[i].MailBoxType == "Mail")
                 continue;
 
-            _Value += m_MailList[i].MailUniqueIndex.ToString();
-            // The comma is judged against the whole list, not the claimable entries, so a skipped
-            // "Mail" at the end leaves a trailing comma; for types A, B, Mail with indexes 4, 7, 9
-            // the result is "4,7,".
-            if (i != m_MailList.Count - 1)
+            // A comma goes only between claimable entries, so a skipped "Mail" leaves none behind;
+            // for types A, B, Mail with indexes 4, 7, 9 the result is "4,7".
+            if (_Value.Length > 0)
                 _Value += ",";
+            _Value += m_MailList[i].MailUniqueIndex.ToString();
 
             if (m_MailList[i].MailBoxType == "WinPvP")
                 Main.st_AchievementListWindow.AddAchievementCnt((int)AchievementType.GetPvpReward, 1);
