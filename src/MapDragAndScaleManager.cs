@@ -66,14 +66,14 @@ public class MapDragAndScaleManager : MonoBehaviour {
 				vTargetPos = m_trTestFlagPoint.position + m_AreaFocusTarget.position; 
 			}
 			
-			vTargetPos.z = 0;
+			vTargetPos.z = m_AreaFocusTarget.position.z;
 			
 			// Each frame covers 10% of the remaining distance, so 1.0 becomes 0.9, then 0.81, and
 			// so on, until it is under 0.001.
 			m_MoveCenter.position = Vector3.Lerp(m_MoveCenter.position , m_MoveCenter.position - vTargetPos + m_AreaFocusTarget.position, 0.1f);
 			
-			// The distance compared is vTargetPos minus the focus position, with z set to 0 on the
-			// target.
+			// The distance compared is vTargetPos minus the focus position, with z on the target
+			// matched to the focus.
 			if((m_MoveCenter.position - (m_MoveCenter.position - vTargetPos + m_AreaFocusTarget.position)).magnitude < 0.001f )
 			{
 				m_isEaseOutOn = false;
