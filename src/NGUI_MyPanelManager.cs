@@ -885,7 +885,6 @@ public class NGUI_MyPanelManager : MonoBehaviour {
 	
 	public void Dismiss()
 	{
-		this.gameObject.SetActive(false);
 		if (this.gameObject.activeSelf)
 		{
 			
