@@ -69,6 +69,7 @@ public class NormalChatting_Window : MonoBehaviour
 		chatData.strUserName = "-1";
 		chatData.lusTime = this.m_LastMessageTime;
 		chatData.Message = string.Format(ErrorList.GetErrorText(269));
+		this.m_ChatList.Clear();
 		this.m_ChatList.Add(chatData);
 		this.UpdateWindow();
 	}
@@ -86,6 +87,7 @@ public class NormalChatting_Window : MonoBehaviour
 		chatData.strUserName = "-1";
 		chatData.lusTime = this.m_LastMessageTime;
 		chatData.Message = string.Format(ErrorList.GetErrorText(270), (object)this.m_iCurrentChannel);
+		this.m_ChatList.Clear();
 		this.m_ChatList.Add(chatData);
 		this.UpdateWindow();
 	}
