@@ -156,6 +156,7 @@ public class PetExpRuneWindow : MonoBehaviour
             }
             else
             {
+                m_bundleSlider.numberOfSteps = (int)cnt;
                 m_bundleSlider.gameObject.SetActive(false);
             }
             // Puts the handle at count/held. For 3 of 6 that is 0.5, which step 3 of 6 maps back
