@@ -63,8 +63,10 @@ public class ServerBattleMapWindow : MonoBehaviour
 		{
 			// Outside the window this counts down to the next start, e.g. 3725 seconds gives
 			// 01:02:05. Once the end time has passed and the next start is not yet updated, the
-			// difference is negative.
+			// difference is negative and is shown as zero.
 			int iTimeSec 		= (int)((m_NextAzitBattleTime) - Main.m_CurrentServerTime);
+			if(iTimeSec < 0)
+				iTimeSec = 0;
 			
 			int tMinTimeCalc 	= iTimeSec / 60;
 			int tHourCalc		= tMinTimeCalc / 60;
