@@ -78,6 +78,7 @@ public class ServerChatting_Window : MonoBehaviour
         newData.Time = LastMessageTime;
         string message = string.Format(ErrorList.GetErrorText(269));
         newData.Message = message;
+        m_ChatList.Clear();
         m_ChatList.Add(newData);
         UpdateWindow();
     }
@@ -93,6 +94,7 @@ public class ServerChatting_Window : MonoBehaviour
         newData.Time = LastMessageTime;
         string message = string.Format(ErrorList.GetErrorText(270),m_ChannelNumber);
         newData.Message = message;
+        m_ChatList.Clear();
         m_ChatList.Add(newData);
         UpdateWindow();
     }
