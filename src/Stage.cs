@@ -576,7 +576,7 @@ public class Stage : MonoBehaviour
 									if(ct_temp.m_Types[3] != -1)
 										iMonster_TID = 156;
 								}
-								if(m_CurSST.StageIndex == 289 && m_CurSST.StageIndex == 349)
+								if(m_CurSST.StageIndex >= 289 && m_CurSST.StageIndex <= 349)
 								{
 									CharTable ct_temp = Main.st_GameTableManager.Find_CHT_Table(iMonster_TID);
 									if(ct_temp.m_Types[3] != -1)
