@@ -159,6 +159,7 @@ public class TalkWindowManager : MonoBehaviour
         for (int i = m_iTalkIdx; i < m_TalkList.Count; i++)
         {
             string sLine = m_TalkList[i];
+            m_iTalkIdx = i + 1;
 
             if (sLine.Contains("charindex"))
                 m_TalkState.m_iCharIndex = int.Parse(sLine.Replace("charindex=", string.Empty));
