@@ -91,9 +91,11 @@ public class AzitMapWindow : MonoBehaviour
 		else
 		{
 			// Outside the battle window this counts down to the next start. Once the end time has
-			// passed, the start time is in the past, so nLeftSec becomes negative and every part
-			// of the label shows negative values.
+			// passed, the start time is in the past, so nLeftSec would be negative and is shown as
+			// zero.
 			int nLeftSec = (int)(Main.st_AzitMapWindow.m_NextAzitBattleTime - Main.m_CurrentServerTime);
+			if (nLeftSec < 0)
+				nLeftSec = 0;
 
 			// Example: 3725 seconds gives 62 minutes and 5 seconds, then 1 hour and 2 minutes,
 			// shown as "01:02:05".

@@ -78,6 +78,8 @@ public class Server5WinBattleMapWindow : MonoBehaviour {
 		// The remaining time is split into hh:mm:ss. For example, 3725 seconds gives hours 1,
 		// minutes 2 and seconds 5, shown as "01:02:05". Hours are not wrapped at 24.
 		int totalSeconds = (int)(m_NextAzitBattleTime - Main.m_CurrentServerTime);
+		if(totalSeconds < 0)
+			totalSeconds = 0;
 		
 		int minutes = totalSeconds / 60;
 		int seconds = totalSeconds % 60;
