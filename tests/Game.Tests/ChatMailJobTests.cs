@@ -11,7 +11,7 @@ public class ChatMailJobTests : GameTest
 	const int LobbyChatBtn = 6181, LobbyMailBtn = 6114, LobbyFriendsBtn = 6106;
 	const int ServerChatTab = 8412;
 	const int ChatGrid = 8802, ChatInput = 8811, ChannelInput = 8815, AllChannelBtn = 8816;
-	const int ServerChatGrid = 13302, ServerChatInput = 13311;
+	const int ServerChatGrid = 13302, ServerChatInput = 13311, ServerAllChannelBtn = 13316;
 	const int TickerRoot = 8850, TickerLine = 8851;
 	const int MailCount = 3208, MailAllGet = 3207, MailClose = 3204, MailGrid = 3206, MailRead = 3254;
 	const int LetterInput = 5632, LetterJewels = 5633, LetterSend = 5634;
@@ -134,8 +134,10 @@ public class ChatMailJobTests : GameTest
 		// A channel that is not a number leaves the channel as it is.
 		Host.Type(ChannelInput, "three");
 		Assert.Equal(3, Main.st_NormalChatting_Window.m_iCurrentChannel);
+		// Back to all players: the notice follows the lines shown, none of them repeated.
 		Host.Click(AllChannelBtn);
 		Assert.Equal(0, Main.st_NormalChatting_Window.m_iCurrentChannel);
+		Assert.Equal(new[] { "Bob : all" }.Concat(three).Append(ErrorList.GetErrorText(269)), Lines(ChatGrid));
 	}
 
 	[Fact]
@@ -220,7 +222,10 @@ public class ChatMailJobTests : GameTest
 		Assert.False(Main.st_NormalChatting_Window.m_isVisible);
 		Host.Type(ServerChatInput, "hi");
 		string format = ErrorList.GetErrorText(320);
-		Assert.Equal(new[] { string.Format(format, server, "Bob", "hi server"), string.Format(format, server, "Chatty", "hi") }, Lines(ServerChatGrid));
+		string[] lines = { string.Format(format, server, "Bob", "hi server"), string.Format(format, server, "Chatty", "hi") };
+		Assert.Equal(lines, Lines(ServerChatGrid));
+		Host.Click(ServerAllChannelBtn);
+		Assert.Equal(lines.Append(ErrorList.GetErrorText(269)), Lines(ServerChatGrid));
 	}
 
 	[Fact]
