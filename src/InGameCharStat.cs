@@ -59,9 +59,9 @@ public class InGameCharStat : MonoBehaviour
         m_LevelLabel.text = string.Format("Lv.{0}", Main.st_CharacterManager.GetLevel(m_Heron.m_pCUT.m_iExp));
 
         float atk = Main.st_CharacterManager.GetAttackPoint(m_Heron.m_pCUT, true);
-        float def = Main.st_CharacterManager.GetAttackPoint(m_Heron.m_pCUT, false);
+        float finalAtk = Main.st_CharacterManager.GetAttackPoint(m_Heron.m_pCUT, false);
 
-        m_AtkLabel.text = string.Format("{0:N0}", def);
+        m_AtkLabel.text = string.Format("{0:N0}", finalAtk);
         m_HPLabel.text = string.Format("{0:N0}", m_Heron.m_HeronBm.m_fHP);
 
         // The exp animation starts from the exp held now; later gains are eased in from here.
