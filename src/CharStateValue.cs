@@ -570,7 +570,7 @@ public class CharStateValue
 					BaseHP = (ObscuredDouble)((double)BaseHP * 5.0);
 				}
 			}
-			if (Main.st_Stage.m_isEliteNormalDungeon)
+			if (Main.st_Stage.m_isEliteNormalDungeon && CharData.CharTable.Kind == 1)
 			{
 				BaseAttack = (ObscuredFloat)(baseAttack * 20f);
 				BaseHP = (ObscuredDouble)((double)BaseHP * 10.0);

@@ -169,6 +169,10 @@ public class BattleJobTests : GameTest
 		// Clearing the 700 normal stages is a long play: the store holds them cleared, read at the next login.
 		Host.Server.ClearStages(Main.st_UserData.m_UserInfo.m_UserID, 699);
 		ComeBackAsGuest();
+		Host.Click(6103);
+		Press(NGUI_IDManager.FindInID<UIGrid>(9806).GetComponentsInChildren<InnCharListSlot>().First(), "ClickChar");
+		string hp = Main.st_INNWindowManager.m_CharCardInfoSlot.m_HPLabel.text;
+		Host.Click(9802);
 		Host.Click(EliteBtn);
 		Assert.True(Main.st_WorldMapWindow.m_isVisible);
 		// The elite chapter is a new one: its first stage is open, the second not yet.
@@ -177,6 +181,10 @@ public class BattleJobTests : GameTest
 		Assert.False(Main.st_DeckWindowManager.m_isVisible);
 		Host.Click(StageSlot);
 		Host.Click(StartBtn);
+		// The elite monsters are made stronger; the squire keeps the HP its card showed.
+		PlayUntilFighting();
+		Heron squire = Main.st_BattleManager.m_HeronGroup.First(h => h.m_isAlly && h.m_eArmyType == ArmyType.Knight);
+		Assert.Equal(hp, ((double)squire.m_cStat.m_ctDefaultHP).ToString("N0"));
 		PlayToResult();
 		Assert.Equal("[Easy] Green Forest-1 정예", NGUI_IDManager.FindInID<UILabel>(2015).text);
 
