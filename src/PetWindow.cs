@@ -199,8 +199,8 @@ public class PetWindow : MonoBehaviour {
 		
 		if( _next_new_Pet != null )
 		{
-			// Compares against m_CurPetTable, the same table UpdatePetImage shows.
-			if( Main.st_UserData.m_JewelController.m_iValue >= m_CurPetTable.m_UnlockNeedRuby )
+			// Compares against the strengthening cost that UpdatePetImage shows.
+			if( Main.st_UserData.m_JewelController.m_iValue >= 1000 )
 			{
 				StartCoroutine( REQ_enchantpet() );
 			}

@@ -297,12 +297,12 @@ public sealed partial class GameServer
 		});
 		Register("enchantpet", q =>
 		{
-			// Strengthening a bought pet costs the NEED_DIA of its current level's row and succeeds one time in two, up to
+			// Strengthening a bought pet costs the 1,000 jewels that PetWindow shows and succeeds one time in two, up to
 			// the last level the table has (PetWindow shows 10).
+			const int price = 1000;
 			int pet = q.I("PetCategoryIndex"), level = q.U.Count(q.U.PetLevel, pet);
-			Row row = PetRow(pet, level);
-			if (level <= 0 || row == null || PetRow(pet, level + 1) == null || q.U.Jewel < row.Int("NEED_DIA", 0)) return Code("2");
-			q.U.Jewel -= row.Int("NEED_DIA", 0);
+			if (level <= 0 || PetRow(pet, level + 1) == null || q.U.Jewel < price) return Code("2");
+			q.U.Jewel -= price;
 			bool ok = Rand(0, 2) == 0;
 			if (ok) q.U.Add(q.U.PetLevel, pet, 1);
 			return Ok("", pet, q.U.Jewel, ok ? 1 : 0, q.U.Count(q.U.PetLevel, pet));

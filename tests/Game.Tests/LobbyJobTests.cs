@@ -69,16 +69,17 @@ public class LobbyJobTests : GameTest
 		Assert.Equal("+1 Slime", Text(ID.PetWindow_CurlvLabel));
 
 		Host.Click(ID.PetWindow_BuyPetBtn);
-		Assert.Equal(0, Rubies);
+		Assert.Equal(500, Rubies);
 		Assert.Equal(1, Main.st_GameTableManager.Find_PET_Table_Category(0, 1).m_isUnlock);
 		Assert.False(Shown(ID.PetWindow_BuyPetBtn));
 		Assert.True(Shown(ID.PetWindow_EnchantBtn));
 
-		// Strengthening costs rubies too.
+		// Strengthening costs the 1,000 rubies shown, more than the 500 left after the pet's price.
+		Assert.Equal("1,000", Text(ID.PetWindow_ReinforceNeedRubyLabel));
 		mark = Seen.Count;
 		Host.Click(ID.PetWindow_EnchantBtn);
 		Assert.True(ToldSince(mark, ErrorList.GetErrorText(123)));
-		Assert.Equal(0, Rubies);
+		Assert.Equal(500, Rubies);
 		Assert.Equal(0, Main.st_GameTableManager.Find_PET_Table_Category(0, 2).m_isUnlock);
 
 		// Both runes cost 2,000,000 gold: refused; one costs 1,000,000 and gives 0.1 pet exp.
@@ -119,7 +120,7 @@ public class LobbyJobTests : GameTest
 	[Fact]
 	public void AFriendsGiftOfRubiesPaysForAPetStrengtheningThatSucceeds()
 	{
-		// The pet costs the new commander's 1,000 rubies and strengthening it 1,000 more: a friend sends them.
+		// The pet costs 500 of the new commander's 1,000 rubies and strengthening it 1,000: a friend sends 1,000 more.
 		PlayOn("giver-device", "Giver");
 		PlayOn("keeper-device", "Keeper");
 		Host.Click(6106);
@@ -145,7 +146,7 @@ public class LobbyJobTests : GameTest
 		Host.Click(ID.PetWindow_BuyPetBtn);
 		int mark = Seen.Count;
 		Host.Click(ID.PetWindow_EnchantBtn);
-		Assert.Equal(0, Rubies);
+		Assert.Equal(500, Rubies);
 		Assert.Equal(1, Main.st_GameTableManager.Find_PET_Table_Category(0, 2).m_isUnlock);
 		Assert.True(ToldSince(mark, "Slime 펫 강화에 성공하였습니다."));
 		Assert.Equal("+2 Slime", Text(ID.PetWindow_CurlvLabel));
