@@ -236,6 +236,8 @@ public class Clan_MyClanInfo_Window : MonoBehaviour
 				data.m_Medal = int.Parse(sCol[i][j++]);
 				data.m_AzitTableIndex = int.Parse(sCol[i][j++]);
 				data.m_ClanNotice = sCol[i][j++];
+				// The clan's place is not in this reply; the azit map's reply brings it.
+				data.m_ClanRank = Main.st_UserData.m_MyClanData.m_ClanRank;
 
 				// Each parsed row overwrites the stored clan data, so when several rows arrive
 				// only the last one is kept.

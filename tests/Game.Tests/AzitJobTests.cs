@@ -149,6 +149,11 @@ public class AzitJobTests : GameTest
 		OpenMap(Main.st_AzitMapWindow);
 		Assert.Equal(damage, Main.st_UserData.m_MyClanData.m_Score.ToString("N0"));
 		Assert.Equal(1, Main.st_UserData.m_MyClanData.m_ClanRank);
+
+		// The clan window shows that place, also once its own reply is in.
+		Host.Click(LobbyClanButton);
+		Assert.True(Main.st_Clan_MyClanInfo_Window.m_isVisible);
+		Assert.Equal("1위", NGUI_IDManager.FindInID<UILabel>(5505).text);
 	}
 
 	[Fact]
