@@ -132,8 +132,8 @@ public partial class GameTableManager : MonoBehaviour
 		if( rnt_Value == string.Empty )
 			return;
 		
-		// Runes use '|' as the separator, while the map and card states use ','. Unlike those, an
-		// empty entry here is not skipped.
+		// Runes use '|' as the separator, while the map and card states use ','. As there, an
+		// empty entry keeps the value already in the slot.
 		string[] Splits1 = rnt_Value.Split( '|' );
 		
 		int i = 0;
@@ -141,7 +141,7 @@ public partial class GameTableManager : MonoBehaviour
 		{
 			RuneTable rnt1 = Main.st_GameTableManager.m_RNT[i];
 			
-			if( null != rnt1 )
+			if( null != rnt1 && Splits1[i] != string.Empty )
 			{
 				rnt1.RUNE_VALUE = float.Parse( Splits1[i] );
 			}
