@@ -76,7 +76,7 @@ public class TicketMakerWindow : MonoBehaviour
 	{
 		this.isInitTicketMaker = false;
 		// The most tickets the current gold can buy: 12,000 gold at 5000 each gives 2.
-		int num = (int) Main.st_UserData.m_GoldController.GetValue() / this.m_TicketExchangeGoldValue;
+		int num = (int)(Main.st_UserData.m_GoldController.GetValue() / (long)this.m_TicketExchangeGoldValue);
 		int num2 = num;
 		// When newly opened, the maximum is selected; when reopened while visible, such as after
 		// an exchange, the earlier choice is kept but capped at the new maximum.
