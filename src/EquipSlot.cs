@@ -65,7 +65,9 @@ public class EquipSlot : MonoBehaviour
 
 		m_ItemImageSprite.spriteName	= m_pMIX.ImageName;
 		m_GradeBG.spriteName			= string.Format( "box_{0}grade", m_pMIX.Grade);
-		m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.st_UserData.m_LanguageIdx] );
+		if( m_ItemNameLabel != null ) {
+			m_ItemNameLabel.text			= string.Format( "{0}", m_pMIX.Name[Main.st_UserData.m_LanguageIdx] );
+		}
 		m_ItemImageSprite.gameObject.SetActive(true);
 	}
 
